@@ -1,0 +1,10 @@
+namespace ProjectRpg
+{
+    /// <summary>
+    /// 이벤트 팝업.
+    /// </summary>
+    public class EventPopupUI04 : EventPopupBaseUI
+    {
+        
+    }
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+namespace ProjectRpg
+{
+    /// <summary>
+    /// List of guild shop items that refreshes every row after a guild shop purchase response.
+    /// </summary>
+    public class GuildShopUI : ScrollListBoxUI<ShopDataID, ShopItemListBoxUI>
+    {
+        public void InitGuildShopItemList()
+        {
+            // Clears old rows first so that calling this again does not duplicate items.
+            ClearListItems();
+
+            var shopDataList = ShopManager.Instance.GetGuildShopDataList();
+            foreach (var shopDataInfo in shopDataList)
+            {
+                var uiEntryItem = AddListItem(shopDataInfo.ShopDataID, m_listRoot);
+                uiEntryItem.SetData(shopDataInfo);
+            }
+
+            // Stops any leftover scroll momentum before snapping back to the top, so the reset
+            // position holds.
+            m_scrollRect.StopMovement();
+            m_scrollRect.content.anchoredPosition = Vector2.zero;
+        }
+
+        protected override void OnWillBeClosed()
+        {
+            base.OnWillBeClosed();
+        }
+
+        protected override void OnChainActions()
+        {
+            base.OnChainActions();
+
+            ShopManager.Instance.OnResBuyGuildShop += ResBuyGuildShop;
+        }
+
+        protected override void OnUnchainActions()
+        {
+            base.OnUnchainActions();
+
+            // The manager may already be gone during shutdown, so the null check avoids touching a
+            // destroyed singleton.
+            if (ShopManager.Instance != null)
+            {
+                ShopManager.Instance.OnResBuyGuildShop -= ResBuyGuildShop;
+            }
+        }
+        private void ResBuyGuildShop()
+        {
+            foreach (var item in m_itemList)
+            {
+                item.Refresh();
+            }
+        }
+    }
+}

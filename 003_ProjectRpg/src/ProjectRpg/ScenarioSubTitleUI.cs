@@ -1,0 +1,89 @@
+using DG.Tweening;
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ProjectRpg
+{
+    /// <summary>
+    /// Shows subtitle text for a fixed time, then hides itself and calls back once.
+    /// </summary>
+    public class ScenarioSubTitleUI : ManagedUI
+    {
+        [SerializeField]
+        private Text m_text = null;
+        [SerializeField]
+        private DOTweenAnimation[] m_doTweens = null;
+
+        private Coroutine m_coroutine = null;
+
+        private Action OnActionFinished = null;
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            SetActive(false);
+        }
+
+        public void Play(string text, Action onActionFinish, float durationTime = 3f)
+        {
+            SetActive(true);
+            m_text.text = text;
+
+            if (m_doTweens != null && m_doTweens.Length > 0)
+            {
+                // The first tween is rebuilt only when its length differs, so it runs as long as
+                // the display; the other tweens keep their own lengths.
+                if(!Mathf.Approximately(m_doTweens[0].duration, durationTime))
+                {
+                    m_doTweens[0].duration = durationTime;
+                    m_doTweens[0].CreateTween();
+                }                
+
+                for (int i = 0; i < m_doTweens.Length; ++i)
+                {
+                    m_doTweens[i].DORewind();
+                    m_doTweens[i].DORestart();
+                }
+            }
+
+            OnActionFinished = onActionFinish;
+            // A new Play stops the previous timer, so the earlier callback is replaced and never
+            // fires.
+            ResetCoroutine();
+            m_coroutine = StartCoroutine(CoroutineUtil.DelayStart(durationTime, OnEventFinished));
+        }
+
+        /// <summary>
+        /// Closing drops the pending callback, so it is not called after close.
+        /// </summary>
+        protected override void OnWillBeClosed()
+        {
+            base.OnWillBeClosed();
+            ResetCoroutine();
+            OnActionFinished = null;
+        }
+
+        private void ResetCoroutine()
+        {
+            if (m_coroutine != null)
+            {
+                StopCoroutine(m_coroutine);
+                m_coroutine = null;
+            }
+        }
+
+        private void OnEventFinished()
+        {
+            SetActive(false);
+            m_coroutine = null;
+            // Cleared after the call, so a callback that calls Play again keeps its new callback
+            // only if set afterwards; here it is cleared anyway.
+            if (OnActionFinished != null)
+            {
+                OnActionFinished();
+                OnActionFinished = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ProjectRpg
+{
+    /// <summary>
+    /// Purchase-cancel panel with no behaviour of its own beyond BaseUI.
+    /// </summary>
+    public class ShopBuyCancleUI : BaseUI
+    {
+    }
+}

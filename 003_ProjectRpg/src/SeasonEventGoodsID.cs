@@ -1,0 +1,6 @@
+public enum SeasonEventGoodsID
+{
+    None = 0,
+    HalloweenGoods = 1,
+    WinterEventGoods = 2,
+}
