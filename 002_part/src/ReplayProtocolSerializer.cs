@@ -4488,7 +4488,7 @@ public sealed class ReplayProtocolSerializer : global::ProtoBuf.Meta.TypeModel
 	/// <summary>
 	/// Dispatches on the key from GetKeyImpl. An unmatched key writes nothing.
 	/// </summary>
-	protected internal override void Serialize(int a, object b, global::ProtoBuf.ProtoWriter c)
+	protected override void Serialize(int a, object b, global::ProtoBuf.ProtoWriter c)
 
 	{
 
@@ -4562,7 +4562,7 @@ public sealed class ReplayProtocolSerializer : global::ProtoBuf.Meta.TypeModel
 	/// Dispatches on the key to the matching Read. An unknown key returns null rather than
 	/// throwing.
 	/// </summary>
-	protected internal override object Deserialize(int a, object b, global::ProtoBuf.ProtoReader c)
+	protected override object Deserialize(int a, object b, global::ProtoBuf.ProtoReader c)
 
 	{
 
