@@ -1,0 +1,124 @@
+// Stand-in for Unity's scene management (UnityEngine.SceneManagement, UnityEngine.AsyncOperation): scenes come from the
+// stand-in's own SceneTable; loading one destroys the roots not kept by DontDestroyOnLoad and creates the scene's root object.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        internal bool m_IsDone;
+        internal float m_Progress;
+        internal Action m_OnActivate;
+        bool m_AllowSceneActivation = true;
+        public bool isDone => m_IsDone;
+        public float progress => m_Progress;
+        public int priority { get; set; }
+        public bool allowSceneActivation
+        {
+            get => m_AllowSceneActivation;
+            set { m_AllowSceneActivation = value; if (value && m_Progress >= 0.9f && !m_IsDone) { EngineLoop.s_PendingSceneLoad = m_OnActivate; } }
+        }
+        public event Action<AsyncOperation> completed;
+        internal void Complete() { m_IsDone = true; m_Progress = 1f; completed?.Invoke(this); }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        internal int m_Index;
+        internal string m_Name;
+        public string name => m_Name ?? "";
+        public int buildIndex => m_Index;
+        public bool isLoaded => m_Name != null;
+        public bool IsValid() => m_Name != null;
+        public GameObject[] GetRootGameObjects() => GameObject.s_Live.Where(g => g.m_Transform.m_Parent == null && !g.m_IsAsset).ToArray();
+        public static bool operator ==(Scene a, Scene b) => a.m_Index == b.m_Index && a.m_Name == b.m_Name;
+        public static bool operator !=(Scene a, Scene b) => !(a == b);
+        public override bool Equals(object o) => o is Scene s && s == this;
+        public override int GetHashCode() => m_Index;
+    }
+
+    /// <summary>
+    /// The stand-in's own scene list (not part of Unity's API): Add(name, rootClass) in build order (index = order added).
+    /// A loaded scene is a GameObject named after the scene holding rootClass.
+    /// </summary>
+    public static class SceneTable
+    {
+        internal static readonly List<KeyValuePair<string, Type>> s_Scenes = new List<KeyValuePair<string, Type>>();
+        public static void Add(string name, Type rootClass)
+        {
+            s_Scenes.RemoveAll(p => p.Key == name);
+            s_Scenes.Add(new KeyValuePair<string, Type>(name, rootClass));
+        }
+        public static void Clear() => s_Scenes.Clear();
+        internal static int IndexOf(string name) => s_Scenes.FindIndex(p => p.Key == name);
+    }
+
+    public static class SceneManager
+    {
+        static Scene s_Active = new Scene { m_Index = -1, m_Name = "" };
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+        public static int sceneCount => 1;
+        public static int sceneCountInBuildSettings => SceneTable.s_Scenes.Count;
+
+        internal static void ResetState() => s_Active = new Scene { m_Index = -1, m_Name = "" };
+
+        public static Scene GetActiveScene() => s_Active;
+
+        /// <summary>Loads at the end of the current frame, as Unity does.</summary>
+        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            Resolve(sceneName);
+            EngineLoop.s_PendingSceneLoad = () => Load(sceneName, mode);
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            Resolve(sceneName);
+            var op = new AsyncOperation { m_Progress = 0.9f };
+            op.m_OnActivate = () => { Load(sceneName, mode); op.Complete(); };
+            if (op.allowSceneActivation) EngineLoop.s_PendingSceneLoad = op.m_OnActivate;
+            return op;
+        }
+
+        static string NameOf(int index)
+        {
+            if (index < 0 || index >= SceneTable.s_Scenes.Count) throw new ArgumentException("Scene with build index " + index + " is not in the scene table");
+            return SceneTable.s_Scenes[index].Key;
+        }
+
+        static Type Resolve(string name)
+        {
+            int i = SceneTable.IndexOf(name);
+            if (i < 0) throw new ArgumentException("Scene '" + name + "' is not in the scene table");
+            return SceneTable.s_Scenes[i].Value;
+        }
+
+        internal static void Load(string name, LoadSceneMode mode)
+        {
+            Type root = Resolve(name);
+            if (mode == LoadSceneMode.Single)
+                foreach (var go in GameObject.s_Live.ToArray())
+                    if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad && !go.m_IsAsset) EngineLoop.DestroyNow(go);
+            s_Active = new Scene { m_Index = SceneTable.IndexOf(name), m_Name = name };
+            EngineLoop.s_LevelLoadTime = Time.time;
+            var sceneObject = new GameObject(name);
+            if (root != null) sceneObject.AddComponent(root);
+            sceneLoaded?.Invoke(s_Active, mode);
+        }
+
+        /// <summary>Makes the named scene current at once (the start uses it for its first scene).</summary>
+        public static void LoadSceneNow(string sceneName) => Load(sceneName, LoadSceneMode.Single);
+    }
+}
