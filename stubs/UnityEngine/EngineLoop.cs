@@ -34,6 +34,9 @@ namespace UnityEngine
     /// Update, due Invokes, coroutines, LateUpdate, end-of-frame coroutines, then pending destroys and a pending scene load.
     /// Reset(): destroys every object and clears all engine state and the clock (for tests); the scene table is kept.
     /// </summary>
+    // A built-in component the loop moves on each frame (after Update).
+    internal interface IEngineTick { void Tick(); }
+
     public static class EngineLoop
     {
         /// <summary>Seconds per frame when &gt; 0 (tests); 0 uses the real clock.</summary>
@@ -44,6 +47,7 @@ namespace UnityEngine
         internal static float s_LevelLoadTime;
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        static readonly List<Component> s_Ticks = new List<Component>();
         static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
         internal static Action s_PendingSceneLoad;
@@ -59,6 +63,8 @@ namespace UnityEngine
                 RunStarts();
                 foreach (var mb in s_Behaviours.ToArray())
                     if (mb.m_EnabledState && mb.m_Started && !mb.m_Destroyed) Messages.Call(mb, "Update");
+                foreach (var c in s_Ticks.ToArray())
+                    if (!c.m_Destroyed && c.m_GameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)) ((IEngineTick)c).Tick();
                 RunInvokes();
                 RunStarts();
                 StepCoroutines(false);
@@ -78,6 +84,7 @@ namespace UnityEngine
             GameObject.s_Live.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
+            s_Ticks.Clear();
             s_PendingStart.Clear();
             s_PendingDestroy.Clear();
             s_PendingSceneLoad = null;
@@ -88,6 +95,7 @@ namespace UnityEngine
             s_Clock = Stopwatch.StartNew();
             s_LastFrameClock = 0;
             Application.QuitRequested = false;
+            Resources.ClearCache();
             SceneManager.ResetState();
         }
 
@@ -168,6 +176,7 @@ namespace UnityEngine
         // ---- lifecycle ----
         internal static void OnComponentAdded(Component c)
         {
+            if (c is IEngineTick) s_Ticks.Add(c);
             if (c is MonoBehaviour mb)
             {
                 s_Behaviours.Add(mb);
@@ -247,6 +256,7 @@ namespace UnityEngine
                 s_Behaviours.Remove(mb);
             }
             c.m_Destroyed = true;
+            s_Ticks.Remove(c);
             c.m_GameObject?.m_Components.Remove(c);
         }
 

@@ -1,0 +1,165 @@
+// Stand-in for Unity's platform services (UnityEngine, UnityEngine.Profiling, UnityEngine.Assertions): Random, SystemInfo,
+// QualitySettings, Profiler, Android Java bridge (no Java here: calls answer defaults). Plain values, no device behind them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static System.Random s_Random = new System.Random();
+        public static void InitState(int seed) => s_Random = new System.Random(seed);
+        public static float value => (float)s_Random.NextDouble();
+        public static int Range(int min, int max) => max <= min ? min : s_Random.Next(min, max);
+        public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
+        public static Vector2 insideUnitCircle
+        {
+            get { float a = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); }
+        }
+        public static Vector3 insideUnitSphere
+        {
+            get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
+        }
+        public static Vector3 onUnitSphere => insideUnitSphere.normalized;
+        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceModel => "PC";
+        public static string deviceUniqueIdentifier => Environment.MachineName;
+        public static string deviceName => Environment.MachineName;
+        public static string operatingSystem => Environment.OSVersion.ToString();
+        public static int systemMemorySize => 4096;
+        public static int graphicsMemorySize => 1024;
+        public static int processorCount => Environment.ProcessorCount;
+        public static bool supportsImageEffects => true;
+        public static bool supportsRenderTextures => true;
+        public static bool SupportsRenderTextureFormat(RenderTextureFormat format) => true;
+    }
+
+    public static class QualitySettings
+    {
+        static int s_Level = 1;
+        public static string[] names => new[] { "Low", "High" };
+        public static int GetQualityLevel() => s_Level;
+        public static void SetQualityLevel(int index) => s_Level = index;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = index;
+        public static int vSyncCount { get; set; }
+        public static int antiAliasing { get; set; }
+    }
+
+    public static class RenderSettings
+    {
+        public static bool fog { get; set; }
+        public static Color fogColor { get; set; }
+        public static Color ambientLight { get; set; }
+        public static Material skybox { get; set; }
+    }
+
+    public static class Handheld
+    {
+        public static void Vibrate() { }
+    }
+
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { ClassName = className; }
+        internal string ClassName { get; }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) => default(T);
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) => default(T);
+        public T Get<T>(string fieldName) => default(T);
+        public void Set<T>(string fieldName, T val) { }
+        public T GetStatic<T>(string fieldName) => default(T);
+        public void SetStatic<T>(string fieldName, T val) { }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+    public class AndroidJavaProxy
+    {
+        public readonly string javaInterface;
+        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+    }
+}
+
+namespace UnityEngine.Profiling
+{
+    public static class Profiler
+    {
+        public static bool enabled { get; set; }
+        public static uint usedHeapSize => (uint)GC.GetTotalMemory(false);
+        public static long usedHeapSizeLong => GC.GetTotalMemory(false);
+        public static long GetMonoUsedSize() => GC.GetTotalMemory(false);
+        public static long GetMonoHeapSize() => GC.GetGCMemoryInfo().HeapSizeBytes;
+        public static long GetRuntimeMemorySize(Object o) => o is Texture t ? (long)t.width * t.height * 4 : 0;
+        public static void BeginSample(string name) { }
+        public static void EndSample() { }
+    }
+}
+
+namespace UnityEngine.Assertions
+{
+    public static class Assert
+    {
+    }
+}
+
+namespace UnityEngine.AI
+{
+    public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
+
+    // Walks straight to its destination at its speed, moved each frame by the engine loop.
+    public class NavMeshAgent : Behaviour, IEngineTick
+    {
+        Vector3 m_Destination;
+        bool m_HasPath;
+        float m_LastMove = -1f;
+        public float speed { get; set; } = 3.5f;
+        public float angularSpeed { get; set; } = 120f;
+        public float acceleration { get; set; } = 8f;
+        public float stoppingDistance { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public bool updateRotation { get; set; } = true;
+        public bool updatePosition { get; set; } = true;
+        public bool autoBraking { get; set; } = true;
+        public bool isStopped { get; set; }
+        public int avoidancePriority { get; set; } = 50;
+        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+        public bool isOnNavMesh => true;
+        public bool hasPath => m_HasPath;
+        public bool pathPending => false;
+        public Vector3 destination { get => m_Destination; set => SetDestination(value); }
+        public Vector3 velocity { get; set; }
+        public float remainingDistance { get { Advance(); return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
+        public bool SetDestination(Vector3 target) { Advance(); m_Destination = target; m_HasPath = true; isStopped = false; return true; }
+        public void ResetPath() { Advance(); m_HasPath = false; }
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_HasPath = false; m_LastMove = Time.time; return true; }
+        public void Stop() => isStopped = true;
+        public void Resume() => isStopped = false;
+
+        // Moves by the time passed since the last look.
+        void Advance()
+        {
+            float now = Time.time;
+            float dt = m_LastMove < 0f ? 0f : now - m_LastMove;
+            m_LastMove = now;
+            if (!m_HasPath || isStopped || !enabled || dt <= 0f || !updatePosition) return;
+            Vector3 pos = transform.position;
+            Vector3 next = Vector3.MoveTowards(pos, m_Destination, speed * dt);
+            if (updateRotation && (next - pos).sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(next - pos);
+            transform.position = next;
+            velocity = (next - pos) / dt;
+            if (Vector3.Distance(next, m_Destination) <= Mathf.Max(stoppingDistance, 1e-4f)) velocity = Vector3.zero;
+        }
+
+        void IEngineTick.Tick() => Advance();
+    }
+}

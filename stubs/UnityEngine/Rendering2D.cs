@@ -1,0 +1,294 @@
+// Stand-in for Unity's renderers, particles, canvas and text generation types (UnityEngine): they hold state and draw nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7 }
+    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum HorizontalWrapMode { Wrap, Overflow }
+    public enum VerticalWrapMode { Truncate, Overflow }
+    public enum ParticleSystemSimulationSpace { Local, World, Custom }
+    public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh, None }
+
+    public class Renderer : Component
+    {
+        Material[] m_Materials = new Material[0];
+        public bool enabled { get; set; } = true;
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        public int sortingOrder { get; set; }
+        public int sortingLayerID { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = value != null ? new[] { value } : new Material[0]; }
+        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
+        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+        public ParticleSystemRenderMode renderMode { get; set; }
+    }
+
+    // The 5.x particle API: settings on the system itself; "plays" for its duration.
+    public sealed class ParticleSystem : Component
+    {
+        float m_PlayStart = -1f;
+        bool m_Paused;
+        public float duration { get; set; } = 5f;
+        public bool loop { get; set; } = true;
+        public bool playOnAwake { get; set; } = true;
+        public float startDelay { get; set; }
+        public float startLifetime { get; set; } = 5f;
+        public float startSpeed { get; set; } = 5f;
+        public float startSize { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public float playbackSpeed { get; set; } = 1f;
+        public int maxParticles { get; set; } = 1000;
+        public ParticleSystemSimulationSpace simulationSpace { get; set; }
+        public int particleCount => isPlaying ? 1 : 0;
+        public float time => m_PlayStart < 0f ? 0f : Time.time - m_PlayStart;
+        public bool isPlaying => m_PlayStart >= 0f && !m_Paused && (loop || Time.time - m_PlayStart < startDelay + duration + startLifetime);
+        public bool isStopped => !isPlaying && !m_Paused;
+        public bool isPaused => m_Paused;
+        public bool IsAlive() => IsAlive(true);
+        public bool IsAlive(bool withChildren) => isPlaying;
+        public void Play() => Play(true);
+        public void Play(bool withChildren) { m_PlayStart = Time.time; m_Paused = false; if (withChildren) ForChildren(p => p.Play(false)); }
+        public void Stop() => Stop(true);
+        public void Stop(bool withChildren) { m_PlayStart = -1f; m_Paused = false; if (withChildren) ForChildren(p => p.Stop(false)); }
+        public void Pause() => Pause(true);
+        public void Pause(bool withChildren) { m_Paused = true; if (withChildren) ForChildren(p => p.Pause(false)); }
+        public void Clear() => Clear(true);
+        public void Clear(bool withChildren) { }
+        public void Simulate(float t) { }
+        public void Simulate(float t, bool withChildren, bool restart) { }
+        void ForChildren(Action<ParticleSystem> a)
+        {
+            foreach (var p in gameObject.GetComponentsInChildren<ParticleSystem>(true)) if (p != this) a(p);
+        }
+    }
+
+    public sealed class Projector : Behaviour
+    {
+        public Material material { get; set; }
+        public float nearClipPlane { get; set; } = 0.1f;
+        public float farClipPlane { get; set; } = 100f;
+        public float fieldOfView { get; set; } = 60f;
+        public float aspectRatio { get; set; } = 1f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 10f;
+        public int ignoreLayers { get; set; }
+    }
+
+    public sealed class Skybox : Behaviour
+    {
+        public Material material { get; set; }
+    }
+
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public float planeDistance { get; set; } = 100f;
+        public float scaleFactor { get; set; } = 1f;
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public bool overrideSorting { get; set; }
+        public bool pixelPerfect { get; set; }
+        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
+        public Canvas rootCanvas { get { Canvas c = this; for (var t = transform.parent; t != null; t = t.parent) { var p = t.GetComponent<Canvas>(); if (p != null) c = p; } return c; } }
+        public static void ForceUpdateCanvases() { }
+    }
+
+    public sealed class Font : Object
+    {
+        public Font() { }
+        public Font(string name) { this.name = name; }
+        public string[] fontNames { get; set; } = new string[0];
+        public bool dynamic => true;
+        public int fontSize { get; set; } = 16;
+        public Material material { get; set; }
+        public static string[] GetOSInstalledFontNames() => new[] { "Arial" };
+        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { fontNames = new[] { fontname }, fontSize = size };
+        public bool HasCharacter(char c) => true;
+        public void RequestCharactersInTexture(string characters) { }
+        public void RequestCharactersInTexture(string characters, int size) { }
+        public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
+        // Fixed-width glyphs: every character is as wide as half the font size.
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
+        {
+            int s = size > 0 ? size : fontSize;
+            info = new CharacterInfo { index = ch, size = s, style = style, advance = Math.Max(1, s / 2) };
+            return true;
+        }
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) => GetCharacterInfo(ch, out info, size, FontStyle.Normal);
+        public bool GetCharacterInfo(char ch, out CharacterInfo info) => GetCharacterInfo(ch, out info, 0, FontStyle.Normal);
+    }
+
+    public struct CharacterInfo
+    {
+        public int index;
+        public int size;
+        public FontStyle style;
+        public int advance { get; set; }
+        public int glyphWidth => advance;
+        public int glyphHeight => size;
+    }
+
+    [Serializable]
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Vector3 normal;
+        public Color32 color;
+        public Vector2 uv0, uv1;
+        public Vector4 tangent;
+        public static UIVertex simpleVert => new UIVertex { normal = Vector3.back, tangent = new Vector4(1f, 0f, 0f, -1f), color = new Color32(255, 255, 255, 255) };
+    }
+
+    public sealed class TextGenerator
+    {
+        readonly List<UIVertex> m_Verts = new List<UIVertex>();
+        public IList<UIVertex> verts => m_Verts;
+        public int vertexCount => m_Verts.Count;
+        public int characterCount { get; private set; }
+        public int characterCountVisible => characterCount;
+        public int lineCount { get; private set; }
+        public bool Populate(string str, TextGenerationSettings settings)
+        {
+            m_Verts.Clear();
+            str = str ?? "";
+            characterCount = str.Length;
+            lineCount = str.Split('\n').Length;
+            float adv = Math.Max(1, settings.fontSize / 2), x = 0f, y = 0f;
+            foreach (char ch in str)
+            {
+                if (ch == '\n') { x = 0f; y -= settings.fontSize * settings.lineSpacing; continue; }
+                foreach (var p in new[] { new Vector2(0, 0), new Vector2(0, 1), new Vector2(1, 1), new Vector2(1, 0) })
+                {
+                    var v = UIVertex.simpleVert;
+                    v.position = new Vector3(x + p.x * adv, y + p.y * settings.fontSize, 0f);
+                    v.color = settings.color;
+                    m_Verts.Add(v);
+                }
+                x += adv;
+            }
+            return true;
+        }
+        public float GetPreferredWidth(string str, TextGenerationSettings settings)
+        {
+            float max = 0f;
+            foreach (var line in (str ?? "").Split('\n')) max = Math.Max(max, line.Length * Math.Max(1, settings.fontSize / 2));
+            return max;
+        }
+        public float GetPreferredHeight(string str, TextGenerationSettings settings) => (str ?? "").Split('\n').Length * settings.fontSize * settings.lineSpacing;
+        public void Invalidate() { m_Verts.Clear(); }
+    }
+
+    public struct TextGenerationSettings
+    {
+        public Font font;
+        public Color color;
+        public int fontSize;
+        public float lineSpacing;
+        public bool richText;
+        public float scaleFactor;
+        public FontStyle fontStyle;
+        public TextAnchor textAnchor;
+        public bool alignByGeometry;
+        public bool resizeTextForBestFit;
+        public int resizeTextMinSize, resizeTextMaxSize;
+        public bool updateBounds;
+        public VerticalWrapMode verticalOverflow;
+        public HorizontalWrapMode horizontalOverflow;
+        public Vector2 generationExtents;
+        public Vector2 pivot;
+        public bool generateOutOfBounds;
+    }
+
+    [Serializable]
+    public class RectOffset
+    {
+        public int left, right, top, bottom;
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public int horizontal => left + right;
+        public int vertical => top + bottom;
+    }
+
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+    }
+
+    public static class RectTransformUtility
+    {
+        static Vector3 ScreenToWorld(Camera cam, Vector2 screenPoint, float z) => cam != null ? cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, z)) : new Vector3(screenPoint.x, screenPoint.y, z);
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            // intersect the screen ray with the rectangle's plane
+            Vector3 planePos = rect.position, normal = rect.rotation * Vector3.back;
+            if (cam == null) { worldPoint = new Vector3(screenPoint.x, screenPoint.y, planePos.z); return true; }
+            Ray ray = cam.ScreenPointToRay(screenPoint);
+            float denom = Vector3.Dot(normal, ray.direction);
+            if (Mathf.Abs(denom) < 1e-6f) { worldPoint = Vector3.zero; return false; }
+            float t = Vector3.Dot(planePos - ray.origin, normal) / denom;
+            worldPoint = ray.GetPoint(t);
+            return t >= 0f;
+        }
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            if (ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out Vector3 world)) { localPoint = rect.InverseTransformPoint(world); return true; }
+            localPoint = Vector2.zero;
+            return false;
+        }
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+            => ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local) && rect.rect.Contains(local);
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam != null ? (Vector2)cam.WorldToScreenPoint(worldPoint) : new Vector2(worldPoint.x, worldPoint.y);
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
+
+    public static class GL
+    {
+        public const int LINES = 1;
+        public static void Begin(int mode) { }
+        public static void End() { }
+        public static void Color(Color c) { }
+        public static void Vertex3(float x, float y, float z) { }
+        public static void PushMatrix() { }
+        public static void PopMatrix() { }
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
+    }
+
+    public static class GUI
+    {
+        public static bool Button(Rect position, string text) => false;
+        public static void Label(Rect position, string text) { }
+    }
+}

@@ -1,0 +1,212 @@
+// Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
+// A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
+// its serialized Unity-object fields filled by blank placeholders (a component field gets a child object holding that
+// component, two levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object m_Asset;
+        public Object asset => m_Asset;
+    }
+
+    public static class Resources
+    {
+        /// <summary>Folder searched for TextAssets by path (stand-in only); null: text assets are blank.</summary>
+        public static string DataRoot;
+
+        const int MaxDepth = 2;
+        const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
+
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (path == null) return null;
+            string key = systemTypeInstance.FullName + ":" + path;
+            if (s_Cache.TryGetValue(key, out var cached) && cached) return cached;
+            Object asset = Create(path, systemTypeInstance);
+            if (asset != null) s_Cache[key] = asset;
+            return asset;
+        }
+
+        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var req = new ResourceRequest { m_Asset = Load(path, type) };
+            req.Complete();
+            return req;
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (var kv in s_Cache.Where(kv => ReferenceEquals(kv.Value, assetToUnload)).ToList()) s_Cache.Remove(kv.Key);
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+
+        internal static void ClearCache() => s_Cache.Clear();
+
+        static string LastSegment(string path)
+        {
+            string name = path.Replace('\\', '/');
+            name = name.Substring(name.LastIndexOf('/') + 1);
+            return name;
+        }
+
+        static Object Create(string path, Type type)
+        {
+            string name = LastSegment(path);
+            if (type == typeof(Object) || type == typeof(GameObject)) return CreatePrefab(name, FindComponentType(name, typeof(Component)));
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                Type t = FindComponentType(name, type) ?? (type.IsAbstract ? null : type);
+                if (t == null) return null;
+                return CreatePrefab(name, t).GetComponent(type);
+            }
+            if (type == typeof(TextAsset)) return LoadText(path) ?? new TextAsset { name = name };
+            var blank = Blank(type, name);
+            if (blank is ScriptableObject so) FillFields(so, so.GetType(), null, 1);
+            return blank;
+        }
+
+        static TextAsset LoadText(string path)
+        {
+            if (string.IsNullOrEmpty(DataRoot)) return null;
+            foreach (var ext in new[] { "", ".txt", ".xml", ".bytes", ".json", ".csv", ".html", ".htm", ".yaml" })
+            {
+                string file = Path.Combine(DataRoot, path + ext);
+                if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = LastSegment(path) };
+            }
+            return null;
+        }
+
+        // A component class named like the asset, the game's own assembly first.
+        static Type FindComponentType(string name, Type baseType)
+        {
+            string key = baseType.FullName + ":" + name;
+            lock (s_TypesByName)
+            {
+                if (s_TypesByName.TryGetValue(key, out var found)) return found;
+                var assemblies = AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name == "ProjectRpg" ? 0 : a == typeof(Object).Assembly ? 1 : 2);
+                foreach (var asm in assemblies)
+                {
+                    Type[] types;
+                    try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                    found = types.FirstOrDefault(t => t.Name == name && !t.IsAbstract && !t.IsGenericTypeDefinition && baseType.IsAssignableFrom(t) && typeof(Component).IsAssignableFrom(t));
+                    if (found != null) break;
+                }
+                s_TypesByName[key] = found;
+                return found;
+            }
+        }
+
+        static GameObject CreatePrefab(string name, Type componentType)
+        {
+            bool rect = componentType != null && IsUiType(componentType);
+            var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            go.m_IsAsset = true;
+            if (componentType != null && !typeof(Transform).IsAssignableFrom(componentType))
+            {
+                var c = go.AddComponent(componentType);
+                FillFields(c, componentType, go, 1);
+            }
+            return go;
+        }
+
+        // UI classes live under a RectTransform (their namespaces or names say so).
+        static bool IsUiType(Type t) => (t.Namespace ?? "").StartsWith("UnityEngine.UI") || t.Name.EndsWith("UI") || typeof(RectTransform).IsAssignableFrom(t);
+
+        static bool Serialized(FieldInfo f) =>
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+
+        static void FillFields(object target, Type type, GameObject owner, int depth)
+        {
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                if (t.Assembly == typeof(Object).Assembly) continue; // stand-ins set themselves up
+                foreach (var f in t.GetFields(Flags))
+                {
+                    if (!Serialized(f)) continue;
+                    object current = f.GetValue(target);
+                    if (current is Object o && o) continue;
+                    if (current != null && !(current is Object)) continue;
+                    object value = Placeholder(f.FieldType, f.Name, owner, depth);
+                    if (value != null) f.SetValue(target, value);
+                }
+            }
+        }
+
+        static object Placeholder(Type type, string fieldName, GameObject owner, int depth)
+        {
+            if (type == typeof(string)) return "";
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+                {
+                    if (owner == null || depth > MaxDepth) return null;
+                    if (type.IsAbstract || type.IsInterface) return null;
+                    string childName = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
+                    bool rect = owner.m_Transform is RectTransform || (type != typeof(GameObject) && IsUiType(type));
+                    var child = rect ? new GameObject(childName, typeof(RectTransform)) : new GameObject(childName);
+                    child.m_Transform.m_Parent = owner.m_Transform;
+                    owner.m_Transform.m_Children.Add(child.m_Transform);
+                    if (type == typeof(GameObject)) return child;
+                    if (typeof(Transform).IsAssignableFrom(type)) return child.m_Transform;
+                    var c = child.AddComponent(type);
+                    if (c != null) FillFields(c, type, child, depth + 1);
+                    return c;
+                }
+                return Blank(type, fieldName);
+            }
+            if (!type.IsValueType && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && depth <= MaxDepth)
+            {
+                try
+                {
+                    var obj = Activator.CreateInstance(type, true);
+                    FillFields(obj, type, owner, depth + 1);
+                    return obj;
+                }
+                catch (MissingMethodException) { return null; }
+            }
+            return null;
+        }
+
+        // A blank asset of a type that is not a component.
+        static Object Blank(Type type, string name)
+        {
+            Object o;
+            if (type == typeof(Sprite) || type == typeof(Object)) o = Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+            else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(4, 4);
+            else if (type == typeof(Material)) o = new Material((Shader)null);
+            else if (type == typeof(AudioClip)) o = new AudioClip { length = 1f, samples = 44100 };
+            else if (type == typeof(TextAsset)) o = new TextAsset();
+            else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = type.IsAbstract ? null : ScriptableObject.CreateInstance(type);
+            else if (type.IsAbstract) return null;
+            else
+            {
+                try { o = (Object)Activator.CreateInstance(type, true); }
+                catch (MissingMethodException) { return null; }
+            }
+            if (o != null) o.name = name;
+            return o;
+        }
+    }
+}
