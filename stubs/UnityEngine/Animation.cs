@@ -220,6 +220,7 @@ namespace UnityEngine
         AnimationState Add(string name, AnimationClip c) { var s = new AnimationState(name, c); m_States.Add(s); return s; }
         public void AddClip(AnimationClip c, string newName) { m_States.RemoveAll(s => s.name == newName); Add(newName, c); }
         public void RemoveClip(string name) => m_States.RemoveAll(s => s.name == name);
+        public void RemoveClip(AnimationClip c) { m_States.RemoveAll(s => s.clip == c); if (clip == c) clip = null; }
         public int GetClipCount() => m_States.Count;
         public AnimationClip GetClip(string name) => this[name]?.clip;
         public bool Play() => clip != null && Play(clip.name);

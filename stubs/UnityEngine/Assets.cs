@@ -32,6 +32,7 @@ namespace UnityEngine
         public Color[] GetPixels() => (Color[])m_Pixels.Clone();
         public void SetPixels(Color[] colors) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
         public void Apply() { }
+        public void ReadPixels(Rect source, int destX, int destY) { }
     }
 
     public sealed class Sprite : Object
@@ -60,6 +61,10 @@ namespace UnityEngine
         public static void SetGlobalColor(string name, Color value) => s_Globals[name] = value;
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals[name] = value;
         public static void SetGlobalTexture(string name, Texture value) => s_Globals[name] = value;
+        public static void SetGlobalMatrix(string name, Matrix4x4 value) => s_Globals[name] = value;
+        public static void EnableKeyword(string keyword) => s_Globals["keyword:" + keyword] = true;
+        public static void DisableKeyword(string keyword) => s_Globals.Remove("keyword:" + keyword);
+        public int maximumLOD { get; set; } = -1;
         public bool isSupported => true;
     }
 
@@ -72,6 +77,10 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public int renderQueue { get; set; } = 2000;
+        public Vector2 mainTextureOffset { get => GetVector("_MainTex_ST_offset"); set => SetVector("_MainTex_ST_offset", value); }
+        public Vector2 mainTextureScale { get => HasProperty("_MainTex_ST_scale") ? (Vector2)GetVector("_MainTex_ST_scale") : Vector2.one; set => SetVector("_MainTex_ST_scale", value); }
+        public void SetMatrix(string n, Matrix4x4 v) => m_Props[n] = v;
+        public bool SetPass(int pass) => true;
         T Get<T>(string n, T def) => m_Props.TryGetValue(n, out var v) && v is T t ? t : def;
         public bool HasProperty(string n) => m_Props.ContainsKey(n);
         public void SetFloat(string n, float v) => m_Props[n] = v;

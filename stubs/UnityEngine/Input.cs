@@ -18,6 +18,7 @@ namespace UnityEngine
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
         public int tapCount { get; set; }
+        public float deltaTime { get; set; }
     }
 
     public static class Input
@@ -86,9 +87,11 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
+        public Bounds bounds => new Bounds(transform.position, Vector3.Scale(transform.lossyScale, LocalSize));
+        internal virtual Vector3 LocalSize => Vector3.zero;
     }
-    public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
-    public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
+    public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; internal override Vector3 LocalSize => size; }
+    public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; internal override Vector3 LocalSize => Vector3.one * radius * 2f; }
 
     public static class Physics
     {

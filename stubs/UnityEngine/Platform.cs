@@ -127,6 +127,9 @@ namespace UnityEngine.AI
         public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
+        public float baseOffset { get; set; }
+        public bool autoTraverseOffMeshLink { get; set; } = true;
+        public bool autoRepath { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool updatePosition { get; set; } = true;
         public bool autoBraking { get; set; } = true;

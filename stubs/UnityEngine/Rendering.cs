@@ -37,6 +37,8 @@ namespace UnityEngine
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
         public RenderTexture targetTexture { get; set; }
+        public DepthTextureMode depthTextureMode { get; set; }
+        public void SetReplacementShader(Shader shader, string replacementTag) { }
 
         // Screen <-> world with a simple pinhole (or orthographic) model.
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -103,7 +105,12 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer, format);
+        public static void ReleaseTemporary(RenderTexture temp) { }
+        public void DiscardContents() { }
         public static RenderTexture active { get; set; }
         public bool Create() => true;
         public void Release() { }
