@@ -32,7 +32,7 @@ namespace UnityEngine
         public Color[] GetPixels() => (Color[])m_Pixels.Clone();
         public void SetPixels(Color[] colors) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
         public void Apply() { }
-        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
     }
 
     public sealed class Sprite : Object

@@ -178,6 +178,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
+        public void GetComponents(Type type, List<Component> results) { results.Clear(); results.AddRange(GetComponents(type)); }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
@@ -279,6 +280,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
         public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
+        public void GetComponents(Type type, List<Component> results) => m_GameObject.GetComponents(type, results);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public Component GetComponentInChildren(Type type) => m_GameObject.GetComponentInChildren(type);
