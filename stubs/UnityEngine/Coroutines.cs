@@ -44,6 +44,7 @@ namespace UnityEngine
         }
 
         internal bool WaitsForEndOfFrame => m_Wait is WaitForEndOfFrame;
+        internal bool WaitsForCoroutine => !m_Done && m_Wait is Coroutine;
 
         internal bool Ready(int frame)
         {

@@ -158,6 +158,13 @@ namespace UnityEngine
                 if (co.WaitsForEndOfFrame != endOfFrame) continue;
                 if (co.Ready(frame)) co.Step();
             }
+            // a coroutine waiting for another one goes on in the frame that one ends, as in Unity
+            for (bool again = !endOfFrame; again;)
+            {
+                again = false;
+                foreach (var co in s_Coroutines.ToArray())
+                    if (co.WaitsForCoroutine && co.Ready(frame)) { co.Step(); again = true; }
+            }
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
 

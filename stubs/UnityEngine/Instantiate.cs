@@ -128,7 +128,7 @@ namespace UnityEngine
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
-                foreach (var e in (IList)v) { var c = CloneValue(e, map, depth + 1); list.Add(c == Skip ? null : c); }
+                foreach (var e in (IList)v) { var c = CloneValue(e, map, depth + 1); if (c != Skip) list.Add(c); }
                 return list;
             }
             if (type.IsDefined(typeof(SerializableAttribute), false) && !(v is IEnumerable))

@@ -158,7 +158,6 @@ namespace UnityEngine
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
-            c.name = name;
             m_Components.Add(c);
             EngineLoop.OnComponentAdded(c);
             return c;

@@ -130,7 +130,7 @@ namespace UnityEngine
         }
 
         // UI classes live under a RectTransform (their namespaces or names say so).
-        static bool IsUiType(Type t) => (t.Namespace ?? "").StartsWith("UnityEngine.UI") || t.Name.EndsWith("UI") || typeof(RectTransform).IsAssignableFrom(t);
+        static bool IsUiType(Type t) => (t.Namespace ?? "").StartsWith("UnityEngine.UI") || (t.Namespace ?? "").StartsWith("UnityEngine.EventSystems") || t.Name.EndsWith("UI") || typeof(RectTransform).IsAssignableFrom(t);
 
         static bool Serialized(FieldInfo f) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
@@ -139,10 +139,11 @@ namespace UnityEngine
         {
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
-                if (t.Assembly == typeof(Object).Assembly) continue; // stand-ins set themselves up
+                bool standIn = t.Assembly == typeof(Object).Assembly; // stand-ins get only their object references filled
                 foreach (var f in t.GetFields(Flags))
                 {
                     if (!Serialized(f)) continue;
+                    if (standIn && f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
                     object current = f.GetValue(target);
                     if (current is Object o && o) continue;
                     if (current != null && !(current is Object)) continue;
