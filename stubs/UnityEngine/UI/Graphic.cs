@@ -317,6 +317,16 @@ namespace UnityEngine.UI
             m_Indices.Add(start);
         }
 
+        // Adds triangles given as a stream of corners, three a triangle.
+        public void AddUIVertexTriangleStream(List<UIVertex> verts)
+        {
+            foreach (UIVertex v in verts)
+            {
+                m_Indices.Add(m_Vertices.Count);
+                m_Vertices.Add(v);
+            }
+        }
+
         // The mesh as a stream of triangle corners, three a triangle.
         public void GetUIVertexStream(List<UIVertex> stream)
         {
@@ -336,7 +346,7 @@ namespace UnityEngine.UI
         public abstract void ModifyMesh(VertexHelper vh);
     }
 
-    // Draws the text or image again around itself in the effect colour; the copies go beneath.
+    // Draws the text or image again four times around itself in the effect colour, beneath it.
     public class Outline : BaseMeshEffect
     {
         [SerializeField] Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
@@ -347,45 +357,26 @@ namespace UnityEngine.UI
             if (!IsActive())
                 return;
 
-            List<UIVertex> stream = new List<UIVertex>();
-            vh.GetUIVertexStream(stream);
-            List<UIVertex> original = new List<UIVertex>(stream);
-            vh.Clear();
-
-            Vector2[] offsets =
+            List<UIVertex> original = new List<UIVertex>();
+            vh.GetUIVertexStream(original);
+            List<UIVertex> output = new List<UIVertex>();
+            Vector2 d = m_EffectDistance;
+            foreach (Vector2 offset in new[] { d, new Vector2(d.x, -d.y), new Vector2(-d.x, d.y), -d })
             {
-                m_EffectDistance,
-                new Vector2(m_EffectDistance.x, -m_EffectDistance.y),
-                new Vector2(-m_EffectDistance.x, m_EffectDistance.y),
-                -m_EffectDistance,
-            };
-            foreach (Vector2 offset in offsets)
-                AddTriangles(vh, original, offset, true);
-            AddTriangles(vh, original, Vector2.zero, false);
-        }
-
-        void AddTriangles(VertexHelper vh, List<UIVertex> stream, Vector2 offset, bool tint)
-        {
-            UIVertex[] quad = new UIVertex[4];
-            for (int i = 0; i + 5 < stream.Count; i += 6)
-            {
-                quad[0] = stream[i];
-                quad[1] = stream[i + 1];
-                quad[2] = stream[i + 2];
-                quad[3] = stream[i + 4];
-                for (int j = 0; j < 4; j++)
+                foreach (UIVertex v in original)
                 {
-                    quad[j].position.x += offset.x;
-                    quad[j].position.y += offset.y;
-                    if (tint)
-                    {
-                        Color32 c = m_EffectColor;
-                        c.a = (byte)(c.a * quad[j].color.a / 255);
-                        quad[j].color = c;
-                    }
+                    UIVertex copy = v;
+                    copy.position.x += offset.x;
+                    copy.position.y += offset.y;
+                    Color32 tint = m_EffectColor;
+                    tint.a = (byte)(tint.a * v.color.a / 255);
+                    copy.color = tint;
+                    output.Add(copy);
                 }
-                vh.AddUIVertexQuad(quad);
             }
+            output.AddRange(original);
+            vh.Clear();
+            vh.AddUIVertexTriangleStream(output);
         }
     }
 }
