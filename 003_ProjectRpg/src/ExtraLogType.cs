@@ -1,0 +1,5 @@
+public enum ExtraLogType
+{
+	GameClient = 0,
+	GameLogic = 1,
+}
