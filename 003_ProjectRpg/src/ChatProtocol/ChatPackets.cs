@@ -9,6 +9,25 @@ namespace ChatProtocol
 		Success = SUCCESS,
 	}
 
+	public enum ChatType
+	{
+		World = 1,
+		ALL = World,
+		Guild = 2,
+		Server = 3,
+		Admin = 4,
+	}
+
+	public enum GameMessageType
+	{
+		Summon = 1,
+		Evolution = 2,
+		Synthesis = 3,
+		Equipment = 4,
+		SecretDungeon = 5,
+		TrialAllClear = 6,
+	}
+
 	public enum ChatPacketCommand
 	{
 		ReqLogin = 1,
@@ -35,7 +54,7 @@ namespace ChatProtocol
 	public class ChatPkNotifyMessage
 	{
 		[ProtoMember(1)]
-		public int Type;
+		public ChatType Type;
 		[ProtoMember(2)]
 		public string Sender;
 		[ProtoMember(3)]
@@ -50,7 +69,7 @@ namespace ChatProtocol
 		[ProtoMember(1)]
 		public List<ChatPkNotifyMessage> MessageList = new List<ChatPkNotifyMessage>();
 		[ProtoMember(2)]
-		public int Type;
+		public ChatType Type;
 	}
 
 	[ProtoContract]
@@ -93,7 +112,7 @@ namespace ChatProtocol
 	public class ChatPkReqMessage
 	{
 		[ProtoMember(1)]
-		public int Type;
+		public ChatType Type;
 		[ProtoMember(2)]
 		public string Message;
 	}

@@ -1,5 +1,3 @@
-using ProtocolFlag;
-using ProtocolFlag.MiscReadOnly;
 
 
 using UnityEngine;

@@ -1,6 +1,4 @@
 using DG.Tweening;
-using ProtocolFlag;
-using ProtocolFlag.MiscReadOnly;
 
 
 using UnityEngine;

@@ -1,7 +1,6 @@
 namespace ProjectRpg
 {
     using System.Collections.Generic;
-	using ProtocolSerializer;
 
 	/// <summary>
 	/// Owns the single gate world and its drop info; only WorldType.HellGate is handled here.

@@ -1,6 +1,5 @@
 using TeamMercenary;
 using GameLogic;
-using ProtocolSerializer;
 
 using System.Collections;
 

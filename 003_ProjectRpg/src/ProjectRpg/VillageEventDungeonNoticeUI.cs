@@ -2,7 +2,6 @@ namespace ProjectRpg
 {
     using System;
 
-    using ProtocolApp;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Firebase.Analytics;
 using Protocol;
-using ProtocolSerializer;
 
 namespace ProjectRpg
 {
