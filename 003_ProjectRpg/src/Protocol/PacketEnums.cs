@@ -86,6 +86,18 @@ namespace Protocol
 		Recommend = 1,
 	}
 
+	public enum AccountType
+	{
+		AccountType_Local = 0,
+	}
+
+	public enum PelrilioMarket
+	{
+		Android = 0,
+		iOS = 1,
+		MyCard = 2,
+	}
+
 	public enum FriendState
 	{
 		FRIEND = 0,

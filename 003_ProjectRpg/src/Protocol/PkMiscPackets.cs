@@ -11,9 +11,9 @@ namespace Protocol
 		[ProtoMember(2)]
 		public string AccountKey;
 		[ProtoMember(3)]
-		public int Market;
+		public PelrilioMarket Market;
 		[ProtoMember(4)]
-		public int Type;
+		public AccountType Type;
 	}
 
 	[ProtoContract]

@@ -31,7 +31,7 @@ namespace Protocol
 		[ProtoMember(1)]
 		public string UUID;
 		[ProtoMember(2)]
-		public int PhoneModel;
+		public string PhoneModel;
 		[ProtoMember(3)]
 		public int Memory;
 		[ProtoMember(4)]
@@ -44,7 +44,7 @@ namespace Protocol
 		[ProtoMember(1)]
 		public string Nickname;
 		[ProtoMember(2)]
-		public int PhoneModel;
+		public string PhoneModel;
 		[ProtoMember(3)]
 		public int Memory;
 		[ProtoMember(4)]

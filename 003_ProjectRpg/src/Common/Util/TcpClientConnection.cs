@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading.Tasks;
 
 namespace Common.Util
 {
@@ -18,7 +17,7 @@ namespace Common.Util
 		private readonly ByteQueue m_recvQueue = new ByteQueue(RecvBufferSize);
 		private readonly byte[] m_recvBuffer = new byte[RecvBufferSize];
 		private Socket m_socket;
-		private Task m_connectTask;
+		private System.Threading.Tasks.Task m_connectTask;
 		private bool m_isConnected;
 
 		public TcpClientConnection(ITcpClientConnectionReceiver receiver)
