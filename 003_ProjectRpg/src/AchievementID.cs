@@ -1,0 +1,4 @@
+public enum AchievementID
+{
+    None = 0,
+}

@@ -1,0 +1,4 @@
+public enum ArenaGrade2ID
+{
+    None = 0,
+}

@@ -1,0 +1,4 @@
+public enum ArenaGrade3ID
+{
+    None = 0,
+}

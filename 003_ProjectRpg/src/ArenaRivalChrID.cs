@@ -1,0 +1,4 @@
+public enum ArenaRivalChrID
+{
+    None = 0,
+}

@@ -1,0 +1,4 @@
+public enum EquipmentID
+{
+    None = 0,
+}

@@ -1,0 +1,4 @@
+public enum EventMissionID
+{
+    None = 0,
+}

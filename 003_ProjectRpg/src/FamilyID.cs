@@ -1,0 +1,4 @@
+public enum FamilyID
+{
+    None = 0,
+}

@@ -1,0 +1,4 @@
+public enum GameTipID
+{
+    None = 0,
+}

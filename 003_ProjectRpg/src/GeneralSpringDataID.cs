@@ -1,0 +1,4 @@
+public enum GeneralSpringDataID
+{
+    None = 0,
+}

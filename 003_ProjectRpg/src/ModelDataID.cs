@@ -1,0 +1,4 @@
+public enum ModelDataID
+{
+    None = 0,
+}

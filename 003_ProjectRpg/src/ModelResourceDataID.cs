@@ -1,0 +1,4 @@
+public enum ModelResourceDataID
+{
+    None = 0,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Skill IDs. 0 is an empty skill slot; Non and Invalid are other names for None, so a slot left at
+/// its default compares equal to all three.
+/// </summary>
+public enum SkillID
+{
+    None = 0,
+    Non = None,
+    Invalid = None,
+}
