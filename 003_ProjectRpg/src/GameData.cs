@@ -1844,7 +1844,7 @@ public class GameData : Singleton<GameData> {
 			case ServerEventType.FreeDungeonAp:
 				return dataList.Find(data => data.FreeDungeonWorldType == (WorldType)param);
 			case ServerEventType.SeasonEventDrop:
-				return dataList.Find(data => data.SeasonEventType == (SeasonEventType)param);
+				return dataList.Find(data => data.SeasonEventType == (SeasonEventGoodsID)param);
 			default:
 				return dataList.Count > 0 ? dataList[0] : null;
 		}

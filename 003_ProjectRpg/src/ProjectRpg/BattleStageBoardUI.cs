@@ -163,7 +163,7 @@ namespace ProjectRpg
             CharacterData characterData = Singleton<GameData>.Instance.GetCharacterData(chrID);
             if (characterData != null)
             {
-                m_dungeonNameText.text = string.Format(Singleton<GameData>.Instance.GetString(Protocol.StringID.UiPopupDimensionGateSecretDungeonInfo),
+                m_dungeonNameText.text = string.Format(Singleton<GameData>.Instance.GetString(StringID.UiPopupDimensionGateSecretDungeonInfo),
                                                        Singleton<GameData>.Instance.GetString(characterData.Name));
             }
             else
@@ -203,7 +203,7 @@ namespace ProjectRpg
             CharacterData characterData = Singleton<GameData>.Instance.GetCharacterData(respawnData.ChrId);
             if (characterData != null)
             {
-                nameScenarioSubtitle = string.Format(Singleton<GameData>.Instance.GetString(Protocol.StringID.UiPopupDimensionGateSecretDungeonInfo),
+                nameScenarioSubtitle = string.Format(Singleton<GameData>.Instance.GetString(StringID.UiPopupDimensionGateSecretDungeonInfo),
                                            Singleton<GameData>.Instance.GetString(characterData.Name));
             }
 
@@ -238,7 +238,7 @@ namespace ProjectRpg
         void SetGuildDungeonName(DungeonData dungeonData)
         {
             // 길드 던전 | 미니보스 + XX : YY
-            m_dungeonNameText.text = Singleton<GameData>.Instance.GetString(Protocol.StringID.UiPopupGuildDungeonTitle);
+            m_dungeonNameText.text = Singleton<GameData>.Instance.GetString(StringID.UiPopupGuildDungeonTitle);
             m_stageText.text = Singleton<GameData>.Instance.GetString(dungeonData.Name);
         }
 
@@ -261,19 +261,19 @@ namespace ProjectRpg
             switch (matchType)
             {
                 case ArenaMatchType.ArenaMatchType_Normal:
-                    matchTypeText = Singleton<GameData>.Instance.GetString(Protocol.StringID.UiPopupArenaTapBattle);
+                    matchTypeText = Singleton<GameData>.Instance.GetString(StringID.UiPopupArenaTapBattle);
                     break;
 
                 case ArenaMatchType.ArenaMatchType_Cord:
-                    matchTypeText = Singleton<GameData>.Instance.GetString(Protocol.StringID.UiPopupArenaTapChallenger);
+                    matchTypeText = Singleton<GameData>.Instance.GetString(StringID.UiPopupArenaTapChallenger);
                     break;
 
                 case ArenaMatchType.ArenaMatchType_Friend:
-                    matchTypeText = Singleton<GameData>.Instance.GetString(Protocol.StringID.UiPopupArenaTapFriendBattle);
+                    matchTypeText = Singleton<GameData>.Instance.GetString(StringID.UiPopupArenaTapFriendBattle);
                     break;
 
                 case ArenaMatchType.ArenaMatchType_Revenge:
-                    matchTypeText = Singleton<GameData>.Instance.GetString(Protocol.StringID.UiPopupArenaButtonRevenge);
+                    matchTypeText = Singleton<GameData>.Instance.GetString(StringID.UiPopupArenaButtonRevenge);
                     break;
 
                 default:

@@ -106,7 +106,7 @@ namespace ProjectRpg
             m_levelText.text = String.Format("{0}{1:N0}", Singleton<GameData>.Instance.GetString(StringID.UiCommonLv), findFriendInfo.FriendInfo.Lv);
 
             //투기장 등급
-            if (ArenaGradeType.None != findFriendInfo.FriendInfo.ArenaGrade)
+            if (ArenaGradeID.None != findFriendInfo.FriendInfo.ArenaGrade)
             {
                 var arenaGradeData = Singleton<GameData>.Instance.GetArenaGradeData(findFriendInfo.FriendInfo.ArenaGrade);
 

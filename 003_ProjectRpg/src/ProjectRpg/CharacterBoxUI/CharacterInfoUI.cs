@@ -249,7 +249,7 @@ namespace ProjectRpg.CharacterBoxUI
             
             if(!CharacterInfo.CharacterData.IsPlayable)
             {
-                UIManager.Instance.OpenSystemDialog(GameData.Instance.GetString(Protocol.StringID.UiAlertPopupNotRepresentative), null, UILayer.None);
+                UIManager.Instance.OpenSystemDialog(GameData.Instance.GetString(StringID.UiAlertPopupNotRepresentative), null, UILayer.None);
                 return;
             }
 			
@@ -275,7 +275,7 @@ namespace ProjectRpg.CharacterBoxUI
 
             if(!CharacterInfo.CharacterData.IsPlayable)
             {
-                UIManager.Instance.OpenSystemDialog(GameData.Instance.GetString(Protocol.StringID.UiAlertPopupNotRepresentative), null, UILayer.None);
+                UIManager.Instance.OpenSystemDialog(GameData.Instance.GetString(StringID.UiAlertPopupNotRepresentative), null, UILayer.None);
                 return;
             }
 

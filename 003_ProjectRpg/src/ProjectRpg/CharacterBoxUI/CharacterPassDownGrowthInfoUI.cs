@@ -30,7 +30,7 @@ namespace ProjectRpg.CharacterBoxUI
 
             // GameData is not read while the application is quitting, since this runs from close.
             if(!GameData.IsApplicationIsQuitting)
-                m_levelText.text = string.Format("{0}{1}", GameData.Instance.GetString(Protocol.StringID.UiCommonLv), 0);
+                m_levelText.text = string.Format("{0}{1}", GameData.Instance.GetString(StringID.UiCommonLv), 0);
             
             m_expGauge.fillAmount = 0.0f;
             m_expPercenText.text = string.Format("{0}%", 0);
@@ -84,7 +84,7 @@ namespace ProjectRpg.CharacterBoxUI
 
 		private void RefreshUI()
 		{
-            m_levelText.text = string.Format("{0}{1}", GameData.Instance.GetString(Protocol.StringID.UiCommonLv), m_nextLevel);
+            m_levelText.text = string.Format("{0}{1}", GameData.Instance.GetString(StringID.UiCommonLv), m_nextLevel);
 
             // Every gained level counts as 100%, and the exp share of the next level is added on
             // top. Example: going from level 10 to 12 with half of level 12 filled shows 250%.
