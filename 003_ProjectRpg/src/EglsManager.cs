@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-using Dat;
 using ProjectRpg;
 using StoveSDK;
 using System.Diagnostics;

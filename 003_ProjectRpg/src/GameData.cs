@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 #if UNITY_EDITOR
-using FM.AddressableManager;
 #endif
 using System.Linq;
 using GameLogic;
@@ -10,7 +9,6 @@ using System;
 using ProjectRpg;
 using Protocol;
 
-using AdvancedAccountSystem;
 public class GameData : Singleton<GameData> {
 	private class InitMethodInfo {
 		public readonly string  Name;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ServerServiceCallBack;
 using UnityEngine;
-using DaStoveManager = EGLSManager;
 
 /// <summary>
 /// Singleton facade that forwards every call, event and property to a single IPlatformManager

@@ -1,5 +1,5 @@
 // Stand-in for Unity's platform services (UnityEngine, UnityEngine.Profiling, UnityEngine.Assertions): Random, SystemInfo,
-// QualitySettings, Profiler, Android Java bridge (no Java here: calls answer defaults). Plain values, no device behind them.
+// QualitySettings, Profiler, Android Java bridge (reaches the stand-in class named as the Java class; none: calls answer defaults). Plain values, no device behind them.
 using System;
 using System.Collections.Generic;
 
@@ -62,19 +62,88 @@ namespace UnityEngine
         public static void Vibrate() { }
     }
 
+    // The Java side is the stand-in .NET class named as the Java class (e.g. com.unity3d.player.UnityPlayer), reached by
+    // reflection; a Java class with no stand-in answers defaults.
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { ClassName = className; }
+        readonly Type m_Type;
+        readonly object m_Instance;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            ClassName = className;
+            m_Type = FindJavaType(className);
+            if (m_Type != null && !(this is AndroidJavaClass) && !(m_Type.IsAbstract && m_Type.IsSealed))
+                m_Instance = Activator.CreateInstance(m_Type, args);
+        }
+
+        AndroidJavaObject(object instance)
+        {
+            m_Instance = instance;
+            m_Type = instance.GetType();
+            ClassName = m_Type.FullName;
+        }
+
         internal string ClassName { get; }
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => default(T);
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => default(T);
-        public T Get<T>(string fieldName) => default(T);
-        public void Set<T>(string fieldName, T val) { }
-        public T GetStatic<T>(string fieldName) => default(T);
-        public void SetStatic<T>(string fieldName, T val) { }
+        public void Call(string methodName, params object[] args) => Invoke(m_Instance, methodName, args);
+        public T Call<T>(string methodName, params object[] args) => Wrap<T>(Invoke(m_Instance, methodName, args));
+        public void CallStatic(string methodName, params object[] args) => Invoke(null, methodName, args);
+        public T CallStatic<T>(string methodName, params object[] args) => Wrap<T>(Invoke(null, methodName, args));
+        public T Get<T>(string fieldName) => Wrap<T>(GetMember(m_Instance, fieldName));
+        public void Set<T>(string fieldName, T val) => SetMember(m_Instance, fieldName, val);
+        public T GetStatic<T>(string fieldName) => Wrap<T>(GetMember(null, fieldName));
+        public void SetStatic<T>(string fieldName, T val) => SetMember(null, fieldName, val);
         public void Dispose() { }
+
+        const System.Reflection.BindingFlags Public = System.Reflection.BindingFlags.Public;
+
+        static Type FindJavaType(string className)
+        {
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                var t = asm.GetType(className, false);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        static System.Reflection.BindingFlags Flags(object target) => Public | (target == null ? System.Reflection.BindingFlags.Static : System.Reflection.BindingFlags.Instance);
+
+        object Invoke(object target, string methodName, object[] args)
+        {
+            if (m_Type == null) return null;
+            args = args ?? new object[0];
+            foreach (var m in m_Type.GetMethods(Flags(target)))
+            {
+                if (m.Name != methodName || m.GetParameters().Length != args.Length) continue;
+                return m.Invoke(target, args);
+            }
+            return null;
+        }
+
+        object GetMember(object target, string name)
+        {
+            if (m_Type == null) return null;
+            var f = m_Type.GetField(name, Flags(target));
+            if (f != null) return f.GetValue(target);
+            var p = m_Type.GetProperty(name, Flags(target));
+            return p?.GetValue(target);
+        }
+
+        void SetMember(object target, string name, object value)
+        {
+            if (m_Type == null) return;
+            var f = m_Type.GetField(name, Flags(target));
+            if (f != null) { f.SetValue(target, value); return; }
+            m_Type.GetProperty(name, Flags(target))?.SetValue(target, value);
+        }
+
+        static T Wrap<T>(object value)
+        {
+            if (value == null) return default(T);
+            if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) && !(value is AndroidJavaObject)) return (T)(object)new AndroidJavaObject(value);
+            return (T)value;
+        }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -1,4 +1,3 @@
-using DataContractClass;
 using UnityEngine;
 using UnityEngine.UI;
 

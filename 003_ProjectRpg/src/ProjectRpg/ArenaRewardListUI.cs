@@ -1,4 +1,3 @@
-using DataContractClass;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

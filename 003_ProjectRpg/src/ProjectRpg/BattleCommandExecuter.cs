@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Battle;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Core.Enums;
 using UnityEngine;
 using TokenAction = System.Action;
 

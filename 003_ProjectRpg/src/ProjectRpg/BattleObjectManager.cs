@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameLogic;
-using TZ;
 using System;
 using System.Linq;
 

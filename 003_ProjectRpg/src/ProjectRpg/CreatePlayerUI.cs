@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Dalvora;
 using UnityEngine.EventSystems;
 
 namespace ProjectRpg

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TouchScript.Gestures.TransformGestures;
 using UnityEngine.UI;
 
 namespace ProjectRpg

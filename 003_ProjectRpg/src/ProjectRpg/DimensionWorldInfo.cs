@@ -1,7 +1,6 @@
 using Protocol;
 using System;
 using System.Collections.Generic;
-using TABLE;
 using System.Linq;
 
 namespace ProjectRpg

@@ -4,7 +4,6 @@ using ReplayProtocol;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TABLE;
 
 namespace ProjectRpg
 {

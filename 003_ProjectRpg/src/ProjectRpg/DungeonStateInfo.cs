@@ -1,6 +1,5 @@
 using Protocol;
 using System;
-using TABLE;
 using UnityEngine;
 
 namespace ProjectRpg

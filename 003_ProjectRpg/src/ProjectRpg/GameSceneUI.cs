@@ -1,6 +1,5 @@
 using System;
 using Protocol;
-using TM.Plugins.Log;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Common.BaseData;
-using Common.Define;
-using Common.Glossary;
 using Protocol;
 using Debug = UnityEngine.Debug;
 

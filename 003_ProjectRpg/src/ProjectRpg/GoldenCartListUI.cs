@@ -1,5 +1,4 @@
 using System;
-using Common.Define;
 using UnityEngine;
 using UnityEngine.UI;
 

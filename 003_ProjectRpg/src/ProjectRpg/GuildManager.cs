@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Firebase.Analytics;
 using Protocol;
-using ProjectRpg.UI;
 
 // 길드
 namespace ProjectRpg

@@ -2,7 +2,6 @@ namespace ProjectRpg {
 
   using UnityEngine;
 
-  using StageClient;
 
   /// <summary>
   /// Three-bar signal indicator driven by chat latency, with a separate icon while the device has

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using TouchScript;
-using TouchScript.Hit;
 using DG.Tweening;
 namespace ProjectRpg{
 	/// <summary>

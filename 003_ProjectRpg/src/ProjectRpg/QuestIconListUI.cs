@@ -2,7 +2,6 @@ namespace ProjectRpg {
   using System.Collections.Generic;
   using UnityEngine;
   using UnityEngine.UI;
-  using StageClient;
   using Protocol;
 
   /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using GameLogic;
-using MasterData;
 using UnityEngine;
 using UnityEngine.UI;
 

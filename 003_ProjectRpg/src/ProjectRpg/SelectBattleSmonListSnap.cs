@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using GameLogic;
-using MasterData;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

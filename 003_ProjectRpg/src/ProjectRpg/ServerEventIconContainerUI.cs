@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MasterData;
 using UnityEngine;
 
 namespace ProjectRpg

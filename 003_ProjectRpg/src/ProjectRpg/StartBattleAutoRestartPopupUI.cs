@@ -1,5 +1,4 @@
 using GameLogic;
-using MasterData;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using miniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 

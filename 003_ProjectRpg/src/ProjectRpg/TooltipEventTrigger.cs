@@ -1,4 +1,3 @@
-using TeamMercenary;
 using GameLogic;
 using ProtocolSerializer;
 

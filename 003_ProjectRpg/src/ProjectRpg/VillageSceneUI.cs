@@ -1,4 +1,3 @@
-using ProjectRpg.ArenaSelectUI;
 using ProjectRpg.CharacterBoxUI;
 using Protocol;
 using ReplayProtocol;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using ProjectRpg.Common;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using ProjectRpg.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

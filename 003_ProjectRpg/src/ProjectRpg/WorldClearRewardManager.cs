@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TABLE;
 
 namespace ProjectRpg
 {

@@ -1,6 +1,5 @@
 namespace ProjectRpg
 {
-    using MovieClips;
     using System;
     using UnityEngine;
     using UnityEngine.UI;

@@ -3,7 +3,6 @@ using TouchScript.Gestures;
 using UnityEngine.UI;
 using Protocol;
 using ReplayProtocol;
-using RenriTor;
 using GameLogic;
 
 namespace ProjectRpg

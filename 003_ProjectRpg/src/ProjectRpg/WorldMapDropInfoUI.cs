@@ -1,6 +1,5 @@
 namespace ProjectRpg
 {
-    using MovieClips;
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;

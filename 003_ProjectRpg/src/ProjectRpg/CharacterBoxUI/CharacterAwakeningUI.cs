@@ -1,6 +1,4 @@
 using UnityEngine;
-using NorlaLia;
-using NorlaLia.UIHelper;
 
 namespace ProjectRpg.CharacterBoxUI
 {

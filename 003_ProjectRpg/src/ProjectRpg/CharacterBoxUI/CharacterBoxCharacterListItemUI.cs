@@ -1,5 +1,4 @@
 using System;
-using NorlaLia;
 using UnityEngine;
 
 namespace ProjectRpg.CharacterBoxUI
