@@ -1,6 +1,5 @@
 using ProjectRpg.CharacterBoxUI;
 using Protocol;
-using ReplayProtocol;
 using System;
 using System.Collections;
 using System.Collections.Generic;
