@@ -1,10 +1,8 @@
 using Firebase.Analytics;
 using Protocol;
-using ReplayProtocol;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TABLE;
 
 namespace ProjectRpg
 {
