@@ -1,5 +1,3 @@
-using ClientHelper;
-using ClientProtocol;
 
 /// <summary>
 /// Devil 던전ID

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BadgeSystem;
 
 /// <summary>
 /// Tracks live localized texts weakly so destroyed components do not stay referenced, and refreshes

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 
-using DevelopData;
 
 
 namespace ProjectRpg.CharacterBoxUI {
