@@ -212,7 +212,7 @@ namespace ProjectRpg
                 // The scenario id is set before the analytics property that reads it and before
                 // the world data.
                 Singleton<ScenarioManager>.Instance.SetCurrentScenarioID((ScenarioID)pkResPlayerInfo.ScenarioId, false);
-                Firebase.Analytics.FirebaseAnalytics.SetUserProperty("SCENARIO_ID", Singleton<PlatformManager>.Instance.pelrilioManager.GetScenarioIdDesc((ScenarioID)pkResPlayerInfo.ScenarioId));
+                Firebase.Analytics.FirebaseAnalytics.SetUserProperty("SCENARIO_ID", Singleton<PlatformManager>.Instance.eglsManager.GetScenarioIdDesc((ScenarioID)pkResPlayerInfo.ScenarioId));
                 Singleton<ScenarioManager>.Instance.SetupCompletedContentTutorials(pkResPlayerInfo.EndContentTutorialIdList);
 
                 Singleton<WorldInfoManager>.Instance.ScenarioWorld.SetLastClearDungeon(pkResPlayerInfo.LastClearDungeon);

@@ -33,7 +33,7 @@ namespace ProjectRpg
 
 		public void OnClickChangeAccount()
 		{
-			Singleton<PlatformManager>.Instance.pelrilioManager.ShowLoginPanel();
+			Singleton<PlatformManager>.Instance.eglsManager.ShowLoginPanel();
 		}
 
 		public void OnClickUI()
