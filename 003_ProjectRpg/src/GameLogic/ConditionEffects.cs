@@ -1,4 +1,3 @@
-using ReplayProtocol;
 using UnityEngine;
 
 namespace GameLogic

@@ -1,4 +1,3 @@
-using DAProtocol;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using DAProtocol;
 
 namespace GameLogic
 {
