@@ -83,7 +83,7 @@ namespace GameLogic
         /// <summary>
         /// What param holds depends on ev, for example a turn count for GatheringTurn.
         /// </summary>
-        void OnEvent(int targetHandle, BattleProcessorEvent ev, int param);
+        void OnEvent(int targetHandle, BattleProcessorEvent ev, int param = 0);
 
         void OnDefeat(int defeatedCharacterHandle);
 

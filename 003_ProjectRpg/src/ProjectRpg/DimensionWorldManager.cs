@@ -1,6 +1,5 @@
 using Firebase.Analytics;
 using Protocol;
-using ReplayProtocol;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using ProjectRpg.ArenaSelectUI;
 using ProjectRpg.CharacterBoxUI;
 using Protocol;
-using ReplayProtocol;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using TouchScript.Gestures;
 using UnityEngine;
 using UnityEngine.UI;
 using Protocol;
-using ReplayProtocol;
 using RenriTor;
 
 namespace ProjectRpg

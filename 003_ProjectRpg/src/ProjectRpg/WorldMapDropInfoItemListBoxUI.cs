@@ -2,7 +2,6 @@ using UnityEngine;
 using TouchScript.Gestures;
 using UnityEngine.UI;
 using Protocol;
-using ReplayProtocol;
 using RenriTor;
 using GameLogic;
 

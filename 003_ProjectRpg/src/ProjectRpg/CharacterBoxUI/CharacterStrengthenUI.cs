@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Protocol;
 
 // ProtocolSerializer
-using ReplayProtocol;
 
 namespace ProjectRpg.CharacterBoxUI
 {
