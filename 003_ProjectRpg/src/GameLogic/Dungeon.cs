@@ -211,7 +211,7 @@ namespace GameLogic
             m_ArenaTurnCount = 0.0f;
         }
 
-        public void SetAcademyData(AcademyTechnicData[] datas, bool isNpc)
+        public void SetAcademyData(AcademyTechnicData[] datas, bool isNpc = false)
         {
             AttributeEffectData academyAttribute = CharacterAttributeCalculator.CalcAcademyTechnicCharacterAttribute(datas, ElementalType.Fire);
             m_dungeonGlobalBuffList.SetAcademyAttribute(ElementalType.Fire, isNpc, academyAttribute);

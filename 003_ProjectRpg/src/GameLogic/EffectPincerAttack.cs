@@ -36,7 +36,7 @@ namespace GameLogic
 
             attackers.ForEach((obj) =>
                 {
-                    obj.GetComponent<GocSkill>().UseDefaultSkill(target);
+                    obj.GetComponent<GocSkill>().UseDefaultSkill(target, 0);
                 });
         }
 

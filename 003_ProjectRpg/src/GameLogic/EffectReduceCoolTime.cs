@@ -12,7 +12,7 @@ namespace GameLogic
 
         public override void ActiveEffect(DAGameObject owner, DAGameObject actor, DAGameObject target, Attr attr, EffectReason effectReason, AdditionalSkillEffectData data)
         {
-            target.GetComponent<GocSkill>().ReduceCooltime(1);
+            target.GetComponent<GocSkill>().ReduceCooltime(1, true);
             BattleProcessor.GetReceiver().OnEvent(target.GetHandle(), BattleProcessorEvent.ReduceCooltime);
         }
     }

@@ -150,7 +150,7 @@ namespace GameLogic
                 duration = Mathf.Max(1, duration - 1);
             }
 
-            Buff addBuff = SkillFactory.CreateBuff(buffData, buffLevel, duration);
+            Buff addBuff = SkillFactory.CreateBuff(buffData, buffLevel, duration, false);
             if (addBuff != null)
             {
                 addBuff.SetCreator(actor);

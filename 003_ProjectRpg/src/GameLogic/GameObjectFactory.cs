@@ -44,7 +44,7 @@ namespace GameLogic
             }
 
             // 게임 오브젝트 생성
-            DAGameObject character = new DAGameObject(handle, name);
+            DAGameObject character = new DAGameObject(handle, name, null);
 
             // Entity 컴포넌트 생성 및 등록
             DAComponentFactory.CreateAndRegister<GocEntity>(character);
@@ -95,7 +95,7 @@ namespace GameLogic
 
             // Summoned creatures all share handle -1 and one fixed name, so the handle cannot tell
             // two of them apart.
-            DAGameObject summonedCreature = new DAGameObject(-1, "Summoned Creature");
+            DAGameObject summonedCreature = new DAGameObject(-1, "Summoned Creature", null);
 
             // Summoned Creature Attribute 컴포넌트 생성 및 등록
            GocSummonedCreatureAttribute gocSumCreatueAttribute = DAComponentFactory.CreateAndRegister<GocSummonedCreatureAttribute>(summonedCreature);

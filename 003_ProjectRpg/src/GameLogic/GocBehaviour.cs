@@ -131,7 +131,7 @@ namespace GameLogic
             this.SetAttackPoint(0);
         }
 
-        public void ReceiveDamage(DAGameObject attacker, int damage, bool isCritical, bool isMiss, bool isFatalBlow, bool isIgnoreDefense, bool isIgnoreAnimation, EffectReason effectReason)
+        public void ReceiveDamage(DAGameObject attacker, int damage, bool isCritical, bool isMiss, bool isFatalBlow, bool isIgnoreDefense, bool isIgnoreAnimation, EffectReason effectReason = null)
         {
             // Negative damage is treated as 0, so this path never heals.
             damage = Mathf.Max(damage, 0);

@@ -149,11 +149,11 @@ namespace GameLogic
 		{
 			// BuffListの後ろから探す
 			int index = m_buffList.FindLastIndex (
-				            buff => {
-					            if (IsExcludePermanent && buff.IsPermanent) {
+				            b => {
+					            if (IsExcludePermanent && b.IsPermanent) {
 						            return false;
 					            } 
-					            return buff.IsDebuff == isDebuff;
+					            return b.IsDebuff == isDebuff;
 				            } );
             if (index == -1)
             {
@@ -462,7 +462,7 @@ namespace GameLogic
 		private void OnChangeBuffStatus()
 		{
 			// バフにEffectAttributeの論理的な持ち主を残していないので、全て更新
-			GameLogicAccessor logicAccessor = BattleProcessor.GetDungeonAccessor ();
+			IDungeonAccessor logicAccessor = BattleProcessor.GetDungeonAccessor ();
 			// Each visited object's RecalcEffect again gathers every buff in the dungeon. The cost
 			// grows with units times buffs.
 			logicAccessor.VisitObjects(
@@ -580,7 +580,7 @@ namespace GameLogic
 
 		// パッシブイベントのトリガー検査
 		// ここで検査をして該当したらパッシブを発動させる。　パッシブ効果による各判定の作成
-		public void OnTriggerEvent( EventTriggerType evTriggerType, DAGameObject actor, DAGameObject target, ConditionEffectOperator conditionEffectOperator, PassiveEffectOperator passiveEffectOperator )
+		public void OnTriggerEvent( EventTriggerType evTriggerType, DAGameObject actor, DAGameObject target, ConditionEffectOperator conditionEffectOperator = null, PassiveEffectOperator passiveEffectOperator = null )
 		{
 			// The trigger type is attached to error reports while the event is dispatched, then
 			// cleared.
@@ -590,7 +590,7 @@ namespace GameLogic
 		}
 
 		// 時々特別な引数が出てくるのでオーバーライド。
-		public void OnTriggerEvent( EventTriggerType evTriggerType, DAGameObject actor, DAGameObject target, PassiveEffectAttributeOnAttack attr, ConditionEffectOperator conditionEffectOperator, PassiveEffectOperator passiveEffectOperator )
+		public void OnTriggerEvent( EventTriggerType evTriggerType, DAGameObject actor, DAGameObject target, PassiveEffectAttributeOnAttack attr, ConditionEffectOperator conditionEffectOperator = null, PassiveEffectOperator passiveEffectOperator = null )
 		{
 			ErrorReportManager.Instance().SetExtraLog(ExtraLogType.GameLogic, 1, evTriggerType.ToString());
 			OnTriggerEvent (evTriggerType, actor, target, attr, null, conditionEffectOperator, passiveEffectOperator);
@@ -598,7 +598,7 @@ namespace GameLogic
 		}
 
 		// 時々特別な引数が出てくるのでオーバーライド。
-		public void OnTriggerEvent( EventTriggerType evTriggerType, DAGameObject actor, DAGameObject target, PassiveEffectAttributeOnAddBuff attr, ConditionEffectOperator conditionEffectOperator, PassiveEffectOperator passiveEffectOperator )
+		public void OnTriggerEvent( EventTriggerType evTriggerType, DAGameObject actor, DAGameObject target, PassiveEffectAttributeOnAddBuff attr, ConditionEffectOperator conditionEffectOperator = null, PassiveEffectOperator passiveEffectOperator = null )
 		{
 			ErrorReportManager.Instance().SetExtraLog(ExtraLogType.GameLogic, 1, evTriggerType.ToString());
 			OnTriggerEvent (evTriggerType, actor, target, null, attr, conditionEffectOperator, passiveEffectOperator);

@@ -91,7 +91,7 @@ namespace GameLogic
             Attr attr = attrCmp.GetAttr();
             // The creature is both invoker and target of its own effects. The attack used comes
             // from GetAttr, where only Atk is set.
-            m_effectOperator.Execute(GetOwnerGO(), GetOwnerGO(), null, attr, new AdditionalSkillEffectData(), true);
+            m_effectOperator.Execute(GetOwnerGO(), GetOwnerGO(), null, attr, new AdditionalSkillEffectData(), true, false);
             
             // Points are reset after the effects run, which fires OnReadySummon(false).
             ResetSummonPoint();
