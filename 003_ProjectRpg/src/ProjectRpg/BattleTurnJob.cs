@@ -5,14 +5,6 @@ using GameLogic;
 
 namespace ProjectRpg
 {
-	public enum BattleTurnJobState
-	{
-		ReceiveCommands = 0
-		,	Execute
-		,	WaitFinish
-		,	Finish
-	}
-
 	/// <summary>
 	/// Collects a turn's commands into groups, one group per ProcessTurnStep, and plays them in
 	/// arrival order on one executer.

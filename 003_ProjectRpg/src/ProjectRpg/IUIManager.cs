@@ -28,7 +28,7 @@ namespace ProjectRpg
         /// With uiLayer left at None, the layer is chosen by the implementation.
         /// </summary>
         void OpenSystemDialog(string message, System.Action actionOk, System.Action actionCancel, UILayer uiLayer = UILayer.None);
-        void OpenSystemDialog(string message, System.Action actionOk, UILayer uiLayer = UILayer.None);
+        void OpenSystemDialog(string message, System.Action actionOk = null, UILayer uiLayer = UILayer.None);
 
         void EnableWorldCanvas(Camera targetCamera);
         void DisableWorldCanvas();

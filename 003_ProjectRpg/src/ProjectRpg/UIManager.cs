@@ -458,7 +458,7 @@ namespace ProjectRpg
             ui.OpenOkCancelDialog(message, actionOk, actionCancel, false);
         }
 
-        public void OpenSystemDialog(string message, Action actionOk, UILayer uiLayer = UILayer.None)
+        public void OpenSystemDialog(string message, Action actionOk = null, UILayer uiLayer = UILayer.None)
         {
             if (uiLayer == UILayer.None)
                 uiLayer = GetCurrentTopRuntimeUiLayer();
