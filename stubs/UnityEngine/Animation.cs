@@ -18,8 +18,6 @@ namespace UnityEngine
         readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
         public float length { get; set; }
         public float frameRate { get; set; } = 60f;
-        public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; }
         public AnimationEvent[] events { get => m_Events.ToArray(); set { m_Events.Clear(); if (value != null) m_Events.AddRange(value); } }
         public void AddEvent(AnimationEvent evt) => m_Events.Add(evt);
     }
@@ -28,9 +26,7 @@ namespace UnityEngine
     {
         public string functionName { get; set; } = "";
         public string stringParameter { get; set; } = "";
-        public float floatParameter { get; set; }
         public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
         public float time { get; set; }
     }
 
@@ -46,12 +42,7 @@ namespace UnityEngine
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
-        public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
-        public Keyframe this[int index] => keys[index];
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
         // Hermite interpolation between keys, clamped at the ends.
         public float Evaluate(float time)
         {
@@ -69,25 +60,11 @@ namespace UnityEngine
             }
             return keys[keys.Length - 1].value;
         }
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-            => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
     }
 
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
-    }
-
-    public class AnimatorOverrideController : RuntimeAnimatorController
-    {
-        readonly Dictionary<string, AnimationClip> m_Overrides = new Dictionary<string, AnimationClip>();
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public AnimationClip this[string name] { get => m_Overrides.TryGetValue(name, out var c) ? c : null; set => m_Overrides[name] = value; }
     }
 
     public struct AnimatorStateInfo
@@ -96,26 +73,18 @@ namespace UnityEngine
         internal float m_NormalizedTime, m_Length, m_Speed;
         internal bool m_Loop;
         public int fullPathHash => m_FullPathHash;
-        public int shortNameHash => m_ShortNameHash;
-        public int nameHash => m_FullPathHash;
         public float normalizedTime => m_NormalizedTime;
-        public float length => m_Length;
-        public float speed => m_Speed;
-        public bool loop => m_Loop;
         public bool IsName(string name) => Animator.StringToHash(name) == m_ShortNameHash || Animator.StringToHash(name) == m_FullPathHash;
     }
 
     public struct AnimatorClipInfo
     {
         internal AnimationClip m_Clip;
-        public AnimationClip clip => m_Clip;
-        public float weight => 1f;
     }
 
     public sealed class AnimatorControllerParameter
     {
         public string name { get; internal set; }
-        public int nameHash => Animator.StringToHash(name);
         public AnimatorControllerParameterType type { get; internal set; }
     }
 
@@ -141,46 +110,25 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
         public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
-        public bool isInitialized => gameObject != null && gameObject.activeInHierarchy;
 
-        public void SetFloat(string name, float value) => m_Floats[StringToHash(name)] = value;
-        public void SetFloat(int id, float value) => m_Floats[id] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => m_Floats.TryGetValue(id, out var v) ? v : 0f;
-        public void SetInteger(string name, int value) => m_Ints[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => m_Ints[id] = value;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => m_Ints.TryGetValue(id, out var v) ? v : 0;
         public void SetBool(string name, bool value) => m_Bools[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => m_Bools[id] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => m_Bools.TryGetValue(id, out var v) && v;
         public void SetTrigger(string name) => m_Triggers.Add(StringToHash(name));
         public void SetTrigger(int id) => m_Triggers.Add(id);
         public void ResetTrigger(string name) => m_Triggers.Remove(StringToHash(name));
-        public void ResetTrigger(int id) => m_Triggers.Remove(id);
 
         public void Play(string stateName) => Play(StringToHash(stateName), -1, 0f);
         public void Play(string stateName, int layer) => Play(StringToHash(stateName), layer, 0f);
-        public void Play(string stateName, int layer, float normalizedTime) => Play(StringToHash(stateName), layer, normalizedTime);
         public void Play(int stateNameHash) => Play(stateNameHash, -1, 0f);
-        public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, 0f);
         public void Play(int stateNameHash, int layer, float normalizedTime) { m_StateHash = stateNameHash; m_StateStart = Time.time; }
-        public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
-        public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName, layer);
-        public void CrossFade(int stateNameHash, float transitionDuration) => Play(stateNameHash);
-        public void Rebind() { m_Floats.Clear(); m_Ints.Clear(); m_Bools.Clear(); m_Triggers.Clear(); m_StateHash = 0; }
-        public void Update(float deltaTime) { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
             => new AnimatorStateInfo { m_FullPathHash = m_StateHash, m_ShortNameHash = m_StateHash, m_Length = 1f, m_Speed = speed, m_NormalizedTime = (Time.time - m_StateStart) * speed };
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default(AnimatorStateInfo);
-        public bool IsInTransition(int layerIndex) => false;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
-        public T GetBehaviour<T>() where T : StateMachineBehaviour => null;
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour => new T[0];
     }
 
@@ -202,7 +150,6 @@ namespace UnityEngine
         public float normalizedTime { get; set; }
         public float speed { get; set; } = 1f;
         public float length => clip != null ? clip.length : 0f;
-        public float weight { get; set; }
         public bool enabled { get; set; }
         public WrapMode wrapMode { get; set; }
     }
@@ -214,17 +161,12 @@ namespace UnityEngine
         AnimationState m_Playing;
         float m_PlayStart;
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name] => m_States.Find(s => s.name == name) ?? (clip != null && clip.name == name ? Add(name, clip) : null);
         AnimationState Add(string name, AnimationClip c) { var s = new AnimationState(name, c); m_States.Add(s); return s; }
         public void AddClip(AnimationClip c, string newName) { m_States.RemoveAll(s => s.name == newName); Add(newName, c); }
-        public void RemoveClip(string name) => m_States.RemoveAll(s => s.name == name);
         public void RemoveClip(AnimationClip c) { m_States.RemoveAll(s => s.clip == c); if (clip == c) clip = null; }
-        public int GetClipCount() => m_States.Count;
-        public AnimationClip GetClip(string name) => this[name]?.clip;
         public bool Play() => clip != null && Play(clip.name);
-        public bool Play(PlayMode mode) => Play();
         public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
         public bool Play(string animation, PlayMode mode)
         {
@@ -233,10 +175,6 @@ namespace UnityEngine
             m_Playing = s; m_PlayStart = Time.time; s.enabled = true; s.time = 0f;
             return true;
         }
-        public void CrossFade(string animation) => Play(animation);
-        public void CrossFade(string animation, float fadeLength) => Play(animation);
-        public void Stop() { m_Playing = null; }
-        public void Stop(string name) { if (m_Playing != null && m_Playing.name == name) m_Playing = null; }
         public void Rewind() { m_PlayStart = Time.time; }
         public void Sample() { }
         public bool isPlaying => m_Playing != null && (m_Playing.wrapMode == WrapMode.Loop || wrapMode == WrapMode.Loop || Time.time - m_PlayStart < m_Playing.length / Mathf.Max(0.0001f, Mathf.Abs(m_Playing.speed)));

@@ -28,9 +28,6 @@ namespace UnityEngine
             m_Pixels = new Color[Math.Max(0, width * height)];
         }
         public Color GetPixel(int x, int y) => m_Pixels.Length == 0 ? Color.clear : m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
-        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-        public void SetPixels(Color[] colors) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
         public void Apply() { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
     }
@@ -41,8 +38,6 @@ namespace UnityEngine
         public Rect rect { get; internal set; }
         public Vector2 pivot { get; internal set; }
         public float pixelsPerUnit { get; internal set; } = 100f;
-        public Vector4 border { get; internal set; }
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
             => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
@@ -58,7 +53,6 @@ namespace UnityEngine
             lock (s_Ids) { if (!s_Ids.TryGetValue(name, out int id)) s_Ids[name] = id = s_Ids.Count + 1; return id; }
         }
         public static void SetGlobalFloat(string name, float value) => s_Globals[name] = value;
-        public static void SetGlobalColor(string name, Color value) => s_Globals[name] = value;
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals[name] = value;
         public static void SetGlobalTexture(string name, Texture value) => s_Globals[name] = value;
         public static void SetGlobalMatrix(string name, Matrix4x4 value) => s_Globals[name] = value;
@@ -76,7 +70,6 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; foreach (var kv in source.m_Props) m_Props[kv.Key] = kv.Value; name = source.name; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public int renderQueue { get; set; } = 2000;
         public Vector2 mainTextureOffset { get => GetVector("_MainTex_ST_offset"); set => SetVector("_MainTex_ST_offset", value); }
         public Vector2 mainTextureScale { get => HasProperty("_MainTex_ST_scale") ? (Vector2)GetVector("_MainTex_ST_scale") : Vector2.one; set => SetVector("_MainTex_ST_scale", value); }
         public void SetMatrix(string n, Matrix4x4 v) => m_Props[n] = v;
@@ -84,9 +77,6 @@ namespace UnityEngine
         T Get<T>(string n, T def) => m_Props.TryGetValue(n, out var v) && v is T t ? t : def;
         public bool HasProperty(string n) => m_Props.ContainsKey(n);
         public void SetFloat(string n, float v) => m_Props[n] = v;
-        public float GetFloat(string n) => Get(n, 0f);
-        public void SetInt(string n, int v) => m_Props[n] = (float)v;
-        public int GetInt(string n) => (int)Get(n, 0f);
         public void SetColor(string n, Color v) => m_Props[n] = v;
         public Color GetColor(string n) => Get(n, Color.white);
         public void SetVector(string n, Vector4 v) => m_Props[n] = v;
@@ -95,8 +85,6 @@ namespace UnityEngine
         public Texture GetTexture(string n) => Get<Texture>(n, null);
         public void SetFloat(int id, float v) => m_Props["#" + id] = v;
         public void SetColor(int id, Color v) => m_Props["#" + id] = v;
-        public void SetVector(int id, Vector4 v) => m_Props["#" + id] = v;
-        public void SetTexture(int id, Texture v) => m_Props["#" + id] = v;
         public void EnableKeyword(string keyword) => m_Props["keyword:" + keyword] = true;
         public void DisableKeyword(string keyword) => m_Props.Remove("keyword:" + keyword);
     }
@@ -105,10 +93,8 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
         public TextAsset() : this(new byte[0]) { }
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_Bytes);
-        public byte[] bytes => m_Bytes;
         public override string ToString() => text;
     }
 
@@ -116,10 +102,7 @@ namespace UnityEngine
     {
         public Vector3 center, extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-        public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-        public void Encapsulate(Vector3 p) { Vector3 mn = Vector3.Min(min, p), mx = Vector3.Max(max, p); center = (mn + mx) * 0.5f; extents = (mx - mn) * 0.5f; }
     }
 }

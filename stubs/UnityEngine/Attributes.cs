@@ -6,7 +6,6 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName) { }
@@ -16,8 +15,6 @@ namespace UnityEngine
     {
         internal readonly Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
     public abstract class PropertyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : PropertyAttribute
@@ -29,29 +26,5 @@ namespace UnityEngine
     {
         public readonly float min, max;
         public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : PropertyAttribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : PropertyAttribute
-    {
-        public SpaceAttribute() { }
-        public SpaceAttribute(float height) { }
-    }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : PropertyAttribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : PropertyAttribute
-    {
-        public MultilineAttribute() { }
-        public MultilineAttribute(int lines) { }
-    }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName) { }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
     public static class Debug
     {
         static readonly object s_Lock = new object();
-        public static bool isDebugBuild => true;
 
         static void Write(LogType type, object message, Object context = null)
         {
@@ -24,22 +23,12 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message, context);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception, context);
         public static void Break() { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public enum RuntimePlatform
@@ -68,15 +57,12 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string version => "1.0.0";
         public static string unityVersion => "5.6.0f3";
         public static string identifier => "com.example.projectrpg";
-        public static string productName => "ProjectRpg";
         public static string loadedLevelName => SceneManager.GetActiveScene().name;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -94,9 +80,6 @@ namespace UnityEngine
                 return s_PersistentDataPath;
             }
         }
-        public static string temporaryCachePath => Path.Combine(persistentDataPath, "cache");
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
         public static void Quit()
         {

@@ -16,14 +16,9 @@ namespace UnityEngine
         public static float deltaTime => s_DeltaTime;
         public static float unscaledTime => s_UnscaledTime;
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
-        public static float smoothDeltaTime => s_SmoothDeltaTime;
-        public static float timeSinceLevelLoad => s_Time - EngineLoop.s_LevelLoadTime;
-        public static float fixedTime => s_Time;
         public static int frameCount => s_FrameCount;
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static float captureFramerate { get; set; }
         /// <summary>Real seconds since start; with EngineLoop.FixedStep set, the simulated unscaled time instead.</summary>
         public static float realtimeSinceStartup => EngineLoop.FixedStep > 0f ? s_UnscaledTime : (float)EngineLoop.s_Clock.Elapsed.TotalSeconds;
     }

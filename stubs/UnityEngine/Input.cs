@@ -17,41 +17,30 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
         public float deltaTime { get; set; }
     }
 
     public static class Input
     {
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition => Vector3.zero;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static bool GetKey(KeyCode key) => false;
         public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static float GetAxis(string axisName) => 0f;
-        public static bool anyKeyDown => false;
     }
 
     public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
 
     public class TouchScreenKeyboard
     {
-        public static bool isSupported => false;
-        public static bool hideInput { get; set; }
-        public static bool visible => false;
         public string text { get; set; }
         public bool active { get; set; }
         public bool done { get; private set; }
         public bool wasCanceled { get; private set; }
         TouchScreenKeyboard(string text) { this.text = text ?? ""; }
         public static TouchScreenKeyboard Open(string text) => new TouchScreenKeyboard(text);
-        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) => new TouchScreenKeyboard(text);
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder) => new TouchScreenKeyboard(text);
     }
 
@@ -59,7 +48,6 @@ namespace UnityEngine
     {
         static readonly List<string> s_Layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
         public static int NameToLayer(string layerName)
@@ -70,36 +58,22 @@ namespace UnityEngine
             s_Layers.Add(layerName);
             return s_Layers.Count - 1;
         }
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_Layers.Count ? s_Layers[layer] : "";
-        public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-        public Bounds bounds => new Bounds(transform.position, Vector3.Scale(transform.lossyScale, LocalSize));
-        internal virtual Vector3 LocalSize => Vector3.zero;
+        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
-    public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; internal override Vector3 LocalSize => size; }
-    public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; internal override Vector3 LocalSize => Vector3.one * radius * 2f; }
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static bool CheckSphere(Vector3 position, float radius) => false;
         public static bool CheckSphere(Vector3 position, float radius, int layerMask) => false;
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => m_InstanceId;
 
         internal void NewInstanceId() => m_InstanceId = ++s_NextId;
         internal static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o.m_Destroyed;
@@ -41,12 +40,7 @@ namespace UnityEngine
 
         // ---- creation and destruction ----
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
@@ -95,7 +89,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
@@ -128,7 +121,6 @@ namespace UnityEngine
                 return p == null ? !m_IsAsset : p.gameObject.activeInHierarchy;
             }
         }
-        public Scene scene => SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
         {
@@ -271,34 +263,15 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.m_Transform;
         public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public Component GetComponent(string type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
         public void GetComponents(Type type, List<Component> results) => m_GameObject.GetComponents(type, results);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type) => m_GameObject.GetComponentInChildren(type);
-        public Component GetComponentInChildren(Type type, bool includeInactive) => m_GameObject.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(List<T> results) => m_GameObject.GetComponentsInChildren(results);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_GameObject.GetComponentsInChildren(includeInactive, results);
-        public Component[] GetComponentsInChildren(Type type) => m_GameObject.GetComponentsInChildren(type);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) => m_GameObject.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public Component GetComponentInParent(Type type) => m_GameObject.GetComponentInParent(type);
-        public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive) => m_GameObject.GetComponentsInParent<T>(includeInactive);
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
-        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
     }
 
     public class Behaviour : Component
@@ -322,7 +295,6 @@ namespace UnityEngine
         internal bool m_Awoken, m_Started, m_EnabledState, m_StartQueued;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
         internal readonly List<Invoker> m_Invokes = new List<Invoker>();
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -348,10 +320,6 @@ namespace UnityEngine
             return co;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in m_Coroutines.ToArray()) if (co.m_Root == routine) co.Stop();
-        }
         public void StopCoroutine(string methodName)
         {
             foreach (var co in m_Coroutines.ToArray()) if (co.m_MethodName == methodName) co.Stop();
@@ -365,10 +333,8 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => m_Invokes.Add(new Invoker(methodName, Time.time + time, repeatRate));
         public void CancelInvoke() => m_Invokes.Clear();
         public void CancelInvoke(string methodName) => m_Invokes.RemoveAll(i => i.method == methodName);
-        public bool IsInvoking() => m_Invokes.Count > 0;
         public bool IsInvoking(string methodName) => m_Invokes.Any(i => i.method == methodName);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     internal sealed class Invoker
@@ -379,7 +345,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -416,8 +381,6 @@ namespace UnityEngine
             try { return m.Invoke(target, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
         }
-
-        public static bool Has(object target, string name) => Find(target.GetType(), name, 0) != null;
 
         public static bool Send(MonoBehaviour mb, string name, object value)
         {

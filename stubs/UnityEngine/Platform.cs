@@ -1,5 +1,5 @@
 // Stand-in for Unity's platform services (UnityEngine, UnityEngine.Profiling, UnityEngine.Assertions): Random, SystemInfo,
-// QualitySettings, Profiler, Android Java bridge (no Java here: calls answer defaults). Plain values, no device behind them.
+// QualitySettings, Profiler, Android Java bridge (reaches the stand-in class named as the Java class; none: calls answer defaults). Plain values, no device behind them.
 using System;
 using System.Collections.Generic;
 
@@ -7,8 +7,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random s_Random = new System.Random();
-        public static void InitState(int seed) => s_Random = new System.Random(seed);
+        static readonly System.Random s_Random = new System.Random();
         public static float value => (float)s_Random.NextDouble();
         public static int Range(int min, int max) => max <= min ? min : s_Random.Next(min, max);
         public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
@@ -20,19 +19,13 @@ namespace UnityEngine
         {
             get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
         }
-        public static Vector3 onUnitSphere => insideUnitSphere.normalized;
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 
     public static class SystemInfo
     {
         public static string deviceModel => "PC";
         public static string deviceUniqueIdentifier => Environment.MachineName;
-        public static string deviceName => Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
         public static int systemMemorySize => 4096;
-        public static int graphicsMemorySize => 1024;
-        public static int processorCount => Environment.ProcessorCount;
         public static bool supportsImageEffects => true;
         public static bool supportsRenderTextures => true;
         public static bool SupportsRenderTextureFormat(RenderTextureFormat format) => true;
@@ -43,18 +36,12 @@ namespace UnityEngine
         static int s_Level = 1;
         public static string[] names => new[] { "Low", "High" };
         public static int GetQualityLevel() => s_Level;
-        public static void SetQualityLevel(int index) => s_Level = index;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = index;
-        public static int vSyncCount { get; set; }
-        public static int antiAliasing { get; set; }
     }
 
     public static class RenderSettings
     {
         public static bool fog { get; set; }
-        public static Color fogColor { get; set; }
-        public static Color ambientLight { get; set; }
-        public static Material skybox { get; set; }
     }
 
     public static class Handheld
@@ -62,19 +49,88 @@ namespace UnityEngine
         public static void Vibrate() { }
     }
 
+    // The Java side is the stand-in .NET class named as the Java class (e.g. com.unity3d.player.UnityPlayer), reached by
+    // reflection; a Java class with no stand-in answers defaults.
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { ClassName = className; }
+        readonly Type m_Type;
+        readonly object m_Instance;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            ClassName = className;
+            m_Type = FindJavaType(className);
+            if (m_Type != null && !(this is AndroidJavaClass) && !(m_Type.IsAbstract && m_Type.IsSealed))
+                m_Instance = Activator.CreateInstance(m_Type, args);
+        }
+
+        AndroidJavaObject(object instance)
+        {
+            m_Instance = instance;
+            m_Type = instance.GetType();
+            ClassName = m_Type.FullName;
+        }
+
         internal string ClassName { get; }
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => default(T);
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => default(T);
-        public T Get<T>(string fieldName) => default(T);
-        public void Set<T>(string fieldName, T val) { }
-        public T GetStatic<T>(string fieldName) => default(T);
-        public void SetStatic<T>(string fieldName, T val) { }
+        public void Call(string methodName, params object[] args) => Invoke(m_Instance, methodName, args);
+        public T Call<T>(string methodName, params object[] args) => Wrap<T>(Invoke(m_Instance, methodName, args));
+        public void CallStatic(string methodName, params object[] args) => Invoke(null, methodName, args);
+        public T CallStatic<T>(string methodName, params object[] args) => Wrap<T>(Invoke(null, methodName, args));
+        public T Get<T>(string fieldName) => Wrap<T>(GetMember(m_Instance, fieldName));
+        public void Set<T>(string fieldName, T val) => SetMember(m_Instance, fieldName, val);
+        public T GetStatic<T>(string fieldName) => Wrap<T>(GetMember(null, fieldName));
+        public void SetStatic<T>(string fieldName, T val) => SetMember(null, fieldName, val);
         public void Dispose() { }
+
+        const System.Reflection.BindingFlags Public = System.Reflection.BindingFlags.Public;
+
+        static Type FindJavaType(string className)
+        {
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                var t = asm.GetType(className, false);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        static System.Reflection.BindingFlags Flags(object target) => Public | (target == null ? System.Reflection.BindingFlags.Static : System.Reflection.BindingFlags.Instance);
+
+        object Invoke(object target, string methodName, object[] args)
+        {
+            if (m_Type == null) return null;
+            args = args ?? new object[0];
+            foreach (var m in m_Type.GetMethods(Flags(target)))
+            {
+                if (m.Name != methodName || m.GetParameters().Length != args.Length) continue;
+                return m.Invoke(target, args);
+            }
+            return null;
+        }
+
+        object GetMember(object target, string name)
+        {
+            if (m_Type == null) return null;
+            var f = m_Type.GetField(name, Flags(target));
+            if (f != null) return f.GetValue(target);
+            var p = m_Type.GetProperty(name, Flags(target));
+            return p?.GetValue(target);
+        }
+
+        void SetMember(object target, string name, object value)
+        {
+            if (m_Type == null) return;
+            var f = m_Type.GetField(name, Flags(target));
+            if (f != null) { f.SetValue(target, value); return; }
+            m_Type.GetProperty(name, Flags(target))?.SetValue(target, value);
+        }
+
+        static T Wrap<T>(object value)
+        {
+            if (value == null) return default(T);
+            if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) && !(value is AndroidJavaObject)) return (T)(object)new AndroidJavaObject(value);
+            return (T)value;
+        }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
@@ -82,25 +138,16 @@ namespace UnityEngine
         public AndroidJavaClass(string className) : base(className) { }
     }
 
-    public class AndroidJavaProxy
-    {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
-    }
 }
 
 namespace UnityEngine.Profiling
 {
     public static class Profiler
     {
-        public static bool enabled { get; set; }
         public static uint usedHeapSize => (uint)GC.GetTotalMemory(false);
-        public static long usedHeapSizeLong => GC.GetTotalMemory(false);
         public static long GetMonoUsedSize() => GC.GetTotalMemory(false);
         public static long GetMonoHeapSize() => GC.GetGCMemoryInfo().HeapSizeBytes;
         public static long GetRuntimeMemorySize(Object o) => o is Texture t ? (long)t.width * t.height * 4 : 0;
-        public static void BeginSample(string name) { }
-        public static void EndSample() { }
     }
 }
 
@@ -134,19 +181,12 @@ namespace UnityEngine.AI
         public bool updatePosition { get; set; } = true;
         public bool autoBraking { get; set; } = true;
         public bool isStopped { get; set; }
-        public int avoidancePriority { get; set; } = 50;
         public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-        public bool isOnNavMesh => true;
-        public bool hasPath => m_HasPath;
-        public bool pathPending => false;
         public Vector3 destination { get => m_Destination; set => SetDestination(value); }
         public Vector3 velocity { get; set; }
         public float remainingDistance { get { Advance(); return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
         public bool SetDestination(Vector3 target) { Advance(); m_Destination = target; m_HasPath = true; isStopped = false; return true; }
-        public void ResetPath() { Advance(); m_HasPath = false; }
         public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_HasPath = false; m_LastMove = Time.time; return true; }
-        public void Stop() => isStopped = true;
-        public void Resume() => isStopped = false;
 
         // Moves by the time passed since the last look.
         void Advance()

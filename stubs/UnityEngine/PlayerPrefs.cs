@@ -7,10 +7,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
-    }
 
     public static class PlayerPrefs
     {
@@ -91,11 +87,9 @@ namespace UnityEngine
         public static int GetInt(string key) => Get(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
         public static float GetFloat(string key) => Get(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static bool HasKey(string key) { lock (s_Lock) return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (s_Lock) Values.Remove(key); }
-        public static void DeleteAll() { lock (s_Lock) Values.Clear(); }
     }
 }

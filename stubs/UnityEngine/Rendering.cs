@@ -20,18 +20,14 @@ namespace UnityEngine
             }
         }
         public static Camera[] allCameras { get { s_Cameras.RemoveAll(c => c.m_Destroyed); return s_Cameras.FindAll(c => c.isActiveAndEnabled).ToArray(); } }
-        public static int allCamerasCount => allCameras.Length;
 
         public float fieldOfView { get; set; } = 60f;
         public float orthographicSize { get; set; } = 5f;
         public bool orthographic { get; set; }
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public float aspect { get; set; } = (float)Screen.width / Screen.height;
         public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
         public int pixelWidth => (int)pixelRect.width;
@@ -64,20 +60,12 @@ namespace UnityEngine
             Rect pr = pixelRect;
             return new Vector3((s.x - pr.x) / pr.width, (s.y - pr.y) / pr.height, s.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Rect pr = pixelRect;
-            return ScreenToWorldPoint(new Vector3(pr.x + position.x * pr.width, pr.y + position.y * pr.height, position.z));
-        }
-        public Vector3 ScreenToViewportPoint(Vector3 position) { Rect pr = pixelRect; return new Vector3((position.x - pr.x) / pr.width, (position.y - pr.y) / pr.height, position.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 position) { Rect pr = pixelRect; return new Vector3(pr.x + position.x * pr.width, pr.y + position.y * pr.height, position.z); }
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 origin = orthographic ? ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)) : transform.position;
             Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, farClipPlane));
             return new Ray(origin, far - origin);
         }
-        public void Render() { }
     }
 
     public struct Ray
@@ -93,10 +81,8 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static float dpi => 96f;
         public static bool fullScreen { get; set; }
         public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
@@ -111,8 +97,5 @@ namespace UnityEngine
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer, format);
         public static void ReleaseTemporary(RenderTexture temp) { }
         public void DiscardContents() { }
-        public static RenderTexture active { get; set; }
-        public bool Create() => true;
-        public void Release() { }
     }
 }

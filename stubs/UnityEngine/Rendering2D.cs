@@ -18,23 +18,11 @@ namespace UnityEngine
     {
         Material[] m_Materials = new Material[0];
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = value != null ? new[] { value } : new Material[0]; }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
         public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
         public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
-    }
-
-    public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class ParticleSystemRenderer : Renderer
@@ -49,32 +37,16 @@ namespace UnityEngine
         bool m_Paused;
         public float duration { get; set; } = 5f;
         public bool loop { get; set; } = true;
-        public bool playOnAwake { get; set; } = true;
         public float startDelay { get; set; }
         public float startLifetime { get; set; } = 5f;
-        public float startSpeed { get; set; } = 5f;
-        public float startSize { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public float playbackSpeed { get; set; } = 1f;
         public int maxParticles { get; set; } = 1000;
         public ParticleSystemSimulationSpace simulationSpace { get; set; }
-        public int particleCount => isPlaying ? 1 : 0;
-        public float time => m_PlayStart < 0f ? 0f : Time.time - m_PlayStart;
         public bool isPlaying => m_PlayStart >= 0f && !m_Paused && (loop || Time.time - m_PlayStart < startDelay + duration + startLifetime);
-        public bool isStopped => !isPlaying && !m_Paused;
-        public bool isPaused => m_Paused;
-        public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren) => isPlaying;
-        public void Play() => Play(true);
         public void Play(bool withChildren) { m_PlayStart = Time.time; m_Paused = false; if (withChildren) ForChildren(p => p.Play(false)); }
-        public void Stop() => Stop(true);
         public void Stop(bool withChildren) { m_PlayStart = -1f; m_Paused = false; if (withChildren) ForChildren(p => p.Stop(false)); }
-        public void Pause() => Pause(true);
         public void Pause(bool withChildren) { m_Paused = true; if (withChildren) ForChildren(p => p.Pause(false)); }
-        public void Clear() => Clear(true);
         public void Clear(bool withChildren) { }
-        public void Simulate(float t) { }
-        public void Simulate(float t, bool withChildren, bool restart) { }
         void ForChildren(Action<ParticleSystem> a)
         {
             foreach (var p in gameObject.GetComponentsInChildren<ParticleSystem>(true)) if (p != this) a(p);
@@ -83,14 +55,6 @@ namespace UnityEngine
 
     public sealed class Projector : Behaviour
     {
-        public Material material { get; set; }
-        public float nearClipPlane { get; set; } = 0.1f;
-        public float farClipPlane { get; set; } = 100f;
-        public float fieldOfView { get; set; } = 60f;
-        public float aspectRatio { get; set; } = 1f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 10f;
-        public int ignoreLayers { get; set; }
     }
 
     public sealed class Skybox : Behaviour
@@ -102,30 +66,18 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public float planeDistance { get; set; } = 100f;
-        public float scaleFactor { get; set; } = 1f;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool overrideSorting { get; set; }
-        public bool pixelPerfect { get; set; }
-        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
-        public Canvas rootCanvas { get { Canvas c = this; for (var t = transform.parent; t != null; t = t.parent) { var p = t.GetComponent<Canvas>(); if (p != null) c = p; } return c; } }
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
         public string[] fontNames { get; set; } = new string[0];
-        public bool dynamic => true;
         public int fontSize { get; set; } = 16;
         public Material material { get; set; }
         public static string[] GetOSInstalledFontNames() => new[] { "Arial" };
         public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { fontNames = new[] { fontname }, fontSize = size };
-        public bool HasCharacter(char c) => true;
         public void RequestCharactersInTexture(string characters) { }
-        public void RequestCharactersInTexture(string characters, int size) { }
         public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
         // Fixed-width glyphs: every character is as wide as half the font size.
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
@@ -134,8 +86,6 @@ namespace UnityEngine
             info = new CharacterInfo { index = ch, size = s, style = style, advance = Math.Max(1, s / 2) };
             return true;
         }
-        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) => GetCharacterInfo(ch, out info, size, FontStyle.Normal);
-        public bool GetCharacterInfo(char ch, out CharacterInfo info) => GetCharacterInfo(ch, out info, 0, FontStyle.Normal);
     }
 
     public struct CharacterInfo
@@ -144,8 +94,6 @@ namespace UnityEngine
         public int size;
         public FontStyle style;
         public int advance { get; set; }
-        public int glyphWidth => advance;
-        public int glyphHeight => size;
     }
 
     [Serializable]
@@ -163,9 +111,7 @@ namespace UnityEngine
     {
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
         public IList<UIVertex> verts => m_Verts;
-        public int vertexCount => m_Verts.Count;
         public int characterCount { get; private set; }
-        public int characterCountVisible => characterCount;
         public int lineCount { get; private set; }
         public bool Populate(string str, TextGenerationSettings settings)
         {
@@ -195,7 +141,6 @@ namespace UnityEngine
             return max;
         }
         public float GetPreferredHeight(string str, TextGenerationSettings settings) => (str ?? "").Split('\n').Length * settings.fontSize * settings.lineSpacing;
-        public void Invalidate() { m_Verts.Clear(); }
     }
 
     public struct TextGenerationSettings
@@ -204,19 +149,12 @@ namespace UnityEngine
         public Color color;
         public int fontSize;
         public float lineSpacing;
-        public bool richText;
         public float scaleFactor;
-        public FontStyle fontStyle;
         public TextAnchor textAnchor;
-        public bool alignByGeometry;
-        public bool resizeTextForBestFit;
-        public int resizeTextMinSize, resizeTextMaxSize;
-        public bool updateBounds;
-        public VerticalWrapMode verticalOverflow;
+        public int resizeTextMaxSize;
         public HorizontalWrapMode horizontalOverflow;
         public Vector2 generationExtents;
         public Vector2 pivot;
-        public bool generateOutOfBounds;
     }
 
     [Serializable]
@@ -224,14 +162,10 @@ namespace UnityEngine
     {
         public int left, right, top, bottom;
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int horizontal => left + right;
-        public int vertical => top + bottom;
     }
 
     public interface ICanvasRaycastFilter
     {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
     }
 
     public static class RectTransformUtility
@@ -257,7 +191,6 @@ namespace UnityEngine
         }
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
             => ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local) && rect.rect.Contains(local);
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam != null ? (Vector2)cam.WorldToScreenPoint(worldPoint) : new Vector2(worldPoint.x, worldPoint.y);
     }
 
     public static class Gizmos
@@ -265,7 +198,6 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
     public static class GL
@@ -275,20 +207,16 @@ namespace UnityEngine
         public static void End() { }
         public static void Color(Color c) { }
         public static void Vertex3(float x, float y, float z) { }
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
     }
 
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
     }
 
     public static class GUI
     {
         public static bool Button(Rect position, string text) => false;
-        public static void Label(Rect position, string text) { }
     }
 }

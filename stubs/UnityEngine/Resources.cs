@@ -28,7 +28,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
@@ -51,13 +50,6 @@ namespace UnityEngine
         public static void UnloadAsset(Object assetToUnload)
         {
             foreach (var kv in s_Cache.Where(kv => ReferenceEquals(kv.Value, assetToUnload)).ToList()) s_Cache.Remove(kv.Key);
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
 
         internal static void ClearCache() => s_Cache.Clear();

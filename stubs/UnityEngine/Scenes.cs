@@ -15,7 +15,6 @@ namespace UnityEngine
         bool m_AllowSceneActivation = true;
         public bool isDone => m_IsDone;
         public float progress => m_Progress;
-        public int priority { get; set; }
         public bool allowSceneActivation
         {
             get => m_AllowSceneActivation;
@@ -36,9 +35,6 @@ namespace UnityEngine.SceneManagement
         internal string m_Name;
         public string name => m_Name ?? "";
         public int buildIndex => m_Index;
-        public bool isLoaded => m_Name != null;
-        public bool IsValid() => m_Name != null;
-        public GameObject[] GetRootGameObjects() => GameObject.s_Live.Where(g => g.m_Transform.m_Parent == null && !g.m_IsAsset).ToArray();
         public static bool operator ==(Scene a, Scene b) => a.m_Index == b.m_Index && a.m_Name == b.m_Name;
         public static bool operator !=(Scene a, Scene b) => !(a == b);
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -57,7 +53,6 @@ namespace UnityEngine.SceneManagement
             s_Scenes.RemoveAll(p => p.Key == name);
             s_Scenes.Add(new KeyValuePair<string, Type>(name, rootClass));
         }
-        public static void Clear() => s_Scenes.Clear();
         internal static int IndexOf(string name) => s_Scenes.FindIndex(p => p.Key == name);
     }
 
@@ -65,8 +60,6 @@ namespace UnityEngine.SceneManagement
     {
         static Scene s_Active = new Scene { m_Index = -1, m_Name = "" };
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => SceneTable.s_Scenes.Count;
 
         internal static void ResetState() => s_Active = new Scene { m_Index = -1, m_Name = "" };
 
@@ -74,15 +67,12 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>Loads at the end of the current frame, as Unity does.</summary>
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             Resolve(sceneName);
             EngineLoop.s_PendingSceneLoad = () => Load(sceneName, mode);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             Resolve(sceneName);

@@ -22,7 +22,6 @@ namespace UnityEngine
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             m_Url = url;
@@ -68,12 +67,8 @@ namespace UnityEngine
 
         public override bool keepWaiting => !m_Done;
         public bool isDone => m_Done;
-        public string url => m_Url;
-        public float progress => m_Done ? 1f : 0f;
-        public float uploadProgress => m_Done ? 1f : 0f;
         public string error => m_Done ? m_Error : null;
         public byte[] bytes => m_Done ? m_Bytes : new byte[0];
-        public int bytesDownloaded => bytes.Length;
         public string text => m_Done ? Encoding.UTF8.GetString(m_Bytes) : "";
         public Dictionary<string, string> responseHeaders => m_Done ? m_Headers : new Dictionary<string, string>();
         public void Dispose() { }
@@ -93,7 +88,6 @@ namespace UnityEngine
             }
             return sb.ToString();
         }
-        public static string UnEscapeURL(string s) => s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' '));
     }
 
     public class WWWForm
@@ -110,9 +104,6 @@ namespace UnityEngine
         {
             m_Names.Add(fieldName); m_Values.Add(e.GetBytes(value ?? "")); m_FileNames.Add(null); m_Types.Add("text/plain; charset=\"utf-8\"");
         }
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents) => AddBinaryData(fieldName, contents, null, null);
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) => AddBinaryData(fieldName, contents, fileName, null);
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
         {
             m_ContainsFiles = true;
