@@ -53,6 +53,23 @@ namespace UnityEngine
         }
     }
 
+    // Vertex data only; nothing draws it.
+    public sealed class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public Color32[] colors32 { get; set; } = new Color32[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public int[] triangles { get; set; } = new int[0];
+        public int vertexCount => vertices.Length;
+        public void Clear() { vertices = new Vector3[0]; colors32 = new Color32[0]; uv = new Vector2[0]; triangles = new int[0]; }
+    }
+
+    public sealed class CanvasRenderer : Component
+    {
+        public Mesh mesh { get; private set; }
+        public void SetMesh(Mesh mesh) => this.mesh = mesh;
+    }
+
     public sealed class Projector : Behaviour
     {
     }
