@@ -39,6 +39,8 @@ namespace UnityEngine
 
         internal static Stopwatch s_Clock = Stopwatch.StartNew();
         static double s_LastFrameClock;
+        static float s_FixedAccumulator;
+        const float FixedDeltaTime = 0.02f;
         internal static float s_LevelLoadTime;
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
@@ -56,6 +58,7 @@ namespace UnityEngine
             {
                 AdvanceTime();
                 RunStarts();
+                RunFixedUpdates();
                 foreach (var mb in s_Behaviours.ToArray())
                     if (mb.m_EnabledState && mb.m_Started && !mb.m_Destroyed) Messages.Call(mb, "Update");
                 foreach (var c in s_Ticks.ToArray())
@@ -89,6 +92,7 @@ namespace UnityEngine
             s_LevelLoadTime = 0f;
             s_Clock = Stopwatch.StartNew();
             s_LastFrameClock = 0;
+            s_FixedAccumulator = 0f;
             Application.QuitRequested = false;
             Resources.ClearCache();
             SceneManager.ResetState();
@@ -111,6 +115,21 @@ namespace UnityEngine
             Time.s_DeltaTime = dt * Time.timeScale;
             Time.s_Time += Time.s_DeltaTime;
             Time.s_SmoothDeltaTime = Time.s_SmoothDeltaTime == 0f ? Time.s_DeltaTime : Time.s_SmoothDeltaTime * 0.8f + Time.s_DeltaTime * 0.2f;
+        }
+
+        // FixedUpdate as many times as whole fixed steps fit in the scaled time passed (Time.deltaTime is the fixed step meanwhile).
+        static void RunFixedUpdates()
+        {
+            s_FixedAccumulator += Time.s_DeltaTime;
+            float frameDelta = Time.s_DeltaTime;
+            Time.s_DeltaTime = FixedDeltaTime;
+            while (s_FixedAccumulator >= FixedDeltaTime)
+            {
+                s_FixedAccumulator -= FixedDeltaTime;
+                foreach (var mb in s_Behaviours.ToArray())
+                    if (mb.m_EnabledState && mb.m_Started && !mb.m_Destroyed) Messages.Call(mb, "FixedUpdate");
+            }
+            Time.s_DeltaTime = frameDelta;
         }
 
         static void RunStarts()

@@ -105,6 +105,8 @@ namespace UnityEngine.SceneManagement
             EngineLoop.s_LevelLoadTime = Time.time;
             var sceneObject = new GameObject(name);
             if (root != null) sceneObject.AddComponent(root);
+            foreach (var mb in EngineLoop.LiveBehaviours())
+                if (mb.m_GameObject.activeInHierarchy) Messages.Send(mb, "OnLevelWasLoaded", s_Active.buildIndex);
             sceneLoaded?.Invoke(s_Active, mode);
         }
 
