@@ -50,7 +50,7 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         static LogCallback s_LogCallback;
-        static string s_PersistentDataPath;
+        static string s_CreatedDataPath;
 
         /// <summary>Set by Quit(); the start stops running frames when it is set (stand-in only).</summary>
         public static bool QuitRequested;
@@ -71,13 +71,10 @@ namespace UnityEngine
         {
             get
             {
-                if (s_PersistentDataPath == null)
-                {
-                    string env = Environment.GetEnvironmentVariable("PROJECTRPG_DATA_PATH");
-                    s_PersistentDataPath = string.IsNullOrEmpty(env) ? Path.Combine(Path.GetTempPath(), "ProjectRpg") : env;
-                    Directory.CreateDirectory(s_PersistentDataPath);
-                }
-                return s_PersistentDataPath;
+                string env = Environment.GetEnvironmentVariable("PROJECTRPG_DATA_PATH");
+                string path = string.IsNullOrEmpty(env) ? Path.Combine(Path.GetTempPath(), "ProjectRpg") : env;
+                if (path != s_CreatedDataPath) { Directory.CreateDirectory(path); s_CreatedDataPath = path; }
+                return path;
             }
         }
 

@@ -71,7 +71,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsAssignableFrom(typeof(GameObject))) result.Add(go);
                 foreach (var c in go.m_Components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) result.Add(c);
+                    if (type.IsInstanceOfType(c)) result.Add(c);
             }
             return result.ToArray();
         }
@@ -121,6 +121,9 @@ namespace UnityEngine
                 return p == null ? !m_IsAsset : p.gameObject.activeInHierarchy;
             }
         }
+
+        // Active itself and all its parents; a template counts as in the scene here (for searches on loaded prefabs).
+        internal bool ActiveInTree => !m_Destroyed && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.ActiveInTree);
 
         public void SetActive(bool value)
         {
@@ -175,7 +178,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy && !m_IsAsset) return null;
+            if (!includeInactive && !ActiveInTree) return null;
             var c = GetComponent(type);
             if (c != null) return c;
             foreach (var child in m_Transform.m_Children.ToArray())
@@ -193,7 +196,7 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             var list = new List<Component>();
-            CollectInChildren(type, includeInactive, list);
+            if (includeInactive || ActiveInTree) CollectInChildren(type, includeInactive, list);
             return list.ToArray();
         }
         void CollectInChildren(Type type, bool includeInactive, List<Component> list)
