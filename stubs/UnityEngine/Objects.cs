@@ -102,12 +102,6 @@ namespace UnityEngine
             s_Live.Add(this);
             foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
-        internal static GameObject CreateAsset(string name)
-        {
-            var go = new GameObject(name);
-            go.m_IsAsset = true;
-            return go;
-        }
 
         public Transform transform => m_Transform;
         public GameObject gameObject => this;

@@ -1,5 +1,6 @@
 // Stand-in for Unity's scene management (UnityEngine.SceneManagement, UnityEngine.AsyncOperation): scenes come from the
-// stand-in's own SceneTable; loading one destroys the roots not kept by DontDestroyOnLoad and creates the scene's root object.
+// stand-in's own SceneTable; loading one destroys the roots not kept by DontDestroyOnLoad and creates the scene's main camera
+// and root object.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,6 +104,8 @@ namespace UnityEngine.SceneManagement
                     if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad && !go.m_IsAsset) EngineLoop.DestroyNow(go);
             s_Active = new Scene { m_Index = SceneTable.IndexOf(name), m_Name = name };
             EngineLoop.s_LevelLoadTime = Time.time;
+            // every scene holds a main camera, as a new Unity scene does
+            new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
             var sceneObject = new GameObject(name);
             if (root != null) sceneObject.AddComponent(root);
             foreach (var mb in EngineLoop.LiveBehaviours())
