@@ -64,7 +64,6 @@ namespace UnityEngine
                 foreach (var c in s_Ticks.ToArray())
                     if (!c.m_Destroyed && c.m_GameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)) ((IEngineTick)c).Tick();
                 RunInvokes();
-                RunStarts();
                 StepCoroutines(false);
                 foreach (var mb in s_Behaviours.ToArray())
                     if (mb.m_EnabledState && mb.m_Started && !mb.m_Destroyed) Messages.Call(mb, "LateUpdate");

@@ -15,7 +15,7 @@ namespace UnityEngine
         Quaternion m_LocalRotation = Quaternion.identity;
         Vector3 m_LocalScale = Vector3.one;
 
-        internal virtual void TakeOver(Transform old)
+        internal void TakeOver(Transform old)
         {
             m_GameObject = old.m_GameObject;
             m_Parent = old.m_Parent;
@@ -182,11 +182,6 @@ namespace UnityEngine
         {
             GetLocalCorners(corners);
             for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
-        }
-
-        internal override void TakeOver(Transform old)
-        {
-            base.TakeOver(old);
         }
     }
 }
