@@ -95,7 +95,10 @@ namespace UnityEngine
             lock (s_TypesByName)
             {
                 if (s_TypesByName.TryGetValue(key, out var found)) return found;
-                var assemblies = AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name == "ProjectRpg" ? 0 : a == typeof(Object).Assembly ? 1 : 2);
+                string standIn = typeof(Object).Assembly.GetName().Name;
+                var assemblies = AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == standIn))
+                    .OrderBy(a => a.GetName().Name == "ProjectRpg" ? 0 : a == typeof(Object).Assembly ? 1 : 2);
                 foreach (var asm in assemblies)
                 {
                     Type[] types;
