@@ -89,12 +89,10 @@ namespace UnityEngine
         public static void OpenURL(string url) => Console.Out.WriteLine("OpenURL: " + url);
 
         public static void RegisterLogCallback(LogCallback handler) => s_LogCallback = handler;
-        public static event LogCallback logMessageReceived;
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             s_LogCallback?.Invoke(condition, stackTrace, type);
-            logMessageReceived?.Invoke(condition, stackTrace, type);
         }
     }
 }

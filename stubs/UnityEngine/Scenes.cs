@@ -21,8 +21,7 @@ namespace UnityEngine
             get => m_AllowSceneActivation;
             set { m_AllowSceneActivation = value; if (value && m_Progress >= 0.9f && !m_IsDone) { EngineLoop.s_PendingSceneLoad = m_OnActivate; } }
         }
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { m_IsDone = true; m_Progress = 1f; completed?.Invoke(this); }
+        internal void Complete() { m_IsDone = true; m_Progress = 1f; }
     }
 }
 
@@ -60,7 +59,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static Scene s_Active = new Scene { m_Index = -1, m_Name = "" };
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         internal static void ResetState() => s_Active = new Scene { m_Index = -1, m_Name = "" };
 
@@ -110,7 +108,6 @@ namespace UnityEngine.SceneManagement
             if (root != null) sceneObject.AddComponent(root);
             foreach (var mb in EngineLoop.LiveBehaviours())
                 if (mb.m_GameObject.activeInHierarchy) Messages.Send(mb, "OnLevelWasLoaded", s_Active.buildIndex);
-            sceneLoaded?.Invoke(s_Active, mode);
         }
 
         /// <summary>Makes the named scene current at once (the start uses it for its first scene).</summary>
