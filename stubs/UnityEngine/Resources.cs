@@ -28,7 +28,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
@@ -51,13 +50,6 @@ namespace UnityEngine
         public static void UnloadAsset(Object assetToUnload)
         {
             foreach (var kv in s_Cache.Where(kv => ReferenceEquals(kv.Value, assetToUnload)).ToList()) s_Cache.Remove(kv.Key);
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
 
         internal static void ClearCache() => s_Cache.Clear();
@@ -103,7 +95,10 @@ namespace UnityEngine
             lock (s_TypesByName)
             {
                 if (s_TypesByName.TryGetValue(key, out var found)) return found;
-                var assemblies = AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name == "ProjectRpg" ? 0 : a == typeof(Object).Assembly ? 1 : 2);
+                string standIn = typeof(Object).Assembly.GetName().Name;
+                var assemblies = AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == standIn))
+                    .OrderBy(a => a.GetName().Name == "ProjectRpg" ? 0 : a == typeof(Object).Assembly ? 1 : 2);
                 foreach (var asm in assemblies)
                 {
                     Type[] types;
