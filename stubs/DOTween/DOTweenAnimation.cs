@@ -33,6 +33,15 @@ namespace DG.Tweening
             CreateTween();
         }
 
+        private void OnDestroy()
+        {
+            if (tween != null)
+            {
+                tween.Kill();
+                tween = null;
+            }
+        }
+
         /// <summary>Builds the tween anew from the current settings, killing the one before it.</summary>
         public void CreateTween()
         {
