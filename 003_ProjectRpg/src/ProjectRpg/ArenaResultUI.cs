@@ -114,7 +114,7 @@ namespace ProjectRpg
             {
                 foreach (PkItemInfo itemInfo in pkResEndArenaMatch.WinRewardInfoList)
                 {
-                    if (itemInfo.ItemType == (int)ItemType.ARENA_HONOR_POINT)
+                    if (itemInfo.ItemType == (int)ItemType.HonorPoint)
                     {
                         m_arenaMyInfoUI.GainHonorPoint.text = string.Format("+{0}", itemInfo.Amount);
                         break;

@@ -35,7 +35,7 @@ namespace ProjectRpg
 		{
 			// The tooltip is set before the None check, so it is set even for an empty slot.
 			TooltipUtil.SetTooltip(gameObject, ItemType.AwakenMaterial, (int)id);
-			if( AwakenMaterialID.AwakenMatrialNone == id)
+			if( AwakenMaterialID.None == id)
 			{
 				ResetUI();
 				return;

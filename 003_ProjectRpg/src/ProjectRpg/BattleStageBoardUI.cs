@@ -39,7 +39,7 @@ namespace ProjectRpg
         {
             // Both lookups must succeed; on a missing dungeon or world nothing is set, so texts
             // and wave values keep whatever they held before.
-            int dungeonID = Singleton<BattleInfo>.Instance.DungeonID;
+            DungeonID dungeonID = Singleton<BattleInfo>.Instance.DungeonID;
             DungeonData dungeonData = Singleton<GameData>.Instance.GetDungeonData(dungeonID);
 
             if (dungeonData == null)

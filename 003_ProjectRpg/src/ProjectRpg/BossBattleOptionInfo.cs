@@ -170,7 +170,7 @@ namespace ProjectRpg {
 		/// <returns>저장 키</returns>
 		private string GetKey(WorldID worldID) {
 			// An empty key signals that there is nothing to load.
-			if (WorldID.none == worldID)
+			if (WorldID.None == worldID)
 				return String.Empty;
 
 			return GetKey(Singleton<GameData>.Instance.GetWorldData(worldID));

@@ -113,7 +113,7 @@ namespace ProjectRpg
 		{
 			if (m_setItemMark != null)
 			{
-				if (Data != null && Data.SetItemID != SetItemID.Invalid)
+				if (Data != null && Data.SetItemID != SetItemID.None)
 				{
 					m_setItemMark.gameObject.SetActive(true);
 

@@ -81,7 +81,7 @@ namespace ProjectRpg
             SkillResourceData skillResource = Singleton<GameData>.Instance.GetSkillResourceData(skillData.Id);
             ModelData modelData = Singleton<GameData>.Instance.GetModelData(characterInfo.CharacterData.ModelDataID);
             // Earth is the element used for the icon when the model data is missing.
-            ElementalType elementalType = modelData == null ? ElementalType.Earth : modelData.Elemental;
+            ElementalType elementalType = modelData == null ? ElementalType.None : modelData.Elemental;
             m_leaderSkillIcon.texture = Singleton<GameData>.Instance.GetSkillIcon(skillResource, elementalType);
 
             // 던전에 적합한 리더 스킬인지 체크

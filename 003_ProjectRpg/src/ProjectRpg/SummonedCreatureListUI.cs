@@ -26,7 +26,7 @@ namespace ProjectRpg
             {
                 if (null == smonData)
                     continue;
-                if (smonData.ID == SummonedCreatureID.NONE)
+                if (smonData.ID == SummonedCreatureID.None)
                     continue;
 
                 // Only these three creatures get a slot; any other ID is skipped, and a null item

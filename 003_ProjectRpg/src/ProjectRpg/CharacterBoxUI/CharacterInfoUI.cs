@@ -457,7 +457,7 @@ namespace ProjectRpg.CharacterBoxUI
                     var total = attr.CriticalChance + equipmentAttr.CriticalChance;
                     // Critical chance is capped at 100, so the bonus shows only what fits under
                     // the cap. Example: 85 base plus 30 from equipment shows +15 in the max color.
-                    var diffCritical = ((total <= 100) ? equipmentAttr.CriticalChance : (100 - attr.CriticalChance));
+                    var diffCritical = ((total <= 100) ? (int)equipmentAttr.CriticalChance : (100 - attr.CriticalChance));
 
                     // The max color is used when the total reaches 100 exactly or more.
                     m_criticalRateAddText.color = (total >= 100) ? m_addTextMaxColor : m_addTextNormalColor;
