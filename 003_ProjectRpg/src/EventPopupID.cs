@@ -1,0 +1,15 @@
+/// <summary>
+/// The shop event each event popup shows; its value is the event's ShopEventDataID, which
+/// GetEventNoticeInfo looks the event up by.
+/// </summary>
+public enum EventPopupID
+{
+    ID06 = (int)ShopEventDataID.SkillPackage,
+    ID07 = (int)ShopEventDataID.LegendMoonStonePackage,
+    ID10 = (int)ShopEventDataID.SpecialPackage1,
+    ID11 = (int)ShopEventDataID.SpecialPackage2,
+    IDQuest = (int)ShopEventDataID.PanelEvent,
+    IDStar5 = (int)ShopEventDataID.FiveStarPackage,
+    IDGrowth = (int)ShopEventDataID.GrowthPackage,
+    IDRubyGold = (int)ShopEventDataID.RubyGoldPackage,
+}
