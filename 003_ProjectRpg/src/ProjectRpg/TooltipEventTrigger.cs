@@ -1,6 +1,4 @@
-using TeamMercenary;
 using GameLogic;
-using ProtocolSerializer;
 
 using System.Collections;
 
