@@ -2615,7 +2615,7 @@ public class GameData : Singleton<GameData> {
 		return ResourceManager.LoadTexturePool(GameConstant.SlotIcon.GetRankSlotIcon(rank));
 	}
 
-	public Texture2D GetItemIcon(ItemType type, int itemID) {
+	public Texture2D GetItemIcon(ItemType type, int itemID = 0) {
 		switch(type) {
 			case ItemType.Gold:
 				return ResourceManager.LoadTexturePool("Icon_Common_Goods_Gold");

@@ -9,7 +9,7 @@ namespace ProjectRpg
     {
         public void SetDialog(QuestData data, ClientQuestState questState)
         {
-            Texture2D charImage = Singleton<GameData>.Instance.GetImage(data.OderNpcfile, ignoreCommonPath: false);
+            Texture2D charImage = Singleton<GameData>.Instance.GetImage(data.OderNpcfile);
             string charName = Singleton<GameData>.Instance.GetString(data.OderNpcname);
 
             string dialog;
