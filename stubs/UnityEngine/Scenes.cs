@@ -1,5 +1,6 @@
 // Stand-in for Unity's scene management (UnityEngine.SceneManagement, UnityEngine.AsyncOperation): scenes come from the
-// stand-in's own SceneTable; loading one destroys the roots not kept by DontDestroyOnLoad and creates the scene's root object.
+// stand-in's own SceneTable; loading one destroys the roots not kept by DontDestroyOnLoad and creates the scene's main camera
+// and root object.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,14 +16,12 @@ namespace UnityEngine
         bool m_AllowSceneActivation = true;
         public bool isDone => m_IsDone;
         public float progress => m_Progress;
-        public int priority { get; set; }
         public bool allowSceneActivation
         {
             get => m_AllowSceneActivation;
             set { m_AllowSceneActivation = value; if (value && m_Progress >= 0.9f && !m_IsDone) { EngineLoop.s_PendingSceneLoad = m_OnActivate; } }
         }
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { m_IsDone = true; m_Progress = 1f; completed?.Invoke(this); }
+        internal void Complete() { m_IsDone = true; m_Progress = 1f; }
     }
 }
 
@@ -36,9 +35,6 @@ namespace UnityEngine.SceneManagement
         internal string m_Name;
         public string name => m_Name ?? "";
         public int buildIndex => m_Index;
-        public bool isLoaded => m_Name != null;
-        public bool IsValid() => m_Name != null;
-        public GameObject[] GetRootGameObjects() => GameObject.s_Live.Where(g => g.m_Transform.m_Parent == null && !g.m_IsAsset).ToArray();
         public static bool operator ==(Scene a, Scene b) => a.m_Index == b.m_Index && a.m_Name == b.m_Name;
         public static bool operator !=(Scene a, Scene b) => !(a == b);
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -57,16 +53,12 @@ namespace UnityEngine.SceneManagement
             s_Scenes.RemoveAll(p => p.Key == name);
             s_Scenes.Add(new KeyValuePair<string, Type>(name, rootClass));
         }
-        public static void Clear() => s_Scenes.Clear();
         internal static int IndexOf(string name) => s_Scenes.FindIndex(p => p.Key == name);
     }
 
     public static class SceneManager
     {
         static Scene s_Active = new Scene { m_Index = -1, m_Name = "" };
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => SceneTable.s_Scenes.Count;
 
         internal static void ResetState() => s_Active = new Scene { m_Index = -1, m_Name = "" };
 
@@ -74,15 +66,12 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>Loads at the end of the current frame, as Unity does.</summary>
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             Resolve(sceneName);
             EngineLoop.s_PendingSceneLoad = () => Load(sceneName, mode);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             Resolve(sceneName);
@@ -113,9 +102,12 @@ namespace UnityEngine.SceneManagement
                     if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad && !go.m_IsAsset) EngineLoop.DestroyNow(go);
             s_Active = new Scene { m_Index = SceneTable.IndexOf(name), m_Name = name };
             EngineLoop.s_LevelLoadTime = Time.time;
+            // every scene holds a main camera, as a new Unity scene does
+            new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
             var sceneObject = new GameObject(name);
             if (root != null) sceneObject.AddComponent(root);
-            sceneLoaded?.Invoke(s_Active, mode);
+            foreach (var mb in EngineLoop.LiveBehaviours())
+                if (mb.m_GameObject.activeInHierarchy) Messages.Send(mb, "OnLevelWasLoaded", s_Active.buildIndex);
         }
 
         /// <summary>Makes the named scene current at once (the start uses it for its first scene).</summary>
