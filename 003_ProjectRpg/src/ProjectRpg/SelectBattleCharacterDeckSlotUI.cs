@@ -80,7 +80,7 @@ namespace ProjectRpg
             m_leaderSkillIcon.gameObject.SetActive(true);
             SkillResourceData skillResource = Singleton<GameData>.Instance.GetSkillResourceData(skillData.Id);
             ModelData modelData = Singleton<GameData>.Instance.GetModelData(characterInfo.CharacterData.ModelDataID);
-            // Earth is the element used for the icon when the model data is missing.
+            // No element is used for the icon when the model data is missing.
             ElementalType elementalType = modelData == null ? ElementalType.None : modelData.Elemental;
             m_leaderSkillIcon.texture = Singleton<GameData>.Instance.GetSkillIcon(skillResource, elementalType);
 
