@@ -303,6 +303,22 @@ namespace ProjectRpg
             SetRenderersEnabled(isShow);
         }
 
+        /// <summary>
+        /// Effects fixed to a village hero (children on the effect layer) show only with the high
+        /// graphics option.
+        /// </summary>
+        public void RefreshSfxInVillage()
+        {
+            bool isShowSfx = GlobalShaderParameter.IsHighGraphicOption;
+            foreach (Transform child in GetComponentsInChildren<Transform>(true))
+            {
+                if (child != transform && child.gameObject.layer == (int)GameLayer.Sfx)
+                {
+                    child.gameObject.SetActive(isShowSfx);
+                }
+            }
+        }
+
         public Transform GetHudDummy()
         {
             return m_hudDummy != null ? m_hudDummy : HeadDummy;

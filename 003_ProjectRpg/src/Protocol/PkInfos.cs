@@ -202,6 +202,12 @@ namespace Protocol
 		public long Uid;
 		[ProtoMember(6)]
 		public int Exp;
+		[ProtoMember(7)]
+		public bool IsLock;
+		[ProtoMember(8)]
+		public List<int> SkillLvList = new List<int>();
+		[ProtoMember(9)]
+		public List<PkEquipItemInfo> EquipItemList = new List<PkEquipItemInfo>();
 	}
 
 	[ProtoContract]
