@@ -102,14 +102,14 @@ namespace ProjectRpg
             // -1 means "not decided yet"; the content tutorial forces normal difficulty, otherwise
             // the level comes from the most recently played dungeon.
             int dungeonLevel = -1;
-            if (isCheckContentTutorial && ProjectRpg.Singleton<ScenarioManager>.Instance.ActiveContentTutorialID == ContentTutorialID.WorldClearReward)
+            if (isCheckContentTutorial && Singleton<ScenarioManager>.Instance.ActiveContentTutorialID == ContentTutorialID.WorldClearReward)
             {
                 dungeonLevel = 0;
             }
 
             if (dungeonLevel < 0)
             {
-                DungeonData data = ProjectRpg.Singleton<GameData>.Instance.GetDungeonData(ProjectRpg.Singleton<WorldInfoManager>.Instance.GetRecentPlayDungeonID());
+                DungeonData data = Singleton<GameData>.Instance.GetDungeonData(Singleton<WorldInfoManager>.Instance.GetRecentPlayDungeonID());
                 // With no recent dungeon, or one whose ID is None, it falls back to normal (0) and
                 // leaves SelectWorldID untouched.
                 if (data != null && data.ID != DungeonID.None)
@@ -117,7 +117,7 @@ namespace ProjectRpg
                     dungeonLevel = data.Level;
                     // The selected world is set before the world UIs initialize below, so their
                     // RefreshSelectMark shows the recent world as selected.
-                    ProjectRpg.Singleton<WorldInfoManager>.Instance.ScenarioWorld.SelectWorldID = data.WorldID;
+                    Singleton<WorldInfoManager>.Instance.ScenarioWorld.SelectWorldID = data.WorldID;
                 }
                 else
                 {
@@ -167,10 +167,10 @@ namespace ProjectRpg
             // This constant is read as a dungeon ID despite its name; zero or less means the
             // content isn't available yet, so the player gets a "preparing update" dialog instead
             // of the lock tooltip.
-            float unlockTime = ProjectRpg.Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GateOfDimensionUnlockTime);
+            float unlockTime = Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GateOfDimensionUnlockTime);
             if (unlockTime <= 0f)
             {
-                UIManager.Instance.OpenSystemDialog(ProjectRpg.Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupPreparingUpdate), null);
+                UIManager.Instance.OpenSystemDialog(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupPreparingUpdate), null);
                 return;
             }
 
@@ -190,10 +190,10 @@ namespace ProjectRpg
 
         public void OnClickCaveOfTrialButton()
         {
-            float unlockTime = ProjectRpg.Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.TrialCaveUnlockTime);
+            float unlockTime = Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.TrialCaveUnlockTime);
             if (unlockTime <= 0f)
             {
-                UIManager.Instance.OpenSystemDialog(ProjectRpg.Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupPreparingUpdate), null);
+                UIManager.Instance.OpenSystemDialog(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupPreparingUpdate), null);
                 return;
             }
 
@@ -253,7 +253,7 @@ namespace ProjectRpg
                 // The toggle has already flipped on by the time this handler runs, so it has to be
                 // turned back off by hand.
                 RevertDifficultyToggleState(1);
-                UIManager.Instance.OpenSystemDialog(ProjectRpg.Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupDifficultySelect), null);
+                UIManager.Instance.OpenSystemDialog(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupDifficultySelect), null);
             }
 
             m_levelOfDifficulty.DifficultyPopup.SetActive(false);
@@ -269,7 +269,7 @@ namespace ProjectRpg
             else
             {
                 RevertDifficultyToggleState(2);
-                UIManager.Instance.OpenSystemDialog(ProjectRpg.Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupDifficultySelect), null);
+                UIManager.Instance.OpenSystemDialog(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupDifficultySelect), null);
             }
 
             m_levelOfDifficulty.DifficultyPopup.SetActive(false);
@@ -408,14 +408,14 @@ namespace ProjectRpg
 
         void SetDungeonLevelText()
         {
-            m_levelOfDifficulty.Difficult.text = ProjectRpg.Singleton<GameData>.Instance.GetDungeonLevelString(m_dungeonLevel);
+            m_levelOfDifficulty.Difficult.text = Singleton<GameData>.Instance.GetDungeonLevelString(m_dungeonLevel);
         }
 
         bool CanSelectDungeonLevel(int dungeonLevel)
         {
             // A level unlocks when every world on the level below it is cleared, e.g. hell (2)
             // needs all of hard (1) cleared.
-            return ProjectRpg.Singleton<WorldInfoManager>.Instance.ScenarioWorld.IsClearAllWorldInLevel(dungeonLevel - 1);
+            return Singleton<WorldInfoManager>.Instance.ScenarioWorld.IsClearAllWorldInLevel(dungeonLevel - 1);
         }
 
         void RevertDifficultyToggleState(int dungeonLevel)
@@ -442,13 +442,13 @@ namespace ProjectRpg
             m_dimentionLockUI.SetActive(false);
             m_caveOfTrialLockUI.SetActive(false);
 
-            float unlockTime = ProjectRpg.Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GateOfDimensionUnlockTime);
+            float unlockTime = Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GateOfDimensionUnlockTime);
             if (unlockTime > 0f)
             {
                 // The float constant is cast to a DungeonID; the lock stays on until that dungeon
                 // has a state entry marked clear.
                 DungeonID unlockDungeonId = (DungeonID)unlockTime;
-                DungeonStateInfo dungeonStateInfo = ProjectRpg.Singleton<WorldInfoManager>.Instance.ScenarioWorld.GetDungeonStateInfo(unlockDungeonId);
+                DungeonStateInfo dungeonStateInfo = Singleton<WorldInfoManager>.Instance.ScenarioWorld.GetDungeonStateInfo(unlockDungeonId);
                 m_dimentionLockUI.SetActive(dungeonStateInfo == null || !dungeonStateInfo.IsClear);
             }
             else
@@ -456,11 +456,11 @@ namespace ProjectRpg
                 m_dimentionLockUI.SetActive(true);
             }
 
-            unlockTime = ProjectRpg.Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.TrialCaveUnlockTime);
+            unlockTime = Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.TrialCaveUnlockTime);
             if (unlockTime > 0f)
             {
-                DungeonID unlockDungeonId = (DungeonID)ProjectRpg.Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.TrialCaveUnlockTime);
-                DungeonStateInfo dungeonStateInfo = ProjectRpg.Singleton<WorldInfoManager>.Instance.ScenarioWorld.GetDungeonStateInfo(unlockDungeonId);
+                DungeonID unlockDungeonId = (DungeonID)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.TrialCaveUnlockTime);
+                DungeonStateInfo dungeonStateInfo = Singleton<WorldInfoManager>.Instance.ScenarioWorld.GetDungeonStateInfo(unlockDungeonId);
                 m_caveOfTrialLockUI.SetActive(dungeonStateInfo == null || !dungeonStateInfo.IsClear);
             }
             else
@@ -471,14 +471,14 @@ namespace ProjectRpg
             // The guild button root follows a global switch, while the lock reflects guild
             // membership; the two are independent.
             m_guildDungeonBtnRoot.SetActive(GlobalVariable.ActiveGuildDungeonContents.IsActive);
-            m_guildDungeonLockUI.SetActive(!ProjectRpg.Singleton<GuildManager>.Instance.IsJoinedGuild);
+            m_guildDungeonLockUI.SetActive(!Singleton<GuildManager>.Instance.IsJoinedGuild);
 
             // Tooltip text is assigned only on the first refresh of this instance.
             if (m_isSetLockTooltip == false)
             {
-                m_caveOfTrialLockUI.SetTooltipDesc(ProjectRpg.Singleton<GameData>.Instance.GetString(StringID.AchievementContentText08));
-                m_dimentionLockUI.SetTooltipDesc(ProjectRpg.Singleton<GameData>.Instance.GetString(StringID.AchievementContentText02));
-                m_guildDungeonLockUI.SetTooltipDesc(ProjectRpg.Singleton<GameData>.Instance.GetString(StringID.UiPopupGuildDungeonOpenConditionDesc));
+                m_caveOfTrialLockUI.SetTooltipDesc(Singleton<GameData>.Instance.GetString(StringID.AchievementContentText08));
+                m_dimentionLockUI.SetTooltipDesc(Singleton<GameData>.Instance.GetString(StringID.AchievementContentText02));
+                m_guildDungeonLockUI.SetTooltipDesc(Singleton<GameData>.Instance.GetString(StringID.UiPopupGuildDungeonOpenConditionDesc));
                 m_isSetLockTooltip = true;
             }
         }
@@ -489,7 +489,7 @@ namespace ProjectRpg
         /// </summary>
         void RefreshSelectMarkByDungeonLevelSelect()
         {
-            DungeonData dungeonData = ProjectRpg.Singleton<GameData>.Instance.GetDungeonData(ProjectRpg.Singleton<WorldInfoManager>.Instance.ScenarioWorld.GetRecentPlayDungeonID());
+            DungeonData dungeonData = Singleton<GameData>.Instance.GetDungeonData(Singleton<WorldInfoManager>.Instance.ScenarioWorld.GetRecentPlayDungeonID());
             if (dungeonData == null || dungeonData.ID == DungeonID.None)
             {
                 return;
@@ -502,7 +502,7 @@ namespace ProjectRpg
             // BattleWorld01 if not.
             if (m_dungeonLevel > dungeonData.Level)
             {
-                DungeonData maxdungeonData = ProjectRpg.Singleton<GameData>.Instance.GetDungeonData(ProjectRpg.Singleton<WorldInfoManager>.Instance.ScenarioWorld.MaxClearDungeonID);
+                DungeonData maxdungeonData = Singleton<GameData>.Instance.GetDungeonData(Singleton<WorldInfoManager>.Instance.ScenarioWorld.MaxClearDungeonID);
                 if (maxdungeonData == null || maxdungeonData.ID == DungeonID.None)
                 {
                     return;
