@@ -6,9 +6,10 @@ public static class SceneDefine
     public enum SceneIndex
     {
         /// <summary>
-        /// The scene the application closes into; it comes after the last SceneName scene. No
-        /// singleton is handed out while it is active.
+        /// The scene the application closes into. It is not among the built scenes, so no loaded
+        /// scene has its index (-1 is "no scene", so this is -2); while it were active no singleton
+        /// would be handed out.
         /// </summary>
-        Main = 7,
+        Main = -2,
     }
 }
