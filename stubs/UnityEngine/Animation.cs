@@ -6,14 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 
-    public class Motion : Object { }
-
-    public sealed class AnimationClip : Motion
+    public sealed class AnimationClip : Object
     {
         readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
         public float length { get; set; }
@@ -90,8 +85,6 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-        readonly Dictionary<int, int> m_Ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         readonly HashSet<int> m_Triggers = new HashSet<int>();
         int m_StateHash;
@@ -112,18 +105,12 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
 
-        public float GetFloat(int id) => m_Floats.TryGetValue(id, out var v) ? v : 0f;
-        public int GetInteger(int id) => m_Ints.TryGetValue(id, out var v) ? v : 0;
         public void SetBool(string name, bool value) => m_Bools[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => m_Bools[id] = value;
-        public bool GetBool(int id) => m_Bools.TryGetValue(id, out var v) && v;
         public void SetTrigger(string name) => m_Triggers.Add(StringToHash(name));
         public void SetTrigger(int id) => m_Triggers.Add(id);
         public void ResetTrigger(string name) => m_Triggers.Remove(StringToHash(name));
 
-        public void Play(string stateName) => Play(StringToHash(stateName), -1, 0f);
-        public void Play(string stateName, int layer) => Play(StringToHash(stateName), layer, 0f);
-        public void Play(int stateNameHash) => Play(stateNameHash, -1, 0f);
         public void Play(int stateNameHash, int layer, float normalizedTime) { m_StateHash = stateNameHash; m_StateStart = Time.time; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -137,8 +124,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public sealed class AnimationState
@@ -151,7 +136,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float length => clip != null ? clip.length : 0f;
         public bool enabled { get; set; }
-        public WrapMode wrapMode { get; set; }
     }
 
     // Legacy Animation: holds clips and which is playing; a clip ends after its length of scaled time.
@@ -161,14 +145,12 @@ namespace UnityEngine
         AnimationState m_Playing;
         float m_PlayStart;
         public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
         public AnimationState this[string name] => m_States.Find(s => s.name == name) ?? (clip != null && clip.name == name ? Add(name, clip) : null);
         AnimationState Add(string name, AnimationClip c) { var s = new AnimationState(name, c); m_States.Add(s); return s; }
         public void AddClip(AnimationClip c, string newName) { m_States.RemoveAll(s => s.name == newName); Add(newName, c); }
         public void RemoveClip(AnimationClip c) { m_States.RemoveAll(s => s.clip == c); if (clip == c) clip = null; }
         public bool Play() => clip != null && Play(clip.name);
-        public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
-        public bool Play(string animation, PlayMode mode)
+        public bool Play(string animation)
         {
             var s = this[animation];
             if (s == null) return false;
@@ -177,7 +159,7 @@ namespace UnityEngine
         }
         public void Rewind() { m_PlayStart = Time.time; }
         public void Sample() { }
-        public bool isPlaying => m_Playing != null && (m_Playing.wrapMode == WrapMode.Loop || wrapMode == WrapMode.Loop || Time.time - m_PlayStart < m_Playing.length / Mathf.Max(0.0001f, Mathf.Abs(m_Playing.speed)));
+        public bool isPlaying => m_Playing != null && (Time.time - m_PlayStart < m_Playing.length / Mathf.Max(0.0001f, Mathf.Abs(m_Playing.speed)));
         public bool IsPlaying(string name) => isPlaying && m_Playing.name == name;
         public IEnumerator GetEnumerator() => m_States.ToArray().GetEnumerator();
     }

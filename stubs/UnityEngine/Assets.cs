@@ -20,11 +20,10 @@ namespace UnityEngine
     public sealed class Texture2D : Texture
     {
         Color[] m_Pixels;
-        public TextureFormat format { get; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            this.width = width; this.height = height; format = textureFormat;
+            this.width = width; this.height = height; 
             m_Pixels = new Color[Math.Max(0, width * height)];
         }
         public Color GetPixel(int x, int y) => m_Pixels.Length == 0 ? Color.clear : m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
@@ -35,12 +34,7 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; internal set; }
-        public Rect rect { get; internal set; }
-        public Vector2 pivot { get; internal set; }
-        public float pixelsPerUnit { get; internal set; } = 100f;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-            => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture != null ? texture.name : "" };
     }
 
     public sealed class Shader : Object

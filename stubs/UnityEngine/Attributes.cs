@@ -19,12 +19,10 @@ namespace UnityEngine
     public abstract class PropertyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int samples { get; internal set; }
     }
 
     public sealed class AudioSource : Behaviour

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
         public static int frameCount => s_FrameCount;
         public static float timeScale { get; set; } = 1f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         /// <summary>Real seconds since start; with EngineLoop.FixedStep set, the simulated unscaled time instead.</summary>
         public static float realtimeSinceStartup => EngineLoop.FixedStep > 0f ? s_UnscaledTime : (float)EngineLoop.s_Clock.Elapsed.TotalSeconds;
     }
@@ -46,7 +45,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<Component> s_Ticks = new List<Component>();
         static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
-        static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> s_PendingDestroy = new List<Object>();
         internal static Action s_PendingSceneLoad;
         static bool s_InFrame;
 
@@ -106,7 +105,7 @@ namespace UnityEngine
                 double now = s_Clock.Elapsed.TotalSeconds;
                 dt = Time.s_FrameCount == 0 ? 0.02f : (float)(now - s_LastFrameClock);
                 s_LastFrameClock = now;
-                dt = Math.Min(dt, Time.maximumDeltaTime);
+                dt = Math.Min(dt, 1f / 3f); // Unity's default maximum delta time
             }
             Time.s_FrameCount++;
             Time.s_UnscaledDeltaTime = dt;
@@ -183,15 +182,12 @@ namespace UnityEngine
 
         static void RunDestroys()
         {
-            var due = s_PendingDestroy.Where(p => p.Value <= Time.time).ToList();
-            s_PendingDestroy.RemoveAll(p => p.Value <= Time.time);
-            foreach (var p in due) DestroyNow(p.Key);
+            var due = s_PendingDestroy.ToArray();
+            s_PendingDestroy.Clear();
+            foreach (var o in due) DestroyNow(o);
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
-        {
-            s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, t > 0f ? Time.time + t : float.NegativeInfinity));
-        }
+        internal static void ScheduleDestroy(Object obj) => s_PendingDestroy.Add(obj);
 
         // ---- lifecycle ----
         internal static void OnComponentAdded(Component c)

@@ -41,19 +41,13 @@ namespace UnityEngine
         // ---- creation and destruction ----
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
 
-        /// <summary>Destroys at the end of the frame (or after t seconds of scaled time).</summary>
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        /// <summary>Destroys at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
-            if (!IsAlive(obj)) return;
-            EngineLoop.ScheduleDestroy(obj, t);
+            if (IsAlive(obj)) EngineLoop.ScheduleDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineLoop.DestroyNow(obj);
+        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -158,13 +152,7 @@ namespace UnityEngine
             foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_Components) if (!c.m_Destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
         public void GetComponents(Type type, List<Component> results) { results.Clear(); results.AddRange(GetComponents(type)); }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
@@ -185,7 +173,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
         public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
@@ -199,30 +186,6 @@ namespace UnityEngine
             list.AddRange(GetComponents(type));
             foreach (var child in m_Transform.m_Children.ToArray()) child.gameObject.CollectInChildren(type, includeInactive, list);
         }
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-        public Component GetComponentInParent(Type type)
-        {
-            for (var t = m_Transform; t != null; t = t.m_Parent)
-            {
-                var c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var list = new List<T>();
-            for (var t = m_Transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
-        public bool CompareTag(string tag) => this.tag == tag;
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;
@@ -268,7 +231,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_GameObject.GetComponentsInChildren(includeInactive, results);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -306,12 +268,11 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Messages.Find(GetType(), methodName, value != null ? 1 : 0);
+            var m = Messages.Find(GetType(), methodName, 0);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var routine = (IEnumerator)m.Invoke(this, value != null ? new[] { value } : null);
+            var routine = (IEnumerator)m.Invoke(this, null);
             var co = StartCoroutine(routine);
             if (co != null) co.m_MethodName = methodName;
             return co;

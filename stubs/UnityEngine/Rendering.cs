@@ -19,7 +19,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras { get { s_Cameras.RemoveAll(c => c.m_Destroyed); return s_Cameras.FindAll(c => c.isActiveAndEnabled).ToArray(); } }
 
         public float fieldOfView { get; set; } = 60f;
         public float orthographicSize { get; set; } = 5f;
@@ -86,13 +85,11 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
-        public int depth { get; set; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.format = format; }
         public RenderTextureFormat format { get; set; }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer, format);
         public static void ReleaseTemporary(RenderTexture temp) { }

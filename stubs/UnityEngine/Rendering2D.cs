@@ -10,7 +10,6 @@ namespace UnityEngine
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
     public enum ParticleSystemSimulationSpace { Local, World, Custom }
     public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh, None }
 
@@ -60,14 +59,13 @@ namespace UnityEngine
         public Color32[] colors32 { get; set; } = new Color32[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public int[] triangles { get; set; } = new int[0];
-        public int vertexCount => vertices.Length;
         public void Clear() { vertices = new Vector3[0]; colors32 = new Color32[0]; uv = new Vector2[0]; triangles = new int[0]; }
     }
 
     public sealed class CanvasRenderer : Component
     {
-        public Mesh mesh { get; private set; }
-        public void SetMesh(Mesh mesh) => this.mesh = mesh;
+        Mesh m_Mesh;
+        public void SetMesh(Mesh mesh) => m_Mesh = mesh;
     }
 
     public sealed class Projector : Behaviour
@@ -96,46 +94,33 @@ namespace UnityEngine
         public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { fontNames = new[] { fontname }, fontSize = size };
         public void RequestCharactersInTexture(string characters) { }
         public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
-        // Fixed-width glyphs: every character is as wide as half the font size.
+        // Every character is there.
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
         {
-            int s = size > 0 ? size : fontSize;
-            info = new CharacterInfo { index = ch, size = s, style = style, advance = Math.Max(1, s / 2) };
+            info = new CharacterInfo();
             return true;
         }
     }
 
-    public struct CharacterInfo
-    {
-        public int index;
-        public int size;
-        public FontStyle style;
-        public int advance { get; set; }
-    }
+    public struct CharacterInfo { }
 
     [Serializable]
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
         public Color32 color;
         public Vector2 uv0, uv1;
-        public Vector4 tangent;
-        public static UIVertex simpleVert => new UIVertex { normal = Vector3.back, tangent = new Vector4(1f, 0f, 0f, -1f), color = new Color32(255, 255, 255, 255) };
+        public static UIVertex simpleVert => new UIVertex { color = new Color32(255, 255, 255, 255) };
     }
 
     public sealed class TextGenerator
     {
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
         public IList<UIVertex> verts => m_Verts;
-        public int characterCount { get; private set; }
-        public int lineCount { get; private set; }
         public bool Populate(string str, TextGenerationSettings settings)
         {
             m_Verts.Clear();
             str = str ?? "";
-            characterCount = str.Length;
-            lineCount = str.Split('\n').Length;
             float adv = Math.Max(1, settings.fontSize / 2), x = 0f, y = 0f;
             foreach (char ch in str)
             {
@@ -168,7 +153,6 @@ namespace UnityEngine
         public float lineSpacing;
         public float scaleFactor;
         public TextAnchor textAnchor;
-        public int resizeTextMaxSize;
         public HorizontalWrapMode horizontalOverflow;
         public Vector2 generationExtents;
         public Vector2 pivot;

@@ -192,7 +192,7 @@ namespace UnityEngine
             if (type == typeof(Sprite) || type == typeof(Object)) o = Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
             else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(4, 4);
             else if (type == typeof(Material)) o = new Material((Shader)null);
-            else if (type == typeof(AudioClip)) o = new AudioClip { length = 1f, samples = 44100 };
+            else if (type == typeof(AudioClip)) o = new AudioClip { length = 1f };
             else if (type == typeof(TextAsset)) o = new TextAsset();
             else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = type.IsAbstract ? null : ScriptableObject.CreateInstance(type);
             else if (type.IsAbstract) return null;

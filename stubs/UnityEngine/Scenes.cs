@@ -12,15 +12,8 @@ namespace UnityEngine
     {
         internal bool m_IsDone;
         internal float m_Progress;
-        internal Action m_OnActivate;
-        bool m_AllowSceneActivation = true;
         public bool isDone => m_IsDone;
         public float progress => m_Progress;
-        public bool allowSceneActivation
-        {
-            get => m_AllowSceneActivation;
-            set { m_AllowSceneActivation = value; if (value && m_Progress >= 0.9f && !m_IsDone) { EngineLoop.s_PendingSceneLoad = m_OnActivate; } }
-        }
         internal void Complete() { m_IsDone = true; m_Progress = 1f; }
     }
 }
@@ -35,10 +28,6 @@ namespace UnityEngine.SceneManagement
         internal string m_Name;
         public string name => m_Name ?? "";
         public int buildIndex => m_Index;
-        public static bool operator ==(Scene a, Scene b) => a.m_Index == b.m_Index && a.m_Name == b.m_Name;
-        public static bool operator !=(Scene a, Scene b) => !(a == b);
-        public override bool Equals(object o) => o is Scene s && s == this;
-        public override int GetHashCode() => m_Index;
     }
 
     /// <summary>
@@ -76,8 +65,7 @@ namespace UnityEngine.SceneManagement
         {
             Resolve(sceneName);
             var op = new AsyncOperation { m_Progress = 0.9f };
-            op.m_OnActivate = () => { Load(sceneName, mode); op.Complete(); };
-            if (op.allowSceneActivation) EngineLoop.s_PendingSceneLoad = op.m_OnActivate;
+            EngineLoop.s_PendingSceneLoad = () => { Load(sceneName, mode); op.Complete(); };
             return op;
         }
 
