@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float s_Time, s_DeltaTime, s_UnscaledTime, s_UnscaledDeltaTime, s_SmoothDeltaTime;
+        internal static float s_Time, s_DeltaTime, s_UnscaledTime, s_UnscaledDeltaTime;
         internal static int s_FrameCount;
         public static float time => s_Time;
         public static float deltaTime => s_DeltaTime;
@@ -22,15 +22,15 @@ namespace UnityEngine
         public static float realtimeSinceStartup => EngineLoop.FixedStep > 0f ? s_UnscaledTime : (float)EngineLoop.s_Clock.Elapsed.TotalSeconds;
     }
 
+    // A built-in component the loop moves on each frame (after Update).
+    internal interface IEngineTick { void Tick(); }
+
     /// <summary>
     /// The stand-in's own frame loop (not part of Unity's API).
     /// RunFrame(): advances Time (by the real clock, or by FixedStep seconds when FixedStep &gt; 0), runs pending Starts,
     /// Update, due Invokes, coroutines, LateUpdate, end-of-frame coroutines, then pending destroys and a pending scene load.
     /// Reset(): destroys every object and clears all engine state and the clock (for tests); the scene table is kept.
     /// </summary>
-    // A built-in component the loop moves on each frame (after Update).
-    internal interface IEngineTick { void Tick(); }
-
     public static class EngineLoop
     {
         /// <summary>Seconds per frame when &gt; 0 (tests); 0 uses the real clock.</summary>
@@ -40,7 +40,6 @@ namespace UnityEngine
         static double s_LastFrameClock;
         static float s_FixedAccumulator;
         const float FixedDeltaTime = 0.02f;
-        internal static float s_LevelLoadTime;
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<Component> s_Ticks = new List<Component>();
@@ -84,10 +83,9 @@ namespace UnityEngine
             s_PendingStart.Clear();
             s_PendingDestroy.Clear();
             s_PendingSceneLoad = null;
-            Time.s_Time = Time.s_DeltaTime = Time.s_UnscaledTime = Time.s_UnscaledDeltaTime = Time.s_SmoothDeltaTime = 0f;
+            Time.s_Time = Time.s_DeltaTime = Time.s_UnscaledTime = Time.s_UnscaledDeltaTime = 0f;
             Time.s_FrameCount = 0;
             Time.timeScale = 1f;
-            s_LevelLoadTime = 0f;
             s_Clock = Stopwatch.StartNew();
             s_LastFrameClock = 0;
             s_FixedAccumulator = 0f;
@@ -112,7 +110,6 @@ namespace UnityEngine
             Time.s_UnscaledTime += dt;
             Time.s_DeltaTime = dt * Time.timeScale;
             Time.s_Time += Time.s_DeltaTime;
-            Time.s_SmoothDeltaTime = Time.s_SmoothDeltaTime == 0f ? Time.s_DeltaTime : Time.s_SmoothDeltaTime * 0.8f + Time.s_DeltaTime * 0.2f;
         }
 
         // FixedUpdate as many times as whole fixed steps fit in the scaled time passed (Time.deltaTime is the fixed step meanwhile).

@@ -89,7 +89,6 @@ namespace UnityEngine.SceneManagement
                 foreach (var go in GameObject.s_Live.ToArray())
                     if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad && !go.m_IsAsset) EngineLoop.DestroyNow(go);
             s_Active = new Scene { m_Index = SceneTable.IndexOf(name), m_Name = name };
-            EngineLoop.s_LevelLoadTime = Time.time;
             // every scene holds a main camera, as a new Unity scene does
             new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
             var sceneObject = new GameObject(name);
