@@ -11,4 +11,5 @@ public enum BuffItemID
     WeeklyPackage30 = 100,
     StarterWeeklyPackage35 = 101,
     StarterGrowthPackage = 102,
+    LevelUp_Ticket = 103,
 }

@@ -51,6 +51,11 @@ public static class DalnoTix
     {
     }
 
+    public static void LogFormat(string format, params object[] args)
+    {
+        LogFormat(false, format, args);
+    }
+
     public static void LogFormat(bool isMustShow, string format, params object[] args)
     {
         if (BuildFlag.IsShowTMLog == false && isMustShow == false)
@@ -64,7 +69,7 @@ public static class DalnoTix
     /// <summary>
     /// Errors default to isMustShow true, so they are logged even when TM logging is off.
     /// </summary>
-    public static void LogError(object message, bool isMustShow = true)
+    public static void LogError(object message, bool isMustShow = true, bool isPopUp = false)
     {
         if (BuildFlag.IsShowTMLog == false && isMustShow == false)
             return;
@@ -72,11 +77,15 @@ public static class DalnoTix
         UnityEngine.Debug.LogError(string.Format("[TTLog](Error) : {0}", message));
 
         AddLog(message);
+
+        // isPopUp also shows the error in a system dialog once the UI is up.
+        if (isPopUp && ProjectRpg.UIManager.Instance != null)
+            ProjectRpg.UIManager.Instance.OpenSystemDialog(string.Format("{0}", message));
     }
 
-    public static void LogErrorFormat(bool isMustShow, string format, params object[] args)
+    public static void LogErrorFormat(bool isAssert, string format, params object[] args)
     {
-        if (BuildFlag.IsShowTMLog == false && isMustShow == false)
+        if (BuildFlag.IsShowTMLog == false && isAssert == false)
             return;
 
         var message = string.Format(format, args);

@@ -2615,7 +2615,7 @@ public class GameData : Singleton<GameData> {
 		return ResourceManager.LoadTexturePool(GameConstant.SlotIcon.GetRankSlotIcon(rank));
 	}
 
-	public Texture2D GetItemIcon(ItemType type, int itemID) {
+	public Texture2D GetItemIcon(ItemType type, int itemID = 0) {
 		switch(type) {
 			case ItemType.Gold:
 				return ResourceManager.LoadTexturePool("Icon_Common_Goods_Gold");
@@ -2901,8 +2901,8 @@ public class GameData : Singleton<GameData> {
 		return null;
 	}
 		
-	public Texture2D GetImage(string imageName, bool noBattleWarning = false) { 
-		return ResourceLoader.LoadAsset<Texture2D>(imageName, noBattleWarning);
+	public Texture2D GetImage(string imageName, bool ignoreCommonPath = false) { 
+		return ResourceLoader.LoadAsset<Texture2D>(imageName, ignoreCommonPath);
 	}
 		
 	public Sprite GetElementalCorrelationIcon(CorrelationType type) {

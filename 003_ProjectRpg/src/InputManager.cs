@@ -158,7 +158,7 @@ public class InputManager
 
                     // A tracker that has returned to None is removed and pooled at once, so it is
                     // not dispatched this frame.
-                    if (gameInput.GameInputState == GameInputState.None)
+                    if (gameInput.GameInputState == GameInput.STATE.NONE)
                         ClearGameInput(gameInput);
                     else
                         m_gameInputDispatcher.UpdateGameInput(Mathf.Min(Input.touchCount, m_maxGameInputCount), gameInput);

@@ -7,7 +7,7 @@ public static class ResourceLoader
 	/// <summary>
 	/// Asset bundles are tried first, then Resources. Returns null if neither has the name.
 	/// </summary>
-	public static T LoadAsset<T> (string prefabName, bool noBattleWarning = false) where T : Object
+	public static T LoadAsset<T> (string prefabName, bool isPreload = false) where T : Object
 	{
 		{
 			T newObj = AssetBundleManager.LoadAsset<T>(prefabName);
@@ -114,7 +114,7 @@ public static class ResourceLoader
         return (prefab == null) ? null : InstantiatePrefab(prefab, tf, isParent);
 	}
 
-	public static GameObject InstantiatePrefab (Object prefab, Transform tf = null, bool isParent = true)
+	public static GameObject InstantiatePrefab (Object prefab, Transform tf = null, bool isParent = true, bool isPreload = false)
 	{
 		// A non-GameObject asset gives null from the as-cast, which is logged and returned.
 		GameObject newObj = Object.Instantiate(prefab) as GameObject;

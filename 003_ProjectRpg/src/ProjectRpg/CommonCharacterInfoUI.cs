@@ -47,7 +47,7 @@ namespace ProjectRpg
 		/// Stores the arguments so the awaken swap can rebuild the view with the same rank, level
 		/// and equipment.
 		/// </summary>
-		public void Setup(CharacterData characterData, int rank, int level, int strengthenLevel, bool isAwaken, GameLogic.CharacterEquipmentData[] characterEquipmentDatas)
+		public void Setup(CharacterData characterData, int rank, int level, int strengthenLevel, bool isAwaken, GameLogic.CharacterEquipmentData[] characterEquipmentDatas = null)
 		{
 			m_characterData = characterData;
 			m_isAwaken = isAwaken;

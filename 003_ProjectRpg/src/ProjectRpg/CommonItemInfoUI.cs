@@ -38,7 +38,7 @@ namespace ProjectRpg
 			DeactiveSlotAll();
 		}
 
-		public void Setup(ItemType itemType, int itemID, int amount)
+		public void Setup(ItemType itemType, int itemID, int amount = 0)
 		{
 			// This name is replaced in every switch case below.
 			m_itemName.text = Singleton<GameData>.Instance.GetItemName(itemType, itemID);

@@ -615,7 +615,7 @@ namespace ProjectRpg{
 		void CreateDaillyMissionInfoList(int activationValue)
 		{
 			var DailyMissionDataList = Singleton<GameData>.Instance.DailyMissionDataList;
-			for (int i = 0; i < DailyMissionDataList.Count; i++)
+			for (int i = 0; i < DailyMissionDataList.Length; i++)
 			{
 				DailyMissionData missionData = DailyMissionDataList[i];				
 				if (missionData.ID == DailyMissionID.None)
@@ -632,7 +632,7 @@ namespace ProjectRpg{
 		void CreateWeeklyMissionInfoList(int activationValue)
 		{
 			var WeeklyMissionDataList = Singleton<GameData>.Instance.WeeklyMissionDataList;
-			for (int i = 0; i < WeeklyMissionDataList.Count; i++)
+			for (int i = 0; i < WeeklyMissionDataList.Length; i++)
 			{
 				WeeklyMissionData missionData = WeeklyMissionDataList[i];								
 				if (missionData.ID == WeeklyMissionID.None)
@@ -647,7 +647,7 @@ namespace ProjectRpg{
 		void CreateAchievementMissionInfoList()
 		{
 			var achievementDataList = Singleton<GameData>.Instance.AchievementDataList;
-			for (int i = 0; i < achievementDataList.Count; i++)
+			for (int i = 0; i < achievementDataList.Length; i++)
 			{
 				AchievementData missionData = achievementDataList[i];	
 				if (missionData.ID == AchievementID.None)

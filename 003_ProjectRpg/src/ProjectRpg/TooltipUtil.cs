@@ -28,7 +28,7 @@ namespace ProjectRpg
             }
         }
 
-        public static void SetTooltip(GameObject gameObject, CharacterData characterData, int rank, int level, int strengthenLevel, bool isAwaken,CharacterEquipmentData[] characterEquipmentDatas)
+        public static void SetTooltip(GameObject gameObject, CharacterData characterData, int rank, int level, int strengthenLevel, bool isAwaken,CharacterEquipmentData[] characterEquipmentDatas = null)
         {
             var triggerObj = gameObject.GetComponent<TooltipEventTrigger>();
             if (triggerObj != null)

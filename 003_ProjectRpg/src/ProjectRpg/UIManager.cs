@@ -610,9 +610,18 @@ namespace ProjectRpg
         }
 
         /// <summary>
+        /// A battle start that asks the server first: the auth callback, when given, takes the
+        /// place of the plain start.
+        /// </summary>
+        public void OpenSelectBattleCharacterUI(DungeonID dungeonID, SelectBattleCharacterUI.BattleType battleType, ArenaMatchType arenaMatchType, Action<DungeonID> onActionBattleStart, Action<DungeonID> onActionBattleAuth, Action onActionBattleCancel)
+        {
+            OpenSelectBattleCharacterUI(dungeonID, battleType, arenaMatchType, onActionBattleAuth ?? onActionBattleStart, onActionBattleCancel);
+        }
+
+        /// <summary>
         /// 아레나 UI 오픈
         /// </summary>
-        public void OpenArenaUI(ArenaMatchType matchType, Action<ArenaMatchType, long, int, long> onActionSelectArenaBattle, Action onActionCancelArenaBattle)
+        public void OpenArenaUI(ArenaMatchType matchType, Action<ArenaMatchType, long, int, long> onActionSelectArenaBattle, Action onActionCancelArenaBattle = null)
         {
             if (ArenaUI.Instance != null)
             {
@@ -729,7 +738,7 @@ namespace ProjectRpg
                 else if (bFoundTargetUi)
                 {
                     if (popupBaseUI != null
-                        && (popupBaseUI.IsClosedUI || popupBaseUI.DarkBgType == DarkBgUI.Type.None))
+                        && (popupBaseUI.IsClosedUI || popupBaseUI.DarkBgType == DarkBgUI.BgType.None))
                     {
                         break;
                     }
