@@ -2901,8 +2901,8 @@ public class GameData : Singleton<GameData> {
 		return null;
 	}
 		
-	public Texture2D GetImage(string imageName, bool noBattleWarning = false) { 
-		return ResourceLoader.LoadAsset<Texture2D>(imageName, noBattleWarning);
+	public Texture2D GetImage(string imageName, bool ignoreCommonPath = false) { 
+		return ResourceLoader.LoadAsset<Texture2D>(imageName, ignoreCommonPath);
 	}
 		
 	public Sprite GetElementalCorrelationIcon(CorrelationType type) {
