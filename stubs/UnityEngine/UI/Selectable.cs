@@ -62,7 +62,8 @@ namespace UnityEngine.UI
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
-        [SerializeField] ToggleGroup m_Group;
+        // Not marked serialized, so that a blank placeholder toggle belongs to no group.
+        ToggleGroup m_Group;
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
