@@ -39,7 +39,6 @@ namespace UnityEngine.EventSystems
                     s_Current = new GameObject("EventSystem").AddComponent<EventSystem>();
                 return s_Current;
             }
-            set { s_Current = value; }
         }
 
         protected override void OnEnable()

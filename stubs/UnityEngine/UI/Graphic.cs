@@ -29,7 +29,6 @@ namespace UnityEngine.UI
         public virtual bool raycastTarget
         {
             get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
         }
 
         public virtual Texture mainTexture
@@ -124,7 +123,6 @@ namespace UnityEngine.UI
         public TextAnchor alignment
         {
             get { return m_Alignment; }
-            set { m_Alignment = value; }
         }
 
         public HorizontalWrapMode horizontalOverflow
@@ -237,13 +235,11 @@ namespace UnityEngine.UI
         public Type type
         {
             get { return m_Type; }
-            set { m_Type = value; }
         }
 
         public FillMethod fillMethod
         {
             get { return m_FillMethod; }
-            set { m_FillMethod = value; }
         }
 
         public float fillAmount

@@ -46,13 +46,11 @@ namespace UnityEngine.UI
         public RectOffset padding
         {
             get { return m_Padding; }
-            set { m_Padding = value; }
         }
 
         public TextAnchor childAlignment
         {
             get { return m_ChildAlignment; }
-            set { m_ChildAlignment = value; }
         }
     }
 
@@ -64,13 +62,11 @@ namespace UnityEngine.UI
         public float spacing
         {
             get { return m_Spacing; }
-            set { m_Spacing = value; }
         }
 
         public bool childForceExpandHeight
         {
             get { return m_ChildForceExpandHeight; }
-            set { m_ChildForceExpandHeight = value; }
         }
     }
 
@@ -99,25 +95,21 @@ namespace UnityEngine.UI
         public Vector2 cellSize
         {
             get { return m_CellSize; }
-            set { m_CellSize = value; }
         }
 
         public Vector2 spacing
         {
             get { return m_Spacing; }
-            set { m_Spacing = value; }
         }
 
         public Constraint constraint
         {
             get { return m_Constraint; }
-            set { m_Constraint = value; }
         }
 
         public int constraintCount
         {
             get { return m_ConstraintCount; }
-            set { m_ConstraintCount = Mathf.Max(1, value); }
         }
     }
 
@@ -132,7 +124,6 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution
         {
             get { return m_ReferenceResolution; }
-            set { m_ReferenceResolution = value; }
         }
     }
 

@@ -23,31 +23,26 @@ namespace UnityEngine.UI
         public RectTransform content
         {
             get { return m_Content; }
-            set { m_Content = value; }
         }
 
         public bool horizontal
         {
             get { return m_Horizontal; }
-            set { m_Horizontal = value; }
         }
 
         public bool vertical
         {
             get { return m_Vertical; }
-            set { m_Vertical = value; }
         }
 
         public ScrollRectEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         public Vector2 velocity
         {
             get { return m_Velocity; }
-            set { m_Velocity = value; }
         }
 
         // 0 shows the content's left edge, 1 its right edge.

@@ -23,7 +23,6 @@ namespace UnityEngine.UI
         public Graphic targetGraphic
         {
             get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
         }
 
         // Selection only steers keyboard and pad navigation, which the stand-in has none of.
@@ -47,7 +46,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -182,13 +180,11 @@ namespace UnityEngine.UI
         public float minValue
         {
             get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value); }
         }
 
         public float maxValue
         {
             get { return m_MaxValue; }
-            set { m_MaxValue = value; Set(m_Value); }
         }
 
         public virtual float value
@@ -235,13 +231,11 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         public SubmitEvent onEndEdit
         {
             get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
         }
 
         // Editing is never cancelled: there is no on-screen keyboard to cancel it from.
@@ -266,7 +260,6 @@ namespace UnityEngine.UI
             public string text
             {
                 get { return m_Text; }
-                set { m_Text = value; }
             }
         }
 
@@ -280,13 +273,11 @@ namespace UnityEngine.UI
         public List<OptionData> options
         {
             get { return m_Options; }
-            set { m_Options = value; }
         }
 
         public DropdownEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         // With no options a write is ignored; otherwise it is clamped to an option's index.
