@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         static readonly VertexHelper s_VertexHelper = new VertexHelper();

@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
         [Serializable]
