@@ -2,13 +2,16 @@
 // helper and mesh effects. They hold their state (text, colour, sprite, texture, fill); meshes are
 // built only when asked and nothing is drawn.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
+    [RequireComponent(typeof(CanvasRenderer))]
     public abstract class Graphic : UIBehaviour
     {
+        static Mesh s_Mesh;
         static readonly VertexHelper s_VertexHelper = new VertexHelper();
 
         [SerializeField] protected Material m_Material;
@@ -42,13 +45,28 @@ namespace UnityEngine.UI
             get { return transform as RectTransform; }
         }
 
+        public CanvasRenderer canvasRenderer
+        {
+            get { return GetComponent<CanvasRenderer>(); }
+        }
+
+        protected static Mesh workerMesh
+        {
+            get
+            {
+                if (s_Mesh == null)
+                    s_Mesh = new Mesh();
+                return s_Mesh;
+            }
+        }
+
         public Vector2 PixelAdjustPoint(Vector2 point)
         {
             return point;
         }
 
-        // Builds this graphic's mesh and lets the mesh modifiers on its object change it; nothing
-        // draws it.
+        // Builds this graphic's mesh, lets the mesh modifiers on its object change it and hands it
+        // to the canvas renderer, which draws nothing.
         protected virtual void UpdateGeometry()
         {
             RectTransform rt = rectTransform;
@@ -59,6 +77,9 @@ namespace UnityEngine.UI
 
             foreach (IMeshModifier modifier in GetComponents<IMeshModifier>())
                 modifier.ModifyMesh(s_VertexHelper);
+
+            s_VertexHelper.FillMesh(workerMesh);
+            canvasRenderer.SetMesh(workerMesh);
         }
 
         // One quad over the rect in this graphic's colour.
@@ -312,6 +333,15 @@ namespace UnityEngine.UI
             m_Indices.Add(start + 2);
             m_Indices.Add(start + 3);
             m_Indices.Add(start);
+        }
+
+        public void FillMesh(Mesh mesh)
+        {
+            mesh.Clear();
+            mesh.vertices = m_Vertices.Select(v => v.position).ToArray();
+            mesh.colors32 = m_Vertices.Select(v => v.color).ToArray();
+            mesh.uv = m_Vertices.Select(v => v.uv0).ToArray();
+            mesh.triangles = m_Indices.ToArray();
         }
 
         // Adds triangles given as a stream of corners, three a triangle.
