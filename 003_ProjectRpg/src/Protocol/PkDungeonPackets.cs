@@ -125,6 +125,16 @@ namespace Protocol
 	[ProtoContract]
 	public class PkResSpecialDungeon
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public int ActivatedDayOfWeek;
+		[ProtoMember(3)]
+		public TimeSpan DayOfWeekRemainTime;
+		[ProtoMember(4)]
+		public List<PkEventDungeonInfo> EventDungeonList = new List<PkEventDungeonInfo>();
+		[ProtoMember(5)]
+		public List<PkSecretDungeonInfo> SecretDungeonList = new List<PkSecretDungeonInfo>();
 	}
 
 	[ProtoContract]
@@ -139,20 +149,50 @@ namespace Protocol
 	[ProtoContract]
 	public class PkResTrialDungeonAllClearRankerList
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public List<PkTrialDungeonRankerInfo> NormalRankerList = new List<PkTrialDungeonRankerInfo>();
+		[ProtoMember(3)]
+		public List<PkTrialDungeonRankerInfo> HardRankerList = new List<PkTrialDungeonRankerInfo>();
 	}
 
 	[ProtoContract]
 	public class PkResTrialDungeonFloorRankerList
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public int TrialWorldId;
+		[ProtoMember(3)]
+		public int DungeonLv;
+		[ProtoMember(4)]
+		public List<int> DungeonIdList = new List<int>();
+		[ProtoMember(5)]
+		public List<PkTrialDungeonRankerInfo> TopRankerList = new List<PkTrialDungeonRankerInfo>();
 	}
 
 	[ProtoContract]
 	public class PkResTrialDungeonInfo
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public List<int> TrialArrangementIdList = new List<int>();
+		[ProtoMember(3)]
+		public List<int> LastClearDungeonIdList = new List<int>();
+		[ProtoMember(4)]
+		public TimeSpan ResetRemainTime;
 	}
 
 	[ProtoContract]
 	public class PkResTrialDungeonRankerList
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public int DungeonId;
+		[ProtoMember(3)]
+		public List<PkTrialDungeonRankerInfo> RankerList = new List<PkTrialDungeonRankerInfo>();
 	}
 }
