@@ -95,7 +95,7 @@ namespace ProjectRpg
 		
 		private void OnSelectedWorld(WorldID worldID)
 		{
-			DimensionWorldInfo dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
+			DimensionWorldManager dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
 			
 			var worldInfo = dayOfWeekWorldInfo.GetDimensionWorldInfo(worldID);
 			if (worldInfo == null)
@@ -121,7 +121,7 @@ namespace ProjectRpg
 			if (worldID == WorldID.None || dungeonID == DungeonID.None)
 				return;
 
-			DimensionWorldInfo dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
+			DimensionWorldManager dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
 			DungeonStateInfo staetInfo = dayOfWeekWorldInfo.GetDungeonStateInfo(worldID, dungeonID);
 			// Only dungeons in the Battle state raise the event.
 			if (staetInfo == null || staetInfo.State != DungeonStateInfo.DungeonState.Battle)

@@ -27,7 +27,7 @@ namespace ProjectRpg
                 // When there is no next dungeon the ID is NONE. Next-stage data then stays null,
                 // which disables the next-stage button and shows a cost of 0.
                 var nextDungeonID = Singleton<WorldInfoManager>.Instance.GetNextPlayDungeonID(dungeonData.ID);
-                var nextStageDungeonData = (nextDungeonID == DungeonID.NONE) ? null : Singleton<GameData>.Instance.GetDungeonData(nextDungeonID);
+                var nextStageDungeonData = (nextDungeonID == DungeonID.None) ? null : Singleton<GameData>.Instance.GetDungeonData(nextDungeonID);
 
                 // 다시하기 버튼 활성화
                 RetryButton.interactable = (isForcedGotoVillage == false);
@@ -109,7 +109,7 @@ namespace ProjectRpg
             public void SetupUI(DungeonData dungeonData, bool isWin, bool isForcedGotoVillage)
             {
                 var nextDungeonID = Singleton<WorldInfoManager>.Instance.GetNextPlayDungeonID(dungeonData.ID);
-                var nextStageDungeonData = (nextDungeonID == DungeonID.NONE) ? null : Singleton<GameData>.Instance.GetDungeonData(nextDungeonID);
+                var nextStageDungeonData = (nextDungeonID == DungeonID.None) ? null : Singleton<GameData>.Instance.GetDungeonData(nextDungeonID);
 
                 // isRetry and isNext can never both be true, so at most one of the two buttons is
                 // visible.

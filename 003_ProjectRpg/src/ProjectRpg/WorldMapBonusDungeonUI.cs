@@ -30,7 +30,7 @@ namespace ProjectRpg
         /// The state info is held weakly, so once the world data drops it the node behaves as if it
         /// had none, showing the fallback name and dialog.
         /// </summary>
-        private WeakReference<DungeonStateInfo> m_weakDungeonStateInfo = new WeakReference<DungeonStateInfo>(null);
+        private global::WeakReference<DungeonStateInfo> m_weakDungeonStateInfo = new global::WeakReference<DungeonStateInfo>(null);
 
         public DungeonID DungeonID
         {

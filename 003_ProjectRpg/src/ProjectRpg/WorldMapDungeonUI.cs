@@ -57,7 +57,7 @@ namespace ProjectRpg
         [SerializeField]
         private GameObject[] m_hellGateRewardImages;
 
-        private WeakReference<DungeonStateInfo> m_weakDungeonStateInfo = new WeakReference<DungeonStateInfo>(null);
+        private global::WeakReference<DungeonStateInfo> m_weakDungeonStateInfo = new global::WeakReference<DungeonStateInfo>(null);
 
         public DungeonID DungeonID
         {

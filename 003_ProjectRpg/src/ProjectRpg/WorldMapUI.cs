@@ -146,7 +146,7 @@ namespace ProjectRpg
                     if (dungeonStateInfo == null)
                         return;
 
-                    if (dungeonStateInfo.State == DungeonState.Locked)
+                    if (dungeonStateInfo.State == DungeonStateInfo.DungeonState.Lock)
                     {
                         // 선행 월드를 사용하지 않을시 잠긴 던전은 열리지 않는다. 시스템 팝업 오픈후 종료.
 
