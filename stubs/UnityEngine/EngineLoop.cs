@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float s_Time, s_DeltaTime, s_UnscaledTime, s_UnscaledDeltaTime, s_SmoothDeltaTime;
+        internal static float s_Time, s_DeltaTime, s_UnscaledTime, s_UnscaledDeltaTime;
         internal static int s_FrameCount;
         public static float time => s_Time;
         public static float deltaTime => s_DeltaTime;
@@ -18,10 +18,12 @@ namespace UnityEngine
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
         public static int frameCount => s_FrameCount;
         public static float timeScale { get; set; } = 1f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         /// <summary>Real seconds since start; with EngineLoop.FixedStep set, the simulated unscaled time instead.</summary>
         public static float realtimeSinceStartup => EngineLoop.FixedStep > 0f ? s_UnscaledTime : (float)EngineLoop.s_Clock.Elapsed.TotalSeconds;
     }
+
+    // A built-in component the loop moves on each frame (after Update).
+    internal interface IEngineTick { void Tick(); }
 
     /// <summary>
     /// The stand-in's own frame loop (not part of Unity's API).
@@ -29,9 +31,6 @@ namespace UnityEngine
     /// Update, due Invokes, coroutines, LateUpdate, end-of-frame coroutines, then pending destroys and a pending scene load.
     /// Reset(): destroys every object and clears all engine state and the clock (for tests); the scene table is kept.
     /// </summary>
-    // A built-in component the loop moves on each frame (after Update).
-    internal interface IEngineTick { void Tick(); }
-
     public static class EngineLoop
     {
         /// <summary>Seconds per frame when &gt; 0 (tests); 0 uses the real clock.</summary>
@@ -41,12 +40,11 @@ namespace UnityEngine
         static double s_LastFrameClock;
         static float s_FixedAccumulator;
         const float FixedDeltaTime = 0.02f;
-        internal static float s_LevelLoadTime;
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<Component> s_Ticks = new List<Component>();
         static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
-        static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> s_PendingDestroy = new List<Object>();
         internal static Action s_PendingSceneLoad;
         static bool s_InFrame;
 
@@ -85,10 +83,9 @@ namespace UnityEngine
             s_PendingStart.Clear();
             s_PendingDestroy.Clear();
             s_PendingSceneLoad = null;
-            Time.s_Time = Time.s_DeltaTime = Time.s_UnscaledTime = Time.s_UnscaledDeltaTime = Time.s_SmoothDeltaTime = 0f;
+            Time.s_Time = Time.s_DeltaTime = Time.s_UnscaledTime = Time.s_UnscaledDeltaTime = 0f;
             Time.s_FrameCount = 0;
             Time.timeScale = 1f;
-            s_LevelLoadTime = 0f;
             s_Clock = Stopwatch.StartNew();
             s_LastFrameClock = 0;
             s_FixedAccumulator = 0f;
@@ -106,14 +103,13 @@ namespace UnityEngine
                 double now = s_Clock.Elapsed.TotalSeconds;
                 dt = Time.s_FrameCount == 0 ? 0.02f : (float)(now - s_LastFrameClock);
                 s_LastFrameClock = now;
-                dt = Math.Min(dt, Time.maximumDeltaTime);
+                dt = Math.Min(dt, 1f / 3f); // Unity's default maximum delta time
             }
             Time.s_FrameCount++;
             Time.s_UnscaledDeltaTime = dt;
             Time.s_UnscaledTime += dt;
             Time.s_DeltaTime = dt * Time.timeScale;
             Time.s_Time += Time.s_DeltaTime;
-            Time.s_SmoothDeltaTime = Time.s_SmoothDeltaTime == 0f ? Time.s_DeltaTime : Time.s_SmoothDeltaTime * 0.8f + Time.s_DeltaTime * 0.2f;
         }
 
         // FixedUpdate as many times as whole fixed steps fit in the scaled time passed (Time.deltaTime is the fixed step meanwhile).
@@ -183,15 +179,12 @@ namespace UnityEngine
 
         static void RunDestroys()
         {
-            var due = s_PendingDestroy.Where(p => p.Value <= Time.time).ToList();
-            s_PendingDestroy.RemoveAll(p => p.Value <= Time.time);
-            foreach (var p in due) DestroyNow(p.Key);
+            var due = s_PendingDestroy.ToArray();
+            s_PendingDestroy.Clear();
+            foreach (var o in due) DestroyNow(o);
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
-        {
-            s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, t > 0f ? Time.time + t : float.NegativeInfinity));
-        }
+        internal static void ScheduleDestroy(Object obj) => s_PendingDestroy.Add(obj);
 
         // ---- lifecycle ----
         internal static void OnComponentAdded(Component c)
