@@ -12,7 +12,7 @@ namespace ProjectRpg
     public class WorldInfoManager : Singleton<WorldInfoManager>
     {
         private readonly List<OpenEventDungeonInfo> m_openEventDungeonInfoList = new List<OpenEventDungeonInfo>();
-        private OpenEventDungeonInfo m_emptyEventDungeonInfo = new OpenEventDungeonInfo();
+        private readonly OpenEventDungeonInfo m_emptyEventDungeonInfo = new OpenEventDungeonInfo();
         private OpenEventDungeonInfo m_noticeEventDungeonInfo;
 
         public ScenarioWorldManager ScenarioWorld { get; private set; }
