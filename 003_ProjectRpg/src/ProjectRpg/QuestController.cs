@@ -19,12 +19,12 @@ namespace ProjectRpg
             // and a None condition is used instead, so Refresh still has a condition to update.
             if (Data != null && missionID != 0)
             {
-                if (Data.RewardType01 != RewardType.None && Data.RewardNum01 > 0)
+                if (Data.RewardType01 != ItemType.None && Data.RewardNum01 > 0)
                 {
                     m_rewardInfoList.Add(new RewardInfo(Data.RewardType01, Data.RewardId01, Data.RewardNum01));
                 }
 
-                if (Data.RewardType02 != RewardType.None && Data.RewardNum02 > 0)
+                if (Data.RewardType02 != ItemType.None && Data.RewardNum02 > 0)
                 {
                     m_rewardInfoList.Add(new RewardInfo(Data.RewardType02, Data.RewardId02, Data.RewardNum02));
                 }
@@ -906,12 +906,12 @@ namespace ProjectRpg
 
                 // A reward slot counts only if it has both a type and a positive amount. A slot
                 // with zero amount is dropped.
-                if (Data.RewardType01 != RewardType.None && Data.RewardNum01 > 0)
+                if (Data.RewardType01 != ItemType.None && Data.RewardNum01 > 0)
                 {
                     m_rewardInfoList.Add(new RewardInfo(Data.RewardType01, Data.RewardId01, Data.RewardNum01));
                 }
 
-                if (Data.RewardType02 != RewardType.None && Data.RewardNum02 > 0)
+                if (Data.RewardType02 != ItemType.None && Data.RewardNum02 > 0)
                 {
                     m_rewardInfoList.Add(new RewardInfo(Data.RewardType02, Data.RewardId02, Data.RewardNum02));
                 }

@@ -58,7 +58,7 @@ namespace ProjectRpg
         /// Only a weak reference to the item info is held, so ShopItemInfo can come back null once
         /// nothing else holds it; Refresh checks for that.
         /// </summary>
-        private WeakReference<ShopItemInfo> m_weakShopItemInfo = new WeakReference<ShopItemInfo>(null);
+        private global::WeakReference<ShopItemInfo> m_weakShopItemInfo = new global::WeakReference<ShopItemInfo>(null);
 
         //
         // Property
