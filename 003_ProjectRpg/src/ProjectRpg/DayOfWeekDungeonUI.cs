@@ -33,7 +33,7 @@ namespace ProjectRpg
 		{
 			base.Initialize();
 
-			DimensionWorldInfo dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
+			DimensionWorldManager dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
 			// The countdown stays hidden until there is remaining time; OnEventRefreshDungeonInfo
 			// shows it again.
 			if (dayOfWeekWorldInfo.DayOfWeekRemainTime <= TimeSpan.Zero)
@@ -87,7 +87,7 @@ namespace ProjectRpg
 
 		private void OnInvokeUpdateRemainTime()
 		{
-			DimensionWorldInfo dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
+			DimensionWorldManager dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
 			m_remainTime.text = Singleton<GameData>.Instance.GetTimeSpanString(dayOfWeekWorldInfo.DayOfWeekRemainTime, true);
 		}
 
@@ -129,7 +129,7 @@ namespace ProjectRpg
 			if (worldID == WorldID.None || dungeonID == DungeonID.None)
 				return;
 
-			DimensionWorldInfo dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
+			DimensionWorldManager dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
 			DungeonStateInfo staetInfo = dayOfWeekWorldInfo.GetDungeonStateInfo(worldID, dungeonID);
 			// The event is raised only for dungeons whose state is Battle.
 			if (staetInfo == null || staetInfo.State != DungeonStateInfo.DungeonState.Battle)
@@ -142,7 +142,7 @@ namespace ProjectRpg
 		
 		private void InitSelectDungeon()
 		{
-			DimensionWorldInfo dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
+			DimensionWorldManager dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
 
 			WorldID[] openWorldIDs = dayOfWeekWorldInfo.ActivatedDayOfWeekWorldIDs;
 			
@@ -190,7 +190,7 @@ namespace ProjectRpg
 			if (worldID != WorldID.None)
 			{
 
-				DimensionWorldInfo dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
+				DimensionWorldManager dayOfWeekWorldInfo = Singleton<WorldInfoManager>.Instance.DimensionWorld;
 				var worldInfo = dayOfWeekWorldInfo.GetDimensionWorldInfo(worldID);
 				if (worldInfo == null)
 				{

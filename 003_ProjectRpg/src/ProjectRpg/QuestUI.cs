@@ -71,7 +71,7 @@ namespace ProjectRpg
         public void SetupQuestList(int questID,
                                    Action<DungeonID> onActionShortCut,
                                    Action<MissionMoveID> onActionShortCutMissionMove,
-                                   Action<bool> onActionCloseQuestUi)
+                                   Action<bool> onActionCloseQuestUi = null)
         {
             // 이벤트 고정
             OnActionShortCut            = onActionShortCut;

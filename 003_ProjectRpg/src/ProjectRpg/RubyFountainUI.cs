@@ -34,7 +34,7 @@ namespace ProjectRpg
             m_isNeedUpdate = true;
             BuildingData buildingData =
                 Singleton<GameData>.Instance.
-                    GetBuildingData(Protocol.Data.BuildingID.VillageRubySpring);
+                    GetBuildingData(BuildingID.VillageRubySpring);
             SetUp(buildingData);
         }
 

@@ -354,7 +354,7 @@ namespace ProjectRpg
 
             // The bonus notice flag is raised before SetClear, while the bonus dungeon still
             // reports Close. Its state after the clear is not relied on here.
-            if (stateInfo.BonusDungeonInfo != null && stateInfo.BonusDungeonInfo.State == DungeonState.Close)
+            if (stateInfo.BonusDungeonInfo != null && stateInfo.BonusDungeonInfo.State == DungeonStateInfo.DungeonState.Lock)
                 OpenNewBonusDungeon();
 
             stateInfo.SetClear(true);
@@ -382,7 +382,7 @@ namespace ProjectRpg
                     {
                         // The new-world notice is raised only the first time the dungeon opens.
                         // Replaying an already-cleared end dungeon just moves the selection.
-                        if (nextWorldDungeonInfo.State == DungeonState.Close)
+                        if (nextWorldDungeonInfo.State == DungeonStateInfo.DungeonState.Lock)
                         {
                             nextWorldDungeonInfo.SetBattleState();
 
@@ -608,7 +608,7 @@ namespace ProjectRpg
             // every world at the level below is cleared. Otherwise nothing opens.
             while (dungeonInfo != null)
             {
-                if (dungeonInfo.State == DungeonState.Close)
+                if (dungeonInfo.State == DungeonStateInfo.DungeonState.Lock)
                 {                    
                     if ((level == 0) || IsClearAllWorldInLevel(level - 1))
                     {

@@ -30,7 +30,7 @@ namespace ProjectRpg
             SetTermsAgreeToggle("Main/TermsServiceAgreeToggle", ref m_termsServiceAgreeToggle);
             SetTermsAgreeToggle("Main/TermsPersonalAgreeToggle", ref m_termsPersonalAgreeToggle);
 
-            if (LanguageInfo.LanguageType == LanguageType.KOREAN)
+            if (LanguageInfo.LanguageType == GameLanguageType.Korean)
             {
                 SetTextObjects("Main/TermsServiceScrollRect/Content/Text", TermsServiceTextKoreanAsset);
                 SetTextObjects("Main/TermsPersonalScrollRect/Content/Text", TermsPersonalTextKoreanAsset);
