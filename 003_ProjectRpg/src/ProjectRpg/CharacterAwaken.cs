@@ -82,7 +82,7 @@ namespace ProjectRpg
             CharacterData characterData = targetCharacterInfo.CharacterData;
             State = GetAwakeningState(characterData);
 
-            AwakenData = (characterData.AwakenMaterial != GoodsID.none) ? Singleton<GameData>.Instance.GetAwakenData(characterData.AwakenMaterial) : null;
+            AwakenData = (characterData.AwakenMaterial != AwakenID.None) ? Singleton<GameData>.Instance.GetAwakenData(characterData.AwakenMaterial) : null;
 
             return true;
         }
@@ -174,7 +174,7 @@ namespace ProjectRpg
                 {
                     targetCharacterInfo = Singleton<GameCharacterManager>.Instance.GetCharacterInfo(pkReqCharacterAwakening.CharacterUid);
 
-                    awakenData = (targetCharacterInfo.CharacterData.AwakenMaterial != GoodsID.none) ? Singleton<GameData>.Instance.GetAwakenData(targetCharacterInfo.CharacterData.AwakenMaterial) : null;
+                    awakenData = (targetCharacterInfo.CharacterData.AwakenMaterial != AwakenID.None) ? Singleton<GameData>.Instance.GetAwakenData(targetCharacterInfo.CharacterData.AwakenMaterial) : null;
                 }
 
                 // A MailUid of 0 in the reply marks a material-paid awakening, the same rule the

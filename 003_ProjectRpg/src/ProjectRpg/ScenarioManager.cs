@@ -117,7 +117,7 @@ namespace ProjectRpg
         /** 마을 시나리오용 UI 객체 변경
 	    @param	villageSceneUI	변경할 마을 UI 객체
          */
-        public void SetVillageSceneUI(VillageSceneUI villageSceneUI)
+        public void SetVillageSceneUI(VillageSceneUI villageSceneUI = null)
         {
             m_actController.SetVillageSceneUI(villageSceneUI);
         }
