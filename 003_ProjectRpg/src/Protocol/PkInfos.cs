@@ -202,6 +202,12 @@ namespace Protocol
 		public long Uid;
 		[ProtoMember(6)]
 		public int Exp;
+		[ProtoMember(7)]
+		public bool IsLock;
+		[ProtoMember(8)]
+		public List<int> SkillLvList = new List<int>();
+		[ProtoMember(9)]
+		public List<PkEquipItemInfo> EquipItemList = new List<PkEquipItemInfo>();
 	}
 
 	[ProtoContract]
@@ -622,19 +628,6 @@ namespace Protocol
 		public int PositionChange;
 		[ProtoMember(4)]
 		public bool IsNew;
-	}
-
-	[ProtoContract]
-	public class PkQuestInfo
-	{
-		[ProtoMember(1)]
-		public QuestType QuestType;
-		[ProtoMember(2)]
-		public int QuestId;
-		[ProtoMember(3)]
-		public ProjectRpg.ClientQuestState State;
-		[ProtoMember(4)]
-		public List<int> ConditionValList = new List<int>();
 	}
 
 	[ProtoContract]
