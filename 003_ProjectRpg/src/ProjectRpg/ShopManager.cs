@@ -180,7 +180,7 @@ namespace ProjectRpg
         {
             get
             {
-                if (m_shopItemDictionary.Count == 0 && Singleton<GameData>.Instance.ShopDataList != null)
+                if (m_shopItemDictionary.Count == 0 && Singleton<GameData>.Instance.ShopDatas != null && Singleton<GameData>.Instance.ShopDataList != null)
                 {
                     foreach (var shopData in Singleton<GameData>.Instance.ShopDataList)
                     {
