@@ -124,6 +124,10 @@ namespace ProjectRpg
         EnemyFarMany,
         AllySingle,
         AllyMany,
+        EnemyShort = EnemyCloseSingle,
+        EnemyManyShort = EnemyCloseMany,
+        EnemyLong = EnemyFarSingle,
+        EnemyManyLong = EnemyFarMany,
     }
 
     /// <summary>
@@ -153,6 +157,9 @@ namespace ProjectRpg
         NotStrengthenTarget,
 
         NotEnough,
+
+        Succeed = Success,
+        NotEnoughMoney = NotEnough,
     }
 
     /// <summary>
