@@ -77,17 +77,17 @@ namespace ProjectRpg
             switch (rank)
             {
                 case 1:
-                    return isAwaken ? RankIconType.Awaken1 : RankIconType.CharRank1;
+                    return isAwaken ? RankIconType.StarAwaken01 : RankIconType.StarNormal01;
                 case 2:
-                    return isAwaken ? RankIconType.Awaken2 : RankIconType.CharRank2;
+                    return isAwaken ? RankIconType.StarAwaken02 : RankIconType.StarNormal02;
                 case 3:
-                    return isAwaken ? RankIconType.Awaken3 : RankIconType.CharRank3;
+                    return isAwaken ? RankIconType.StarAwaken03 : RankIconType.StarNormal03;
                 case 4:
-                    return isAwaken ? RankIconType.Awaken4 : RankIconType.CharRank4;
+                    return isAwaken ? RankIconType.StarAwaken04 : RankIconType.StarNormal04;
                 case 5:
-                    return isAwaken ? RankIconType.Awaken5 : RankIconType.CharRank5;
+                    return isAwaken ? RankIconType.StarAwaken05 : RankIconType.StarNormal05;
                 case 6:
-                    return isAwaken ? RankIconType.Awaken6 : RankIconType.CharRank6;
+                    return isAwaken ? RankIconType.StarAwaken06 : RankIconType.StarNormal06;
 
                 default:
                     return RankIconType.None;
@@ -102,17 +102,17 @@ namespace ProjectRpg
             switch (rank)
             {
                 case 1:
-                    return isAwaken ? RankIconType.Awaken1L : RankIconType.CharRank1L;
+                    return isAwaken ? RankIconType.StarAwaken01L : RankIconType.StarNormal01L;
                 case 2:
-                    return isAwaken ? RankIconType.Awaken2L : RankIconType.CharRank2L;
+                    return isAwaken ? RankIconType.StarAwaken02L : RankIconType.StarNormal02L;
                 case 3:
-                    return isAwaken ? RankIconType.Awaken3L : RankIconType.CharRank3L;
+                    return isAwaken ? RankIconType.StarAwaken03L : RankIconType.StarNormal03L;
                 case 4:
-                    return isAwaken ? RankIconType.Awaken4L : RankIconType.CharRank4L;
+                    return isAwaken ? RankIconType.StarAwaken04L : RankIconType.StarNormal04L;
                 case 5:
-                    return isAwaken ? RankIconType.Awaken5L : RankIconType.CharRank5L;
+                    return isAwaken ? RankIconType.StarAwaken05L : RankIconType.StarNormal05L;
                 case 6:
-                    return isAwaken ? RankIconType.Awaken6L : RankIconType.CharRank6L;
+                    return isAwaken ? RankIconType.StarAwaken06L : RankIconType.StarNormal06L;
 
                 default:
                     return RankIconType.None;
