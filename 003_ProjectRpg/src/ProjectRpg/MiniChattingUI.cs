@@ -1,52 +1,98 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace ProjectRpg
 {
     /// <summary>
-    /// One-line chat bar at the bottom of the village, world map and battle screens: shows the
-    /// latest chat message or notice the chat server sent.
+    /// Small chat strip on the village, world map and battle screens. It shows the last few lines
+    /// as they arrive and opens the full chat window when touched.
     /// </summary>
     public class MiniChattingUI : BaseUI
     {
-        [SerializeField] private Text m_messageText;
+        /// <summary>
+        /// Lines kept in the strip before the oldest is dropped.
+        /// </summary>
+        public const int MaxChatItemCount = 3;
+
+        [SerializeField]
+        ChatBoxUI m_chatBoxUI = null;
 
         public override void Initialize()
         {
             base.Initialize();
-            m_messageText.text = string.Empty;
+
+            m_chatBoxUI.Initialize();
+            m_chatBoxUI.SetupUI(ChattingUI.ChatTab.World, MaxChatItemCount);
+        }
+
+        /// <summary>
+        /// Opens the chat window on the chatting layer, once.
+        /// </summary>
+        public void OnClickUI()
+        {
+            if (ChattingUI.Instance != null)
+                return;
+
+            UIManager.Instance.LoadUI<ChattingUI>(UILayer.ChattingLayer);
+        }
+
+        void OnEventChatMessage(ChatProtocol.ChatType chatType, string sender, string message, List<int> paramList)
+        {
+            // Server notices belong to the notice tab of the chat window only.
+            if (chatType == ChatProtocol.ChatType.Server)
+                return;
+
+            ChattingUI.AddMessage(m_chatBoxUI, chatType, sender, message, paramList);
+        }
+
+        void OnEventClientNoticeMessage(ChatProtocol.ChatType chatType, ChatManager.NoticeType noticeType, string message)
+        {
+            ChattingUI.AddNotice(m_chatBoxUI, chatType, noticeType, message);
+        }
+
+        void OnEventClickChatBox(string sender)
+        {
+            OnClickUI();
+        }
+
+        void OnEventClickChatBox(string nickname, List<int> paramList)
+        {
+            OnClickUI();
         }
 
         protected override void OnChainActions()
         {
             base.OnChainActions();
-            Singleton<ChatManager>.Instance.OnActionChatMessage += OnChatMessage;
-            Singleton<ChatManager>.Instance.OnActionClientNoticeMessage += OnClientNoticeMessage;
+
+            ChatManager chatManager = Singleton<ChatManager>.Instance;
+            chatManager.OnActionChatMessage += OnEventChatMessage;
+            chatManager.OnActionClientNoticeMessage += OnEventClientNoticeMessage;
+
+            m_chatBoxUI.OnActionClickSender += OnEventClickChatBox;
+            m_chatBoxUI.OnActionClickGameMessageInfo += OnEventClickChatBox;
         }
 
         protected override void OnUnchainActions()
         {
             base.OnUnchainActions();
-            if (Singleton<ChatManager>.IsApplicationIsQuitting == false)
+
+            m_chatBoxUI.OnActionClickSender -= OnEventClickChatBox;
+            m_chatBoxUI.OnActionClickGameMessageInfo -= OnEventClickChatBox;
+
+            // While the app quits the singleton may be gone; touching it would bring it back.
+            if (false == Singleton<ChatManager>.IsApplicationIsQuitting)
             {
-                Singleton<ChatManager>.Instance.OnActionChatMessage -= OnChatMessage;
-                Singleton<ChatManager>.Instance.OnActionClientNoticeMessage -= OnClientNoticeMessage;
+                ChatManager chatManager = Singleton<ChatManager>.Instance;
+                chatManager.OnActionChatMessage -= OnEventChatMessage;
+                chatManager.OnActionClientNoticeMessage -= OnEventClientNoticeMessage;
             }
         }
 
-        private void OnChatMessage(ChatProtocol.ChatType chatType, string sender, string message, List<int> paramList)
+        protected override void OnWillBeClosed()
         {
-            // 차단한 유저의 메시지는 보이지 않는다
-            if (string.IsNullOrEmpty(sender) == false && Singleton<ChatManager>.Instance.IsBlockUser(sender))
-                return;
+            base.OnWillBeClosed();
 
-            m_messageText.text = string.IsNullOrEmpty(sender) ? message : string.Format("[{0}] {1}", sender, message);
-        }
-
-        private void OnClientNoticeMessage(ChatProtocol.ChatType chatType, ChatManager.NoticeType noticeType, string message)
-        {
-            m_messageText.text = message;
+            m_chatBoxUI.CloseUI();
         }
     }
 }
