@@ -338,15 +338,15 @@ namespace ProjectRpg
             this.m_isWaitPlayerInput = true;
             this.m_skillStatus = skillStatusList;
 
-            Util.ExceptionTest.ErrorReportManager.Instance().WatchIsNull(ExtraLogType.GameClient, 0, "m_battleSceneUI", m_battleSceneUI);
-            Util.ExceptionTest.ErrorReportManager.Instance().WatchIsNull(ExtraLogType.GameClient, 1, "m_turnOwnerObject", m_turnOwnerObject);
+            ErrorReportManager.Instance().WatchIsNull(ExtraLogType.GameClient, 0, "m_battleSceneUI", m_battleSceneUI);
+            ErrorReportManager.Instance().WatchIsNull(ExtraLogType.GameClient, 1, "m_turnOwnerObject", m_turnOwnerObject);
 
             this.m_battleSceneUI.SetBattleUIActiveState(BattleUIState.PlayerTurnReady, true);
             this.m_battleSceneUI.SkillSelectUI.SetSkillStatusList(this.m_turnOwnerObject.Elemental, skillStatusList, passiveSkillIds, 0);
             this.m_turnOwnerObject.OnTurnReadyStart();
 
-            Util.ExceptionTest.ErrorReportManager.Instance().ClearExtraLog(ExtraLogType.GameClient, 0);
-            Util.ExceptionTest.ErrorReportManager.Instance().ClearExtraLog(ExtraLogType.GameClient, 1);
+            ErrorReportManager.Instance().ClearExtraLog(ExtraLogType.GameClient, 0);
+            ErrorReportManager.Instance().ClearExtraLog(ExtraLogType.GameClient, 1);
         }
 
         public void OnTurnReadyEnd()
@@ -409,7 +409,7 @@ namespace ProjectRpg
             DalnoTix.Log("OnPostTurnStart");
             // The post turn may reuse a process still active from the turn; it is reactivated only
             // if already finished.
-            if (this.m_battleTurnProcess.State == BattleTurnProcess.ProcessState.Finish)
+            if (this.m_battleTurnProcess.State == BattleTurnProcess.ProcessState.None)
                 this.m_battleTurnProcess.Activate();
 
             this.m_battleTurnProcess.AddBattleTurnJob(BattleTurnProcess.JobType.Normal);

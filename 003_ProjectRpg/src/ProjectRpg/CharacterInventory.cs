@@ -292,7 +292,7 @@ namespace ProjectRpg
             foreach (var characterinfo in m_characterInfoList)
             {
                 var ret = CharacterStrengthen.CheckCanEvolution(characterinfo);
-                if (StrengthenArgumentType.Success == ret)
+                if (GameResultCode.Success == ret)
                     return true;
             }
             return false;

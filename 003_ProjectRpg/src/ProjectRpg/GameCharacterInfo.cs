@@ -282,6 +282,12 @@ namespace ProjectRpg
             return equippedInfo != null && equippedInfo.UID == equipmentInfo.UID;
         }
 
+        public bool IsEquipped(EquipmentData equipmentData)
+        {
+            EquipmentInfo equippedInfo = equipmentData == null ? null : GetEquipmentInfo(equipmentData.EquipType);
+            return equippedInfo != null && equippedInfo.ID == equipmentData.ID;
+        }
+
         /// <summary>
         /// The item comes from EquipmentController; whatever sat in its slot is unequipped first.
         /// </summary>

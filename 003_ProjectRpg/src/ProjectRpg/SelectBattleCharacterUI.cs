@@ -14,6 +14,7 @@ namespace ProjectRpg
     {
         public enum BattleType
         {
+            Battle_None = 0,
             Battle_Dungeon = 1,
             Battle_Arena,
             Battle_GuildDungeon,

@@ -49,7 +49,7 @@ namespace ProjectRpg
             m_sfxComponent.LimitMaxParticlesByTimeScale(isLimitMaxParticles);
             m_sfxComponent.SetRenderLayer(parentGameObject.layer);
             // 나중에 비동기 끝나고 들어온 경우
-            if (parentGameObject.layer == (int)ERenderLayer.UI)
+            if (parentGameObject.layer == (int)GameLayer.UI)
             {
                 m_sfxComponent.LocalScale.x = this.m_uiScaleForAsync;
                 m_sfxComponent.LocalScale.y = this.m_uiScaleForAsync;
@@ -71,7 +71,7 @@ namespace ProjectRpg
             m_sfxComponent.LocalScale.y = uiSfxScale;
             m_sfxComponent.LocalScale.z = uiSfxScale;
 
-            m_sfxComponent.SetRenderLayer((int)ERenderLayer.UI);
+            m_sfxComponent.SetRenderLayer((int)GameLayer.UI);
         }
 
         public void Clear()

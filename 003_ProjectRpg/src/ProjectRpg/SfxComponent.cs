@@ -255,7 +255,7 @@ namespace ProjectRpg
 
         //return true : 비활성화 완료
         //return false : 비활성화 예약 상태
-        public bool SetDeactivate(bool isImmediate)
+        public bool SetDeactivate(bool isImmediate = false)
         {
             // The delayed path runs only for non-immediate calls with a positive delay. Deactivate
             // then runs from the coroutine, and the alpha fades to 0 over the same delay.

@@ -152,7 +152,7 @@ namespace ProjectRpg
                 amount = GetAmount(feedType);
             }
 
-            return enoughHk ? GameResultCode.Succeed : GameResultCode.NotEnoughMoney;
+            return enoughHk ? GameResultCode.Success : GameResultCode.NotEnough;
         }
 
         /// <summary>

@@ -88,7 +88,7 @@ namespace ProjectRpg.CharacterBoxUI
         /// Takes the current values from the character itself; the next values are supplied by the
         /// caller.
         /// </summary>
-        public void SetTargetInfo(GameCharacterInfo targetInfo, int nextRank, int nextLevel, int nextStrengthenLevel)
+        public void SetTargetInfo(GameCharacterInfo targetInfo, int nextRank, int nextLevel = 1, int nextStrengthenLevel = 0)
         {
             this.SetTargetInfo(targetInfo,
                 targetInfo.Rank, targetInfo.Level, targetInfo.StrengthenLevel,

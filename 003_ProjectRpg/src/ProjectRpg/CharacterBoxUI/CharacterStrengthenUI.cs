@@ -750,7 +750,7 @@ namespace ProjectRpg.CharacterBoxUI
 			// cleared.
 			ResetUI();
 
-			Sprite closedIcon = Singleton<GameData>.Instance.GetDisableSlotIcon();
+			Texture2D closedIcon = Singleton<GameData>.Instance.GetDisableSlotIcon();
 			SetCharacterIcon( closedIcon );
 
 			IsDisableSlot = true;
