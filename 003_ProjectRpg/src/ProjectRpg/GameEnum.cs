@@ -124,6 +124,11 @@ namespace ProjectRpg
         EnemyFarMany,
         AllySingle,
         AllyMany,
+
+        EnemyShort = EnemyCloseSingle,
+        EnemyManyShort = EnemyCloseMany,
+        EnemyLong = EnemyFarSingle,
+        EnemyManyLong = EnemyFarMany,
     }
 
     /// <summary>

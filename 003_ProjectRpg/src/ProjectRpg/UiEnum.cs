@@ -55,5 +55,33 @@ namespace ProjectRpg
         StarAwaken04L,
         StarAwaken05L,
         StarAwaken06L,
+
+        CharRank1,
+        CharRank2,
+        CharRank3,
+        CharRank4,
+        CharRank5,
+        CharRank6,
+
+        Awaken1,
+        Awaken2,
+        Awaken3,
+        Awaken4,
+        Awaken5,
+        Awaken6,
+
+        CharRank1L,
+        CharRank2L,
+        CharRank3L,
+        CharRank4L,
+        CharRank5L,
+        CharRank6L,
+
+        Awaken1L,
+        Awaken2L,
+        Awaken3L,
+        Awaken4L,
+        Awaken5L,
+        Awaken6L,
     }
 }
