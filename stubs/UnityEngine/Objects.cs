@@ -186,6 +186,7 @@ namespace UnityEngine
             list.AddRange(GetComponents(type));
             foreach (var child in m_Transform.m_Children.ToArray()) child.gameObject.CollectInChildren(type, includeInactive, list);
         }
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;

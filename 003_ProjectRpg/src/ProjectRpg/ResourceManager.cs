@@ -276,6 +276,11 @@ namespace ProjectRpg
             PoolHandle.MakePoolbyPreLoad(sfxName, count, ObjectPoolHandle.PoolObjectType.Sfx);
         }
 
+        public void MakePoolbyPreLoadSfx(GameObject sfxObject, int count)
+        {
+            PoolHandle.MakePoolbyPreLoad(sfxObject, count, ObjectPoolHandle.PoolObjectType.Sfx);
+        }
+
         /// <summary>
         /// Trims the pool only when it holds more ids than thresholdSize.
         /// </summary>

@@ -95,6 +95,7 @@ namespace UnityEngine.UI
         public Vector2 cellSize
         {
             get { return m_CellSize; }
+            set { m_CellSize = value; }
         }
 
         public Vector2 spacing
