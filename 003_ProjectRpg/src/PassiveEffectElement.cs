@@ -8,7 +8,7 @@ using UnityEngine;
 [Serializable]
 public class PassiveEffectElement
 {
-    [Serializable]
+    [Serializable, XmlType("PassiveEffectParamData")]
     public class ParamData
     {
         [XmlAttribute("Param1")]

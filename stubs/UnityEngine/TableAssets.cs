@@ -1,0 +1,52 @@
+// Stand-in for Unity's serialized ScriptableObject assets (UnityEngine): the project ships its tables as XML files,
+// one per ScriptableObject class (<DataFolder>/<ClassName>.xml, in the class's XmlRoot shape). A placeholder of a class
+// that has such a file is read from it with XmlSerializer; arrays the file leaves out come back empty, as Unity's do.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Xml.Serialization;
+
+namespace UnityEngine
+{
+    public static class TableAssets
+    {
+        /// <summary>Folder of the table files (stand-in only); by default the shipped 003_ProjectRpg/data/tables found
+        /// by walking up from the program's folder or the working folder.</summary>
+        public static string DataFolder = FindShippedFolder();
+
+        const string Shipped = "003_ProjectRpg/data/tables";
+        static readonly Dictionary<Type, XmlSerializer> s_Serializers = new Dictionary<Type, XmlSerializer>();
+
+        static string FindShippedFolder()
+        {
+            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    string candidate = Path.Combine(dir.FullName, Shipped);
+                    if (Directory.Exists(candidate)) return candidate;
+                }
+            return null;
+        }
+
+        internal static ScriptableObject Load(Type type, string name)
+        {
+            if (string.IsNullOrEmpty(DataFolder) || type.IsAbstract) return null;
+            string file = Path.Combine(DataFolder, type.Name + ".xml");
+            if (!File.Exists(file)) return null;
+            XmlSerializer serializer;
+            lock (s_Serializers)
+                if (!s_Serializers.TryGetValue(type, out serializer)) s_Serializers[type] = serializer = new XmlSerializer(type);
+            ScriptableObject so;
+            using (var stream = File.OpenRead(file)) so = (ScriptableObject)serializer.Deserialize(stream);
+            for (var t = type; t != null && t != typeof(ScriptableObject); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.FieldType.IsArray && f.GetValue(so) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                        f.SetValue(so, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+            so.name = name;
+            Messages.Call(so, "Awake");
+            Messages.Call(so, "OnEnable");
+            return so;
+        }
+    }
+}
