@@ -10,4 +10,8 @@ public enum ChrID
     Unset = None,
     SecretEnemyAwk,
     SecretEnemyAwkBoss,
+    HeroKnight,
+    HeroMage,
+    EnemySlime,
+    EnemySlimeBoss,
 }

@@ -1,4 +1,8 @@
 public enum ModelDataID
 {
     None = 0,
+    ModelKnight = 1,
+    ModelMage = 2,
+    ModelSlime = 3,
+    ModelSlimeBoss = 4,
 }

@@ -7,4 +7,9 @@ public enum SkillID
     None = 0,
     Non = None,
     Invalid = None,
+    KnightSlash = 1,
+    KnightCrossCut = 2,
+    MageFireBolt = 3,
+    MageMeteor = 4,
+    SlimeTackle = 5,
 }
