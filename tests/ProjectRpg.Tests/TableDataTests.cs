@@ -36,8 +36,39 @@ namespace ProjectRpg.Tests
         {
             GameData gameData = InitializedGameData();
 
-            Assert.NotNull(gameData.GetCharacterData(ChrID.SecretEnemyAwk));
-            Assert.NotNull(gameData.GetSkillData(SkillID.Non));
+            CharacterData knight = gameData.GetCharacterData(ChrID.HeroKnight);
+            Assert.NotNull(knight);
+            Assert.Equal(ModelDataID.ModelKnight, knight.ModelDataID);
+            Assert.Equal(SkillID.KnightSlash, gameData.GetModelData(knight.ModelDataID).Skill1);
+
+            SkillData meteor = gameData.GetSkillData(SkillID.MageMeteor);
+            Assert.NotNull(meteor);
+            Assert.Equal(SkillType.ActiveSkill, meteor.SkillType);
+            Assert.Equal(EffectTargetType.EnemyAll, meteor.EffectElements[0].TargetType);
+
+            DungeonLevelData level = gameData.GetDungeonLevelData(DungeonID.DungeonW01L01D02);
+            Assert.Equal(2, level.StageDatas.Length);
+
+            LanguageInfo.LanguageType = GameLanguageType.Korean;
+            Assert.Equal("기사", gameData.GetString(StringID.ChrNameHeroKnight));
+            LanguageInfo.LanguageType = GameLanguageType.English;
+            Assert.Equal("Knight", gameData.GetString(StringID.ChrNameHeroKnight));
+        }
+
+        [Fact]
+        public void ADuplicatedIdKeepsTheFirstRow()
+        {
+            const string xml =
+                "<SkillDatas>" +
+                "<SkillData Id=\"KnightSlash\" SkillType=\"ActiveSkill\" SkillTargetType=\"Enemy\" CoolTime=\"1\" />" +
+                "<SkillData Id=\"KnightSlash\" SkillType=\"ActiveSkill\" SkillTargetType=\"Enemy\" CoolTime=\"2\" />" +
+                "</SkillDatas>";
+            var skills = (SkillDatas)new XmlSerializer(typeof(SkillDatas)).Deserialize(new StringReader(xml));
+
+            skills.CreateData();
+
+            Assert.Equal(2, skills.ArrayDatas.Length);
+            Assert.Equal(1, skills.GetData(SkillID.KnightSlash).CoolTime);
         }
     }
 }
