@@ -193,7 +193,7 @@ namespace UnityEngine
             else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(4, 4);
             else if (type == typeof(Material)) o = new Material((Shader)null);
             else if (type == typeof(AudioClip)) o = new AudioClip { length = 1f };
-            else if (type == typeof(TextAsset)) o = new TextAsset();
+            else if (type == typeof(TextAsset)) o = TableAssets.LoadText(name) ?? new TextAsset();
             else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = type.IsAbstract ? null : TableAssets.Load(type, name) ?? ScriptableObject.CreateInstance(type);
             else if (type.IsAbstract) return null;
             else

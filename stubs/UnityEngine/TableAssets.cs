@@ -1,6 +1,7 @@
 // Stand-in for Unity's serialized ScriptableObject assets (UnityEngine): the project ships its tables as XML files,
 // one per ScriptableObject class (<DataFolder>/<ClassName>.xml, in the class's XmlRoot shape). A placeholder of a class
 // that has such a file is read from it with XmlSerializer; arrays the file leaves out come back empty, as Unity's do.
+// A serialized TextAsset field's placeholder holds the file named after the field (m_systemStringXmlData: SystemStringXmlData.xml).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +28,15 @@ namespace UnityEngine
                     if (Directory.Exists(candidate)) return candidate;
                 }
             return null;
+        }
+
+        internal static TextAsset LoadText(string fieldName)
+        {
+            if (string.IsNullOrEmpty(DataFolder) || string.IsNullOrEmpty(fieldName)) return null;
+            string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
+            if (name.Length == 0) return null;
+            string file = Path.Combine(DataFolder, char.ToUpperInvariant(name[0]) + name.Substring(1) + ".xml");
+            return File.Exists(file) ? new TextAsset(File.ReadAllBytes(file)) { name = name } : null;
         }
 
         internal static ScriptableObject Load(Type type, string name)

@@ -56,6 +56,24 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void SystemStringsLoadFromTheShippedFile()
+        {
+            SystemStringDataBox box = Singleton<SystemStringDataBox>.Instance;
+            box.StartCoroutine(box.LoadSystemStringDataAsync());
+            for (int frame = 0; frame < 20000 && !box.IsInit; ++frame)
+            {
+                EngineLoop.RunFrame();
+                Thread.Sleep(1);
+            }
+            Assert.True(box.IsInit);
+
+            LanguageInfo.LanguageType = GameLanguageType.English;
+            Assert.Equal("OK", box.GetString(SystemStringID.UiCommonOk));
+            LanguageInfo.LanguageType = GameLanguageType.Korean;
+            Assert.Equal("확인", box.GetString(SystemStringID.UiCommonOk));
+        }
+
+        [Fact]
         public void ADuplicatedIdKeepsTheFirstRow()
         {
             const string xml =
