@@ -1,7 +1,7 @@
 // Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
 // its serialized Unity-object fields filled by blank placeholders (a component field gets a child object holding that
-// component, two levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there.
+// component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +22,8 @@ namespace UnityEngine
         /// <summary>Folder searched for TextAssets by path (stand-in only); null: text assets are blank.</summary>
         public static string DataRoot;
 
-        const int MaxDepth = 2;
+        const int MaxDepth = 3, MaxNesting = 4;
+        static int s_Nesting;
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
@@ -172,15 +173,16 @@ namespace UnityEngine
                 }
                 return Blank(type, fieldName);
             }
-            if (!type.IsValueType && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && depth <= MaxDepth)
+            // a serializable class is part of the component that holds it: its fields are filled at the same depth
+            if (!type.IsValueType && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && s_Nesting < MaxNesting)
             {
-                try
-                {
-                    var obj = Activator.CreateInstance(type, true);
-                    FillFields(obj, type, owner, depth + 1);
-                    return obj;
-                }
+                object obj;
+                try { obj = Activator.CreateInstance(type, true); }
                 catch (MissingMethodException) { return null; }
+                s_Nesting++;
+                try { FillFields(obj, type, owner, depth); }
+                finally { s_Nesting--; }
+                return obj;
             }
             return null;
         }
