@@ -1,7 +1,8 @@
 // Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
 // its serialized Unity-object fields filled by blank placeholders (a component field gets a child object holding that
-// component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there.
+// component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
+// or for a serialized field by the field's name); a serialized text field with no file stays unset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -156,11 +157,13 @@ namespace UnityEngine
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             if (typeof(Object).IsAssignableFrom(type))
             {
+                string childName = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
+                // text is content, not a look: a text field is read from a file named after the field, or stays unset
+                if (type == typeof(TextAsset)) return LoadText(childName);
                 if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 {
                     if (owner == null || depth > MaxDepth) return null;
                     if (type.IsAbstract || type.IsInterface) return null;
-                    string childName = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
                     bool rect = owner.m_Transform is RectTransform || (type != typeof(GameObject) && IsUiType(type));
                     var child = rect ? new GameObject(childName, typeof(RectTransform)) : new GameObject(childName);
                     child.m_Transform.m_Parent = owner.m_Transform;
