@@ -62,6 +62,7 @@ namespace UnityEngine
             var go = rect ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
             go.m_IsAsset = true;
             go.m_ActiveSelf = src.m_ActiveSelf;
+            go.m_Placeholder = src.m_Placeholder;
             go.tag = src.tag;
             go.layer = src.layer;
             map[src] = go;

@@ -80,6 +80,9 @@ namespace UnityEngine
         internal bool m_DontDestroyOnLoad;
         // A template (a loaded prefab): never active in the scene, never found, no lifecycle.
         internal bool m_IsAsset;
+        // A placeholder (part of a prefab the project does not hold) answers a lookup for a component or a named child it
+        // lacks with a blank one, as the real prefab would have held it.
+        internal bool m_Placeholder;
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -138,7 +141,7 @@ namespace UnityEngine
             if (componentType.IsAbstract) throw new ArgumentException("Cannot add an abstract component: " + componentType);
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                    if (t != null && FindComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -147,11 +150,13 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(Type type)
+        public Component GetComponent(Type type) => FindComponent(type) ?? MakePlaceholder(type);
+        internal Component FindComponent(Type type)
         {
             foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
+        Component MakePlaceholder(Type type) => m_Placeholder && !m_Destroyed && Resources.CanMake(type) ? Resources.MakeComponent(this, type) : null;
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
         public void GetComponents(Type type, List<Component> results) { results.Clear(); results.AddRange(GetComponents(type)); }
@@ -161,11 +166,16 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !ActiveInTree) return null;
-            var c = GetComponent(type);
+            return FindInChildren(type, includeInactive) ?? MakePlaceholder(type);
+        }
+        Component FindInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !m_ActiveSelf) return null;
+            var c = FindComponent(type);
             if (c != null) return c;
             foreach (var child in m_Transform.m_Children.ToArray())
             {
-                var r = child.gameObject.GetComponentInChildren(type, includeInactive);
+                var r = child.gameObject.FindInChildren(type, includeInactive);
                 if (r != null) return r;
             }
             return null;

@@ -118,6 +118,7 @@ namespace UnityEngine
             bool rect = componentType != null && IsUiType(componentType);
             var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.m_IsAsset = true;
+            go.m_Placeholder = true;
             if (componentType != null && !typeof(Transform).IsAssignableFrom(componentType))
             {
                 var c = go.AddComponent(componentType);
@@ -164,10 +165,7 @@ namespace UnityEngine
                 {
                     if (owner == null || depth > MaxDepth) return null;
                     if (type.IsAbstract || type.IsInterface) return null;
-                    bool rect = owner.m_Transform is RectTransform || (type != typeof(GameObject) && IsUiType(type));
-                    var child = rect ? new GameObject(childName, typeof(RectTransform)) : new GameObject(childName);
-                    child.m_Transform.m_Parent = owner.m_Transform;
-                    owner.m_Transform.m_Children.Add(child.m_Transform);
+                    var child = MakeChild(owner, childName, type != typeof(GameObject) && IsUiType(type));
                     if (type == typeof(GameObject)) return child;
                     if (typeof(Transform).IsAssignableFrom(type)) return child.m_Transform;
                     var c = child.AddComponent(type);
@@ -188,6 +186,25 @@ namespace UnityEngine
                 return obj;
             }
             return null;
+        }
+
+        internal static GameObject MakeChild(GameObject owner, string name, bool rect)
+        {
+            rect |= owner.m_Transform is RectTransform;
+            var child = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            child.m_Placeholder = true;
+            child.m_Transform.m_Parent = owner.m_Transform;
+            owner.m_Transform.m_Children.Add(child.m_Transform);
+            return child;
+        }
+
+        internal static bool CanMake(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters;
+
+        internal static Component MakeComponent(GameObject go, Type type)
+        {
+            var c = go.AddComponent(type);
+            if (c != null && !(c is Transform)) FillFields(c, type, go, MaxDepth);
+            return c;
         }
 
         // A blank asset of a type that is not a component.

@@ -134,6 +134,7 @@ namespace UnityEngine
                 Transform next = null;
                 if (part == "..") next = cur.m_Parent;
                 else foreach (var c in cur.m_Children) if (!c.m_Destroyed && c.name == part) { next = c; break; }
+                if (next == null && part != ".." && cur.m_GameObject.m_Placeholder) next = Resources.MakeChild(cur.m_GameObject, part, false).m_Transform;
                 if (next == null) return null;
                 cur = next;
             }
