@@ -1,7 +1,8 @@
 // Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
 // its serialized Unity-object fields filled by blank placeholders (a component field gets a child object holding that
-// component, two levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there.
+// component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
+// or for a serialized field by the field's name); a serialized text field with no file stays unset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +23,8 @@ namespace UnityEngine
         /// <summary>Folder searched for TextAssets by path (stand-in only); null: text assets are blank.</summary>
         public static string DataRoot;
 
-        const int MaxDepth = 2;
+        const int MaxDepth = 3, MaxNesting = 4;
+        static int s_Nesting;
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
@@ -116,6 +118,7 @@ namespace UnityEngine
             bool rect = componentType != null && IsUiType(componentType);
             var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.m_IsAsset = true;
+            go.m_Placeholder = true;
             if (componentType != null && !typeof(Transform).IsAssignableFrom(componentType))
             {
                 var c = go.AddComponent(componentType);
@@ -155,15 +158,14 @@ namespace UnityEngine
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             if (typeof(Object).IsAssignableFrom(type))
             {
+                string childName = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
+                // text is content, not a look: a text field is read from a file named after the field, or stays unset
+                if (type == typeof(TextAsset)) return LoadText(childName);
                 if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 {
                     if (owner == null || depth > MaxDepth) return null;
                     if (type.IsAbstract || type.IsInterface) return null;
-                    string childName = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
-                    bool rect = owner.m_Transform is RectTransform || (type != typeof(GameObject) && IsUiType(type));
-                    var child = rect ? new GameObject(childName, typeof(RectTransform)) : new GameObject(childName);
-                    child.m_Transform.m_Parent = owner.m_Transform;
-                    owner.m_Transform.m_Children.Add(child.m_Transform);
+                    var child = MakeChild(owner, childName, type != typeof(GameObject) && IsUiType(type));
                     if (type == typeof(GameObject)) return child;
                     if (typeof(Transform).IsAssignableFrom(type)) return child.m_Transform;
                     var c = child.AddComponent(type);
@@ -172,17 +174,37 @@ namespace UnityEngine
                 }
                 return Blank(type, fieldName);
             }
-            if (!type.IsValueType && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && depth <= MaxDepth)
+            // a serializable class is part of the component that holds it: its fields are filled at the same depth
+            if (!type.IsValueType && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && s_Nesting < MaxNesting)
             {
-                try
-                {
-                    var obj = Activator.CreateInstance(type, true);
-                    FillFields(obj, type, owner, depth + 1);
-                    return obj;
-                }
+                object obj;
+                try { obj = Activator.CreateInstance(type, true); }
                 catch (MissingMethodException) { return null; }
+                s_Nesting++;
+                try { FillFields(obj, type, owner, depth); }
+                finally { s_Nesting--; }
+                return obj;
             }
             return null;
+        }
+
+        internal static GameObject MakeChild(GameObject owner, string name, bool rect)
+        {
+            rect |= owner.m_Transform is RectTransform;
+            var child = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            child.m_Placeholder = true;
+            child.m_Transform.m_Parent = owner.m_Transform;
+            owner.m_Transform.m_Children.Add(child.m_Transform);
+            return child;
+        }
+
+        internal static bool CanMake(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters;
+
+        internal static Component MakeComponent(GameObject go, Type type)
+        {
+            var c = go.AddComponent(type);
+            if (c != null && !(c is Transform)) FillFields(c, type, go, MaxDepth);
+            return c;
         }
 
         // A blank asset of a type that is not a component.
