@@ -124,6 +124,10 @@ namespace ProjectRpg
         EnemyFarMany,
         AllySingle,
         AllyMany,
+        EnemyShort = EnemyCloseSingle,
+        EnemyManyShort = EnemyCloseMany,
+        EnemyLong = EnemyFarSingle,
+        EnemyManyLong = EnemyFarMany,
     }
 
     /// <summary>
