@@ -37,6 +37,8 @@ namespace ProjectRpg
 
         // 전투 프로세서가 StartBattle(또는 StartReplay) 된 후부터 Update 한다.
         private bool m_isStartedBattleProcess = false;
+        // BattleInfo가 준비한 전투가 아레나 리플레이인지.
+        private bool m_isReplay = false;
         private bool m_isBossDungeon = false;
         private int m_currentStageID = -1;
         private int m_autoTargetHandle = -1;
@@ -132,7 +134,7 @@ namespace ProjectRpg
 
         public void UsePlayerSkill(SkillID skillID, int targetHandle)
         {
-            if (m_battleProcessor.IsReplay || m_isBattleEnd)
+            if (m_isReplay || m_isBattleEnd)
             {
                 return;
             }
@@ -205,7 +207,7 @@ namespace ProjectRpg
         /// </summary>
         public void OnClickSummonButton()
         {
-            if (m_battleProcessor.IsReplay || m_isBattleEnd)
+            if (m_isReplay || m_isBattleEnd)
             {
                 return;
             }
@@ -218,7 +220,7 @@ namespace ProjectRpg
 
         public void SetBattleAutoPlay(bool isAuto)
         {
-            if (m_battleProcessor.IsReplay)
+            if (m_isReplay)
             {
                 return;
             }
@@ -239,7 +241,7 @@ namespace ProjectRpg
                 return false;
             }
 
-            if (m_battleProcessor.IsReplay)
+            if (m_isReplay)
             {
                 // 리플레이 나가기는 결과 없이 아레나로 돌아간다.
                 m_isBattleEnd = true;
@@ -360,7 +362,7 @@ namespace ProjectRpg
         #region IBattleProcessorEventReceiver
         public void OnBattleStart()
         {
-            int stageCount = m_battleProcessor.IsReplay ? 1 : m_battleProcessor.StageCount;
+            int stageCount = m_isReplay ? 1 : m_battleProcessor.StageCount;
 
             Singleton<BattleInfo>.Instance.StartBattle(stageCount);
             m_battleStage.OnBattleStart(stageCount);
@@ -378,7 +380,7 @@ namespace ProjectRpg
         /// </summary>
         public void OnBattleFail()
         {
-            if (m_battleProcessor.IsReplay == false
+            if (m_isReplay == false
                 && Singleton<BattleInfo>.Instance.BattleMode == BattleMode.Normal
                 && Singleton<BattleInfo>.Instance.CanBattleRevive)
             {
@@ -807,7 +809,7 @@ namespace ProjectRpg
 
         private void StartBattleProcess()
         {
-            if (m_battleProcessor.IsReplay || Singleton<BattleInfo>.Instance.IsReplayMode)
+            if (m_isReplay)
             {
                 m_battleProcessor.StartReplay(Singleton<BattleInfo>.Instance.ReplayData, true);
             }
@@ -831,10 +833,12 @@ namespace ProjectRpg
             }
 
             m_isBattleEnd = true;
+            // A give-up or a draw comes in the middle of a turn; the processor is not run on.
+            m_isStartedBattleProcess = false;
 
-            if (m_battleProcessor.IsReplay == false)
+            Singleton<BattleInfo>.Instance.EndBattle(resultType);
+            if (m_isReplay == false)
             {
-                Singleton<BattleInfo>.Instance.EndBattle(resultType);
                 Singleton<ScenarioManager>.Instance.EndBattleProcess(resultType == BattleInfo.BattleResultType.Win);
             }
 
@@ -855,7 +859,7 @@ namespace ProjectRpg
         {
             BattleInfo battleInfo = Singleton<BattleInfo>.Instance;
 
-            if (m_battleProcessor.IsReplay)
+            if (m_isReplay)
             {
                 m_sceneUI.OptionMenuUI.CloseBattleOptionPopupUI();
                 m_battleStage.OnStageEnd();
@@ -1223,6 +1227,7 @@ namespace ProjectRpg
         private IEnumerator Start()
         {
             BattleInfo battleInfo = Singleton<BattleInfo>.Instance;
+            m_isReplay = battleInfo.IsReplayMode;
 
             while (Singleton<LoadingManager>.Instance.IsFinishLoadLevel == false)
             {
@@ -1233,9 +1238,7 @@ namespace ProjectRpg
             if (dungeonData == null || SetupBattleResource(dungeonData.BattleInfoPrefabName) == false)
             {
                 DalnoTix.LogError("failed start battle scene : dungeon(" + battleInfo.DungeonID + ")", true);
-                Singleton<LoadingManager>.Instance.UpdateLoadExtraPrograssRate(1f);
-                yield return StartCoroutine(WaitAndCompleteLoading());
-                GotoVillage(null);
+                yield return StartCoroutine(CancelBattleSceneStart());
                 yield break;
             }
 
@@ -1250,12 +1253,19 @@ namespace ProjectRpg
 
             // The option menu reads the auto state of the world when it is set up.
             bool isAuto = IsStartAutoMode();
-            if (battleInfo.IsReplayMode == false)
+            if (m_isReplay == false)
             {
                 battleInfo.SetAutoModeState(battleInfo.WorldType, isAuto);
             }
 
             m_sceneUI = UIManager.Instance.GetSceneUI(SceneName.BattleScene) as BattleSceneUI;
+            if (m_sceneUI == null)
+            {
+                DalnoTix.LogError("failed start battle scene : not found scene ui", true);
+                yield return StartCoroutine(CancelBattleSceneStart());
+                yield break;
+            }
+
             yield return StartCoroutine(m_sceneUI.SetupScene(this));
             Singleton<LoadingManager>.Instance.UpdateLoadExtraPrograssRate(0.6f);
 
@@ -1267,9 +1277,7 @@ namespace ProjectRpg
             if (InitializeBattleProcessor() == false)
             {
                 DalnoTix.LogError("failed initialize battle processor : mode(" + battleInfo.BattleMode + "), dungeon(" + battleInfo.DungeonID + ")", true);
-                Singleton<LoadingManager>.Instance.UpdateLoadExtraPrograssRate(1f);
-                yield return StartCoroutine(WaitAndCompleteLoading());
-                GotoVillage(null);
+                yield return StartCoroutine(CancelBattleSceneStart());
                 yield break;
             }
 
@@ -1294,8 +1302,13 @@ namespace ProjectRpg
             FirebaseAnalytics.SetCurrentScreen(SceneManager.GetActiveScene().name, GetType().ToString());
         }
 
-        private IEnumerator WaitAndCompleteLoading()
+        /// <summary>
+        /// Closes the battle loading and goes back to the village.
+        /// </summary>
+        private IEnumerator CancelBattleSceneStart()
         {
+            Singleton<LoadingManager>.Instance.UpdateLoadExtraPrograssRate(1f);
+
             while (Singleton<LoadingManager>.Instance.IsStateLoadingDone == false)
             {
                 yield return null;
@@ -1307,6 +1320,8 @@ namespace ProjectRpg
             {
                 yield return null;
             }
+
+            GotoVillage(null);
         }
 
         private void Update()
