@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using GameLogic;
 using ProtoBuf;
 using ProtoBuf.Meta;
@@ -42,6 +45,62 @@ namespace ProjectRpg.Tests
         {
             var serializer = new ReplayProtocolSerializer();
             Assert.Throws<InvalidOperationException>(() => serializer.Serialize(new MemoryStream(), new Version(1, 2)));
+        }
+            [Fact]
+        public void RecordedBattleIsCompressedAndPlayedBackInOrder()
+        {
+            var heard = EventLog.Create();
+            var recorder = new ReplayRecorder();
+            recorder.SetReceiver(heard);
+            recorder.OnBattleStart();
+            recorder.OnStageStart(3, new[] { new ChrData { ChrID = (ChrID)1, Handle = 7, Name = "hero", Hp = 90, MaxHp = 100 } }, SummonedCreatureID.None);
+            recorder.OnTurnStart(7);
+            recorder.OnDamage(7, 8, 55, true, false);
+            recorder.OnTurnEnd(7);
+            recorder.OnBattleClear();
+
+            byte[] data = recorder.GetReplayData(true);
+            Assert.Equal("BZh", System.Text.Encoding.ASCII.GetString(data, 0, 3));
+            var player = new ReplayPlayer();
+            Assert.Equal(3, player.GetInfoReplayStageStart(data, true).StageID);
+
+            var replayed = EventLog.Create();
+            player.Initialize(data, true, replayed);
+            player.Update();
+            Assert.Equal(new[] { "OnBattleStart", "OnStageStart" }, ((EventLog)(object)replayed).Calls);
+            player.NotifyProcessStartStageFinished();
+            player.Update();
+            Assert.Equal(((EventLog)(object)heard).Calls, ((EventLog)(object)replayed).Calls);
+            Assert.Equal("OnDamage 7 8 55 True False", ((EventLog)(object)replayed).Details.Single(d => d.StartsWith("OnDamage")));
+        }
+
+        [Fact]
+        public void ReplayPastItsSizeCapGivesNone()
+        {
+            var recorder = new ReplayRecorder();
+            var big = new ReplayStageStart { StageID = 1, CharacterList = Enumerable.Range(0, 2000).Select(i => new ReplayChrData { Name = new string('x', 100), Handle = i }).ToArray() };
+            while (!recorder.CheckStreamMaxSize())
+                recorder.AddReplayData(ReplayDataType.StageStart, big);
+            Assert.Null(recorder.GetReplayData(true));
+        }
+
+        // Hears every receiver call, by name and arguments.
+        public class EventLog : DispatchProxy
+        {
+            public readonly List<string> Calls = new List<string>();
+            public readonly List<string> Details = new List<string>();
+
+            public static IBattleProcessorEventReceiver Create()
+            {
+                return Create<IBattleProcessorEventReceiver, EventLog>();
+            }
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                Calls.Add(method.Name);
+                Details.Add(string.Join(" ", new[] { method.Name }.Concat(args.Select(a => Convert.ToString(a)))));
+                return null;
+            }
         }
     }
 }
