@@ -127,6 +127,8 @@ namespace UnityEngine
         // UI classes live under a RectTransform (their namespaces or names say so).
         static bool IsUiType(Type t) => (t.Namespace ?? "").StartsWith("UnityEngine.UI") || (t.Namespace ?? "").StartsWith("UnityEngine.EventSystems") || t.Name.EndsWith("UI") || typeof(RectTransform).IsAssignableFrom(t);
 
+        internal static void FillSerializedFields(Component c) => FillFields(c, c.GetType(), c.gameObject, 1);
+
         static bool Serialized(FieldInfo f) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 

@@ -92,7 +92,13 @@ namespace UnityEngine.SceneManagement
             // every scene holds a main camera, as a new Unity scene does
             new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
             var sceneObject = new GameObject(name);
-            if (root != null) sceneObject.AddComponent(root);
+            if (root != null)
+            {
+                // the root's serialized references are filled before its Awake, as a scene's saved objects are
+                sceneObject.SetActive(false);
+                Resources.FillSerializedFields(sceneObject.AddComponent(root));
+                sceneObject.SetActive(true);
+            }
             foreach (var mb in EngineLoop.LiveBehaviours())
                 if (mb.m_GameObject.activeInHierarchy) Messages.Send(mb, "OnLevelWasLoaded", s_Active.buildIndex);
         }
