@@ -20,8 +20,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Folder searched for TextAssets by path (stand-in only); null: text assets are blank.</summary>
-        public static string DataRoot;
+        /// <summary>Folder searched for TextAssets by path (stand-in only), by default the shipped data folder; null: text assets are blank.</summary>
+        public static string DataRoot = TableAssets.FindShippedFolder();
 
         const int MaxDepth = 3, MaxNesting = 4;
         static int s_Nesting;
@@ -217,7 +217,7 @@ namespace UnityEngine
             else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(4, 4);
             else if (type == typeof(Material)) o = new Material((Shader)null);
             else if (type == typeof(AudioClip)) o = new AudioClip { length = 1f };
-            else if (type == typeof(TextAsset)) o = TableAssets.LoadText(name) ?? new TextAsset();
+            else if (type == typeof(TextAsset)) o = new TextAsset();
             else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = type.IsAbstract ? null : TableAssets.Load(type, name) ?? ScriptableObject.CreateInstance(type);
             else if (type.IsAbstract) return null;
             else

@@ -1,7 +1,6 @@
 // Stand-in for Unity's serialized ScriptableObject assets (UnityEngine): the project ships its tables as XML files,
-// one per ScriptableObject class (<DataFolder>/<ClassName>.xml, in the class's XmlRoot shape). A placeholder of a class
-// that has such a file is read from it with XmlSerializer; arrays the file leaves out come back empty, as Unity's do.
-// A serialized TextAsset field's placeholder holds the file named after the field (m_systemStringXmlData: SystemStringXmlData.xml).
+// one per ScriptableObject class (<Resources.DataRoot>/<ClassName>.xml, in the class's XmlRoot shape). A placeholder of a
+// class that has such a file is read from it with XmlSerializer; arrays the file leaves out come back empty, as Unity's do.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,16 +9,13 @@ using System.Xml.Serialization;
 
 namespace UnityEngine
 {
-    public static class TableAssets
+    internal static class TableAssets
     {
-        /// <summary>Folder of the table files (stand-in only); by default the shipped 003_ProjectRpg/data/tables found
-        /// by walking up from the program's folder or the working folder.</summary>
-        public static string DataFolder = FindShippedFolder();
-
         const string Shipped = "003_ProjectRpg/data/tables";
         static readonly Dictionary<Type, XmlSerializer> s_Serializers = new Dictionary<Type, XmlSerializer>();
 
-        static string FindShippedFolder()
+        // The shipped folder, found by walking up from the program's folder or the working folder.
+        internal static string FindShippedFolder()
         {
             foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
                 for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
@@ -30,19 +26,10 @@ namespace UnityEngine
             return null;
         }
 
-        internal static TextAsset LoadText(string fieldName)
-        {
-            if (string.IsNullOrEmpty(DataFolder) || string.IsNullOrEmpty(fieldName)) return null;
-            string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
-            if (name.Length == 0) return null;
-            string file = Path.Combine(DataFolder, char.ToUpperInvariant(name[0]) + name.Substring(1) + ".xml");
-            return File.Exists(file) ? new TextAsset(File.ReadAllBytes(file)) { name = name } : null;
-        }
-
         internal static ScriptableObject Load(Type type, string name)
         {
-            if (string.IsNullOrEmpty(DataFolder) || type.IsAbstract) return null;
-            string file = Path.Combine(DataFolder, type.Name + ".xml");
+            if (string.IsNullOrEmpty(Resources.DataRoot) || type.IsAbstract) return null;
+            string file = Path.Combine(Resources.DataRoot, type.Name + ".xml");
             if (!File.Exists(file)) return null;
             XmlSerializer serializer;
             lock (s_Serializers)
