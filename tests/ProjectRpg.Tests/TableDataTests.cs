@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -71,6 +72,37 @@ namespace ProjectRpg.Tests
             Assert.Equal("OK", box.GetString(SystemStringID.UiCommonOk));
             LanguageInfo.LanguageType = GameLanguageType.Korean;
             Assert.Equal("확인", box.GetString(SystemStringID.UiCommonOk));
+        }
+
+        [Fact]
+        public void EveryShippedTableRoundTripsThroughXmlSerializer()
+        {
+            string[] files = Directory.GetFiles(Resources.DataRoot, "*.xml");
+            int tables = 0;
+            foreach (string file in files)
+            {
+                Type type = typeof(GameData).Assembly.GetType(Path.GetFileNameWithoutExtension(file));
+                if (type == null || !typeof(GameDataBase).IsAssignableFrom(type))
+                    continue;
+                var serializer = new XmlSerializer(type);
+                object table;
+                using (var stream = File.OpenRead(file))
+                    table = serializer.Deserialize(stream);
+                var text = new StringWriter();
+                serializer.Serialize(text, table);
+                object again = serializer.Deserialize(new StringReader(text.ToString()));
+
+                foreach (FieldInfo field in type.GetFields())
+                {
+                    if (!field.FieldType.IsArray || !field.IsDefined(typeof(XmlElementAttribute), false))
+                        continue;
+                    var rows = (Array)field.GetValue(table);
+                    var rowsAgain = (Array)field.GetValue(again);
+                    Assert.Equal(rows?.Length ?? 0, rowsAgain?.Length ?? 0);
+                }
+                tables++;
+            }
+            Assert.True(tables >= 90);
         }
 
         [Fact]
