@@ -165,8 +165,12 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            if (!includeInactive && !ActiveInTree) return null;
-            return FindInChildren(type, includeInactive) ?? MakePlaceholder(type);
+            // the object itself is always searched; its children only while active (or with includeInactive)
+            var c = FindComponent(type);
+            if (c == null && (includeInactive || ActiveInTree))
+                foreach (var child in m_Transform.m_Children.ToArray())
+                    if ((c = child.gameObject.FindInChildren(type, includeInactive)) != null) break;
+            return c ?? MakePlaceholder(type);
         }
         Component FindInChildren(Type type, bool includeInactive)
         {
@@ -186,8 +190,9 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
-            var list = new List<Component>();
-            if (includeInactive || ActiveInTree) CollectInChildren(type, includeInactive, list);
+            var list = new List<Component>(GetComponents(type));
+            if (includeInactive || ActiveInTree)
+                foreach (var child in m_Transform.m_Children.ToArray()) child.gameObject.CollectInChildren(type, includeInactive, list);
             return list.ToArray();
         }
         void CollectInChildren(Type type, bool includeInactive, List<Component> list)
