@@ -1,0 +1,111 @@
+// Stand-in for the game's server: the accounts and players it keeps, in memory only.
+using System;
+using System.Collections.Generic;
+using Protocol;
+
+namespace GameServer
+{
+    public sealed class Account
+    {
+        public long Uid;
+        public string Id;
+        public string Key;
+        public bool IsWithdrawn;
+        /// <summary>Last seq accepted since the login; -1 right after it.</summary>
+        public long LastSeq = -1;
+        public Player Player;
+    }
+
+    public sealed class Player
+    {
+        public long PlayerUid;
+        public string Nickname;
+        public DateTime CreateTime;
+        public PkPlayerInfo Info;
+        public readonly Dictionary<long, PkCharacterInfo> Characters = new Dictionary<long, PkCharacterInfo>();
+        public readonly Dictionary<long, PkEquipItemInfo> Equipments = new Dictionary<long, PkEquipItemInfo>();
+        public readonly List<PkItemInfo> Items = new List<PkItemInfo>();
+        public readonly Dictionary<int, PkDeckInfo> Decks = new Dictionary<int, PkDeckInfo>();
+        public readonly List<long> StorageCharacters = new List<long>();
+        public readonly List<int> EndContentTutorials = new List<int>();
+        public int CharacterSlotNum = 50;
+        public int CharacterStorageSlotNum = 10;
+        public long RepresentativeCharacterUid;
+        public long GuildRepresentativeCharacterUid;
+        public int ScenarioId = 1;
+        public int LastClearDungeon;
+        public ReviewState ReviewState;
+        public string DungeonKey;
+        public int DungeonId;
+        public List<long> DungeonDeck = new List<long>();
+    }
+
+    /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>
+    public sealed class GameState
+    {
+        public const int StartGold = 10000;
+        public const int StartCash = 100;
+        public const int StartAp = 60;
+
+        readonly Dictionary<string, Account> m_byId = new Dictionary<string, Account>();
+        readonly Dictionary<long, Account> m_byUid = new Dictionary<long, Account>();
+        long m_nextUid = 1000;
+
+        public long NextUid() { return ++m_nextUid; }
+
+        public Account CreateAccount(string id, string key)
+        {
+            var account = new Account { Uid = NextUid(), Id = id, Key = key };
+            m_byId[id] = account;
+            m_byUid[account.Uid] = account;
+            return account;
+        }
+
+        public Account FindById(string id)
+        {
+            Account account;
+            return id != null && m_byId.TryGetValue(id, out account) ? account : null;
+        }
+
+        public Account FindByUid(long uid)
+        {
+            Account account;
+            return m_byUid.TryGetValue(uid, out account) ? account : null;
+        }
+
+        public bool IsNicknameTaken(string nickname)
+        {
+            foreach (var account in m_byUid.Values)
+                if (account.Player != null && account.Player.Nickname == nickname) return true;
+            return false;
+        }
+
+        /// <summary>A new player starts with some gold, cash and ap, and three characters in its first deck.</summary>
+        public Player CreatePlayer(string nickname)
+        {
+            var player = new Player
+            {
+                PlayerUid = NextUid(),
+                Nickname = nickname,
+                CreateTime = DateTime.UtcNow,
+                Info = new PkPlayerInfo { Lv = 1, Gold = StartGold, Cash = StartCash, Ap = StartAp, ArenaTicket = 5 },
+            };
+            var deck = new PkDeckInfo { Type = 0 };
+            for (int characterId = 1; characterId <= 3; characterId++)
+            {
+                var character = new PkCharacterInfo { CharacterId = characterId, Rank = 1, Lv = 1, Uid = NextUid() };
+                character.SkillLvList.AddRange(new[] { 1, 1 });
+                player.Characters.Add(character.Uid, character);
+            }
+            var uids = new List<long>(player.Characters.Keys);
+            deck.Slot1 = uids[0];
+            deck.Slot2 = uids[1];
+            deck.Slot3 = uids[2];
+            player.Decks[deck.Type] = deck;
+            player.RepresentativeCharacterUid = uids[0];
+            var equipment = new PkEquipItemInfo { Uid = NextUid(), EquipItemId = 1, Rank = 1, Rarity = 1 };
+            player.Equipments.Add(equipment.Uid, equipment);
+            return player;
+        }
+    }
+}
