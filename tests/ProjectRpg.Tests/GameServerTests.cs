@@ -1,0 +1,164 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using ChatProtocol;
+using GameServer;
+using Protocol;
+using UnityEngine;
+using Xunit;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>The server stand-in, in this process on free ports, for the whole collection; the game's setting points at it.</summary>
+    public sealed class GameServerFixture : IDisposable
+    {
+        public GameServerFixture()
+        {
+            GameServerHost.Start(0, 0);
+            BuildConfig.inst.ipConfig = "127.0.0.1:" + GameServerHost.HttpPort;
+        }
+
+        public void Dispose()
+        {
+            GameServerHost.Stop();
+        }
+    }
+
+    [CollectionDefinition("GameServer")]
+    public sealed class GameServerCollection : ICollectionFixture<GameServerFixture> { }
+
+    [Collection("GameServer")]
+    public sealed class GameServerTests : IDisposable
+    {
+        public GameServerTests(GameServerFixture server)
+        {
+            EngineLoop.Reset();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+        }
+
+        /// <summary>Runs frames until the reply has come (or fails after 10 s).</summary>
+        static T Await<T>(Func<T> reply) where T : class
+        {
+            var clock = Stopwatch.StartNew();
+            while (reply() == null)
+            {
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no reply from the server");
+                EngineLoop.RunFrame();
+                Thread.Sleep(1);
+            }
+            return reply();
+        }
+
+        [Fact]
+        public void CreateLoginRegisterAndPlayerInfo()
+        {
+            var request = Singleton<GameRequest>.Instance;
+            PkResCreateAccount created = null;
+            PkResLogin login = null;
+            PkResRegisterPlayer registered = null;
+            PkResPlayerInfo info = null;
+            request.OnResCreateAccount += r => created = r;
+            request.OnResLogin += r => login = r;
+            request.OnResRegisterPlayer += r => registered = r;
+            request.OnResPlayerInfo += r => info = r;
+
+            Assert.True(request.CreateAccount());
+            Await(() => created);
+            Assert.Equal(PacketResultCode.Success, created.Result);
+            Assert.False(string.IsNullOrEmpty(created.AccountId));
+            Assert.False(string.IsNullOrEmpty(created.AccountKey));
+
+            Assert.True(request.Login(new PkReqLogin { Id = created.AccountId, AccountKey = created.AccountKey }));
+            Await(() => login);
+            Assert.Equal(PacketResultCode.Success, login.Result);
+            Assert.NotEqual(0L, login.Uid);
+            Assert.Equal(login.Uid, request.AccountUid);
+
+            // No player on the account yet: the client's cue to register one.
+            Assert.True(request.GetPlayerInfo(new PkReqPlayerInfo()));
+            Assert.Equal(PacketResultCode.NoData, Await(() => info).Result);
+            info = null;
+
+            Assert.True(request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = "Tester" }, false));
+            Await(() => registered);
+            Assert.Equal(PacketResultCode.Success, registered.Result);
+            Assert.NotEqual(0L, registered.PlayerUid);
+
+            Assert.True(request.GetPlayerInfo(new PkReqPlayerInfo()));
+            Await(() => info);
+            Assert.Equal(PacketResultCode.Success, info.Result);
+            Assert.Equal("Tester", info.Nickname);
+            Assert.Equal(registered.PlayerUid, info.PlayerUid);
+            Assert.Equal(1, info.PlayerInfo.Lv);
+            Assert.Equal(GameState.StartGold, info.PlayerInfo.Gold);
+            Assert.Equal(3, info.CharacterList.Count);
+            Assert.Single(info.DeckList);
+            Assert.Contains(info.CharacterList, c => c.Uid == info.DeckList[0].Slot1);
+        }
+
+        [Fact]
+        public void LoginOfUnknownAccountFails()
+        {
+            var request = Singleton<GameRequest>.Instance;
+            PkResLogin login = null;
+            request.OnResLogin += r => login = r;
+
+            Assert.True(request.Login(new PkReqLogin { Id = "nobody", AccountKey = "no-key" }));
+            Await(() => login);
+
+            Assert.Equal(PacketResultCode.NoData, login.Result);
+            // The client's failure path forgets the account, so nothing needing a session is sent.
+            Assert.True(string.IsNullOrEmpty(request.AccountKey));
+            Assert.False(request.GetPlayerInfo(new PkReqPlayerInfo()));
+        }
+
+        [Fact]
+        public void ChatLoginChannelAndMessage()
+        {
+            var request = Singleton<GameRequest>.Instance;
+            PkResChatServerList servers = null;
+            request.OnResChatServerList += r => servers = r;
+            Assert.True(request.GetChatServerList());
+            Await(() => servers);
+            Assert.Single(servers.ServerList);
+
+            var chat = Singleton<ChatRequest>.Instance;
+            string connected = null;
+            ChatPkResLogin chatLogin = null;
+            ChatPkResEnterChannel entered = null;
+            ChatPkNotifyMessage message = null;
+            chat.OnConnectedAction += () => connected = "yes";
+            chat.OnChatPkResLogin += r => chatLogin = r;
+            chat.OnChatPkResEnterChannel += r => entered = r;
+            chat.OnChatPkNotifyMessage += r => message = r;
+            try
+            {
+                Assert.True(chat.Connect(servers.ServerList[0].Ip, servers.ServerList[0].Port));
+                Await(() => connected);
+
+                chat.Login(new ChatPkReqLogin { Nickname = "Talker", Uid = 7, AccountKey = "key" });
+                Assert.Equal(ChatPacketResultCode.Success, Await(() => chatLogin).Result);
+                Assert.True(chat.IsLogin);
+
+                chat.EnterChannel(new ChatPkReqEnterChannel { ChannelId = 0 });
+                Await(() => entered);
+                Assert.Equal(ChatPacketResultCode.Success, entered.Result);
+                Assert.Equal(1, entered.ChannelId);
+
+                chat.SendChatMessage(new ChatPkReqMessage { Type = ChatType.World, Message = "hello" });
+                Await(() => message);
+                Assert.Equal(ChatType.World, message.Type);
+                Assert.Equal("Talker", message.Sender);
+                Assert.Equal("hello", message.Message);
+            }
+            finally
+            {
+                chat.Disconnect();
+            }
+        }
+    }
+}
