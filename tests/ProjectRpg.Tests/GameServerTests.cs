@@ -117,6 +117,61 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void DeckAndDungeonRewardsChangeThePlayer()
+        {
+            var request = Singleton<GameRequest>.Instance;
+            PkResCreateAccount created = null;
+            PkResLogin login = null;
+            PkResRegisterPlayer registered = null;
+            PkResPlayerInfo info = null;
+            PkResUpdateDeck deckUpdated = null;
+            PkResEnterDungeon entered = null;
+            PkResLeaveDungeon left = null;
+            PkNotifyInfo notify = null;
+            request.OnResCreateAccount += r => created = r;
+            request.OnResLogin += r => login = r;
+            request.OnResRegisterPlayer += r => registered = r;
+            request.OnResPlayerInfo += r => info = r;
+            request.OnResUpdateDeck += r => deckUpdated = r;
+            request.OnResEnterDungeon += r => entered = r;
+            request.OnResLeaveDungeon += r => left = r;
+            request.OnNotifyInfo += r => notify = r;
+
+            request.CreateAccountTest(new PkReqCreateAccount { AccountId = "runner", AccountKey = "runner-key" });
+            Assert.Equal("runner", Await(() => created).AccountId);
+            request.Login(new PkReqLogin { Id = "runner", AccountKey = "runner-key" });
+            Assert.Equal(PacketResultCode.Success, Await(() => login).Result);
+            request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = "Runner" }, false);
+            Assert.Equal(PacketResultCode.Success, Await(() => registered).Result);
+            request.GetPlayerInfo(new PkReqPlayerInfo());
+            long uid = Await(() => info).CharacterList[2].Uid;
+            info = null;
+
+            var deck = new PkDeckInfo { Type = 1, Slot1 = uid };
+            request.UpdateDeck(new PkReqUpdateDeck { DeckInfo = deck });
+            Assert.Equal(PacketResultCode.Success, Await(() => deckUpdated).Result);
+
+            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = 101, DeckInfo = deck });
+            Await(() => entered);
+            Assert.Equal(PacketResultCode.Success, entered.Result);
+            Assert.Equal(uid, Assert.Single(entered.DeckCharacterInfoList).Uid);
+
+            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = 101, DungeonKey = entered.DungeonKey, IsClear = true, KillCount = 3 });
+            Await(() => left);
+            Assert.Equal(PacketResultCode.Success, left.Result);
+            Assert.Equal(130, left.RewardGold);
+            Assert.Equal(GameState.StartGold + 130, Await(() => notify).MoneyInfo.Gold);
+
+            request.GetPlayerInfo(new PkReqPlayerInfo());
+            Await(() => info);
+            Assert.Equal(GameState.StartGold + 130, info.PlayerInfo.Gold);
+            Assert.Equal(left.RewardPlayerExp, info.PlayerInfo.Exp);
+            Assert.Equal(101, info.LastClearDungeon);
+            Assert.Equal(2, info.DeckList.Count);
+            Assert.Equal(left.RewardCharacterExp, info.CharacterList.Find(c => c.Uid == uid).Exp);
+        }
+
+        [Fact]
         public void ChatLoginChannelAndMessage()
         {
             var request = Singleton<GameRequest>.Instance;
