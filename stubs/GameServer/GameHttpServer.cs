@@ -129,6 +129,8 @@ namespace GameServer
                 Console.Error.WriteLine("game server: no handler for " + path);
                 return HeaderErrorCode.GameServerError;
             }
+            // The client sends its version with every request.
+            if (string.IsNullOrEmpty(form["ver"])) return HeaderErrorCode.InvalidVersion;
             object request = null;
             long uid = 0, seq = 0;
             string key = null;
