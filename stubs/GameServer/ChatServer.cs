@@ -19,7 +19,7 @@ namespace GameServer
         const int HeaderSize = 4;
         const int RecentGuildMessages = 20;
 
-        sealed class Session
+        sealed class Member
         {
             public TcpClient Client;
             public NetworkStream Stream;
@@ -30,7 +30,7 @@ namespace GameServer
             public long GuildUid;
         }
 
-        readonly List<Session> m_sessions = new List<Session>();
+        readonly List<Member> m_members = new List<Member>();
         readonly Dictionary<long, List<ChatPkNotifyMessage>> m_guildMessages = new Dictionary<long, List<ChatPkNotifyMessage>>();
         TcpListener m_listener;
 
@@ -49,10 +49,10 @@ namespace GameServer
             var listener = m_listener;
             m_listener = null;
             if (listener != null) listener.Stop();
-            lock (m_sessions)
+            lock (m_members)
             {
-                foreach (var s in m_sessions) s.Client.Close();
-                m_sessions.Clear();
+                foreach (var s in m_members) s.Client.Close();
+                m_members.Clear();
             }
         }
 
@@ -65,32 +65,32 @@ namespace GameServer
                 try { client = await listener.AcceptTcpClientAsync().ConfigureAwait(false); }
                 catch (Exception) { break; }
                 client.NoDelay = true;
-                var session = new Session { Client = client, Stream = client.GetStream() };
-                lock (m_sessions) m_sessions.Add(session);
-                _ = System.Threading.Tasks.Task.Run(() => ReadLoop(session));
+                var member = new Member { Client = client, Stream = client.GetStream() };
+                lock (m_members) m_members.Add(member);
+                _ = System.Threading.Tasks.Task.Run(() => ReadLoop(member));
             }
         }
 
-        async System.Threading.Tasks.Task ReadLoop(Session session)
+        async System.Threading.Tasks.Task ReadLoop(Member member)
         {
             var header = new byte[HeaderSize];
             try
             {
                 while (true)
                 {
-                    if (!await ReadExactly(session.Stream, header, HeaderSize)) break;
+                    if (!await ReadExactly(member.Stream, header, HeaderSize)) break;
                     int length = BitConverter.ToUInt16(header, 0);
                     if (length < HeaderSize) break;
                     var command = (ChatPacketCommand)BitConverter.ToUInt16(header, 2);
                     var body = new byte[length - HeaderSize];
-                    if (!await ReadExactly(session.Stream, body, body.Length)) break;
-                    lock (m_sessions) Dispatch(session, command, body);
+                    if (!await ReadExactly(member.Stream, body, body.Length)) break;
+                    lock (m_members) Dispatch(member, command, body);
                 }
             }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is SocketException) { }
             catch (Exception e) { Console.Error.WriteLine("chat server: " + e); }
-            lock (m_sessions) m_sessions.Remove(session);
-            session.Client.Close();
+            lock (m_members) m_members.Remove(member);
+            member.Client.Close();
         }
 
         static async System.Threading.Tasks.Task<bool> ReadExactly(NetworkStream stream, byte[] buffer, int count)
@@ -105,7 +105,7 @@ namespace GameServer
             return true;
         }
 
-        void Dispatch(Session s, ChatPacketCommand command, byte[] body)
+        void Dispatch(Member s, ChatPacketCommand command, byte[] body)
         {
             switch (command)
             {
@@ -160,11 +160,11 @@ namespace GameServer
                     var req = Read<ChatPkReqMessage>(body);
                     if (!s.IsLogin) break;
                     var message = new ChatPkNotifyMessage { Type = req.Type == ChatType.Guild ? ChatType.Guild : ChatType.World, Sender = s.Nickname, Message = req.Message };
-                    IEnumerable<Session> to;
+                    IEnumerable<Member> to;
                     if (message.Type == ChatType.Guild)
                     {
                         if (s.GuildUid == 0) break;
-                        to = m_sessions.Where(o => o.IsLogin && o.GuildUid == s.GuildUid);
+                        to = m_members.Where(o => o.IsLogin && o.GuildUid == s.GuildUid);
                         List<ChatPkNotifyMessage> recent;
                         if (!m_guildMessages.TryGetValue(s.GuildUid, out recent)) m_guildMessages[s.GuildUid] = recent = new List<ChatPkNotifyMessage>();
                         recent.Add(message);
@@ -173,7 +173,7 @@ namespace GameServer
                     else
                     {
                         if (s.ChannelId == 0) break;
-                        to = m_sessions.Where(o => o.IsLogin && o.ChannelId == s.ChannelId);
+                        to = m_members.Where(o => o.IsLogin && o.ChannelId == s.ChannelId);
                     }
                     foreach (var o in to.ToList()) Send(o, ChatPacketCommand.NotifyMessage, message);
                     break;
@@ -184,7 +184,7 @@ namespace GameServer
             }
         }
 
-        void Login(Session s, string nickname, long uid)
+        void Login(Member s, string nickname, long uid)
         {
             s.IsLogin = true;
             s.Nickname = nickname;
@@ -198,7 +198,7 @@ namespace GameServer
             return (T)new ProtocolSerializer().Deserialize(new MemoryStream(plain), null, typeof(T));
         }
 
-        static void Send(Session s, ChatPacketCommand command, object packet)
+        static void Send(Member s, ChatPacketCommand command, object packet)
         {
             byte[] payload = new byte[0];
             if (packet != null)

@@ -111,7 +111,7 @@ namespace ProjectRpg.Tests
             Await(() => login);
 
             Assert.Equal(PacketResultCode.NoData, login.Result);
-            // The client's failure path forgets the account, so nothing needing a session is sent.
+            // The client's failure path forgets the account, so nothing that needs the account is sent.
             Assert.True(string.IsNullOrEmpty(request.AccountKey));
             Assert.False(request.GetPlayerInfo(new PkReqPlayerInfo()));
         }
