@@ -1,8 +1,11 @@
 using Xunit;
 
+// The Unity stand-in is one global engine: no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ProjectRpg.Tests
 {
-    // The Unity stand-in is one global engine: tests that run frames or touch PlayerPrefs run one at a time.
+    // Tests that run frames or touch PlayerPrefs.
     [CollectionDefinition("Engine", DisableParallelization = true)]
     public class EngineCollection
     {
