@@ -53,6 +53,10 @@ namespace Protocol
 	[ProtoContract]
 	public class PkReqStartPelrilioBilling
 	{
+		[ProtoMember(1)]
+		public int ShopDataId;
+		[ProtoMember(2)]
+		public PelrilioMarket Market;
 	}
 
 	[ProtoContract]
@@ -144,11 +148,25 @@ namespace Protocol
 	[ProtoContract]
 	public class PkResPurchaseNumber
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public List<int> ShopDataIdList = new List<int>();
+		[ProtoMember(3)]
+		public List<int> PurchaseNumberList = new List<int>();
 	}
 
 	[ProtoContract]
 	public class PkResRecvBillingItem
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public PkRewardResultInfo RewardResultInfo;
+		[ProtoMember(3)]
+		public int ShopDataId;
+		[ProtoMember(4)]
+		public int PurchaseNumber;
 	}
 
 	[ProtoContract]
@@ -197,6 +215,14 @@ namespace Protocol
 	[ProtoContract]
 	public class PkResShopBuy
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public PkRewardResultInfo RewardResultInfo;
+		[ProtoMember(3)]
+		public int ShopDataId;
+		[ProtoMember(4)]
+		public int PurchaseNumber;
 	}
 
 	[ProtoContract]
@@ -213,6 +239,12 @@ namespace Protocol
 	[ProtoContract]
 	public class PkResStartPelrilioBilling
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public int ShopDataId;
+		[ProtoMember(3)]
+		public string OrderId;
 	}
 
 	[ProtoContract]
