@@ -162,11 +162,11 @@ namespace Protocol
 		[ProtoMember(1)]
 		public PacketResultCode Result;
 		[ProtoMember(2)]
-		public PkRewardResultInfo RewardResultInfo;
-		[ProtoMember(3)]
 		public int ShopDataId;
-		[ProtoMember(4)]
+		[ProtoMember(3)]
 		public int PurchaseNumber;
+		[ProtoMember(4)]
+		public PkRewardResultInfo RewardResultInfo;
 	}
 
 	[ProtoContract]
@@ -218,11 +218,11 @@ namespace Protocol
 		[ProtoMember(1)]
 		public PacketResultCode Result;
 		[ProtoMember(2)]
-		public PkRewardResultInfo RewardResultInfo;
-		[ProtoMember(3)]
 		public int ShopDataId;
-		[ProtoMember(4)]
+		[ProtoMember(3)]
 		public int PurchaseNumber;
+		[ProtoMember(4)]
+		public PkRewardResultInfo RewardResultInfo;
 	}
 
 	[ProtoContract]
