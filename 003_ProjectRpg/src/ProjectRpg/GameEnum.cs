@@ -157,9 +157,6 @@ namespace ProjectRpg
         NotStrengthenTarget,
 
         NotEnough,
-
-        Succeed = Success,
-        NotEnoughMoney = NotEnough,
     }
 
     /// <summary>
