@@ -80,6 +80,9 @@ namespace GameServer
             return false;
         }
 
+        /// <summary>The heroes a new player starts with: the ones the shipped tables hold.</summary>
+        static readonly ChrID[] StartCharacters = { ChrID.HeroKnight, ChrID.HeroMage, ChrID.HeroKnight };
+
         /// <summary>A new player starts with some gold, cash and ap, and three characters in its first deck.</summary>
         public Player CreatePlayer(string nickname)
         {
@@ -91,9 +94,9 @@ namespace GameServer
                 Info = new PkPlayerInfo { Lv = 1, Gold = StartGold, Cash = StartCash, Ap = StartAp, ArenaTicket = 5 },
             };
             var deck = new PkDeckInfo { Type = 0 };
-            for (int characterId = 1; characterId <= 3; characterId++)
+            foreach (ChrID characterId in StartCharacters)
             {
-                var character = new PkCharacterInfo { CharacterId = characterId, Rank = 1, Lv = 1, Uid = NextUid() };
+                var character = new PkCharacterInfo { CharacterId = (int)characterId, Rank = 1, Lv = 1, Uid = NextUid() };
                 character.SkillLvList.AddRange(new[] { 1, 1 });
                 player.Characters.Add(character.Uid, character);
             }
