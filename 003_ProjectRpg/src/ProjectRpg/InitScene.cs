@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using Protocol;
 using UnityEngine;
@@ -155,6 +156,22 @@ namespace ProjectRpg
 			}
 		}
 
+		/// <summary>
+		/// Read on this frame. Text that does not parse leaves the box empty and is only logged,
+		/// so the start goes on; the dialogs then show no system text.
+		/// </summary>
+		private static void LoadSystemStringData()
+		{
+			try
+			{
+				Singleton<SystemStringDataBox>.Instance.LoadSystemStringData();
+			}
+			catch (Exception e)
+			{
+				DalnoTix.LogError("failed load system string data : " + e.Message, true);
+			}
+		}
+
 		private void InitializeManagers()
 		{
 			Singleton<TimeScaleManager>.Instance.Initialize();
@@ -193,7 +210,7 @@ namespace ProjectRpg
 			yield return StartCoroutine(MakePrefabSingleton<SystemStringDataBox>());
 			if (Singleton<SystemStringDataBox>.Instance.IsInit == false)
 			{
-				yield return StartCoroutine(Singleton<SystemStringDataBox>.Instance.LoadSystemStringDataAsync());
+				LoadSystemStringData();
 			}
 
 			yield return StartCoroutine(MakePrefabSingleton<GameData>());
