@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         static readonly object s_Lock = new object();
 
-        static void Write(LogType type, object message, Object context = null)
+        static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
             lock (s_Lock)

@@ -69,12 +69,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        static string NameOf(int index)
-        {
-            if (index < 0 || index >= SceneTable.s_Scenes.Count) throw new ArgumentException("Scene with build index " + index + " is not in the scene table");
-            return SceneTable.s_Scenes[index].Key;
-        }
-
         static Type Resolve(string name)
         {
             int i = SceneTable.IndexOf(name);
