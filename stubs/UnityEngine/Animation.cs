@@ -138,12 +138,13 @@ namespace UnityEngine
         public bool enabled { get; set; }
     }
 
-    // Legacy Animation: holds clips and which is playing; a clip ends after its length of scaled time.
-    public sealed class Animation : Behaviour, IEnumerable
+    // Legacy Animation: holds clips and which is playing; a clip ends after its length of scaled time, its events sent on the way.
+    public sealed class Animation : Behaviour, IEnumerable, IEngineTick
     {
         readonly List<AnimationState> m_States = new List<AnimationState>();
         AnimationState m_Playing;
         float m_PlayStart;
+        float m_EventsUpTo;
         public AnimationClip clip { get; set; }
         public AnimationState this[string name] => m_States.Find(s => s.name == name) ?? (clip != null && clip.name == name ? Add(name, clip) : null);
         AnimationState Add(string name, AnimationClip c) { var s = new AnimationState(name, c); m_States.Add(s); return s; }
@@ -154,8 +155,22 @@ namespace UnityEngine
         {
             var s = this[animation];
             if (s == null) return false;
-            m_Playing = s; m_PlayStart = Time.time; s.enabled = true; s.time = 0f;
+            m_Playing = s; m_PlayStart = Time.time; s.enabled = true; s.time = 0f; m_EventsUpTo = -1f;
             return true;
+        }
+
+        // The clip's events whose time has come are sent to the object's behaviours, as Unity does while a clip plays.
+        void IEngineTick.Tick()
+        {
+            var playing = m_Playing;
+            if (playing?.clip == null) return;
+            float t = Mathf.Min((Time.time - m_PlayStart) * Mathf.Abs(playing.speed), playing.length);
+            float from = m_EventsUpTo;
+            m_EventsUpTo = t;
+            foreach (var ev in playing.clip.events)
+                if (ev.time > from && ev.time <= t)
+                    foreach (var mb in gameObject.GetComponents<MonoBehaviour>())
+                        Messages.Send(mb, ev.functionName, ev.intParameter != 0 ? (object)ev.intParameter : ev.stringParameter);
         }
         public void Rewind() { m_PlayStart = Time.time; }
         public void Sample() { }

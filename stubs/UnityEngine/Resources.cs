@@ -2,13 +2,18 @@
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
 // its serialized Unity-object fields filled by blank placeholders (a component field gets a child object holding that
 // component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
-// or for a serialized field by the field's name); a serialized text field with no file stays unset.
+// or for a serialized field by the field's name); a serialized text field with no file stays unset. A reference to a game
+// class that a parent in the prefab holds is to that parent's component. The serialized values a prefab is known to hold
+// come from <Resources.DataRoot>/Prefabs/<name>.xml when there is one (its root's "class" names the component of a
+// prefab named for no class; an element a field; a GameObject is a child of the name given, at the x, y, z given, with
+// its Child elements; a component is a child holding the class its "class" attribute names).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 
 namespace UnityEngine
 {
@@ -66,7 +71,7 @@ namespace UnityEngine
         static Object Create(string path, Type type)
         {
             string name = LastSegment(path);
-            if (type == typeof(Object) || type == typeof(GameObject)) return CreatePrefab(name, FindComponentType(name, typeof(Component)));
+            if (type == typeof(Object) || type == typeof(GameObject)) return CreatePrefab(name, FindComponentType(name, typeof(Component)) ?? PrefabDataClass(name));
             if (typeof(Component).IsAssignableFrom(type))
             {
                 Type t = FindComponentType(name, type) ?? (type.IsAbstract ? null : type);
@@ -122,9 +127,74 @@ namespace UnityEngine
             if (componentType != null && !typeof(Transform).IsAssignableFrom(componentType))
             {
                 var c = go.AddComponent(componentType);
+                ApplyPrefabData(c, name);
                 FillFields(c, componentType, go, 1);
             }
             return go;
+        }
+
+        // A GameObject of a prefab's data: its name (attribute or text), local x, y, z, and its Child elements.
+        static GameObject MakeObject(GameObject owner, XElement e)
+        {
+            var go = MakeChild(owner, (string)e.Attribute("name") ?? e.Value, owner.m_Transform is RectTransform);
+            float At(string axis) => float.Parse((string)e.Attribute(axis) ?? "0", System.Globalization.CultureInfo.InvariantCulture);
+            go.m_Transform.localPosition = new Vector3(At("x"), At("y"), At("z"));
+            foreach (var child in e.Elements("Child")) MakeObject(go, child);
+            return go;
+        }
+
+        static Type PrefabDataClass(string name)
+        {
+            if (string.IsNullOrEmpty(DataRoot)) return null;
+            string file = Path.Combine(DataRoot, "Prefabs", name + ".xml");
+            string className = File.Exists(file) ? (string)XElement.Load(file).Attribute("class") : null;
+            return className == null ? null : FindComponentType(className, typeof(Component));
+        }
+
+        static void ApplyPrefabData(Component c, string name)
+        {
+            if (string.IsNullOrEmpty(DataRoot)) return;
+            string file = Path.Combine(DataRoot, "Prefabs", name + ".xml");
+            if (File.Exists(file)) SetValues(c, c.GetType(), XElement.Load(file), c.gameObject);
+        }
+
+        static void SetValues(object target, Type type, XElement element, GameObject owner)
+        {
+            foreach (var e in element.Elements().Where(x => x.Name != "Child"))
+            {
+                FieldInfo f = null;
+                for (var t = type; f == null && t != null; t = t.BaseType) f = t.GetField(e.Name.LocalName, Flags);
+                if (f == null) throw new InvalidDataException(type.Name + " has no field " + e.Name.LocalName);
+                f.SetValue(target, Value(f.FieldType, e, owner));
+            }
+        }
+
+        static object Value(Type type, XElement e, GameObject owner)
+        {
+            if (type.IsArray)
+            {
+                var items = e.Elements().ToArray();
+                var array = Array.CreateInstance(type.GetElementType(), items.Length);
+                for (int i = 0; i < items.Length; i++) array.SetValue(Value(type.GetElementType(), items[i], owner), i);
+                return array;
+            }
+            if (type == typeof(string)) return e.Value;
+            if (type.IsEnum) return Enum.Parse(type, e.Value);
+            if (type.IsPrimitive) return Convert.ChangeType(e.Value, type, System.Globalization.CultureInfo.InvariantCulture);
+            if (type == typeof(GameObject)) return MakeObject(owner, e);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                string className = (string)e.Attribute("class") ?? type.Name;
+                Type t = FindComponentType(className, type) ?? throw new InvalidDataException("no component class " + className);
+                var child = MakeChild(owner, className, IsUiType(t));
+                var c = child.AddComponent(t);
+                SetValues(c, t, e, child);
+                FillFields(c, t, child, 2);
+                return c;
+            }
+            object obj = Activator.CreateInstance(type, true);
+            SetValues(obj, type, e, owner);
+            return obj;
         }
 
         // UI classes live under a RectTransform (their namespaces or names say so).
@@ -146,6 +216,10 @@ namespace UnityEngine
                     if (standIn && f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
                     object current = f.GetValue(target);
                     if (current is Object o && o) continue;
+                    // Unity's serializer leaves no element of a serializable class null
+                    if (current is Array items && !typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                        for (int i = 0; i < items.Length; i++)
+                            if (items.GetValue(i) == null) items.SetValue(Placeholder(f.FieldType.GetElementType(), f.Name, owner, depth), i);
                     if (current != null && !(current is Object)) continue;
                     object value = Placeholder(f.FieldType, f.Name, owner, depth);
                     if (value != null) f.SetValue(target, value);
@@ -167,6 +241,12 @@ namespace UnityEngine
                 {
                     if (owner == null || depth > MaxDepth) return null;
                     if (type.IsAbstract || type.IsInterface) return null;
+                    if (type.Assembly != typeof(Object).Assembly)
+                        for (var p = owner.m_Transform.m_Parent; p != null; p = p.m_Parent)
+                        {
+                            var held = p.gameObject.m_Components.FirstOrDefault(type.IsInstanceOfType);
+                            if (held != null) return held;
+                        }
                     var child = MakeChild(owner, childName, type != typeof(GameObject) && IsUiType(type));
                     if (type == typeof(GameObject)) return child;
                     if (typeof(Transform).IsAssignableFrom(type)) return child.m_Transform;

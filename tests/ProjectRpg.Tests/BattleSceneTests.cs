@@ -1,0 +1,143 @@
+using System;
+using System.Linq;
+using GameLogic;
+using Protocol;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>A dungeon battle as the game plays it: entered through the server stand-in, loaded into BattleScene, reported back.</summary>
+    [Collection("GameServer")]
+    public sealed class BattleSceneTests : IDisposable
+    {
+        const int FrameCap = 20000;
+
+        public BattleSceneTests(GameServerFixture server)
+        {
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 0.1f;
+            // The scenes the battle loads: the battle scene's root and the dungeon maps, each a BattleResource.
+            for (int i = 0; i <= (int)SceneName.PrologueScene; i++)
+                SceneTable.Add(((SceneName)i).ToString(), (SceneName)i == SceneName.BattleScene ? typeof(BattleScene) : null);
+            SceneTable.Add("Map_W01", typeof(BattleResource));
+            SceneTable.Add("Mon_SlimeBoss", typeof(BattleResource));
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.FixedStep = 0f;
+            EngineLoop.Reset();
+        }
+
+        /// <summary>Game data, the managers InitScene starts, a new player logged in, and the dungeon entered as the village does.</summary>
+        static PkResEnterDungeon LogInAndEnter(string account, DungeonID dungeonID)
+        {
+            TableDataTests.InitializedGameData();
+            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
+            Singleton<TimeScaleManager>.Instance.Initialize();
+            Singleton<NetEventErrorHandler>.Instance.Initialize();
+            Singleton<Indicator>.Instance.Initialize();
+            Singleton<GameOptionInfo>.Instance.Initialize();
+            Singleton<LocalizationFontManager>.Instance.Initialize();
+            Singleton<TooltipManager>.Instance.Initialize();
+            Singleton<PlatformManager>.Instance.Init();
+            Singleton<PlayerInfo>.Instance.Initialzie();
+            Singleton<VillageInfoManager>.Instance.Initialize();
+            Singleton<ScenarioManager>.Instance.InitializeAsync();
+
+            var request = Singleton<GameRequest>.Instance;
+            var accounts = new AccountController();
+            PkResCreateAccount created = null;
+            PkResLogin login = null;
+            PkResRegisterPlayer registered = null;
+            PkResPlayerInfo info = null;
+            PkResEnterDungeon entered = null;
+            request.OnResCreateAccount += r => created = r;
+            request.OnResLogin += r => login = r;
+            request.OnResRegisterPlayer += r => registered = r;
+            request.OnResEnterDungeon += r => entered = r;
+
+            request.CreateAccountTest(new PkReqCreateAccount { AccountId = account, AccountKey = account + "-key" });
+            GameServerTests.Await(() => created);
+            request.Login(new PkReqLogin { Id = account, AccountKey = account + "-key" });
+            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => login).Result);
+            request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = account }, false);
+            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => registered).Result);
+            // The new player's heroes go into the scenario deck, then the game takes in the player info.
+            PkResPlayerInfo first = null;
+            PkResUpdateDeck deckUpdated = null;
+            Action<PkResPlayerInfo> onFirst = r => first = r;
+            request.OnResPlayerInfo += onFirst;
+            request.GetPlayerInfo(new PkReqPlayerInfo());
+            GameServerTests.Await(() => first);
+            request.OnResPlayerInfo -= onFirst;
+            request.OnResUpdateDeck += r => deckUpdated = r;
+            request.UpdateDeck(new PkReqUpdateDeck { DeckInfo = new PkDeckInfo { Type = (int)DeckType.Scenario, Slot1 = first.CharacterList[0].Uid, Slot2 = first.CharacterList[1].Uid } });
+            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => deckUpdated).Result);
+            request.OnResPlayerInfo += r => { accounts.OnResPlayerInfo(r); info = r; };
+            request.GetPlayerInfo(new PkReqPlayerInfo());
+            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => info).Result);
+
+            // The replies the login sets off come first, as they do before the player reaches a dungeon.
+            int idle = 0;
+            RunUntil(() => (idle = request.IsWait ? 0 : idle + 1) >= 5 ? request : null);
+
+            DungeonData dungeonData = Singleton<GameData>.Instance.GetDungeonData(dungeonID);
+            Singleton<BattleInfo>.Instance.SelectNormalBattle(dungeonData);
+            BattleStarter.ReqBattleStart(dungeonID);
+            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => entered).Result);
+            return entered;
+        }
+
+        /// <summary>What the village does with the entry: the battle info, then the battle scene's loading.</summary>
+        static BattleScene LoadBattle(PkResEnterDungeon entered)
+        {
+            Singleton<BattleInfo>.Instance.SetDungeonInfo(entered);
+            Singleton<LoadingManager>.Instance.StartBattleSceneLoading(Singleton<BattleInfo>.Instance.GetDungeonResourceName());
+            BattleScene scene = RunUntil(() => UnityEngine.Object.FindObjectOfType<BattleScene>());
+            RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? scene : null);
+            return scene;
+        }
+
+        static void Dbg(BattleScene scene)
+        {
+            var f = typeof(BattleScene).GetField("m_battleProcessor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var bp = f.GetValue(scene);
+            var df = bp.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).FirstOrDefault(x => typeof(Dungeon).IsAssignableFrom(x.FieldType));
+            var d = (Dungeon)df?.GetValue(bp);
+            Console.WriteLine("DBG t=" + Time.time + " loading=" + Singleton<LoadingManager>.Instance.IsWorking + " state=" + d?.CurState + " wait=" + typeof(BattleScene).GetField("m_isWaitFinishStartStage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene));
+        }
+
+        static T RunUntil<T>(Func<T> done) where T : class
+        {
+            for (int frame = 0; frame < FrameCap; frame++)
+            {
+                T result = done();
+                if (result != null)
+                    return result;
+                EngineLoop.RunFrame();
+                System.Threading.Thread.Sleep(0);
+            }
+            throw new Xunit.Sdk.XunitException("not done after " + FrameCap + " frames");
+        }
+
+        [Fact]
+        public void ADungeonBattleIsWonAndTheServersRewardsAreShown()
+        {
+            PkResEnterDungeon entered = LogInAndEnter("winner" + Guid.NewGuid().ToString("N"), DungeonID.DungeonW01L01D01);
+            PkResLeaveDungeon left = null;
+            Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
+            BattleScene scene = LoadBattle(entered);
+            Assert.Equal("Map_W01", SceneManager.GetActiveScene().name);
+
+            for (int k = 0; k < 30; k++) { for (int j = 0; j < 100; j++) EngineLoop.RunFrame(); Dbg(scene); }
+            RunUntil(() => left);
+            Assert.Equal(PacketResultCode.Success, left.Result);
+            BattleResultUI result = RunUntil(() => UnityEngine.Object.FindObjectsOfType<BattleResultUI>().FirstOrDefault(u => u.gameObject.activeInHierarchy));
+            Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
+            Assert.Equal(100 + 10 * Singleton<BattleInfo>.Instance.KillCount, left.RewardGold);
+        }
+    }
+}
