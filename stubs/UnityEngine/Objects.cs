@@ -144,6 +144,7 @@ namespace UnityEngine
                     if (t != null && FindComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
+            if (c is MonoBehaviour) Resources.SetSerializedDefaults(c, componentType, 0);
             m_Components.Add(c);
             EngineLoop.OnComponentAdded(c);
             return c;

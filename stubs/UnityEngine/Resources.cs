@@ -200,6 +200,28 @@ namespace UnityEngine
         // UI classes live under a RectTransform (their namespaces or names say so).
         static bool IsUiType(Type t) => (t.Namespace ?? "").StartsWith("UnityEngine.UI") || (t.Namespace ?? "").StartsWith("UnityEngine.EventSystems") || t.Name.EndsWith("UI") || typeof(RectTransform).IsAssignableFrom(t);
 
+        // What Unity's serializer gives a new script's fields: no null string, array, list or serializable class (references stay null).
+        internal static void SetSerializedDefaults(object target, Type type, int depth)
+        {
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(Flags))
+                {
+                    if (!Serialized(f) || f.GetValue(target) != null) continue;
+                    Type ft = f.FieldType;
+                    object value = null;
+                    if (ft == typeof(string)) value = "";
+                    else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+                    else if (!ft.IsValueType && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                             && ft.IsDefined(typeof(SerializableAttribute), false) && depth < MaxNesting && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        value = Activator.CreateInstance(ft);
+                        SetSerializedDefaults(value, ft, depth + 1);
+                    }
+                    if (value != null) f.SetValue(target, value);
+                }
+        }
+
         internal static void FillSerializedFields(Component c) => FillFields(c, c.GetType(), c.gameObject, 1);
 
         static bool Serialized(FieldInfo f) =>
@@ -220,7 +242,18 @@ namespace UnityEngine
                     if (current is Array items && !typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                         for (int i = 0; i < items.Length; i++)
                             if (items.GetValue(i) == null) items.SetValue(Placeholder(f.FieldType.GetElementType(), f.Name, owner, depth), i);
-                    if (current != null && !(current is Object)) continue;
+                    if (current != null && !(current is Object))
+                    {
+                        // a serializable class made with the component still gets its references filled
+                        Type ct = current.GetType();
+                        if (!ct.IsValueType && !(current is string) && !(current is System.Collections.IEnumerable) && ct.IsDefined(typeof(SerializableAttribute), false) && s_Nesting < MaxNesting)
+                        {
+                            s_Nesting++;
+                            try { FillFields(current, ct, owner, depth); }
+                            finally { s_Nesting--; }
+                        }
+                        continue;
+                    }
                     object value = Placeholder(f.FieldType, f.Name, owner, depth);
                     if (value != null) f.SetValue(target, value);
                 }

@@ -2,7 +2,9 @@ using System;
 using System.Linq;
 using GameLogic;
 using Protocol;
+using GameServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -101,15 +103,6 @@ namespace ProjectRpg.Tests
             return scene;
         }
 
-        static void Dbg(BattleScene scene)
-        {
-            var f = typeof(BattleScene).GetField("m_battleProcessor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            var bp = f.GetValue(scene);
-            var df = bp.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).FirstOrDefault(x => typeof(Dungeon).IsAssignableFrom(x.FieldType));
-            var d = (Dungeon)df?.GetValue(bp);
-            Console.WriteLine("DBG t=" + Time.time + " loading=" + Singleton<LoadingManager>.Instance.IsWorking + " state=" + d?.CurState + " wait=" + typeof(BattleScene).GetField("m_isWaitFinishStartStage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene));
-        }
-
         static T RunUntil<T>(Func<T> done) where T : class
         {
             for (int frame = 0; frame < FrameCap; frame++)
@@ -123,6 +116,22 @@ namespace ProjectRpg.Tests
             throw new Xunit.Sdk.XunitException("not done after " + FrameCap + " frames");
         }
 
+        static T Active<T>(Func<T, bool> which = null) where T : Component
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && (which == null || which(c)));
+        }
+
+        /// <summary>A player's turn played by hand: the skill pressed on the skill bar, then an enemy tapped.</summary>
+        static SkillID PlayTurnByHand(int slotIndex)
+        {
+            BattleSkillSlotUI slot = RunUntil(() => Active<BattleSkillSlotUI>(s => s.SlotIndex >= 0 && s.IsSelectable));
+            slot = Active<BattleSkillSlotUI>(s => s.SlotIndex == slotIndex && s.IsSelectable) ?? slot;
+            slot.OnPointerDown(new PointerEventData(EventSystem.current));
+            slot.OnPointerUp(new PointerEventData(EventSystem.current));
+            Active<BattleObjectComponent>(o => o.IsEnemy && !o.IsDead).OnTapped(null, EventArgs.Empty);
+            return slot.SkillID;
+        }
+
         [Fact]
         public void ADungeonBattleIsWonAndTheServersRewardsAreShown()
         {
@@ -131,13 +140,33 @@ namespace ProjectRpg.Tests
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
             BattleScene scene = LoadBattle(entered);
             Assert.Equal("Map_W01", SceneManager.GetActiveScene().name);
+            Assert.False(scene.IsAIAuto);
 
-            for (int k = 0; k < 30; k++) { for (int j = 0; j < 100; j++) EngineLoop.RunFrame(); Dbg(scene); }
+            // The first hero's second skill by hand; it is cooling down when that hero's turn comes again.
+            SkillID chosen = PlayTurnByHand(1);
+            Assert.Contains(chosen, new[] { SkillID.KnightCrossCut, SkillID.MageMeteor });
+            BattleSkillSlotUI cooling = null;
+            for (int turn = 0; turn < 10 && cooling == null; turn++)
+            {
+                RunUntil(() => Active<BattleSkillSlotUI>(s => s.SlotIndex >= 0 && s.IsSelectable));
+                cooling = Active<BattleSkillSlotUI>(s => s.SkillID == chosen);
+                PlayTurnByHand(0);
+            }
+            Assert.NotNull(cooling);
+            Assert.False(cooling.IsSelectable);
+            Assert.True(cooling.CoolTime > 0);
+
+            // The rest plays itself.
+            Active<BattleOptionMenuUI>().OnClickAutoBattleButton();
+            Assert.True(scene.IsAIAuto);
             RunUntil(() => left);
+
             Assert.Equal(PacketResultCode.Success, left.Result);
-            BattleResultUI result = RunUntil(() => UnityEngine.Object.FindObjectsOfType<BattleResultUI>().FirstOrDefault(u => u.gameObject.activeInHierarchy));
             Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
-            Assert.Equal(100 + 10 * Singleton<BattleInfo>.Instance.KillCount, left.RewardGold);
+            Assert.Equal(4, Singleton<BattleInfo>.Instance.KillCount);
+            Assert.Equal(100 + 10 * 4, left.RewardGold);
+            BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
+            Assert.Equal(Singleton<PlayerInfo>.Instance.Gold, GameState.StartGold + left.RewardGold);
         }
     }
 }

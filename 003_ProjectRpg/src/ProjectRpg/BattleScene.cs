@@ -522,7 +522,7 @@ namespace ProjectRpg
 
         public void OnUseSkill(int attackerHandle, int targetHandle, int slotIndex, SkillCameraType skillCameraType, int skillStep)
         {
-            m_battleStage.OnUseSkill(attackerHandle, targetHandle, slotIndex, skillCameraType, skillStep);
+            m_battleStage.OnUseSkill(attackerHandle, slotIndex, targetHandle, skillCameraType, skillStep);
         }
 
         public void OnDamage(int attackerHandle, int targetHandle, int damage, bool isCritical, bool isIgnoreAnimation)
