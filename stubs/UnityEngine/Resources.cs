@@ -5,8 +5,8 @@
 // or for a serialized field by the field's name); a serialized text field with no file stays unset. A reference to a game
 // class that a parent in the prefab holds is to that parent's component. The serialized values a prefab is known to hold
 // come from <Resources.DataRoot>/Prefabs/<name>.xml when there is one (its root's "class" names the component of a
-// prefab named for no class; an element a field; a GameObject is a child of the name given, at the x, y, z given, with
-// its Child elements; a component is a child holding the class its "class" attribute names).
+// prefab named for no class; an element a field; a GameObject is a child of the name given, at the x, y, z given, holding
+// the class its "class" attribute names, with its Child elements; a component is a child holding the class its "class" attribute names).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -133,12 +133,18 @@ namespace UnityEngine
             return go;
         }
 
-        // A GameObject of a prefab's data: its name (attribute or text), local x, y, z, and its Child elements.
+        // A GameObject of a prefab's data: its name (attribute or text), local x, y, z, the component its class names, and its Child elements.
         static GameObject MakeObject(GameObject owner, XElement e)
         {
             var go = MakeChild(owner, (string)e.Attribute("name") ?? e.Value, owner.m_Transform is RectTransform);
             float At(string axis) => float.Parse((string)e.Attribute(axis) ?? "0", System.Globalization.CultureInfo.InvariantCulture);
             go.m_Transform.localPosition = new Vector3(At("x"), At("y"), At("z"));
+            string className = (string)e.Attribute("class");
+            if (className != null)
+            {
+                Type t = FindComponentType(className, typeof(Component)) ?? throw new InvalidDataException("no component class " + className);
+                FillFields(go.AddComponent(t), t, go, 2);
+            }
             foreach (var child in e.Elements("Child")) MakeObject(go, child);
             return go;
         }

@@ -78,9 +78,11 @@ namespace ProjectRpg.Tests
             request.OnResUpdateDeck += r => deckUpdated = r;
             request.UpdateDeck(new PkReqUpdateDeck { DeckInfo = new PkDeckInfo { Type = (int)DeckType.Scenario, Slot1 = first.CharacterList[0].Uid, Slot2 = first.CharacterList[1].Uid } });
             Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => deckUpdated).Result);
-            request.OnResPlayerInfo += r => { accounts.OnResPlayerInfo(r); info = r; };
+            Action<PkResPlayerInfo> onInfo = r => { accounts.OnResPlayerInfo(r); info = r; };
+            request.OnResPlayerInfo += onInfo;
             request.GetPlayerInfo(new PkReqPlayerInfo());
             Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => info).Result);
+            request.OnResPlayerInfo -= onInfo;
 
             // The replies the login sets off come first, as they do before the player reaches a dungeon.
             int idle = 0;
@@ -119,6 +121,11 @@ namespace ProjectRpg.Tests
         static T Active<T>(Func<T, bool> which = null) where T : Component
         {
             return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && (which == null || which(c)));
+        }
+
+        static bool Mark(Component ui, string name)
+        {
+            return ui.GetComponentsInChildren<Transform>(true).Single(t => t.name == name).gameObject.activeInHierarchy;
         }
 
         /// <summary>A player's turn played by hand: the skill pressed on the skill bar, then an enemy tapped.</summary>
@@ -166,7 +173,46 @@ namespace ProjectRpg.Tests
             Assert.Equal(4, Singleton<BattleInfo>.Instance.KillCount);
             Assert.Equal(100 + 10 * 4, left.RewardGold);
             BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
-            Assert.Equal(Singleton<PlayerInfo>.Instance.Gold, GameState.StartGold + left.RewardGold);
+            Assert.True(Mark(result, "victoryMark"));
+            Assert.Equal(GameState.StartGold + left.RewardGold, Singleton<PlayerInfo>.Instance.Gold);
+        }
+
+        [Fact]
+        public void AGivenUpBattleIsReportedLostAndTheDefeatResultLeadsBack()
+        {
+            PkResEnterDungeon entered = LogInAndEnter("loser" + Guid.NewGuid().ToString("N"), DungeonID.DungeonW01L01D02);
+            PkResLeaveDungeon left = null;
+            Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
+            LoadBattle(entered);
+            RunUntil(() => Active<BattleSkillSlotUI>(s => s.SlotIndex >= 0 && s.IsSelectable));
+
+            // Option button, give up, and the confirmation's OK.
+            Active<BattleOptionMenuUI>().OnClickOptionButton();
+            RunUntil(() => Active<BattleOptionPopupUI>()).OnClickGiveUpButton();
+            RunUntil(() => Active<SystemDialog>()).OnClickOkButton();
+            RunUntil(() => left);
+
+            Assert.Equal(PacketResultCode.Success, left.Result);
+            Assert.Equal(BattleInfo.BattleResultType.Defeat, Singleton<BattleInfo>.Instance.Result);
+            Assert.Equal(0, left.RewardGold);
+            // The server counted no clear: no gold, no cleared dungeon.
+            PkResPlayerInfo info = null;
+            Singleton<GameRequest>.Instance.OnResPlayerInfo += r => info = r;
+            RunUntil(() => Singleton<GameRequest>.Instance.GetPlayerInfo(new PkReqPlayerInfo()) ? "" : null);
+            GameServerTests.Await(() => info);
+            Assert.Equal(0, info.LastClearDungeon);
+            Assert.Equal(GameState.StartGold, info.PlayerInfo.Gold);
+            // The defeat result; a player still in the basic tutorial is taken back to the village from it.
+            BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
+            Assert.True(Mark(result, "defeatMark"));
+            Assert.False(Mark(result, "victoryMark"));
+            Assert.True(Singleton<ScenarioManager>.Instance.IsCurrentBasicTutorial);
+            RunUntil(() =>
+            {
+                if (!Singleton<LoadingManager>.Instance.IsWorking) result.OnClickUI();
+                return SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() ? "" : null;
+            });
+            Assert.Null(UnityEngine.Object.FindObjectOfType<BattleScene>());
         }
     }
 }
