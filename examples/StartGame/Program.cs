@@ -42,6 +42,9 @@ static class Program
             SceneTable.Add(((SceneName)i).ToString(), SceneRoots[i] == null ? null : game.GetType(SceneRoots[i], true));
         SceneTable.Add("ScenarioTool", typeof(ScenarioTool.ScenarioTool));
         SceneTable.Add("TestScene", typeof(TorvaTo.TestScene));
+        // The dungeon maps (the dungeon table's ResourceName and BossResourceName, the day secret maps) hold a BattleResource.
+        foreach (string map in new[] { "Map_W01", "Mon_SlimeBoss" }.Concat(Enum.GetNames(typeof(ElementalType)).Skip(1).Select(e => "MapDaySecret_" + e)))
+            SceneTable.Add(map, typeof(BattleResource));
 
         string scene = SceneName.InitScene.ToString();
         long maxFrames = long.MaxValue;
