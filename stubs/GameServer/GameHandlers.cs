@@ -25,7 +25,7 @@ namespace GameServer
         public Func<Call, object, object> Handle;
     }
 
-    public static class GameHandlers
+    public static partial class GameHandlers
     {
         static readonly Dictionary<string, Route> s_routes = new Dictionary<string, Route>(StringComparer.Ordinal);
 
@@ -109,17 +109,17 @@ namespace GameServer
             Plain<PkResCharacterBoardList>("board/GetCharacterBoardList");
             Plain<PkResCharacterBoardCharacterInfo>("board/GetCharacterBoardCharacterInfo");
             Played<PkReqChangeNickname, PkResChangeNickname>("player/ChangeNickname", ChangeNickname);
-            Plain<PkResUpgradeBuilding>("building/UpgradeBuilding");
-            Plain<PkResUpgradeBuildingTechnique>("building/UpgradeBuildingTechnique");
-            Plain<PkResLearnBuildingTechnique>("building/LearnBuildingTechnique");
-            Plain<PkResInitializeSp>("building/InitializeSp");
-            Plain<PkResRecvFreeChargeCash>("building/RecvFreeChargeCash");
-            Plain<PkResRecvFreeChargeGold>("building/RecvFreeChargeGold");
+            Played<PkReqUpgradeBuilding, PkResUpgradeBuilding>("building/UpgradeBuilding", UpgradeBuilding);
+            Played<PkReqUpgradeBuildingTechnique, PkResUpgradeBuildingTechnique>("building/UpgradeBuildingTechnique", UpgradeBuildingTechnique);
+            Played<PkReqLearnBuildingTechnique, PkResLearnBuildingTechnique>("building/LearnBuildingTechnique", LearnBuildingTechnique);
+            Played<PkResInitializeSp>("building/InitializeSp", InitializeSp);
+            Played<PkResRecvFreeChargeCash>("building/RecvFreeChargeCash", RecvFreeChargeCash);
+            Played<PkResRecvFreeChargeGold>("building/RecvFreeChargeGold", RecvFreeChargeGold);
             Plain<PkResRefineAwakenMaterial>("item/RefineAwakenMaterial");
-            Plain<PkResCartShop>("shop/GetCartShop");
-            Plain<PkResRefreshCartShop>("shop/RefreshCartShop");
-            Plain<PkResOpenCartShopSlot>("shop/OpenCartShopSlot");
-            Plain<PkResBuyCartShop>("shop/BuyCartShop");
+            Played<PkResCartShop>("shop/GetCartShop", GetCartShop);
+            Played<PkResRefreshCartShop>("shop/RefreshCartShop", RefreshCartShop);
+            Played<PkResOpenCartShopSlot>("shop/OpenCartShopSlot", OpenCartShopSlot);
+            Played<PkReqBuyCartShop, PkResBuyCartShop>("shop/BuyCartShop", BuyCartShop);
             Plain<PkResCheckGuildName>("guild/CheckGuildName");
             Plain<PkResCreateGuild>("guild/CreateGuild");
             Plain<PkResDeleteGuild>("guild/DeleteGuild");
@@ -149,8 +149,8 @@ namespace GameServer
             Plain<PkResRecvTrainingExp>("character/RecvTrainingExp");
             Plain<PkResDungeonRevive>("dungeon/Revive");
             Plain<PkResRecvBillingItem>("shop/RecvBillingItem");
-            Plain<PkResWishSpringInfo>("shop/GetWishSpringInfo");
-            Plain<PkResUseWishSpring>("shop/UseWishSpring");
+            Played<PkResWishSpringInfo>("shop/GetWishSpringInfo", GetWishSpringInfo);
+            Played<PkReqUseWishSpring, PkResUseWishSpring>("shop/UseWishSpring", UseWishSpring);
             Played<PkReqEndContentTutorial, PkResEndContentTutorial>("player/EndContentTutorial", EndContentTutorial);
             Plain<PkResUseHeroPiece>("item/UseHeroPiece");
             Plain<PkResPurchasableShopProduct>("shop/CheckPurchasableShopProduct");
@@ -278,6 +278,7 @@ namespace GameServer
             res.EquipItemList.AddRange(p.Equipments.Values);
             res.StorageCharacterList.AddRange(p.StorageCharacters);
             res.EndContentTutorialIdList.AddRange(p.EndContentTutorials);
+            VillageInfo(p, res);
             return res;
         }
 
@@ -388,6 +389,7 @@ namespace GameServer
             }
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            c.Notify.OpenBuildingIdList.AddRange(OpenBuildings(p));
             return res;
         }
         #endregion

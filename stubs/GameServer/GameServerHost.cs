@@ -8,6 +8,8 @@ namespace GameServer
 
         public static int HttpPort { get { return s_http == null ? 0 : s_http.Port; } }
         public static int ChatPort { get { return s_chat == null ? 0 : s_chat.Port; } }
+        /// <summary>The state the running server keeps (lock it while reading or changing it).</summary>
+        public static GameState State { get; private set; }
 
         /// <summary>Listens on 127.0.0.1; a port of 0 takes a free one (read it back from HttpPort/ChatPort). State starts empty.</summary>
         public static void Start(int httpPort, int chatPort)
@@ -15,7 +17,8 @@ namespace GameServer
             Stop();
             s_chat = new ChatServer();
             s_chat.Start(chatPort);
-            s_http = new GameHttpServer(new GameState(), () => ChatPort);
+            State = new GameState();
+            s_http = new GameHttpServer(State, () => ChatPort);
             s_http.Start(httpPort);
         }
 

@@ -1,0 +1,99 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using GameServer;
+using ProjectRpg;
+using Protocol;
+using UnityEngine;
+using Xunit;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>
+    /// A player in the game as a job test needs one: the tables loaded, a new account logged in on the server
+    /// stand-in (GameServerFixture), a player registered, and the player info taken in by the game's AccountController.
+    /// </summary>
+    public static class PlayerSession
+    {
+        /// <summary>Runs frames until the reply has come (or fails after 10 s).</summary>
+        public static T Await<T>(Func<T> reply) where T : class
+        {
+            var clock = Stopwatch.StartNew();
+            while (reply() == null)
+            {
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no reply from the server");
+                EngineLoop.RunFrame();
+                Thread.Sleep(1);
+            }
+            return reply();
+        }
+
+        /// <summary>Runs frames until the condition holds (or fails after 10 s).</summary>
+        public static void Until(Func<bool> condition)
+        {
+            Await(() => condition() ? "" : null);
+        }
+
+        /// <summary>Runs frames until GameRequest has nothing in flight for a few frames (its queue runs between replies).</summary>
+        public static void Settle()
+        {
+            int idle = 0;
+            Until(() => (idle = Singleton<GameRequest>.Instance.IsWait ? 0 : idle + 1) >= 5);
+        }
+
+        public static void LoadTables()
+        {
+            GameData gameData = Singleton<GameData>.Instance;
+            if (gameData.InitDone) return;
+            gameData.StartCoroutine(gameData.Initialize());
+            Until(() => gameData.InitDone);
+        }
+
+        /// <summary>Logs a new account in and lets the game take in its player info, as the start scene does; returns the server's player.</summary>
+        public static Player Start(string nickname)
+        {
+            Singleton<PlatformManager>.Instance.Init();
+            LoadTables();
+            Singleton<VillageInfoManager>.Instance.Initialize();
+            Singleton<ScenarioManager>.Instance.InitializeAsync();
+            var request = Singleton<GameRequest>.Instance;
+            PkResCreateAccount created = null;
+            PkResLogin login = null;
+            PkResRegisterPlayer registered = null;
+            PkResPlayerInfo info = null;
+            Action<PkResCreateAccount> onCreated = r => created = r;
+            Action<PkResLogin> onLogin = r => login = r;
+            Action<PkResRegisterPlayer> onRegistered = r => registered = r;
+            Action<PkResPlayerInfo> onInfo = r => info = r;
+            request.OnResCreateAccount += onCreated;
+            request.OnResLogin += onLogin;
+            request.OnResRegisterPlayer += onRegistered;
+            request.OnResPlayerInfo += onInfo;
+            try
+            {
+                request.CreateAccountTest(new PkReqCreateAccount { AccountId = nickname + Guid.NewGuid().ToString("N"), AccountKey = "key" });
+                Await(() => created);
+                request.Login(new PkReqLogin { Id = created.AccountId, AccountKey = created.AccountKey });
+                Assert.Equal(PacketResultCode.Success, Await(() => login).Result);
+                request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = nickname + login.Uid }, false);
+                Assert.Equal(PacketResultCode.Success, Await(() => registered).Result);
+                request.GetPlayerInfo(new PkReqPlayerInfo());
+                Assert.Equal(PacketResultCode.Success, Await(() => info).Result);
+                bool ready = false;
+                var accounts = new AccountController();
+                accounts.OnActionReadyToGoVillage += () => ready = true;
+                accounts.OnResPlayerInfo(info);
+                Assert.True(ready);
+                Settle();
+            }
+            finally
+            {
+                request.OnResCreateAccount -= onCreated;
+                request.OnResLogin -= onLogin;
+                request.OnResRegisterPlayer -= onRegistered;
+                request.OnResPlayerInfo -= onInfo;
+            }
+            lock (GameServerHost.State) return GameServerHost.State.FindByUid(login.Uid).Player;
+        }
+    }
+}
