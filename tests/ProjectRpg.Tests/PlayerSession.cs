@@ -53,6 +53,7 @@ namespace ProjectRpg.Tests
         public static Player Start(string nickname)
         {
             Singleton<PlatformManager>.Instance.Init();
+            if (UIManager.Instance == null) ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
             LoadTables();
             Singleton<VillageInfoManager>.Instance.Initialize();
             Singleton<ScenarioManager>.Instance.InitializeAsync();

@@ -59,5 +59,102 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, Village.FreeChargeCashNum);
             Assert.True(Village.MaxFreeChargeCashRemainTime > TimeSpan.Zero);
         }
+        [Fact]
+        public void AcademyLearnsUpgradesAndResetsTechniques()
+        {
+            Player player = Start("Scholar");
+            lock (GameServerHost.State) { player.Info.Lv = 3; player.Info.HonorPoint = 100; }
+            int academyLv = 0, techLv = -1;
+            bool isReset = false;
+            Village.OnActionRefreshBuilding += (id, lv) => { if (id == BuildingID.VillageAcademy) academyLv = lv; };
+            Village.OnActionRefreshTechnique += (id, lv) => { if (id == TechniqueID.AttackPowerRateUp) techLv = lv; };
+            Village.OnActionSuccessResInitializeSp += () => isReset = true;
+
+            // The academy is paid for in honor points; each level lets a technique rise one level higher.
+            Village.ReqUpgradeBuilding(BuildingID.VillageAcademy);
+            Until(() => academyLv == 2);
+            Assert.Equal(0, Me.HonorPoint);
+            Settle();
+
+            Village.ReqLearnOrUpgradeBuildingTechnique(TechniqueID.AttackPowerRateUp);
+            Until(() => techLv == 1);
+            Assert.Equal(2, Me.AcademySp);
+            Settle();
+            Village.ReqLearnOrUpgradeBuildingTechnique(TechniqueID.AttackPowerRateUp);
+            Until(() => techLv == 2);
+            Assert.Equal(1, Me.AcademySp);
+            Settle();
+
+            // Level 3 would need the academy at level 3: refused, nothing changes.
+            techLv = -1;
+            Village.ReqLearnOrUpgradeBuildingTechnique(TechniqueID.AttackPowerRateUp);
+            Settle();
+            Assert.Equal(-1, techLv);
+            Assert.Equal(2, Village.GetTechniqueLv(TechniqueID.AttackPowerRateUp));
+
+            Village.ReqInitializeSp();
+            Until(() => isReset);
+            Assert.Equal(0, Village.GetTechniqueLv(TechniqueID.AttackPowerRateUp));
+            Assert.Equal(3, Me.AcademySp);
+            Assert.Equal(GameState.StartCash - GameHandlers.SpResetCash, Me.Cash);
+        }
+
+        [Fact]
+        public void WishSpringGrantsAFreeWishAndCountsItDown()
+        {
+            Start("Wisher");
+            var wishes = Singleton<WishSpringManager>.Instance;
+            Assert.Equal(3, wishes.GeneralFreeWishRemainAmount);
+            Assert.True(wishes.HaveFreeWish());
+            int gold = Me.Gold, cash = Me.Cash, friendship = Me.FriendshipPoint;
+
+            PkItemInfo got = null;
+            PacketResultCode result = PacketResultCode.NoData;
+            wishes.OnActionResUseWishSpring += (id, menu, item, reward, code) => { got = item; result = code; };
+            // ReqWish asks first in a system dialog, whose OK sends this; the UIManager placeholder has no layer to show it on.
+            Assert.True(Singleton<GameRequest>.Instance.UseWishSpring(new PkReqUseWishSpring { WishSpringId = (int)WishSpringID.GeneralWish, IsFree = true }));
+            Await(() => got);
+
+            Assert.Equal(PacketResultCode.Success, result);
+            Assert.Equal(2, wishes.GeneralFreeWishRemainAmount);
+            switch ((ItemType)got.ItemType)
+            {
+                case ItemType.Gold: Assert.Equal(gold + got.Amount, Me.Gold); break;
+                case ItemType.Cash: Assert.Equal(cash + got.Amount, Me.Cash); break;
+                default: Assert.Equal(friendship + got.Amount, Me.FriendshipPoint); break;
+            }
+        }
+
+        [Fact]
+        public void GoldenCartListsOpensASlotAndSells()
+        {
+            Start("Trader");
+            var cart = Singleton<GoldenCartManager>.Instance;
+            Assert.True(cart.ReqGoldenCartList());
+            Until(() => cart.GetCartProductInfo(0).ProductState == GoldenCartProductInfo.GoldenCartProductState.Open);
+            Settle();
+            Assert.Equal(GoldenCartProductInfo.GoldenCartProductState.Lock, cart.GetCartProductInfo(GoldenCartManager.DefaultGodenCartProductCount).ProductState);
+            Assert.True(cart.GetRemainRefreshTimeSpan() > TimeSpan.Zero);
+
+            int opened = -1;
+            cart.OnActionOpenGoldenCartProduct += slot => opened = slot;
+            cart.ReqOpenGoldenCartProduct(GoldenCartManager.DefaultGodenCartProductCount);
+            Until(() => opened >= 0);
+            Settle();
+            Assert.Equal(GoldenCartManager.DefaultGodenCartProductCount, opened);
+            Assert.Equal(GameState.StartCash - 20, Me.Cash);
+
+            var product = cart.GetCartProductInfo(0);
+            int gold = Me.Gold, characters = Singleton<GameCharacterManager>.Instance.InventoryCharacterCount;
+            bool isBought = false;
+            cart.OnActionBuyGoldenCartProduct += () => isBought = true;
+            cart.ReqBuyGoldenCartProduct(0);
+            Until(() => isBought);
+            Settle();
+            Assert.Equal(GoldenCartProductInfo.GoldenCartProductState.SlodOut, product.ProductState);
+            Assert.Equal(gold - product.Price, Me.Gold);
+            Assert.Equal(ItemType.Character, product.ItemType);
+            Assert.Equal(characters + 1, Singleton<GameCharacterManager>.Instance.InventoryCharacterCount);
+        }
     }
 }
