@@ -279,6 +279,7 @@ namespace GameServer
             res.StorageCharacterList.AddRange(p.StorageCharacters);
             res.EndContentTutorialIdList.AddRange(p.EndContentTutorials);
             VillageInfo(p, res);
+            WorldInfo(p, res);
             return res;
         }
 
@@ -378,7 +379,8 @@ namespace GameServer
                 p.Info.Gold += res.RewardGold;
                 p.Info.Exp += res.RewardPlayerExp;
                 while (p.Info.Exp >= 100 * p.Info.Lv) { p.Info.Exp -= 100 * p.Info.Lv; p.Info.Lv++; }
-                p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
+                if (req.DungeonId < StoryDungeonIdEnd) p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
+                WorldClearReward(c, req.DungeonId);
                 foreach (var uid in p.DungeonDeck)
                 {
                     PkCharacterInfo character;

@@ -39,6 +39,7 @@ namespace GameServer
         public int DungeonId;
         public List<long> DungeonDeck = new List<long>();
         public readonly VillageState Village = new VillageState();
+        public readonly WorldState World = new WorldState();
     }
 
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>

@@ -52,8 +52,12 @@ namespace ProjectRpg.Tests
         /// <summary>Logs a new account in and lets the game take in its player info, as the start scene does; returns the server's player.</summary>
         public static Player Start(string nickname)
         {
-            Singleton<PlatformManager>.Instance.Init();
             if (UIManager.Instance == null) ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
+            Singleton<TimeScaleManager>.Instance.Initialize();
+            Singleton<NetEventErrorHandler>.Instance.Initialize();
+            Singleton<GameOptionInfo>.Instance.Initialize();
+            Singleton<PlatformManager>.Instance.Init();
+            Singleton<PlayerInfo>.Instance.Initialzie();
             LoadTables();
             Singleton<VillageInfoManager>.Instance.Initialize();
             Singleton<ScenarioManager>.Instance.InitializeAsync();

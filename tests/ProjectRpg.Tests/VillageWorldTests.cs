@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GameServer;
 using ProjectRpg;
 using Protocol;
@@ -155,6 +156,129 @@ namespace ProjectRpg.Tests
             Assert.Equal(gold - product.Price, Me.Gold);
             Assert.Equal(ItemType.Character, product.ItemType);
             Assert.Equal(characters + 1, Singleton<GameCharacterManager>.Instance.InventoryCharacterCount);
+        }
+        /// <summary>Fills the scenario deck with the player's characters, as the deck screen does.</summary>
+        static CharacterDeckInfo ScenarioDeck()
+        {
+            var deck = Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.Scenario);
+            lock (GameServerHost.State)
+                foreach (var uid in GameServerHost.State.FindByUid(Singleton<GameRequest>.Instance.AccountUid).Player.Characters.Keys)
+                    if (!deck.Contain(uid)) deck.InsertCharacter(uid);
+            return deck;
+        }
+
+        /// <summary>Enters and clears a dungeon through GameRequest, as a battle does; returns the clear's reply.</summary>
+        static PkResLeaveDungeon ClearDungeon(DungeonID dungeonId)
+        {
+            var request = Singleton<GameRequest>.Instance;
+            PkResEnterDungeon entered = null;
+            PkResLeaveDungeon left = null;
+            request.OnResEnterDungeon += r => entered = r;
+            request.OnResLeaveDungeon += r => left = r;
+            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)dungeonId, DeckInfo = ScenarioDeck().ExportPkDeckInfo() });
+            Assert.Equal(PacketResultCode.Success, Await(() => entered).Result);
+            Settle();
+            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = (int)dungeonId, DungeonKey = entered.DungeonKey, IsClear = true, KillCount = 1 });
+            Await(() => left);
+            Settle();
+            return left;
+        }
+
+        [Fact]
+        public void WorldMapListsWorldsAndItsDungeonLeadsToEnterDungeon()
+        {
+            Start("Explorer");
+            var scenario = Singleton<WorldInfoManager>.Instance.ScenarioWorld;
+            var worlds = scenario.GetScenarioWorldInfoList();
+            Assert.Equal(new[] { WorldID.BattleWorld01, WorldID.BattleWorld02 }, new[] { worlds[0].WorldID, worlds[1].WorldID });
+            Assert.True(worlds[0].IsOpen());
+            Assert.False(worlds[1].IsOpen());
+            var dungeon = worlds[0].GetDungeonStateInfo((int)DungeonLevel.Easy, 0);
+            Assert.Equal(DungeonID.DungeonW01L01D01, dungeon.DungeonID);
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, dungeon.State);
+
+            // Choosing the dungeon on the map sets the battle up; the character screen then starts it.
+            ScenarioDeck();
+            Singleton<BattleInfo>.Instance.SelectNormalBattle(dungeon.DungeonData);
+            PkResEnterDungeon entered = null;
+            Singleton<GameRequest>.Instance.OnResEnterDungeon += r => entered = r;
+            BattleStarter.ReqBattleStart(dungeon.DungeonID);
+            Await(() => entered);
+            Assert.Equal(PacketResultCode.Success, entered.Result);
+            Assert.Equal((int)DungeonID.DungeonW01L01D01, entered.DungeonId);
+            Assert.Equal(3, entered.DeckCharacterInfoList.Count);
+        }
+
+        [Fact]
+        public void DungeonsUnlockInOrderAndTheWorldEndOpensTheNextWorld()
+        {
+            Start("Climber");
+            var scenario = Singleton<WorldInfoManager>.Instance.ScenarioWorld;
+            var first = scenario.GetDungeonStateInfo(DungeonID.DungeonW01L01D01);
+            var second = scenario.GetDungeonStateInfo(DungeonID.DungeonW01L01D02);
+            var nextWorld = scenario.GetDungeonStateInfo(DungeonID.DungeonW02L01D01);
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, first.State);
+            Assert.Equal(DungeonStateInfo.DungeonState.Lock, second.State);
+            Assert.Equal(DungeonStateInfo.DungeonState.Lock, nextWorld.State);
+
+            scenario.SetDungeonClear(DungeonID.DungeonW01L01D01, TimeSpan.FromSeconds(30), 0);
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, second.State);
+            Assert.Equal(DungeonStateInfo.DungeonState.Lock, nextWorld.State);
+
+            scenario.SetDungeonClear(DungeonID.DungeonW01L01D02, TimeSpan.FromSeconds(30), 0);
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, nextWorld.State);
+            Assert.True(scenario.GetScenarioWorldInfo(WorldID.BattleWorld02).IsOpen());
+        }
+
+        [Fact]
+        public void BuildingOpensByDungeonAndPlayerLevel()
+        {
+            Player player = Start("Gladiator");
+            // Not yet opened by the server: closed whatever the level.
+            Assert.Equal(0, Village.GetBuildingLv(BuildingID.VillageArena));
+            Assert.False(Village.IsBuildingOpen(BuildingID.VillageArena));
+
+            // Clearing its dungeon opens it (the server's notify), but the player is below its open level.
+            ClearDungeon(DungeonID.DungeonW01L01D01);
+            Assert.False(Village.IsExistNewOpenBuilding);
+            ClearDungeon(DungeonID.DungeonW01L01D02);
+            Assert.True(Village.IsExistNewOpenBuilding);
+            Assert.Equal(BuildingID.VillageArena, Village.PopNewOpenBuildingID());
+            Assert.Equal(1, Village.GetBuildingLv(BuildingID.VillageArena));
+            Assert.True(Me.Level < 5);
+            Assert.False(Village.IsBuildingOpen(BuildingID.VillageArena));
+
+            // At its open level it is open.
+            lock (GameServerHost.State) player.Info.Lv = 5;
+            Me.SetRewardResult(new PkRewardResultInfo { UpdatePlayerInfo = new PkPlayerInfo { Lv = 5, Gold = Me.Gold, Cash = Me.Cash } });
+            Assert.True(Village.IsBuildingOpen(BuildingID.VillageArena));
+        }
+
+        [Fact]
+        public void WorldClearRewardIsGivenOnceForTheWorldsLastDungeon()
+        {
+            Start("Finisher");
+            var rewards = Me.WorldClearRewardMgr;
+            Assert.False(rewards.IsReceiveReward(DungeonID.DungeonW01L01D02));
+            Assert.False(rewards.IsReceiveReward(DungeonID.DungeonW01L01D01));
+            int cash = Me.Cash;
+
+            ClearDungeon(DungeonID.DungeonW01L01D01);
+            var left = ClearDungeon(DungeonID.DungeonW01L01D02);
+            Assert.Equal(cash + 30, left.RewardResultInfo.UpdatePlayerInfo.Cash);
+            Me.CheckAndRefreshWorldClearReward(DungeonID.DungeonW01L01D02, null);
+            Assert.True(rewards.IsReceiveReward(DungeonID.DungeonW01L01D02));
+            Assert.True(rewards.IsReceiveReward(WorldClearRewardID.WorldClearRewardSet1));
+
+            // A second clear gives nothing more, and the next login still knows it was received.
+            left = ClearDungeon(DungeonID.DungeonW01L01D02);
+            Assert.Equal(cash + 30, left.RewardResultInfo.UpdatePlayerInfo.Cash);
+            PkResPlayerInfo info = null;
+            Singleton<GameRequest>.Instance.OnResPlayerInfo += r => info = r;
+            Singleton<GameRequest>.Instance.GetPlayerInfo(new PkReqPlayerInfo());
+            Await(() => info);
+            rewards.SetupReceivedRewardIds(info.WorldClearRewardIdList);
+            Assert.True(rewards.IsReceiveReward(DungeonID.DungeonW01L01D02));
         }
     }
 }
