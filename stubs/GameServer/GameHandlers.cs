@@ -76,7 +76,7 @@ namespace GameServer
             Played<PkResSyncCharge>("player/SyncCharge", SyncCharge);
             Plain<PkResGacha>("shop/Gacha");
             Plain<PkResSuccessiveGacha>("shop/SuccessiveGacha");
-            Plain<PkResSpecialDungeon>("dungeon/GetSpecialDungeon");
+            Played<PkResSpecialDungeon>("dungeon/GetSpecialDungeon", GetSpecialDungeon);
             Played<PkReqEnchantEquipment, PkResEnchantEquipment>("item/EnchantEquipment", EnchantEquipment);
             Plain<PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti");
             Plain<PkResModificationEquipment>("item/ModifyEquipment");
@@ -98,10 +98,10 @@ namespace GameServer
             Plain<PkResMailList>("mail/GetMailList");
             Plain<PkResRecvMailGift>("mail/RecvMailGift");
             Plain<PkResRecvAllSocialPointMail>("mail/RecvAllSocialPointMail");
-            Plain<PkResTrialDungeonInfo>("dungeon/GetTrialDungeonInfo");
-            Plain<PkResTrialDungeonFloorRankerList>("dungeon/GetTrialDungeonFloorRankerList");
-            Plain<PkResTrialDungeonRankerList>("dungeon/GetTrialDungeonRankerList");
-            Plain<PkResTrialDungeonAllClearRankerList>("dungeon/GetTrialDungeonAllClearRankerList");
+            Played<PkResTrialDungeonInfo>("dungeon/GetTrialDungeonInfo", GetTrialDungeonInfo);
+            Played<PkReqTrialDungeonFloorRankerList, PkResTrialDungeonFloorRankerList>("dungeon/GetTrialDungeonFloorRankerList", GetTrialDungeonFloorRankerList);
+            Played<PkReqTrialDungeonRankerList, PkResTrialDungeonRankerList>("dungeon/GetTrialDungeonRankerList", GetTrialDungeonRankerList);
+            Played<PkResTrialDungeonAllClearRankerList>("dungeon/GetTrialDungeonAllClearRankerList", GetTrialDungeonAllClearRankerList);
             Played<PkResPlayerRefreshInfo>("player/GetPlayerRefreshInfo", GetPlayerRefreshInfo);
             Plain<PkResFriendRepresentativeCharacterList>("friend/GetFriendRepresentativeCharacterList");
             Plain<PkResCharacterBoardRecommend>("board/RecommendCharacterBoard");
@@ -358,6 +358,7 @@ namespace GameServer
             p.DungeonKey = Guid.NewGuid().ToString("N");
             p.DungeonId = req.DungeonId;
             p.DungeonDeck = uids;
+            p.World.EnterTime = DateTime.UtcNow;
             var res = new PkResEnterDungeon { DungeonKey = p.DungeonKey, DungeonId = req.DungeonId, Gold = p.Info.Gold, Ap = p.Info.Ap };
             res.DeckCharacterInfoList.AddRange(uids.Select(uid => p.Characters[uid]));
             return res;
@@ -380,7 +381,7 @@ namespace GameServer
                 p.Info.Exp += res.RewardPlayerExp;
                 while (p.Info.Exp >= 100 * p.Info.Lv) { p.Info.Exp -= 100 * p.Info.Lv; p.Info.Lv++; }
                 if (req.DungeonId < StoryDungeonIdEnd) p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
-                WorldClearReward(c, req.DungeonId);
+                OnDungeonCleared(c, req.DungeonId);
                 foreach (var uid in p.DungeonDeck)
                 {
                     PkCharacterInfo character;

@@ -75,6 +75,8 @@ namespace GameServer
             return m_byUid.TryGetValue(uid, out account) ? account : null;
         }
 
+        public IEnumerable<Account> Accounts { get { return m_byUid.Values; } }
+
         public bool IsNicknameTaken(string nickname)
         {
             foreach (var account in m_byUid.Values)

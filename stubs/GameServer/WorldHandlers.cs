@@ -1,5 +1,8 @@
-// Stand-in for the game's server: world progress beyond the last cleared dungeon — the world clear rewards,
-// answered from the player's WorldState and the shipped world clear reward table.
+// Stand-in for the game's server: world progress beyond the last cleared story dungeon — the world clear rewards,
+// the trial dungeon (its weekly floors, the player's progress and the rankers of all players) and the special
+// dungeons (today's day-of-week dungeon and the secret dungeons open to the player), answered from the players'
+// WorldState and the shipped world clear reward, trial arrangement and dungeon tables.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Protocol;
@@ -9,12 +12,41 @@ namespace GameServer
     public sealed class WorldState
     {
         public readonly List<int> ClearRewardIds = new List<int>();
+        public DateTime EnterTime;
+        /// <summary>Trial dungeon id to the player's best clear time, since TrialResetTime.</summary>
+        public readonly Dictionary<int, TimeSpan> TrialBest = new Dictionary<int, TimeSpan>();
+        public DateTime TrialResetTime;
+        public readonly List<SecretDungeon> SecretDungeons = new List<SecretDungeon>();
+    }
+
+    /// <summary>A secret dungeon opened to the player by its owner, until its end time.</summary>
+    public sealed class SecretDungeon
+    {
+        public int SecretDungeonId;
+        public long OwnerUid;
+        public string Nickname;
+        public DateTime EndTime;
     }
 
     public static partial class GameHandlers
     {
         /// <summary>Story dungeon ids are below this; the last cleared dungeon of the player counts only those.</summary>
         const int StoryDungeonIdEnd = 200000;
+
+        const int TrialDungeonIdStart = 500000, TrialDungeonIdEnd = 600000;
+        const int TrialRankerMax = 10;
+
+        /// <summary>A cleared dungeon counts for its world's clear reward, or for the trial's progress and rankers.</summary>
+        static void OnDungeonCleared(Call c, int dungeonId)
+        {
+            WorldClearReward(c, dungeonId);
+            var p = c.Player;
+            if (dungeonId < TrialDungeonIdStart || dungeonId >= TrialDungeonIdEnd) return;
+            TrialReset(p, DateTime.UtcNow);
+            var time = DateTime.UtcNow - p.World.EnterTime;
+            TimeSpan best;
+            if (!p.World.TrialBest.TryGetValue(dungeonId, out best) || time < best) p.World.TrialBest[dungeonId] = time;
+        }
 
         /// <summary>The first clear of a world's reward dungeon gives the reward's sets and marks it received.</summary>
         static void WorldClearReward(Call c, int dungeonId)
@@ -37,5 +69,143 @@ namespace GameServer
         {
             res.WorldClearRewardIdList.AddRange(p.World.ClearRewardIds);
         }
+
+        #region trial
+        /// <summary>The trial resets every Monday 00:00 (UTC): progress starts over.</summary>
+        static DateTime NextTrialReset(DateTime now)
+        {
+            int days = ((int)DayOfWeek.Monday - (int)now.DayOfWeek + 7) % 7;
+            var monday = now.Date.AddDays(days == 0 ? 7 : days);
+            return monday;
+        }
+
+        static void TrialReset(Player p, DateTime now)
+        {
+            if (now < p.World.TrialResetTime) return;
+            p.World.TrialBest.Clear();
+            p.World.TrialResetTime = NextTrialReset(now);
+        }
+
+        /// <summary>Trial dungeon ids read 5, level (1 normal, 2 hard), floor - 1 (two digits), stage (two digits).</summary>
+        static int TrialLevel(int dungeonId) { return dungeonId / 10000 % 10 - 1; }
+
+        static TrialArrangementData TrialArrangement(int level)
+        {
+            return ServerTables.Get<TrialArrangementDatas>().ArrayDatas.Where(d => d.ID != TrialArrangementID.None && d.TrialLevel == level).OrderBy(d => (int)d.ID).FirstOrDefault();
+        }
+
+        static List<int> TrialDungeons(WorldID world)
+        {
+            return ServerTables.Get<DungeonDatas>().ArrayDatas.Where(d => d.WorldID == world).Select(d => (int)d.ID).OrderBy(id => id).ToList();
+        }
+
+        static List<WorldID> TrialFloors(TrialArrangementData data)
+        {
+            var floors = new[] { data.TrialFloor1, data.TrialFloor2, data.TrialFloor3, data.TrialFloor4, data.TrialFloor5, data.TrialFloor6, data.TrialFloor7, data.TrialFloor8, data.TrialFloor9, data.TrialFloor10 };
+            return floors.TakeWhile(w => w != WorldID.None).ToList();
+        }
+
+        /// <summary>Every dungeon of the level's floors, in order.</summary>
+        static List<int> TrialLevelDungeons(int level)
+        {
+            var data = TrialArrangement(level);
+            return data == null ? new List<int>() : TrialFloors(data).SelectMany(TrialDungeons).ToList();
+        }
+
+        /// <summary>The normal level is open to all; the hard one once every normal dungeon is cleared.</summary>
+        static PkResTrialDungeonInfo GetTrialDungeonInfo(Call c)
+        {
+            var p = c.Player;
+            var now = DateTime.UtcNow;
+            TrialReset(p, now);
+            var res = new PkResTrialDungeonInfo { ResetRemainTime = p.World.TrialResetTime - now };
+            for (int level = 0; level < 2; level++)
+            {
+                var data = TrialArrangement(level);
+                var dungeons = TrialLevelDungeons(level);
+                bool isOpen = data != null && (level == 0 || TrialLevelDungeons(level - 1).All(p.World.TrialBest.ContainsKey));
+                res.TrialArrangementIdList.Add(isOpen ? (int)data.ID : 0);
+                res.LastClearDungeonIdList.Add(dungeons.TakeWhile(p.World.TrialBest.ContainsKey).LastOrDefault());
+            }
+            return res;
+        }
+
+        static PkTrialDungeonRankerInfo Ranker(Player p, TimeSpan time, int ranking)
+        {
+            PkCharacterInfo representative;
+            p.Characters.TryGetValue(p.RepresentativeCharacterUid, out representative);
+            return new PkTrialDungeonRankerInfo { PlayerUid = p.PlayerUid, Nickname = p.Nickname, Lv = p.Info.Lv, ClearTime = time, Ranking = ranking, RepresentativeCharacterInfo = representative };
+        }
+
+        /// <summary>The players' best times of a dungeon, fastest first.</summary>
+        static List<PkTrialDungeonRankerInfo> TrialRankers(Call c, Func<Player, TimeSpan?> timeOf)
+        {
+            var now = DateTime.UtcNow;
+            var times = new List<Tuple<Player, TimeSpan>>();
+            foreach (var account in c.State.Accounts)
+            {
+                if (account.Player == null) continue;
+                TrialReset(account.Player, now);
+                var time = timeOf(account.Player);
+                if (time.HasValue) times.Add(Tuple.Create(account.Player, time.Value));
+            }
+            return times.OrderBy(t => t.Item2).Take(TrialRankerMax).Select((t, i) => Ranker(t.Item1, t.Item2, i + 1)).ToList();
+        }
+
+        static TimeSpan? BestTime(Player p, int dungeonId)
+        {
+            TimeSpan best;
+            return p.World.TrialBest.TryGetValue(dungeonId, out best) ? best : (TimeSpan?)null;
+        }
+
+        /// <summary>For each dungeon of the floor that someone cleared, its fastest player.</summary>
+        static PkResTrialDungeonFloorRankerList GetTrialDungeonFloorRankerList(Call c, PkReqTrialDungeonFloorRankerList req)
+        {
+            var res = new PkResTrialDungeonFloorRankerList { TrialWorldId = req.TrialWorldId, DungeonLv = req.DungeonLv };
+            foreach (int dungeonId in TrialDungeons((WorldID)req.TrialWorldId))
+            {
+                var top = TrialRankers(c, p => BestTime(p, dungeonId)).FirstOrDefault();
+                if (top == null) continue;
+                res.DungeonIdList.Add(dungeonId);
+                res.TopRankerList.Add(top);
+            }
+            return res;
+        }
+
+        static PkResTrialDungeonRankerList GetTrialDungeonRankerList(Call c, PkReqTrialDungeonRankerList req)
+        {
+            var res = new PkResTrialDungeonRankerList { DungeonId = req.DungeonId };
+            if (req.DungeonId < TrialDungeonIdStart || req.DungeonId >= TrialDungeonIdEnd) { res.Result = PacketResultCode.NoData; return res; }
+            res.RankerList.AddRange(TrialRankers(c, p => BestTime(p, req.DungeonId)));
+            return res;
+        }
+
+        /// <summary>The players who cleared every dungeon of a level, by the sum of their best times.</summary>
+        static PkResTrialDungeonAllClearRankerList GetTrialDungeonAllClearRankerList(Call c)
+        {
+            var res = new PkResTrialDungeonAllClearRankerList();
+            for (int level = 0; level < 2; level++)
+            {
+                var dungeons = TrialLevelDungeons(level);
+                var rankers = TrialRankers(c, p => dungeons.Count > 0 && dungeons.All(p.World.TrialBest.ContainsKey)
+                    ? dungeons.Aggregate(TimeSpan.Zero, (sum, id) => sum + p.World.TrialBest[id]) : (TimeSpan?)null);
+                (level == 0 ? res.NormalRankerList : res.HardRankerList).AddRange(rankers);
+            }
+            return res;
+        }
+        #endregion
+
+        #region special dungeons
+        /// <summary>Today's day-of-week dungeon (a bit per day from Sunday) until midnight (UTC), and the secret dungeons still open to the player.</summary>
+        static PkResSpecialDungeon GetSpecialDungeon(Call c)
+        {
+            var now = DateTime.UtcNow;
+            var p = c.Player;
+            var res = new PkResSpecialDungeon { ActivatedDayOfWeek = 1 << (int)now.DayOfWeek, DayOfWeekRemainTime = now.Date.AddDays(1) - now };
+            p.World.SecretDungeons.RemoveAll(s => s.EndTime <= now);
+            res.SecretDungeonList.AddRange(p.World.SecretDungeons.Select(s => new PkSecretDungeonInfo { SecretDungeonId = s.SecretDungeonId, OwnerUid = s.OwnerUid, Nickname = s.Nickname, RemainTime = s.EndTime - now }));
+            return res;
+        }
+        #endregion
     }
 }

@@ -280,5 +280,67 @@ namespace ProjectRpg.Tests
             rewards.SetupReceivedRewardIds(info.WorldClearRewardIdList);
             Assert.True(rewards.IsReceiveReward(DungeonID.DungeonW01L01D02));
         }
+        [Fact]
+        public void TrialDungeonFloorsProgressAndRankers()
+        {
+            Start("Challenger");
+            var worlds = Singleton<WorldInfoManager>.Instance;
+            var trial = worlds.TrialWorld;
+            PacketResultCode? infoResult = null;
+            worlds.OnActionResTrialDungeonInfo += r => infoResult = r;
+            trial.EnqueueReqTrialDungeonInfo();
+            Until(() => infoResult.HasValue);
+            Settle();
+            Assert.Equal(PacketResultCode.Success, infoResult);
+            Assert.True(trial.IsExistTrialWorldInfo(0));
+            Assert.False(trial.IsExistTrialWorldInfo(1));
+            Assert.Equal(WorldID.TrialWorld01, trial.GetTrialWorldInfoList(0)[0].WorldID);
+            Assert.False(trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S01).IsClear);
+
+            ClearDungeon(DungeonID.DungeonTrialL01F01S01);
+            infoResult = null;
+            trial.EnqueueReqTrialDungeonInfo();
+            Until(() => infoResult.HasValue);
+            Settle();
+            Assert.True(trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S01).IsClear);
+            Assert.False(trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S02).IsClear);
+
+            DungeonID ranked = DungeonID.None;
+            int floorLevel = -1;
+            worlds.OnActionTrialDungeonRankerList += id => ranked = id;
+            worlds.OnActionTrialWorldTopRankerList += lv => floorLevel = lv;
+            trial.ReqTrialDungeonRankerList(DungeonID.DungeonTrialL01F01S01);
+            Until(() => ranked != DungeonID.None);
+            Settle();
+            var ranker = Assert.Single(trial.GetTrialDungeonBestRankerList(DungeonID.DungeonTrialL01F01S01));
+            Assert.Equal(Me.Nickname, ranker.Nickname);
+            Assert.Equal(1, ranker.Ranking);
+
+            trial.EnqueueReqTrialDungeonFloorRankerList(0);
+            Until(() => floorLevel == 0);
+            Settle();
+            Assert.True(trial.IsRecvFoorRankList(0));
+            Assert.Equal(Me.Nickname, trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S01).TopRankerInfo.Nickname);
+            Assert.Null(trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S02).TopRankerInfo);
+        }
+
+        [Fact]
+        public void SpecialDungeonsOpenTodaysWorldAndTheSecretDungeons()
+        {
+            Player player = Start("Seeker");
+            lock (GameServerHost.State)
+                player.World.SecretDungeons.Add(new SecretDungeon { SecretDungeonId = (int)SecretDungeonID.SecretDungeonTwingkleFire, OwnerUid = 7, Nickname = "Finder", EndTime = DateTime.UtcNow.AddHours(1) });
+            var dimension = Singleton<WorldInfoManager>.Instance.DimensionWorld;
+            Singleton<WorldInfoManager>.Instance.ReqGetSpecialDungeon();
+            Until(() => dimension.GetSecretDungeonStateInfoList().Count > 0);
+
+            var secret = Assert.Single(dimension.GetSecretDungeonStateInfoList());
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, secret.State);
+            Assert.Equal("Finder", secret.Spawner);
+            Assert.Equal(SecretDungeonID.SecretDungeonTwingkleFire, secret.SecretDungonId);
+            Assert.Equal(DungeonID.DungeonDaySecret, secret.DungeonID);
+            Assert.True(secret.RemainTime > TimeSpan.Zero && secret.RemainTime <= TimeSpan.FromHours(1));
+            Assert.Contains(WorldID.AlldayWorld, dimension.ActivatedDayOfWeekWorldIDs);
+        }
     }
 }
