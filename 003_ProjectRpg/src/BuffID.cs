@@ -1,5 +1,5 @@
 /// <summary>
-/// The numbering has gaps: 44 to 64 and 172 to 999 are unused, equipment buffs start at 1000, and
+/// The numbering has gaps: 44 to 64 and 173 to 999 are unused, equipment buffs start at 1000, and
 /// leader buffs start at 2000. Because every value is explicit, moving a member does not change its
 /// number.
 /// </summary>
@@ -230,4 +230,5 @@ public enum BuffID
     BuffLeaderGateOfDimensionSingleElementalCriticalChance = 2039,
     BuffLeaderGateOfDimensionSingleElementalResistance = 2040,
     BuffLeaderGateOfDimensionSingleElementalAccuracy = 2041,
+    DefeatShield = 172,
 }

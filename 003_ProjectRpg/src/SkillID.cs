@@ -12,4 +12,9 @@ public enum SkillID
     MageFireBolt = 3,
     MageMeteor = 4,
     SlimeTackle = 5,
+    GuardShield = 6,
+    GuardImmune = 7,
+    GuardCounter = 8,
+    StunBlow = 9,
+    AvengerVow = 10,
 }

@@ -36,14 +36,40 @@ namespace UnityEngine
                 if (!s_Serializers.TryGetValue(type, out serializer)) s_Serializers[type] = serializer = new XmlSerializer(type);
             ScriptableObject so;
             using (var stream = File.OpenRead(file)) so = (ScriptableObject)serializer.Deserialize(stream);
-            for (var t = type; t != null && t != typeof(ScriptableObject); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.FieldType.IsArray && f.GetValue(so) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
-                        f.SetValue(so, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+            FillAsUnityDoes(so, 0);
             so.name = name;
             Messages.Call(so, "Awake");
             Messages.Call(so, "OnEnable");
             return so;
+        }
+
+        // Unity's serializer leaves no serialized array or [Serializable] class field null, in the rows too (10 levels deep).
+        static void FillAsUnityDoes(object obj, int depth)
+        {
+            if (obj == null || depth > 10) return;
+            for (var t = obj.GetType(); t != null && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    object value = f.GetValue(obj);
+                    if (f.FieldType.IsArray)
+                    {
+                        if (value == null) f.SetValue(obj, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                        else if (!f.FieldType.GetElementType().IsValueType)
+                            foreach (object item in (Array)value) FillAsUnityDoes(item, depth + 1);
+                    }
+                    else if (IsSerializableClass(f.FieldType))
+                    {
+                        if (value == null && f.FieldType.GetConstructor(Type.EmptyTypes) != null) f.SetValue(obj, value = Activator.CreateInstance(f.FieldType));
+                        FillAsUnityDoes(value, depth + 1);
+                    }
+                }
+        }
+
+        static bool IsSerializableClass(Type type)
+        {
+            return type.IsClass && !type.IsAbstract && type != typeof(string) && !typeof(Object).IsAssignableFrom(type)
+                && type.IsDefined(typeof(SerializableAttribute), false);
         }
     }
 }

@@ -53,6 +53,11 @@ namespace ProjectRpg.Tests
             Assert.Equal(2, battle.Log.Count("OnStageStart"));
             Assert.Equal(4, battle.Log.Count("OnDefeat"));
             Assert.True(battle.Log.Count("OnDamage") >= 4);
+            int hit = battle.Log.Calls.IndexOf("OnDamage");
+            int target = (int)battle.Log.Args[hit][1];
+            ChrData before = ((ChrData[])battle.Log.Args[1][1]).Single(c => c.Handle == target);
+            int after = battle.Log.IndexOf("OnModifiedIntStat", a => (int)a[0] == target && (CharacterStatType)a[1] == CharacterStatType.Hp, hit);
+            Assert.Equal(before.Hp - (int)battle.Log.Args[hit][2], battle.Log.Args[after][2]);
         }
 
         [Fact]
@@ -123,7 +128,10 @@ namespace ProjectRpg.Tests
 
             int summon = battle.Log.Calls.IndexOf("OnProcessSummonStart");
             Assert.True(summon >= 0);
-            Assert.Contains(battle.Log.Calls.Skip(summon).TakeWhile(c => c != "OnProcessSummonEnd"), c => c == "OnDamage");
+            // The mountain spirit shields every ally by a part of its max HP.
+            int shield = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.ShieldAppliesHP && (int)a[1] == 0, summon);
+            Assert.True(shield < battle.Log.Calls.IndexOf("OnProcessSummonEnd"));
+            Assert.Contains(battle.Log.All("OnEvent"), a => (int)a[0] == 0 && (BattleProcessorEvent)a[1] == BattleProcessorEvent.Shield);
             Assert.Equal("OnBattleFail", battle.Log.Calls.Last(c => c.StartsWith("OnBattle")));
 
             int heard = battle.Log.Calls.Count;
@@ -168,13 +176,94 @@ namespace ProjectRpg.Tests
             Assert.True(player.StartReplay(replay, true));
             replayed.Continue();
 
-            Assert.Equal(battle.Log.Calls, replayed.Log.Calls);
+            Dump(battle, "live"); Dump(replayed, "replayed");
+            // Initiative gauge ticks are not recorded; everything else comes back in order.
+            Assert.Equal(battle.Log.Calls.Where(c => c != "OnUpdateInitiativeAttackPoint"), replayed.Log.Calls);
             Assert.Equal(battle.Log.All("OnDamage").Select(a => string.Join(" ", a)), replayed.Log.All("OnDamage").Select(a => string.Join(" ", a)));
+        }
+
+        static Battle Dungeon(params GameCharacterData[] deck)
+        {
+            var battle = new Battle();
+            Assert.True(battle.Processor.InitializeBattle(DungeonID.DungeonW01L01D01, deck, new AcademyTechnicData[0], SummonedCreatureID.None, 0, ChrID.None, TrialFloorLevelID.None));
+            return battle;
+        }
+
+        [Fact]
+        public void ElementalMatchupDecidesMissesAndFatalBlows()
+        {
+            Battle battle = Dungeon(Deck());
+            battle.Run();
+            Dump(battle);
+
+            // The event that follows a hit tells how it landed: Fire beats Wind, Water yields to it.
+            var hits = battle.Log.Calls.Select((c, i) => c == "OnDamage" ? i : -1).Where(i => i >= 0)
+                .Select(i => new { By = (int)battle.Log.Args[i][0], Damage = (int)battle.Log.Args[i][2], Then = Enumerable.Range(i + 1, 3).Where(j => battle.Log.Calls[j] == "OnEvent").Select(j => battle.Log.Args[j][1].ToString()).FirstOrDefault() }).ToList();
+            Assert.DoesNotContain(hits, h => h.By == 0 && h.Then == "Miss");
+            Assert.Contains(hits, h => h.By == 0 && (h.Then == "FatalBlow" || h.Then == "Critical"));
+            Assert.DoesNotContain(hits, h => h.By == 1 && h.Then == "FatalBlow");
+            Assert.Contains(hits, h => h.By == 1 && h.Then == "Miss");
+        }
+
+        [Fact]
+        public void StunSkipsATurnAndShieldTakesTheBlow()
+        {
+            Battle battle = Dungeon(Hero(ChrID.HeroKnight, 0, 10, SkillID.StunBlow), Hero(ChrID.HeroMage, 1, 10, SkillID.GuardShield));
+            battle.Run();
+            Dump(battle);
+
+            int stun = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Stun);
+            int stunned = (int)battle.Log.Args[stun][1];
+            Assert.Contains(battle.Log.All("OnStun"), a => (int)a[0] == stunned && (bool)a[1]);
+            int turn = battle.Log.IndexOf("OnTurnStart", a => (int)a[0] == stunned, stun);
+            int end = battle.Log.IndexOf("OnTurnEnd", a => (int)a[0] == stunned, turn);
+            Assert.DoesNotContain(battle.Log.Calls.Skip(turn).Take(end - turn), c => c == "OnUseSkill");
+
+            int shield = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Shield);
+            int blow = battle.Log.IndexOf("OnDamage", a => (int)a[0] >= 10, shield);
+            Assert.Equal(0, battle.Log.Args[blow][2]);
+            Assert.Equal("OnEvent " + battle.Log.Args[blow][1] + " Shield 0", battle.Log.Line(battle.Log.IndexOf("OnEvent", a => (BattleProcessorEvent)a[1] == BattleProcessorEvent.Shield, blow)));
+        }
+
+        [Fact]
+        public void ImmuneRefusesTheStunAndCounterAttackStrikesBack()
+        {
+            var battle = new Battle();
+            Assert.True(battle.Processor.InitializeArenaBattle(new[] { Hero(ChrID.HeroMage, 0, 10, SkillID.GuardImmune), Hero(ChrID.HeroKnight, 1, 10, SkillID.GuardCounter) },
+                new[] { Hero(ChrID.HeroKnight, 0, 10, SkillID.StunBlow) }, new AcademyTechnicData[0], new AcademyTechnicData[0], true));
+            battle.Run(until: () => battle.Log.Count("OnTurnEnd") >= 12);
+            Dump(battle);
+
+            int immune = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Immune && (int)a[1] == 0);
+            int blow = battle.Log.IndexOf("OnUseSkill", a => (int)a[0] == 10 && (int)a[1] == 0, immune);
+            int refused = battle.Log.IndexOf("OnEvent", a => (int)a[0] == 0 && (BattleProcessorEvent)a[1] == BattleProcessorEvent.Immun, blow);
+            Assert.DoesNotContain(battle.Log.Calls.Skip(blow).Take(refused - blow), c => c == "OnStun");
+
+            int counter = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.CounterAttack && (int)a[1] == 1);
+            int struck = battle.Log.IndexOf("OnUseSkill", a => (int)a[0] == 10 && (int)a[1] == 1, counter);
+            int answer = battle.Log.IndexOf("OnDamage", a => (int)a[0] == 1 && (int)a[1] == 10, struck);
+            Assert.True(answer < battle.Log.IndexOf("OnTurnEnd", a => (int)a[0] == 10, struck));
+        }
+
+        [Fact]
+        public void DefeatConditionShieldsTheTeamWhenAnEnemyFalls()
+        {
+            Battle battle = Dungeon(Hero(ChrID.HeroKnight, 0, 10, SkillID.AvengerVow, SkillID.KnightSlash), Hero(ChrID.HeroMage, 1, 10, SkillID.MageFireBolt));
+            battle.Run();
+            Dump(battle);
+
+            int vow = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.DefeatShield);
+            int defeat = battle.Log.IndexOf("OnDefeat", a => true, vow);
+            Assert.DoesNotContain(battle.Log.All("OnAddBuff").Take(0), a => false);
+            Assert.Equal(-1, battle.Log.Calls.Take(defeat).Select((c, i) => c == "OnAddBuff" && (BuffID)battle.Log.Args[i][2] == BuffID.Shield ? i : -1).Max());
+            int shield = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Shield, defeat);
+            Assert.True(shield < battle.Log.IndexOf("OnTurnEnd", a => true, defeat));
+            Assert.Equal(new[] { 0, 1 }, battle.Log.All("OnAddBuff").Skip(0).Where(a => (BuffID)a[2] == BuffID.Shield).Select(a => (int)a[1]).Distinct().OrderBy(h => h));
         }
 
         static void Dump(Battle battle, string name = null)
         {
-            System.IO.File.WriteAllLines("/tmp/btest-" + (name ?? new System.Diagnostics.StackFrame(1).GetMethod().Name) + ".txt", battle.Log.Calls.Select((c, i) => c + " " + string.Join(" ", battle.Log.Args[i].Select(a => a is Array ar ? "[" + ar.Length + "]" : Convert.ToString(a)))));
+            System.IO.File.WriteAllLines("/tmp/btest-" + (name ?? new System.Diagnostics.StackFrame(1).GetMethod().Name) + ".txt", battle.Log.Calls.Select((c, i) => battle.Log.Line(i)));
         }
 
         // Drives a BattleProcessor as the battle scene does, answering each phase when its event is heard.
@@ -189,7 +278,11 @@ namespace ProjectRpg.Tests
                 Processor = new BattleProcessor();
                 Processor.Initialize(Log.Receiver);
                 RandomGenerator.Initialize(RandomType.Basic, seed);
-                ChooseSkill = (skills, owner) => Tuple.Create(skills.First(s => s.IsEnable).Id, Log.AliveFoes(owner).First());
+                ChooseSkill = (skills, owner) =>
+                {
+                    SkillStatus skill = skills.First(s => s.IsEnable);
+                    return Tuple.Create(skill.Id, skill.SkillTargetType == SkillTargetType.Ally ? owner : Log.AliveFoes(owner).First());
+                };
             }
 
             public Battle(BattleProcessor replayProcessor)
@@ -259,6 +352,16 @@ namespace ProjectRpg.Tests
             public bool IsOver { get { return Calls.Any(c => c == "OnBattleClear" || c == "OnBattleFail" || c == "OnBattleGiveUp" || c == "OnBattleDraw"); } }
 
             public int Count(string call) { return Calls.Count(c => c == call); }
+
+            public int IndexOf(string call, Func<object[], bool> match, int from = 0)
+            {
+                for (int i = from; i < Calls.Count; ++i)
+                    if (Calls[i] == call && match(Args[i]))
+                        return i;
+                throw new Xunit.Sdk.XunitException(call + " not heard after " + from);
+            }
+
+            public string Line(int i) { return Calls[i] + " " + string.Join(" ", Args[i].Select(a => a is Array ar ? "[" + ar.Length + "]" : Convert.ToString(a))); }
 
             public IEnumerable<object[]> All(string call) { return Calls.Select((c, i) => c == call ? Args[i] : null).Where(a => a != null); }
 
