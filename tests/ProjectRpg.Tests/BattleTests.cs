@@ -145,6 +145,24 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void GuildDungeonBossScoresDamageAndShrugsOffStun()
+        {
+            var battle = new Battle();
+            Assert.True(battle.Processor.InitializeGuildDungeon(DungeonID.GuildDungeonL01W01D01,
+                new[] { Hero(ChrID.HeroKnight, 0, 10, SkillID.StunBlow), Hero(ChrID.HeroMage, 1, 10, SkillID.MageFireBolt) }, new AcademyTechnicData[0], SummonedCreatureID.None, 0));
+            battle.Run();
+
+            // The guild boss is not worn down: the deck scores its damage until it falls.
+            Assert.Equal("OnBattleFail", battle.Log.Calls.Last(c => c.StartsWith("OnBattle")));
+            Assert.Equal(1500, battle.Log.Hp[10]);
+            Assert.True(battle.Processor.GetTotalBossEnemyDamage() > 1500);
+            Assert.True(battle.Log.Count("OnEnemySkillStatus") > 0);
+            Assert.Contains(battle.Log.All("OnEvent"), a => (int)a[0] == 10 && (BattleProcessorEvent)a[1] == BattleProcessorEvent.Immun);
+            Assert.DoesNotContain(battle.Log.All("OnStun"), a => (int)a[0] == 10);
+            Assert.Equal(battle.Log.All("OnDamage").Where(a => (int)a[1] == 10).Sum(a => (int)a[2]), battle.Processor.GetTotalBossEnemyDamage());
+        }
+
+        [Fact]
         public void ArenaBattleEndsWithOneDeckDefeated()
         {
             var battle = new Battle();
@@ -229,20 +247,23 @@ namespace ProjectRpg.Tests
         public void ImmuneRefusesTheStunAndCounterAttackStrikesBack()
         {
             var battle = new Battle();
-            Assert.True(battle.Processor.InitializeArenaBattle(new[] { Hero(ChrID.HeroMage, 0, 10, SkillID.GuardImmune), Hero(ChrID.HeroKnight, 1, 10, SkillID.GuardCounter) },
+            Assert.True(battle.Processor.InitializeArenaBattle(new[] { Hero(ChrID.HeroMage, 0, 10, SkillID.GuardImmune), Hero(ChrID.HeroKnight, 1, 10, SkillID.KnightSlash, SkillID.GuardCounter) },
                 new[] { Hero(ChrID.HeroKnight, 0, 10, SkillID.StunBlow) }, new AcademyTechnicData[0], new AcademyTechnicData[0], true));
-            battle.Run(until: () => battle.Log.Count("OnTurnEnd") >= 12);
+            var choose = battle.ChooseSkill;
+            battle.ChooseSkill = (skills, owner) => owner == 1 ? Tuple.Create(SkillID.GuardCounter, 1) : choose(skills, owner);
+            battle.Run(until: () => battle.Log.Count("OnTurnEnd") >= 6);
             Dump(battle);
 
-            int immune = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Immune && (int)a[1] == 0);
-            int blow = battle.Log.IndexOf("OnUseSkill", a => (int)a[0] == 10 && (int)a[1] == 0, immune);
-            int refused = battle.Log.IndexOf("OnEvent", a => (int)a[0] == 0 && (BattleProcessorEvent)a[1] == BattleProcessorEvent.Immun, blow);
-            Assert.DoesNotContain(battle.Log.Calls.Skip(blow).Take(refused - blow), c => c == "OnStun");
-
+            int immune = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Immune && (int)a[1] == 1);
             int counter = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.CounterAttack && (int)a[1] == 1);
-            int struck = battle.Log.IndexOf("OnUseSkill", a => (int)a[0] == 10 && (int)a[1] == 1, counter);
-            int answer = battle.Log.IndexOf("OnDamage", a => (int)a[0] == 1 && (int)a[1] == 10, struck);
-            Assert.True(answer < battle.Log.IndexOf("OnTurnEnd", a => (int)a[0] == 10, struck));
+            int blow = battle.Log.IndexOf("OnUseSkill", a => (int)a[0] == 10 && (int)a[1] == 1, Math.Max(immune, counter));
+            int turnEnd = battle.Log.IndexOf("OnTurnEnd", a => (int)a[0] == 10, blow);
+            int refused = battle.Log.IndexOf("OnEvent", a => (int)a[0] == 1 && (BattleProcessorEvent)a[1] == BattleProcessorEvent.Immun, blow);
+            Assert.DoesNotContain(battle.Log.Calls.Skip(blow).Take(turnEnd - blow), c => c == "OnStun");
+            Assert.True(refused < turnEnd);
+
+            int answer = battle.Log.IndexOf("OnDamage", a => (int)a[0] == 1 && (int)a[1] == 10, blow);
+            Assert.True(answer < turnEnd);
         }
 
         [Fact]
@@ -380,9 +401,11 @@ namespace ProjectRpg.Tests
                         foreach (ChrData chr in (ChrData[])args[1])
                             Hp[chr.Handle] = chr.Hp;
                         break;
-                    case "OnDamage": Hp[(int)args[1]] = Math.Max(0, Hp[(int)args[1]] - (int)args[2]); break;
+                    case "OnModifiedIntStat":
+                        if ((CharacterStatType)args[1] == CharacterStatType.Hp)
+                            Hp[(int)args[0]] = (int)args[2];
+                        break;
                     case "OnDefeat": Hp[(int)args[0]] = 0; break;
-                    case "OnRevive": Hp[(int)args[0]] = (int)args[1]; break;
                     case "OnTurnReadyStart": ReadyOwner = (int)args[0]; ReadySkills = (SkillStatus[])args[1]; break;
                 }
                 if (Answered.Contains(method.Name))
