@@ -17,4 +17,5 @@ public enum SkillID
     GuardCounter = 8,
     StunBlow = 9,
     AvengerVow = 10,
+    PincerStrike = 11,
 }

@@ -271,15 +271,38 @@ namespace ProjectRpg.Tests
         {
             Battle battle = Dungeon(Hero(ChrID.HeroKnight, 0, 10, SkillID.AvengerVow, SkillID.KnightSlash), Hero(ChrID.HeroMage, 1, 10, SkillID.MageFireBolt));
             battle.Run();
-            Dump(battle);
 
-            int vow = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.DefeatShield);
-            int defeat = battle.Log.IndexOf("OnDefeat", a => true, vow);
-            Assert.DoesNotContain(battle.Log.All("OnAddBuff").Take(0), a => false);
-            Assert.Equal(-1, battle.Log.Calls.Take(defeat).Select((c, i) => c == "OnAddBuff" && (BuffID)battle.Log.Args[i][2] == BuffID.Shield ? i : -1).Max());
-            int shield = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Shield, defeat);
+            int defeat = battle.Log.IndexOf("OnDefeat", a => true, battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.DefeatShield));
+            int shield = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Shield);
+            Assert.True(shield > defeat);
             Assert.True(shield < battle.Log.IndexOf("OnTurnEnd", a => true, defeat));
-            Assert.Equal(new[] { 0, 1 }, battle.Log.All("OnAddBuff").Skip(0).Where(a => (BuffID)a[2] == BuffID.Shield).Select(a => (int)a[1]).Distinct().OrderBy(h => h));
+            Assert.Equal(new[] { 0, 1 }, battle.Log.All("OnAddBuff").Where(a => (BuffID)a[2] == BuffID.Shield).Select(a => (int)a[1]).Distinct().OrderBy(h => h));
+        }
+
+        [Fact]
+        public void PincerStrikeBringsAnAllyIntoTheAttack()
+        {
+            Battle battle = Dungeon(Hero(ChrID.HeroKnight, 0, 10, SkillID.PincerStrike), Hero(ChrID.HeroMage, 1, 10, SkillID.MageFireBolt));
+            battle.Run(until: () => battle.Log.All("OnUseSkill").Any(a => (int)a[0] == 0));
+            battle.Continue(until: () => battle.Log.Calls.Last() == "OnTurnEnd");
+
+            int strike = battle.Log.IndexOf("OnUseSkill", a => (int)a[0] == 0);
+            int target = (int)battle.Log.Args[strike][1];
+            int call = battle.Log.IndexOf("OnEvent", a => (int)a[0] == 1 && (BattleProcessorEvent)a[1] == BattleProcessorEvent.PincerAttack, strike);
+            battle.Log.IndexOf("OnDamage", a => (int)a[0] == 1 && (int)a[1] == target, call);
+        }
+
+        [Fact]
+        public void AIAttacksTheFoeItsElementBeats()
+        {
+            var battle = new Battle();
+            battle.Processor.InitializeArenaBattle(new[] { Hero(ChrID.HeroMage, 0, 10, SkillID.MageFireBolt) },
+                new[] { Hero(ChrID.EnemySlime, 0, 10, SkillID.SlimeTackle), Hero(ChrID.HeroKnight, 1, 10, SkillID.KnightSlash) }, new AcademyTechnicData[0], new AcademyTechnicData[0], true);
+            battle.Processor.SetAIMode(true);
+            battle.Run(until: () => battle.Log.All("OnUseSkill").Any(a => (int)a[0] == 0));
+
+            // Water beats the Fire knight (11) and yields to the Wind slime (10).
+            Assert.Equal(11, battle.Log.All("OnUseSkill").Single(a => (int)a[0] == 0)[1]);
         }
 
         static void Dump(Battle battle, string name = null)
