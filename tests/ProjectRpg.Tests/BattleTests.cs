@@ -44,14 +44,16 @@ namespace ProjectRpg.Tests
         public void DungeonBattleIsClearedWithDamageAndDefeatsInBetween()
         {
             var battle = new Battle();
-            Assert.True(battle.Processor.InitializeBattle(DungeonID.DungeonW01L01D01, Deck(), new AcademyTechnicData[0],
+            var deck = new[] { Hero(ChrID.HeroKnight, 0, 10, SkillID.KnightSlash), Hero(ChrID.HeroMage, 1, 10, SkillID.GuardShield) };
+            Assert.True(battle.Processor.InitializeBattle(DungeonID.DungeonW01L01D01, deck, new AcademyTechnicData[0],
                 SummonedCreatureID.None, 0, ChrID.None, TrialFloorLevelID.None));
             battle.Run();
-            System.IO.File.WriteAllLines("/tmp/btest-log.txt", battle.Log.Calls.Select((c, i) => c + " " + string.Join(" ", battle.Log.Args[i].Select(a => a is Array ar ? "[" + ar.Length + "]" : Convert.ToString(a)))));
 
             Assert.Equal("OnBattleClear", battle.Log.Calls.Last(c => c.StartsWith("OnBattle")));
             Assert.Equal(2, battle.Log.Count("OnStageStart"));
-            Assert.Equal(4, battle.Log.Count("OnDefeat"));
+            Assert.Equal(new[] { 10, 11, 12, 13 }, battle.Log.All("OnDefeat").Select(a => (int)a[0]));
+            Assert.Contains(battle.Log.All("OnAddBuff"), a => (BuffID)a[2] == BuffID.Shield && (int)a[1] == 0);
+            Assert.True(battle.Log.Count("OnRemoveBuff") > 0);
             Assert.True(battle.Log.Count("OnDamage") >= 4);
             int hit = battle.Log.Calls.IndexOf("OnDamage");
             int target = (int)battle.Log.Args[hit][1];
@@ -67,7 +69,6 @@ namespace ProjectRpg.Tests
             Assert.True(battle.Processor.InitializeBattle(DungeonID.DungeonW01L01D02, new[] { Hero(ChrID.EnemySlime, 0, 1, SkillID.SlimeTackle) },
                 new AcademyTechnicData[0], SummonedCreatureID.None, 0, ChrID.None, TrialFloorLevelID.None));
             battle.Run();
-            Dump(battle);
 
             Assert.Equal("OnBattleFail", battle.Log.Calls.Last(c => c.StartsWith("OnBattle")));
             Assert.Equal(new object[] { 0 }, battle.Log.All("OnDefeat").Last());
@@ -124,7 +125,6 @@ namespace ProjectRpg.Tests
             battle.Continue(until: () => battle.Log.Count("OnTurnReadyStart") > 0);
             Assert.True(battle.Processor.SummonCreature());
             battle.Continue();
-            Dump(battle);
 
             int summon = battle.Log.Calls.IndexOf("OnProcessSummonStart");
             Assert.True(summon >= 0);
@@ -169,7 +169,6 @@ namespace ProjectRpg.Tests
             Assert.True(battle.Processor.InitializeArenaBattle(Deck(12), Deck(8), new AcademyTechnicData[0], new AcademyTechnicData[0], false));
             battle.Processor.SetAIMode(true);
             battle.Run();
-            Dump(battle);
 
             ChrData[] fighters = (ChrData[])battle.Log.All("OnStageStart").Single()[1];
             Assert.Equal(new[] { 0, 1, 10, 11 }, fighters.Select(c => c.Handle).OrderBy(h => h));
@@ -194,10 +193,10 @@ namespace ProjectRpg.Tests
             Assert.True(player.StartReplay(replay, true));
             replayed.Continue();
 
-            Dump(battle, "live"); Dump(replayed, "replayed");
             // Initiative gauge ticks are not recorded; everything else comes back in order.
-            Assert.Equal(battle.Log.Calls.Where(c => c != "OnUpdateInitiativeAttackPoint"), replayed.Log.Calls);
-            Assert.Equal(battle.Log.All("OnDamage").Select(a => string.Join(" ", a)), replayed.Log.All("OnDamage").Select(a => string.Join(" ", a)));
+            Assert.Contains("OnBattleClear", replayed.Log.Calls);
+            Assert.Equal(battle.Log.Calls.Select((c, i) => battle.Log.Line(i)).Where(l => !l.StartsWith("OnUpdateInitiativeAttackPoint")),
+                replayed.Log.Calls.Select((c, i) => replayed.Log.Line(i)));
         }
 
         static Battle Dungeon(params GameCharacterData[] deck)
@@ -212,7 +211,6 @@ namespace ProjectRpg.Tests
         {
             Battle battle = Dungeon(Deck());
             battle.Run();
-            Dump(battle);
 
             // The event that follows a hit tells how it landed: Fire beats Wind, Water yields to it.
             var hits = battle.Log.Calls.Select((c, i) => c == "OnDamage" ? i : -1).Where(i => i >= 0)
@@ -228,7 +226,6 @@ namespace ProjectRpg.Tests
         {
             Battle battle = Dungeon(Hero(ChrID.HeroKnight, 0, 10, SkillID.StunBlow), Hero(ChrID.HeroMage, 1, 10, SkillID.GuardShield));
             battle.Run();
-            Dump(battle);
 
             int stun = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Stun);
             int stunned = (int)battle.Log.Args[stun][1];
@@ -252,7 +249,6 @@ namespace ProjectRpg.Tests
             var choose = battle.ChooseSkill;
             battle.ChooseSkill = (skills, owner) => owner == 1 ? Tuple.Create(SkillID.GuardCounter, 1) : choose(skills, owner);
             battle.Run(until: () => battle.Log.Count("OnTurnEnd") >= 6);
-            Dump(battle);
 
             int immune = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.Immune && (int)a[1] == 1);
             int counter = battle.Log.IndexOf("OnAddBuff", a => (BuffID)a[2] == BuffID.CounterAttack && (int)a[1] == 1);
@@ -303,11 +299,6 @@ namespace ProjectRpg.Tests
 
             // Water beats the Fire knight (11) and yields to the Wind slime (10).
             Assert.Equal(11, battle.Log.All("OnUseSkill").Single(a => (int)a[0] == 0)[1]);
-        }
-
-        static void Dump(Battle battle, string name = null)
-        {
-            System.IO.File.WriteAllLines("/tmp/btest-" + (name ?? new System.Diagnostics.StackFrame(1).GetMethod().Name) + ".txt", battle.Log.Calls.Select((c, i) => battle.Log.Line(i)));
         }
 
         // Drives a BattleProcessor as the battle scene does, answering each phase when its event is heard.
