@@ -116,7 +116,7 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void SummonedCreatureStrikesAndAFailedBattleIsRevivedThenGivenUp()
+        public void SummonedCreatureShieldsAndAFailedBattleIsRevivedThenGivenUp()
         {
             var battle = new Battle();
             battle.Processor.InitializeBattle(DungeonID.DungeonW01L01D02, new[] { Hero(ChrID.EnemySlime, 0, 1, SkillID.SlimeTackle) },
@@ -137,8 +137,9 @@ namespace ProjectRpg.Tests
             int heard = battle.Log.Calls.Count;
             Assert.True(battle.Processor.BattleRevive());
             Assert.Equal("OnBattleRevive", battle.Log.Calls.Last(c => c.StartsWith("OnBattle")));
+            Assert.Equal(((ChrData[])battle.Log.Args[battle.Log.Calls.LastIndexOf("OnStageStart")][1]).Single(c => c.Handle == 0).MaxHp, battle.Log.Hp[0]);
             battle.Continue(until: () => battle.Log.Calls.Skip(heard).Contains("OnUseSkill"));
-            Assert.Contains(battle.Log.All("OnTurnReadyStart"), a => (int)a[0] == 0);
+            Assert.Equal(0, battle.Log.All("OnUseSkill").Last()[0]);
 
             battle.Processor.GiveUpBattle();
             Assert.Equal("OnBattleGiveUp", battle.Log.Calls.Last());
@@ -154,8 +155,9 @@ namespace ProjectRpg.Tests
 
             // The guild boss is not worn down: the deck scores its damage until it falls.
             Assert.Equal("OnBattleFail", battle.Log.Calls.Last(c => c.StartsWith("OnBattle")));
-            Assert.Equal(1500, battle.Log.Hp[10]);
-            Assert.True(battle.Processor.GetTotalBossEnemyDamage() > 1500);
+            int bossHp = ((ChrData[])battle.Log.All("OnStageStart").Single()[1]).Single(c => c.Handle == 10).Hp;
+            Assert.Equal(bossHp, battle.Log.Hp[10]);
+            Assert.True(battle.Processor.GetTotalBossEnemyDamage() > bossHp);
             Assert.True(battle.Log.Count("OnEnemySkillStatus") > 0);
             Assert.Contains(battle.Log.All("OnEvent"), a => (int)a[0] == 10 && (BattleProcessorEvent)a[1] == BattleProcessorEvent.Immun);
             Assert.DoesNotContain(battle.Log.All("OnStun"), a => (int)a[0] == 10);
@@ -163,7 +165,7 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ArenaBattleEndsWithOneDeckDefeated()
+        public void ArenaBattleIsWonByTheStrongerDeck()
         {
             var battle = new Battle();
             Assert.True(battle.Processor.InitializeArenaBattle(Deck(12), Deck(8), new AcademyTechnicData[0], new AcademyTechnicData[0], false));
@@ -172,9 +174,8 @@ namespace ProjectRpg.Tests
 
             ChrData[] fighters = (ChrData[])battle.Log.All("OnStageStart").Single()[1];
             Assert.Equal(new[] { 0, 1, 10, 11 }, fighters.Select(c => c.Handle).OrderBy(h => h));
-            string end = battle.Log.Calls.Last(c => c.StartsWith("OnBattle"));
-            int[] fallen = end == "OnBattleClear" ? new[] { 10, 11 } : new[] { 0, 1 };
-            Assert.Equal(fallen, battle.Log.All("OnDefeat").Select(a => (int)a[0]).Where(h => fallen.Contains(h)).OrderBy(h => h));
+            Assert.Equal("OnBattleClear", battle.Log.Calls.Last(c => c.StartsWith("OnBattle")));
+            Assert.Equal(new[] { 10, 11 }, battle.Log.All("OnDefeat").Select(a => (int)a[0]).Where(h => h >= 10).OrderBy(h => h));
             Assert.Contains(battle.Log.All("OnUseSkill"), a => (int)a[0] >= 10);
         }
 
@@ -420,6 +421,7 @@ namespace ProjectRpg.Tests
                             Hp[(int)args[0]] = (int)args[2];
                         break;
                     case "OnDefeat": Hp[(int)args[0]] = 0; break;
+                    case "OnRevive": Hp[(int)args[0]] = (int)args[1]; break;
                     case "OnTurnReadyStart": ReadyOwner = (int)args[0]; ReadySkills = (SkillStatus[])args[1]; break;
                 }
                 if (Answered.Contains(method.Name))
