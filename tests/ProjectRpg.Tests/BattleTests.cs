@@ -215,7 +215,7 @@ namespace ProjectRpg.Tests
 
             // The event that follows a hit tells how it landed: Fire beats Wind, Water yields to it.
             var hits = battle.Log.Calls.Select((c, i) => c == "OnDamage" ? i : -1).Where(i => i >= 0)
-                .Select(i => new { By = (int)battle.Log.Args[i][0], Damage = (int)battle.Log.Args[i][2], Then = Enumerable.Range(i + 1, 3).Where(j => battle.Log.Calls[j] == "OnEvent").Select(j => battle.Log.Args[j][1].ToString()).FirstOrDefault() }).ToList();
+                .Select(i => new { By = (int)battle.Log.Args[i][0], Then = Enumerable.Range(i + 1, 3).Where(j => battle.Log.Calls[j] == "OnEvent").Select(j => battle.Log.Args[j][1].ToString()).FirstOrDefault() }).ToList();
             Assert.DoesNotContain(hits, h => h.By == 0 && h.Then == "Miss");
             Assert.Contains(hits, h => h.By == 0 && (h.Then == "FatalBlow" || h.Then == "Critical"));
             Assert.DoesNotContain(hits, h => h.By == 1 && h.Then == "FatalBlow");
@@ -286,7 +286,8 @@ namespace ProjectRpg.Tests
             int strike = battle.Log.IndexOf("OnUseSkill", a => (int)a[0] == 0);
             int target = (int)battle.Log.Args[strike][1];
             int call = battle.Log.IndexOf("OnEvent", a => (int)a[0] == 1 && (BattleProcessorEvent)a[1] == BattleProcessorEvent.PincerAttack, strike);
-            battle.Log.IndexOf("OnDamage", a => (int)a[0] == 1 && (int)a[1] == target, call);
+            int joined = battle.Log.IndexOf("OnDamage", a => (int)a[0] == 1 && (int)a[1] == target, call);
+            Assert.True(joined < battle.Log.IndexOf("OnTurnEnd", a => (int)a[0] == 0, strike));
         }
 
         [Fact]
