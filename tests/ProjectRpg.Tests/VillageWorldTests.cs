@@ -198,7 +198,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(DungeonStateInfo.DungeonState.Battle, dungeon.State);
 
             // Choosing the dungeon on the map sets the battle up; the character screen then starts it.
-            ScenarioDeck();
+            var deck = ScenarioDeck().ExportPkDeckInfo();
             Singleton<BattleInfo>.Instance.SelectNormalBattle(dungeon.DungeonData);
             PkResEnterDungeon entered = null;
             Singleton<GameRequest>.Instance.OnResEnterDungeon += r => entered = r;
@@ -206,7 +206,7 @@ namespace ProjectRpg.Tests
             Await(() => entered);
             Assert.Equal(PacketResultCode.Success, entered.Result);
             Assert.Equal((int)DungeonID.DungeonW01L01D01, entered.DungeonId);
-            Assert.Equal(3, entered.DeckCharacterInfoList.Count);
+            Assert.Equal(new[] { deck.Slot1, deck.Slot2, deck.Slot3, deck.Slot4, deck.Slot5, deck.Slot6 }.Where(uid => uid != 0), entered.DeckCharacterInfoList.Select(c => c.Uid));
         }
 
         [Fact]
