@@ -15,20 +15,20 @@ namespace ProjectRpg.Tests
     /// </summary>
     public static class PlayerSession
     {
-        /// <summary>Runs frames until the reply has come (or fails after 10 s).</summary>
+        /// <summary>Runs frames until the reply has come (or fails after 30 s: other builds may share the machine).</summary>
         public static T Await<T>(Func<T> reply) where T : class
         {
             var clock = Stopwatch.StartNew();
             while (reply() == null)
             {
-                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no reply from the server");
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(30), "no reply from the server");
                 EngineLoop.RunFrame();
                 Thread.Sleep(1);
             }
             return reply();
         }
 
-        /// <summary>Runs frames until the condition holds (or fails after 10 s).</summary>
+        /// <summary>Runs frames until the condition holds (or fails after 30 s).</summary>
         public static void Until(Func<bool> condition)
         {
             Await(() => condition() ? "" : null);

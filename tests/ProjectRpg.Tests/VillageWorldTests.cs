@@ -175,10 +175,10 @@ namespace ProjectRpg.Tests
             PkResLeaveDungeon left = null;
             request.OnResEnterDungeon += r => entered = r;
             request.OnResLeaveDungeon += r => left = r;
-            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)dungeonId, DeckInfo = ScenarioDeck().ExportPkDeckInfo() });
+            Assert.True(request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)dungeonId, DeckInfo = ScenarioDeck().ExportPkDeckInfo() }));
             Assert.Equal(PacketResultCode.Success, Await(() => entered).Result);
             Settle();
-            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = (int)dungeonId, DungeonKey = entered.DungeonKey, IsClear = true, KillCount = 1 });
+            Assert.True(request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = (int)dungeonId, DungeonKey = entered.DungeonKey, IsClear = true, KillCount = 1 }));
             Await(() => left);
             Settle();
             return left;
