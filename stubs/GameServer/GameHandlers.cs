@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Protocol;
+using ProjectRpg;
 
 namespace GameServer
 {
@@ -58,11 +59,11 @@ namespace GameServer
             Played<PkReqUnlockCharacterSlot, PkResUnlockCharacterSlot>("player/UnlockCharacterSlot", UnlockCharacterSlot);
             Played<PkReqEquipItem, PkResEquipItem>("character/EquipItem", EquipItem);
             Played<PkReqUnequipItem, PkResUnequipItem>("character/UnequipItem", UnequipItem);
-            Plain<PkResAcceptQuest>("quest/AcceptQuest");
-            Plain<PkResCompleteQuest>("quest/CompleteQuest");
-            Plain<PkResGiveUpQuest>("quest/GiveUpQuest");
-            Plain<PkResRefreshQuest>("quest/RefreshQuest");
-            Plain<PkResRefreshMissionDetail>("quest/RefreshMissionDetail");
+            Played<PkReqAcceptQuest, PkResAcceptQuest>("quest/AcceptQuest", AcceptQuest);
+            Played<PkReqCompleteQuest, PkResCompleteQuest>("quest/CompleteQuest", CompleteQuest);
+            Played<PkReqGiveUpQuest, PkResGiveUpQuest>("quest/GiveUpQuest", GiveUpQuest);
+            Played<PkResRefreshQuest>("quest/RefreshQuest", RefreshQuest);
+            Played<PkResRefreshMissionDetail>("quest/RefreshMissionDetail", RefreshMissionDetail);
             Plain<PkResFriendList>("friend/GetFriendList");
             Plain<PkResRecommendFriendList>("friend/GetRecommendFriendList");
             Plain<PkResRequestFriend>("friend/RequestFriend");
@@ -271,6 +272,7 @@ namespace GameServer
                 ScenarioId = p.ScenarioId,
                 LastClearDungeon = p.LastClearDungeon,
                 AttendanceDay = 1,
+                ActivationDay = ActivationDay(),
             };
             res.CharacterList.AddRange(p.Characters.Values);
             res.DeckList.AddRange(p.Decks.Values);
@@ -278,6 +280,7 @@ namespace GameServer
             res.EquipItemList.AddRange(p.Equipments.Values);
             res.StorageCharacterList.AddRange(p.StorageCharacters);
             res.EndContentTutorialIdList.AddRange(p.EndContentTutorials);
+            res.QuestList.AddRange(Missions(p));
             return res;
         }
 
@@ -293,8 +296,11 @@ namespace GameServer
 
         static PkResChangeNickname ChangeNickname(Call c, PkReqChangeNickname req)
         {
-            if (string.IsNullOrEmpty(req.Nickname) || c.State.IsNicknameTaken(req.Nickname))
+            if (string.IsNullOrEmpty(req.Nickname))
                 return new PkResChangeNickname { Result = PacketResultCode.AlreadyAction, Nickname = c.Player.Nickname, Cash = c.Player.Info.Cash };
+            // A name another player holds is refused as the client's duplicate-name answer.
+            if (c.State.IsNicknameTaken(req.Nickname))
+                return new PkResChangeNickname { Result = PacketResultCode.RESULT_FAIL_CHARACTER_INFO_SQL_UPDATE, Nickname = c.Player.Nickname, Cash = c.Player.Info.Cash };
             c.Player.Nickname = req.Nickname;
             return new PkResChangeNickname { Nickname = req.Nickname, Cash = c.Player.Info.Cash };
         }
@@ -344,6 +350,115 @@ namespace GameServer
         }
         #endregion
 
+        #region quest
+        /// <summary>The day the daily missions belong to: 1 (Sunday) to 7.</summary>
+        static int ActivationDay() { return (int)DateTime.UtcNow.DayOfWeek + 1; }
+
+        /// <summary>The player's quests, with every daily mission of the tables held (accepted at 0 until counted).</summary>
+        static List<PkQuestInfo> Missions(Player p)
+        {
+            foreach (var rule in ServerTables.Rules.Where(r => r.Type != QuestType.Normal))
+                if (FindQuest(p, rule.Type, rule.Id) == null)
+                    p.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
+            return p.Quests;
+        }
+
+        static PkQuestInfo FindQuest(Player p, QuestType type, int id)
+        {
+            return p.Quests.FirstOrDefault(q => q.QuestType == type && q.QuestId == id);
+        }
+
+        static PkQuestInfo NewQuest(QuestRule rule, ClientQuestState state)
+        {
+            var quest = new PkQuestInfo { QuestType = rule.Type, QuestId = rule.Id, State = state };
+            quest.ConditionValList.AddRange(rule.Targets.Select(t => 0));
+            return quest;
+        }
+
+        /// <summary>Counts an action for every accepted quest and mission that counts it; one that reaches all its targets is complete.</summary>
+        static List<PkQuestInfo> Progress(Player p, MissionConditionID condition, int count)
+        {
+            var changed = new List<PkQuestInfo>();
+            foreach (var quest in Missions(p).Where(q => q.State == ClientQuestState.Accept))
+            {
+                var rule = ServerTables.Find(quest.QuestType, quest.QuestId);
+                if (rule == null || !rule.Conditions.Contains(condition)) continue;
+                for (int i = 0; i < rule.Conditions.Length; i++)
+                    if (rule.Conditions[i] == condition) quest.ConditionValList[i] = Math.Min(rule.Targets[i], quest.ConditionValList[i] + count);
+                if (Enumerable.Range(0, rule.Targets.Length).All(i => quest.ConditionValList[i] >= rule.Targets[i])) quest.State = ClientQuestState.Complete;
+                changed.Add(quest);
+            }
+            return changed;
+        }
+
+        /// <summary>A quest can be accepted when it is a root quest or the quest before it is closed.</summary>
+        static PkResAcceptQuest AcceptQuest(Call c, PkReqAcceptQuest req)
+        {
+            var res = new PkResAcceptQuest { QuestType = req.QuestType, QuestId = req.QuestId };
+            var rule = ServerTables.Find(req.QuestType, req.QuestId);
+            var quest = FindQuest(c.Player, req.QuestType, req.QuestId);
+            if (rule == null || req.QuestType != QuestType.Normal) res.Result = PacketResultCode.NoData;
+            else if (quest != null && quest.State != ClientQuestState.Open) res.Result = PacketResultCode.AlreadyAction;
+            else if (rule.RequireQuest != 0 && (FindQuest(c.Player, QuestType.Normal, rule.RequireQuest) == null || FindQuest(c.Player, QuestType.Normal, rule.RequireQuest).State != ClientQuestState.Close))
+                res.Result = PacketResultCode.NoData;
+            else
+            {
+                c.Player.Quests.Remove(quest);
+                c.Player.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
+            }
+            return res;
+        }
+
+        /// <summary>Only a complete quest or mission pays: its rewards are added, it closes, and the quests after it open.</summary>
+        static PkResCompleteQuest CompleteQuest(Call c, PkReqCompleteQuest req)
+        {
+            var p = c.Player;
+            var res = new PkResCompleteQuest { QuestType = req.QuestType, QuestId = req.QuestId };
+            var quest = FindQuest(p, req.QuestType, req.QuestId);
+            var rule = ServerTables.Find(req.QuestType, req.QuestId);
+            if (quest == null || rule == null) { res.Result = PacketResultCode.NoData; return res; }
+            if (quest.State != ClientQuestState.Complete) { res.Result = PacketResultCode.AlreadyAction; return res; }
+            quest.State = ClientQuestState.Close;
+            for (int i = 0; i < rule.RewardTypes.Length; i++)
+            {
+                if (rule.RewardTypes[i] == ItemType.Gold) p.Info.Gold += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] == ItemType.Cash) p.Info.Cash += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] == ItemType.ActionPoint) p.Info.Ap += rule.RewardNums[i];
+            }
+            if (req.QuestType == QuestType.Normal)
+                foreach (var next in ServerTables.Rules.Where(r => r.Type == QuestType.Normal && r.RequireQuest == quest.QuestId))
+                {
+                    p.Quests.RemoveAll(q => q.QuestType == QuestType.Normal && q.QuestId == next.Id);
+                    p.Quests.Add(NewQuest(next, ClientQuestState.Open));
+                    res.OpenQuestList.Add(next.Id);
+                }
+            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
+            return res;
+        }
+
+        /// <summary>An accepted quest goes back to open, its count lost.</summary>
+        static PkResGiveUpQuest GiveUpQuest(Call c, PkReqGiveUpQuest req)
+        {
+            var quest = FindQuest(c.Player, req.QuestType, req.QuestId);
+            if (quest == null || req.QuestType != QuestType.Normal || quest.State != ClientQuestState.Accept)
+                return new PkResGiveUpQuest { Result = PacketResultCode.NoData, QuestType = req.QuestType, QuestId = req.QuestId };
+            c.Player.Quests.Remove(quest);
+            return new PkResGiveUpQuest { QuestType = req.QuestType, QuestId = req.QuestId };
+        }
+
+        static PkResRefreshQuest RefreshQuest(Call c)
+        {
+            return new PkResRefreshQuest { ActivationDay = ActivationDay() };
+        }
+
+        static PkResRefreshMissionDetail RefreshMissionDetail(Call c)
+        {
+            var res = new PkResRefreshMissionDetail();
+            res.QuestInfoList.AddRange(Missions(c.Player).Where(q => q.QuestType != QuestType.Normal));
+            return res;
+        }
+        #endregion
+
         #region dungeon
         /// <summary>The deck sent (or the first deck) goes in; the key names this entry until it is left.</summary>
         static PkResEnterDungeon EnterDungeon(Call c, PkReqEnterDungeon req)
@@ -388,6 +503,7 @@ namespace GameServer
             }
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            if (req.IsClear) c.Notify.UpdateQuestList.AddRange(Progress(p, MissionConditionID.DungeonClear, 1));
             return res;
         }
         #endregion

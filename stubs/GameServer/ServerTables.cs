@@ -1,0 +1,88 @@
+// Stand-in for the game's server: the few tables it answers from (quests and daily missions), read from the
+// shipped XML with the game's own table classes.
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using Protocol;
+
+namespace GameServer
+{
+    /// <summary>One quest or mission as the server judges it: what it counts, how far, what it gives, what it opens.</summary>
+    public sealed class QuestRule
+    {
+        public QuestType Type;
+        public int Id;
+        public MissionConditionID[] Conditions;
+        public int[] Targets;
+        public ItemType[] RewardTypes;
+        public int[] RewardNums;
+        public int RequireQuest;
+    }
+
+    public static class ServerTables
+    {
+        static QuestRule[] s_rules;
+
+        public static QuestRule[] Rules
+        {
+            get
+            {
+                if (s_rules == null) s_rules = Load();
+                return s_rules;
+            }
+        }
+
+        public static QuestRule Find(QuestType type, int id)
+        {
+            return Rules.FirstOrDefault(r => r.Type == type && r.Id == id);
+        }
+
+        static QuestRule[] Load()
+        {
+            var quests = Read<QuestDatas>("QuestDatas.xml");
+            var daily = Read<DailyMissionDatas>("DailyMissionDatas.xml");
+            var rules = new System.Collections.Generic.List<QuestRule>();
+            if (quests != null && quests.ArrayDatas != null)
+                foreach (var q in quests.ArrayDatas.Where(q => q != null && q.ID != QuestID.None))
+                {
+                    var conditions = new[] { q.ConditionId01, q.ConditionId02, q.ConditionId03 };
+                    var targets = new[] { q.ConditionValue01, q.ConditionValue02, q.ConditionValue03 };
+                    int n = conditions.Count(c => c != MissionConditionID.None);
+                    rules.Add(new QuestRule
+                    {
+                        Type = QuestType.Normal, Id = (int)q.ID, RequireQuest = (int)q.RequireQuest,
+                        Conditions = conditions.Take(n).ToArray(), Targets = targets.Take(n).ToArray(),
+                        RewardTypes = new[] { q.RewardType01, q.RewardType02 }, RewardNums = new[] { q.RewardNum01, q.RewardNum02 },
+                    });
+                }
+            if (daily != null && daily.ArrayDatas != null)
+                foreach (var d in daily.ArrayDatas.Where(d => d != null && d.ID != DailyMissionID.None))
+                    rules.Add(new QuestRule
+                    {
+                        Type = QuestType.DailyMission, Id = (int)d.ID,
+                        Conditions = new[] { d.ConditionID }, Targets = new[] { d.ConditionValue },
+                        RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
+                    });
+            return rules.ToArray();
+        }
+
+        static T Read<T>(string file) where T : class
+        {
+            string folder = FindTables();
+            if (folder == null || !File.Exists(Path.Combine(folder, file))) return null;
+            using (var stream = File.OpenRead(Path.Combine(folder, file))) return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+        }
+
+        static string FindTables()
+        {
+            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    string candidate = Path.Combine(dir.FullName, "003_ProjectRpg", "data", "tables");
+                    if (Directory.Exists(candidate)) return candidate;
+                }
+            return null;
+        }
+    }
+}
