@@ -72,8 +72,8 @@ namespace GameServer
             Plain<PkResFindFriend>("friend/FindFriend");
             Plain<PkResVisitFriend>("friend/VisitFriend");
             Plain<PkResSendFriendGift>("friend/SendFriendGift");
-            Plain<PkResShopBuy>("shop/buy");
-            Plain<PkResPurchaseNumber>("shop/GetPurchaseNumber");
+            Played<PkReqShopBuy, PkResShopBuy>("shop/buy", ShopBuy);
+            Played<PkResPurchaseNumber>("shop/GetPurchaseNumber", GetPurchaseNumber);
             Played<PkResSyncCharge>("player/SyncCharge", SyncCharge);
             Plain<PkResGacha>("shop/Gacha");
             Plain<PkResSuccessiveGacha>("shop/SuccessiveGacha");
@@ -149,7 +149,7 @@ namespace GameServer
             Plain<PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter");
             Plain<PkResRecvTrainingExp>("character/RecvTrainingExp");
             Plain<PkResDungeonRevive>("dungeon/Revive");
-            Plain<PkResRecvBillingItem>("shop/RecvBillingItem");
+            Played<PkReqRecvBillingItem, PkResRecvBillingItem>("shop/RecvBillingItem", RecvBillingItem);
             Plain<PkResWishSpringInfo>("shop/GetWishSpringInfo");
             Plain<PkResUseWishSpring>("shop/UseWishSpring");
             Played<PkReqEndContentTutorial, PkResEndContentTutorial>("player/EndContentTutorial", EndContentTutorial);
@@ -160,7 +160,7 @@ namespace GameServer
             Plain<PkResEquipmentInfo>("item/GetEquipmentInfo");
             Plain<PkResBillingList>("shop/GetBillingList");
             Plain<PkResTopDungeonUseCharacterInfo>("dungeon/GetTopDungeonUseCharacterInfo");
-            Plain<PkResAttendanceReward>("player/GetAttendanceReward");
+            Played<PkResAttendanceReward>("player/GetAttendanceReward", GetAttendanceReward);
             Plain<PkResSpecialGachaData>("shop/GetSpecialGachaData");
             Plain<PkResGuildDungeonInfo>("guild/GetGuildDungeonInfo");
             Plain<PkResGuildRepresentativeCharacterList>("guild/GetGuildRepresentativeCharacterList");
@@ -171,9 +171,9 @@ namespace GameServer
             Plain<PkResGuildDungeonIndividualRankingList>("guild/GetGuildDungeonIndividualRankingList");
             Plain<PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox");
             Plain<PkResPopularCharacterList>("character/GetPopularCharacterList");
-            Plain<PkResRouletteEventInfo>("shop/GetRouletteEventInfo");
-            Plain<PkResUseRoulette>("shop/UseRoulette");
-            Plain<PkResStartPelrilioBilling>("shop/StartPelrilioBilling");
+            Played<PkResRouletteEventInfo>("shop/GetRouletteEventInfo", GetRouletteEventInfo);
+            Played<PkReqUseRoulette, PkResUseRoulette>("shop/UseRoulette", UseRoulette);
+            Played<PkReqStartPelrilioBilling, PkResStartPelrilioBilling>("shop/StartPelrilioBilling", StartPelrilioBilling);
         }
 
         #region Route table helpers
@@ -271,7 +271,8 @@ namespace GameServer
                 CharacterStorageSlotNum = p.CharacterStorageSlotNum,
                 ScenarioId = p.ScenarioId,
                 LastClearDungeon = p.LastClearDungeon,
-                AttendanceDay = 1,
+                AttendanceDay = p.AttendanceDay,
+                IsRecvAttendanceReward = p.AttendanceDate != DateTime.UtcNow.Date,
                 ActivationDay = ActivationDay(),
             };
             res.CharacterList.AddRange(p.Characters.Values);
@@ -456,6 +457,118 @@ namespace GameServer
             var res = new PkResRefreshMissionDetail();
             res.QuestInfoList.AddRange(Missions(c.Player).Where(q => q.QuestType != QuestType.Normal));
             return res;
+        }
+        #endregion
+
+        #region shop and events
+        /// <summary>Pays the entry's price (cash, honor or friendship points) within its buy limit and gives its product; real-money entries go through billing.</summary>
+        static PkResShopBuy ShopBuy(Call c, PkReqShopBuy req)
+        {
+            var p = c.Player;
+            var data = ServerTables.FindShop(req.ShopDataId);
+            var res = new PkResShopBuy { ShopDataId = req.ShopDataId };
+            int bought;
+            p.Purchases.TryGetValue(req.ShopDataId, out bought);
+            res.PurchaseNumber = bought;
+            if (data == null || data.PaymentTypeRealMoney > 0) { res.Result = PacketResultCode.NoData; return res; }
+            if (data.PossibleBuyCount > 0 && bought >= data.PossibleBuyCount) { res.Result = PacketResultCode.AlreadyAction; return res; }
+            var info = p.Info;
+            if (info.Cash < data.PaymentTypeCash) { res.Result = PacketResultCode.NotEnoughCash; return res; }
+            if (info.HonorPoint < data.PaymentTypeHonor) { res.Result = PacketResultCode.NotEnoughHonerPoint; return res; }
+            if (info.FriendshipPoint < data.PaymentTypeFriendshipPoint) { res.Result = PacketResultCode.NotEnoughSocialPoint; return res; }
+            info.Cash -= data.PaymentTypeCash;
+            info.HonorPoint -= data.PaymentTypeHonor;
+            info.FriendshipPoint -= data.PaymentTypeFriendshipPoint;
+            Give(p, data.Product);
+            p.Purchases[req.ShopDataId] = res.PurchaseNumber = bought + 1;
+            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = info };
+            return res;
+        }
+
+        static void Give(Player p, ShopProductID product)
+        {
+            foreach (var item in ServerTables.ProductItems(product))
+            {
+                if (item.Type == ItemType.Gold) p.Info.Gold += item.Num;
+                else if (item.Type == ItemType.Cash) p.Info.Cash += item.Num;
+                else if (item.Type == ItemType.ActionPoint) p.Info.Ap += item.Num;
+                else if (item.Type == ItemType.ArenaTicket) p.Info.ArenaTicket += item.Num;
+            }
+        }
+
+        static PkResPurchaseNumber GetPurchaseNumber(Call c)
+        {
+            var res = new PkResPurchaseNumber();
+            foreach (var kv in c.Player.Purchases)
+            {
+                res.ShopDataIdList.Add(kv.Key);
+                res.PurchaseNumberList.Add(kv.Value);
+            }
+            return res;
+        }
+
+        /// <summary>Opens an order for a real-money entry; the store's payment decides whether it is ever claimed.</summary>
+        static PkResStartPelrilioBilling StartPelrilioBilling(Call c, PkReqStartPelrilioBilling req)
+        {
+            var data = ServerTables.FindShop(req.ShopDataId);
+            if (data == null || data.PaymentTypeRealMoney <= 0) return new PkResStartPelrilioBilling { Result = PacketResultCode.NoData, ShopDataId = req.ShopDataId };
+            string orderId = Guid.NewGuid().ToString("N");
+            c.Player.BillingOrders[orderId] = req.ShopDataId;
+            return new PkResStartPelrilioBilling { ShopDataId = req.ShopDataId, OrderId = orderId };
+        }
+
+        /// <summary>
+        /// Gives an order's product only once the store has confirmed its payment. No store confirms a payment to this
+        /// stand-in, so every order stays unpaid and is refused.
+        /// </summary>
+        static PkResRecvBillingItem RecvBillingItem(Call c, PkReqRecvBillingItem req)
+        {
+            int shopDataId;
+            c.Player.BillingOrders.TryGetValue(req.OrderId ?? "", out shopDataId);
+            return new PkResRecvBillingItem { Result = PacketResultCode.NoData, ShopDataId = shopDataId };
+        }
+
+        /// <summary>One reward a day: the attendance count goes up by one on the first claim of the (UTC) day.</summary>
+        static PkResAttendanceReward GetAttendanceReward(Call c)
+        {
+            var p = c.Player;
+            var res = new PkResAttendanceReward();
+            if (p.AttendanceDate != DateTime.UtcNow.Date)
+            {
+                p.AttendanceDate = DateTime.UtcNow.Date;
+                p.AttendanceDay++;
+                res.IsRecvAttendanceReward = true;
+            }
+            res.AttendanceDay = p.AttendanceDay;
+            return res;
+        }
+
+        const int RouletteDailyMaxTicket = 5;
+
+        static PkResRouletteEventInfo GetRouletteEventInfo(Call c)
+        {
+            var p = c.Player;
+            var today = DateTime.UtcNow.Date;
+            return new PkResRouletteEventInfo
+            {
+                StartTime = today, EndTime = today.AddDays(7), DailyMaxTicket = RouletteDailyMaxTicket,
+                IsFree = p.RouletteFreeDate != today, TotalTicket = p.RouletteTickets,
+            };
+        }
+
+        /// <summary>A spin takes the day's free turn or one ticket; the wheel's slot decides the gold won.</summary>
+        static PkResUseRoulette UseRoulette(Call c, PkReqUseRoulette req)
+        {
+            var p = c.Player;
+            var today = DateTime.UtcNow.Date;
+            if (req.IsFree && p.RouletteFreeDate != today) p.RouletteFreeDate = today;
+            else if (!req.IsFree && p.RouletteTickets > 0) p.RouletteTickets--;
+            else return new PkResUseRoulette { Result = PacketResultCode.NOT_ENOUGH_ITEM };
+            int slot = new Random().Next(8);
+            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * (slot + 1) };
+            p.Info.Gold += reward.Amount;
+            c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            return new PkResUseRoulette { RouletteEventDataId = slot, RewardInfo = reward };
         }
         #endregion
 

@@ -39,6 +39,13 @@ namespace GameServer
         public int DungeonId;
         public List<long> DungeonDeck = new List<long>();
         public readonly List<PkQuestInfo> Quests = new List<PkQuestInfo>();
+        public int AttendanceDay;
+        public DateTime AttendanceDate;
+        public DateTime RouletteFreeDate;
+        public int RouletteTickets;
+        public readonly Dictionary<int, int> Purchases = new Dictionary<int, int>();
+        /// <summary>Billing orders started, by order id: the shop entry each is for.</summary>
+        public readonly Dictionary<string, int> BillingOrders = new Dictionary<string, int>();
     }
 
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the few tables it answers from (quests and daily missions), read from the
+// Stand-in for the game's server: the few tables it answers from (quests, daily missions, shop), read from the
 // shipped XML with the game's own table classes.
 using System;
 using System.IO;
@@ -23,6 +23,28 @@ namespace GameServer
     public static class ServerTables
     {
         static QuestRule[] s_rules;
+        static ShopDatas s_shop;
+        static ShopProductDatas s_products;
+
+        public static ShopData FindShop(int shopDataId)
+        {
+            if (s_shop == null) s_shop = Read<ShopDatas>("ShopDatas.xml") ?? new ShopDatas();
+            return s_shop.ArrayDatas == null ? null : s_shop.ArrayDatas.FirstOrDefault(d => d != null && (int)d.ID == shopDataId);
+        }
+
+        /// <summary>What a product gives: (item type, amount) for each of its sets.</summary>
+        public static (ItemType Type, int Num)[] ProductItems(ShopProductID id)
+        {
+            if (s_products == null) s_products = Read<ShopProductDatas>("ShopProductDatas.xml") ?? new ShopProductDatas();
+            var d = s_products.ArrayDatas == null ? null : s_products.ArrayDatas.FirstOrDefault(p => p != null && p.ID == id);
+            if (d == null) return new (ItemType, int)[0];
+            return new[]
+            {
+                (d.ProductSet01itemType, d.ProductSet01itemNum), (d.ProductSet02itemType, d.ProductSet02itemNum), (d.ProductSet03itemType, d.ProductSet03itemNum),
+                (d.ProductSet04itemType, d.ProductSet04itemNum), (d.ProductSet05itemType, d.ProductSet05itemNum), (d.ProductSet06itemType, d.ProductSet06itemNum),
+                (d.ProductSet07itemType, d.ProductSet07itemNum),
+            }.Where(i => i.Item1 != ItemType.None && i.Item2 > 0).ToArray();
+        }
 
         public static QuestRule[] Rules
         {

@@ -74,8 +74,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in GameObject.s_Live.ToArray())
-                if (go.m_Transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
+            // Objects made while others are torn down (an OnDisable reaching for a singleton) go too.
+            for (int pass = 0; pass < 8 && GameObject.s_Live.Any(go => go.m_Transform.m_Parent == null && !go.m_Destroyed); pass++)
+                foreach (var go in GameObject.s_Live.ToArray())
+                    if (go.m_Transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
             GameObject.s_Live.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();

@@ -30,6 +30,19 @@ namespace ProjectRpg.Tests
             return (T)Await(() => (object)reply());
         }
 
+        /// <summary>The UI root the start scene makes from its prefab, the prefab holding one root object a layer.</summary>
+        static void OpenUiRoot()
+        {
+            var prefab = Resources.Load<GameObject>(typeof(UIManager).Name);
+            prefab.GetComponent<UIManager>().UILayerInfos = ((UILayer[])Enum.GetValues(typeof(UILayer))).Where(layer => layer != UILayer.None).Select(layer =>
+            {
+                var root = new GameObject(layer.ToString());
+                root.transform.SetParent(prefab.transform);
+                return new UIManager.UILayerInfo { Layer = layer, RootObject = root };
+            }).ToArray();
+            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
+        }
+
         /// <summary>A new account with a registered player, its info handed to the managers as the login flow does.</summary>
         static PkResPlayerInfo SignIn(string nickname)
         {
@@ -54,6 +67,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.Success, Await(() => info).Result);
 
             // The managers the start scene sets up before the login.
+            OpenUiRoot();
             Singleton<NetEventErrorHandler>.Instance.Initialize();
             var player = Singleton<PlayerInfo>.Instance;
             player.Initialzie();
@@ -212,6 +226,120 @@ namespace ProjectRpg.Tests
             Singleton<GameRequest>.Instance.CompleteQuest(new PkReqCompleteQuest { QuestType = QuestType.DailyMission, QuestId = mission.QuestID });
             Assert.Equal(PacketResultCode.AlreadyAction, AwaitValue(() => completed));
             Assert.Equal(cash + 5, player.Cash);
+        }
+
+        [Fact]
+        public void ShopSellsForCashWithinTheBuyLimit()
+        {
+            SignIn("Shopper");
+            var shop = Singleton<ShopManager>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            int bought = 0;
+            shop.OnResBuyCashShop += () => bought++;
+            int cash = player.Cash, gold = player.Gold, ap = player.ActionPoint;
+
+            shop.ReqBuyShopItem((int)ShopDataID.StoreGoldSet1);
+            Await(() => bought == 1 ? "bought" : null);
+            Assert.Equal(gold + 1000, player.Gold);
+            Assert.Equal(cash - 20, player.Cash);
+
+            // Action points: two a day, then the entry is sold out and nothing more is sent.
+            var apItem = shop.GetShopItem((int)ShopDataID.StoreActionPoint);
+            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
+            Await(() => bought == 2 ? "bought" : null);
+            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
+            Await(() => bought == 3 ? "bought" : null);
+            Assert.Equal(ap + 120, player.ActionPoint);
+            Assert.Equal(cash - 40, player.Cash);
+            Assert.True(apItem.IsSoldOut);
+            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
+            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
+            Assert.Equal(3, bought);
+            Assert.Equal(cash - 40, player.Cash);
+
+            // The counts come back from the server with the shop's purchase numbers.
+            string counted = null;
+            shop.OnInitShopData += () => counted = "yes";
+            Singleton<GameRequest>.Instance.GetPurchaseNumber();
+            Await(() => counted);
+            Assert.Equal(2, shop.GetShopItem((int)ShopDataID.StoreActionPoint).PurchaseCount);
+            Assert.Equal(0, shop.GetShopItem((int)ShopDataID.StoreActionPoint).RemainCount);
+        }
+
+        [Fact]
+        public void UnpaidPurchaseGivesNothing()
+        {
+            SignIn("Payer");
+            Singleton<PlatformManager>.Instance.Init();
+            var request = Singleton<GameRequest>.Instance;
+            var shop = Singleton<ShopManager>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            int cash = player.Cash;
+            PkResStartPelrilioBilling order = null;
+            PkResRecvBillingItem claimed = null;
+            string syncFailed = null;
+            int bought = 0;
+            request.OnResStartPelrilioBilling += r => order = r;
+            request.OnResRecvBillingItem += r => claimed = r;
+            shop.OnActionBillingSyncFail += () => syncFailed = "yes";
+            shop.OnResBuyCashShop += () => bought++;
+
+            // The store answers unpaid: the order is dropped and the shop takes other purchases again.
+            shop.ReqBuyShopItem((int)ShopDataID.OHInappCashSet120, true);
+            Assert.Equal(PacketResultCode.Success, Await(() => order).Result);
+            Await(() =>
+            {
+                if (bought == 0) shop.ReqBuyShopItem((int)ShopDataID.StoreGoldSet1);
+                return bought == 1 ? "bought" : null;
+            });
+            Assert.Null(claimed);
+            Assert.Equal(cash - 20, player.Cash);
+
+            // Claimed anyway, the unpaid order is refused by the server and nothing is given.
+            shop.ReqBillingItem(order.OrderId);
+            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
+            Assert.Equal("yes", syncFailed);
+            Assert.Equal(cash - 20, player.Cash);
+        }
+
+        [Fact]
+        public void ChargeTimerGivesOnePointPerIntervalUpToTheCap()
+        {
+            var gameData = TableDataTests.InitializedGameData();
+            int interval = (int)gameData.GetConstantValue(FloatConstantID.ArenaTicketChargeTime) * 60;
+            Assert.True(interval > 0);
+            var clock = Singleton<ServerTime>.Instance;
+            var start = new DateTime(2026, 1, 1, 12, 0, 0);
+            clock.RefreshServerTime(start);
+
+            var updater = new ArenaTicketChargeUpdater();
+            int charged = 0;
+            updater.OnActionChargePoint += () => charged++;
+            updater.SetMaxArenaTicket(10);
+            updater.OnChangePoint(8);
+            Assert.False(updater.IsActive);
+            updater.SetFreeChargeTime(TimeSpan.FromSeconds(30));
+            Assert.True(updater.IsActive);
+            Assert.InRange(updater.FreeChargeRemainTime.TotalSeconds, 29, 30);
+            Assert.InRange(updater.GetMaxChargeRemainSeconds(), interval + 29, interval + 30);
+
+            updater.Update();
+            Assert.Equal(0, charged);
+
+            // Past the due time one point comes, and the next is due a whole interval later.
+            clock.RefreshServerTime(start.AddSeconds(31));
+            updater.Update();
+            updater.Update();
+            Assert.Equal(1, charged);
+            Assert.InRange(updater.FreeChargeRemainTime.TotalSeconds, interval - 1, interval);
+
+            // Full: no more points and no time left, however late it gets.
+            updater.OnChangePoint(10);
+            clock.RefreshServerTime(start.AddSeconds(31 + 3 * interval));
+            updater.Update();
+            Assert.Equal(1, charged);
+            Assert.Equal(TimeSpan.Zero, updater.FreeChargeRemainTime);
+            Assert.Equal(0, updater.GetMaxChargeRemainSeconds());
         }
     }
 }

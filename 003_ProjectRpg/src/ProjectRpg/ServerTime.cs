@@ -25,8 +25,8 @@ namespace ProjectRpg
                 else
                 {
                     // The current time is the last server timestamp plus the time elapsed since it
-                    // arrived. Stopwatch ticks are used directly as DateTime ticks here.
-                    return m_serverTime.AddTicks(m_stopwatch.ElapsedTicks);
+                    // arrived, as a span (stopwatch ticks are not DateTime ticks on every platform).
+                    return m_serverTime.Add(m_stopwatch.Elapsed);
                 }
             }
         }
