@@ -564,8 +564,9 @@ namespace GameServer
             if (req.IsFree && p.RouletteFreeDate != today) p.RouletteFreeDate = today;
             else if (!req.IsFree && p.RouletteTickets > 0) p.RouletteTickets--;
             else return new PkResUseRoulette { Result = PacketResultCode.NOT_ENOUGH_ITEM };
-            int slot = new Random().Next(8);
-            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * (slot + 1) };
+            // The wheel's slots are numbered from 1 (fifteen of 24 degrees).
+            int slot = new Random().Next(1, 16);
+            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * slot };
             p.Info.Gold += reward.Amount;
             c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
             return new PkResUseRoulette { RouletteEventDataId = slot, RewardInfo = reward };

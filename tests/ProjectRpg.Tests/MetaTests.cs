@@ -33,7 +33,7 @@ namespace ProjectRpg.Tests
         /// <summary>The UI root the start scene makes from its prefab, the prefab holding one root object a layer.</summary>
         static void OpenUiRoot()
         {
-            var prefab = Resources.Load<GameObject>(typeof(UIManager).Name);
+            var prefab = (GameObject)Resources.Load<UnityEngine.Object>(typeof(UIManager).Name);
             prefab.GetComponent<UIManager>().UILayerInfos = ((UILayer[])Enum.GetValues(typeof(UILayer))).Where(layer => layer != UILayer.None).Select(layer =>
             {
                 var root = new GameObject(layer.ToString());
@@ -72,7 +72,9 @@ namespace ProjectRpg.Tests
             var player = Singleton<PlayerInfo>.Instance;
             player.Initialzie();
             Singleton<VillageInfoManager>.Instance.Initialize();
+            // The parts of the player's info these jobs read, handed over as the login flow does.
             player.SetPlayerInfo(info.Nickname, info.PlayerInfo, info.UserClass, info.CreateTime, info.ServerTime, info.BaseUtcOffset, info.ReviewState, info.NoticeSeq, info.CommunityType, info.PlayerUid);
+            player.SetPlayerAttendanceInfo(info.AttendanceDay, info.IsRecvAttendanceReward, info.NewUserAttendanceDay, info.IsRecvNewUserAttendanceReward, info.IsUseNewUserAttendance);
             Singleton<QuestController>.Instance.Initialize(info.QuestList, info.EventMissionList, info.ActivationDay, info.ActivationWeekIndex);
             return info;
         }
@@ -340,6 +342,63 @@ namespace ProjectRpg.Tests
             Assert.Equal(1, charged);
             Assert.Equal(TimeSpan.Zero, updater.FreeChargeRemainTime);
             Assert.Equal(0, updater.GetMaxChargeRemainSeconds());
+        }
+
+        [Fact]
+        public void LoginRewardIsGivenOnceADay()
+        {
+            SignIn("Attender");
+            var player = Singleton<PlayerInfo>.Instance;
+            var info = Singleton<GameRequest>.Instance;
+            Assert.True(player.IsRecvableAttendanceReward);
+            int day = player.AttendanceDay;
+            PkResAttendanceReward reward = null;
+            info.OnResAttendanceReward += r => reward = r;
+
+            var village = UIManager.Instance.LoadUI<VillageUI>(UILayer.FixedLayer);
+            village.OnClickLoginReward();
+            Assert.True(Await(() => reward).IsRecvAttendanceReward);
+            Assert.Equal(day + 1, player.AttendanceDay);
+            Assert.False(player.IsRecvableAttendanceReward);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<LoginRewardUI>());
+
+            // The same day again: nothing more.
+            reward = null;
+            village.OnClickLoginReward();
+            Assert.False(Await(() => reward).IsRecvAttendanceReward);
+            Assert.Equal(day + 1, player.AttendanceDay);
+        }
+
+        [Fact]
+        public void RouletteSpinsFreeOnceThenWantsATicket()
+        {
+            SignIn("Spinner");
+            var request = Singleton<GameRequest>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            PkResRouletteEventInfo info = null;
+            PkResUseRoulette spin = null;
+            request.OnResRouletteEventInfo += r => info = r;
+            request.OnResUseRoulette += r => spin = r;
+            int gold = player.Gold;
+
+            var popup = UIManager.Instance.LoadUI<RouletteEventPopupUI>();
+            Assert.True(Await(() => info).IsFree);
+            popup.OnClickRouletteStart();
+            Await(() => spin);
+            Assert.Equal(PacketResultCode.Success, spin.Result);
+            Assert.Equal((int)ItemType.Gold, spin.RewardInfo.ItemType);
+            int won = spin.RewardInfo.Amount;
+            Assert.Equal(gold + won, player.Gold);
+
+            // Opened again the same day: no free turn and no ticket left.
+            info = null;
+            spin = null;
+            var again = UIManager.Instance.LoadUI<RouletteEventPopupUI>();
+            Assert.False(Await(() => info).IsFree);
+            Assert.Equal(0, info.TotalTicket);
+            again.OnClickRouletteStart();
+            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => spin).Result);
+            Assert.Equal(gold + won, player.Gold);
         }
     }
 }
