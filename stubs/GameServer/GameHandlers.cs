@@ -169,7 +169,7 @@ namespace GameServer
             Plain<PkResEndGuildDungeon>("guild/EndGuildDungeon");
             Plain<PkResGuildDungeonRankingList>("guild/GetGuildDungeonRankingList");
             Plain<PkResGuildDungeonIndividualRankingList>("guild/GetGuildDungeonIndividualRankingList");
-            Plain<PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox");
+            Played<PkReqSeasonEventRandomBox, PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox", UseSeasonEventRandomBox);
             Plain<PkResPopularCharacterList>("character/GetPopularCharacterList");
             Played<PkResRouletteEventInfo>("shop/GetRouletteEventInfo", GetRouletteEventInfo);
             Played<PkReqUseRoulette, PkResUseRoulette>("shop/UseRoulette", UseRoulette);
@@ -420,11 +420,14 @@ namespace GameServer
             if (quest == null || rule == null) { res.Result = PacketResultCode.NoData; return res; }
             if (quest.State != ClientQuestState.Complete) { res.Result = PacketResultCode.AlreadyAction; return res; }
             quest.State = ClientQuestState.Close;
+            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             for (int i = 0; i < rule.RewardTypes.Length; i++)
             {
                 if (rule.RewardTypes[i] == ItemType.Gold) p.Info.Gold += rule.RewardNums[i];
                 else if (rule.RewardTypes[i] == ItemType.Cash) p.Info.Cash += rule.RewardNums[i];
                 else if (rule.RewardTypes[i] == ItemType.ActionPoint) p.Info.Ap += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] != ItemType.None && rule.RewardNums[i] > 0)
+                    res.RewardResultInfo.UpdateItemInfoList.Add(AddItem(p, rule.RewardTypes[i], rule.RewardIds[i], rule.RewardNums[i]));
             }
             if (req.QuestType == QuestType.Normal)
                 foreach (var next in ServerTables.Rules.Where(r => r.Type == QuestType.Normal && r.RequireQuest == quest.QuestId))
@@ -433,8 +436,16 @@ namespace GameServer
                     p.Quests.Add(NewQuest(next, ClientQuestState.Open));
                     res.OpenQuestList.Add(next.Id);
                 }
-            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             return res;
+        }
+
+        /// <summary>Adds to (or takes from) the player's stack of an item; the stack as it now is.</summary>
+        static PkItemInfo AddItem(Player p, ItemType type, int id, int amount)
+        {
+            var item = p.Items.FirstOrDefault(i => i.ItemType == (int)type && i.ItemId == id);
+            if (item == null) p.Items.Add(item = new PkItemInfo { ItemType = (int)type, ItemId = id });
+            item.Amount += amount;
+            return item;
         }
 
         /// <summary>An accepted quest goes back to open, its count lost.</summary>
@@ -541,6 +552,20 @@ namespace GameServer
             }
             res.AttendanceDay = p.AttendanceDay;
             return res;
+        }
+
+        /// <summary>A box takes its price in the season's goods (box n, goods n) and gives gold.</summary>
+        static PkResSeasonEventRandomBox UseSeasonEventRandomBox(Call c, PkReqSeasonEventRandomBox req)
+        {
+            var p = c.Player;
+            int cost = ServerTables.BoxCost(req.Id);
+            if (cost <= 0) return new PkResSeasonEventRandomBox { Result = PacketResultCode.NoData };
+            var goods = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.SeasonEventGoods && i.ItemId == req.Id);
+            if (goods == null || goods.Amount < cost) return new PkResSeasonEventRandomBox { Result = PacketResultCode.NOT_ENOUGH_ITEM };
+            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * new Random().Next(1, 11) };
+            p.Info.Gold += reward.Amount;
+            c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            return new PkResSeasonEventRandomBox { UpdateItemInfo = AddItem(p, ItemType.SeasonEventGoods, req.Id, -cost), RewardInfo = reward };
         }
 
         const int RouletteDailyMaxTicket = 5;

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the few tables it answers from (quests, daily missions, shop), read from the
+// Stand-in for the game's server: the few tables it answers from (quests, daily missions, shop, random boxes), read from the
 // shipped XML with the game's own table classes.
 using System;
 using System.IO;
@@ -16,6 +16,7 @@ namespace GameServer
         public MissionConditionID[] Conditions;
         public int[] Targets;
         public ItemType[] RewardTypes;
+        public int[] RewardIds;
         public int[] RewardNums;
         public int RequireQuest;
     }
@@ -25,6 +26,15 @@ namespace GameServer
         static QuestRule[] s_rules;
         static ShopDatas s_shop;
         static ShopProductDatas s_products;
+        static SeasonEventRandomBoxDatas s_boxes;
+
+        /// <summary>How many of its season goods a random box takes, or 0 for a box the tables do not hold.</summary>
+        public static int BoxCost(int boxId)
+        {
+            if (s_boxes == null) s_boxes = Read<SeasonEventRandomBoxDatas>("SeasonEventRandomBoxDatas.xml") ?? new SeasonEventRandomBoxDatas();
+            var d = s_boxes.ArrayDatas == null ? null : s_boxes.ArrayDatas.FirstOrDefault(b => b != null && (int)b.ID == boxId);
+            return d == null ? 0 : d.SeasonEventGoodsValue;
+        }
 
         public static ShopData FindShop(int shopDataId)
         {
@@ -75,7 +85,7 @@ namespace GameServer
                     {
                         Type = QuestType.Normal, Id = (int)q.ID, RequireQuest = (int)q.RequireQuest,
                         Conditions = conditions.Take(n).ToArray(), Targets = targets.Take(n).ToArray(),
-                        RewardTypes = new[] { q.RewardType01, q.RewardType02 }, RewardNums = new[] { q.RewardNum01, q.RewardNum02 },
+                        RewardTypes = new[] { q.RewardType01, q.RewardType02 }, RewardIds = new[] { q.RewardId01, q.RewardId02 }, RewardNums = new[] { q.RewardNum01, q.RewardNum02 },
                     });
                 }
             if (daily != null && daily.ArrayDatas != null)
@@ -84,7 +94,7 @@ namespace GameServer
                     {
                         Type = QuestType.DailyMission, Id = (int)d.ID,
                         Conditions = new[] { d.ConditionID }, Targets = new[] { d.ConditionValue },
-                        RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
+                        RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardIds = new[] { d.RewardId01, d.RewardId02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
                     });
             return rules.ToArray();
         }

@@ -74,6 +74,7 @@ namespace ProjectRpg.Tests
             Singleton<VillageInfoManager>.Instance.Initialize();
             // The parts of the player's info these jobs read, handed over as the login flow does.
             player.SetPlayerInfo(info.Nickname, info.PlayerInfo, info.UserClass, info.CreateTime, info.ServerTime, info.BaseUtcOffset, info.ReviewState, info.NoticeSeq, info.CommunityType, info.PlayerUid);
+            Singleton<ItemInventory>.Instance.Initialize(info.ItemList);
             player.SetPlayerAttendanceInfo(info.AttendanceDay, info.IsRecvAttendanceReward, info.NewUserAttendanceDay, info.IsRecvNewUserAttendanceReward, info.IsUseNewUserAttendance);
             Singleton<QuestController>.Instance.Initialize(info.QuestList, info.EventMissionList, info.ActivationDay, info.ActivationWeekIndex);
             return info;
@@ -399,6 +400,43 @@ namespace ProjectRpg.Tests
             again.OnClickRouletteStart();
             Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => spin).Result);
             Assert.Equal(gold + won, player.Gold);
+        }
+
+        [Fact]
+        public void SeasonRandomBoxTakesItsGoods()
+        {
+            SignIn("Boxer");
+            var request = Singleton<GameRequest>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            var goods = Singleton<ItemInventory>.Instance.SeasonEventInventory;
+            PkResSeasonEventRandomBox box = null;
+            request.OnResSeasonEventRandomBox += r => box = r;
+            var popup = UIManager.Instance.LoadUI<SeasonEventPopupUI>();
+
+            // No goods yet.
+            popup.OnClickGetEventRandomBox();
+            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => box).Result);
+
+            // The first quest pays ten of them.
+            var quests = Singleton<QuestController>.Instance;
+            var first = quests.GetQuestInfo((int)QuestID.Quest1001_01);
+            PacketResultCode? result = null;
+            quests.OnActionResultAcceptQuest += (code, id) => result = code;
+            quests.OnActionResultCompleteQuest += (code, type, id) => result = code;
+            quests.ReqAcceptQuest(first);
+            AwaitValue(() => result);
+            ClearDungeon();
+            result = null;
+            quests.ReqCompleteQuest(first);
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => result));
+            Assert.Equal(10, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
+
+            int gold = player.Gold;
+            box = null;
+            popup.OnClickGetEventRandomBox();
+            Assert.Equal(PacketResultCode.Success, Await(() => box).Result);
+            Assert.Equal(0, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
+            Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
         }
     }
 }
