@@ -438,5 +438,61 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
             Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
         }
+
+        [Fact]
+        public void SoundAndLanguageOptionsAreKeptAcrossARestart()
+        {
+            OpenUiRoot();
+            var options = Singleton<GameOptionInfo>.Instance;
+            options.Initialize();
+            var language = LanguageInfo.LanguageType;
+            try
+            {
+                // What the sound tab's off toggles call.
+                options.SetBgmMute(true);
+                options.SetSfxSoundMute(true);
+                Assert.True(options.IsBgmMute);
+                // What the language screen does on OK when it applies at once.
+                LanguageInfo.ChangeLanguage(GameLanguageType.Japanese, true);
+                options.SetLanguageType((int)GameLanguageType.Japanese);
+                // What the village does when the option screen closes.
+                options.SaveOptionInfos();
+
+                EngineLoop.Reset();
+                var reloaded = Singleton<GameOptionInfo>.Instance;
+                reloaded.Initialize();
+                Assert.True(reloaded.IsBgmMute);
+                Assert.Equal(1, reloaded.SfxSoundMute);
+                Assert.Equal((int)GameLanguageType.Japanese, reloaded.GetLanguageType());
+            }
+            finally
+            {
+                LanguageInfo.LanguageType = language;
+                var restore = Singleton<GameOptionInfo>.Instance;
+                restore.SetBgmMute(false);
+                restore.SetSfxSoundMute(false);
+                restore.SaveOptionInfos();
+            }
+        }
+
+        [Fact]
+        public void ReviewAnswerIsKeptByTheServer()
+        {
+            SignIn("Reviewer");
+            var player = Singleton<PlayerInfo>.Instance;
+            var request = Singleton<GameRequest>.Instance;
+            Assert.Equal(ReviewState.None, player.ReviewState);
+            PkResUpdateReviewState answered = null;
+            request.OnResUpdateReviewState += r => answered = r;
+
+            player.ReqUpdateReviewState(true);
+            Assert.Equal(PacketResultCode.Success, Await(() => answered).Result);
+            Assert.Equal(ReviewState.ReviewStateOk, player.ReviewState);
+
+            PkResPlayerInfo info = null;
+            request.OnResPlayerInfo += r => info = r;
+            request.GetPlayerInfo(new PkReqPlayerInfo());
+            Assert.Equal(ReviewState.ReviewStateOk, Await(() => info).ReviewState);
+        }
     }
 }
