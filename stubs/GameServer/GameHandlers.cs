@@ -256,6 +256,7 @@ namespace GameServer
         {
             var p = c.Player;
             if (p == null) return new PkResPlayerInfo { Result = PacketResultCode.NoData };
+            ChargeAp(p);
             var res = new PkResPlayerInfo
             {
                 PlayerInfo = p.Info,
@@ -324,7 +325,28 @@ namespace GameServer
 
         static PkResSyncCharge SyncCharge(Call c)
         {
-            return new PkResSyncCharge { ServerTime = DateTime.UtcNow, Ap = c.Player.Info.Ap, ArenaTicket = c.Player.Info.ArenaTicket };
+            var remain = ChargeAp(c.Player);
+            return new PkResSyncCharge { ServerTime = DateTime.UtcNow, Ap = c.Player.Info.Ap, ApRemainTime = remain, ArenaTicket = c.Player.Info.ArenaTicket };
+        }
+
+        /// <summary>
+        /// Below the level's free cap one action point comes each charge interval (the constant is in minutes); points
+        /// bought over the cap stay. The time to the next point, zero when full.
+        /// </summary>
+        static TimeSpan ChargeAp(Player p)
+        {
+            var now = DateTime.UtcNow;
+            int cap = ServerTables.MaxFreeAp(p.Info.Lv);
+            var interval = TimeSpan.FromSeconds(Math.Max(1f, ServerTables.Constant(FloatConstantID.ActionPointChargeTime) * 60f));
+            if (p.Info.Ap < cap && p.ApChargeAt == DateTime.MinValue) p.ApChargeAt = now + interval;
+            while (p.Info.Ap < cap && p.ApChargeAt <= now)
+            {
+                p.Info.Ap++;
+                p.ApChargeAt += interval;
+            }
+            if (p.Info.Ap >= cap) p.ApChargeAt = DateTime.MinValue;
+            p.Info.ApFreeChargeRemainTime = p.ApChargeAt == DateTime.MinValue ? TimeSpan.Zero : p.ApChargeAt - now;
+            return p.Info.ApFreeChargeRemainTime;
         }
 
         static PkResPlayerRefreshInfo GetPlayerRefreshInfo(Call c)

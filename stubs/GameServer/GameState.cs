@@ -39,6 +39,8 @@ namespace GameServer
         public int DungeonId;
         public List<long> DungeonDeck = new List<long>();
         public readonly List<PkQuestInfo> Quests = new List<PkQuestInfo>();
+        /// <summary>When the next free action point comes; MinValue while the points are full.</summary>
+        public DateTime ApChargeAt;
         public int AttendanceDay;
         public DateTime AttendanceDate;
         public DateTime RouletteFreeDate;

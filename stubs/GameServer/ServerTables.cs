@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the few tables it answers from (quests, daily missions, shop, random boxes), read from the
+// Stand-in for the game's server: the few tables it answers from (quests, daily missions, shop, random boxes, levels, constants), read from the
 // shipped XML with the game's own table classes.
 using System;
 using System.IO;
@@ -27,6 +27,24 @@ namespace GameServer
         static ShopDatas s_shop;
         static ShopProductDatas s_products;
         static SeasonEventRandomBoxDatas s_boxes;
+        static UserLevelDatas s_levels;
+        static FloatConstantDatas s_constants;
+
+        /// <summary>The free action points a level charges up to (0 for a level the tables do not hold).</summary>
+        public static int MaxFreeAp(int level)
+        {
+            if (s_levels == null) s_levels = Read<UserLevelDatas>("UserLevelDatas.xml") ?? new UserLevelDatas();
+            var d = s_levels.ArrayDatas == null ? null : s_levels.ArrayDatas.FirstOrDefault(l => l != null && (int)l.ID == level);
+            return d == null ? 0 : d.MaxFreeAp;
+        }
+
+        /// <summary>A constant of the tables, as the client reads it.</summary>
+        public static float Constant(FloatConstantID id)
+        {
+            if (s_constants == null) s_constants = Read<FloatConstantDatas>("FloatConstantDatas.xml") ?? new FloatConstantDatas();
+            var d = s_constants.ArrayDatas == null ? null : s_constants.ArrayDatas.FirstOrDefault(c => c != null && c.ID == id);
+            return d == null ? 0f : d.Value;
+        }
 
         /// <summary>How many of its season goods a random box takes, or 0 for a box the tables do not hold.</summary>
         public static int BoxCost(int boxId)

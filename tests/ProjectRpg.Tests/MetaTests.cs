@@ -494,5 +494,22 @@ namespace ProjectRpg.Tests
             request.GetPlayerInfo(new PkReqPlayerInfo());
             Assert.Equal(ReviewState.ReviewStateOk, Await(() => info).ReviewState);
         }
+
+        [Fact]
+        public void SyncChargeBringsTheServersActionPoints()
+        {
+            var info = SignIn("Syncer");
+            var request = Singleton<GameRequest>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            PkResSyncCharge synced = null;
+            request.OnResSyncCharge += r => synced = r;
+
+            // A new player holds more than the first level's free cap: nothing is charging.
+            Assert.True(request.SyncCharge());
+            Assert.Equal(PacketResultCode.Success, Await(() => synced).Result);
+            Assert.Equal(info.PlayerInfo.Ap, player.ActionPoint);
+            Assert.True(player.ActionPoint >= Singleton<GameData>.Instance.GetMaxFreeAp(player.Level));
+            Assert.Equal(TimeSpan.Zero, player.ApFreeChargeRemainTime);
+        }
     }
 }
