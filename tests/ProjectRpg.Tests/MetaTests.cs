@@ -137,8 +137,8 @@ namespace ProjectRpg.Tests
             SignIn("Leaver");
             var request = Singleton<GameRequest>.Instance;
             string id = request.AccountId, key = request.AccountKey;
-            // What the option screen's reset popup sends; the login goes out once the deletion is answered.
-            Assert.True(request.DeleteAccount());
+            // The option screen's reset popup; the login goes out once the deletion is answered.
+            UIManager.Instance.LoadUI<GameOptionResetPopupUI>().OnClickReset();
             PkResLogin login = null;
             request.OnResLogin += r => login = r;
             bool sent = false;
