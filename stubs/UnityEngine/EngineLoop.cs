@@ -74,8 +74,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            // Objects made while the others are torn down (an OnDisable reaching for a singleton) go as well.
-            for (int pass = 0; pass < 10 && GameObject.s_Live.Any(go => go.m_Transform.m_Parent == null && !go.m_Destroyed); pass++)
+            // Objects made while others are torn down (an OnDisable reaching for a singleton) go too.
+            for (int pass = 0; pass < 8 && GameObject.s_Live.Any(go => go.m_Transform.m_Parent == null && !go.m_Destroyed); pass++)
                 foreach (var go in GameObject.s_Live.ToArray())
                     if (go.m_Transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
             GameObject.s_Live.Clear();
