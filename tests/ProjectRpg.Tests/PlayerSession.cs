@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using GameServer;
 using ProjectRpg;
@@ -41,6 +42,19 @@ namespace ProjectRpg.Tests
             Until(() => (idle = Singleton<GameRequest>.Instance.IsWait ? 0 : idle + 1) >= 5);
         }
 
+        /// <summary>The UI root the start scene makes from its prefab; the prefab (an asset the project lacks) holds one root object a layer.</summary>
+        public static void OpenUiRoot()
+        {
+            var prefab = (GameObject)Resources.Load<UnityEngine.Object>(typeof(UIManager).Name);
+            prefab.GetComponent<UIManager>().UILayerInfos = ((UILayer[])Enum.GetValues(typeof(UILayer))).Where(layer => layer != UILayer.None).Select(layer =>
+            {
+                var root = new GameObject(layer.ToString());
+                root.transform.SetParent(prefab.transform);
+                return new UIManager.UILayerInfo { Layer = layer, RootObject = root };
+            }).ToArray();
+            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
+        }
+
         public static void LoadTables()
         {
             GameData gameData = Singleton<GameData>.Instance;
@@ -52,7 +66,7 @@ namespace ProjectRpg.Tests
         /// <summary>Logs a new account in and lets the game take in its player info, as the start scene does; returns the server's player.</summary>
         public static Player Start(string nickname)
         {
-            if (UIManager.Instance == null) ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
+            if (UIManager.Instance == null) OpenUiRoot();
             Singleton<TimeScaleManager>.Instance.Initialize();
             Singleton<NetEventErrorHandler>.Instance.Initialize();
             Singleton<GameOptionInfo>.Instance.Initialize();

@@ -111,9 +111,12 @@ namespace ProjectRpg.Tests
 
             PkItemInfo got = null;
             PacketResultCode result = PacketResultCode.NoData;
+            bool isRequested = false;
             wishes.OnActionResUseWishSpring += (id, menu, item, reward, code) => { got = item; result = code; };
-            // ReqWish asks first in a system dialog, whose OK sends this; the UIManager placeholder has no layer to show it on.
-            Assert.True(Singleton<GameRequest>.Instance.UseWishSpring(new PkReqUseWishSpring { WishSpringId = (int)WishSpringID.GeneralWish, IsFree = true }));
+            wishes.ReqWish(WishSpringID.GeneralWish, sent => isRequested = sent);
+            // The spring asks first; the wish goes out when the player says yes.
+            UnityEngine.Object.FindObjectOfType<SystemDialog>().OnClickOkButton();
+            Assert.True(isRequested);
             Await(() => got);
 
             Assert.Equal(PacketResultCode.Success, result);
