@@ -44,7 +44,13 @@ namespace ProjectRpg.Tests
             Assert.Equal(2, Village.TownHallInfo.Level);
             Assert.Equal(gold - 1000, Me.Gold);
 
-            lock (GameServerHost.State) { player.Village.GoldStored = 400; player.Village.CashStored = 3; }
+            // Some time later: 400 gold of tax and 3 ruby spring charges stored.
+            lock (GameServerHost.State)
+            {
+                player.Village.GoldStored = 400;
+                player.Village.CashStored = 3;
+                player.Village.GoldStart = player.Village.CashStart = DateTime.UtcNow;
+            }
             int recvGold = -1, recvCash = -1;
             Village.OnActionRecvFreeChargeGold += n => recvGold = n;
             Village.OnActionRecvFreeChargeCash += n => recvCash = n;
@@ -60,6 +66,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, Village.FreeChargeCashNum);
             Assert.True(Village.MaxFreeChargeCashRemainTime > TimeSpan.Zero);
         }
+
         [Fact]
         public void AcademyLearnsUpgradesAndResetsTechniques()
         {
@@ -283,6 +290,7 @@ namespace ProjectRpg.Tests
             rewards.SetupReceivedRewardIds(info.WorldClearRewardIdList);
             Assert.True(rewards.IsReceiveReward(DungeonID.DungeonW01L01D02));
         }
+
         [Fact]
         public void TrialDungeonFloorsProgressAndRankers()
         {
