@@ -25,7 +25,7 @@ namespace GameServer
         public Func<Call, object, object> Handle;
     }
 
-    public static class GameHandlers
+    public static partial class GameHandlers
     {
         static readonly Dictionary<string, Route> s_routes = new Dictionary<string, Route>(StringComparer.Ordinal);
 
@@ -63,14 +63,14 @@ namespace GameServer
             Plain<PkResGiveUpQuest>("quest/GiveUpQuest");
             Plain<PkResRefreshQuest>("quest/RefreshQuest");
             Plain<PkResRefreshMissionDetail>("quest/RefreshMissionDetail");
-            Plain<PkResFriendList>("friend/GetFriendList");
-            Plain<PkResRecommendFriendList>("friend/GetRecommendFriendList");
-            Plain<PkResRequestFriend>("friend/RequestFriend");
-            Plain<PkResDeleteFriend>("friend/DeleteFriend");
-            Plain<PkResAcceptFriend>("friend/AcceptFriend");
-            Plain<PkResFindFriend>("friend/FindFriend");
+            Played<PkResFriendList>("friend/GetFriendList", GetFriendList);
+            Played<PkResRecommendFriendList>("friend/GetRecommendFriendList", GetRecommendFriendList);
+            Played<PkReqRequestFriend, PkResRequestFriend>("friend/RequestFriend", RequestFriend);
+            Played<PkReqDeleteFriend, PkResDeleteFriend>("friend/DeleteFriend", DeleteFriend);
+            Played<PkReqAcceptFriend, PkResAcceptFriend>("friend/AcceptFriend", AcceptFriend);
+            Played<PkReqFindFriend, PkResFindFriend>("friend/FindFriend", FindFriend);
             Plain<PkResVisitFriend>("friend/VisitFriend");
-            Plain<PkResSendFriendGift>("friend/SendFriendGift");
+            Played<PkReqSendFriendGift, PkResSendFriendGift>("friend/SendFriendGift", SendFriendGift);
             Plain<PkResShopBuy>("shop/buy");
             Plain<PkResPurchaseNumber>("shop/GetPurchaseNumber");
             Played<PkResSyncCharge>("player/SyncCharge", SyncCharge);
@@ -82,22 +82,22 @@ namespace GameServer
             Plain<PkResModificationEquipment>("item/ModifyEquipment");
             Plain<PkResDisassembleEquipment>("item/DisassembleEquipment");
             Played<PkReqCharacterCollection, PkResCharacterCollection>("character/GetCharacterCollection", GetCharacterCollection);
-            Plain<PkResArenaEnemyList>("arena/GetArenaEnemyList");
-            Plain<PkResRefreshArenaEnemyList>("arena/RefreshArenaEnemyList");
-            Plain<PkResArenaEnemyDeckInfo>("arena/GetArenaEnemyDeckInfo");
-            Plain<PkResStartArenaMatch>("arena/StartArenaMatch");
-            Plain<PkResEndArenaMatch>("arena/EndArenaMatch");
-            Plain<PkResArenaRankerList>("arena/GetArenaRankerList");
-            Plain<PkResArenaRanking>("arena/GetArenaRanking");
+            Played<PkResArenaEnemyList>("arena/GetArenaEnemyList", GetArenaEnemyList);
+            Played<PkReqRefreshArenaEnemyList, PkResRefreshArenaEnemyList>("arena/RefreshArenaEnemyList", RefreshArenaEnemyList);
+            Played<PkReqArenaEnemyDeckInfo, PkResArenaEnemyDeckInfo>("arena/GetArenaEnemyDeckInfo", GetArenaEnemyDeckInfo);
+            Played<PkReqStartArenaMatch, PkResStartArenaMatch>("arena/StartArenaMatch", StartArenaMatch);
+            Played<PkReqEndArenaMatch, PkResEndArenaMatch>("arena/EndArenaMatch", EndArenaMatch);
+            Played<PkResArenaRankerList>("arena/GetArenaRankerList", GetArenaRankerList);
+            Played<PkResArenaRanking>("arena/GetArenaRanking", GetArenaRanking);
             Plain<PkResArenaDefenceList>("arena/GetArenaDefenceList");
             Plain<PkResArenaFriendList>("arena/GetArenaFriendList");
             Plain<PkResArenaTournament>("arena/GetArenaTournament");
             Plain<PkResJoinArenaTournament>("arena/JoinArenaTournament");
             Plain<PkResArenaWinReward>("arena/RecvArenaWinReward");
             Plain<PkResArenaReplayData>("arena/GetArenaReplayData");
-            Plain<PkResMailList>("mail/GetMailList");
-            Plain<PkResRecvMailGift>("mail/RecvMailGift");
-            Plain<PkResRecvAllSocialPointMail>("mail/RecvAllSocialPointMail");
+            Played<PkReqMailList, PkResMailList>("mail/GetMailList", GetMailList);
+            Played<PkReqRecvMailGift, PkResRecvMailGift>("mail/RecvMailGift", RecvMailGift);
+            Played<PkReqRecvAllSocialPointMail, PkResRecvAllSocialPointMail>("mail/RecvAllSocialPointMail", RecvAllSocialPointMail);
             Plain<PkResTrialDungeonInfo>("dungeon/GetTrialDungeonInfo");
             Plain<PkResTrialDungeonFloorRankerList>("dungeon/GetTrialDungeonFloorRankerList");
             Plain<PkResTrialDungeonRankerList>("dungeon/GetTrialDungeonRankerList");
@@ -120,23 +120,23 @@ namespace GameServer
             Plain<PkResRefreshCartShop>("shop/RefreshCartShop");
             Plain<PkResOpenCartShopSlot>("shop/OpenCartShopSlot");
             Plain<PkResBuyCartShop>("shop/BuyCartShop");
-            Plain<PkResCheckGuildName>("guild/CheckGuildName");
-            Plain<PkResCreateGuild>("guild/CreateGuild");
-            Plain<PkResDeleteGuild>("guild/DeleteGuild");
-            Plain<PkResRecommendGuildList>("guild/GetRecommendGuildList");
-            Plain<PkResGuildInfo>("guild/GetGuildInfo");
-            Plain<PkResJoinGuild>("guild/JoinGuild");
-            Plain<PkResCancelJoinGuild>("guild/CancelJoinGuild");
-            Plain<PkResLeaveGuild>("guild/LeaveGuild");
-            Plain<PkResAcceptJoinGuild>("guild/AcceptJoinGuild");
-            Plain<PkResRejectJoinGuild>("guild/RejectJoinGuild");
-            Plain<PkResChangeGuildMemberClass>("guild/ChangeGuildMemberClass");
-            Plain<PkResBanishGuildMember>("guild/BanishGuildMember");
-            Plain<PkResUpdateGuild>("guild/UpdateGuild");
-            Plain<PkResJoinRequestGuildList>("guild/GetJoinRequestGuildList");
+            Played<PkReqCheckGuildName, PkResCheckGuildName>("guild/CheckGuildName", CheckGuildName);
+            Played<PkReqCreateGuild, PkResCreateGuild>("guild/CreateGuild", CreateGuild);
+            Played<PkResDeleteGuild>("guild/DeleteGuild", DeleteGuild);
+            Played<PkResRecommendGuildList>("guild/GetRecommendGuildList", GetRecommendGuildList);
+            Played<PkReqGuildInfo, PkResGuildInfo>("guild/GetGuildInfo", GetGuildInfo);
+            Played<PkReqJoinGuild, PkResJoinGuild>("guild/JoinGuild", JoinGuild);
+            Played<PkReqCancelJoinGuild, PkResCancelJoinGuild>("guild/CancelJoinGuild", CancelJoinGuild);
+            Played<PkResLeaveGuild>("guild/LeaveGuild", LeaveGuild);
+            Played<PkReqAcceptJoinGuild, PkResAcceptJoinGuild>("guild/AcceptJoinGuild", AcceptJoinGuild);
+            Played<PkReqRejectJoinGuild, PkResRejectJoinGuild>("guild/RejectJoinGuild", RejectJoinGuild);
+            Played<PkReqChangeGuildMemberClass, PkResChangeGuildMemberClass>("guild/ChangeGuildMemberClass", ChangeGuildMemberClass);
+            Played<PkReqBanishGuildMember, PkResBanishGuildMember>("guild/BanishGuildMember", BanishGuildMember);
+            Played<PkReqUpdateGuild, PkResUpdateGuild>("guild/UpdateGuild", UpdateGuild);
+            Played<PkResJoinRequestGuildList>("guild/GetJoinRequestGuildList", GetJoinRequestGuildList);
             Plain<PkResGuildSkillLevelUp>("guild/LevelUpGuildSkill");
-            Plain<PkResGuildAttendance>("guild/AttendanceGuild");
-            Plain<PkResGuildAttendanceReward>("guild/RecvGuildAttendanceReward");
+            Played<PkResGuildAttendance>("guild/AttendanceGuild", AttendanceGuild);
+            Played<PkResGuildAttendanceReward>("guild/RecvGuildAttendanceReward", RecvGuildAttendanceReward);
             Plain<PkResTopGuildList>("guild/GetTopGuildList");
             Played<PkReqSellCharacter, PkResSellCharacter>("character/SellCharacter", SellCharacter);
             Played<PkReqSellEquipment, PkResSellEquipment>("item/SellEquipment", SellEquipment);

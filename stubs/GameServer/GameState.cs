@@ -51,6 +51,9 @@ namespace GameServer
         readonly Dictionary<long, Account> m_byUid = new Dictionary<long, Account>();
         long m_nextUid = 1000;
 
+        public readonly SocialState Social = new SocialState();
+        public IEnumerable<Account> Accounts { get { return m_byUid.Values; } }
+
         public long NextUid() { return ++m_nextUid; }
 
         public Account CreateAccount(string id, string key)

@@ -1,0 +1,96 @@
+// Stand-in for the game's server: what it keeps of friends, mail, guilds and the arena, in memory only.
+using System;
+using System.Collections.Generic;
+using Protocol;
+
+namespace GameServer
+{
+    public sealed class Guild
+    {
+        public long Uid;
+        public string Key;
+        public string Name;
+        public string Desc;
+        public string Notice;
+        public int EmblemId1, EmblemId2, Color1, Color2;
+        public int Lv = 1;
+        public int MaxMember = 25;
+        /// <summary>Member player uid to class, in joining order.</summary>
+        public readonly Dictionary<long, GuildMemberClass> Members = new Dictionary<long, GuildMemberClass>();
+        public readonly List<long> Applicants = new List<long>();
+        public readonly HashSet<long> AttendedToday = new HashSet<long>();
+        public readonly HashSet<long> RewardedToday = new HashSet<long>();
+    }
+
+    /// <summary>The social side of every player, by player uid. Callers hold the lock of the GameState.</summary>
+    public sealed class SocialState
+    {
+        public const int GiftPoint = 10;
+        public const int MaxFriendshipPoint = 1000;
+        public static readonly TimeSpan GiftInterval = TimeSpan.FromHours(24);
+        public static readonly TimeSpan RejoinWait = TimeSpan.FromHours(1);
+        public const int StartArenaScore = 1000;
+
+        public readonly Dictionary<long, HashSet<long>> Friends = new Dictionary<long, HashSet<long>>();
+        /// <summary>Receiver to the senders of its pending requests.</summary>
+        public readonly Dictionary<long, List<long>> Requests = new Dictionary<long, List<long>>();
+        /// <summary>(sender, friend) to when the sender's last gift went.</summary>
+        public readonly Dictionary<Tuple<long, long>, DateTime> Gifts = new Dictionary<Tuple<long, long>, DateTime>();
+        public readonly Dictionary<long, int> DeleteNum = new Dictionary<long, int>();
+
+        public readonly Dictionary<long, List<PkMailInfo>> Mails = new Dictionary<long, List<PkMailInfo>>();
+        long m_nextMailUid;
+
+        public readonly Dictionary<long, Guild> Guilds = new Dictionary<long, Guild>();
+        public readonly Dictionary<long, DateTime> RejoinTime = new Dictionary<long, DateTime>();
+
+        public readonly Dictionary<long, int> ArenaScore = new Dictionary<long, int>();
+        public readonly Dictionary<long, int> ArenaWin = new Dictionary<long, int>();
+        public readonly Dictionary<long, long> ArenaEnemy = new Dictionary<long, long>();
+        public readonly Dictionary<long, string> ArenaMatchKey = new Dictionary<long, string>();
+
+        public HashSet<long> FriendsOf(long uid)
+        {
+            HashSet<long> set;
+            if (!Friends.TryGetValue(uid, out set)) Friends[uid] = set = new HashSet<long>();
+            return set;
+        }
+
+        public List<long> RequestsTo(long uid)
+        {
+            List<long> list;
+            if (!Requests.TryGetValue(uid, out list)) Requests[uid] = list = new List<long>();
+            return list;
+        }
+
+        /// <summary>A player's mailbox; a new one holds a welcome gift of gold.</summary>
+        public List<PkMailInfo> MailsOf(long uid)
+        {
+            List<PkMailInfo> list;
+            if (!Mails.TryGetValue(uid, out list))
+            {
+                Mails[uid] = list = new List<PkMailInfo>();
+                list.Add(NewMail(MailType.EventReward, "GM", ItemType.Gold, 500));
+            }
+            return list;
+        }
+
+        public PkMailInfo NewMail(MailType type, string sender, ItemType giftType, int count)
+        {
+            return new PkMailInfo { MailUid = ++m_nextMailUid, Type = (int)type, SenderName = sender, GiftType = (int)giftType, GiftCount = count, RemainTime = TimeSpan.FromDays(7) };
+        }
+
+        public Guild GuildOf(long uid)
+        {
+            foreach (var guild in Guilds.Values)
+                if (guild.Members.ContainsKey(uid)) return guild;
+            return null;
+        }
+
+        public int ScoreOf(long uid)
+        {
+            int score;
+            return ArenaScore.TryGetValue(uid, out score) ? score : StartArenaScore;
+        }
+    }
+}
