@@ -44,12 +44,13 @@ namespace GameServer
 
         static bool IsRequested(SocialState s, long from, long to) { return s.RequestsTo(to).Contains(from); }
 
-        /// <summary>Players who are not the caller, its friends, or in a request either way.</summary>
+        /// <summary>The newest players who are not the caller, its friends, or in a request either way.</summary>
         static IEnumerable<Player> Recommend(Call c)
         {
             var s = c.State.Social;
             long me = c.Player.PlayerUid;
-            return Players(c).Where(p => p.PlayerUid != me && !s.FriendsOf(me).Contains(p.PlayerUid) && !IsRequested(s, me, p.PlayerUid) && !IsRequested(s, p.PlayerUid, me)).Take(MaxRecommend);
+            return Players(c).Where(p => p.PlayerUid != me && !s.FriendsOf(me).Contains(p.PlayerUid) && !IsRequested(s, me, p.PlayerUid) && !IsRequested(s, p.PlayerUid, me))
+                .OrderByDescending(p => p.PlayerUid).Take(MaxRecommend);
         }
 
         static PkResFriendList GetFriendList(Call c)

@@ -87,6 +87,15 @@ namespace ProjectRpg.Tests
 
         static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }
 
+        /// <summary>A row of a list screen, made from its prefab by name and filled as the list fills it.</summary>
+        static T Row<T>(FriendInfo info) where T : ItemFriendBase
+        {
+            var row = ResourceLoader.InstantiatePrefab(typeof(T).Name).GetComponent<T>();
+            row.Initialize();
+            row.SetData(info);
+            return row;
+        }
+
         static ChatMessageInfo AwaitChatLine(ChatManager chat, string message)
         {
             ChatMessageInfo found = null;
@@ -129,6 +138,62 @@ namespace ProjectRpg.Tests
             AwaitTrue(() => chat.ChannelID == 0);
             Assert.False(chat.IsCanChat);
             Assert.True(chat.IsCanGuildChat);
+        }
+
+        [Fact]
+        public void FriendsRequestAcceptGiftFindAndDelete()
+        {
+            string a = Unique("fa"), b = Unique("fb"), c = Unique("fc");
+            long aUid = SignIn(a).PlayerUid;
+            long cUid = SignIn(c).PlayerUid;
+            long bUid = SignIn(b).PlayerUid;
+            var friends = Singleton<FriendManager>.Instance;
+            var request = Singleton<GameRequest>.Instance;
+
+            // a asks b, picked from the recommended players.
+            SignIn(a);
+            friends.ReqFriendList();
+            AwaitTrue(() => friends.IsResFriendList);
+            Assert.Contains(friends.GetRecommendFriendList(), f => f.FriendUid == bUid);
+            bool refreshed = false;
+            friends.OnRefreshRecommendFreind += () => refreshed = true;
+            request.GetRecommendFriendList();
+            AwaitTrue(() => refreshed);
+            Assert.True(friends.RequestFriend(bUid));
+            AwaitTrue(() => friends.GetSendFriendList().Any(f => f.FriendUid == bUid));
+            Assert.DoesNotContain(friends.GetRecommendFriendList(), f => f.FriendUid == bUid);
+
+            FindFriendInfo found = null;
+            friends.OnFindFriend += info => found = info;
+            Assert.True(friends.ReqFindFriend(c));
+            Await(() => found);
+            Assert.Equal(cUid, found.FriendInfo.FriendUid);
+
+            // b sees the request and takes it from its row.
+            SignIn(b);
+            friends.ReqFriendList();
+            AwaitTrue(() => friends.IsResFriendList);
+            Assert.Equal(1, friends.FriendRecvNum);
+            Row<FriendRequestBoxUI>(friends.GetRecvFriendInfo(aUid)).OnClickAccept();
+            AwaitTrue(() => friends.GetFriendInfo(aUid) != null);
+            Assert.Equal(0, friends.FriendRecvNum);
+
+            // A gift earns friendship points and waits a day; the second is not sent.
+            long gifted = 0;
+            friends.OnResSendGift += uid => gifted = uid;
+            var row = Row<FriendListBoxUI>(friends.GetFriendInfo(aUid));
+            row.OnClickBtnSendPresent();
+            AwaitTrue(() => gifted == aUid);
+            Assert.Equal(10, Singleton<PlayerInfo>.Instance.FriendshipPoint);
+            Assert.True(friends.GetFriendInfo(aUid).GiftRemainTime > TimeSpan.FromHours(23));
+            gifted = 0;
+            row.OnClickBtnSendPresent();
+            for (int frame = 0; frame < 50; frame++) EngineLoop.RunFrame();
+            Assert.Equal(0L, gifted);
+
+            request.DeleteFriend(new PkReqDeleteFriend { FriendUid = aUid });
+            AwaitTrue(() => friends.GetFriendInfo(aUid) == null);
+            Assert.Equal(0, friends.FriendNum);
         }
     }
 }
