@@ -295,7 +295,7 @@ namespace GameServer
         {
             long me = c.Player.PlayerUid;
             var res = new PkResRecommendGuildList();
-            res.GuildInfoList.AddRange(c.State.Social.Guilds.Values.Where(g => !g.Members.ContainsKey(me) && !g.Applicants.Contains(me) && g.Members.Count < g.MaxMember).Take(MaxRecommend).Select(g => GuildSummary(c, g)));
+            res.GuildInfoList.AddRange(c.State.Social.Guilds.Values.Where(g => !g.Members.ContainsKey(me) && !g.Applicants.Contains(me) && g.Members.Count < g.MaxMember).OrderByDescending(g => g.Uid).Take(MaxRecommend).Select(g => GuildSummary(c, g)));
             return res;
         }
 

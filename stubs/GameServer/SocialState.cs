@@ -14,7 +14,7 @@ namespace GameServer
         public string Notice;
         public int EmblemId1, EmblemId2, Color1, Color2;
         public int Lv = 1;
-        public int MaxMember = 25;
+        public int MaxMember = 20;
         /// <summary>Member player uid to class, in joining order.</summary>
         public readonly Dictionary<long, GuildMemberClass> Members = new Dictionary<long, GuildMemberClass>();
         public readonly List<long> Applicants = new List<long>();

@@ -195,5 +195,166 @@ namespace ProjectRpg.Tests
             AwaitTrue(() => friends.GetFriendInfo(aUid) == null);
             Assert.Equal(0, friends.FriendNum);
         }
+
+        /// <summary>Signs in and loads the player's own guild as the guild screen does.</summary>
+        static GuildManager SignInToGuild(string name)
+        {
+            SignIn(name);
+            var guilds = Singleton<GuildManager>.Instance;
+            PacketResultCode? result = null;
+            Action<PacketResultCode> onInfo = r => result = r;
+            guilds.OnActionResMyGuildInfo += onInfo;
+            guilds.ReqMyGuildInfo();
+            AwaitTrue(() => result.HasValue);
+            guilds.OnActionResMyGuildInfo -= onInfo;
+            return guilds;
+        }
+
+        static void Apply(string name, string guildName)
+        {
+            var guilds = SignInToGuild(name);
+            guilds.ReqRecommendAndGetJoinRequestGuildList();
+            AwaitTrue(() => guilds.GetRecommendGuildList().Any(g => g.Name == guildName));
+            var guild = guilds.GetRecommendGuildList().First(g => g.Name == guildName);
+            PacketResultCode? joined = null;
+            guilds.OnActionResJoinGuild += code => joined = code;
+            guilds.ReqJoinGuild(guild);
+            AwaitTrue(() => joined.HasValue);
+            Assert.Equal(PacketResultCode.Success, joined.Value);
+            Assert.True(guilds.IsContainReqJoinGuild(guild.Uid));
+            Assert.False(guilds.IsContainRecommendGuild(guild.Uid));
+        }
+
+        [Fact]
+        public void GuildCreateJoinManageAttendAndLeave()
+        {
+            string master = Unique("gm"), p = Unique("gp"), q = Unique("gq"), r = Unique("gr"), guildName = Unique("Guild");
+            var request = Singleton<GameRequest>.Instance;
+            long pUid = SignIn(p).PlayerUid, qUid = SignIn(q).PlayerUid, rUid = SignIn(r).PlayerUid;
+
+            var guilds = SignInToGuild(master);
+            Assert.False(guilds.IsJoinedGuild);
+            PkResCheckGuildName checkedName = null;
+            request.OnResCheckGuildName += res => checkedName = res;
+            request.CheckGuildName(new PkReqCheckGuildName { GuildName = guildName });
+            Assert.Equal(PacketResultCode.Success, Await(() => checkedName).Result);
+            int gold = Singleton<PlayerInfo>.Instance.Gold;
+            guilds.ReqCreateGuild(guildName, "all welcome", 1, 1, 0, 0);
+            AwaitTrue(() => guilds.GuildMemberNum == 1);
+            Assert.True(guilds.IsMasterMemberClass);
+            Assert.Equal(guildName, guilds.MyGuildInfo.Name);
+            Assert.True(Singleton<PlayerInfo>.Instance.Gold < gold);
+            checkedName = null;
+            request.CheckGuildName(new PkReqCheckGuildName { GuildName = guildName });
+            Assert.Equal(PacketResultCode.GuildName, Await(() => checkedName).Result);
+
+            PkResGuildInfo found = null;
+            guilds.OnActionResFindGuildbyName += (code, res) => found = res;
+            guilds.ReqFindGuild(guildName);
+            Assert.Equal(guilds.GuildUID, Await(() => found).GuildUid);
+
+            Apply(p, guildName);
+            Apply(q, guildName);
+            Apply(r, guildName);
+
+            guilds = SignInToGuild(master);
+            Assert.Equal(3, guilds.ApplicantMemberNum);
+            guilds.ReqAcceptJoinGuild(pUid);
+            AwaitTrue(() => guilds.GuildMemberNum == 2);
+            guilds.ReqAcceptJoinGuild(qUid);
+            AwaitTrue(() => guilds.GuildMemberNum == 3);
+            guilds.ReqRejectJoinGuild(rUid);
+            AwaitTrue(() => guilds.ApplicantMemberNum == 0);
+
+            guilds.ReqChangeGuildMemberClass(GuildMemberClass.Manager, pUid);
+            AwaitTrue(() => guilds.GetGuildMemberInfo(pUid).MemberClass == GuildMemberClass.Manager);
+            Assert.Contains(guilds.GetGuildSubMasterMembers(), m => m.PlayerUid == pUid);
+            guilds.ReqBanishGuildMember(qUid);
+            AwaitTrue(() => guilds.GetGuildMemberInfo(qUid) == null);
+
+            PacketResultCode? attended = null, rewarded = null;
+            guilds.OnActionResGuildAttendance += code => attended = code;
+            guilds.OnActionResGuildAttendanceReward += code => rewarded = code;
+            guilds.ReqGuildAttendance();
+            AwaitTrue(() => attended.HasValue);
+            Assert.Equal(PacketResultCode.Success, attended.Value);
+            Assert.True(guilds.MyGuildInfo.IsAttendance);
+            Assert.Equal(1, guilds.AttendanceNumNow);
+            guilds.ReqGetGuildAttendanceReward();
+            AwaitTrue(() => rewarded.HasValue);
+            Assert.True(guilds.MyGuildInfo.IsRecvAttendanceReward);
+            attended = null;
+            guilds.ReqGuildAttendance();
+            AwaitTrue(() => attended.HasValue);
+            Assert.Equal(PacketResultCode.AlreadyAction, attended.Value);
+
+            guilds = SignInToGuild(p);
+            Assert.Equal(GuildMemberClass.Manager, guilds.GuildMemberClass);
+            guilds.ReqLeaveGuild();
+            AwaitTrue(() => !guilds.IsJoinedGuild);
+        }
+
+        [Fact]
+        public void GuildRightsFollowTheMemberClass()
+        {
+            string master = Unique("rm"), manager = Unique("rs"), member = Unique("rc"), applicant = Unique("ra"), guildName = Unique("Ranks");
+            long managerUid = SignIn(manager).PlayerUid, memberUid = SignIn(member).PlayerUid, applicantUid = SignIn(applicant).PlayerUid;
+            var guilds = SignInToGuild(master);
+            long masterUid = Singleton<PlayerInfo>.Instance.PlayerUid;
+            guilds.ReqCreateGuild(guildName, "", 1, 1, 0, 0);
+            AwaitTrue(() => guilds.GuildMemberNum == 1);
+            Apply(manager, guildName);
+            Apply(member, guildName);
+            Apply(applicant, guildName);
+            guilds = SignInToGuild(master);
+            guilds.ReqAcceptJoinGuild(managerUid);
+            AwaitTrue(() => guilds.GuildMemberNum == 2);
+            guilds.ReqAcceptJoinGuild(memberUid);
+            AwaitTrue(() => guilds.GuildMemberNum == 3);
+            guilds.ReqChangeGuildMemberClass(GuildMemberClass.Manager, managerUid);
+            AwaitTrue(() => guilds.GetGuildSubMasterMembers().Count == 1);
+            Assert.True(guilds.IsMasterMemberClass && guilds.IsManagedMemberClass);
+
+            var request = Singleton<GameRequest>.Instance;
+            PkResBanishGuildMember banished = null;
+            PkResAcceptJoinGuild accepted = null;
+            PkResChangeGuildMemberClass changed = null;
+            request.OnResBanishGuildMember += res => banished = res;
+            request.OnResAcceptJoinGuild += res => accepted = res;
+            request.OnResChangeGuildMemberClass += res => changed = res;
+
+            // A common member manages nothing: the applicant stays waiting.
+            guilds = SignInToGuild(member);
+            Assert.Equal(GuildMemberClass.None, guilds.GuildMemberClass);
+            Assert.False(guilds.IsManagedMemberClass);
+            Assert.Equal(0, guilds.ApplicantMemberNum);
+            request.AcceptJoinGuild(new PkReqAcceptJoinGuild { ApplicantUid = applicantUid });
+            Assert.Equal(PacketResultCode.Rejected, Await(() => accepted).Result);
+
+            // A manager sees and takes applicants and sends away common members, but not the master, and names nobody.
+            guilds = SignInToGuild(manager);
+            Assert.True(guilds.IsManagedMemberClass);
+            Assert.False(guilds.IsMasterMemberClass);
+            Assert.Equal(1, guilds.ApplicantMemberNum);
+            accepted = null;
+            guilds.ReqAcceptJoinGuild(applicantUid);
+            Assert.Equal(PacketResultCode.Success, Await(() => accepted).Result);
+            guilds.ReqChangeGuildMemberClass(GuildMemberClass.Manager, memberUid);
+            Assert.Equal(PacketResultCode.Rejected, Await(() => changed).Result);
+            guilds.ReqBanishGuildMember(masterUid);
+            Assert.Equal(PacketResultCode.Rejected, Await(() => banished).Result);
+            banished = null;
+            guilds.ReqBanishGuildMember(memberUid);
+            Assert.Equal(PacketResultCode.Success, Await(() => banished).Result);
+            AwaitTrue(() => guilds.GetGuildMemberInfo(memberUid) == null);
+
+            // The master cannot leave the guild it leads.
+            PkResLeaveGuild left = null;
+            request.OnResLeaveGuild += res => left = res;
+            guilds = SignInToGuild(master);
+            guilds.ReqLeaveGuild();
+            Assert.Equal(PacketResultCode.Rejected, Await(() => left).Result);
+            Assert.True(guilds.IsJoinedGuild);
+        }
     }
 }
