@@ -356,5 +356,60 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.Rejected, Await(() => left).Result);
             Assert.True(guilds.IsJoinedGuild);
         }
+
+        /// <summary>a and b become friends through the friend manager; b's gift leaves a social point mail for a.</summary>
+        static void BefriendAndGift(string a, string b, long aUid, long bUid)
+        {
+            var friends = Singleton<FriendManager>.Instance;
+            SignIn(a);
+            friends.ReqFriendList();
+            AwaitTrue(() => friends.IsResFriendList);
+            friends.RequestFriend(bUid);
+            AwaitTrue(() => friends.GetSendFriendList().Any(f => f.FriendUid == bUid));
+            SignIn(b);
+            friends.ReqFriendList();
+            AwaitTrue(() => friends.IsResFriendList);
+            Row<FriendRequestBoxUI>(friends.GetRecvFriendInfo(aUid)).OnClickAccept();
+            AwaitTrue(() => friends.GetFriendInfo(aUid) != null);
+            Row<FriendListBoxUI>(friends.GetFriendInfo(aUid)).OnClickBtnSendPresent();
+            AwaitTrue(() => friends.GetFriendInfo(aUid).GiftRemainTime > TimeSpan.Zero);
+        }
+
+        [Fact]
+        public void MailGiftAndAllSocialPoints()
+        {
+            string a = Unique("ma"), b = Unique("mb");
+            long aUid = SignIn(a).PlayerUid, bUid = SignIn(b).PlayerUid;
+            BefriendAndGift(a, b, aUid, bUid);
+
+            SignIn(a);
+            var mails = Singleton<MailController>.Instance;
+            bool listed = false;
+            mails.OnActionResMailList += () => listed = true;
+            // As the mail box asks once it is open.
+            Singleton<GameRequest>.Instance.GetMailList(new PkReqMailList { LastMailUid = mails.LastMailUid });
+            AwaitTrue(() => listed);
+            Assert.Equal(1, mails.MailCount);
+            Assert.Equal(1, mails.SocialCount);
+            var gift = mails.GetMailList()[0];
+            Assert.Equal(ItemType.Gold, gift.GiftType);
+            var social = mails.GetSocialList()[0];
+            Assert.Equal(b, social.SenderName);
+
+            // One gift from its row, the social points all at once from their panel.
+            int gold = Singleton<PlayerInfo>.Instance.Gold;
+            Singleton<GameRequest>.Instance.RecvMailGift(new PkReqRecvMailGift { MailUid = gift.MailUid });
+            AwaitTrue(() => mails.MailCount == 0);
+            Assert.Equal(gold + gift.GiftCount, Singleton<PlayerInfo>.Instance.Gold);
+            ResourceLoader.InstantiatePrefab(typeof(SocialPanelUI).Name).GetComponent<SocialPanelUI>().OnClickRecvAll();
+            AwaitTrue(() => mails.SocialCount == 0);
+            Assert.Equal(social.GiftCount, Singleton<PlayerInfo>.Instance.FriendshipPoint);
+
+            // Nothing new arrives on the next look.
+            listed = false;
+            Singleton<GameRequest>.Instance.GetMailList(new PkReqMailList { LastMailUid = mails.LastMailUid });
+            AwaitTrue(() => listed);
+            Assert.Equal(0, mails.MailCount + mails.SocialCount);
+        }
     }
 }
