@@ -484,19 +484,19 @@ namespace GameServer
             return new PkArenaEnemyInfo { PlayerUid = p.PlayerUid, Nickname = p.Nickname, Lv = p.Info.Lv, Score = c.State.Social.ScoreOf(p.PlayerUid), RepresentativeCharacterInfo = Representative(p), GuildName = guild == null ? null : guild.Name };
         }
 
-        /// <summary>The three other players nearest the caller's score, skipping the first ones on a refresh.</summary>
+        /// <summary>The three other players nearest the caller's score (the newest first), skipping the first ones on a refresh.</summary>
         static List<PkArenaEnemyInfo> Enemies(Call c, int skip)
         {
             var s = c.State.Social;
             int mine = s.ScoreOf(c.Player.PlayerUid);
-            var others = Players(c).Where(p => p != c.Player && p.Characters.Count > 0).OrderBy(p => Math.Abs(s.ScoreOf(p.PlayerUid) - mine)).ThenBy(p => p.PlayerUid).ToList();
+            var others = Players(c).Where(p => p != c.Player && p.Characters.Count > 0).OrderBy(p => Math.Abs(s.ScoreOf(p.PlayerUid) - mine)).ThenByDescending(p => p.PlayerUid).ToList();
             if (others.Count > 3) others = others.Skip(skip % others.Count).Concat(others).Take(3).ToList();
             return others.Select(p => EnemyInfo(c, p)).ToList();
         }
 
         static PkResArenaEnemyList GetArenaEnemyList(Call c)
         {
-            var res = new PkResArenaEnemyList { ArenaTicket = c.Player.Info.ArenaTicket, RemainTime = TimeSpan.FromMinutes(10) };
+            var res = new PkResArenaEnemyList { RemainTime = TimeSpan.FromMinutes(10) };
             res.EnemyList.AddRange(Enemies(c, 0));
             return res;
         }
@@ -504,7 +504,7 @@ namespace GameServer
         static PkResRefreshArenaEnemyList RefreshArenaEnemyList(Call c, PkReqRefreshArenaEnemyList req)
         {
             var info = c.Player.Info;
-            if (!req.IsFree && !Pay(info, 0, ArenaRefreshCash)) return new PkResRefreshArenaEnemyList { Result = PacketResultCode.NotEnoughCash, Cash = info.Cash };
+            if (!req.IsFree && !Pay(info, 0, ArenaRefreshCash)) return new PkResRefreshArenaEnemyList { Result = PacketResultCode.CASH_SHORTAGE, Cash = info.Cash };
             var res = new PkResRefreshArenaEnemyList { Cash = info.Cash, RemainTime = TimeSpan.FromMinutes(10) };
             res.EnemyList.AddRange(Enemies(c, 3));
             return res;
@@ -539,6 +539,7 @@ namespace GameServer
             {
                 p.Info.ArenaTicket--;
                 res.ArenaTicket = p.Info.ArenaTicket;
+                res.ArenaTicketRemainTime = TimeSpan.FromHours(1);
                 res.MatchKey = Guid.NewGuid().ToString("N");
                 s.ArenaMatchKey[p.PlayerUid] = res.MatchKey;
                 s.ArenaEnemy[p.PlayerUid] = req.EnemyUid;

@@ -74,8 +74,13 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in GameObject.s_Live.ToArray())
-                if (go.m_Transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
+            // OnDisable/OnDestroy handlers may make new objects (a singleton asked for again): those go too.
+            for (int round = 0; round < 8; round++)
+            {
+                var roots = GameObject.s_Live.Where(go => !go.m_Destroyed && (go.m_Transform.m_Parent == null || go.m_Transform.m_Parent.m_Destroyed)).ToArray();
+                if (roots.Length == 0) break;
+                foreach (var go in roots) DestroyNow(go);
+            }
             GameObject.s_Live.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();

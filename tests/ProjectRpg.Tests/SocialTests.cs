@@ -69,6 +69,7 @@ namespace ProjectRpg.Tests
                 Assert.Equal(PacketResultCode.Success, info.Result);
                 // The part of the login's hand-over (AccountController.OnResPlayerInfo) that the social managers rest on.
                 Singleton<PlayerInfo>.Instance.SetPlayerInfo(info.Nickname, info.PlayerInfo, info.UserClass, info.CreateTime, info.ServerTime, info.BaseUtcOffset, info.ReviewState, info.NoticeSeq, info.CommunityType, info.PlayerUid);
+                Singleton<EquipmentController>.Instance.Initialize(info.EquipItemList);
                 Singleton<GameCharacterManager>.Instance.Initialize(info.CharacterList, info.DeckList, info.CharacterSlotNum, info.RepresentativeCharacterUid, info.GuildRepresentativeCharacterUid, info.StorageCharacterList, info.CharacterStorageSlotNum);
                 Singleton<MailController>.Instance.Initialize(info.MailNum);
                 Singleton<FriendManager>.Instance.Initialize(info.FriendRequestNum);
@@ -138,6 +139,7 @@ namespace ProjectRpg.Tests
             AwaitTrue(() => chat.ChannelID == 0);
             Assert.False(chat.IsCanChat);
             Assert.True(chat.IsCanGuildChat);
+            Singleton<ChatRequest>.Instance.Disconnect();
         }
 
         [Fact]
@@ -410,6 +412,74 @@ namespace ProjectRpg.Tests
             Singleton<GameRequest>.Instance.GetMailList(new PkReqMailList { LastMailUid = mails.LastMailUid });
             AwaitTrue(() => listed);
             Assert.Equal(0, mails.MailCount + mails.SocialCount);
+        }
+
+        [Fact]
+        public void ArenaEnemiesMatchAndRankings()
+        {
+            string enemy = Unique("ae"), me = Unique("am");
+            long enemyUid = SignIn(enemy).PlayerUid;
+            var info = SignIn(me);
+            var request = Singleton<GameRequest>.Instance;
+            var arena = Singleton<ArenaInfoManager>.Instance;
+
+            // The arena attack deck, saved as the deck screen saves it.
+            PkResUpdateDeck saved = null;
+            request.OnResUpdateDeck += res => saved = res;
+            var deck = info.DeckList[0];
+            request.UpdateDeck(new PkReqUpdateDeck { DeckInfo = new PkDeckInfo { Type = (int)DeckType.ArenaAttack, Slot1 = deck.Slot1, Slot2 = deck.Slot2, Slot3 = deck.Slot3 } });
+            Assert.Equal(PacketResultCode.Success, Await(() => saved).Result);
+            SignIn(me);
+
+            bool listed = false, refreshed = false;
+            arena.OnActionResArenaEnemyList += () => listed = true;
+            arena.OnActionResRefreshArenaEnemyList += () => refreshed = true;
+            request.GetArenaEnemyList();
+            AwaitTrue(() => listed);
+            Assert.Contains(arena.GetArenaEnemyInfoList(), e => e.PlayerUid == enemyUid);
+            int cash = Singleton<PlayerInfo>.Instance.Cash;
+            arena.ReqRenewalEnemyList(false);
+            AwaitTrue(() => refreshed);
+            Assert.Equal(cash - 10, Singleton<PlayerInfo>.Instance.Cash);
+            Assert.NotEmpty(arena.GetArenaEnemyInfoList());
+
+            var battle = Singleton<BattleInfo>.Instance;
+            bool deckShown = false;
+            battle.OnActionResArenaEnemyDeckInfo += () => deckShown = true;
+            battle.SelectArenaBattle(ArenaMatchType.Normal, enemyUid, 0, 0);
+            AwaitTrue(() => deckShown);
+            Assert.Equal(3, battle.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
+
+            // The match takes a ticket and names itself; its end moves both scores.
+            PkResStartArenaMatch started = null;
+            PkResEndArenaMatch ended = null;
+            request.OnResStartArenaMatch += res => started = res;
+            request.OnResEndArenaMatch += res => ended = res;
+            BattleStarter.ReqBattleStart(DungeonID.DungeonArena);
+            Assert.Equal(PacketResultCode.Success, Await(() => started).Result);
+            Assert.Equal(enemyUid, started.EnemyUid);
+            Assert.Equal(3, started.DeckCharacterInfoList.Count);
+            Assert.Equal(info.PlayerInfo.ArenaTicket - 1, started.ArenaTicket);
+            battle.SetArenaInfo(started);
+            request.EndArenaMatch(new PkReqEndArenaMatch());
+            Await(() => ended);
+            Assert.Equal(enemyUid, ended.EnemyUid);
+            Assert.Equal(1000 + ended.MyChangedScore, ended.MyNewScore);
+            Assert.Equal(1000 + ended.EnemyChangedScore, ended.EnemyNewScore);
+            Assert.Equal(-Math.Sign(ended.MyChangedScore), Math.Sign(ended.EnemyChangedScore));
+
+            bool ranked = false, rankers = false;
+            arena.OnActionResArenaRanking += () => ranked = true;
+            arena.OnActionResArenaRankerList += () => rankers = true;
+            request.GetArenaRanking();
+            AwaitTrue(() => ranked);
+            Assert.Equal(ended.MyNewScore, Singleton<PlayerInfo>.Instance.ArenaScore);
+            Assert.Equal(arena.GetArenaGrade(ended.MyNewScore, Singleton<PlayerInfo>.Instance.ArenaRanking), arena.ArenaGrade);
+            request.GetArenaRankerList();
+            AwaitTrue(() => rankers);
+            var list = arena.GetArenaRankerInfoList();
+            Assert.Contains(list, r => r.PlayerUid == info.PlayerUid && r.Ranking == Singleton<PlayerInfo>.Instance.ArenaRanking);
+            Assert.True(list.Zip(list.Skip(1), (x, y) => x.Score >= y.Score).All(ok => ok));
         }
     }
 }
