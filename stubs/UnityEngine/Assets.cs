@@ -87,6 +87,7 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
         public TextAsset() : this(new byte[0]) { }
+        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_Bytes);
         public override string ToString() => text;

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Common.Util;
 using ChatProtocol;
 using ProjectRpg;
 using Protocol;
@@ -480,6 +484,121 @@ namespace ProjectRpg.Tests
             var list = arena.GetArenaRankerInfoList();
             Assert.Contains(list, r => r.PlayerUid == info.PlayerUid && r.Ranking == Singleton<PlayerInfo>.Instance.ArenaRanking);
             Assert.True(list.Zip(list.Skip(1), (x, y) => x.Score >= y.Score).All(ok => ok));
+        }
+
+        [Fact]
+        public void ArenaGradeFollowsScoreAndRank()
+        {
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            arena.Initialize(null, 0, 0);
+            Assert.Equal(1, arena.GetArenaGrade(2000, 1));
+            // The top grade wants the first place as well as the score.
+            Assert.Equal(2, arena.GetArenaGrade(2500, 2));
+            Assert.Equal(3, arena.GetArenaGrade(1950, 30));
+            Assert.Equal(5, arena.GetArenaGrade(1850, 500));
+            Assert.Equal(11, arena.GetArenaGrade(1000, 0));
+            // Below every grade's score.
+            Assert.Equal(13, arena.GetArenaGrade(500, 0));
+
+            var generator = arena.ArenaGradeGenerator;
+            Assert.Equal(1600, generator.GetReqScore(0, 5));
+            Assert.Equal(10, generator.GetReqRank(0, 2));
+            Assert.Equal(24, generator.VictoryHonorAmount(0, 1));
+            // Another season's table with no rows, or an unknown one, asks nothing.
+            Assert.Equal(0, generator.GetReqScore(1, 5));
+            Assert.Equal(0, generator.GetReqScore(7, 5));
+        }
+
+        [Fact]
+        public void BanWordAndEmojiFiltersRefuseWhatIsTyped()
+        {
+            // The ban word asset, built from word lists as the editor builds it, then loaded by the filter.
+            var banWords = Resources.Load<BanWordData>("BanWordData");
+            banWords.CreateDataLists();
+            banWords.LoadBanWordData(new TextAsset("badword\ncurse*\n*spam*\nevil phrase\n"));
+            banWords.LoadBanWordDataToNameWordList(new TextAsset("GM\n"));
+            bool loaded = false;
+            Singleton<ChatManager>.Instance.StartCoroutine(BanWordFilter.Initialize(null, () => loaded = true));
+            AwaitTrue(() => loaded);
+
+            // The scene's camera, which the game's constants read once.
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+
+            string valid;
+            Assert.True(BanWordFilter.TryGetFilterdValidText("hello there, friend", out valid));
+            Assert.Equal("hello there, friend", valid);
+            Assert.False(BanWordFilter.TryGetFilterdValidText("you BadWord.", out valid));
+            Assert.True(BanWordFilter.TryGetFilterdValidText("badwords", out valid));
+            Assert.False(BanWordFilter.TryGetFilterdValidText("so cursed", out valid));
+            Assert.False(BanWordFilter.TryGetFilterdValidText("nospamhere", out valid));
+            Assert.False(BanWordFilter.TryGetFilterdValidText("an evil phrase!", out valid));
+
+            Assert.True(BanWordFilter.IsValidName("Hero"));
+            Assert.False(BanWordFilter.IsValidName("Hero One"));
+            Assert.False(BanWordFilter.IsValidName("Hero%"));
+            Assert.False(BanWordFilter.IsValidName("GMHero"));
+            Assert.False(BanWordFilter.IsValidName("HeroGM"));
+            Assert.True(BanWordFilter.IsValidName("HeGMro"));
+            Assert.False(BanWordFilter.IsValidName("Cursed"));
+
+            Assert.True(EmojiFilter.ContainsInvalidCharForName("Hero\uD83D\uDE00"));
+            Assert.True(EmojiFilter.ContainsInvalidCharForName("\u3131Hero"));
+            Assert.True(EmojiFilter.ContainsInvalidCharForName("Hero\u00A0"));
+            Assert.False(EmojiFilter.ContainsInvalidCharForName("\uC601\uC6C5Hero"));
+        }
+
+        static byte[] Frame(ChatPacketCommand command, object packet)
+        {
+            var body = new System.IO.MemoryStream();
+            new ProtocolSerializer().Serialize(body, packet);
+            byte[] payload = AESEncrypt.Encode(body.GetBuffer(), 0, (int)body.Length);
+            var frame = new byte[4 + payload.Length];
+            BitConverter.GetBytes((ushort)frame.Length).CopyTo(frame, 0);
+            BitConverter.GetBytes((ushort)command).CopyTo(frame, 2);
+            payload.CopyTo(frame, 4);
+            return frame;
+        }
+
+        [Fact]
+        public void ChatFrameSplitAcrossReadsIsDispatchedWhole()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var chat = Singleton<ChatRequest>.Instance;
+            try
+            {
+                var entered = new List<int>();
+                ChatPkNotifyMessage message = null;
+                bool connected = false;
+                chat.OnConnectedAction += () => connected = true;
+                chat.OnChatPkResEnterChannel += res => entered.Add(res.ChannelId);
+                chat.OnChatPkNotifyMessage += res => message = res;
+                Assert.True(chat.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
+                using (var server = listener.AcceptSocket())
+                {
+                    AwaitTrue(() => connected);
+                    byte[] first = Frame(ChatPacketCommand.ResEnterChannel, new ChatPkResEnterChannel { ChannelId = 5 });
+                    byte[] second = Frame(ChatPacketCommand.NotifyMessage, new ChatPkNotifyMessage { Type = ChatType.World, Sender = "far", Message = "joined" });
+
+                    // Three bytes: not even the whole length and command.
+                    server.Send(first, 0, 3, SocketFlags.None);
+                    for (int frame = 0; frame < 20; frame++) { EngineLoop.RunFrame(); Thread.Sleep(1); }
+                    Assert.Empty(entered);
+
+                    // The rest of the first frame and all of the second arrive in one read.
+                    var rest = first.Skip(3).Concat(second).ToArray();
+                    server.Send(rest, 0, rest.Length, SocketFlags.None);
+                    Await(() => message);
+                    Assert.Equal(new[] { 5 }, entered);
+                    Assert.Equal("joined", message.Message);
+                    Assert.True(chat.IsConnected);
+                }
+            }
+            finally
+            {
+                chat.Disconnect();
+                listener.Stop();
+            }
         }
     }
 }
