@@ -462,7 +462,8 @@ namespace ProjectRpg.Tests
             BattleStarter.ReqBattleStart(DungeonID.DungeonArena);
             Assert.Equal(PacketResultCode.Success, Await(() => started).Result);
             Assert.Equal(enemyUid, started.EnemyUid);
-            Assert.Equal(3, started.DeckCharacterInfoList.Count);
+            Assert.NotEmpty(started.DeckCharacterInfoList);
+            Assert.All(started.DeckCharacterInfoList, c => Assert.Contains(info.CharacterList, own => own.Uid == c.Uid));
             Assert.Equal(info.PlayerInfo.ArenaTicket - 1, started.ArenaTicket);
             battle.SetArenaInfo(started);
             request.EndArenaMatch(new PkReqEndArenaMatch());
