@@ -278,6 +278,7 @@ namespace GameServer
             res.EquipItemList.AddRange(p.Equipments.Values);
             res.StorageCharacterList.AddRange(p.StorageCharacters);
             res.EndContentTutorialIdList.AddRange(p.EndContentTutorials);
+            AddSocialInfo(c, res);
             return res;
         }
 

@@ -30,6 +30,25 @@ namespace GameServer
         }
         #endregion
 
+        /// <summary>What the login hands the friend, mail and guild managers.</summary>
+        static void AddSocialInfo(Call c, PkResPlayerInfo res)
+        {
+            var s = c.State.Social;
+            long me = c.Player.PlayerUid;
+            res.MailNum = s.MailsOf(me).Count;
+            res.FriendRequestNum = s.RequestsTo(me).Count;
+            var guild = s.GuildOf(me);
+            if (guild != null)
+            {
+                res.GuildUid = guild.Uid;
+                res.GuildKey = guild.Key;
+                res.GuildNotice = guild.Notice;
+                if (IsManager(guild.Members[me])) res.GuildJoinRequestNum = guild.Applicants.Count;
+            }
+            DateTime rejoin;
+            if (s.RejoinTime.TryGetValue(me, out rejoin) && rejoin > DateTime.UtcNow) res.GuildRejoinRemainTime = rejoin - DateTime.UtcNow;
+        }
+
         #region friend
         static PkFriendInfo FriendInfo(Call c, Player p)
         {
@@ -320,11 +339,12 @@ namespace GameServer
                 if (guild == null) return new PkResGuildInfo { Result = PacketResultCode.R_GUILD_NOT_JOINED };
             }
             if (guild == null) return new PkResGuildInfo { Result = PacketResultCode.NoData };
+            guild.CheckDay();
             var res = new PkResGuildInfo
             {
                 GuildUid = guild.Uid, Name = guild.Name, Desc = guild.Desc, Notice = guild.Notice, Lv = guild.Lv, MaxGuildMember = guild.MaxMember,
                 EmblemId1 = guild.EmblemId1, EmblemId2 = guild.EmblemId2, Color1 = guild.Color1, Color2 = guild.Color2,
-                IsAttendance = guild.AttendedToday.Contains(me), IsRecvAttendanceReward = guild.RewardedToday.Contains(me),
+                IsAttendance = guild.AttendedToday.Contains(me), IsRecvAttendanceReward = guild.RewardedToday.Contains(me), YesterdayAttendanceNum = guild.YesterdayAttendanceNum,
             };
             res.MemberList.AddRange(guild.Members.Select(m => MemberInfo(c, guild, m.Key, m.Value)));
             GuildMemberClass myClass;

@@ -20,6 +20,18 @@ namespace GameServer
         public readonly List<long> Applicants = new List<long>();
         public readonly HashSet<long> AttendedToday = new HashSet<long>();
         public readonly HashSet<long> RewardedToday = new HashSet<long>();
+        public int YesterdayAttendanceNum;
+        DateTime m_day = DateTime.UtcNow.Date;
+
+        /// <summary>A new day (UTC) starts the attendance afresh; the count of the day before is kept.</summary>
+        public void CheckDay()
+        {
+            if (DateTime.UtcNow.Date == m_day) return;
+            YesterdayAttendanceNum = DateTime.UtcNow.Date == m_day.AddDays(1) ? AttendedToday.Count : 0;
+            m_day = DateTime.UtcNow.Date;
+            AttendedToday.Clear();
+            RewardedToday.Clear();
+        }
     }
 
     /// <summary>The social side of every player, by player uid. Callers hold the lock of the GameState.</summary>
@@ -83,7 +95,7 @@ namespace GameServer
         public Guild GuildOf(long uid)
         {
             foreach (var guild in Guilds.Values)
-                if (guild.Members.ContainsKey(uid)) return guild;
+                if (guild.Members.ContainsKey(uid)) { guild.CheckDay(); return guild; }
             return null;
         }
 

@@ -177,6 +177,7 @@ namespace ProjectRpg.Tests
 
             // b sees the request and takes it from its row.
             SignIn(b);
+            Assert.Equal(1, friends.FriendNewRequestNum);
             friends.ReqFriendList();
             AwaitTrue(() => friends.IsResFriendList);
             Assert.Equal(1, friends.FriendRecvNum);
@@ -294,10 +295,21 @@ namespace ProjectRpg.Tests
             AwaitTrue(() => attended.HasValue);
             Assert.Equal(PacketResultCode.AlreadyAction, attended.Value);
 
+            SignIn(p);
+            Assert.True(guilds.IsJoinedGuild);
             guilds = SignInToGuild(p);
             Assert.Equal(GuildMemberClass.Manager, guilds.GuildMemberClass);
             guilds.ReqLeaveGuild();
             AwaitTrue(() => !guilds.IsJoinedGuild);
+
+            // Leaving starts the wait before another guild takes the player.
+            SignIn(p);
+            Assert.False(guilds.IsJoinedGuild);
+            PacketResultCode? joined = null;
+            guilds.OnActionResJoinGuild += code => joined = code;
+            guilds.ReqJoinGuild(guilds.MyGuildInfo);
+            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
+            Assert.False(joined.HasValue);
         }
 
         [Fact]
