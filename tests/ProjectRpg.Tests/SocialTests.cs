@@ -143,6 +143,12 @@ namespace ProjectRpg.Tests
             AwaitTrue(() => chat.ChannelID == 0);
             Assert.False(chat.IsCanChat);
             Assert.True(chat.IsCanGuildChat);
+            var heard = new List<string>();
+            chat.OnActionChatMessage += (type, sender, message, param) => heard.Add(message);
+            chat.ReqChatMessage(ChatType.World, "unheard");
+            chat.ReqChatMessage(ChatType.Guild, "still heard");
+            AwaitChatLine(chat, "still heard");
+            Assert.Equal(new[] { "still heard" }, heard);
             Singleton<ChatRequest>.Instance.Disconnect();
         }
 
