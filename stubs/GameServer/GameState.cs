@@ -38,6 +38,16 @@ namespace GameServer
         public string DungeonKey;
         public int DungeonId;
         public List<long> DungeonDeck = new List<long>();
+        public readonly List<PkQuestInfo> Quests = new List<PkQuestInfo>();
+        /// <summary>When the next free action point comes; MinValue while the points are full.</summary>
+        public DateTime ApChargeAt;
+        public int AttendanceDay;
+        public DateTime AttendanceDate;
+        public DateTime RouletteFreeDate;
+        public int RouletteTickets;
+        public readonly Dictionary<int, int> Purchases = new Dictionary<int, int>();
+        /// <summary>Billing orders started, by order id: the shop entry each is for.</summary>
+        public readonly Dictionary<string, int> BillingOrders = new Dictionary<string, int>();
     }
 
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>

@@ -74,13 +74,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            // OnDisable/OnDestroy handlers may make new objects (a singleton asked for again): those go too.
-            for (int round = 0; round < 8; round++)
-            {
-                var roots = GameObject.s_Live.Where(go => !go.m_Destroyed && (go.m_Transform.m_Parent == null || go.m_Transform.m_Parent.m_Destroyed)).ToArray();
-                if (roots.Length == 0) break;
-                foreach (var go in roots) DestroyNow(go);
-            }
+            // Objects made while others are torn down (an OnDisable reaching for a singleton) go too.
+            for (int pass = 0; pass < 8 && GameObject.s_Live.Any(go => go.m_Transform.m_Parent == null && !go.m_Destroyed); pass++)
+                foreach (var go in GameObject.s_Live.ToArray())
+                    if (go.m_Transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
             GameObject.s_Live.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();

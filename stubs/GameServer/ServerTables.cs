@@ -1,0 +1,138 @@
+// Stand-in for the game's server: the few tables it answers from (quests, daily missions, shop, random boxes, levels, constants), read from the
+// shipped XML with the game's own table classes.
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using Protocol;
+
+namespace GameServer
+{
+    /// <summary>One quest or mission as the server judges it: what it counts, how far, what it gives, what it opens.</summary>
+    public sealed class QuestRule
+    {
+        public QuestType Type;
+        public int Id;
+        public MissionConditionID[] Conditions;
+        public int[] Targets;
+        public ItemType[] RewardTypes;
+        public int[] RewardIds;
+        public int[] RewardNums;
+        public int RequireQuest;
+    }
+
+    public static class ServerTables
+    {
+        static QuestRule[] s_rules;
+        static ShopDatas s_shop;
+        static ShopProductDatas s_products;
+        static SeasonEventRandomBoxDatas s_boxes;
+        static UserLevelDatas s_levels;
+        static FloatConstantDatas s_constants;
+
+        /// <summary>The free action points a level charges up to (0 for a level the tables do not hold).</summary>
+        public static int MaxFreeAp(int level)
+        {
+            if (s_levels == null) s_levels = Read<UserLevelDatas>("UserLevelDatas.xml") ?? new UserLevelDatas();
+            var d = s_levels.ArrayDatas == null ? null : s_levels.ArrayDatas.FirstOrDefault(l => l != null && (int)l.ID == level);
+            return d == null ? 0 : d.MaxFreeAp;
+        }
+
+        /// <summary>A constant of the tables, as the client reads it.</summary>
+        public static float Constant(FloatConstantID id)
+        {
+            if (s_constants == null) s_constants = Read<FloatConstantDatas>("FloatConstantDatas.xml") ?? new FloatConstantDatas();
+            var d = s_constants.ArrayDatas == null ? null : s_constants.ArrayDatas.FirstOrDefault(c => c != null && c.ID == id);
+            return d == null ? 0f : d.Value;
+        }
+
+        /// <summary>How many of its season goods a random box takes, or 0 for a box the tables do not hold.</summary>
+        public static int BoxCost(int boxId)
+        {
+            if (s_boxes == null) s_boxes = Read<SeasonEventRandomBoxDatas>("SeasonEventRandomBoxDatas.xml") ?? new SeasonEventRandomBoxDatas();
+            var d = s_boxes.ArrayDatas == null ? null : s_boxes.ArrayDatas.FirstOrDefault(b => b != null && (int)b.ID == boxId);
+            return d == null ? 0 : d.SeasonEventGoodsValue;
+        }
+
+        public static ShopData FindShop(int shopDataId)
+        {
+            if (s_shop == null) s_shop = Read<ShopDatas>("ShopDatas.xml") ?? new ShopDatas();
+            return s_shop.ArrayDatas == null ? null : s_shop.ArrayDatas.FirstOrDefault(d => d != null && (int)d.ID == shopDataId);
+        }
+
+        /// <summary>What a product gives: (item type, amount) for each of its sets.</summary>
+        public static (ItemType Type, int Num)[] ProductItems(ShopProductID id)
+        {
+            if (s_products == null) s_products = Read<ShopProductDatas>("ShopProductDatas.xml") ?? new ShopProductDatas();
+            var d = s_products.ArrayDatas == null ? null : s_products.ArrayDatas.FirstOrDefault(p => p != null && p.ID == id);
+            if (d == null) return new (ItemType, int)[0];
+            return new[]
+            {
+                (d.ProductSet01itemType, d.ProductSet01itemNum), (d.ProductSet02itemType, d.ProductSet02itemNum), (d.ProductSet03itemType, d.ProductSet03itemNum),
+                (d.ProductSet04itemType, d.ProductSet04itemNum), (d.ProductSet05itemType, d.ProductSet05itemNum), (d.ProductSet06itemType, d.ProductSet06itemNum),
+                (d.ProductSet07itemType, d.ProductSet07itemNum),
+            }.Where(i => i.Item1 != ItemType.None && i.Item2 > 0).ToArray();
+        }
+
+        public static QuestRule[] Rules
+        {
+            get
+            {
+                if (s_rules == null) s_rules = Load();
+                return s_rules;
+            }
+        }
+
+        public static QuestRule Find(QuestType type, int id)
+        {
+            return Rules.FirstOrDefault(r => r.Type == type && r.Id == id);
+        }
+
+        static QuestRule[] Load()
+        {
+            var quests = Read<QuestDatas>("QuestDatas.xml");
+            var daily = Read<DailyMissionDatas>("DailyMissionDatas.xml");
+            var rules = new System.Collections.Generic.List<QuestRule>();
+            if (quests != null && quests.ArrayDatas != null)
+                foreach (var q in quests.ArrayDatas.Where(q => q != null && q.ID != QuestID.None))
+                {
+                    var conditions = new[] { q.ConditionId01, q.ConditionId02, q.ConditionId03 };
+                    var targets = new[] { q.ConditionValue01, q.ConditionValue02, q.ConditionValue03 };
+                    int n = conditions.Count(c => c != MissionConditionID.None);
+                    rules.Add(new QuestRule
+                    {
+                        Type = QuestType.Normal, Id = (int)q.ID, RequireQuest = (int)q.RequireQuest,
+                        Conditions = conditions.Take(n).ToArray(), Targets = targets.Take(n).ToArray(),
+                        RewardTypes = new[] { q.RewardType01, q.RewardType02 }, RewardIds = new[] { q.RewardId01, q.RewardId02 }, RewardNums = new[] { q.RewardNum01, q.RewardNum02 },
+                    });
+                }
+            if (daily != null && daily.ArrayDatas != null)
+                foreach (var d in daily.ArrayDatas.Where(d => d != null && d.ID != DailyMissionID.None))
+                    rules.Add(new QuestRule
+                    {
+                        Type = QuestType.DailyMission, Id = (int)d.ID,
+                        Conditions = new[] { d.ConditionID }, Targets = new[] { d.ConditionValue },
+                        RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardIds = new[] { d.RewardId01, d.RewardId02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
+                    });
+            return rules.ToArray();
+        }
+
+        static T Read<T>(string file) where T : class
+        {
+            string folder = FindTables();
+            if (folder == null || !File.Exists(Path.Combine(folder, file))) return null;
+            using (var stream = File.OpenRead(Path.Combine(folder, file))) return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+        }
+
+        static string FindTables()
+        {
+            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    string candidate = Path.Combine(dir.FullName, "003_ProjectRpg", "data", "tables");
+                    if (Directory.Exists(candidate)) return candidate;
+                }
+            return null;
+        }
+    }
+}
