@@ -106,7 +106,7 @@ namespace GameServer
                 CreateTime = DateTime.UtcNow,
                 Info = new PkPlayerInfo { Lv = 1, Gold = StartGold, Cash = StartCash, Ap = StartAp, ArenaTicket = 5 },
             };
-            var deck = new PkDeckInfo { Type = 0 };
+            var deck = new PkDeckInfo { Type = (int)DeckType.Scenario };
             foreach (ChrID characterId in StartCharacters)
             {
                 var character = new PkCharacterInfo { CharacterId = (int)characterId, Rank = 1, Lv = 1, Uid = NextUid() };

@@ -167,7 +167,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(GameState.StartGold + 130, info.PlayerInfo.Gold);
             Assert.Equal(left.RewardPlayerExp, info.PlayerInfo.Exp);
             Assert.Equal(101, info.LastClearDungeon);
-            Assert.Equal(2, info.DeckList.Count);
+            Assert.Equal(uid, info.DeckList.Find(d => d.Type == deck.Type).Slot1);
             Assert.Equal(left.RewardCharacterExp, info.CharacterList.Find(c => c.Uid == uid).Exp);
         }
 
