@@ -63,6 +63,9 @@ namespace GameServer
         readonly Dictionary<long, Account> m_byUid = new Dictionary<long, Account>();
         long m_nextUid = 1000;
 
+        public readonly SocialState Social = new SocialState();
+        public IEnumerable<Account> Accounts { get { return m_byUid.Values; } }
+
         public long NextUid() { return ++m_nextUid; }
 
         public Account CreateAccount(string id, string key)
@@ -85,8 +88,6 @@ namespace GameServer
             return m_byUid.TryGetValue(uid, out account) ? account : null;
         }
 
-        public IEnumerable<Account> Accounts { get { return m_byUid.Values; } }
-
         public bool IsNicknameTaken(string nickname)
         {
             foreach (var account in m_byUid.Values)
@@ -107,7 +108,7 @@ namespace GameServer
                 CreateTime = DateTime.UtcNow,
                 Info = new PkPlayerInfo { Lv = 1, Gold = StartGold, Cash = StartCash, Ap = StartAp, ArenaTicket = 5 },
             };
-            var deck = new PkDeckInfo { Type = 0 };
+            var deck = new PkDeckInfo { Type = (int)DeckType.Scenario };
             foreach (ChrID characterId in StartCharacters)
             {
                 var character = new PkCharacterInfo { CharacterId = (int)characterId, Rank = 1, Lv = 1, Uid = NextUid() };
