@@ -396,41 +396,66 @@ namespace GameServer
         const int GoldPerVictim = 100;
         const int SlotCash = 10;
 
+        /// <summary>Each material costs the table's learn cost and gives its learn exp; levels rise as the table needs, up to the rank's max level.</summary>
         static PkResCharacterLevelUp LevelUpCharacter(Call c, PkReqCharacterLevelUp req)
         {
             var p = c.Player;
-            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
+            PkCharacterInfo character;
+            p.Characters.TryGetValue(req.CharacterUid, out character);
+            int gold = character == null ? 0 : Victims(p, req.VictimUidList).Sum(v => GameTables.LevelUpCost(character.Rank, v.Rank));
+            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, gold);
             if (code != PacketResultCode.Success) return new PkResCharacterLevelUp { Result = code, Gold = p.Info.Gold };
-            var character = p.Characters[req.CharacterUid];
-            Consume(p, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
-            AddExp(character, 50 * req.VictimUidList.Count);
+            int exp = Victims(p, req.VictimUidList).Sum(v => GameTables.LearnExp(v.Lv, v.Rank));
+            Consume(p, req.VictimUidList, gold);
+            int maxLevel = GameTables.MaxLevel(character.Rank);
+            character.Exp += exp;
+            while (character.Lv < maxLevel && character.Exp >= GameTables.NeedExp(character.Lv, character.Rank))
+            {
+                character.Exp -= GameTables.NeedExp(character.Lv, character.Rank);
+                character.Lv++;
+            }
+            if (character.Lv >= maxLevel) character.Exp = 0;
             var res = new PkResCharacterLevelUp { CharacterUpdateInfo = UpdateInfo(character), Gold = p.Info.Gold };
             res.VictimUidList.AddRange(req.VictimUidList);
             return res;
         }
 
+        /// <summary>Each material costs the table's strengthen cost and adds 1 (2 or 3 when of the target's rank 2 or higher), up to the rank.</summary>
         static PkResCharacterStrengthen StrengthenCharacter(Call c, PkReqCharacterStrengthen req)
         {
             var p = c.Player;
-            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
+            PkCharacterInfo character;
+            p.Characters.TryGetValue(req.CharacterUid, out character);
+            int gold = character == null ? 0 : Victims(p, req.VictimUidList).Sum(v => GameTables.StrengthenCost(character.Rank, v.Rank));
+            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, gold);
+            if (code == PacketResultCode.Success && character.StrengthenLv >= character.Rank) code = PacketResultCode.AlreadyAction;
             if (code != PacketResultCode.Success) return new PkResCharacterStrengthen { Result = code, Gold = p.Info.Gold };
-            var character = p.Characters[req.CharacterUid];
-            Consume(p, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
-            character.StrengthenLv += req.VictimUidList.Count;
+            int value = Victims(p, req.VictimUidList).Sum(v => v.Rank < character.Rank || character.Rank == 1 ? 1 : Math.Min(character.Rank, 3));
+            Consume(p, req.VictimUidList, gold);
+            character.StrengthenLv = Math.Min(character.StrengthenLv + value, character.Rank);
             var res = new PkResCharacterStrengthen { Gold = p.Info.Gold, CharacterUid = character.Uid, StrengthenLv = character.StrengthenLv };
             res.VictimUidList.AddRange(req.VictimUidList);
             return res;
         }
 
+        /// <summary>A max-level, fully strengthened character and one material of its rank, for the table's evolution cost: the next rank from level 1.</summary>
         static PkResCharacterEvolution EvolutionCharacter(Call c, PkReqCharacterEvolution req)
         {
             var p = c.Player;
             var victims = new List<long> { req.VictimUid };
-            var code = CheckVictims(p, req.CharacterUid, victims, 10 * GoldPerVictim);
+            PkCharacterInfo character;
+            p.Characters.TryGetValue(req.CharacterUid, out character);
+            int gold = character == null ? 0 : Victims(p, victims).Sum(v => GameTables.EvolutionCost(character.Rank, v.Rank));
+            var code = CheckVictims(p, req.CharacterUid, victims, gold);
+            if (code == PacketResultCode.Success && (character.Rank >= 6 || character.Lv < GameTables.MaxLevel(character.Rank)
+                || character.StrengthenLv < character.Rank || p.Characters[req.VictimUid].Rank != character.Rank))
+                code = PacketResultCode.AlreadyAction;
             if (code != PacketResultCode.Success) return new PkResCharacterEvolution { Result = code, Gold = p.Info.Gold };
-            var character = p.Characters[req.CharacterUid];
-            Consume(p, victims, 10 * GoldPerVictim);
+            Consume(p, victims, gold);
             character.Rank++;
+            character.Lv = 1;
+            character.Exp = 0;
+            character.StrengthenLv = 0;
             return new PkResCharacterEvolution { Gold = p.Info.Gold, CharacterUid = character.Uid, Rank = character.Rank, VictimUid = req.VictimUid };
         }
 
@@ -499,7 +524,7 @@ namespace GameServer
             var p = c.Player;
             var code = CheckVictims(p, 0, new List<long> { req.CharacterUid }, 0);
             if (code != PacketResultCode.Success) return new PkResSellCharacter { Result = code, Gold = p.Info.Gold };
-            Consume(p, new List<long> { req.CharacterUid }, -GoldPerVictim);
+            Consume(p, new List<long> { req.CharacterUid }, -GameTables.SellingPrice(p.Characters[req.CharacterUid].Rank));
             return new PkResSellCharacter { Gold = p.Info.Gold, CharacterUid = req.CharacterUid };
         }
 
@@ -561,6 +586,12 @@ namespace GameServer
             info.Gold -= gold;
             info.Cash -= cash;
             return true;
+        }
+
+        /// <summary>The player's characters among these uids (unknown ones are left out).</summary>
+        static IEnumerable<PkCharacterInfo> Victims(Player p, List<long> uids)
+        {
+            return uids.Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid]);
         }
 
         /// <summary>Victims must be the player's, unlocked, not the target and not in a deck; the gold must be there.</summary>

@@ -19,6 +19,7 @@ namespace GameServer
     public sealed class GameHttpServer
     {
         readonly GameState m_state;
+        public GameState State { get { return m_state; } }
         readonly Func<int> m_chatPort;
         HttpListener m_listener;
 

@@ -8,6 +8,8 @@ namespace GameServer
 
         public static int HttpPort { get { return s_http == null ? 0 : s_http.Port; } }
         public static int ChatPort { get { return s_chat == null ? 0 : s_chat.Port; } }
+        /// <summary>The state the running server keeps (lock it to read or change it).</summary>
+        public static GameState State { get { return s_http == null ? null : s_http.State; } }
 
         /// <summary>Listens on 127.0.0.1; a port of 0 takes a free one (read it back from HttpPort/ChatPort). State starts empty.</summary>
         public static void Start(int httpPort, int chatPort)

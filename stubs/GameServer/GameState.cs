@@ -93,7 +93,7 @@ namespace GameServer
             var deck = new PkDeckInfo { Type = 0 };
             for (int characterId = 1; characterId <= 3; characterId++)
             {
-                var character = new PkCharacterInfo { CharacterId = characterId, Rank = 1, Lv = 1, Uid = NextUid() };
+                var character = new PkCharacterInfo { CharacterId = (int)(characterId == 2 ? ChrID.HeroMage : ChrID.HeroKnight), Rank = 1, Lv = 1, Uid = NextUid() };
                 character.SkillLvList.AddRange(new[] { 1, 1 });
                 player.Characters.Add(character.Uid, character);
             }

@@ -17,7 +17,7 @@ namespace ProjectRpg.Tests
             EngineLoop.Reset();
         }
 
-        static GameData InitializedGameData()
+        internal static GameData InitializedGameData()
         {
             GameData gameData = Singleton<GameData>.Instance;
             Assert.NotNull(gameData);

@@ -1,0 +1,91 @@
+// Stand-in for the game's server: the shipped tables it prices growth, sales and summons by, read once from the
+// project's XML table files with the game's own table classes.
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using UnityEngine;
+
+namespace GameServer
+{
+    public static class GameTables
+    {
+        static readonly Lazy<CharacterCostDatas> s_costs = new Lazy<CharacterCostDatas>(Read<CharacterCostDatas>);
+        static readonly Lazy<CharacterLevelDatas> s_levels = new Lazy<CharacterLevelDatas>(Read<CharacterLevelDatas>);
+        static readonly Lazy<CharacterRankDatas> s_ranks = new Lazy<CharacterRankDatas>(Read<CharacterRankDatas>);
+        static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(Read<CharacterDatas>);
+
+        static T Read<T>() where T : class
+        {
+            string file = Resources.DataRoot == null ? null : Path.Combine(Resources.DataRoot, typeof(T).Name + ".xml");
+            if (file == null || !File.Exists(file)) return null;
+            using (var stream = File.OpenRead(file)) return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+        }
+
+        static CharacterCostData Cost(int targetRank, int victimRank)
+        {
+            var costs = s_costs.Value;
+            return costs == null || costs.ArrayDatas == null ? null : costs.ArrayDatas.FirstOrDefault(d => d.TakeChrRank == targetRank && d.GiveChrRank == victimRank);
+        }
+
+        public static int LevelUpCost(int targetRank, int victimRank) { var c = Cost(targetRank, victimRank); return c == null ? 0 : c.LearnCost; }
+        public static int StrengthenCost(int targetRank, int victimRank) { var c = Cost(targetRank, victimRank); return c == null ? 0 : c.ChrEnchantCost; }
+        public static int EvolutionCost(int targetRank, int victimRank) { var c = Cost(targetRank, victimRank); return c == null ? 0 : c.EvolutionCost; }
+
+        static CharacterLevelData Level(int level)
+        {
+            var levels = s_levels.Value;
+            return levels == null || levels.ArrayDatas == null ? null : levels.ArrayDatas.FirstOrDefault(d => (int)d.ID == level);
+        }
+
+        static CharacterRankData Rank(int rank)
+        {
+            var ranks = s_ranks.Value;
+            return ranks == null || ranks.ArrayDatas == null ? null : ranks.ArrayDatas.FirstOrDefault(d => (int)d.ID == rank);
+        }
+
+        /// <summary>Exp to go from this level to the next at this rank; 0 past the table.</summary>
+        public static int NeedExp(int level, int rank)
+        {
+            var d = Level(level);
+            if (d == null) return 0;
+            switch (rank)
+            {
+                case 1: return d.NeedExpRank01;
+                case 2: return d.NeedExpRank02;
+                case 3: return d.NeedExpRank03;
+                case 4: return d.NeedExpRank04;
+                case 5: return d.NeedExpRank05;
+                case 6: return d.NeedExpRank06;
+                default: return 0;
+            }
+        }
+
+        /// <summary>Exp a material of this level and rank gives.</summary>
+        public static int LearnExp(int level, int rank)
+        {
+            var d = Level(level);
+            if (d == null) return 0;
+            switch (rank)
+            {
+                case 1: return d.LearnExpRank01;
+                case 2: return d.LearnExpRank02;
+                case 3: return d.LearnExpRank03;
+                case 4: return d.LearnExpRank04;
+                case 5: return d.LearnExpRank05;
+                case 6: return d.LearnExpRank06;
+                default: return 0;
+            }
+        }
+
+        public static int MaxLevel(int rank) { var d = Rank(rank); return d == null ? 1 : d.MaxLevel; }
+
+        public static int SellingPrice(int rank) { var d = Rank(rank); return d == null ? 0 : d.SellingPrice; }
+
+        public static CharacterData Character(int characterId)
+        {
+            var characters = s_characters.Value;
+            return characters == null || characters.ArrayDatas == null ? null : characters.ArrayDatas.FirstOrDefault(d => (int)d.ID == characterId);
+        }
+    }
+}
