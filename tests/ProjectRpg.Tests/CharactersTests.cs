@@ -117,5 +117,116 @@ namespace ProjectRpg.Tests
             Assert.Null(Characters.GetCharacterInfo(a));
             Assert.Null(Characters.GetCharacterInfo(b));
         }
+
+        [Fact]
+        public void StrengthenSpendsGoldAndRaisesTheStrengthenLevel()
+        {
+            long victim = Spare(ChrID.HeroMage);
+            long target = Load().RepresentativeCharacterUid;
+            var strengthen = Characters.StrengthenController;
+            PacketResultCode? result = null;
+            strengthen.OnActionResultStrengthen += (code, uid, level, victims, skills) => result = code;
+            int slot;
+            Assert.Equal(GameResultCode.Success, strengthen.TrySetTargetSlot(Characters.GetCharacterInfo(target)));
+            Assert.Equal(CharacterGrowthType.Strengthen, strengthen.StrengthenType);
+            Assert.Equal(GameResultCode.Success, strengthen.TrySetVictimSlot(victim, out slot));
+            int cost = strengthen.GetCost(), expected = strengthen.CalculateStrengthenResult(), gold = Player.Gold;
+
+            Assert.True(strengthen.ReqStrengthen());
+            Until(() => result != null);
+
+            Assert.Equal(PacketResultCode.Success, result);
+            Assert.Equal(gold - cost, Player.Gold);
+            Assert.Equal(1, expected);
+            Assert.Equal(expected, Characters.GetCharacterInfo(target).StrengthenLevel);
+            Assert.Null(Characters.GetCharacterInfo(victim));
+        }
+
+        [Fact]
+        public void EvolutionOfAMaxedCharacterRaisesItsRankFromLevelOne()
+        {
+            long victim = Spare(ChrID.HeroMage);
+            Seed(p => { var c = p.Characters[p.RepresentativeCharacterUid]; c.Lv = 10; c.StrengthenLv = 1; });
+            long target = Load().RepresentativeCharacterUid;
+            var strengthen = Characters.StrengthenController;
+            PacketResultCode? result = null;
+            strengthen.OnActionResultEvolution += (code, uid, rank, victimUid, skills) => result = code;
+            int slot;
+            Assert.Equal(GameResultCode.Success, strengthen.TrySetTargetSlot(Characters.GetCharacterInfo(target)));
+            Assert.Equal(CharacterGrowthType.Evolution, strengthen.StrengthenType);
+            Assert.Equal(GameResultCode.Success, strengthen.TrySetVictimSlot(victim, out slot));
+            int cost = strengthen.GetCost(), gold = Player.Gold;
+
+            Assert.True(strengthen.ReqEvolution());
+            Until(() => result != null);
+
+            Assert.Equal(PacketResultCode.Success, result);
+            Assert.Equal(gold - cost, Player.Gold);
+            var character = Characters.GetCharacterInfo(target);
+            Assert.Equal(2, character.Rank);
+            Assert.Equal(1, character.Level);
+            Assert.Equal(0, character.StrengthenLevel);
+            Assert.Null(Characters.GetCharacterInfo(victim));
+        }
+
+        [Fact]
+        public void ALockedCharacterIsNotSoldUntilUnlocked()
+        {
+            long uid = Spare(ChrID.HeroMage);
+            Load();
+            var request = Singleton<GameRequest>.Instance;
+            bool? locked = null;
+            PacketResultCode? sold = null;
+            Characters.OnActionLockCharacter += (u, isLock) => locked = isLock;
+            Characters.OnActionSellCharacter += (code, u) => sold = code;
+
+            // The character screen's lock button.
+            request.LockCharacter(new PkReqLockCharacter { CharacterUid = uid, IsLock = true });
+            Until(() => locked != null);
+            Assert.True(Characters.GetCharacterInfo(uid).IsLock);
+            Assert.False(Characters.CanSell(Characters.GetCharacterInfo(uid)));
+
+            // Sent anyway, the server refuses it and the game keeps the character and its gold.
+            int gold = Player.Gold;
+            Assert.True(Characters.ReqSellCharacter(uid));
+            Until(() => sold != null);
+            Assert.NotEqual(PacketResultCode.Success, sold);
+            Assert.NotNull(Characters.GetCharacterInfo(uid));
+            Assert.Equal(gold, Player.Gold);
+
+            locked = null;
+            sold = null;
+            request.LockCharacter(new PkReqLockCharacter { CharacterUid = uid, IsLock = false });
+            Until(() => locked != null);
+            Assert.True(Characters.CanSell(Characters.GetCharacterInfo(uid)));
+            Assert.True(Characters.ReqSellCharacter(uid));
+            Until(() => sold != null);
+            Assert.Equal(PacketResultCode.Success, sold);
+            Assert.Null(Characters.GetCharacterInfo(uid));
+            Assert.Equal(gold + Singleton<GameData>.Instance.GetCharacterRankData(CharacterRankID.CharacterRank_01).SellingPrice, Player.Gold);
+        }
+
+        [Fact]
+        public void RepresentativeAndGuildRepresentativeFollowTheServer()
+        {
+            long uid = Spare(ChrID.HeroMage);
+            long first = Load().RepresentativeCharacterUid;
+            var request = Singleton<GameRequest>.Instance;
+            long[] changed = null, guildChanged = null;
+            Characters.OnActionChangeRepresentativeCharacter += (prev, now) => changed = new[] { prev, now };
+            Characters.OnActionChangeGuildRepresentativeCharacter += (prev, now) => guildChanged = new[] { prev, now };
+
+            // The character screen's buttons, one request at a time as they wait for the last.
+            request.SetRepresentativeCharacter(new PkReqSetRepresentativeCharacter { CharacterUid = uid });
+            Until(() => changed != null);
+            request.SetGuildRepresentativeCharacter(new PkReqSetGuildRepresentativeCharacter { CharacterUid = first });
+            Until(() => guildChanged != null);
+
+            Assert.Equal(new[] { first, uid }, changed);
+            Assert.True(Characters.IsRepresentativeCharacter(uid));
+            Assert.Equal(new[] { 0L, first }, guildChanged);
+            Assert.True(Characters.IsGuildRepresentativeCharacter(first));
+            Assert.False(Characters.CanSell(Characters.GetCharacterInfo(uid)));
+        }
     }
 }
