@@ -299,20 +299,27 @@ namespace GameServer
             return new PkResChangeNickname { Nickname = req.Nickname, Cash = c.Player.Info.Cash };
         }
 
+        /// <summary>The box grows to the slot table's next size for the current row's price, in cash (MoneyType 3) or gold.</summary>
         static PkResUnlockCharacterSlot UnlockCharacterSlot(Call c, PkReqUnlockCharacterSlot req)
         {
             var info = c.Player.Info;
-            if (!Pay(info, 0, SlotCash)) return new PkResUnlockCharacterSlot { Result = PacketResultCode.NotEnoughCash, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterSlotNum };
-            c.Player.CharacterSlotNum += 5;
-            return new PkResUnlockCharacterSlot { Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterSlotNum };
+            int gold, cash, next;
+            var code = !GameTables.NextCharacterSlot(c.Player.CharacterSlotNum, out gold, out cash, out next) ? PacketResultCode.AlreadyAction
+                : Pay(info, req.MoneyType == 3 ? 0 : gold, req.MoneyType == 3 ? cash : 0) ? PacketResultCode.Success
+                : req.MoneyType == 3 ? PacketResultCode.NotEnoughCash : PacketResultCode.NotEnoughGold;
+            if (code == PacketResultCode.Success) c.Player.CharacterSlotNum = next;
+            return new PkResUnlockCharacterSlot { Result = code, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterSlotNum };
         }
 
         static PkResUnlockCharacterStorageSlot UnlockCharacterStorageSlot(Call c, PkReqUnlockCharacterStorageSlot req)
         {
             var info = c.Player.Info;
-            if (!Pay(info, 0, SlotCash)) return new PkResUnlockCharacterStorageSlot { Result = PacketResultCode.NotEnoughCash, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterStorageSlotNum };
-            c.Player.CharacterStorageSlotNum += 5;
-            return new PkResUnlockCharacterStorageSlot { Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterStorageSlotNum };
+            int gold, cash, next;
+            var code = !GameTables.NextStorageSlot(c.Player.CharacterStorageSlotNum, out gold, out cash, out next) ? PacketResultCode.AlreadyAction
+                : Pay(info, req.MoneyType == 3 ? 0 : gold, req.MoneyType == 3 ? cash : 0) ? PacketResultCode.Success
+                : req.MoneyType == 3 ? PacketResultCode.NotEnoughCash : PacketResultCode.NotEnoughGold;
+            if (code == PacketResultCode.Success) c.Player.CharacterStorageSlotNum = next;
+            return new PkResUnlockCharacterStorageSlot { Result = code, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterStorageSlotNum };
         }
 
         static PkResSyncCharge SyncCharge(Call c)
@@ -394,7 +401,6 @@ namespace GameServer
 
         #region character
         const int GoldPerVictim = 100;
-        const int SlotCash = 10;
 
         /// <summary>Each material costs the table's learn cost and gives its learn exp; levels rise as the table needs, up to the rank's max level.</summary>
         static PkResCharacterLevelUp LevelUpCharacter(Call c, PkReqCharacterLevelUp req)
@@ -535,6 +541,16 @@ namespace GameServer
                 return new PkResUpdateCharacterStorage { Result = PacketResultCode.SHORT_OF_STORAGE };
             p.StorageCharacters.RemoveAll(uid => req.RemoveList.Contains(uid));
             p.StorageCharacters.AddRange(req.AddList.Where(uid => !p.StorageCharacters.Contains(uid)));
+            // A stored character leaves the decks, as the client takes it out of its battle decks.
+            foreach (var deck in p.Decks.Values)
+            {
+                if (req.AddList.Contains(deck.Slot1)) deck.Slot1 = 0;
+                if (req.AddList.Contains(deck.Slot2)) deck.Slot2 = 0;
+                if (req.AddList.Contains(deck.Slot3)) deck.Slot3 = 0;
+                if (req.AddList.Contains(deck.Slot4)) deck.Slot4 = 0;
+                if (req.AddList.Contains(deck.Slot5)) deck.Slot5 = 0;
+                if (req.AddList.Contains(deck.Slot6)) deck.Slot6 = 0;
+            }
             var res = new PkResUpdateCharacterStorage();
             res.RemoveList.AddRange(req.RemoveList);
             res.AddList.AddRange(req.AddList);

@@ -28,7 +28,7 @@ namespace GameServer
         public readonly Dictionary<int, PkDeckInfo> Decks = new Dictionary<int, PkDeckInfo>();
         public readonly List<long> StorageCharacters = new List<long>();
         public readonly List<int> EndContentTutorials = new List<int>();
-        public int CharacterSlotNum = 50;
+        public int CharacterSlotNum = 20;
         public int CharacterStorageSlotNum = 10;
         public long RepresentativeCharacterUid;
         public long GuildRepresentativeCharacterUid;

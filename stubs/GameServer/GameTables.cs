@@ -13,6 +13,8 @@ namespace GameServer
         static readonly Lazy<CharacterCostDatas> s_costs = new Lazy<CharacterCostDatas>(Read<CharacterCostDatas>);
         static readonly Lazy<CharacterLevelDatas> s_levels = new Lazy<CharacterLevelDatas>(Read<CharacterLevelDatas>);
         static readonly Lazy<CharacterRankDatas> s_ranks = new Lazy<CharacterRankDatas>(Read<CharacterRankDatas>);
+        static readonly Lazy<CharacterSlotDatas> s_slots = new Lazy<CharacterSlotDatas>(Read<CharacterSlotDatas>);
+        static readonly Lazy<CharacterStorageSlotDatas> s_storageSlots = new Lazy<CharacterStorageSlotDatas>(Read<CharacterStorageSlotDatas>);
         static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(Read<CharacterDatas>);
 
         static T Read<T>() where T : class
@@ -86,6 +88,30 @@ namespace GameServer
         {
             var characters = s_characters.Value;
             return characters == null || characters.ArrayDatas == null ? null : characters.ArrayDatas.FirstOrDefault(d => (int)d.ID == characterId);
+        }
+
+        /// <summary>The price (gold, cash) of going from this box size to the next one, and that size; false at the table's end.</summary>
+        public static bool NextCharacterSlot(int slotNum, out int gold, out int cash, out int nextSlotNum)
+        {
+            var rows = s_slots.Value == null || s_slots.Value.ArrayDatas == null ? new CharacterSlotData[0] : s_slots.Value.ArrayDatas.OrderBy(d => d.SlotNum).ToArray();
+            var current = rows.FirstOrDefault(d => d.SlotNum == slotNum);
+            var next = rows.FirstOrDefault(d => d.SlotNum > slotNum);
+            gold = current == null ? 0 : current.ExtendGoldCost;
+            cash = current == null ? 0 : current.ExtendCashCost;
+            nextSlotNum = next == null ? slotNum : next.SlotNum;
+            return current != null && next != null;
+        }
+
+        /// <summary>The same for the storage.</summary>
+        public static bool NextStorageSlot(int slotNum, out int gold, out int cash, out int nextSlotNum)
+        {
+            var rows = s_storageSlots.Value == null || s_storageSlots.Value.ArrayDatas == null ? new CharacterStorageSlotData[0] : s_storageSlots.Value.ArrayDatas.OrderBy(d => d.SlotNum).ToArray();
+            var current = rows.FirstOrDefault(d => d.SlotNum == slotNum);
+            var next = rows.FirstOrDefault(d => d.SlotNum > slotNum);
+            gold = current == null ? 0 : current.ExtendGoldCost;
+            cash = current == null ? 0 : current.ExtendCashCost;
+            nextSlotNum = next == null ? slotNum : next.SlotNum;
+            return current != null && next != null;
         }
     }
 }

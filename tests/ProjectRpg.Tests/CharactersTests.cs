@@ -19,6 +19,8 @@ namespace ProjectRpg.Tests
         {
             EngineLoop.Reset();
             TableDataTests.InitializedGameData();
+            // The screens' manager, made as the start scene makes it.
+            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
             var request = Singleton<GameRequest>.Instance;
             string id = "chars" + (++s_accounts);
             PkResCreateAccount created = null;
@@ -227,6 +229,60 @@ namespace ProjectRpg.Tests
             Assert.Equal(new[] { 0L, first }, guildChanged);
             Assert.True(Characters.IsGuildRepresentativeCharacter(first));
             Assert.False(Characters.CanSell(Characters.GetCharacterInfo(uid)));
+        }
+
+        [Fact]
+        public void UnlockingSlotsBuysTheNextBoxAndStorageSize()
+        {
+            Seed(p => p.CharacterSlotNum = 30);
+            Load();
+            int? box = null, storage = null;
+            Characters.OnActionResultUnlockCharacterSlot += (code, slots) => { Assert.Equal(PacketResultCode.Success, code); box = slots; };
+            Characters.OnActionResultUnlockCharacterStorageSlot += (code, slots) => { Assert.Equal(PacketResultCode.Success, code); storage = slots; };
+            var boxRow = Singleton<GameData>.Instance.GetCharacterSlotDataBySlotNum(30);
+            int cash = Player.Cash, gold = Player.Gold;
+
+            // The slot extend popup's cash button (MoneyType 3) for the box, its gold button (1) for the storage.
+            Singleton<GameRequest>.Instance.UnlockCharacterSlot(new PkReqUnlockCharacterSlot { MoneyType = 3 });
+            Until(() => box != null);
+            Assert.Equal(40, box);
+            Assert.Equal(40, Characters.UnlockInventorySlotCount);
+            Assert.Equal(cash - boxRow.ExtendCashCost, Player.Cash);
+
+            Singleton<GameRequest>.Instance.UnlockCharacterStorageSlot(new PkReqUnlockCharacterStorageSlot { MoneyType = 1 });
+            Until(() => storage != null);
+            Assert.Equal(20, Characters.CharacterStorage.UnlockSlotCount);
+            Assert.Equal(gold - Singleton<GameData>.Instance.GetCharacterStorageSlotDataBySlotNum(10).ExtendGoldCost, Player.Gold);
+        }
+
+        [Fact]
+        public void ACharacterMovesToTheStorageAndBack()
+        {
+            var info = Load();
+            long uid = info.DeckList[0].Slot2;
+            var storage = Characters.CharacterStorage;
+            PkResUpdateCharacterStorage moved = null;
+            Characters.OnActionUpdateStorage += r => moved = r;
+
+            storage.AddMoveToList(uid, CharacterStorage.MoveToListType.Storage);
+            storage.ReqMoveTo(CharacterStorage.MoveToListType.Storage);
+            Until(() => moved != null);
+            Assert.Equal(PacketResultCode.Success, moved.Result);
+            Assert.False(Characters.ContainInventory(uid));
+            Assert.Contains(Characters.GetStorageCharacterInfos(), c => c.UID == uid);
+            Assert.False(Characters.IsExistInBattleDeck(uid));
+
+            moved = null;
+            storage.AddMoveToList(uid, CharacterStorage.MoveToListType.Inventory);
+            storage.ReqMoveTo(CharacterStorage.MoveToListType.Inventory);
+            Until(() => moved != null);
+            Assert.True(Characters.ContainInventory(uid));
+            Assert.Empty(Characters.GetStorageCharacterInfos());
+
+            // The server keeps the move: a new login finds the character out of the deck.
+            info = Load();
+            Assert.Empty(info.StorageCharacterList);
+            Assert.Equal(0L, info.DeckList[0].Slot2);
         }
     }
 }
