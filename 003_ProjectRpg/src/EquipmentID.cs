@@ -1,4 +1,6 @@
 public enum EquipmentID
 {
     None = 0,
+    WoodenSword = 1,
+    LeatherArmor = 2,
 }

@@ -510,9 +510,16 @@ namespace GameServer
             if (!p.Characters.TryGetValue(req.CharacterUid, out character) || !p.Equipments.TryGetValue(req.ItemUid, out item))
                 return new PkResEquipItem { Result = PacketResultCode.NoData };
             foreach (var other in p.Characters.Values) other.EquipItemList.RemoveAll(e => e.Uid == item.Uid);
+            // The item worn in the same slot gives way and is gone, as the client drops it.
+            var old = character.EquipItemList.FirstOrDefault(e => GameTables.EquipSlot(e.EquipItemId) == GameTables.EquipSlot(item.EquipItemId));
+            if (old != null)
+            {
+                character.EquipItemList.Remove(old);
+                p.Equipments.Remove(old.Uid);
+            }
             item.IsEquipped = true;
             character.EquipItemList.Add(item);
-            return new PkResEquipItem { CharacterUid = character.Uid, ItemUid = item.Uid };
+            return new PkResEquipItem { CharacterUid = character.Uid, ItemUid = item.Uid, OldItemUid = old == null ? 0 : old.Uid };
         }
 
         static PkResUnequipItem UnequipItem(Call c, PkReqUnequipItem req)
@@ -567,23 +574,30 @@ namespace GameServer
         #endregion
 
         #region item
+        /// <summary>One enchant step for the enchant table's price of the item's rank; none past the table.</summary>
         static PkResEnchantEquipment EnchantEquipment(Call c, PkReqEnchantEquipment req)
         {
             var p = c.Player;
             PkEquipItemInfo item;
             if (!p.Equipments.TryGetValue(req.ItemUid, out item)) return new PkResEnchantEquipment { Result = PacketResultCode.NoData, Gold = p.Info.Gold };
-            if (!Pay(p.Info, 2 * GoldPerVictim, 0)) return new PkResEnchantEquipment { Result = PacketResultCode.NotEnoughGold, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
-            item.EnchantNum++;
-            return new PkResEnchantEquipment { ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
+            int cost = GameTables.EnchantCost(item.EnchantNum + 1, item.Rank);
+            var code = cost < 0 ? PacketResultCode.MaxEquipItemEnchant : !Pay(p.Info, cost, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
+            if (code == PacketResultCode.Success) item.EnchantNum++;
+            return new PkResEnchantEquipment { Result = code, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
         }
 
+        /// <summary>Unworn items only; each pays what the equipment, strip cost tables make of its rank and rarity.</summary>
         static PkResSellEquipment SellEquipment(Call c, PkReqSellEquipment req)
         {
             var p = c.Player;
-            if (req.EquipmentUidList.Any(uid => !p.Equipments.ContainsKey(uid) || p.Equipments[uid].IsEquipped))
+            if (req.EquipmentUidList.Count == 0 || req.EquipmentUidList.Any(uid => !p.Equipments.ContainsKey(uid) || p.Equipments[uid].IsEquipped))
                 return new PkResSellEquipment { Result = PacketResultCode.NoData, Gold = p.Info.Gold };
-            foreach (var uid in req.EquipmentUidList) p.Equipments.Remove(uid);
-            p.Info.Gold += 50 * req.EquipmentUidList.Count;
+            foreach (var uid in req.EquipmentUidList)
+            {
+                var item = p.Equipments[uid];
+                p.Info.Gold += GameTables.EquipmentPrice(item.EquipItemId, item.Rank, item.Rarity);
+                p.Equipments.Remove(uid);
+            }
             var res = new PkResSellEquipment { Gold = p.Info.Gold };
             res.EquipmentUidList.AddRange(req.EquipmentUidList);
             return res;

@@ -15,6 +15,9 @@ namespace GameServer
         static readonly Lazy<CharacterRankDatas> s_ranks = new Lazy<CharacterRankDatas>(Read<CharacterRankDatas>);
         static readonly Lazy<CharacterSlotDatas> s_slots = new Lazy<CharacterSlotDatas>(Read<CharacterSlotDatas>);
         static readonly Lazy<CharacterStorageSlotDatas> s_storageSlots = new Lazy<CharacterStorageSlotDatas>(Read<CharacterStorageSlotDatas>);
+        static readonly Lazy<EquipmentDatas> s_equipments = new Lazy<EquipmentDatas>(Read<EquipmentDatas>);
+        static readonly Lazy<EnchantDatas> s_enchants = new Lazy<EnchantDatas>(Read<EnchantDatas>);
+        static readonly Lazy<StripCostDatas> s_stripCosts = new Lazy<StripCostDatas>(Read<StripCostDatas>);
         static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(Read<CharacterDatas>);
 
         static T Read<T>() where T : class
@@ -112,6 +115,44 @@ namespace GameServer
             cash = current == null ? 0 : current.ExtendCashCost;
             nextSlotNum = next == null ? slotNum : next.SlotNum;
             return current != null && next != null;
+        }
+
+        /// <summary>The price of the enchant step to this level for an item of this rank; -1 past the table.</summary>
+        public static int EnchantCost(int toLevel, int itemRank)
+        {
+            var enchants = s_enchants.Value;
+            var d = enchants == null || enchants.ArrayDatas == null ? null : enchants.ArrayDatas.FirstOrDefault(e => (int)e.ID == toLevel);
+            if (d == null) return -1;
+            switch (itemRank)
+            {
+                case 1: return d.Rank1Cost;
+                case 2: return d.Rank2Cost;
+                case 3: return d.Rank3Cost;
+                case 4: return d.Rank4Cost;
+                case 5: return d.Rank5Cost;
+                case 6: return d.Rank6Cost;
+                default: return -1;
+            }
+        }
+
+        /// <summary>What an item sells for: its table price, 1200 a rank above 1 and its rank's strip cost by rarity (of 20).</summary>
+        public static int EquipmentPrice(int equipmentId, int rank, int rarity)
+        {
+            var equipments = s_equipments.Value;
+            var data = equipments == null || equipments.ArrayDatas == null ? null : equipments.ArrayDatas.FirstOrDefault(e => (int)e.ID == equipmentId);
+            if (data == null || rank < 1 || rank > 6 || rarity < 1 || rarity > 5) return 0;
+            if (data.IsUnique) return data.Price;
+            var strips = s_stripCosts.Value;
+            var strip = strips == null || strips.ArrayDatas == null ? null : strips.ArrayDatas.FirstOrDefault(d => (int)d.ID == rank);
+            return strip == null ? 0 : data.Price + (rank - 1) * 1200 + (int)(strip.Cost * (rarity / 20f));
+        }
+
+        /// <summary>The slot an item of this table id goes in (0 when unknown).</summary>
+        public static int EquipSlot(int equipmentId)
+        {
+            var equipments = s_equipments.Value;
+            var data = equipments == null || equipments.ArrayDatas == null ? null : equipments.ArrayDatas.FirstOrDefault(e => (int)e.ID == equipmentId);
+            return data == null ? 0 : (int)data.EquipType;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using Protocol;
@@ -19,7 +20,8 @@ namespace ProjectRpg.Tests
         {
             EngineLoop.Reset();
             TableDataTests.InitializedGameData();
-            // The screens' manager, made as the start scene makes it.
+            // The scene's main camera (the game's constants read it) and the screens' manager, made as the start scene makes it.
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
             var request = Singleton<GameRequest>.Instance;
             string id = "chars" + (++s_accounts);
@@ -283,6 +285,78 @@ namespace ProjectRpg.Tests
             info = Load();
             Assert.Empty(info.StorageCharacterList);
             Assert.Equal(0L, info.DeckList[0].Slot2);
+        }
+
+        static EquipmentController Equipment { get { return Singleton<EquipmentController>.Instance; } }
+
+        long FirstEquipmentUid()
+        {
+            long uid = 0;
+            Seed(p => uid = p.Equipments.Keys.First());
+            return uid;
+        }
+
+        [Fact]
+        public void EquipThenUnequipAnItem()
+        {
+            long item = FirstEquipmentUid();
+            long uid = Load().RepresentativeCharacterUid;
+            var character = Characters.GetCharacterInfo(uid);
+            var equipment = Equipment.GetEquipmentInfo(item);
+            Assert.Equal(EquipType.Weapon, equipment.Data.EquipType);
+            PacketResultCode? equipped = null, unequipped = null;
+            Equipment.OnActionResultEquipItem += (code, c, i, old) => equipped = code;
+            Equipment.OnActionResultUnequipItem += (code, c, i) => unequipped = code;
+
+            Assert.True(Equipment.ReqEquipItem(character, equipment));
+            Until(() => equipped != null);
+            Assert.Equal(PacketResultCode.Success, equipped);
+            Assert.Same(equipment, character.GetEquipmentInfo(EquipType.Weapon));
+            Assert.True(character.IsEquipped(equipment));
+
+            Equipment.ReqUnequipItem(character, equipment);
+            Until(() => unequipped != null);
+            Assert.Equal(PacketResultCode.Success, unequipped);
+            Assert.Null(character.GetEquipmentInfo(EquipType.Weapon));
+            Assert.NotNull(Equipment.GetEquipmentInfo(item));
+        }
+
+        [Fact]
+        public void EnchantPaysTheEnchantTableAndRaisesTheItem()
+        {
+            long item = FirstEquipmentUid();
+            Load();
+            var equipment = Equipment.GetEquipmentInfo(item);
+            bool? enchanted = null;
+            Equipment.OnActionResultEquipmentStrengthen += (res, success) => enchanted = success;
+            int gold = Player.Gold, cost = Singleton<GameData>.Instance.GetEnchantCost(equipment.StrengthenLevel + 1, equipment.Rank);
+
+            Assert.True(Equipment.ReqEquipmentStrengthen(item));
+            Until(() => enchanted != null);
+
+            Assert.True(enchanted);
+            Assert.Equal(1, equipment.StrengthenLevel);
+            Assert.Equal(gold - cost, Player.Gold);
+        }
+
+        [Fact]
+        public void SellingAnItemPaysItsPrice()
+        {
+            long item = FirstEquipmentUid();
+            Load();
+            var equipment = Equipment.GetEquipmentInfo(item);
+            List<long> sold = null;
+            Equipment.OnActionResultEquipmentSell += (code, uids) => { Assert.Equal(PacketResultCode.Success, code); sold = uids; };
+            int gold = Player.Gold, price = Equipment.CalcEquipmentListPrice(new List<EquipmentInfo> { equipment });
+
+            // The sale the game makes without its price dialog (as a quest step does).
+            Equipment.ImmediatelyReqEquipmentSell(equipment);
+            Until(() => sold != null);
+
+            Assert.Equal(new List<long> { item }, sold);
+            Assert.True(price > 0);
+            Assert.Equal(gold + price, Player.Gold);
+            Assert.Null(Equipment.GetEquipmentInfo(item));
         }
     }
 }
