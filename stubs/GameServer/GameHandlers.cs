@@ -74,8 +74,8 @@ namespace GameServer
             Plain<PkResShopBuy>("shop/buy");
             Plain<PkResPurchaseNumber>("shop/GetPurchaseNumber");
             Played<PkResSyncCharge>("player/SyncCharge", SyncCharge);
-            Plain<PkResGacha>("shop/Gacha");
-            Plain<PkResSuccessiveGacha>("shop/SuccessiveGacha");
+            Played<PkReqGacha, PkResGacha>("shop/Gacha", Gacha);
+            Played<PkResSuccessiveGacha>("shop/SuccessiveGacha", SuccessiveGacha);
             Plain<PkResSpecialDungeon>("dungeon/GetSpecialDungeon");
             Played<PkReqEnchantEquipment, PkResEnchantEquipment>("item/EnchantEquipment", EnchantEquipment);
             Plain<PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti");
@@ -600,6 +600,67 @@ namespace GameServer
             }
             var res = new PkResSellEquipment { Gold = p.Info.Gold };
             res.EquipmentUidList.AddRange(req.EquipmentUidList);
+            return res;
+        }
+        #endregion
+
+        #region summon
+        static readonly Random s_random = new Random();
+
+        /// <summary>One character of the summonable ones, at its birth rank.</summary>
+        static PkCharacterInfo Summon(Call c)
+        {
+            var pool = GameTables.Summonable();
+            var data = pool[s_random.Next(pool.Length)];
+            var character = new PkCharacterInfo { Uid = c.State.NextUid(), CharacterId = (int)data.ID, Rank = Math.Max(1, data.BirthRank), Lv = 1 };
+            character.SkillLvList.AddRange(new[] { 1, 1 });
+            c.Player.Characters.Add(character.Uid, character);
+            return character;
+        }
+
+        /// <summary>Pays the gacha table's price (gold, cash or moonstones); null when it can't, with the code to answer.</summary>
+        static PkItemInfo PayGacha(Player p, GachaData gacha, int times, out PacketResultCode code)
+        {
+            code = PacketResultCode.Success;
+            var type = gacha.RequierItemType;
+            if (type == ItemType.MoonStone)
+            {
+                var stone = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.MoonStone && i.ItemId == gacha.RequierItemID);
+                if (stone == null || stone.Amount < gacha.RequierItemValue * times) { code = PacketResultCode.GloryMoonStone; return null; }
+                stone.Amount -= gacha.RequierItemValue * times;
+                return stone;
+            }
+            int gold = type == ItemType.Gold ? gacha.GoldCost * times : 0, cash = type == ItemType.Cash ? gacha.RequierItemValue * times : 0;
+            if (!Pay(p.Info, gold, cash)) code = cash > 0 ? PacketResultCode.NotEnoughCash : PacketResultCode.NotEnoughGold;
+            return null;
+        }
+
+        static PkResGacha Gacha(Call c, PkReqGacha req)
+        {
+            var p = c.Player;
+            var gacha = GameTables.Gacha(req.GachaId);
+            PacketResultCode code = gacha == null || GameTables.Summonable().Length == 0 ? PacketResultCode.NoData
+                : p.Characters.Count >= p.CharacterSlotNum + p.StorageCharacters.Count ? PacketResultCode.InventoryFull : PacketResultCode.Success;
+            var stone = code == PacketResultCode.Success ? PayGacha(p, gacha, 1, out code) : null;
+            var res = new PkResGacha { Result = code, Gold = p.Info.Gold, Cash = p.Info.Cash, FriendshipPoint = p.Info.FriendshipPoint, GachaId = req.GachaId };
+            if (code != PacketResultCode.Success) return res;
+            if (stone != null) res.UpdateItemInfoList.Add(stone);
+            res.NewCharacterInfo = Summon(c);
+            return res;
+        }
+
+        /// <summary>Ten summons at once, for ten times the ten-summon row's (Gacha10) price.</summary>
+        static PkResSuccessiveGacha SuccessiveGacha(Call c)
+        {
+            var p = c.Player;
+            var gacha = GameTables.Gacha((int)GachaDataID.Gacha10);
+            PacketResultCode code = gacha == null || GameTables.Summonable().Length == 0 ? PacketResultCode.NoData
+                : p.Characters.Count + 10 > p.CharacterSlotNum + p.StorageCharacters.Count ? PacketResultCode.InventoryFull : PacketResultCode.Success;
+            var stone = code == PacketResultCode.Success ? PayGacha(p, gacha, 10, out code) : null;
+            var res = new PkResSuccessiveGacha { Result = code, Gold = p.Info.Gold };
+            if (code != PacketResultCode.Success) return res;
+            if (stone != null) res.UpdateItemInfoList.Add(stone);
+            for (int i = 0; i < 10; i++) res.NewCharacterInfoList.Add(Summon(c));
             return res;
         }
         #endregion

@@ -18,6 +18,7 @@ namespace GameServer
         static readonly Lazy<EquipmentDatas> s_equipments = new Lazy<EquipmentDatas>(Read<EquipmentDatas>);
         static readonly Lazy<EnchantDatas> s_enchants = new Lazy<EnchantDatas>(Read<EnchantDatas>);
         static readonly Lazy<StripCostDatas> s_stripCosts = new Lazy<StripCostDatas>(Read<StripCostDatas>);
+        static readonly Lazy<GachaDatas> s_gachas = new Lazy<GachaDatas>(Read<GachaDatas>);
         static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(Read<CharacterDatas>);
 
         static T Read<T>() where T : class
@@ -153,6 +154,19 @@ namespace GameServer
             var equipments = s_equipments.Value;
             var data = equipments == null || equipments.ArrayDatas == null ? null : equipments.ArrayDatas.FirstOrDefault(e => (int)e.ID == equipmentId);
             return data == null ? 0 : (int)data.EquipType;
+        }
+
+        public static GachaData Gacha(int gachaId)
+        {
+            var gachas = s_gachas.Value;
+            return gachas == null || gachas.ArrayDatas == null ? null : gachas.ArrayDatas.FirstOrDefault(g => (int)g.ID == gachaId);
+        }
+
+        /// <summary>The characters a summon can give.</summary>
+        public static CharacterData[] Summonable()
+        {
+            var characters = s_characters.Value;
+            return characters == null || characters.ArrayDatas == null ? new CharacterData[0] : characters.ArrayDatas.Where(d => d.GachaObtainable).ToArray();
         }
     }
 }

@@ -70,6 +70,7 @@ namespace ProjectRpg.Tests
             GameServerTests.Await(() => info);
             Player.SetGold(info.PlayerInfo.Gold);
             Player.SetCash(info.PlayerInfo.Cash);
+            Singleton<ItemInventory>.Instance.Initialize(info.ItemList);
             Singleton<EquipmentController>.Instance.Initialize(info.EquipItemList);
             Characters.Initialize(info.CharacterList, info.DeckList, info.CharacterSlotNum, info.RepresentativeCharacterUid,
                 info.GuildRepresentativeCharacterUid, info.StorageCharacterList, info.CharacterStorageSlotNum);
@@ -357,6 +358,37 @@ namespace ProjectRpg.Tests
             Assert.True(price > 0);
             Assert.Equal(gold + price, Player.Gold);
             Assert.Null(Equipment.GetEquipmentInfo(item));
+        }
+
+        [Fact]
+        public void SummonScreenSummonsOneHeroForGold()
+        {
+            Load();
+            int count = Characters.InventoryCharacterCount, gold = Player.Gold;
+            var summon = UIFactory.LoadUI<SummonHeroUI>(typeof(SummonHeroUI).Name, UIManager.Instance.gameObject);
+            summon.OnClickSummon();
+            Until(() => Characters.InventoryCharacterCount > count);
+
+            Assert.Equal(count + 1, Characters.InventoryCharacterCount);
+            Assert.Equal(gold - Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha01).GoldCost, Player.Gold);
+            Assert.True(Characters.IsExistNewCharacter());
+        }
+
+        [Fact]
+        public void SummonScreenSummonsTenHeroesForMoonstones()
+        {
+            var ten = Singleton<GameData>.Instance;
+            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.MoonStone, ItemId = (int)MoonStoneID.GloryMoonStone, Amount = 12 }));
+            Load();
+            var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
+            int count = Characters.InventoryCharacterCount, price = ten.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
+            Assert.Equal(12, stones.GetAmount(MoonStoneID.GloryMoonStone));
+            var summon = UIFactory.LoadUI<SummonHeroUI>(typeof(SummonHeroUI).Name, UIManager.Instance.gameObject);
+            summon.OnClick10TimesSummon();
+            Until(() => Characters.InventoryCharacterCount > count);
+
+            Assert.Equal(count + 10, Characters.InventoryCharacterCount);
+            Assert.Equal(12 - price, stones.GetAmount(MoonStoneID.GloryMoonStone));
         }
     }
 }
