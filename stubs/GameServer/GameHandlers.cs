@@ -143,7 +143,7 @@ namespace GameServer
             Played<PkReqEndscenario, PkResEndScenario>("player/EndScenario", EndScenario);
             Played<PkReqUnlockCharacterStorageSlot, PkResUnlockCharacterStorageSlot>("player/UnlockCharacterStorageSlot", UnlockCharacterStorageSlot);
             Played<PkReqUpdateCharacterStorage, PkResUpdateCharacterStorage>("character/UpdateCharacterStorage", UpdateCharacterStorage);
-            Plain<PkResEvolutionSummonedCreature>("character/EvolveSummonedCreature");
+            Played<PkReqEvolutionSummonedCreature, PkResEvolutionSummonedCreature>("character/EvolveSummonedCreature", EvolveSummonedCreature);
             Plain<PkResEventList>("player/GetEventList");
             Plain<PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter");
             Plain<PkResRecvTrainingExp>("character/RecvTrainingExp");
@@ -278,6 +278,7 @@ namespace GameServer
             res.EquipItemList.AddRange(p.Equipments.Values);
             res.StorageCharacterList.AddRange(p.StorageCharacters);
             res.EndContentTutorialIdList.AddRange(p.EndContentTutorials);
+            res.SummonedCreatureInfoList.AddRange(p.SummonedCreatures.Values);
             return res;
         }
 
@@ -600,6 +601,39 @@ namespace GameServer
             }
             var res = new PkResSellEquipment { Gold = p.Info.Gold };
             res.EquipmentUidList.AddRange(req.EquipmentUidList);
+            return res;
+        }
+
+        /// <summary>Feeds cost honor points and give exp by the feed table; the evolution level rises as the evolve table needs, to 10.</summary>
+        static PkResEvolutionSummonedCreature EvolveSummonedCreature(Call c, PkReqEvolutionSummonedCreature req)
+        {
+            var p = c.Player;
+            PkSummonedCreatureInfo creature;
+            var small = GameTables.Feed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Small);
+            var big = GameTables.Feed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Big);
+            var res = new PkResEvolutionSummonedCreature { SummonedCreatureId = req.SummonedCreatureId, HonorPoint = p.Info.HonorPoint };
+            if (!p.SummonedCreatures.TryGetValue(req.SummonedCreatureId, out creature) || small == null || big == null
+                || req.FeedCount1 < 0 || req.FeedCount2 < 0 || req.FeedCount1 + req.FeedCount2 == 0)
+            {
+                res.Result = PacketResultCode.NoData;
+                return res;
+            }
+            int cost = req.FeedCount1 * small.FeedCost + req.FeedCount2 * big.FeedCost;
+            if (p.Info.HonorPoint < cost)
+            {
+                res.Result = PacketResultCode.NotEnoughHonerPoint;
+                return res;
+            }
+            p.Info.HonorPoint -= cost;
+            creature.Exp += req.FeedCount1 * small.FeedExp + req.FeedCount2 * big.FeedExp;
+            while (creature.EvolutionLv < 10 && creature.Exp >= GameTables.SmonNeedExp(creature.EvolutionLv + 1))
+            {
+                creature.Exp -= GameTables.SmonNeedExp(creature.EvolutionLv + 1);
+                creature.EvolutionLv++;
+            }
+            res.HonorPoint = p.Info.HonorPoint;
+            res.EvolutionLv = creature.EvolutionLv;
+            res.Exp = creature.Exp;
             return res;
         }
         #endregion

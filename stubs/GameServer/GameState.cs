@@ -38,6 +38,7 @@ namespace GameServer
         public string DungeonKey;
         public int DungeonId;
         public List<long> DungeonDeck = new List<long>();
+        public readonly Dictionary<int, PkSummonedCreatureInfo> SummonedCreatures = new Dictionary<int, PkSummonedCreatureInfo>();
     }
 
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>

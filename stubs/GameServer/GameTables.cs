@@ -19,6 +19,8 @@ namespace GameServer
         static readonly Lazy<EnchantDatas> s_enchants = new Lazy<EnchantDatas>(Read<EnchantDatas>);
         static readonly Lazy<StripCostDatas> s_stripCosts = new Lazy<StripCostDatas>(Read<StripCostDatas>);
         static readonly Lazy<GachaDatas> s_gachas = new Lazy<GachaDatas>(Read<GachaDatas>);
+        static readonly Lazy<SummonedCreatureFeedDatas> s_feeds = new Lazy<SummonedCreatureFeedDatas>(Read<SummonedCreatureFeedDatas>);
+        static readonly Lazy<SummonedCreatureEvolveDatas> s_evolves = new Lazy<SummonedCreatureEvolveDatas>(Read<SummonedCreatureEvolveDatas>);
         static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(Read<CharacterDatas>);
 
         static T Read<T>() where T : class
@@ -167,6 +169,20 @@ namespace GameServer
         {
             var characters = s_characters.Value;
             return characters == null || characters.ArrayDatas == null ? new CharacterData[0] : characters.ArrayDatas.Where(d => d.GachaObtainable).ToArray();
+        }
+
+        public static SummonedCreatureFeedData Feed(SummonedCreatureFeedDataType type)
+        {
+            var feeds = s_feeds.Value;
+            return feeds == null || feeds.ArrayDatas == null ? null : feeds.ArrayDatas.FirstOrDefault(f => f.ID == type);
+        }
+
+        /// <summary>Exp for a summoned creature to reach this evolution level (10 at most).</summary>
+        public static int SmonNeedExp(int level)
+        {
+            var evolves = s_evolves.Value;
+            var d = evolves == null || evolves.ArrayDatas == null ? null : evolves.ArrayDatas.FirstOrDefault(e => (int)e.ID == Math.Min(level, 10));
+            return d == null ? int.MaxValue : d.NeedExpPhase;
         }
     }
 }

@@ -70,6 +70,7 @@ namespace ProjectRpg.Tests
             GameServerTests.Await(() => info);
             Player.SetGold(info.PlayerInfo.Gold);
             Player.SetCash(info.PlayerInfo.Cash);
+            Player.SetHonorPoint(info.PlayerInfo.HonorPoint);
             Singleton<ItemInventory>.Instance.Initialize(info.ItemList);
             Singleton<EquipmentController>.Instance.Initialize(info.EquipItemList);
             Characters.Initialize(info.CharacterList, info.DeckList, info.CharacterSlotNum, info.RepresentativeCharacterUid,
@@ -377,11 +378,11 @@ namespace ProjectRpg.Tests
         [Fact]
         public void SummonScreenSummonsTenHeroesForMoonstones()
         {
-            var ten = Singleton<GameData>.Instance;
+
             Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.MoonStone, ItemId = (int)MoonStoneID.GloryMoonStone, Amount = 12 }));
             Load();
             var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
-            int count = Characters.InventoryCharacterCount, price = ten.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
+            int count = Characters.InventoryCharacterCount, price = Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
             Assert.Equal(12, stones.GetAmount(MoonStoneID.GloryMoonStone));
             var summon = UIFactory.LoadUI<SummonHeroUI>(typeof(SummonHeroUI).Name, UIManager.Instance.gameObject);
             summon.OnClick10TimesSummon();
@@ -389,6 +390,36 @@ namespace ProjectRpg.Tests
 
             Assert.Equal(count + 10, Characters.InventoryCharacterCount);
             Assert.Equal(12 - price, stones.GetAmount(MoonStoneID.GloryMoonStone));
+        }
+
+        [Fact]
+        public void FeedingASummonedCreatureEvolvesIt()
+        {
+            Seed(p =>
+            {
+                p.Info.HonorPoint = 1000;
+                p.SummonedCreatures.Add((int)SummonedCreatureID.MountainSpirits, new PkSummonedCreatureInfo { SummonedCreatureId = (int)SummonedCreatureID.MountainSpirits });
+            });
+            Load();
+            var evolution = Singleton<SummonedCreatureManager>.Instance.EvolutionController;
+            PacketResultCode? result = null;
+            evolution.OnActionSmonEvolutionResult += (id, code) => result = code;
+            int amount, level, exp;
+            evolution.SetTargetSmon(SummonedCreatureID.MountainSpirits);
+            Assert.Equal(GameResultCode.Success, evolution.TryAddFeed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Big, out amount));
+            Assert.Equal(GameResultCode.Success, evolution.TryAddFeed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Small, out amount));
+            evolution.CalculateResult(out level, out exp);
+            int cost = evolution.GetCost(), honor = Player.HonorPoint;
+
+            evolution.ReqEvolution();
+            Until(() => result != null);
+
+            Assert.Equal(PacketResultCode.Success, result);
+            var creature = Singleton<SummonedCreatureManager>.Instance.GetSummonedCreatureInfo(SummonedCreatureID.MountainSpirits);
+            Assert.Equal(2, level);
+            Assert.Equal(level, creature.EvolutionLevel);
+            Assert.Equal(exp, creature.Exp);
+            Assert.Equal(honor - cost, Player.HonorPoint);
         }
     }
 }
