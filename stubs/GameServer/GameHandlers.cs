@@ -145,8 +145,8 @@ namespace GameServer
             Played<PkReqUpdateCharacterStorage, PkResUpdateCharacterStorage>("character/UpdateCharacterStorage", UpdateCharacterStorage);
             Played<PkReqEvolutionSummonedCreature, PkResEvolutionSummonedCreature>("character/EvolveSummonedCreature", EvolveSummonedCreature);
             Plain<PkResEventList>("player/GetEventList");
-            Plain<PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter");
-            Plain<PkResRecvTrainingExp>("character/RecvTrainingExp");
+            Played<PkReqUpdateTrainingCharacter, PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter", UpdateTrainingCharacter);
+            Played<PkReqRecvTrainingExp, PkResRecvTrainingExp>("character/RecvTrainingExp", RecvTrainingExp);
             Plain<PkResDungeonRevive>("dungeon/Revive");
             Plain<PkResRecvBillingItem>("shop/RecvBillingItem");
             Plain<PkResWishSpringInfo>("shop/GetWishSpringInfo");
@@ -279,6 +279,7 @@ namespace GameServer
             res.StorageCharacterList.AddRange(p.StorageCharacters);
             res.EndContentTutorialIdList.AddRange(p.EndContentTutorials);
             res.SummonedCreatureInfoList.AddRange(p.SummonedCreatures.Values);
+            res.TrainingSlotInfoList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
             return res;
         }
 
@@ -635,6 +636,76 @@ namespace GameServer
             res.EvolutionLv = creature.EvolutionLv;
             res.Exp = creature.Exp;
             return res;
+        }
+
+        /// <summary>A trained character's exp now: what it had when it started plus the training rate (a hour) since, up to its level's need.</summary>
+        static int TrainedExp(Player p, long uid, out int need)
+        {
+            var character = p.Characters[uid];
+            var start = p.TrainingStarts[uid];
+            need = GameTables.NeedExp(character.Lv, character.Rank);
+            double rate = GameTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
+            return (int)Math.Min(need, start.Value + rate * (DateTime.UtcNow - start.Key).TotalHours);
+        }
+
+        static TimeSpan TrainingRemain(Player p, long uid)
+        {
+            int need, exp = TrainedExp(p, uid, out need);
+            double rate = GameTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
+            return rate <= 0 ? TimeSpan.Zero : TimeSpan.FromSeconds(Math.Round((need - exp) * 3600.0 / rate));
+        }
+
+        static PkTrainingSlotInfo TrainingSlot(Player p, long uid)
+        {
+            return new PkTrainingSlotInfo { CharacterUid = uid, MaxExpRemainTime = uid == 0 ? TimeSpan.Zero : TrainingRemain(p, uid) };
+        }
+
+        /// <summary>The slots take the characters sent (0 for an empty one); a character taken out keeps the exp it trained.</summary>
+        static PkResUpdateTrainingCharacter UpdateTrainingCharacter(Call c, PkReqUpdateTrainingCharacter req)
+        {
+            var p = c.Player;
+            var uids = req.SlotCharacterUidList;
+            if (uids.Any(uid => uid != 0 && (!p.Characters.ContainsKey(uid) || p.StorageCharacters.Contains(uid))) || uids.Where(uid => uid != 0).Distinct().Count() != uids.Count(uid => uid != 0))
+                return new PkResUpdateTrainingCharacter { Result = PacketResultCode.NoData };
+            var res = new PkResUpdateTrainingCharacter();
+            foreach (var uid in p.TrainingStarts.Keys.ToList())
+            {
+                if (uids.Contains(uid)) continue;
+                int need;
+                if (p.Characters.ContainsKey(uid))
+                {
+                    p.Characters[uid].Exp = TrainedExp(p, uid, out need);
+                    res.RemoveCharacterUpdateInfoList.Add(UpdateInfo(p.Characters[uid]));
+                }
+                p.TrainingStarts.Remove(uid);
+            }
+            foreach (var uid in uids.Where(uid => uid != 0 && !p.TrainingStarts.ContainsKey(uid)))
+                p.TrainingStarts[uid] = new KeyValuePair<DateTime, int>(DateTime.UtcNow, p.Characters[uid].Exp);
+            for (int i = 0; i < Math.Max(uids.Count, p.TrainingSlots.Count); i++)
+            {
+                long uid = i < uids.Count ? uids[i] : 0;
+                if (i < p.TrainingSlots.Count) p.TrainingSlots[i] = uid; else p.TrainingSlots.Add(uid);
+            }
+            res.TrainingSlotList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
+            return res;
+        }
+
+        /// <summary>A character whose level's exp is full goes up a level and trains on from there; before that, nothing.</summary>
+        static PkResRecvTrainingExp RecvTrainingExp(Call c, PkReqRecvTrainingExp req)
+        {
+            var p = c.Player;
+            if (!p.TrainingStarts.ContainsKey(req.CharacterUid) || !p.Characters.ContainsKey(req.CharacterUid))
+                return new PkResRecvTrainingExp { Result = PacketResultCode.NoData };
+            var character = p.Characters[req.CharacterUid];
+            int need, exp = TrainedExp(p, character.Uid, out need);
+            if (exp < need || character.Lv >= GameTables.MaxLevel(character.Rank))
+                return new PkResRecvTrainingExp { Result = PacketResultCode.AlreadyAction, CharacterUpdateInfo = UpdateInfo(character) };
+            character.Lv++;
+            character.Exp = 0;
+            p.TrainingStarts[character.Uid] = new KeyValuePair<DateTime, int>(DateTime.UtcNow, 0);
+            var info = UpdateInfo(character);
+            info.MaxExpRemainTime = TrainingRemain(p, character.Uid);
+            return new PkResRecvTrainingExp { CharacterUpdateInfo = info };
         }
         #endregion
 

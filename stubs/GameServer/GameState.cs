@@ -39,6 +39,9 @@ namespace GameServer
         public int DungeonId;
         public List<long> DungeonDeck = new List<long>();
         public readonly Dictionary<int, PkSummonedCreatureInfo> SummonedCreatures = new Dictionary<int, PkSummonedCreatureInfo>();
+        /// <summary>The training center's slots (0 = empty) and when each trained character started, with the exp it had then.</summary>
+        public readonly List<long> TrainingSlots = new List<long> { 0, 0, 0 };
+        public readonly Dictionary<long, KeyValuePair<DateTime, int>> TrainingStarts = new Dictionary<long, KeyValuePair<DateTime, int>>();
     }
 
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>

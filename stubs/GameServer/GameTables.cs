@@ -21,6 +21,7 @@ namespace GameServer
         static readonly Lazy<GachaDatas> s_gachas = new Lazy<GachaDatas>(Read<GachaDatas>);
         static readonly Lazy<SummonedCreatureFeedDatas> s_feeds = new Lazy<SummonedCreatureFeedDatas>(Read<SummonedCreatureFeedDatas>);
         static readonly Lazy<SummonedCreatureEvolveDatas> s_evolves = new Lazy<SummonedCreatureEvolveDatas>(Read<SummonedCreatureEvolveDatas>);
+        static readonly Lazy<FloatConstantDatas> s_constants = new Lazy<FloatConstantDatas>(Read<FloatConstantDatas>);
         static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(Read<CharacterDatas>);
 
         static T Read<T>() where T : class
@@ -183,6 +184,13 @@ namespace GameServer
             var evolves = s_evolves.Value;
             var d = evolves == null || evolves.ArrayDatas == null ? null : evolves.ArrayDatas.FirstOrDefault(e => (int)e.ID == Math.Min(level, 10));
             return d == null ? int.MaxValue : d.NeedExpPhase;
+        }
+
+        public static float Constant(FloatConstantID id)
+        {
+            var constants = s_constants.Value;
+            var d = constants == null || constants.ArrayDatas == null ? null : constants.ArrayDatas.FirstOrDefault(f => f.ID == id);
+            return d == null ? 0f : d.Value;
         }
     }
 }

@@ -421,5 +421,38 @@ namespace ProjectRpg.Tests
             Assert.Equal(exp, creature.Exp);
             Assert.Equal(honor - cost, Player.HonorPoint);
         }
+
+        [Fact]
+        public void TrainingLevelsUpACharacterOnceItsExpIsFull()
+        {
+            long uid = Spare(ChrID.HeroMage);
+            Load();
+            var training = Singleton<TrainingCenterManager>.Instance;
+            Assert.Equal(TrainingCenterManager.DefaultTrainingSlotCount, training.CurMaxTrainingSlotCount);
+            PacketResultCode? updated = null, received = null;
+            training.OnActionRefreshTrainingSlotInfo += code => updated = code;
+            training.OnActionRecvTrainingExp += (code, u) => received = code;
+
+            training.ReqTrainingCharacter(new List<long> { uid, 0, 0 });
+            Until(() => updated != null);
+            Assert.Equal(PacketResultCode.Success, updated);
+            Assert.Equal(uid, training.GetTrainingSlotInfo(0).UID);
+            Assert.False(training.HaveMaxExpSlot());
+
+            // Not full yet: the server refuses and the level stays.
+            training.ReqRecvTrainingExp(uid);
+            Until(() => received != null);
+            Assert.NotEqual(PacketResultCode.Success, received);
+            Assert.Equal(1, Characters.GetCharacterInfo(uid).Level);
+
+            // Hours go by on the server.
+            Seed(p => p.TrainingStarts[uid] = new KeyValuePair<DateTime, int>(p.TrainingStarts[uid].Key.AddHours(-24), 0));
+            received = null;
+            training.ReqRecvTrainingExp(uid);
+            Until(() => received != null);
+            Assert.Equal(PacketResultCode.Success, received);
+            Assert.Equal(2, Characters.GetCharacterInfo(uid).Level);
+            Assert.True(training.IsContainTrainingSlot(uid));
+        }
     }
 }
