@@ -454,5 +454,89 @@ namespace ProjectRpg.Tests
             Assert.Equal(2, Characters.GetCharacterInfo(uid).Level);
             Assert.True(training.IsContainTrainingSlot(uid));
         }
+
+        static GameCharacterInfo Hero(long uid, int rank, int level, int strengthen)
+        {
+            return new GameCharacterInfo(new PkCharacterInfo { Uid = uid, CharacterId = (int)ChrID.HeroKnight, Rank = rank, Lv = level, StrengthenLv = strengthen });
+        }
+
+        [Fact]
+        public void CharacterCompareSortsByRankThenStrengthenThenLevelThenOldest()
+        {
+            var a = Hero(1, 3, 5, 1);
+            var b = Hero(2, 3, 5, 2);
+            var c = Hero(3, 3, 9, 1);
+            var d = Hero(4, 4, 1, 0);
+            var e = Hero(5, 3, 5, 1);
+            var list = new List<GameCharacterInfo> { a, b, c, d, e };
+
+            list.Sort((x, y) => CharacterCompare.OnCompareSortRank(x, y, false));
+            Assert.Equal(new long[] { 4, 2, 3, 1, 5 }, list.Select(h => h.UID));
+
+            // Ascending turns rank, strengthen and level around; equal ones still put the oldest first.
+            list.Sort((x, y) => CharacterCompare.OnCompareSortRank(x, y, true));
+            Assert.Equal(new long[] { 1, 5, 3, 2, 4 }, list.Select(h => h.UID));
+
+            // By level, level comes before rank.
+            list.Sort((x, y) => CharacterCompare.OnCompareSortLevel(x, y, false));
+            Assert.Equal(new long[] { 3, 2, 1, 5, 4 }, list.Select(h => h.UID));
+
+            Assert.Equal(-1, CharacterCompare.OnCompareSortRank(a, null, false));
+            Assert.Equal(1, CharacterCompare.OnCompareSortRank(null, a, false));
+        }
+
+        [Fact]
+        public void GrowthCostsComeFromTheCostTableByTheTargetsRank()
+        {
+            long low = Spare(ChrID.HeroMage, 1), high = Spare(ChrID.HeroMage, 3), same = Spare(ChrID.HeroMage, 2);
+            long target = 0;
+            Seed(p => { var t = p.Characters[p.RepresentativeCharacterUid]; t.Rank = 2; t.Lv = 20; target = t.Uid; });
+            Load();
+            int slot;
+
+            var passDown = Characters.PassDownController;
+            passDown.TrySetTargetSlot(target);
+            Assert.Equal(0, passDown.GetCost());
+            passDown.TrySetVictimSlot(low, out slot);
+            passDown.TrySetVictimSlot(high, out slot);
+            Assert.Equal(2 * 1000, passDown.GetCost());
+            passDown.TrySetClearTargetSlot();
+
+            // A rank 2 target at max level, not strengthened: strengthening, with materials of rank 1 or 2.
+            var strengthen = Characters.StrengthenController;
+            strengthen.TrySetTargetSlot(Characters.GetCharacterInfo(target));
+            Assert.Equal(GameResultCode.RankConditionError, strengthen.TrySetVictimSlot(high, out slot));
+            Assert.Equal(GameResultCode.Success, strengthen.TrySetVictimSlot(same, out slot));
+            Assert.Equal(2000, strengthen.GetCost());
+            Assert.Equal(2, strengthen.CalculateStrengthenResult());
+        }
+
+        [Fact]
+        public void RefusalsLeaveTheCharacterAndGoldAsTheyWere()
+        {
+            long locked = Spare(ChrID.HeroMage), victim = Spare(ChrID.HeroMage);
+            Seed(p => { p.Characters[locked].IsLock = true; p.Info.Gold = 100; });
+            long target = Load().RepresentativeCharacterUid;
+            var passDown = Characters.PassDownController;
+            PacketResultCode? result = null;
+            passDown.OnActionResultPassDown += (code, uid, victims, skills, great) => result = code;
+            int slot;
+            passDown.TrySetTargetSlot(target);
+
+            // The game refuses a locked material itself.
+            Assert.Equal(GameResultCode.LockCharacter, passDown.TrySetVictimSlot(locked, out slot));
+            Assert.Equal(GameResultCode.Success, passDown.TrySetVictimSlot(victim, out slot));
+            Assert.True(passDown.GetCost() > Player.Gold);
+
+            // The server refuses what the gold can't pay; the selection stays for a retry.
+            Assert.True(passDown.ReqPassDown());
+            Until(() => result != null);
+            Assert.Equal(PacketResultCode.NotEnoughGold, result);
+            Assert.Equal(100, Player.Gold);
+            Assert.Equal(1, Characters.GetCharacterInfo(target).Level);
+            Assert.NotNull(Characters.GetCharacterInfo(victim));
+            Assert.Equal(new List<long> { victim }, passDown.GetVictimUids());
+            Assert.False(passDown.IsWaitResponse);
+        }
     }
 }
