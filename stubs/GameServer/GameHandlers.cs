@@ -467,14 +467,27 @@ namespace GameServer
             return new PkResCharacterEvolution { Gold = p.Info.Gold, CharacterUid = character.Uid, Rank = character.Rank, VictimUid = req.VictimUid };
         }
 
+        /// <summary>The altar fuses its hero from one copy of each hero it takes (of the new hero's birth rank at its max level and
+        /// strengthened to it, or of a higher rank) for its gold; the new hero comes at its birth rank.</summary>
         static PkResCharacterSynthesis SynthesisCharacter(Call c, PkReqCharacterSynthesis req)
         {
             var p = c.Player;
-            var code = CheckVictims(p, 0, req.VictimUidList, 10 * GoldPerVictim);
-            if (code == PacketResultCode.Success && req.VictimUidList.Count == 0) code = PacketResultCode.NoData;
+            var altar = GameTables.Altar(req.CharacterId);
+            var data = GameTables.Character(req.CharacterId);
+            var code = altar == null || data == null ? PacketResultCode.NoData : CheckVictims(p, 0, req.VictimUidList, altar.GoldCost);
+            if (code == PacketResultCode.Success)
+            {
+                var needed = new[] { altar.RequireChrId01, altar.RequireChrId02, altar.RequireChrId03, altar.RequireChrId04 }.Where(id => id != ChrID.None).Select(id => (int)id).OrderBy(id => id);
+                int rank = Math.Max(1, data.BirthRank);
+                var victims = Victims(p, req.VictimUidList).ToList();
+                if (victims.Count != req.VictimUidList.Count || !victims.Select(v => v.CharacterId).OrderBy(id => id).SequenceEqual(needed)
+                    || victims.Any(v => v.Rank < rank || (v.Rank == rank && (v.Lv < GameTables.MaxLevel(rank) || v.StrengthenLv < rank))))
+                    code = PacketResultCode.NoData;
+            }
             if (code != PacketResultCode.Success) return new PkResCharacterSynthesis { Result = code, Gold = p.Info.Gold };
-            Consume(p, req.VictimUidList, 10 * GoldPerVictim);
-            var character = new PkCharacterInfo { CharacterId = req.CharacterId, Rank = 1, Lv = 1, Uid = c.State.NextUid() };
+            Consume(p, req.VictimUidList, altar.GoldCost);
+            var character = new PkCharacterInfo { CharacterId = req.CharacterId, Rank = Math.Max(1, data.BirthRank), Lv = 1, Uid = c.State.NextUid() };
+            character.SkillLvList.AddRange(new[] { 1, 1 });
             p.Characters.Add(character.Uid, character);
             var res = new PkResCharacterSynthesis { Gold = p.Info.Gold, NewCharacterInfo = character };
             res.VictimUidList.AddRange(req.VictimUidList);

@@ -22,6 +22,7 @@ namespace GameServer
         static readonly Lazy<SummonedCreatureFeedDatas> s_feeds = new Lazy<SummonedCreatureFeedDatas>(Read<SummonedCreatureFeedDatas>);
         static readonly Lazy<SummonedCreatureEvolveDatas> s_evolves = new Lazy<SummonedCreatureEvolveDatas>(Read<SummonedCreatureEvolveDatas>);
         static readonly Lazy<FloatConstantDatas> s_constants = new Lazy<FloatConstantDatas>(Read<FloatConstantDatas>);
+        static readonly Lazy<AltarDatas> s_altars = new Lazy<AltarDatas>(Read<AltarDatas>);
         static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(Read<CharacterDatas>);
 
         static T Read<T>() where T : class
@@ -191,6 +192,13 @@ namespace GameServer
             var constants = s_constants.Value;
             var d = constants == null || constants.ArrayDatas == null ? null : constants.ArrayDatas.FirstOrDefault(f => f.ID == id);
             return d == null ? 0f : d.Value;
+        }
+
+        /// <summary>The altar's recipe for this hero: the heroes it takes and its gold.</summary>
+        public static AltarData Altar(int characterId)
+        {
+            var altars = s_altars.Value;
+            return altars == null || altars.ArrayDatas == null ? null : altars.ArrayDatas.FirstOrDefault(a => (int)a.ID == characterId);
         }
     }
 }
