@@ -14,4 +14,5 @@ public enum ChrID
     HeroMage,
     EnemySlime,
     EnemySlimeBoss,
+    HeroKnightAwk,
 }

@@ -5,4 +5,5 @@ public enum ModelDataID
     ModelMage = 2,
     ModelSlime = 3,
     ModelSlimeBoss = 4,
+    ModelKnightAwk = 5,
 }

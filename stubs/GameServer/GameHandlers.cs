@@ -50,7 +50,7 @@ namespace GameServer
             Played<PkReqCharacterLevelUp, PkResCharacterLevelUp>("character/LevelUpCharacter", LevelUpCharacter);
             Played<PkReqCharacterStrengthen, PkResCharacterStrengthen>("character/StrengthenCharacter", StrengthenCharacter);
             Played<PkReqCharacterEvolution, PkResCharacterEvolution>("character/EvolutionCharacter", EvolutionCharacter);
-            Plain<PkResCharacterAwakening>("character/AwakeCharacter");
+            Played<PkReqCharacterAwakening, PkResCharacterAwakening>("character/AwakeCharacter", AwakeCharacter);
             Played<PkReqCharacterSynthesis, PkResCharacterSynthesis>("character/SynthesisCharacter", SynthesisCharacter);
             Played<PkReqLockCharacter, PkResLockCharacter>("character/LockCharacter", LockCharacter);
             Played<PkReqSetRepresentativeCharacter, PkResSetRepresentativeCharacter>("character/SetRepresentativeCharacter", SetRepresentativeCharacter);
@@ -491,6 +491,31 @@ namespace GameServer
             p.Characters.Add(character.Uid, character);
             var res = new PkResCharacterSynthesis { Gold = p.Info.Gold, NewCharacterInfo = character };
             res.VictimUidList.AddRange(req.VictimUidList);
+            return res;
+        }
+
+        /// <summary>A character with an awakened form takes it for its awakening's materials (the client takes them off its own count).</summary>
+        static PkResCharacterAwakening AwakeCharacter(Call c, PkReqCharacterAwakening req)
+        {
+            var p = c.Player;
+            PkCharacterInfo character;
+            var res = new PkResCharacterAwakening { CharacterUid = req.CharacterUid, MailUid = req.MailUid };
+            var data = p.Characters.TryGetValue(req.CharacterUid, out character) ? GameTables.Character(character.CharacterId) : null;
+            var materials = data == null || data.AwakenChr == ChrID.None ? null : GameTables.AwakenMaterials(data.AwakenMaterial);
+            if (materials == null || req.MailUid != 0)
+            {
+                res.Result = PacketResultCode.NoData;
+                return res;
+            }
+            Func<AwakenMaterialID, PkItemInfo> stock = id => p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.AwakenMaterial && i.ItemId == (int)id);
+            if (materials.Any(m => stock(m.Key) == null || stock(m.Key).Amount < m.Value))
+            {
+                res.Result = PacketResultCode.NOT_ENOUGH_ITEM;
+                return res;
+            }
+            foreach (var m in materials) stock(m.Key).Amount -= m.Value;
+            character.CharacterId = (int)data.AwakenChr;
+            res.AwakenCharacterId = character.CharacterId;
             return res;
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the shipped tables it prices growth, sales and summons by, read once from the
 // project's XML table files with the game's own table classes.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
@@ -23,6 +24,7 @@ namespace GameServer
         static readonly Lazy<SummonedCreatureEvolveDatas> s_evolves = new Lazy<SummonedCreatureEvolveDatas>(Read<SummonedCreatureEvolveDatas>);
         static readonly Lazy<FloatConstantDatas> s_constants = new Lazy<FloatConstantDatas>(Read<FloatConstantDatas>);
         static readonly Lazy<AltarDatas> s_altars = new Lazy<AltarDatas>(Read<AltarDatas>);
+        static readonly Lazy<AwakenDatas> s_awakens = new Lazy<AwakenDatas>(Read<AwakenDatas>);
         static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(Read<CharacterDatas>);
 
         static T Read<T>() where T : class
@@ -199,6 +201,21 @@ namespace GameServer
         {
             var altars = s_altars.Value;
             return altars == null || altars.ArrayDatas == null ? null : altars.ArrayDatas.FirstOrDefault(a => (int)a.ID == characterId);
+        }
+
+        /// <summary>The materials (id, count) an awakening takes.</summary>
+        public static KeyValuePair<AwakenMaterialID, int>[] AwakenMaterials(AwakenID id)
+        {
+            var awakens = s_awakens.Value;
+            var d = awakens == null || awakens.ArrayDatas == null ? null : awakens.ArrayDatas.FirstOrDefault(a => a.ID == id);
+            if (d == null) return null;
+            return new[]
+            {
+                new KeyValuePair<AwakenMaterialID, int>(d.RequireAwakenMaterialId01, d.AwakenMaterial01num),
+                new KeyValuePair<AwakenMaterialID, int>(d.RequireAwakenMaterialId02, d.AwakenMaterial02num),
+                new KeyValuePair<AwakenMaterialID, int>(d.RequireAwakenMaterialId03, d.AwakenMaterial03num),
+                new KeyValuePair<AwakenMaterialID, int>(d.RequireAwakenMaterialId04, d.AwakenMaterial04num),
+            }.Where(m => m.Key != AwakenMaterialID.None && m.Value > 0).ToArray();
         }
     }
 }
