@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Protocol;
+using ProjectRpg;
 
 namespace GameServer
 {
@@ -58,11 +59,11 @@ namespace GameServer
             Played<PkReqUnlockCharacterSlot, PkResUnlockCharacterSlot>("player/UnlockCharacterSlot", UnlockCharacterSlot);
             Played<PkReqEquipItem, PkResEquipItem>("character/EquipItem", EquipItem);
             Played<PkReqUnequipItem, PkResUnequipItem>("character/UnequipItem", UnequipItem);
-            Plain<PkResAcceptQuest>("quest/AcceptQuest");
-            Plain<PkResCompleteQuest>("quest/CompleteQuest");
-            Plain<PkResGiveUpQuest>("quest/GiveUpQuest");
-            Plain<PkResRefreshQuest>("quest/RefreshQuest");
-            Plain<PkResRefreshMissionDetail>("quest/RefreshMissionDetail");
+            Played<PkReqAcceptQuest, PkResAcceptQuest>("quest/AcceptQuest", AcceptQuest);
+            Played<PkReqCompleteQuest, PkResCompleteQuest>("quest/CompleteQuest", CompleteQuest);
+            Played<PkReqGiveUpQuest, PkResGiveUpQuest>("quest/GiveUpQuest", GiveUpQuest);
+            Played<PkResRefreshQuest>("quest/RefreshQuest", RefreshQuest);
+            Played<PkResRefreshMissionDetail>("quest/RefreshMissionDetail", RefreshMissionDetail);
             Plain<PkResFriendList>("friend/GetFriendList");
             Plain<PkResRecommendFriendList>("friend/GetRecommendFriendList");
             Plain<PkResRequestFriend>("friend/RequestFriend");
@@ -71,8 +72,8 @@ namespace GameServer
             Plain<PkResFindFriend>("friend/FindFriend");
             Plain<PkResVisitFriend>("friend/VisitFriend");
             Plain<PkResSendFriendGift>("friend/SendFriendGift");
-            Plain<PkResShopBuy>("shop/buy");
-            Plain<PkResPurchaseNumber>("shop/GetPurchaseNumber");
+            Played<PkReqShopBuy, PkResShopBuy>("shop/buy", ShopBuy);
+            Played<PkResPurchaseNumber>("shop/GetPurchaseNumber", GetPurchaseNumber);
             Played<PkResSyncCharge>("player/SyncCharge", SyncCharge);
             Played<PkReqGacha, PkResGacha>("shop/Gacha", Gacha);
             Played<PkResSuccessiveGacha>("shop/SuccessiveGacha", SuccessiveGacha);
@@ -148,7 +149,7 @@ namespace GameServer
             Played<PkReqUpdateTrainingCharacter, PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter", UpdateTrainingCharacter);
             Played<PkReqRecvTrainingExp, PkResRecvTrainingExp>("character/RecvTrainingExp", RecvTrainingExp);
             Plain<PkResDungeonRevive>("dungeon/Revive");
-            Plain<PkResRecvBillingItem>("shop/RecvBillingItem");
+            Played<PkReqRecvBillingItem, PkResRecvBillingItem>("shop/RecvBillingItem", RecvBillingItem);
             Plain<PkResWishSpringInfo>("shop/GetWishSpringInfo");
             Plain<PkResUseWishSpring>("shop/UseWishSpring");
             Played<PkReqEndContentTutorial, PkResEndContentTutorial>("player/EndContentTutorial", EndContentTutorial);
@@ -159,7 +160,7 @@ namespace GameServer
             Plain<PkResEquipmentInfo>("item/GetEquipmentInfo");
             Plain<PkResBillingList>("shop/GetBillingList");
             Plain<PkResTopDungeonUseCharacterInfo>("dungeon/GetTopDungeonUseCharacterInfo");
-            Plain<PkResAttendanceReward>("player/GetAttendanceReward");
+            Played<PkResAttendanceReward>("player/GetAttendanceReward", GetAttendanceReward);
             Plain<PkResSpecialGachaData>("shop/GetSpecialGachaData");
             Plain<PkResGuildDungeonInfo>("guild/GetGuildDungeonInfo");
             Plain<PkResGuildRepresentativeCharacterList>("guild/GetGuildRepresentativeCharacterList");
@@ -168,11 +169,11 @@ namespace GameServer
             Plain<PkResEndGuildDungeon>("guild/EndGuildDungeon");
             Plain<PkResGuildDungeonRankingList>("guild/GetGuildDungeonRankingList");
             Plain<PkResGuildDungeonIndividualRankingList>("guild/GetGuildDungeonIndividualRankingList");
-            Plain<PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox");
+            Played<PkReqSeasonEventRandomBox, PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox", UseSeasonEventRandomBox);
             Plain<PkResPopularCharacterList>("character/GetPopularCharacterList");
-            Plain<PkResRouletteEventInfo>("shop/GetRouletteEventInfo");
-            Plain<PkResUseRoulette>("shop/UseRoulette");
-            Plain<PkResStartPelrilioBilling>("shop/StartPelrilioBilling");
+            Played<PkResRouletteEventInfo>("shop/GetRouletteEventInfo", GetRouletteEventInfo);
+            Played<PkReqUseRoulette, PkResUseRoulette>("shop/UseRoulette", UseRoulette);
+            Played<PkReqStartPelrilioBilling, PkResStartPelrilioBilling>("shop/StartPelrilioBilling", StartPelrilioBilling);
         }
 
         #region Route table helpers
@@ -255,6 +256,7 @@ namespace GameServer
         {
             var p = c.Player;
             if (p == null) return new PkResPlayerInfo { Result = PacketResultCode.NoData };
+            ChargeAp(p);
             var res = new PkResPlayerInfo
             {
                 PlayerInfo = p.Info,
@@ -270,7 +272,9 @@ namespace GameServer
                 CharacterStorageSlotNum = p.CharacterStorageSlotNum,
                 ScenarioId = p.ScenarioId,
                 LastClearDungeon = p.LastClearDungeon,
-                AttendanceDay = 1,
+                AttendanceDay = p.AttendanceDay,
+                IsRecvAttendanceReward = p.AttendanceDate != DateTime.UtcNow.Date,
+                ActivationDay = ActivationDay(),
             };
             res.CharacterList.AddRange(p.Characters.Values);
             res.DeckList.AddRange(p.Decks.Values);
@@ -280,6 +284,7 @@ namespace GameServer
             res.EndContentTutorialIdList.AddRange(p.EndContentTutorials);
             res.SummonedCreatureInfoList.AddRange(p.SummonedCreatures.Values);
             res.TrainingSlotInfoList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
+            res.QuestList.AddRange(Missions(p));
             return res;
         }
 
@@ -295,8 +300,11 @@ namespace GameServer
 
         static PkResChangeNickname ChangeNickname(Call c, PkReqChangeNickname req)
         {
-            if (string.IsNullOrEmpty(req.Nickname) || c.State.IsNicknameTaken(req.Nickname))
+            if (string.IsNullOrEmpty(req.Nickname))
                 return new PkResChangeNickname { Result = PacketResultCode.AlreadyAction, Nickname = c.Player.Nickname, Cash = c.Player.Info.Cash };
+            // A name another player holds is refused as the client's duplicate-name answer.
+            if (c.State.IsNicknameTaken(req.Nickname))
+                return new PkResChangeNickname { Result = PacketResultCode.RESULT_FAIL_CHARACTER_INFO_SQL_UPDATE, Nickname = c.Player.Nickname, Cash = c.Player.Info.Cash };
             c.Player.Nickname = req.Nickname;
             return new PkResChangeNickname { Nickname = req.Nickname, Cash = c.Player.Info.Cash };
         }
@@ -326,7 +334,28 @@ namespace GameServer
 
         static PkResSyncCharge SyncCharge(Call c)
         {
-            return new PkResSyncCharge { ServerTime = DateTime.UtcNow, Ap = c.Player.Info.Ap, ArenaTicket = c.Player.Info.ArenaTicket };
+            var remain = ChargeAp(c.Player);
+            return new PkResSyncCharge { ServerTime = DateTime.UtcNow, Ap = c.Player.Info.Ap, ApRemainTime = remain, ArenaTicket = c.Player.Info.ArenaTicket };
+        }
+
+        /// <summary>
+        /// Below the level's free cap one action point comes each charge interval (the constant is in minutes); points
+        /// bought over the cap stay. The time to the next point, zero when full.
+        /// </summary>
+        static TimeSpan ChargeAp(Player p)
+        {
+            var now = DateTime.UtcNow;
+            int cap = ServerTables.MaxFreeAp(p.Info.Lv);
+            var interval = TimeSpan.FromSeconds(Math.Max(1f, ServerTables.Constant(FloatConstantID.ActionPointChargeTime) * 60f));
+            if (p.Info.Ap < cap && p.ApChargeAt == DateTime.MinValue) p.ApChargeAt = now + interval;
+            while (p.Info.Ap < cap && p.ApChargeAt <= now)
+            {
+                p.Info.Ap++;
+                p.ApChargeAt += interval;
+            }
+            if (p.Info.Ap >= cap) p.ApChargeAt = DateTime.MinValue;
+            p.Info.ApFreeChargeRemainTime = p.ApChargeAt == DateTime.MinValue ? TimeSpan.Zero : p.ApChargeAt - now;
+            return p.Info.ApFreeChargeRemainTime;
         }
 
         static PkResPlayerRefreshInfo GetPlayerRefreshInfo(Call c)
@@ -350,6 +379,253 @@ namespace GameServer
         {
             c.Player.ReviewState = req.State;
             return new PkResUpdateReviewState { State = req.State };
+        }
+        #endregion
+
+        #region quest
+        /// <summary>The day the daily missions belong to: 1 (Sunday) to 7.</summary>
+        static int ActivationDay() { return (int)DateTime.UtcNow.DayOfWeek + 1; }
+
+        /// <summary>The player's quests, with every daily mission of the tables held (accepted at 0 until counted).</summary>
+        static List<PkQuestInfo> Missions(Player p)
+        {
+            foreach (var rule in ServerTables.Rules.Where(r => r.Type != QuestType.Normal))
+                if (FindQuest(p, rule.Type, rule.Id) == null)
+                    p.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
+            return p.Quests;
+        }
+
+        static PkQuestInfo FindQuest(Player p, QuestType type, int id)
+        {
+            return p.Quests.FirstOrDefault(q => q.QuestType == type && q.QuestId == id);
+        }
+
+        static PkQuestInfo NewQuest(QuestRule rule, ClientQuestState state)
+        {
+            var quest = new PkQuestInfo { QuestType = rule.Type, QuestId = rule.Id, State = state };
+            quest.ConditionValList.AddRange(rule.Targets.Select(t => 0));
+            return quest;
+        }
+
+        /// <summary>Counts an action for every accepted quest and mission that counts it; one that reaches all its targets is complete.</summary>
+        static List<PkQuestInfo> Progress(Player p, MissionConditionID condition, int count)
+        {
+            var changed = new List<PkQuestInfo>();
+            foreach (var quest in Missions(p).Where(q => q.State == ClientQuestState.Accept))
+            {
+                var rule = ServerTables.Find(quest.QuestType, quest.QuestId);
+                if (rule == null || !rule.Conditions.Contains(condition)) continue;
+                for (int i = 0; i < rule.Conditions.Length; i++)
+                    if (rule.Conditions[i] == condition) quest.ConditionValList[i] = Math.Min(rule.Targets[i], quest.ConditionValList[i] + count);
+                if (Enumerable.Range(0, rule.Targets.Length).All(i => quest.ConditionValList[i] >= rule.Targets[i])) quest.State = ClientQuestState.Complete;
+                changed.Add(quest);
+            }
+            return changed;
+        }
+
+        /// <summary>A quest can be accepted when it is a root quest or the quest before it is closed.</summary>
+        static PkResAcceptQuest AcceptQuest(Call c, PkReqAcceptQuest req)
+        {
+            var res = new PkResAcceptQuest { QuestType = req.QuestType, QuestId = req.QuestId };
+            var rule = ServerTables.Find(req.QuestType, req.QuestId);
+            var quest = FindQuest(c.Player, req.QuestType, req.QuestId);
+            if (rule == null || req.QuestType != QuestType.Normal) res.Result = PacketResultCode.NoData;
+            else if (quest != null && quest.State != ClientQuestState.Open) res.Result = PacketResultCode.AlreadyAction;
+            else if (rule.RequireQuest != 0 && (FindQuest(c.Player, QuestType.Normal, rule.RequireQuest) == null || FindQuest(c.Player, QuestType.Normal, rule.RequireQuest).State != ClientQuestState.Close))
+                res.Result = PacketResultCode.NoData;
+            else
+            {
+                c.Player.Quests.Remove(quest);
+                c.Player.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
+            }
+            return res;
+        }
+
+        /// <summary>Only a complete quest or mission pays: its rewards are added, it closes, and the quests after it open.</summary>
+        static PkResCompleteQuest CompleteQuest(Call c, PkReqCompleteQuest req)
+        {
+            var p = c.Player;
+            var res = new PkResCompleteQuest { QuestType = req.QuestType, QuestId = req.QuestId };
+            var quest = FindQuest(p, req.QuestType, req.QuestId);
+            var rule = ServerTables.Find(req.QuestType, req.QuestId);
+            if (quest == null || rule == null) { res.Result = PacketResultCode.NoData; return res; }
+            if (quest.State != ClientQuestState.Complete) { res.Result = PacketResultCode.AlreadyAction; return res; }
+            quest.State = ClientQuestState.Close;
+            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
+            for (int i = 0; i < rule.RewardTypes.Length; i++)
+            {
+                if (rule.RewardTypes[i] == ItemType.Gold) p.Info.Gold += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] == ItemType.Cash) p.Info.Cash += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] == ItemType.ActionPoint) p.Info.Ap += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] != ItemType.None && rule.RewardNums[i] > 0)
+                    res.RewardResultInfo.UpdateItemInfoList.Add(AddItem(p, rule.RewardTypes[i], rule.RewardIds[i], rule.RewardNums[i]));
+            }
+            if (req.QuestType == QuestType.Normal)
+                foreach (var next in ServerTables.Rules.Where(r => r.Type == QuestType.Normal && r.RequireQuest == quest.QuestId))
+                {
+                    p.Quests.RemoveAll(q => q.QuestType == QuestType.Normal && q.QuestId == next.Id);
+                    p.Quests.Add(NewQuest(next, ClientQuestState.Open));
+                    res.OpenQuestList.Add(next.Id);
+                }
+            return res;
+        }
+
+        /// <summary>Adds to (or takes from) the player's stack of an item; the stack as it now is.</summary>
+        static PkItemInfo AddItem(Player p, ItemType type, int id, int amount)
+        {
+            var item = p.Items.FirstOrDefault(i => i.ItemType == (int)type && i.ItemId == id);
+            if (item == null) p.Items.Add(item = new PkItemInfo { ItemType = (int)type, ItemId = id });
+            item.Amount += amount;
+            return item;
+        }
+
+        /// <summary>An accepted quest goes back to open, its count lost.</summary>
+        static PkResGiveUpQuest GiveUpQuest(Call c, PkReqGiveUpQuest req)
+        {
+            var quest = FindQuest(c.Player, req.QuestType, req.QuestId);
+            if (quest == null || req.QuestType != QuestType.Normal || quest.State != ClientQuestState.Accept)
+                return new PkResGiveUpQuest { Result = PacketResultCode.NoData, QuestType = req.QuestType, QuestId = req.QuestId };
+            c.Player.Quests.Remove(quest);
+            return new PkResGiveUpQuest { QuestType = req.QuestType, QuestId = req.QuestId };
+        }
+
+        static PkResRefreshQuest RefreshQuest(Call c)
+        {
+            return new PkResRefreshQuest { ActivationDay = ActivationDay() };
+        }
+
+        static PkResRefreshMissionDetail RefreshMissionDetail(Call c)
+        {
+            var res = new PkResRefreshMissionDetail();
+            res.QuestInfoList.AddRange(Missions(c.Player).Where(q => q.QuestType != QuestType.Normal));
+            return res;
+        }
+        #endregion
+
+        #region shop and events
+        /// <summary>Pays the entry's price (cash, honor or friendship points) within its buy limit and gives its product; real-money entries go through billing.</summary>
+        static PkResShopBuy ShopBuy(Call c, PkReqShopBuy req)
+        {
+            var p = c.Player;
+            var data = ServerTables.FindShop(req.ShopDataId);
+            var res = new PkResShopBuy { ShopDataId = req.ShopDataId };
+            int bought;
+            p.Purchases.TryGetValue(req.ShopDataId, out bought);
+            res.PurchaseNumber = bought;
+            if (data == null || data.PaymentTypeRealMoney > 0) { res.Result = PacketResultCode.NoData; return res; }
+            if (data.PossibleBuyCount > 0 && bought >= data.PossibleBuyCount) { res.Result = PacketResultCode.AlreadyAction; return res; }
+            var info = p.Info;
+            if (info.Cash < data.PaymentTypeCash) { res.Result = PacketResultCode.NotEnoughCash; return res; }
+            if (info.HonorPoint < data.PaymentTypeHonor) { res.Result = PacketResultCode.NotEnoughHonerPoint; return res; }
+            if (info.FriendshipPoint < data.PaymentTypeFriendshipPoint) { res.Result = PacketResultCode.NotEnoughSocialPoint; return res; }
+            info.Cash -= data.PaymentTypeCash;
+            info.HonorPoint -= data.PaymentTypeHonor;
+            info.FriendshipPoint -= data.PaymentTypeFriendshipPoint;
+            Give(p, data.Product);
+            p.Purchases[req.ShopDataId] = res.PurchaseNumber = bought + 1;
+            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = info };
+            return res;
+        }
+
+        static void Give(Player p, ShopProductID product)
+        {
+            foreach (var item in ServerTables.ProductItems(product))
+            {
+                if (item.Type == ItemType.Gold) p.Info.Gold += item.Num;
+                else if (item.Type == ItemType.Cash) p.Info.Cash += item.Num;
+                else if (item.Type == ItemType.ActionPoint) p.Info.Ap += item.Num;
+                else if (item.Type == ItemType.ArenaTicket) p.Info.ArenaTicket += item.Num;
+            }
+        }
+
+        static PkResPurchaseNumber GetPurchaseNumber(Call c)
+        {
+            var res = new PkResPurchaseNumber();
+            foreach (var kv in c.Player.Purchases)
+            {
+                res.ShopDataIdList.Add(kv.Key);
+                res.PurchaseNumberList.Add(kv.Value);
+            }
+            return res;
+        }
+
+        /// <summary>Opens an order for a real-money entry; the store's payment decides whether it is ever claimed.</summary>
+        static PkResStartPelrilioBilling StartPelrilioBilling(Call c, PkReqStartPelrilioBilling req)
+        {
+            var data = ServerTables.FindShop(req.ShopDataId);
+            if (data == null || data.PaymentTypeRealMoney <= 0) return new PkResStartPelrilioBilling { Result = PacketResultCode.NoData, ShopDataId = req.ShopDataId };
+            string orderId = Guid.NewGuid().ToString("N");
+            c.Player.BillingOrders[orderId] = req.ShopDataId;
+            return new PkResStartPelrilioBilling { ShopDataId = req.ShopDataId, OrderId = orderId };
+        }
+
+        /// <summary>
+        /// Gives an order's product only once the store has confirmed its payment. No store confirms a payment to this
+        /// stand-in, so every order stays unpaid and is refused.
+        /// </summary>
+        static PkResRecvBillingItem RecvBillingItem(Call c, PkReqRecvBillingItem req)
+        {
+            int shopDataId;
+            c.Player.BillingOrders.TryGetValue(req.OrderId ?? "", out shopDataId);
+            return new PkResRecvBillingItem { Result = PacketResultCode.NoData, ShopDataId = shopDataId };
+        }
+
+        /// <summary>One reward a day: the attendance count goes up by one on the first claim of the (UTC) day.</summary>
+        static PkResAttendanceReward GetAttendanceReward(Call c)
+        {
+            var p = c.Player;
+            var res = new PkResAttendanceReward();
+            if (p.AttendanceDate != DateTime.UtcNow.Date)
+            {
+                p.AttendanceDate = DateTime.UtcNow.Date;
+                p.AttendanceDay++;
+                res.IsRecvAttendanceReward = true;
+            }
+            res.AttendanceDay = p.AttendanceDay;
+            return res;
+        }
+
+        /// <summary>A box takes its price in the season's goods (box n, goods n) and gives gold.</summary>
+        static PkResSeasonEventRandomBox UseSeasonEventRandomBox(Call c, PkReqSeasonEventRandomBox req)
+        {
+            var p = c.Player;
+            int cost = ServerTables.BoxCost(req.Id);
+            if (cost <= 0) return new PkResSeasonEventRandomBox { Result = PacketResultCode.NoData };
+            var goods = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.SeasonEventGoods && i.ItemId == req.Id);
+            if (goods == null || goods.Amount < cost) return new PkResSeasonEventRandomBox { Result = PacketResultCode.NOT_ENOUGH_ITEM };
+            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * new Random().Next(1, 11) };
+            p.Info.Gold += reward.Amount;
+            c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            return new PkResSeasonEventRandomBox { UpdateItemInfo = AddItem(p, ItemType.SeasonEventGoods, req.Id, -cost), RewardInfo = reward };
+        }
+
+        const int RouletteDailyMaxTicket = 5;
+
+        static PkResRouletteEventInfo GetRouletteEventInfo(Call c)
+        {
+            var p = c.Player;
+            var today = DateTime.UtcNow.Date;
+            return new PkResRouletteEventInfo
+            {
+                StartTime = today, EndTime = today.AddDays(7), DailyMaxTicket = RouletteDailyMaxTicket,
+                IsFree = p.RouletteFreeDate != today, TotalTicket = p.RouletteTickets,
+            };
+        }
+
+        /// <summary>A spin takes the day's free turn or one ticket; the wheel's slot decides the gold won.</summary>
+        static PkResUseRoulette UseRoulette(Call c, PkReqUseRoulette req)
+        {
+            var p = c.Player;
+            var today = DateTime.UtcNow.Date;
+            if (req.IsFree && p.RouletteFreeDate != today) p.RouletteFreeDate = today;
+            else if (!req.IsFree && p.RouletteTickets > 0) p.RouletteTickets--;
+            else return new PkResUseRoulette { Result = PacketResultCode.NOT_ENOUGH_ITEM };
+            // The wheel's slots are numbered from 1 (fifteen of 24 degrees).
+            int slot = new Random().Next(1, 16);
+            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * slot };
+            p.Info.Gold += reward.Amount;
+            c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            return new PkResUseRoulette { RouletteEventDataId = slot, RewardInfo = reward };
         }
         #endregion
 
@@ -397,6 +673,7 @@ namespace GameServer
             }
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            if (req.IsClear) c.Notify.UpdateQuestList.AddRange(Progress(p, MissionConditionID.DungeonClear, 1));
             return res;
         }
         #endregion

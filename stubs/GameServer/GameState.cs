@@ -42,6 +42,16 @@ namespace GameServer
         /// <summary>The training center's slots (0 = empty) and when each trained character started, with the exp it had then.</summary>
         public readonly List<long> TrainingSlots = new List<long> { 0, 0, 0 };
         public readonly Dictionary<long, KeyValuePair<DateTime, int>> TrainingStarts = new Dictionary<long, KeyValuePair<DateTime, int>>();
+        public readonly List<PkQuestInfo> Quests = new List<PkQuestInfo>();
+        /// <summary>When the next free action point comes; MinValue while the points are full.</summary>
+        public DateTime ApChargeAt;
+        public int AttendanceDay;
+        public DateTime AttendanceDate;
+        public DateTime RouletteFreeDate;
+        public int RouletteTickets;
+        public readonly Dictionary<int, int> Purchases = new Dictionary<int, int>();
+        /// <summary>Billing orders started, by order id: the shop entry each is for.</summary>
+        public readonly Dictionary<string, int> BillingOrders = new Dictionary<string, int>();
     }
 
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>
@@ -84,6 +94,9 @@ namespace GameServer
             return false;
         }
 
+        /// <summary>The heroes a new player starts with: the ones the shipped tables hold.</summary>
+        static readonly ChrID[] StartCharacters = { ChrID.HeroKnight, ChrID.HeroMage, ChrID.HeroKnight };
+
         /// <summary>A new player starts with some gold, cash and ap, and three characters in its first deck.</summary>
         public Player CreatePlayer(string nickname)
         {
@@ -95,9 +108,9 @@ namespace GameServer
                 Info = new PkPlayerInfo { Lv = 1, Gold = StartGold, Cash = StartCash, Ap = StartAp, ArenaTicket = 5 },
             };
             var deck = new PkDeckInfo { Type = 0 };
-            for (int characterId = 1; characterId <= 3; characterId++)
+            foreach (ChrID characterId in StartCharacters)
             {
-                var character = new PkCharacterInfo { CharacterId = (int)(characterId == 2 ? ChrID.HeroMage : ChrID.HeroKnight), Rank = 1, Lv = 1, Uid = NextUid() };
+                var character = new PkCharacterInfo { CharacterId = (int)characterId, Rank = 1, Lv = 1, Uid = NextUid() };
                 character.SkillLvList.AddRange(new[] { 1, 1 });
                 player.Characters.Add(character.Uid, character);
             }
