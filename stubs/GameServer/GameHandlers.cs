@@ -679,8 +679,6 @@ namespace GameServer
         #endregion
 
         #region character
-        const int GoldPerVictim = 100;
-
         /// <summary>Each material costs the table's learn cost and gives its learn exp; levels rise as the table needs, up to the rank's max level.</summary>
         static PkResCharacterLevelUp LevelUpCharacter(Call c, PkReqCharacterLevelUp req)
         {

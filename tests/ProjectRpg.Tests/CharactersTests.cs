@@ -22,7 +22,7 @@ namespace ProjectRpg.Tests
             TableDataTests.InitializedGameData();
             // The scene's main camera (the game's constants read it) and the screens' manager, made as the start scene makes it.
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
+            MetaTests.OpenUiRoot();
             var request = Singleton<GameRequest>.Instance;
             string id = "chars" + (++s_accounts);
             PkResCreateAccount created = null;
@@ -236,7 +236,7 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void UnlockingSlotsBuysTheNextBoxAndStorageSize()
+        public void SlotExtendPopupBuysTheNextBoxAndStorageSize()
         {
             Seed(p => p.CharacterSlotNum = 30);
             Load();
@@ -246,14 +246,17 @@ namespace ProjectRpg.Tests
             var boxRow = Singleton<GameData>.Instance.GetCharacterSlotDataBySlotNum(30);
             int cash = Player.Cash, gold = Player.Gold;
 
-            // The slot extend popup's cash button (MoneyType 3) for the box, its gold button (1) for the storage.
-            Singleton<GameRequest>.Instance.UnlockCharacterSlot(new PkReqUnlockCharacterSlot { MoneyType = 3 });
+            var popup = UIManager.Instance.LoadUI<SlotExtendUI>();
+            popup.SetupUI(SlotExtendUI.SlotExtendType.CharacterBox);
+            popup.OnClickCashButton();
             Until(() => box != null);
             Assert.Equal(40, box);
             Assert.Equal(40, Characters.UnlockInventorySlotCount);
             Assert.Equal(cash - boxRow.ExtendCashCost, Player.Cash);
 
-            Singleton<GameRequest>.Instance.UnlockCharacterStorageSlot(new PkReqUnlockCharacterStorageSlot { MoneyType = 1 });
+            popup = UIManager.Instance.LoadUI<SlotExtendUI>();
+            popup.SetupUI(SlotExtendUI.SlotExtendType.HeroStorage);
+            popup.OnClickGoldButton();
             Until(() => storage != null);
             Assert.Equal(20, Characters.CharacterStorage.UnlockSlotCount);
             Assert.Equal(gold - Singleton<GameData>.Instance.GetCharacterStorageSlotDataBySlotNum(10).ExtendGoldCost, Player.Gold);

@@ -31,7 +31,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>The UI root the start scene makes from its prefab, the prefab holding one root object a layer.</summary>
-        static void OpenUiRoot()
+        internal static void OpenUiRoot()
         {
             var prefab = (GameObject)Resources.Load<UnityEngine.Object>(typeof(UIManager).Name);
             prefab.GetComponent<UIManager>().UILayerInfos = ((UILayer[])Enum.GetValues(typeof(UILayer))).Where(layer => layer != UILayer.None).Select(layer =>
