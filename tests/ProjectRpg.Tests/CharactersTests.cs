@@ -205,7 +205,10 @@ namespace ProjectRpg.Tests
             request.LockCharacter(new PkReqLockCharacter { CharacterUid = uid, IsLock = false });
             Until(() => locked != null);
             Assert.True(Characters.CanSell(Characters.GetCharacterInfo(uid)));
-            Assert.True(Characters.ReqSellCharacter(uid));
+            // The character screen's sell popup.
+            var popup = UIManager.Instance.LoadUI<CharacterSellPopupUI>();
+            popup.SetupUI(Characters.GetCharacterInfo(uid));
+            popup.OnClickSellButton();
             Until(() => sold != null);
             Assert.Equal(PacketResultCode.Success, sold);
             Assert.Null(Characters.GetCharacterInfo(uid));
