@@ -372,7 +372,7 @@ namespace ProjectRpg.Tests
         {
             Load();
             int count = Characters.InventoryCharacterCount, gold = Player.Gold;
-            var summon = UIFactory.LoadUI<SummonHeroUI>(typeof(SummonHeroUI).Name, UIManager.Instance.gameObject);
+            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
             summon.OnClickSummon();
             Until(() => Characters.InventoryCharacterCount > count);
 
@@ -390,7 +390,7 @@ namespace ProjectRpg.Tests
             var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
             int count = Characters.InventoryCharacterCount, price = Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
             Assert.Equal(12, stones.GetAmount(MoonStoneID.GloryMoonStone));
-            var summon = UIFactory.LoadUI<SummonHeroUI>(typeof(SummonHeroUI).Name, UIManager.Instance.gameObject);
+            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
             summon.OnClick10TimesSummon();
             Until(() => Characters.InventoryCharacterCount > count);
 
