@@ -51,7 +51,7 @@ namespace GameServer
             Played<PkReqCharacterLevelUp, PkResCharacterLevelUp>("character/LevelUpCharacter", LevelUpCharacter);
             Played<PkReqCharacterStrengthen, PkResCharacterStrengthen>("character/StrengthenCharacter", StrengthenCharacter);
             Played<PkReqCharacterEvolution, PkResCharacterEvolution>("character/EvolutionCharacter", EvolutionCharacter);
-            Plain<PkResCharacterAwakening>("character/AwakeCharacter");
+            Played<PkReqCharacterAwakening, PkResCharacterAwakening>("character/AwakeCharacter", AwakeCharacter);
             Played<PkReqCharacterSynthesis, PkResCharacterSynthesis>("character/SynthesisCharacter", SynthesisCharacter);
             Played<PkReqLockCharacter, PkResLockCharacter>("character/LockCharacter", LockCharacter);
             Played<PkReqSetRepresentativeCharacter, PkResSetRepresentativeCharacter>("character/SetRepresentativeCharacter", SetRepresentativeCharacter);
@@ -75,8 +75,8 @@ namespace GameServer
             Played<PkReqShopBuy, PkResShopBuy>("shop/buy", ShopBuy);
             Played<PkResPurchaseNumber>("shop/GetPurchaseNumber", GetPurchaseNumber);
             Played<PkResSyncCharge>("player/SyncCharge", SyncCharge);
-            Plain<PkResGacha>("shop/Gacha");
-            Plain<PkResSuccessiveGacha>("shop/SuccessiveGacha");
+            Played<PkReqGacha, PkResGacha>("shop/Gacha", Gacha);
+            Played<PkResSuccessiveGacha>("shop/SuccessiveGacha", SuccessiveGacha);
             Plain<PkResSpecialDungeon>("dungeon/GetSpecialDungeon");
             Played<PkReqEnchantEquipment, PkResEnchantEquipment>("item/EnchantEquipment", EnchantEquipment);
             Plain<PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti");
@@ -144,10 +144,10 @@ namespace GameServer
             Played<PkReqEndscenario, PkResEndScenario>("player/EndScenario", EndScenario);
             Played<PkReqUnlockCharacterStorageSlot, PkResUnlockCharacterStorageSlot>("player/UnlockCharacterStorageSlot", UnlockCharacterStorageSlot);
             Played<PkReqUpdateCharacterStorage, PkResUpdateCharacterStorage>("character/UpdateCharacterStorage", UpdateCharacterStorage);
-            Plain<PkResEvolutionSummonedCreature>("character/EvolveSummonedCreature");
+            Played<PkReqEvolutionSummonedCreature, PkResEvolutionSummonedCreature>("character/EvolveSummonedCreature", EvolveSummonedCreature);
             Plain<PkResEventList>("player/GetEventList");
-            Plain<PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter");
-            Plain<PkResRecvTrainingExp>("character/RecvTrainingExp");
+            Played<PkReqUpdateTrainingCharacter, PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter", UpdateTrainingCharacter);
+            Played<PkReqRecvTrainingExp, PkResRecvTrainingExp>("character/RecvTrainingExp", RecvTrainingExp);
             Plain<PkResDungeonRevive>("dungeon/Revive");
             Played<PkReqRecvBillingItem, PkResRecvBillingItem>("shop/RecvBillingItem", RecvBillingItem);
             Plain<PkResWishSpringInfo>("shop/GetWishSpringInfo");
@@ -282,6 +282,8 @@ namespace GameServer
             res.EquipItemList.AddRange(p.Equipments.Values);
             res.StorageCharacterList.AddRange(p.StorageCharacters);
             res.EndContentTutorialIdList.AddRange(p.EndContentTutorials);
+            res.SummonedCreatureInfoList.AddRange(p.SummonedCreatures.Values);
+            res.TrainingSlotInfoList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
             res.QuestList.AddRange(Missions(p));
             AddSocialInfo(c, res);
             return res;
@@ -308,20 +310,27 @@ namespace GameServer
             return new PkResChangeNickname { Nickname = req.Nickname, Cash = c.Player.Info.Cash };
         }
 
+        /// <summary>The box grows to the slot table's next size for the current row's price, in cash (MoneyType 3) or gold.</summary>
         static PkResUnlockCharacterSlot UnlockCharacterSlot(Call c, PkReqUnlockCharacterSlot req)
         {
             var info = c.Player.Info;
-            if (!Pay(info, 0, SlotCash)) return new PkResUnlockCharacterSlot { Result = PacketResultCode.NotEnoughCash, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterSlotNum };
-            c.Player.CharacterSlotNum += 5;
-            return new PkResUnlockCharacterSlot { Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterSlotNum };
+            int gold, cash, next;
+            var code = !GameTables.NextCharacterSlot(c.Player.CharacterSlotNum, out gold, out cash, out next) ? PacketResultCode.AlreadyAction
+                : Pay(info, req.MoneyType == 3 ? 0 : gold, req.MoneyType == 3 ? cash : 0) ? PacketResultCode.Success
+                : req.MoneyType == 3 ? PacketResultCode.NotEnoughCash : PacketResultCode.NotEnoughGold;
+            if (code == PacketResultCode.Success) c.Player.CharacterSlotNum = next;
+            return new PkResUnlockCharacterSlot { Result = code, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterSlotNum };
         }
 
         static PkResUnlockCharacterStorageSlot UnlockCharacterStorageSlot(Call c, PkReqUnlockCharacterStorageSlot req)
         {
             var info = c.Player.Info;
-            if (!Pay(info, 0, SlotCash)) return new PkResUnlockCharacterStorageSlot { Result = PacketResultCode.NotEnoughCash, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterStorageSlotNum };
-            c.Player.CharacterStorageSlotNum += 5;
-            return new PkResUnlockCharacterStorageSlot { Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterStorageSlotNum };
+            int gold, cash, next;
+            var code = !GameTables.NextStorageSlot(c.Player.CharacterStorageSlotNum, out gold, out cash, out next) ? PacketResultCode.AlreadyAction
+                : Pay(info, req.MoneyType == 3 ? 0 : gold, req.MoneyType == 3 ? cash : 0) ? PacketResultCode.Success
+                : req.MoneyType == 3 ? PacketResultCode.NotEnoughCash : PacketResultCode.NotEnoughGold;
+            if (code == PacketResultCode.Success) c.Player.CharacterStorageSlotNum = next;
+            return new PkResUnlockCharacterStorageSlot { Result = code, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterStorageSlotNum };
         }
 
         static PkResSyncCharge SyncCharge(Call c)
@@ -671,58 +680,118 @@ namespace GameServer
         #endregion
 
         #region character
-        const int GoldPerVictim = 100;
-        const int SlotCash = 10;
-
+        /// <summary>Each material costs the table's learn cost and gives its learn exp; levels rise as the table needs, up to the rank's max level.</summary>
         static PkResCharacterLevelUp LevelUpCharacter(Call c, PkReqCharacterLevelUp req)
         {
             var p = c.Player;
-            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
+            PkCharacterInfo character;
+            p.Characters.TryGetValue(req.CharacterUid, out character);
+            int gold = character == null ? 0 : Victims(p, req.VictimUidList).Sum(v => GameTables.LevelUpCost(character.Rank, v.Rank));
+            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, gold);
             if (code != PacketResultCode.Success) return new PkResCharacterLevelUp { Result = code, Gold = p.Info.Gold };
-            var character = p.Characters[req.CharacterUid];
-            Consume(p, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
-            AddExp(character, 50 * req.VictimUidList.Count);
+            int exp = Victims(p, req.VictimUidList).Sum(v => GameTables.LearnExp(v.Lv, v.Rank));
+            Consume(p, req.VictimUidList, gold);
+            int maxLevel = GameTables.MaxLevel(character.Rank);
+            character.Exp += exp;
+            while (character.Lv < maxLevel && character.Exp >= GameTables.NeedExp(character.Lv, character.Rank))
+            {
+                character.Exp -= GameTables.NeedExp(character.Lv, character.Rank);
+                character.Lv++;
+            }
+            if (character.Lv >= maxLevel) character.Exp = 0;
             var res = new PkResCharacterLevelUp { CharacterUpdateInfo = UpdateInfo(character), Gold = p.Info.Gold };
             res.VictimUidList.AddRange(req.VictimUidList);
             return res;
         }
 
+        /// <summary>Each material costs the table's strengthen cost and adds 1 (2 or 3 when of the target's rank 2 or higher), up to the rank.</summary>
         static PkResCharacterStrengthen StrengthenCharacter(Call c, PkReqCharacterStrengthen req)
         {
             var p = c.Player;
-            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
+            PkCharacterInfo character;
+            p.Characters.TryGetValue(req.CharacterUid, out character);
+            int gold = character == null ? 0 : Victims(p, req.VictimUidList).Sum(v => GameTables.StrengthenCost(character.Rank, v.Rank));
+            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, gold);
+            if (code == PacketResultCode.Success && character.StrengthenLv >= character.Rank) code = PacketResultCode.AlreadyAction;
             if (code != PacketResultCode.Success) return new PkResCharacterStrengthen { Result = code, Gold = p.Info.Gold };
-            var character = p.Characters[req.CharacterUid];
-            Consume(p, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
-            character.StrengthenLv += req.VictimUidList.Count;
+            int value = Victims(p, req.VictimUidList).Sum(v => v.Rank < character.Rank || character.Rank == 1 ? 1 : Math.Min(character.Rank, 3));
+            Consume(p, req.VictimUidList, gold);
+            character.StrengthenLv = Math.Min(character.StrengthenLv + value, character.Rank);
             var res = new PkResCharacterStrengthen { Gold = p.Info.Gold, CharacterUid = character.Uid, StrengthenLv = character.StrengthenLv };
             res.VictimUidList.AddRange(req.VictimUidList);
             return res;
         }
 
+        /// <summary>A max-level, fully strengthened character and one material of its rank, for the table's evolution cost: the next rank from level 1.</summary>
         static PkResCharacterEvolution EvolutionCharacter(Call c, PkReqCharacterEvolution req)
         {
             var p = c.Player;
             var victims = new List<long> { req.VictimUid };
-            var code = CheckVictims(p, req.CharacterUid, victims, 10 * GoldPerVictim);
+            PkCharacterInfo character;
+            p.Characters.TryGetValue(req.CharacterUid, out character);
+            int gold = character == null ? 0 : Victims(p, victims).Sum(v => GameTables.EvolutionCost(character.Rank, v.Rank));
+            var code = CheckVictims(p, req.CharacterUid, victims, gold);
+            if (code == PacketResultCode.Success && (character.Rank >= 6 || character.Lv < GameTables.MaxLevel(character.Rank)
+                || character.StrengthenLv < character.Rank || p.Characters[req.VictimUid].Rank != character.Rank))
+                code = PacketResultCode.AlreadyAction;
             if (code != PacketResultCode.Success) return new PkResCharacterEvolution { Result = code, Gold = p.Info.Gold };
-            var character = p.Characters[req.CharacterUid];
-            Consume(p, victims, 10 * GoldPerVictim);
+            Consume(p, victims, gold);
             character.Rank++;
+            character.Lv = 1;
+            character.Exp = 0;
+            character.StrengthenLv = 0;
             return new PkResCharacterEvolution { Gold = p.Info.Gold, CharacterUid = character.Uid, Rank = character.Rank, VictimUid = req.VictimUid };
         }
 
+        /// <summary>The altar fuses its hero from one copy of each hero it takes (of the new hero's birth rank at its max level and
+        /// strengthened to it, or of a higher rank) for its gold; the new hero comes at its birth rank.</summary>
         static PkResCharacterSynthesis SynthesisCharacter(Call c, PkReqCharacterSynthesis req)
         {
             var p = c.Player;
-            var code = CheckVictims(p, 0, req.VictimUidList, 10 * GoldPerVictim);
-            if (code == PacketResultCode.Success && req.VictimUidList.Count == 0) code = PacketResultCode.NoData;
+            var altar = GameTables.Altar(req.CharacterId);
+            var data = GameTables.Character(req.CharacterId);
+            var code = altar == null || data == null ? PacketResultCode.NoData : CheckVictims(p, 0, req.VictimUidList, altar.GoldCost);
+            if (code == PacketResultCode.Success)
+            {
+                var needed = new[] { altar.RequireChrId01, altar.RequireChrId02, altar.RequireChrId03, altar.RequireChrId04 }.Where(id => id != ChrID.None).Select(id => (int)id).OrderBy(id => id);
+                int rank = Math.Max(1, data.BirthRank);
+                var victims = Victims(p, req.VictimUidList).ToList();
+                if (victims.Count != req.VictimUidList.Count || !victims.Select(v => v.CharacterId).OrderBy(id => id).SequenceEqual(needed)
+                    || victims.Any(v => v.Rank < rank || (v.Rank == rank && (v.Lv < GameTables.MaxLevel(rank) || v.StrengthenLv < rank))))
+                    code = PacketResultCode.NoData;
+            }
             if (code != PacketResultCode.Success) return new PkResCharacterSynthesis { Result = code, Gold = p.Info.Gold };
-            Consume(p, req.VictimUidList, 10 * GoldPerVictim);
-            var character = new PkCharacterInfo { CharacterId = req.CharacterId, Rank = 1, Lv = 1, Uid = c.State.NextUid() };
+            Consume(p, req.VictimUidList, altar.GoldCost);
+            var character = new PkCharacterInfo { CharacterId = req.CharacterId, Rank = Math.Max(1, data.BirthRank), Lv = 1, Uid = c.State.NextUid() };
+            character.SkillLvList.AddRange(new[] { 1, 1 });
             p.Characters.Add(character.Uid, character);
             var res = new PkResCharacterSynthesis { Gold = p.Info.Gold, NewCharacterInfo = character };
             res.VictimUidList.AddRange(req.VictimUidList);
+            return res;
+        }
+
+        /// <summary>A character with an awakened form takes it for its awakening's materials (the client takes them off its own count).</summary>
+        static PkResCharacterAwakening AwakeCharacter(Call c, PkReqCharacterAwakening req)
+        {
+            var p = c.Player;
+            PkCharacterInfo character;
+            var res = new PkResCharacterAwakening { CharacterUid = req.CharacterUid, MailUid = req.MailUid };
+            var data = p.Characters.TryGetValue(req.CharacterUid, out character) ? GameTables.Character(character.CharacterId) : null;
+            var materials = data == null || data.AwakenChr == ChrID.None ? null : GameTables.AwakenMaterials(data.AwakenMaterial);
+            if (materials == null || req.MailUid != 0)
+            {
+                res.Result = PacketResultCode.NoData;
+                return res;
+            }
+            Func<AwakenMaterialID, PkItemInfo> stock = id => p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.AwakenMaterial && i.ItemId == (int)id);
+            if (materials.Any(m => stock(m.Key) == null || stock(m.Key).Amount < m.Value))
+            {
+                res.Result = PacketResultCode.NOT_ENOUGH_ITEM;
+                return res;
+            }
+            foreach (var m in materials) stock(m.Key).Amount -= m.Value;
+            character.CharacterId = (int)data.AwakenChr;
+            res.AwakenCharacterId = character.CharacterId;
             return res;
         }
 
@@ -757,9 +826,16 @@ namespace GameServer
             if (!p.Characters.TryGetValue(req.CharacterUid, out character) || !p.Equipments.TryGetValue(req.ItemUid, out item))
                 return new PkResEquipItem { Result = PacketResultCode.NoData };
             foreach (var other in p.Characters.Values) other.EquipItemList.RemoveAll(e => e.Uid == item.Uid);
+            // The item worn in the same slot gives way and is gone, as the client drops it.
+            var old = character.EquipItemList.FirstOrDefault(e => GameTables.EquipSlot(e.EquipItemId) == GameTables.EquipSlot(item.EquipItemId));
+            if (old != null)
+            {
+                character.EquipItemList.Remove(old);
+                p.Equipments.Remove(old.Uid);
+            }
             item.IsEquipped = true;
             character.EquipItemList.Add(item);
-            return new PkResEquipItem { CharacterUid = character.Uid, ItemUid = item.Uid };
+            return new PkResEquipItem { CharacterUid = character.Uid, ItemUid = item.Uid, OldItemUid = old == null ? 0 : old.Uid };
         }
 
         static PkResUnequipItem UnequipItem(Call c, PkReqUnequipItem req)
@@ -777,7 +853,7 @@ namespace GameServer
             var p = c.Player;
             var code = CheckVictims(p, 0, new List<long> { req.CharacterUid }, 0);
             if (code != PacketResultCode.Success) return new PkResSellCharacter { Result = code, Gold = p.Info.Gold };
-            Consume(p, new List<long> { req.CharacterUid }, -GoldPerVictim);
+            Consume(p, new List<long> { req.CharacterUid }, -GameTables.SellingPrice(p.Characters[req.CharacterUid].Rank));
             return new PkResSellCharacter { Gold = p.Info.Gold, CharacterUid = req.CharacterUid };
         }
 
@@ -788,6 +864,16 @@ namespace GameServer
                 return new PkResUpdateCharacterStorage { Result = PacketResultCode.SHORT_OF_STORAGE };
             p.StorageCharacters.RemoveAll(uid => req.RemoveList.Contains(uid));
             p.StorageCharacters.AddRange(req.AddList.Where(uid => !p.StorageCharacters.Contains(uid)));
+            // A stored character leaves the decks, as the client takes it out of its battle decks.
+            foreach (var deck in p.Decks.Values)
+            {
+                if (req.AddList.Contains(deck.Slot1)) deck.Slot1 = 0;
+                if (req.AddList.Contains(deck.Slot2)) deck.Slot2 = 0;
+                if (req.AddList.Contains(deck.Slot3)) deck.Slot3 = 0;
+                if (req.AddList.Contains(deck.Slot4)) deck.Slot4 = 0;
+                if (req.AddList.Contains(deck.Slot5)) deck.Slot5 = 0;
+                if (req.AddList.Contains(deck.Slot6)) deck.Slot6 = 0;
+            }
             var res = new PkResUpdateCharacterStorage();
             res.RemoveList.AddRange(req.RemoveList);
             res.AddList.AddRange(req.AddList);
@@ -804,25 +890,196 @@ namespace GameServer
         #endregion
 
         #region item
+        /// <summary>One enchant step for the enchant table's price of the item's rank; none past the table.</summary>
         static PkResEnchantEquipment EnchantEquipment(Call c, PkReqEnchantEquipment req)
         {
             var p = c.Player;
             PkEquipItemInfo item;
             if (!p.Equipments.TryGetValue(req.ItemUid, out item)) return new PkResEnchantEquipment { Result = PacketResultCode.NoData, Gold = p.Info.Gold };
-            if (!Pay(p.Info, 2 * GoldPerVictim, 0)) return new PkResEnchantEquipment { Result = PacketResultCode.NotEnoughGold, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
-            item.EnchantNum++;
-            return new PkResEnchantEquipment { ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
+            int cost = GameTables.EnchantCost(item.EnchantNum + 1, item.Rank);
+            var code = cost < 0 ? PacketResultCode.MaxEquipItemEnchant : !Pay(p.Info, cost, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
+            if (code == PacketResultCode.Success) item.EnchantNum++;
+            return new PkResEnchantEquipment { Result = code, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
         }
 
+        /// <summary>Unworn items only; each pays what the equipment, strip cost tables make of its rank and rarity.</summary>
         static PkResSellEquipment SellEquipment(Call c, PkReqSellEquipment req)
         {
             var p = c.Player;
-            if (req.EquipmentUidList.Any(uid => !p.Equipments.ContainsKey(uid) || p.Equipments[uid].IsEquipped))
+            if (req.EquipmentUidList.Count == 0 || req.EquipmentUidList.Any(uid => !p.Equipments.ContainsKey(uid) || p.Equipments[uid].IsEquipped))
                 return new PkResSellEquipment { Result = PacketResultCode.NoData, Gold = p.Info.Gold };
-            foreach (var uid in req.EquipmentUidList) p.Equipments.Remove(uid);
-            p.Info.Gold += 50 * req.EquipmentUidList.Count;
+            foreach (var uid in req.EquipmentUidList)
+            {
+                var item = p.Equipments[uid];
+                p.Info.Gold += GameTables.EquipmentPrice(item.EquipItemId, item.Rank, item.Rarity);
+                p.Equipments.Remove(uid);
+            }
             var res = new PkResSellEquipment { Gold = p.Info.Gold };
             res.EquipmentUidList.AddRange(req.EquipmentUidList);
+            return res;
+        }
+
+        /// <summary>Feeds cost honor points and give exp by the feed table; the evolution level rises as the evolve table needs, to 10.</summary>
+        static PkResEvolutionSummonedCreature EvolveSummonedCreature(Call c, PkReqEvolutionSummonedCreature req)
+        {
+            var p = c.Player;
+            PkSummonedCreatureInfo creature;
+            var small = GameTables.Feed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Small);
+            var big = GameTables.Feed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Big);
+            var res = new PkResEvolutionSummonedCreature { SummonedCreatureId = req.SummonedCreatureId, HonorPoint = p.Info.HonorPoint };
+            if (!p.SummonedCreatures.TryGetValue(req.SummonedCreatureId, out creature) || small == null || big == null
+                || req.FeedCount1 < 0 || req.FeedCount2 < 0 || req.FeedCount1 + req.FeedCount2 == 0)
+            {
+                res.Result = PacketResultCode.NoData;
+                return res;
+            }
+            int cost = req.FeedCount1 * small.FeedCost + req.FeedCount2 * big.FeedCost;
+            if (p.Info.HonorPoint < cost)
+            {
+                res.Result = PacketResultCode.NotEnoughHonerPoint;
+                return res;
+            }
+            p.Info.HonorPoint -= cost;
+            creature.Exp += req.FeedCount1 * small.FeedExp + req.FeedCount2 * big.FeedExp;
+            while (creature.EvolutionLv < 10 && creature.Exp >= GameTables.SmonNeedExp(creature.EvolutionLv + 1))
+            {
+                creature.Exp -= GameTables.SmonNeedExp(creature.EvolutionLv + 1);
+                creature.EvolutionLv++;
+            }
+            res.HonorPoint = p.Info.HonorPoint;
+            res.EvolutionLv = creature.EvolutionLv;
+            res.Exp = creature.Exp;
+            return res;
+        }
+
+        /// <summary>A trained character's exp now: what it had when it started plus the training rate (a hour) since, up to its level's need.</summary>
+        static int TrainedExp(Player p, long uid, out int need)
+        {
+            var character = p.Characters[uid];
+            var start = p.TrainingStarts[uid];
+            need = GameTables.NeedExp(character.Lv, character.Rank);
+            double rate = GameTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
+            return (int)Math.Min(need, start.Value + rate * (DateTime.UtcNow - start.Key).TotalHours);
+        }
+
+        static TimeSpan TrainingRemain(Player p, long uid)
+        {
+            int need, exp = TrainedExp(p, uid, out need);
+            double rate = GameTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
+            return rate <= 0 ? TimeSpan.Zero : TimeSpan.FromSeconds(Math.Round((need - exp) * 3600.0 / rate));
+        }
+
+        static PkTrainingSlotInfo TrainingSlot(Player p, long uid)
+        {
+            return new PkTrainingSlotInfo { CharacterUid = uid, MaxExpRemainTime = uid == 0 ? TimeSpan.Zero : TrainingRemain(p, uid) };
+        }
+
+        /// <summary>The slots take the characters sent (0 for an empty one); a character taken out keeps the exp it trained.</summary>
+        static PkResUpdateTrainingCharacter UpdateTrainingCharacter(Call c, PkReqUpdateTrainingCharacter req)
+        {
+            var p = c.Player;
+            var uids = req.SlotCharacterUidList;
+            if (uids.Any(uid => uid != 0 && (!p.Characters.ContainsKey(uid) || p.StorageCharacters.Contains(uid))) || uids.Where(uid => uid != 0).Distinct().Count() != uids.Count(uid => uid != 0))
+                return new PkResUpdateTrainingCharacter { Result = PacketResultCode.NoData };
+            var res = new PkResUpdateTrainingCharacter();
+            foreach (var uid in p.TrainingStarts.Keys.ToList())
+            {
+                if (uids.Contains(uid)) continue;
+                int need;
+                if (p.Characters.ContainsKey(uid))
+                {
+                    p.Characters[uid].Exp = TrainedExp(p, uid, out need);
+                    res.RemoveCharacterUpdateInfoList.Add(UpdateInfo(p.Characters[uid]));
+                }
+                p.TrainingStarts.Remove(uid);
+            }
+            foreach (var uid in uids.Where(uid => uid != 0 && !p.TrainingStarts.ContainsKey(uid)))
+                p.TrainingStarts[uid] = new KeyValuePair<DateTime, int>(DateTime.UtcNow, p.Characters[uid].Exp);
+            for (int i = 0; i < Math.Max(uids.Count, p.TrainingSlots.Count); i++)
+            {
+                long uid = i < uids.Count ? uids[i] : 0;
+                if (i < p.TrainingSlots.Count) p.TrainingSlots[i] = uid; else p.TrainingSlots.Add(uid);
+            }
+            res.TrainingSlotList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
+            return res;
+        }
+
+        /// <summary>A character whose level's exp is full goes up a level and trains on from there; before that, nothing.</summary>
+        static PkResRecvTrainingExp RecvTrainingExp(Call c, PkReqRecvTrainingExp req)
+        {
+            var p = c.Player;
+            if (!p.TrainingStarts.ContainsKey(req.CharacterUid) || !p.Characters.ContainsKey(req.CharacterUid))
+                return new PkResRecvTrainingExp { Result = PacketResultCode.NoData };
+            var character = p.Characters[req.CharacterUid];
+            int need, exp = TrainedExp(p, character.Uid, out need);
+            if (exp < need || character.Lv >= GameTables.MaxLevel(character.Rank))
+                return new PkResRecvTrainingExp { Result = PacketResultCode.AlreadyAction, CharacterUpdateInfo = UpdateInfo(character) };
+            character.Lv++;
+            character.Exp = 0;
+            p.TrainingStarts[character.Uid] = new KeyValuePair<DateTime, int>(DateTime.UtcNow, 0);
+            var info = UpdateInfo(character);
+            info.MaxExpRemainTime = TrainingRemain(p, character.Uid);
+            return new PkResRecvTrainingExp { CharacterUpdateInfo = info };
+        }
+        #endregion
+
+        #region summon
+        static readonly Random s_random = new Random();
+
+        /// <summary>One character of the summonable ones, at its birth rank.</summary>
+        static PkCharacterInfo Summon(Call c)
+        {
+            var pool = GameTables.Summonable();
+            var data = pool[s_random.Next(pool.Length)];
+            var character = new PkCharacterInfo { Uid = c.State.NextUid(), CharacterId = (int)data.ID, Rank = Math.Max(1, data.BirthRank), Lv = 1 };
+            character.SkillLvList.AddRange(new[] { 1, 1 });
+            c.Player.Characters.Add(character.Uid, character);
+            return character;
+        }
+
+        /// <summary>Pays the gacha table's price (gold, cash or moonstones); null when it can't, with the code to answer.</summary>
+        static PkItemInfo PayGacha(Player p, GachaData gacha, int times, out PacketResultCode code)
+        {
+            code = PacketResultCode.Success;
+            var type = gacha.RequierItemType;
+            if (type == ItemType.MoonStone)
+            {
+                var stone = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.MoonStone && i.ItemId == gacha.RequierItemID);
+                if (stone == null || stone.Amount < gacha.RequierItemValue * times) { code = PacketResultCode.GloryMoonStone; return null; }
+                stone.Amount -= gacha.RequierItemValue * times;
+                return stone;
+            }
+            int gold = type == ItemType.Gold ? gacha.GoldCost * times : 0, cash = type == ItemType.Cash ? gacha.RequierItemValue * times : 0;
+            if (!Pay(p.Info, gold, cash)) code = cash > 0 ? PacketResultCode.NotEnoughCash : PacketResultCode.NotEnoughGold;
+            return null;
+        }
+
+        static PkResGacha Gacha(Call c, PkReqGacha req)
+        {
+            var p = c.Player;
+            var gacha = GameTables.Gacha(req.GachaId);
+            PacketResultCode code = gacha == null || GameTables.Summonable().Length == 0 ? PacketResultCode.NoData
+                : p.Characters.Count >= p.CharacterSlotNum + p.StorageCharacters.Count ? PacketResultCode.InventoryFull : PacketResultCode.Success;
+            var stone = code == PacketResultCode.Success ? PayGacha(p, gacha, 1, out code) : null;
+            var res = new PkResGacha { Result = code, Gold = p.Info.Gold, Cash = p.Info.Cash, FriendshipPoint = p.Info.FriendshipPoint, GachaId = req.GachaId };
+            if (code != PacketResultCode.Success) return res;
+            if (stone != null) res.UpdateItemInfoList.Add(stone);
+            res.NewCharacterInfo = Summon(c);
+            return res;
+        }
+
+        /// <summary>Ten summons at once, for ten times the ten-summon row's (Gacha10) price.</summary>
+        static PkResSuccessiveGacha SuccessiveGacha(Call c)
+        {
+            var p = c.Player;
+            var gacha = GameTables.Gacha((int)GachaDataID.Gacha10);
+            PacketResultCode code = gacha == null || GameTables.Summonable().Length == 0 ? PacketResultCode.NoData
+                : p.Characters.Count + 10 > p.CharacterSlotNum + p.StorageCharacters.Count ? PacketResultCode.InventoryFull : PacketResultCode.Success;
+            var stone = code == PacketResultCode.Success ? PayGacha(p, gacha, 10, out code) : null;
+            var res = new PkResSuccessiveGacha { Result = code, Gold = p.Info.Gold };
+            if (code != PacketResultCode.Success) return res;
+            if (stone != null) res.UpdateItemInfoList.Add(stone);
+            for (int i = 0; i < 10; i++) res.NewCharacterInfoList.Add(Summon(c));
             return res;
         }
         #endregion
@@ -839,6 +1096,12 @@ namespace GameServer
             info.Gold -= gold;
             info.Cash -= cash;
             return true;
+        }
+
+        /// <summary>The player's characters among these uids (unknown ones are left out).</summary>
+        static IEnumerable<PkCharacterInfo> Victims(Player p, List<long> uids)
+        {
+            return uids.Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid]);
         }
 
         /// <summary>Victims must be the player's, unlocked, not the target and not in a deck; the gold must be there.</summary>
