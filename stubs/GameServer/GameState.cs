@@ -28,7 +28,7 @@ namespace GameServer
         public readonly Dictionary<int, PkDeckInfo> Decks = new Dictionary<int, PkDeckInfo>();
         public readonly List<long> StorageCharacters = new List<long>();
         public readonly List<int> EndContentTutorials = new List<int>();
-        public int CharacterSlotNum = 50;
+        public int CharacterSlotNum = 20;
         public int CharacterStorageSlotNum = 10;
         public long RepresentativeCharacterUid;
         public long GuildRepresentativeCharacterUid;
@@ -38,6 +38,10 @@ namespace GameServer
         public string DungeonKey;
         public int DungeonId;
         public List<long> DungeonDeck = new List<long>();
+        public readonly Dictionary<int, PkSummonedCreatureInfo> SummonedCreatures = new Dictionary<int, PkSummonedCreatureInfo>();
+        /// <summary>The training center's slots (0 = empty) and when each trained character started, with the exp it had then.</summary>
+        public readonly List<long> TrainingSlots = new List<long> { 0, 0, 0 };
+        public readonly Dictionary<long, KeyValuePair<DateTime, int>> TrainingStarts = new Dictionary<long, KeyValuePair<DateTime, int>>();
         public readonly List<PkQuestInfo> Quests = new List<PkQuestInfo>();
         /// <summary>When the next free action point comes; MinValue while the points are full.</summary>
         public DateTime ApChargeAt;

@@ -101,8 +101,6 @@ namespace GameServer
         #endregion
 
         #region golden cart
-        static readonly Random s_random = new Random();
-
         static GoldenData GoldenPrices(Player p)
         {
             var table = ServerTables.Get<GoldenDatas>();
