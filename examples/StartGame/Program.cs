@@ -7,6 +7,7 @@
 //
 //   click NAME       invokes the active Button (or flips the Toggle) on the GameObject named NAME
 //   type NAME TEXT   sets the InputField on the GameObject named NAME
+//   keys TEXT        types TEXT on the open on-screen keyboard and presses done
 //   frames N         runs N frames
 //   show             prints the active screens with their Text contents
 //   quit             stops
@@ -20,7 +21,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
     // Scene name (SceneName's order is the build order) to the class its root holds; a scene that
     // is only a stage's scenery holds none.
@@ -35,13 +36,18 @@ static class Program
         null,
     };
 
-    static int Main(string[] args)
+    public static void FillSceneTable()
     {
         var game = typeof(InitScene).Assembly;
         for (int i = 0; i < SceneRoots.Length; i++)
             SceneTable.Add(((SceneName)i).ToString(), SceneRoots[i] == null ? null : game.GetType(SceneRoots[i], true));
         SceneTable.Add("ScenarioTool", typeof(ScenarioTool.ScenarioTool));
         SceneTable.Add("TestScene", typeof(TorvaTo.TestScene));
+    }
+
+    static int Main(string[] args)
+    {
+        FillSceneTable();
 
         string scene = SceneName.InitScene.ToString();
         long maxFrames = long.MaxValue;
@@ -96,6 +102,9 @@ static class Program
                 var input = Active<InputField>(words[1]);
                 if (input != null) input.text = words.Length > 2 ? words[2] : "";
                 else Console.WriteLine("no active input field named " + words[1]);
+                break;
+            case "keys":
+                if (!TouchScreenKeyboard.Submit(words.Length > 1 ? command.Substring(5) : "")) Console.WriteLine("no open keyboard");
                 break;
             case "show":
                 foreach (var ui in UnityEngine.Object.FindObjectsOfType<BaseUI>().Where(u => u.gameObject.activeInHierarchy))

@@ -217,10 +217,13 @@ namespace GameServer
             return new PkResCreateAccount { AccountId = account.Id, AccountKey = account.Key };
         }
 
-        /// <summary>An id the server does not know, or a wrong key, answers NoData; a deleted account answers WithdrawalAccount.</summary>
+        /// <summary>A platform sign-in (the key the platform gave the id) makes its account on the first login; any other
+        /// unknown id, or a wrong key, answers NoData; a deleted account answers WithdrawalAccount.</summary>
         static PkResLogin Login(Call c, PkReqLogin req)
         {
             var account = c.State.FindById(req.Id);
+            if (account == null && !string.IsNullOrEmpty(req.Id) && req.AccountKey == Egls.EglsActivity.AccountUid(req.Id))
+                account = c.State.CreateAccount(req.Id, req.AccountKey);
             if (account == null || account.Key != req.AccountKey) return new PkResLogin { Result = PacketResultCode.NoData };
             if (account.IsWithdrawn) return new PkResLogin { Result = PacketResultCode.WithdrawalAccount };
             account.LastSeq = -1;

@@ -51,8 +51,8 @@ namespace Egls
             Console.WriteLine("[EGLS] entered game (pay channel " + m_payChannel + ")");
         }
 
-        /// <summary>The account's uid: the first 16 hex digits of the SHA-256 of its name.</summary>
-        private static string AccountUid(string account)
+        /// <summary>The account's uid: the first 16 hex digits of the SHA-256 of its name (the game's server checks a key with it).</summary>
+        public static string AccountUid(string account)
         {
             using (SHA256 sha = SHA256.Create())
             {

@@ -92,6 +92,7 @@ namespace UnityEngine
             Application.QuitRequested = false;
             Resources.ClearCache();
             SceneManager.ResetState();
+            TouchScreenKeyboard.s_Open = null;
         }
 
         static void AdvanceTime()

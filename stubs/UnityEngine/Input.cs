@@ -1,4 +1,5 @@
-// Stand-in for Unity's input (UnityEngine): Input, touches, TouchScreenKeyboard and Physics raycasts. Nothing is pressed or hit.
+// Stand-in for Unity's input (UnityEngine): Input, touches, TouchScreenKeyboard and Physics raycasts. Nothing is pressed or hit;
+// text reaches the on-screen keyboard only through TouchScreenKeyboard.Submit.
 using System;
 using System.Collections.Generic;
 
@@ -39,9 +40,22 @@ namespace UnityEngine
         public bool active { get; set; }
         public bool done { get; private set; }
         public bool wasCanceled { get; private set; }
-        TouchScreenKeyboard(string text) { this.text = text ?? ""; }
+        internal static TouchScreenKeyboard s_Open;
+        TouchScreenKeyboard(string text) { this.text = text ?? ""; active = true; s_Open = this; }
         public static TouchScreenKeyboard Open(string text) => new TouchScreenKeyboard(text);
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder) => new TouchScreenKeyboard(text);
+
+        /// <summary>Stand-in only: the player types the text on the keyboard last opened and presses done; false if none is open.</summary>
+        public static bool Submit(string text)
+        {
+            var keyboard = s_Open;
+            if (keyboard == null || keyboard.done) return false;
+            keyboard.text = text;
+            keyboard.done = true;
+            keyboard.active = false;
+            s_Open = null;
+            return true;
+        }
     }
 
     public struct LayerMask

@@ -2,13 +2,20 @@
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
 // its serialized Unity-object fields filled by blank placeholders (a component field gets a child object holding that
 // component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
-// or for a serialized field by the field's name); a serialized text field with no file stays unset.
+// or for a serialized field by the field's name); a serialized text field with no file stays unset. What a prefab's
+// inspector would hold comes from <DataRoot>/../prefabs/<ClassName>.json when there is one: field name to value (a
+// string, number or enum name; a list; an object for a serializable entry); a GameObject or component is a child, by name
+// ("Name", holding the class of that name if there is one) or as {"name": "Name", "Class": {fields}, ...}; a UnityEvent
+// is the name of a public method on the nearest holder of it up the hierarchy; "children" lists further children. A reference to one of the game's own
+// component classes that an ancestor holds points at that ancestor's component.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -137,6 +144,7 @@ namespace UnityEngine
 
         static void FillFields(object target, Type type, GameObject owner, int depth)
         {
+            if (target is Component && owner != null) ApplyPrefabValues(target, type, owner, depth);
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
                 bool standIn = t.Assembly == typeof(Object).Assembly; // stand-ins get only their object references filled
@@ -166,6 +174,9 @@ namespace UnityEngine
                 if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 {
                     if (owner == null || depth > MaxDepth) return null;
+                    if (typeof(Component).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly)
+                        for (var up = owner.m_Transform.m_Parent; up != null; up = up.m_Parent)
+                            if (up.gameObject.GetComponent(type) is Component held) return held;
                     if (type.IsAbstract || type.IsInterface) return null;
                     var child = MakeChild(owner, childName, type != typeof(GameObject) && IsUiType(type));
                     if (type == typeof(GameObject)) return child;
@@ -188,6 +199,86 @@ namespace UnityEngine
                 return obj;
             }
             return null;
+        }
+
+        static string PrefabFile(Type type) =>
+            string.IsNullOrEmpty(DataRoot) ? null : Path.Combine(DataRoot, "..", "prefabs", type.Name + ".json");
+
+        static void ApplyPrefabValues(object target, Type type, GameObject owner, int depth)
+        {
+            string file = PrefabFile(type);
+            if (file == null || !File.Exists(file)) return;
+            using (var doc = JsonDocument.Parse(File.ReadAllText(file))) ApplyValues(target, doc.RootElement, owner, depth);
+        }
+
+        static void ApplyValues(object target, JsonElement values, GameObject owner, int depth)
+        {
+            foreach (var p in values.EnumerateObject())
+            {
+                FieldInfo f = null;
+                for (var t = target.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(p.Name, Flags);
+                if (f != null) { f.SetValue(target, Value(f.FieldType, p.Value, owner, depth)); continue; }
+                if (p.Name == "children") { foreach (var c in p.Value.EnumerateArray()) Value(typeof(GameObject), c, owner, depth); continue; }
+                if (target.GetType().GetProperty(p.Name)?.GetValue(target) is UnityEventBase e) AddCalls(e, p.Value, owner);
+                else throw new InvalidDataException(target.GetType().Name + " has no field " + p.Name);
+            }
+        }
+
+        static void AddCalls(UnityEventBase e, JsonElement methods, GameObject owner)
+        {
+            foreach (var m in methods.ValueKind == JsonValueKind.Array ? methods.EnumerateArray().Select(x => x.GetString()) : new[] { methods.GetString() })
+                for (var up = owner.m_Transform; up != null; up = up.m_Parent)
+                {
+                    var holder = up.gameObject.m_Components.FirstOrDefault(c => c.GetType().GetMethod(m, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null) != null);
+                    if (holder != null) { e.AddPersistentCall(holder, m); break; }
+                }
+        }
+
+        static object Value(Type type, JsonElement v, GameObject owner, int depth)
+        {
+            if (v.ValueKind == JsonValueKind.Null) return null;
+            if (type == typeof(string)) return v.GetString();
+            if (type.IsEnum) return Enum.Parse(type, v.GetString());
+            if (type == typeof(bool)) return v.GetBoolean();
+            if (type.IsPrimitive) return Convert.ChangeType(v.ValueKind == JsonValueKind.String ? (object)v.GetString() : v.GetDouble(), type);
+            if (typeof(UnityEventBase).IsAssignableFrom(type))
+            {
+                var e = (UnityEventBase)Activator.CreateInstance(type);
+                AddCalls(e, v, owner);
+                return e;
+            }
+            if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                var items = v.EnumerateArray().Select(x => Value(element, x, owner, depth)).ToList();
+                var array = Array.CreateInstance(element, items.Count);
+                for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+                return type.IsArray ? array : Activator.CreateInstance(type, array);
+            }
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                string name = v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetProperty("name").GetString();
+                var child = MakeChild(owner, name, IsUiType(type));
+                if (v.ValueKind == JsonValueKind.String)
+                {
+                    Type named = FindComponentType(name, type == typeof(GameObject) ? typeof(Component) : type);
+                    if (named != null) FillFields(child.AddComponent(named), named, child, depth + 1);
+                }
+                else
+                    foreach (var p in v.EnumerateObject().Where(p => p.Name != "name"))
+                    {
+                        if (p.Name == "children") { foreach (var e in p.Value.EnumerateArray()) Value(typeof(GameObject), e, child, depth + 1); continue; }
+                        Type t = FindComponentType(p.Name, typeof(Component)) ?? throw new InvalidDataException("no component class " + p.Name);
+                        var c = child.AddComponent(t);
+                        ApplyValues(c, p.Value, child, depth + 1);
+                        FillFields(c, t, child, depth + 1);
+                    }
+                if (type == typeof(GameObject)) return child;
+                return child.GetComponent(type) ?? MakeComponent(child, type);
+            }
+            object entry = Activator.CreateInstance(type, true);
+            ApplyValues(entry, v, owner, depth);
+            return entry;
         }
 
         internal static GameObject MakeChild(GameObject owner, string name, bool rect)

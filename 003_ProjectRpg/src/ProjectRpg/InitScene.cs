@@ -226,6 +226,9 @@ namespace ProjectRpg
 			}
 			loadingUI.OnUpdateMainPrograss(1.0f);
 
+			// The nickname checks read the ban word lists.
+			yield return StartCoroutine(BanWordFilter.Initialize(this, null));
+
 			Singleton<VillageInfoManager>.Instance.Initialize();
 			Singleton<ScenarioManager>.Instance.InitializeAsync();
 

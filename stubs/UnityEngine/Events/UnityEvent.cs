@@ -1,8 +1,9 @@
 // Stand-in for Unity's events (UnityEngine.Events): UnityAction delegates and UnityEvent with
-// listeners added at run time. Invoke calls every listener in the order added. There are no
-// persistent (inspector-set) listeners outside the editor, so their count is zero.
+// listeners added at run time. Invoke calls the persistent (serialized) calls of a no-argument event, each a
+// public method without parameters on a target object, then every listener in the order added.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -14,11 +15,31 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        [Serializable]
+        internal class PersistentCall
+        {
+            public Object m_Target;
+            public string m_MethodName;
+        }
+
         readonly List<Delegate> m_Listeners = new List<Delegate>();
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public int GetPersistentEventCount()
         {
-            return 0;
+            return m_PersistentCalls.Count;
+        }
+
+        internal void AddPersistentCall(Object target, string methodName)
+        {
+            m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName });
+        }
+
+        protected void InvokePersistentCalls()
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+                if (call.m_Target)
+                    call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null)?.Invoke(call.m_Target, null);
         }
 
         public void RemoveAllListeners()
@@ -52,6 +73,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCalls();
             foreach (Delegate d in Calls())
                 ((UnityAction)d)();
         }
