@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>The start as the example runs it: the title, the touch, the platform sign-in, the login and the village.</summary>
+    [Collection("GameServer")]
+    public sealed class StartTests : IDisposable
+    {
+        const string AccountSetting = "PROJECTRPG_TEST_ACCOUNT";
+
+        public StartTests(GameServerFixture server)
+        {
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 1f / 30f;
+            global::Program.FillSceneTable();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 0f;
+            Environment.SetEnvironmentVariable(AccountSetting, null);
+        }
+
+        static T Active<T>(string name = null) where T : Component
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => (name == null || c.gameObject.name == name) && c.gameObject.activeInHierarchy);
+        }
+
+        static void Click(string name)
+        {
+            GameServerTests.Await(() => Active<Button>(name)).onClick.Invoke();
+        }
+
+        /// <summary>Loads the start scene and touches the title once it takes a touch.</summary>
+        static void StartAndTouchTitle()
+        {
+            SceneManager.LoadSceneNow(SceneName.InitScene.ToString());
+            Click("TouchArea");
+        }
+
+        [Fact]
+        public void FirstStartSignsInRegistersAndReachesTheVillage()
+        {
+            Environment.SetEnvironmentVariable(AccountSetting, "starter");
+            StartAndTouchTitle();
+
+            // The platform's account is new to the game's server: the login makes it, and with no player on it
+            // the start asks for a nickname.
+            GameServerTests.Await(() => Active<CreatePlayerUI>());
+            var request = Singleton<GameRequest>.Instance;
+            Assert.Equal("starter", Singleton<PlayerInfo>.Instance.AccountID);
+            Assert.NotEqual(0L, request.AccountUid);
+
+            Click("InputButton");
+            EngineLoop.RunFrame();
+            Assert.True(TouchScreenKeyboard.Submit("Starter"));
+            EngineLoop.RunFrame();
+            Click("EnterButton");
+
+            GameServerTests.Await(() => SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && !Singleton<LoadingManager>.Instance.IsWorking ? "village" : null);
+            var player = Singleton<PlayerInfo>.Instance;
+            Assert.Equal("Starter", player.Nickname);
+            Assert.Equal(1, player.Level);
+            Assert.Equal(GameServer.GameState.StartGold, player.Gold);
+            Assert.Equal("starter", player.AccountID);
+        }
+
+        [Fact]
+        public void WithoutTheServerTheStartShowsTheRetryDialog()
+        {
+            string address = BuildConfig.inst.ipConfig;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            try
+            {
+                BuildConfig.inst.ipConfig = "127.0.0.1:" + closedPort;
+                StartAndTouchTitle();
+
+                // No answer at all: the network error handler offers to send the request again.
+                var dialog = GameServerTests.Await(() => Active<SystemDialog>());
+                string retry = Singleton<SystemStringDataBox>.Instance.GetString(SystemStringID.SystemMessageAlertRequestRepeat);
+                Assert.False(string.IsNullOrEmpty(retry));
+                Assert.Contains(dialog.GetComponentsInChildren<Text>(), t => t.text == retry + "(0)");
+                Assert.Equal(SceneName.InitScene.ToString(), SceneManager.GetActiveScene().name);
+            }
+            finally
+            {
+                BuildConfig.inst.ipConfig = address;
+            }
+        }
+    }
+}
