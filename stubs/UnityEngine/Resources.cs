@@ -4,10 +4,10 @@
 // component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
 // or for a serialized field by the field's name); a serialized text field with no file stays unset. What a prefab's
 // inspector would hold comes from <DataRoot>/../prefabs/<ClassName>.json when there is one: field name to value (a
-// string, number or enum name; a list; an object for a serializable entry); a GameObject or component is a child, by name
-// ("Name", holding the class of that name if there is one) or as {"name": "Name", "Class": {fields}, ...}; a UnityEvent
-// is the name of a public method on the nearest holder of it up the hierarchy; "children" lists further children. A reference to one of the game's own
-// component classes that an ancestor holds points at that ancestor's component.
+// string, number or enum name; a list; an object for a serializable entry); a GameObject or component is a child, by
+// name ("Name", holding the class of that name if there is one) or as {"name": "Name", "Class": {fields}, "children":
+// [...]}; a UnityEvent is the name of a public method on the nearest holder of it up the hierarchy; "children" adds
+// children. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -176,7 +176,7 @@ namespace UnityEngine
                     if (owner == null || depth > MaxDepth) return null;
                     if (typeof(Component).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly)
                         for (var up = owner.m_Transform.m_Parent; up != null; up = up.m_Parent)
-                            if (up.gameObject.GetComponent(type) is Component held) return held;
+                            if (up.gameObject.m_Components.FirstOrDefault(c => c.GetType() == type) is Component held) return held;
                     if (type.IsAbstract || type.IsInterface) return null;
                     var child = MakeChild(owner, childName, type != typeof(GameObject) && IsUiType(type));
                     if (type == typeof(GameObject)) return child;
@@ -218,10 +218,15 @@ namespace UnityEngine
                 FieldInfo f = null;
                 for (var t = target.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(p.Name, Flags);
                 if (f != null) { f.SetValue(target, Value(f.FieldType, p.Value, owner, depth)); continue; }
-                if (p.Name == "children") { foreach (var c in p.Value.EnumerateArray()) Value(typeof(GameObject), c, owner, depth); continue; }
+                if (p.Name == "children") { MakeChildren(p.Value, owner, depth); continue; }
                 if (target.GetType().GetProperty(p.Name)?.GetValue(target) is UnityEventBase e) AddCalls(e, p.Value, owner);
                 else throw new InvalidDataException(target.GetType().Name + " has no field " + p.Name);
             }
+        }
+
+        static void MakeChildren(JsonElement list, GameObject owner, int depth)
+        {
+            foreach (var child in list.EnumerateArray()) Value(typeof(GameObject), child, owner, depth);
         }
 
         static void AddCalls(UnityEventBase e, JsonElement methods, GameObject owner)
@@ -267,7 +272,7 @@ namespace UnityEngine
                 else
                     foreach (var p in v.EnumerateObject().Where(p => p.Name != "name"))
                     {
-                        if (p.Name == "children") { foreach (var e in p.Value.EnumerateArray()) Value(typeof(GameObject), e, child, depth + 1); continue; }
+                        if (p.Name == "children") { MakeChildren(p.Value, child, depth + 1); continue; }
                         Type t = FindComponentType(p.Name, typeof(Component)) ?? throw new InvalidDataException("no component class " + p.Name);
                         var c = child.AddComponent(t);
                         ApplyValues(c, p.Value, child, depth + 1);
