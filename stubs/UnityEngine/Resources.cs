@@ -1,13 +1,13 @@
 // Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
-// its serialized Unity-object fields filled by blank placeholders (a component field gets a child object holding that
-// component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
+// its serialized Unity-object fields filled by blank placeholders (a component field gets a child object, in a holder
+// object of its own, holding that component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
 // or for a serialized field by the field's name); a serialized text field with no file stays unset. What a prefab's
 // inspector would hold comes from <DataRoot>/../prefabs/<ClassName>.json when there is one: field name to value (a
 // string, number or enum name; a list; an object for a serializable entry); a GameObject or component is a child, by
 // name ("Name", holding the class of that name if there is one) or as {"name": "Name", "Class": {fields}, "children":
-// [...]}; a UnityEvent is the name of a public method on the nearest holder of it up the hierarchy; "children" adds
-// children. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
+// [...]}, holding what the file says and no more; a UnityEvent is the name of a public method on the nearest holder of
+// it up the hierarchy; "children" adds children. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -178,9 +178,14 @@ namespace UnityEngine
                         for (var up = owner.m_Transform.m_Parent; up != null; up = up.m_Parent)
                             if (up.gameObject.m_Components.FirstOrDefault(c => c.GetType() == type) is Component held) return held;
                     if (type.IsAbstract || type.IsInterface) return null;
-                    var child = MakeChild(owner, childName, type != typeof(GameObject) && IsUiType(type));
-                    if (type == typeof(GameObject)) return child;
-                    if (typeof(Transform).IsAssignableFrom(type)) return child.m_Transform;
+                    bool rect = type != typeof(GameObject) && IsUiType(type);
+                    if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
+                    {
+                        var go = MakeChild(owner, childName, rect);
+                        return type == typeof(GameObject) ? (object)go : go.m_Transform;
+                    }
+                    // a referenced component sits in a holder of its own, as a widget in its frame does
+                    var child = MakeChild(MakeChild(owner, childName, rect), childName, rect);
                     var c = child.AddComponent(type);
                     if (c != null) FillFields(c, type, child, depth + 1);
                     return c;
@@ -264,6 +269,7 @@ namespace UnityEngine
             {
                 string name = v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetProperty("name").GetString();
                 var child = MakeChild(owner, name, IsUiType(type));
+                child.m_Placeholder = false; // holds what the file says, no more
                 if (v.ValueKind == JsonValueKind.String)
                 {
                     Type named = FindComponentType(name, type == typeof(GameObject) ? typeof(Component) : type);

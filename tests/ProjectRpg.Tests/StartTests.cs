@@ -71,6 +71,8 @@ namespace ProjectRpg.Tests
             Assert.Equal(1, player.Level);
             Assert.Equal(GameServer.GameState.StartGold, player.Gold);
             Assert.Equal("starter", player.AccountID);
+            // The village's main screen shows the name.
+            Assert.Contains(GameServerTests.Await(() => Active<VillageUI>()).GetComponentsInChildren<Text>(), t => t.text == "Starter");
         }
 
         [Fact]
