@@ -526,4 +526,13 @@ public enum StringID
     DungeonNameW01L01D01,
     DungeonNameW01L01D02,
     WorldNameBattleWorld01,
+    NameNPC_001,
+    ScenarioCutScene001Speach01,
+    ScenarioCutScene001Speach02,
+    ScenarioCutScene002Speach01,
+    ScenarioTutorial01Title,
+    ScenarioTutorial01SubTitle,
+    ScenarioTutorial01Message01,
+    ContentTutorialArenaOpenMessage01,
+    ContentTutorialHeroEvolveMessage01,
 }

@@ -325,9 +325,12 @@ namespace GameServer
             return new PkResPlayerRefreshInfo { ServerTime = DateTime.UtcNow };
         }
 
+        /// <summary>The player goes on to the next scenario of ScenarioID; a skip of the basic tutorial goes past all of it.</summary>
         static PkResEndScenario EndScenario(Call c, PkReqEndscenario req)
         {
-            c.Player.ScenarioId++;
+            int from = req.IsTutorialSkip && c.Player.ScenarioId <= (int)ScenarioID.TutorialScenario09 ? (int)ScenarioID.TutorialScenario09 : c.Player.ScenarioId;
+            int[] later = ((ScenarioID[])Enum.GetValues(typeof(ScenarioID))).Select(id => (int)id).Where(id => id > from).ToArray();
+            if (later.Length > 0) c.Player.ScenarioId = later.Min();
             return new PkResEndScenario { IsTutorialSkip = req.IsTutorialSkip, NextScenarioId = c.Player.ScenarioId };
         }
 

@@ -41,7 +41,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>Runs frames until the reply has come (or fails after 10 s).</summary>
-        static T Await<T>(Func<T> reply) where T : class
+        internal static T Await<T>(Func<T> reply) where T : class
         {
             var clock = Stopwatch.StartNew();
             while (reply() == null)

@@ -1,0 +1,219 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Protocol;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace ProjectRpg.Tests
+{
+    [Collection("GameServer")]
+    public sealed class ScenarioTests : IDisposable
+    {
+        public ScenarioTests(GameServerFixture server)
+        {
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 0.05f;
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.FixedStep = 0f;
+            EngineLoop.Reset();
+        }
+
+        static void Until(Func<bool> condition)
+        {
+            GameServerTests.Await(() => condition() ? "" : null);
+        }
+
+        /// <summary>The UI root as the start scene makes it from its prefab, which holds one root object a layer.</summary>
+        static void OpenUiRoot()
+        {
+            var prefab = (GameObject)Resources.Load<UnityEngine.Object>(typeof(UIManager).Name);
+            prefab.GetComponent<UIManager>().UILayerInfos = ((UILayer[])Enum.GetValues(typeof(UILayer))).Where(layer => layer != UILayer.None).Select(layer =>
+            {
+                var root = new GameObject(layer.ToString(), typeof(RectTransform));
+                root.transform.SetParent(prefab.transform, false);
+                return new UIManager.UILayerInfo { Layer = layer, RootObject = root };
+            }).ToArray();
+            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
+        }
+
+        /// <summary>What the scenario screens' prefabs hold beyond blank placeholders: a font for the cut scene's texts, a
+        /// highlight texture a highlight type, an anchor a message and portrait alignment.</summary>
+        static void AuthorScenarioPrefabs()
+        {
+            foreach (var text in Resources.Load<GameObject>(typeof(ScenarioCutSceneUI).Name).GetComponentsInChildren<Text>(true))
+                text.font = new Font("Arial");
+            var touchGuide = Resources.Load<GameObject>(typeof(ScenarioTouchGuideUI).Name).GetComponent<ScenarioTouchGuideUI>();
+            SetField(touchGuide, "m_highlightTextures", Enum.GetValues(typeof(ScenarioTouchGuideUI.HighlightType)).Cast<object>().Select(t => (Texture)new Texture2D(4, 4)).ToArray());
+            var messageBox = Resources.Load<GameObject>(typeof(ScenarioMessageBoxUI).Name).GetComponent<ScenarioMessageBoxUI>();
+            SetField(messageBox, "m_messagePositions", Anchors(messageBox, typeof(ScenarioMessageBoxUI.MessageAlign)));
+            SetField(messageBox, "m_portraitPositions", Anchors(messageBox, typeof(ScenarioMessageBoxUI.PortraitAlign)));
+        }
+
+        static Transform[] Anchors(Component owner, Type align)
+        {
+            return Enum.GetNames(align).Select(name =>
+            {
+                var anchor = new GameObject(name, typeof(RectTransform));
+                anchor.transform.SetParent(owner.transform, false);
+                return anchor.transform;
+            }).ToArray();
+        }
+
+        static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        /// <summary>What AccountController takes into ScenarioManager from the player info.</summary>
+        static void TakeScenarioState(PkResPlayerInfo info)
+        {
+            Singleton<ScenarioManager>.Instance.SetCurrentScenarioID((ScenarioID)info.ScenarioId, false);
+            Singleton<ScenarioManager>.Instance.SetupCompletedContentTutorials(info.EndContentTutorialIdList);
+        }
+
+        /// <summary>Logs a new player in and takes in its scenario state; the scenarios are loaded.</summary>
+        static void StartPlayer(string nickname)
+        {
+            Singleton<PlatformManager>.Instance.Init();
+            OpenUiRoot();
+            AuthorScenarioPrefabs();
+            TableDataTests.InitializedGameData();
+            Singleton<ScenarioManager>.Instance.InitializeAsync();
+            var request = Singleton<GameRequest>.Instance;
+            PkResCreateAccount created = null;
+            PkResLogin login = null;
+            PkResRegisterPlayer registered = null;
+            PkResPlayerInfo info = null;
+            request.OnResCreateAccount += r => created = r;
+            request.OnResLogin += r => login = r;
+            request.OnResRegisterPlayer += r => registered = r;
+            request.OnResPlayerInfo += r => info = r;
+            request.CreateAccountTest(new PkReqCreateAccount { AccountId = nickname + Guid.NewGuid().ToString("N"), AccountKey = "key" });
+            GameServerTests.Await(() => created);
+            request.Login(new PkReqLogin { Id = created.AccountId, AccountKey = created.AccountKey });
+            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => login).Result);
+            request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = nickname + login.Uid }, false);
+            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => registered).Result);
+            request.GetPlayerInfo(new PkReqPlayerInfo());
+            TakeScenarioState(GameServerTests.Await(() => info));
+            Until(() => ScenarioManager.IsInitialized);
+        }
+
+        /// <summary>The player info the server gives now, as the next login would see it.</summary>
+        static PkResPlayerInfo PlayerInfoNow()
+        {
+            PkResPlayerInfo info = null;
+            Action<PkResPlayerInfo> onInfo = r => info = r;
+            Singleton<GameRequest>.Instance.OnResPlayerInfo += onInfo;
+            Until(() => !Singleton<GameRequest>.Instance.IsWait);
+            Singleton<GameRequest>.Instance.GetPlayerInfo(new PkReqPlayerInfo());
+            GameServerTests.Await(() => info);
+            Singleton<GameRequest>.Instance.OnResPlayerInfo -= onInfo;
+            return info;
+        }
+
+        static T Find<T>() where T : Component
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>Taps through the cut scene on screen, as the player does, until it has closed.</summary>
+        static void TapThroughCutScene()
+        {
+            Until(() => Find<ScenarioCutSceneDialogue>() != null && Find<ScenarioCutSceneDialogue>().gameObject.activeInHierarchy);
+            var dialogue = Find<ScenarioCutSceneDialogue>();
+            for (int tap = 0; tap < 20 && dialogue.gameObject.activeInHierarchy; ++tap)
+            {
+                dialogue.OnClickNext();
+                EngineLoop.RunFrame();
+            }
+            Assert.False(dialogue.gameObject.activeInHierarchy);
+        }
+
+        /// <summary>A button of a screen as its prefab has it: a ScenarioControlUI of the given id, owned by the screen.</summary>
+        static Button AddControl(Component owner, ScenarioControlUiID id, UnityEngine.Events.UnityAction onClick)
+        {
+            var go = new GameObject(id.ToString(), typeof(RectTransform));
+            go.SetActive(false);
+            go.transform.SetParent(owner.transform, false);
+            var button = go.AddComponent<Button>();
+            button.onClick.AddListener(onClick);
+            var control = go.AddComponent<ScenarioControlUI>();
+            control.ID = id;
+            control.OwnerRootObject = owner.gameObject;
+            go.SetActive(true);
+            return button;
+        }
+
+        [Fact]
+        public void TutorialScenarioPlaysItsPhasesAndTheServerGivesTheNext()
+        {
+            StartPlayer("Scenario");
+            var scenarios = Singleton<ScenarioManager>.Instance;
+            Assert.Equal(ScenarioID.TutorialScenario01, scenarios.CurrentScenarioID);
+
+            // The battle's option menu, with its option and auto buttons.
+            var menu = ResourceLoader.InstantiatePrefab(typeof(BattleOptionMenuUI).Name).GetComponent<BattleOptionMenuUI>();
+            AddControl(menu, ScenarioControlUiID.BattleOptionMenuButton, menu.OnClickOptionButton);
+            AddControl(menu, ScenarioControlUiID.BattleOptionAutoButton, () => { });
+            EngineLoop.RunFrame();
+
+            // The village starts the scenario of its begin condition.
+            Assert.False(scenarios.TryStartCurrentScenario(ScenarioBeginConditionID.BeginConditionEnterDungeon, DungeonID.DungeonW01L01D01));
+            Assert.True(scenarios.TryStartCurrentScenario(ScenarioBeginConditionID.BeginConditionEnterVillage));
+            Assert.True(ScenarioManager.IsScenarioActivated);
+            Assert.True(ScenarioManager.IsDelayBattleResultUI);
+
+            // Phase 1: cut scene, title and subtitle.
+            TapThroughCutScene();
+            Until(() => Find<ScenarioTitleUI>() != null && Find<ScenarioTitleUI>().IsActive());
+            Until(() => Find<ScenarioSubTitleUI>() != null);
+            var subTitle = Find<ScenarioSubTitleUI>();
+            Until(() => !subTitle.IsActive());
+
+            // Phase 2 waits for the first stage; its touch guide points at the option button, which the scenario locks.
+            for (int frame = 0; frame < 10; ++frame) EngineLoop.RunFrame();
+            Assert.False(Find<ScenarioMessageBoxUI>() != null && Find<ScenarioMessageBoxUI>().IsActive());
+            scenarios.OnNotifyBattleState(ScenarioConditionBattleState.BattleState.StartStage, 0);
+            var touchGuide = Find<ScenarioTouchGuideUI>();
+            Until(() => touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Highlight);
+
+            // The tap goes through to the locked button: the game says it is locked.
+            touchGuide.OnClickButton();
+            Until(() => UIManager.Instance.IsActiveManagedUI(UILayer.RuntimeLayer, typeof(SystemDialog)));
+            Until(() => Find<ScenarioMessageBoxUI>() != null && touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Translucent);
+            var messageBox = Find<ScenarioMessageBoxUI>();
+            touchGuide.OnClickButton();
+            Until(() => !messageBox.IsActive());
+            Until(() => touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Deactivate);
+
+            // The next phase waits for the dialog to close and the player's turn.
+            Find<SystemDialog>().OnClickOkButton();
+            scenarios.OnNotifyBattleState(ScenarioConditionBattleState.BattleState.PlayerTurnReady, 0);
+            Until(() => TutorialElementalGuideUI.Instance != null && touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Translucent);
+            touchGuide.OnClickButton();
+            Until(() => touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Deactivate);
+            Assert.True(ScenarioManager.IsScenarioActivated);
+
+            // The stage is cleared: the act is done and the end goes to the server, which answers with the next scenario.
+            scenarios.OnNotifyBattleState(ScenarioConditionBattleState.BattleState.BattleClear, 0);
+            Until(() => scenarios.CurrentScenarioID == ScenarioID.TutorialScenario02);
+            Assert.Null(TutorialElementalGuideUI.Instance);
+            menu.OnClickOptionButton();
+            Assert.False(UIManager.Instance.IsActiveManagedUI(UILayer.RuntimeLayer, typeof(SystemDialog)));
+
+            // The next one goes on from it at once (same begin condition, marked continuous): the table's cut scene in the default act.
+            Assert.True(scenarios.IsReserveContinuousScenario);
+            Assert.True(scenarios.TryStartContinuousScenario());
+            TapThroughCutScene();
+            Until(() => scenarios.CurrentScenarioID == ScenarioID.TutorialScenario03);
+            Assert.False(ScenarioManager.IsScenarioActivated);
+            Assert.Equal((int)ScenarioID.TutorialScenario03, PlayerInfoNow().ScenarioId);
+        }
+    }
+}
