@@ -74,8 +74,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in GameObject.s_Live.ToArray())
-                if (go.m_Transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
+            // An OnDisable/OnDestroy may make new objects (a singleton looked up while tearing down): they go too.
+            for (int pass = 0; pass < 8 && GameObject.s_Live.Count > 0; ++pass)
+                foreach (var go in GameObject.s_Live.ToArray())
+                    if (!go.m_Destroyed && (go.m_Transform.m_Parent == null || go.m_Transform.m_Parent.m_Destroyed)) DestroyNow(go);
             GameObject.s_Live.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();

@@ -215,5 +215,36 @@ namespace ProjectRpg.Tests
             Assert.False(ScenarioManager.IsScenarioActivated);
             Assert.Equal((int)ScenarioID.TutorialScenario03, PlayerInfoNow().ScenarioId);
         }
-    }
+    
+        [Fact]
+        public void ContentTutorialsEndOnTheServerAndAreNotOfferedAgain()
+        {
+            StartPlayer("Tutorial");
+            var scenarios = Singleton<ScenarioManager>.Instance;
+            var ended = new System.Collections.Generic.List<ContentTutorialID>();
+            scenarios.OnActionEndContentTutorial += (id, isComplete) => { if (isComplete) ended.Add(id); };
+
+            // The world map offers the world clear reward tutorial: the table's cut scene.
+            Assert.True(scenarios.CheckAndTryStartContentTutorialForTotalWorldMap());
+            Assert.Equal(ContentTutorialID.WorldClearReward, scenarios.ActiveContentTutorialID);
+            TapThroughCutScene();
+            Until(() => ended.Count == 1);
+
+            // The village starts a reserved one: an act of its own, a message the player taps away.
+            Assert.True(scenarios.TryStartContentTutorial(ContentTutorialID.HeroEvolve));
+            var touchGuide = Find<ScenarioTouchGuideUI>();
+            Until(() => Find<ScenarioMessageBoxUI>() != null);
+            touchGuide.OnClickButton();
+            Until(() => ended.Count == 2);
+            Assert.Equal(new[] { ContentTutorialID.WorldClearReward, ContentTutorialID.HeroEvolve }, ended);
+            Assert.Equal(ContentTutorialID.None, scenarios.ActiveContentTutorialID);
+
+            // The server keeps both; the next login's player info says so, and the world map offers nothing.
+            PkResPlayerInfo info = PlayerInfoNow();
+            Assert.Equal(new[] { (int)ContentTutorialID.WorldClearReward, (int)ContentTutorialID.HeroEvolve }, info.EndContentTutorialIdList);
+            TakeScenarioState(info);
+            Assert.True(scenarios.IsCompletedContentTutorial(ContentTutorialID.HeroEvolve));
+            Assert.False(scenarios.CheckAndTryStartContentTutorialForTotalWorldMap());
+        }
+}
 }
