@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Protocol;
@@ -245,6 +246,81 @@ namespace ProjectRpg.Tests
             TakeScenarioState(info);
             Assert.True(scenarios.IsCompletedContentTutorial(ContentTutorialID.HeroEvolve));
             Assert.False(scenarios.CheckAndTryStartContentTutorialForTotalWorldMap());
+        }
+
+        /// <summary>The tool's project folder (its working folder) with the art it lists, and the game's data folder two
+        /// levels up where it saves; the working folder is put back after.</summary>
+        static void InToolProject(Action<string> run)
+        {
+            string root = Path.Combine(Path.GetTempPath(), "scenario-tool-" + Guid.NewGuid().ToString("N"));
+            string project = Path.Combine(root, "client", "project");
+            foreach (string file in new[] { "Assets/Prefabs/UI/Icon/BuildingIcon/BgVillage.png", "Assets/Prefabs/UI/Icon/BuildingIcon/Night/BgVillageNight.png",
+                "Assets/Prefabs/UI/Icon/BuildingIcon/ReadMe.txt", "Assets/Prefabs/UI/Portrait/Npc001Smile.png", "Assets/Prefabs/UI/Portrait/Npc001Sad.png",
+                "Assets/Prefabs/UI/Portrait/Npc002.png" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(project, file)));
+                File.WriteAllBytes(Path.Combine(project, file), new byte[0]);
+            }
+            Directory.CreateDirectory(Path.Combine(root, "Data"));
+            string working = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(project);
+            try { run(Path.Combine(root, "Data", "ScenarioCutSceneDatas.xml")); }
+            finally
+            {
+                Directory.SetCurrentDirectory(working);
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void ScenarioToolSavesCutScenesTheGameReadsAndLoadsThemBack()
+        {
+            InToolProject(file =>
+            {
+                // As the tool starts: name lists from the art and the string ids, then its screen.
+                var tool = ScenarioTool.DataManager.Instance;
+                tool.Initialize();
+                tool.SetPath();
+                var toolUI = ResourceLoader.InstantiatePrefab(typeof(ScenarioTool.ScenarioToolUI).Name).GetComponent<ScenarioTool.ScenarioToolUI>();
+                toolUI.Initialize();
+                Assert.Equal(new[] { "None", "BgVillage", "BgVillageNight" }, tool.GetBgNames());
+                Assert.Contains("NameNPC_001", tool.GetNpcNames());
+                var portraits = new System.Collections.Generic.List<string>();
+                tool.GetNpcImageResourceNames("NameNPC_001", ref portraits);
+                Assert.Equal(new[] { "None", "Npc001Sad", "Npc001Smile" }, portraits.OrderBy(n => n == "None" ? "" : n));
+
+                // One cut scene of two scenes, written with the tool and saved.
+                var scene1 = new ScenarioTool.ScenarioSceneDataInTool { Id = 1, BgImage = "BgVillage" };
+                scene1.ListDatas.Add(new ScenarioTool.ScenarioEventDatainTool { Id = 1, NpcName = StringID.NameNPC_001, NpcImage = "Npc001Smile", NpcPosType = ScenearioPosType.Right, NpcEffect = NpcEffect.FadeIn, Speach = StringID.ScenarioCutScene001Speach01 });
+                var scene2 = new ScenarioTool.ScenarioSceneDataInTool { Id = 2, BgImage = "None" };
+                var cutScene = new ScenarioTool.ScenarioDataInTool { Id = 1001, Desc = "Greeting" };
+                cutScene.ListDatas.Add(scene1);
+                cutScene.ListDatas.Add(scene2);
+                tool.GetScenarioData().ListDatas.Add(cutScene);
+                toolUI.OnClickSave();
+
+                // The game's cut scene table reads the file the tool wrote.
+                ScenarioCutSceneDatas table;
+                using (var stream = File.OpenRead(file))
+                    table = (ScenarioCutSceneDatas)new System.Xml.Serialization.XmlSerializer(typeof(ScenarioCutSceneDatas)).Deserialize(stream);
+                table.CreateData();
+                ScenarioEventData line = table.GetData(1001).ArrayDatas[0].ArrayDatas[0];
+                Assert.Equal(StringID.ScenarioCutScene001Speach01, line.Speach);
+                Assert.Equal(ScenearioPosType.Right, line.NpcPosType);
+                Assert.Equal("BgVillage", table.GetData(1001).ArrayDatas[0].BgImage);
+
+                // A later run of the tool loads it back.
+                EngineLoop.Reset();
+                tool = ScenarioTool.DataManager.Instance;
+                tool.SetPath();
+                Assert.Empty(tool.GetScenarioData().ListDatas);
+                toolUI = ResourceLoader.InstantiatePrefab(typeof(ScenarioTool.ScenarioToolUI).Name).GetComponent<ScenarioTool.ScenarioToolUI>();
+                toolUI.OnClickLoad();
+                var loaded = Assert.Single(tool.GetScenarioData().ListDatas);
+                Assert.Equal("Greeting", loaded.Desc);
+                Assert.Equal(2, tool.GetNextSceneData(loaded, loaded.ListDatas[0]).Id);
+                Assert.Null(tool.GetNextSceneData(loaded, loaded.ListDatas[1]));
+            });
         }
 }
 }
