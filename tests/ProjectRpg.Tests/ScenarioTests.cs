@@ -322,5 +322,166 @@ namespace ProjectRpg.Tests
                 Assert.Null(tool.GetNextSceneData(loaded, loaded.ListDatas[1]));
             });
         }
+
+        static T ReadXml<T>(System.Xml.Serialization.XmlSerializer serializer, string xml) where T : class
+        {
+            using (var reader = System.Xml.XmlReader.Create(new StringReader(xml)))
+            {
+                Assert.True(serializer.CanDeserialize(reader));
+                return (T)serializer.Deserialize(reader);
+            }
+        }
+
+        static ScenarioCondition Condition(ScenarioActController controller, string xml)
+        {
+            var condition = ReadXml<ScenarioCondition>(ScenarioCondition.CreateXmlSerializer(System.Xml.Linq.XElement.Parse(xml).Name.LocalName), xml);
+            condition.Initialize(controller);
+            return condition;
+        }
+
+        [Fact]
+        public void ScenarioConditionsHoldOnlyInTheirBattleOrUiState()
+        {
+            OpenUiRoot();
+            AuthorScenarioPrefabs();
+            TableDataTests.InitializedGameData();
+            // The controller keeps battle notices only while an act plays.
+            var controller = new ScenarioActController();
+            Assert.True(controller.PlayAct(ScenarioActController.LoadScenarioAct("ContentTutorialHeroEvolve"), null));
+
+            var firstStage = Condition(controller, "<BattleState state=\"StartStage\" stage=\"1\" />");
+            var clear = Condition(controller, "<BattleState state=\"BattleClear\" />");
+            Assert.False(firstStage.CheckCondition());
+            controller.OnNotifyBattleState(ScenarioConditionBattleState.BattleState.StartStage, 1);
+            Assert.False(firstStage.CheckCondition());
+            controller.OnNotifyBattleState(ScenarioConditionBattleState.BattleState.StartStage, 0);
+            Assert.True(firstStage.CheckCondition());
+            Assert.False(clear.CheckCondition());
+            controller.OnNotifyBattleState(ScenarioConditionBattleState.BattleState.BattleClear, 4);
+            Assert.True(clear.CheckCondition());
+            Assert.False(firstStage.CheckCondition());
+
+            var dialogOpen = Condition(controller, "<UiState state=\"OpenUI\" uiName=\"SystemDialog\" />");
+            var dialogClosed = Condition(controller, "<UiState state=\"CloseUI\" uiName=\"SystemDialog\" />");
+            var unknownOpen = Condition(controller, "<UiState state=\"OpenUI\" uiName=\"NoSuchUI\" />");
+            Assert.False(dialogOpen.CheckCondition());
+            Assert.True(dialogClosed.CheckCondition());
+            UIManager.Instance.OpenSystemDialog("?");
+            Assert.True(dialogOpen.CheckCondition());
+            Assert.False(dialogClosed.CheckCondition());
+            Assert.False(unknownOpen.CheckCondition());
+        }
+
+        [Fact]
+        public void EveryTaskTypeReadsFromItsXml()
+        {
+            var tasks = new[]
+            {
+                "<CutScene name=\"Greeting\" id=\"7\" bgColor=\"255,0,0,255\" />",
+                "<Title stringID=\"ScenarioTutorial01Title\" duration=\"1.5\" />",
+                "<SubTitle stringID=\"ScenarioTutorial01SubTitle\" duration=\"2\" />",
+                "<TouchGuide mode=\"Highlight\" highlightType=\"Rect\" targetUI=\"SummonHeroSummonButton\" targetUIIndex=\"2\" showFinger=\"true\" isWaitClick=\"true\" clickDelayTime=\"0.5\" isTransparent=\"true\" isAvoidable=\"true\" />",
+                "<MessageBox stringID=\"ScenarioTutorial01Message01\" messageAlign=\"TopRight\" portrait=\"PortraitNpc001\" isWaitClick=\"true\" />",
+                "<LineBox command=\"AddBox\" lineType=\"Circle\" rect=\"10,20,300,40\" targetUI=\"QuestAcceptButton\" targetUIIndex=\"1\" targetBuilding=\"VillageArena\" targetBattleObjIndex=\"2\" isEnemyBattleObj=\"true\" isWaitClick=\"true\" />",
+                "<DelayTime time=\"0.25\" isSkipClick=\"true\" />",
+                "<VillageCamera command=\"Move\" position=\"3,-4\" />",
+                "<ClearDeck slot=\"2\" type=\"Scenario1\" />",
+                "<BattleAuto isAuto=\"true\" worldID=\"BattleWorld01\" />",
+                "<BattleSpeed speed=\"2\" />",
+                "<NpcNoDeath isNoDeath=\"true\" />",
+                "<BattlePause isPause=\"true\" />",
+                "<OpenGuideUI uiName=\"TutorialElementalGuideUI\" />",
+                "<OpenUI uiName=\"SummonHeroUI\" />",
+                "<CloseUI uiName=\"CharacterBoxUI\" />",
+                "<SummonHero />",
+                "<SelectSmon smonID=\"Bahamut\" />",
+                "<GrowthHero />",
+                "<WaitControlUI targetUI=\"BattleSummonButton\" targetUIIndex=\"1\" />",
+            };
+            var read = tasks.Select(xml => ReadXml<ScenarioTask>(ScenarioTask.CreateXmlSerializer(System.Xml.Linq.XElement.Parse(xml).Name.LocalName), xml)).ToArray();
+            Assert.Equal(tasks.Select(xml => System.Xml.Linq.XElement.Parse(xml).Name.LocalName), read.Select(task => task.ElementName));
+
+            var cutScene = (ScenarioTaskCutScene)read[0];
+            Assert.Equal(("Greeting", 7, new Color(1f, 0f, 0f, 1f)), (cutScene.CutSceneName, cutScene.CutSceneID, cutScene.BgColor));
+            Assert.Equal("<Title : ScenarioTutorial01Title : 1.5>", read[1].ToString());
+            Assert.Equal("<SubTitle : ScenarioTutorial01SubTitle : 2>", read[2].ToString());
+            var touch = (ScenarioTaskTouchGuide)read[3];
+            Assert.Equal((ScenarioTouchGuideUI.Mode.Highlight, ScenarioTouchGuideUI.HighlightType.Rect, ScenarioControlUiID.SummonHeroSummonButton, 2, BuildingID.None, -1),
+                (touch.Mode, touch.HighlightType, touch.TargetControlUiID, touch.TargetControlUiIndex, touch.TargetBuildingID, touch.TargetBattleObjIndex));
+            Assert.True(touch.IsShowFinger && touch.IsWaitClick && touch.IsTransparent && touch.IsAvoidable && !touch.IsEnemyBattleObj);
+            Assert.Equal(0.5f, touch.ClickDelayTime);
+            Assert.Equal("<MessageBox : ScenarioTutorial01Message01 : TopRight : PortraitNpc001 : True>", read[4].ToString());
+            var lineBox = (ScenarioTaskLineBox)read[5];
+            Assert.Equal((ScenarioTaskLineBox.CommandID.AddBox, ScenarioLineBoxUI.LineType.Circle, new Rect(10, 20, 300, 40), ScenarioControlUiID.QuestAcceptButton, 1, BuildingID.VillageArena, 2),
+                (lineBox.Command, lineBox.LineType, lineBox.BoxRect, lineBox.TargetControlUiID, lineBox.TargetControlUiIndex, lineBox.TargetBuildingID, lineBox.TargetBattleObjIndex));
+            Assert.True(lineBox.IsEnemyBattleObj && lineBox.IsWaitClick);
+            var delay = (ScenarioTaskDelayTime)read[6];
+            Assert.Equal((0.25f, true), (delay.DelayTime, delay.IsSkipClick));
+            Assert.Equal(new Vector2(3, -4), ((ScenarioTaskVillageCamera)read[7]).Pos);
+            var clearDeck = (ScenarioTaskClearDeck)read[8];
+            Assert.Equal((2, DeckType.Scenario1), (clearDeck.Slot, clearDeck.DeckType));
+            var auto = (ScenarioTaskBattleAuto)read[9];
+            Assert.Equal((true, WorldID.BattleWorld01), (auto.IsAuto, auto.WorldID));
+            Assert.Equal(2, ((ScenarioTaskBattleSpeed)read[10]).Speed);
+            Assert.True(((ScenarioTaskNpcNoDeath)read[11]).IsNoDeath);
+            Assert.True(((ScenarioTaskBattlePause)read[12]).IsPause);
+            Assert.Equal("TutorialElementalGuideUI", ((ScenarioTaskOpenGuideUI)read[13]).UiName);
+            Assert.Equal("SummonHeroUI", ((ScenarioTaskOpenUI)read[14]).UiName);
+            Assert.Equal("CharacterBoxUI", ((ScenarioTaskCloseUI)read[15]).UiName);
+            Assert.Equal(SummonedCreatureID.Bahamut, ((ScenarioTaskSelectSmon)read[17]).SmonID);
+            var wait = (ScenarioTaskWaitControlUI)read[19];
+            Assert.Equal((ScenarioControlUiID.BattleSummonButton, 1), (wait.TargetControlUiID, wait.TargetControlUiIndex));
+
+            var restriction = ReadXml<ScenarioRestrictionUiInteractable>(ScenarioRestriction.CreateXmlSerializer("UiInteractable"), "<UiInteractable targetUI=\"BattleOptionAutoButton\" targetUIIndex=\"1\" />");
+            Assert.Equal((ScenarioControlUiID.BattleOptionAutoButton, 1), (restriction.TargetControlUiID, restriction.TargetControlUiIndex));
+            Assert.Null(ScenarioTask.CreateXmlSerializer("NoSuchTask"));
+        }
+
+        [Fact]
+        public void ScenarioToolKeepsEveryFieldThroughSaveAndLoad()
+        {
+            InToolProject(file =>
+            {
+                var tool = ScenarioTool.DataManager.Instance;
+                tool.SetPath();
+                var saved = new ScenarioTool.ScenarioDataInTool { Id = 12, Desc = "Tutorial greeting" };
+                var scene = new ScenarioTool.ScenarioSceneDataInTool { Id = 3, BgImage = "BgVillageNight", BgEffect = BgEffect.None };
+                scene.ListDatas.Add(new ScenarioTool.ScenarioEventDatainTool
+                {
+                    Id = 5, NpcName = StringID.NameNPC_998, NamePosType = ScenearioPosType.Middle, NpcImage = "Npc002",
+                    NpcPosType = ScenearioPosType.Right, NpcEffect = NpcEffect.Vibration_Long, Speach = StringID.ScenarioCutScene002Speach01,
+                    IsDesc = true, IsAlphaEventOnEnd = true, IsBoss = true,
+                });
+                scene.ListDatas.Add(new ScenarioTool.ScenarioEventDatainTool { Id = 6 });
+                saved.ListDatas.Add(scene);
+                tool.GetScenarioData().ListDatas.Add(saved);
+                tool.SaveData();
+
+                // Over a file that is not the tool's, a load fails and keeps what it had.
+                File.WriteAllText(file + ".bad", "<ScenarioCutSceneDatas><ScenarioCutSceneData Id=\"x\" /></ScenarioCutSceneDatas>");
+                File.Copy(file, file + ".good");
+                File.Copy(file + ".bad", file, true);
+                Assert.False(tool.LoadData());
+                Assert.Same(saved, Assert.Single(tool.GetScenarioData().ListDatas));
+                File.Copy(file + ".good", file, true);
+
+                Assert.True(tool.LoadData());
+                var loaded = Assert.Single(tool.GetScenarioData().ListDatas);
+                Assert.NotSame(saved, loaded);
+                var serializer = new System.Xml.Serialization.XmlSerializer(typeof(ScenarioTool.ScenarioDataInTool));
+                Func<ScenarioTool.ScenarioDataInTool, string> text = data =>
+                {
+                    var writer = new StringWriter();
+                    serializer.Serialize(writer, data);
+                    return writer.ToString();
+                };
+                Assert.Equal(text(saved), text(loaded));
+                var line = loaded.ListDatas[0].ListDatas[0];
+                Assert.Equal((5, StringID.NameNPC_998, ScenearioPosType.Middle, "Npc002", ScenearioPosType.Right, NpcEffect.Vibration_Long, StringID.ScenarioCutScene002Speach01),
+                    (line.Id, line.NpcName, line.NamePosType, line.NpcImage, line.NpcPosType, line.NpcEffect, line.Speach));
+                Assert.True(line.IsDesc && line.IsAlphaEventOnEnd && line.IsBoss);
+                Assert.Equal((12, "Tutorial greeting", 3, "BgVillageNight", 6), (loaded.Id, loaded.Desc, loaded.ListDatas[0].Id, loaded.ListDatas[0].BgImage, loaded.ListDatas[0].ListDatas[1].Id));
+            });
+        }
 }
 }
