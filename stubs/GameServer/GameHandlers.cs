@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Protocol;
+using ProjectRpg;
 
 namespace GameServer
 {
@@ -25,7 +26,7 @@ namespace GameServer
         public Func<Call, object, object> Handle;
     }
 
-    public static class GameHandlers
+    public static partial class GameHandlers
     {
         static readonly Dictionary<string, Route> s_routes = new Dictionary<string, Route>(StringComparer.Ordinal);
 
@@ -50,7 +51,7 @@ namespace GameServer
             Played<PkReqCharacterLevelUp, PkResCharacterLevelUp>("character/LevelUpCharacter", LevelUpCharacter);
             Played<PkReqCharacterStrengthen, PkResCharacterStrengthen>("character/StrengthenCharacter", StrengthenCharacter);
             Played<PkReqCharacterEvolution, PkResCharacterEvolution>("character/EvolutionCharacter", EvolutionCharacter);
-            Plain<PkResCharacterAwakening>("character/AwakeCharacter");
+            Played<PkReqCharacterAwakening, PkResCharacterAwakening>("character/AwakeCharacter", AwakeCharacter);
             Played<PkReqCharacterSynthesis, PkResCharacterSynthesis>("character/SynthesisCharacter", SynthesisCharacter);
             Played<PkReqLockCharacter, PkResLockCharacter>("character/LockCharacter", LockCharacter);
             Played<PkReqSetRepresentativeCharacter, PkResSetRepresentativeCharacter>("character/SetRepresentativeCharacter", SetRepresentativeCharacter);
@@ -58,46 +59,46 @@ namespace GameServer
             Played<PkReqUnlockCharacterSlot, PkResUnlockCharacterSlot>("player/UnlockCharacterSlot", UnlockCharacterSlot);
             Played<PkReqEquipItem, PkResEquipItem>("character/EquipItem", EquipItem);
             Played<PkReqUnequipItem, PkResUnequipItem>("character/UnequipItem", UnequipItem);
-            Plain<PkResAcceptQuest>("quest/AcceptQuest");
-            Plain<PkResCompleteQuest>("quest/CompleteQuest");
-            Plain<PkResGiveUpQuest>("quest/GiveUpQuest");
-            Plain<PkResRefreshQuest>("quest/RefreshQuest");
-            Plain<PkResRefreshMissionDetail>("quest/RefreshMissionDetail");
-            Plain<PkResFriendList>("friend/GetFriendList");
-            Plain<PkResRecommendFriendList>("friend/GetRecommendFriendList");
-            Plain<PkResRequestFriend>("friend/RequestFriend");
-            Plain<PkResDeleteFriend>("friend/DeleteFriend");
-            Plain<PkResAcceptFriend>("friend/AcceptFriend");
-            Plain<PkResFindFriend>("friend/FindFriend");
+            Played<PkReqAcceptQuest, PkResAcceptQuest>("quest/AcceptQuest", AcceptQuest);
+            Played<PkReqCompleteQuest, PkResCompleteQuest>("quest/CompleteQuest", CompleteQuest);
+            Played<PkReqGiveUpQuest, PkResGiveUpQuest>("quest/GiveUpQuest", GiveUpQuest);
+            Played<PkResRefreshQuest>("quest/RefreshQuest", RefreshQuest);
+            Played<PkResRefreshMissionDetail>("quest/RefreshMissionDetail", RefreshMissionDetail);
+            Played<PkResFriendList>("friend/GetFriendList", GetFriendList);
+            Played<PkResRecommendFriendList>("friend/GetRecommendFriendList", GetRecommendFriendList);
+            Played<PkReqRequestFriend, PkResRequestFriend>("friend/RequestFriend", RequestFriend);
+            Played<PkReqDeleteFriend, PkResDeleteFriend>("friend/DeleteFriend", DeleteFriend);
+            Played<PkReqAcceptFriend, PkResAcceptFriend>("friend/AcceptFriend", AcceptFriend);
+            Played<PkReqFindFriend, PkResFindFriend>("friend/FindFriend", FindFriend);
             Plain<PkResVisitFriend>("friend/VisitFriend");
-            Plain<PkResSendFriendGift>("friend/SendFriendGift");
-            Plain<PkResShopBuy>("shop/buy");
-            Plain<PkResPurchaseNumber>("shop/GetPurchaseNumber");
+            Played<PkReqSendFriendGift, PkResSendFriendGift>("friend/SendFriendGift", SendFriendGift);
+            Played<PkReqShopBuy, PkResShopBuy>("shop/buy", ShopBuy);
+            Played<PkResPurchaseNumber>("shop/GetPurchaseNumber", GetPurchaseNumber);
             Played<PkResSyncCharge>("player/SyncCharge", SyncCharge);
-            Plain<PkResGacha>("shop/Gacha");
-            Plain<PkResSuccessiveGacha>("shop/SuccessiveGacha");
+            Played<PkReqGacha, PkResGacha>("shop/Gacha", Gacha);
+            Played<PkResSuccessiveGacha>("shop/SuccessiveGacha", SuccessiveGacha);
             Plain<PkResSpecialDungeon>("dungeon/GetSpecialDungeon");
             Played<PkReqEnchantEquipment, PkResEnchantEquipment>("item/EnchantEquipment", EnchantEquipment);
             Plain<PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti");
             Plain<PkResModificationEquipment>("item/ModifyEquipment");
             Plain<PkResDisassembleEquipment>("item/DisassembleEquipment");
             Played<PkReqCharacterCollection, PkResCharacterCollection>("character/GetCharacterCollection", GetCharacterCollection);
-            Plain<PkResArenaEnemyList>("arena/GetArenaEnemyList");
-            Plain<PkResRefreshArenaEnemyList>("arena/RefreshArenaEnemyList");
-            Plain<PkResArenaEnemyDeckInfo>("arena/GetArenaEnemyDeckInfo");
-            Plain<PkResStartArenaMatch>("arena/StartArenaMatch");
-            Plain<PkResEndArenaMatch>("arena/EndArenaMatch");
-            Plain<PkResArenaRankerList>("arena/GetArenaRankerList");
-            Plain<PkResArenaRanking>("arena/GetArenaRanking");
+            Played<PkResArenaEnemyList>("arena/GetArenaEnemyList", GetArenaEnemyList);
+            Played<PkReqRefreshArenaEnemyList, PkResRefreshArenaEnemyList>("arena/RefreshArenaEnemyList", RefreshArenaEnemyList);
+            Played<PkReqArenaEnemyDeckInfo, PkResArenaEnemyDeckInfo>("arena/GetArenaEnemyDeckInfo", GetArenaEnemyDeckInfo);
+            Played<PkReqStartArenaMatch, PkResStartArenaMatch>("arena/StartArenaMatch", StartArenaMatch);
+            Played<PkReqEndArenaMatch, PkResEndArenaMatch>("arena/EndArenaMatch", EndArenaMatch);
+            Played<PkResArenaRankerList>("arena/GetArenaRankerList", GetArenaRankerList);
+            Played<PkResArenaRanking>("arena/GetArenaRanking", GetArenaRanking);
             Plain<PkResArenaDefenceList>("arena/GetArenaDefenceList");
             Plain<PkResArenaFriendList>("arena/GetArenaFriendList");
             Plain<PkResArenaTournament>("arena/GetArenaTournament");
             Plain<PkResJoinArenaTournament>("arena/JoinArenaTournament");
             Plain<PkResArenaWinReward>("arena/RecvArenaWinReward");
             Plain<PkResArenaReplayData>("arena/GetArenaReplayData");
-            Plain<PkResMailList>("mail/GetMailList");
-            Plain<PkResRecvMailGift>("mail/RecvMailGift");
-            Plain<PkResRecvAllSocialPointMail>("mail/RecvAllSocialPointMail");
+            Played<PkReqMailList, PkResMailList>("mail/GetMailList", GetMailList);
+            Played<PkReqRecvMailGift, PkResRecvMailGift>("mail/RecvMailGift", RecvMailGift);
+            Played<PkReqRecvAllSocialPointMail, PkResRecvAllSocialPointMail>("mail/RecvAllSocialPointMail", RecvAllSocialPointMail);
             Plain<PkResTrialDungeonInfo>("dungeon/GetTrialDungeonInfo");
             Plain<PkResTrialDungeonFloorRankerList>("dungeon/GetTrialDungeonFloorRankerList");
             Plain<PkResTrialDungeonRankerList>("dungeon/GetTrialDungeonRankerList");
@@ -120,35 +121,35 @@ namespace GameServer
             Plain<PkResRefreshCartShop>("shop/RefreshCartShop");
             Plain<PkResOpenCartShopSlot>("shop/OpenCartShopSlot");
             Plain<PkResBuyCartShop>("shop/BuyCartShop");
-            Plain<PkResCheckGuildName>("guild/CheckGuildName");
-            Plain<PkResCreateGuild>("guild/CreateGuild");
-            Plain<PkResDeleteGuild>("guild/DeleteGuild");
-            Plain<PkResRecommendGuildList>("guild/GetRecommendGuildList");
-            Plain<PkResGuildInfo>("guild/GetGuildInfo");
-            Plain<PkResJoinGuild>("guild/JoinGuild");
-            Plain<PkResCancelJoinGuild>("guild/CancelJoinGuild");
-            Plain<PkResLeaveGuild>("guild/LeaveGuild");
-            Plain<PkResAcceptJoinGuild>("guild/AcceptJoinGuild");
-            Plain<PkResRejectJoinGuild>("guild/RejectJoinGuild");
-            Plain<PkResChangeGuildMemberClass>("guild/ChangeGuildMemberClass");
-            Plain<PkResBanishGuildMember>("guild/BanishGuildMember");
-            Plain<PkResUpdateGuild>("guild/UpdateGuild");
-            Plain<PkResJoinRequestGuildList>("guild/GetJoinRequestGuildList");
+            Played<PkReqCheckGuildName, PkResCheckGuildName>("guild/CheckGuildName", CheckGuildName);
+            Played<PkReqCreateGuild, PkResCreateGuild>("guild/CreateGuild", CreateGuild);
+            Played<PkResDeleteGuild>("guild/DeleteGuild", DeleteGuild);
+            Played<PkResRecommendGuildList>("guild/GetRecommendGuildList", GetRecommendGuildList);
+            Played<PkReqGuildInfo, PkResGuildInfo>("guild/GetGuildInfo", GetGuildInfo);
+            Played<PkReqJoinGuild, PkResJoinGuild>("guild/JoinGuild", JoinGuild);
+            Played<PkReqCancelJoinGuild, PkResCancelJoinGuild>("guild/CancelJoinGuild", CancelJoinGuild);
+            Played<PkResLeaveGuild>("guild/LeaveGuild", LeaveGuild);
+            Played<PkReqAcceptJoinGuild, PkResAcceptJoinGuild>("guild/AcceptJoinGuild", AcceptJoinGuild);
+            Played<PkReqRejectJoinGuild, PkResRejectJoinGuild>("guild/RejectJoinGuild", RejectJoinGuild);
+            Played<PkReqChangeGuildMemberClass, PkResChangeGuildMemberClass>("guild/ChangeGuildMemberClass", ChangeGuildMemberClass);
+            Played<PkReqBanishGuildMember, PkResBanishGuildMember>("guild/BanishGuildMember", BanishGuildMember);
+            Played<PkReqUpdateGuild, PkResUpdateGuild>("guild/UpdateGuild", UpdateGuild);
+            Played<PkResJoinRequestGuildList>("guild/GetJoinRequestGuildList", GetJoinRequestGuildList);
             Plain<PkResGuildSkillLevelUp>("guild/LevelUpGuildSkill");
-            Plain<PkResGuildAttendance>("guild/AttendanceGuild");
-            Plain<PkResGuildAttendanceReward>("guild/RecvGuildAttendanceReward");
+            Played<PkResGuildAttendance>("guild/AttendanceGuild", AttendanceGuild);
+            Played<PkResGuildAttendanceReward>("guild/RecvGuildAttendanceReward", RecvGuildAttendanceReward);
             Plain<PkResTopGuildList>("guild/GetTopGuildList");
             Played<PkReqSellCharacter, PkResSellCharacter>("character/SellCharacter", SellCharacter);
             Played<PkReqSellEquipment, PkResSellEquipment>("item/SellEquipment", SellEquipment);
             Played<PkReqEndscenario, PkResEndScenario>("player/EndScenario", EndScenario);
             Played<PkReqUnlockCharacterStorageSlot, PkResUnlockCharacterStorageSlot>("player/UnlockCharacterStorageSlot", UnlockCharacterStorageSlot);
             Played<PkReqUpdateCharacterStorage, PkResUpdateCharacterStorage>("character/UpdateCharacterStorage", UpdateCharacterStorage);
-            Plain<PkResEvolutionSummonedCreature>("character/EvolveSummonedCreature");
+            Played<PkReqEvolutionSummonedCreature, PkResEvolutionSummonedCreature>("character/EvolveSummonedCreature", EvolveSummonedCreature);
             Plain<PkResEventList>("player/GetEventList");
-            Plain<PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter");
-            Plain<PkResRecvTrainingExp>("character/RecvTrainingExp");
+            Played<PkReqUpdateTrainingCharacter, PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter", UpdateTrainingCharacter);
+            Played<PkReqRecvTrainingExp, PkResRecvTrainingExp>("character/RecvTrainingExp", RecvTrainingExp);
             Plain<PkResDungeonRevive>("dungeon/Revive");
-            Plain<PkResRecvBillingItem>("shop/RecvBillingItem");
+            Played<PkReqRecvBillingItem, PkResRecvBillingItem>("shop/RecvBillingItem", RecvBillingItem);
             Plain<PkResWishSpringInfo>("shop/GetWishSpringInfo");
             Plain<PkResUseWishSpring>("shop/UseWishSpring");
             Played<PkReqEndContentTutorial, PkResEndContentTutorial>("player/EndContentTutorial", EndContentTutorial);
@@ -159,7 +160,7 @@ namespace GameServer
             Plain<PkResEquipmentInfo>("item/GetEquipmentInfo");
             Plain<PkResBillingList>("shop/GetBillingList");
             Plain<PkResTopDungeonUseCharacterInfo>("dungeon/GetTopDungeonUseCharacterInfo");
-            Plain<PkResAttendanceReward>("player/GetAttendanceReward");
+            Played<PkResAttendanceReward>("player/GetAttendanceReward", GetAttendanceReward);
             Plain<PkResSpecialGachaData>("shop/GetSpecialGachaData");
             Plain<PkResGuildDungeonInfo>("guild/GetGuildDungeonInfo");
             Plain<PkResGuildRepresentativeCharacterList>("guild/GetGuildRepresentativeCharacterList");
@@ -168,11 +169,11 @@ namespace GameServer
             Plain<PkResEndGuildDungeon>("guild/EndGuildDungeon");
             Plain<PkResGuildDungeonRankingList>("guild/GetGuildDungeonRankingList");
             Plain<PkResGuildDungeonIndividualRankingList>("guild/GetGuildDungeonIndividualRankingList");
-            Plain<PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox");
+            Played<PkReqSeasonEventRandomBox, PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox", UseSeasonEventRandomBox);
             Plain<PkResPopularCharacterList>("character/GetPopularCharacterList");
-            Plain<PkResRouletteEventInfo>("shop/GetRouletteEventInfo");
-            Plain<PkResUseRoulette>("shop/UseRoulette");
-            Plain<PkResStartPelrilioBilling>("shop/StartPelrilioBilling");
+            Played<PkResRouletteEventInfo>("shop/GetRouletteEventInfo", GetRouletteEventInfo);
+            Played<PkReqUseRoulette, PkResUseRoulette>("shop/UseRoulette", UseRoulette);
+            Played<PkReqStartPelrilioBilling, PkResStartPelrilioBilling>("shop/StartPelrilioBilling", StartPelrilioBilling);
         }
 
         #region Route table helpers
@@ -255,6 +256,7 @@ namespace GameServer
         {
             var p = c.Player;
             if (p == null) return new PkResPlayerInfo { Result = PacketResultCode.NoData };
+            ChargeAp(p);
             var res = new PkResPlayerInfo
             {
                 PlayerInfo = p.Info,
@@ -270,7 +272,9 @@ namespace GameServer
                 CharacterStorageSlotNum = p.CharacterStorageSlotNum,
                 ScenarioId = p.ScenarioId,
                 LastClearDungeon = p.LastClearDungeon,
-                AttendanceDay = 1,
+                AttendanceDay = p.AttendanceDay,
+                IsRecvAttendanceReward = p.AttendanceDate != DateTime.UtcNow.Date,
+                ActivationDay = ActivationDay(),
             };
             res.CharacterList.AddRange(p.Characters.Values);
             res.DeckList.AddRange(p.Decks.Values);
@@ -278,6 +282,10 @@ namespace GameServer
             res.EquipItemList.AddRange(p.Equipments.Values);
             res.StorageCharacterList.AddRange(p.StorageCharacters);
             res.EndContentTutorialIdList.AddRange(p.EndContentTutorials);
+            res.SummonedCreatureInfoList.AddRange(p.SummonedCreatures.Values);
+            res.TrainingSlotInfoList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
+            res.QuestList.AddRange(Missions(p));
+            AddSocialInfo(c, res);
             return res;
         }
 
@@ -293,31 +301,62 @@ namespace GameServer
 
         static PkResChangeNickname ChangeNickname(Call c, PkReqChangeNickname req)
         {
-            if (string.IsNullOrEmpty(req.Nickname) || c.State.IsNicknameTaken(req.Nickname))
+            if (string.IsNullOrEmpty(req.Nickname))
                 return new PkResChangeNickname { Result = PacketResultCode.AlreadyAction, Nickname = c.Player.Nickname, Cash = c.Player.Info.Cash };
+            // A name another player holds is refused as the client's duplicate-name answer.
+            if (c.State.IsNicknameTaken(req.Nickname))
+                return new PkResChangeNickname { Result = PacketResultCode.RESULT_FAIL_CHARACTER_INFO_SQL_UPDATE, Nickname = c.Player.Nickname, Cash = c.Player.Info.Cash };
             c.Player.Nickname = req.Nickname;
             return new PkResChangeNickname { Nickname = req.Nickname, Cash = c.Player.Info.Cash };
         }
 
+        /// <summary>The box grows to the slot table's next size for the current row's price, in cash (MoneyType 3) or gold.</summary>
         static PkResUnlockCharacterSlot UnlockCharacterSlot(Call c, PkReqUnlockCharacterSlot req)
         {
             var info = c.Player.Info;
-            if (!Pay(info, 0, SlotCash)) return new PkResUnlockCharacterSlot { Result = PacketResultCode.NotEnoughCash, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterSlotNum };
-            c.Player.CharacterSlotNum += 5;
-            return new PkResUnlockCharacterSlot { Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterSlotNum };
+            int gold, cash, next;
+            var code = !GameTables.NextCharacterSlot(c.Player.CharacterSlotNum, out gold, out cash, out next) ? PacketResultCode.AlreadyAction
+                : Pay(info, req.MoneyType == 3 ? 0 : gold, req.MoneyType == 3 ? cash : 0) ? PacketResultCode.Success
+                : req.MoneyType == 3 ? PacketResultCode.NotEnoughCash : PacketResultCode.NotEnoughGold;
+            if (code == PacketResultCode.Success) c.Player.CharacterSlotNum = next;
+            return new PkResUnlockCharacterSlot { Result = code, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterSlotNum };
         }
 
         static PkResUnlockCharacterStorageSlot UnlockCharacterStorageSlot(Call c, PkReqUnlockCharacterStorageSlot req)
         {
             var info = c.Player.Info;
-            if (!Pay(info, 0, SlotCash)) return new PkResUnlockCharacterStorageSlot { Result = PacketResultCode.NotEnoughCash, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterStorageSlotNum };
-            c.Player.CharacterStorageSlotNum += 5;
-            return new PkResUnlockCharacterStorageSlot { Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterStorageSlotNum };
+            int gold, cash, next;
+            var code = !GameTables.NextStorageSlot(c.Player.CharacterStorageSlotNum, out gold, out cash, out next) ? PacketResultCode.AlreadyAction
+                : Pay(info, req.MoneyType == 3 ? 0 : gold, req.MoneyType == 3 ? cash : 0) ? PacketResultCode.Success
+                : req.MoneyType == 3 ? PacketResultCode.NotEnoughCash : PacketResultCode.NotEnoughGold;
+            if (code == PacketResultCode.Success) c.Player.CharacterStorageSlotNum = next;
+            return new PkResUnlockCharacterStorageSlot { Result = code, Gold = info.Gold, Cash = info.Cash, SlotNum = c.Player.CharacterStorageSlotNum };
         }
 
         static PkResSyncCharge SyncCharge(Call c)
         {
-            return new PkResSyncCharge { ServerTime = DateTime.UtcNow, Ap = c.Player.Info.Ap, ArenaTicket = c.Player.Info.ArenaTicket };
+            var remain = ChargeAp(c.Player);
+            return new PkResSyncCharge { ServerTime = DateTime.UtcNow, Ap = c.Player.Info.Ap, ApRemainTime = remain, ArenaTicket = c.Player.Info.ArenaTicket };
+        }
+
+        /// <summary>
+        /// Below the level's free cap one action point comes each charge interval (the constant is in minutes); points
+        /// bought over the cap stay. The time to the next point, zero when full.
+        /// </summary>
+        static TimeSpan ChargeAp(Player p)
+        {
+            var now = DateTime.UtcNow;
+            int cap = ServerTables.MaxFreeAp(p.Info.Lv);
+            var interval = TimeSpan.FromSeconds(Math.Max(1f, ServerTables.Constant(FloatConstantID.ActionPointChargeTime) * 60f));
+            if (p.Info.Ap < cap && p.ApChargeAt == DateTime.MinValue) p.ApChargeAt = now + interval;
+            while (p.Info.Ap < cap && p.ApChargeAt <= now)
+            {
+                p.Info.Ap++;
+                p.ApChargeAt += interval;
+            }
+            if (p.Info.Ap >= cap) p.ApChargeAt = DateTime.MinValue;
+            p.Info.ApFreeChargeRemainTime = p.ApChargeAt == DateTime.MinValue ? TimeSpan.Zero : p.ApChargeAt - now;
+            return p.Info.ApFreeChargeRemainTime;
         }
 
         static PkResPlayerRefreshInfo GetPlayerRefreshInfo(Call c)
@@ -344,6 +383,253 @@ namespace GameServer
         {
             c.Player.ReviewState = req.State;
             return new PkResUpdateReviewState { State = req.State };
+        }
+        #endregion
+
+        #region quest
+        /// <summary>The day the daily missions belong to: 1 (Sunday) to 7.</summary>
+        static int ActivationDay() { return (int)DateTime.UtcNow.DayOfWeek + 1; }
+
+        /// <summary>The player's quests, with every daily mission of the tables held (accepted at 0 until counted).</summary>
+        static List<PkQuestInfo> Missions(Player p)
+        {
+            foreach (var rule in ServerTables.Rules.Where(r => r.Type != QuestType.Normal))
+                if (FindQuest(p, rule.Type, rule.Id) == null)
+                    p.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
+            return p.Quests;
+        }
+
+        static PkQuestInfo FindQuest(Player p, QuestType type, int id)
+        {
+            return p.Quests.FirstOrDefault(q => q.QuestType == type && q.QuestId == id);
+        }
+
+        static PkQuestInfo NewQuest(QuestRule rule, ClientQuestState state)
+        {
+            var quest = new PkQuestInfo { QuestType = rule.Type, QuestId = rule.Id, State = state };
+            quest.ConditionValList.AddRange(rule.Targets.Select(t => 0));
+            return quest;
+        }
+
+        /// <summary>Counts an action for every accepted quest and mission that counts it; one that reaches all its targets is complete.</summary>
+        static List<PkQuestInfo> Progress(Player p, MissionConditionID condition, int count)
+        {
+            var changed = new List<PkQuestInfo>();
+            foreach (var quest in Missions(p).Where(q => q.State == ClientQuestState.Accept))
+            {
+                var rule = ServerTables.Find(quest.QuestType, quest.QuestId);
+                if (rule == null || !rule.Conditions.Contains(condition)) continue;
+                for (int i = 0; i < rule.Conditions.Length; i++)
+                    if (rule.Conditions[i] == condition) quest.ConditionValList[i] = Math.Min(rule.Targets[i], quest.ConditionValList[i] + count);
+                if (Enumerable.Range(0, rule.Targets.Length).All(i => quest.ConditionValList[i] >= rule.Targets[i])) quest.State = ClientQuestState.Complete;
+                changed.Add(quest);
+            }
+            return changed;
+        }
+
+        /// <summary>A quest can be accepted when it is a root quest or the quest before it is closed.</summary>
+        static PkResAcceptQuest AcceptQuest(Call c, PkReqAcceptQuest req)
+        {
+            var res = new PkResAcceptQuest { QuestType = req.QuestType, QuestId = req.QuestId };
+            var rule = ServerTables.Find(req.QuestType, req.QuestId);
+            var quest = FindQuest(c.Player, req.QuestType, req.QuestId);
+            if (rule == null || req.QuestType != QuestType.Normal) res.Result = PacketResultCode.NoData;
+            else if (quest != null && quest.State != ClientQuestState.Open) res.Result = PacketResultCode.AlreadyAction;
+            else if (rule.RequireQuest != 0 && (FindQuest(c.Player, QuestType.Normal, rule.RequireQuest) == null || FindQuest(c.Player, QuestType.Normal, rule.RequireQuest).State != ClientQuestState.Close))
+                res.Result = PacketResultCode.NoData;
+            else
+            {
+                c.Player.Quests.Remove(quest);
+                c.Player.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
+            }
+            return res;
+        }
+
+        /// <summary>Only a complete quest or mission pays: its rewards are added, it closes, and the quests after it open.</summary>
+        static PkResCompleteQuest CompleteQuest(Call c, PkReqCompleteQuest req)
+        {
+            var p = c.Player;
+            var res = new PkResCompleteQuest { QuestType = req.QuestType, QuestId = req.QuestId };
+            var quest = FindQuest(p, req.QuestType, req.QuestId);
+            var rule = ServerTables.Find(req.QuestType, req.QuestId);
+            if (quest == null || rule == null) { res.Result = PacketResultCode.NoData; return res; }
+            if (quest.State != ClientQuestState.Complete) { res.Result = PacketResultCode.AlreadyAction; return res; }
+            quest.State = ClientQuestState.Close;
+            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
+            for (int i = 0; i < rule.RewardTypes.Length; i++)
+            {
+                if (rule.RewardTypes[i] == ItemType.Gold) p.Info.Gold += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] == ItemType.Cash) p.Info.Cash += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] == ItemType.ActionPoint) p.Info.Ap += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] != ItemType.None && rule.RewardNums[i] > 0)
+                    res.RewardResultInfo.UpdateItemInfoList.Add(AddItem(p, rule.RewardTypes[i], rule.RewardIds[i], rule.RewardNums[i]));
+            }
+            if (req.QuestType == QuestType.Normal)
+                foreach (var next in ServerTables.Rules.Where(r => r.Type == QuestType.Normal && r.RequireQuest == quest.QuestId))
+                {
+                    p.Quests.RemoveAll(q => q.QuestType == QuestType.Normal && q.QuestId == next.Id);
+                    p.Quests.Add(NewQuest(next, ClientQuestState.Open));
+                    res.OpenQuestList.Add(next.Id);
+                }
+            return res;
+        }
+
+        /// <summary>Adds to (or takes from) the player's stack of an item; the stack as it now is.</summary>
+        static PkItemInfo AddItem(Player p, ItemType type, int id, int amount)
+        {
+            var item = p.Items.FirstOrDefault(i => i.ItemType == (int)type && i.ItemId == id);
+            if (item == null) p.Items.Add(item = new PkItemInfo { ItemType = (int)type, ItemId = id });
+            item.Amount += amount;
+            return item;
+        }
+
+        /// <summary>An accepted quest goes back to open, its count lost.</summary>
+        static PkResGiveUpQuest GiveUpQuest(Call c, PkReqGiveUpQuest req)
+        {
+            var quest = FindQuest(c.Player, req.QuestType, req.QuestId);
+            if (quest == null || req.QuestType != QuestType.Normal || quest.State != ClientQuestState.Accept)
+                return new PkResGiveUpQuest { Result = PacketResultCode.NoData, QuestType = req.QuestType, QuestId = req.QuestId };
+            c.Player.Quests.Remove(quest);
+            return new PkResGiveUpQuest { QuestType = req.QuestType, QuestId = req.QuestId };
+        }
+
+        static PkResRefreshQuest RefreshQuest(Call c)
+        {
+            return new PkResRefreshQuest { ActivationDay = ActivationDay() };
+        }
+
+        static PkResRefreshMissionDetail RefreshMissionDetail(Call c)
+        {
+            var res = new PkResRefreshMissionDetail();
+            res.QuestInfoList.AddRange(Missions(c.Player).Where(q => q.QuestType != QuestType.Normal));
+            return res;
+        }
+        #endregion
+
+        #region shop and events
+        /// <summary>Pays the entry's price (cash, honor or friendship points) within its buy limit and gives its product; real-money entries go through billing.</summary>
+        static PkResShopBuy ShopBuy(Call c, PkReqShopBuy req)
+        {
+            var p = c.Player;
+            var data = ServerTables.FindShop(req.ShopDataId);
+            var res = new PkResShopBuy { ShopDataId = req.ShopDataId };
+            int bought;
+            p.Purchases.TryGetValue(req.ShopDataId, out bought);
+            res.PurchaseNumber = bought;
+            if (data == null || data.PaymentTypeRealMoney > 0) { res.Result = PacketResultCode.NoData; return res; }
+            if (data.PossibleBuyCount > 0 && bought >= data.PossibleBuyCount) { res.Result = PacketResultCode.AlreadyAction; return res; }
+            var info = p.Info;
+            if (info.Cash < data.PaymentTypeCash) { res.Result = PacketResultCode.NotEnoughCash; return res; }
+            if (info.HonorPoint < data.PaymentTypeHonor) { res.Result = PacketResultCode.NotEnoughHonerPoint; return res; }
+            if (info.FriendshipPoint < data.PaymentTypeFriendshipPoint) { res.Result = PacketResultCode.NotEnoughSocialPoint; return res; }
+            info.Cash -= data.PaymentTypeCash;
+            info.HonorPoint -= data.PaymentTypeHonor;
+            info.FriendshipPoint -= data.PaymentTypeFriendshipPoint;
+            Give(p, data.Product);
+            p.Purchases[req.ShopDataId] = res.PurchaseNumber = bought + 1;
+            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = info };
+            return res;
+        }
+
+        static void Give(Player p, ShopProductID product)
+        {
+            foreach (var item in ServerTables.ProductItems(product))
+            {
+                if (item.Type == ItemType.Gold) p.Info.Gold += item.Num;
+                else if (item.Type == ItemType.Cash) p.Info.Cash += item.Num;
+                else if (item.Type == ItemType.ActionPoint) p.Info.Ap += item.Num;
+                else if (item.Type == ItemType.ArenaTicket) p.Info.ArenaTicket += item.Num;
+            }
+        }
+
+        static PkResPurchaseNumber GetPurchaseNumber(Call c)
+        {
+            var res = new PkResPurchaseNumber();
+            foreach (var kv in c.Player.Purchases)
+            {
+                res.ShopDataIdList.Add(kv.Key);
+                res.PurchaseNumberList.Add(kv.Value);
+            }
+            return res;
+        }
+
+        /// <summary>Opens an order for a real-money entry; the store's payment decides whether it is ever claimed.</summary>
+        static PkResStartPelrilioBilling StartPelrilioBilling(Call c, PkReqStartPelrilioBilling req)
+        {
+            var data = ServerTables.FindShop(req.ShopDataId);
+            if (data == null || data.PaymentTypeRealMoney <= 0) return new PkResStartPelrilioBilling { Result = PacketResultCode.NoData, ShopDataId = req.ShopDataId };
+            string orderId = Guid.NewGuid().ToString("N");
+            c.Player.BillingOrders[orderId] = req.ShopDataId;
+            return new PkResStartPelrilioBilling { ShopDataId = req.ShopDataId, OrderId = orderId };
+        }
+
+        /// <summary>
+        /// Gives an order's product only once the store has confirmed its payment. No store confirms a payment to this
+        /// stand-in, so every order stays unpaid and is refused.
+        /// </summary>
+        static PkResRecvBillingItem RecvBillingItem(Call c, PkReqRecvBillingItem req)
+        {
+            int shopDataId;
+            c.Player.BillingOrders.TryGetValue(req.OrderId ?? "", out shopDataId);
+            return new PkResRecvBillingItem { Result = PacketResultCode.NoData, ShopDataId = shopDataId };
+        }
+
+        /// <summary>One reward a day: the attendance count goes up by one on the first claim of the (UTC) day.</summary>
+        static PkResAttendanceReward GetAttendanceReward(Call c)
+        {
+            var p = c.Player;
+            var res = new PkResAttendanceReward();
+            if (p.AttendanceDate != DateTime.UtcNow.Date)
+            {
+                p.AttendanceDate = DateTime.UtcNow.Date;
+                p.AttendanceDay++;
+                res.IsRecvAttendanceReward = true;
+            }
+            res.AttendanceDay = p.AttendanceDay;
+            return res;
+        }
+
+        /// <summary>A box takes its price in the season's goods (box n, goods n) and gives gold.</summary>
+        static PkResSeasonEventRandomBox UseSeasonEventRandomBox(Call c, PkReqSeasonEventRandomBox req)
+        {
+            var p = c.Player;
+            int cost = ServerTables.BoxCost(req.Id);
+            if (cost <= 0) return new PkResSeasonEventRandomBox { Result = PacketResultCode.NoData };
+            var goods = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.SeasonEventGoods && i.ItemId == req.Id);
+            if (goods == null || goods.Amount < cost) return new PkResSeasonEventRandomBox { Result = PacketResultCode.NOT_ENOUGH_ITEM };
+            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * new Random().Next(1, 11) };
+            p.Info.Gold += reward.Amount;
+            c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            return new PkResSeasonEventRandomBox { UpdateItemInfo = AddItem(p, ItemType.SeasonEventGoods, req.Id, -cost), RewardInfo = reward };
+        }
+
+        const int RouletteDailyMaxTicket = 5;
+
+        static PkResRouletteEventInfo GetRouletteEventInfo(Call c)
+        {
+            var p = c.Player;
+            var today = DateTime.UtcNow.Date;
+            return new PkResRouletteEventInfo
+            {
+                StartTime = today, EndTime = today.AddDays(7), DailyMaxTicket = RouletteDailyMaxTicket,
+                IsFree = p.RouletteFreeDate != today, TotalTicket = p.RouletteTickets,
+            };
+        }
+
+        /// <summary>A spin takes the day's free turn or one ticket; the wheel's slot decides the gold won.</summary>
+        static PkResUseRoulette UseRoulette(Call c, PkReqUseRoulette req)
+        {
+            var p = c.Player;
+            var today = DateTime.UtcNow.Date;
+            if (req.IsFree && p.RouletteFreeDate != today) p.RouletteFreeDate = today;
+            else if (!req.IsFree && p.RouletteTickets > 0) p.RouletteTickets--;
+            else return new PkResUseRoulette { Result = PacketResultCode.NOT_ENOUGH_ITEM };
+            // The wheel's slots are numbered from 1 (fifteen of 24 degrees).
+            int slot = new Random().Next(1, 16);
+            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * slot };
+            p.Info.Gold += reward.Amount;
+            c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            return new PkResUseRoulette { RouletteEventDataId = slot, RewardInfo = reward };
         }
         #endregion
 
@@ -391,63 +677,124 @@ namespace GameServer
             }
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
+            if (req.IsClear) c.Notify.UpdateQuestList.AddRange(Progress(p, MissionConditionID.DungeonClear, 1));
             return res;
         }
         #endregion
 
         #region character
-        const int GoldPerVictim = 100;
-        const int SlotCash = 10;
-
+        /// <summary>Each material costs the table's learn cost and gives its learn exp; levels rise as the table needs, up to the rank's max level.</summary>
         static PkResCharacterLevelUp LevelUpCharacter(Call c, PkReqCharacterLevelUp req)
         {
             var p = c.Player;
-            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
+            PkCharacterInfo character;
+            p.Characters.TryGetValue(req.CharacterUid, out character);
+            int gold = character == null ? 0 : Victims(p, req.VictimUidList).Sum(v => GameTables.LevelUpCost(character.Rank, v.Rank));
+            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, gold);
             if (code != PacketResultCode.Success) return new PkResCharacterLevelUp { Result = code, Gold = p.Info.Gold };
-            var character = p.Characters[req.CharacterUid];
-            Consume(p, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
-            AddExp(character, 50 * req.VictimUidList.Count);
+            int exp = Victims(p, req.VictimUidList).Sum(v => GameTables.LearnExp(v.Lv, v.Rank));
+            Consume(p, req.VictimUidList, gold);
+            int maxLevel = GameTables.MaxLevel(character.Rank);
+            character.Exp += exp;
+            while (character.Lv < maxLevel && character.Exp >= GameTables.NeedExp(character.Lv, character.Rank))
+            {
+                character.Exp -= GameTables.NeedExp(character.Lv, character.Rank);
+                character.Lv++;
+            }
+            if (character.Lv >= maxLevel) character.Exp = 0;
             var res = new PkResCharacterLevelUp { CharacterUpdateInfo = UpdateInfo(character), Gold = p.Info.Gold };
             res.VictimUidList.AddRange(req.VictimUidList);
             return res;
         }
 
+        /// <summary>Each material costs the table's strengthen cost and adds 1 (2 or 3 when of the target's rank 2 or higher), up to the rank.</summary>
         static PkResCharacterStrengthen StrengthenCharacter(Call c, PkReqCharacterStrengthen req)
         {
             var p = c.Player;
-            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
+            PkCharacterInfo character;
+            p.Characters.TryGetValue(req.CharacterUid, out character);
+            int gold = character == null ? 0 : Victims(p, req.VictimUidList).Sum(v => GameTables.StrengthenCost(character.Rank, v.Rank));
+            var code = CheckVictims(p, req.CharacterUid, req.VictimUidList, gold);
+            if (code == PacketResultCode.Success && character.StrengthenLv >= character.Rank) code = PacketResultCode.AlreadyAction;
             if (code != PacketResultCode.Success) return new PkResCharacterStrengthen { Result = code, Gold = p.Info.Gold };
-            var character = p.Characters[req.CharacterUid];
-            Consume(p, req.VictimUidList, GoldPerVictim * req.VictimUidList.Count);
-            character.StrengthenLv += req.VictimUidList.Count;
+            int value = Victims(p, req.VictimUidList).Sum(v => v.Rank < character.Rank || character.Rank == 1 ? 1 : Math.Min(character.Rank, 3));
+            Consume(p, req.VictimUidList, gold);
+            character.StrengthenLv = Math.Min(character.StrengthenLv + value, character.Rank);
             var res = new PkResCharacterStrengthen { Gold = p.Info.Gold, CharacterUid = character.Uid, StrengthenLv = character.StrengthenLv };
             res.VictimUidList.AddRange(req.VictimUidList);
             return res;
         }
 
+        /// <summary>A max-level, fully strengthened character and one material of its rank, for the table's evolution cost: the next rank from level 1.</summary>
         static PkResCharacterEvolution EvolutionCharacter(Call c, PkReqCharacterEvolution req)
         {
             var p = c.Player;
             var victims = new List<long> { req.VictimUid };
-            var code = CheckVictims(p, req.CharacterUid, victims, 10 * GoldPerVictim);
+            PkCharacterInfo character;
+            p.Characters.TryGetValue(req.CharacterUid, out character);
+            int gold = character == null ? 0 : Victims(p, victims).Sum(v => GameTables.EvolutionCost(character.Rank, v.Rank));
+            var code = CheckVictims(p, req.CharacterUid, victims, gold);
+            if (code == PacketResultCode.Success && (character.Rank >= 6 || character.Lv < GameTables.MaxLevel(character.Rank)
+                || character.StrengthenLv < character.Rank || p.Characters[req.VictimUid].Rank != character.Rank))
+                code = PacketResultCode.AlreadyAction;
             if (code != PacketResultCode.Success) return new PkResCharacterEvolution { Result = code, Gold = p.Info.Gold };
-            var character = p.Characters[req.CharacterUid];
-            Consume(p, victims, 10 * GoldPerVictim);
+            Consume(p, victims, gold);
             character.Rank++;
+            character.Lv = 1;
+            character.Exp = 0;
+            character.StrengthenLv = 0;
             return new PkResCharacterEvolution { Gold = p.Info.Gold, CharacterUid = character.Uid, Rank = character.Rank, VictimUid = req.VictimUid };
         }
 
+        /// <summary>The altar fuses its hero from one copy of each hero it takes (of the new hero's birth rank at its max level and
+        /// strengthened to it, or of a higher rank) for its gold; the new hero comes at its birth rank.</summary>
         static PkResCharacterSynthesis SynthesisCharacter(Call c, PkReqCharacterSynthesis req)
         {
             var p = c.Player;
-            var code = CheckVictims(p, 0, req.VictimUidList, 10 * GoldPerVictim);
-            if (code == PacketResultCode.Success && req.VictimUidList.Count == 0) code = PacketResultCode.NoData;
+            var altar = GameTables.Altar(req.CharacterId);
+            var data = GameTables.Character(req.CharacterId);
+            var code = altar == null || data == null ? PacketResultCode.NoData : CheckVictims(p, 0, req.VictimUidList, altar.GoldCost);
+            if (code == PacketResultCode.Success)
+            {
+                var needed = new[] { altar.RequireChrId01, altar.RequireChrId02, altar.RequireChrId03, altar.RequireChrId04 }.Where(id => id != ChrID.None).Select(id => (int)id).OrderBy(id => id);
+                int rank = Math.Max(1, data.BirthRank);
+                var victims = Victims(p, req.VictimUidList).ToList();
+                if (victims.Count != req.VictimUidList.Count || !victims.Select(v => v.CharacterId).OrderBy(id => id).SequenceEqual(needed)
+                    || victims.Any(v => v.Rank < rank || (v.Rank == rank && (v.Lv < GameTables.MaxLevel(rank) || v.StrengthenLv < rank))))
+                    code = PacketResultCode.NoData;
+            }
             if (code != PacketResultCode.Success) return new PkResCharacterSynthesis { Result = code, Gold = p.Info.Gold };
-            Consume(p, req.VictimUidList, 10 * GoldPerVictim);
-            var character = new PkCharacterInfo { CharacterId = req.CharacterId, Rank = 1, Lv = 1, Uid = c.State.NextUid() };
+            Consume(p, req.VictimUidList, altar.GoldCost);
+            var character = new PkCharacterInfo { CharacterId = req.CharacterId, Rank = Math.Max(1, data.BirthRank), Lv = 1, Uid = c.State.NextUid() };
+            character.SkillLvList.AddRange(new[] { 1, 1 });
             p.Characters.Add(character.Uid, character);
             var res = new PkResCharacterSynthesis { Gold = p.Info.Gold, NewCharacterInfo = character };
             res.VictimUidList.AddRange(req.VictimUidList);
+            return res;
+        }
+
+        /// <summary>A character with an awakened form takes it for its awakening's materials (the client takes them off its own count).</summary>
+        static PkResCharacterAwakening AwakeCharacter(Call c, PkReqCharacterAwakening req)
+        {
+            var p = c.Player;
+            PkCharacterInfo character;
+            var res = new PkResCharacterAwakening { CharacterUid = req.CharacterUid, MailUid = req.MailUid };
+            var data = p.Characters.TryGetValue(req.CharacterUid, out character) ? GameTables.Character(character.CharacterId) : null;
+            var materials = data == null || data.AwakenChr == ChrID.None ? null : GameTables.AwakenMaterials(data.AwakenMaterial);
+            if (materials == null || req.MailUid != 0)
+            {
+                res.Result = PacketResultCode.NoData;
+                return res;
+            }
+            Func<AwakenMaterialID, PkItemInfo> stock = id => p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.AwakenMaterial && i.ItemId == (int)id);
+            if (materials.Any(m => stock(m.Key) == null || stock(m.Key).Amount < m.Value))
+            {
+                res.Result = PacketResultCode.NOT_ENOUGH_ITEM;
+                return res;
+            }
+            foreach (var m in materials) stock(m.Key).Amount -= m.Value;
+            character.CharacterId = (int)data.AwakenChr;
+            res.AwakenCharacterId = character.CharacterId;
             return res;
         }
 
@@ -482,9 +829,16 @@ namespace GameServer
             if (!p.Characters.TryGetValue(req.CharacterUid, out character) || !p.Equipments.TryGetValue(req.ItemUid, out item))
                 return new PkResEquipItem { Result = PacketResultCode.NoData };
             foreach (var other in p.Characters.Values) other.EquipItemList.RemoveAll(e => e.Uid == item.Uid);
+            // The item worn in the same slot gives way and is gone, as the client drops it.
+            var old = character.EquipItemList.FirstOrDefault(e => GameTables.EquipSlot(e.EquipItemId) == GameTables.EquipSlot(item.EquipItemId));
+            if (old != null)
+            {
+                character.EquipItemList.Remove(old);
+                p.Equipments.Remove(old.Uid);
+            }
             item.IsEquipped = true;
             character.EquipItemList.Add(item);
-            return new PkResEquipItem { CharacterUid = character.Uid, ItemUid = item.Uid };
+            return new PkResEquipItem { CharacterUid = character.Uid, ItemUid = item.Uid, OldItemUid = old == null ? 0 : old.Uid };
         }
 
         static PkResUnequipItem UnequipItem(Call c, PkReqUnequipItem req)
@@ -502,7 +856,7 @@ namespace GameServer
             var p = c.Player;
             var code = CheckVictims(p, 0, new List<long> { req.CharacterUid }, 0);
             if (code != PacketResultCode.Success) return new PkResSellCharacter { Result = code, Gold = p.Info.Gold };
-            Consume(p, new List<long> { req.CharacterUid }, -GoldPerVictim);
+            Consume(p, new List<long> { req.CharacterUid }, -GameTables.SellingPrice(p.Characters[req.CharacterUid].Rank));
             return new PkResSellCharacter { Gold = p.Info.Gold, CharacterUid = req.CharacterUid };
         }
 
@@ -513,6 +867,16 @@ namespace GameServer
                 return new PkResUpdateCharacterStorage { Result = PacketResultCode.SHORT_OF_STORAGE };
             p.StorageCharacters.RemoveAll(uid => req.RemoveList.Contains(uid));
             p.StorageCharacters.AddRange(req.AddList.Where(uid => !p.StorageCharacters.Contains(uid)));
+            // A stored character leaves the decks, as the client takes it out of its battle decks.
+            foreach (var deck in p.Decks.Values)
+            {
+                if (req.AddList.Contains(deck.Slot1)) deck.Slot1 = 0;
+                if (req.AddList.Contains(deck.Slot2)) deck.Slot2 = 0;
+                if (req.AddList.Contains(deck.Slot3)) deck.Slot3 = 0;
+                if (req.AddList.Contains(deck.Slot4)) deck.Slot4 = 0;
+                if (req.AddList.Contains(deck.Slot5)) deck.Slot5 = 0;
+                if (req.AddList.Contains(deck.Slot6)) deck.Slot6 = 0;
+            }
             var res = new PkResUpdateCharacterStorage();
             res.RemoveList.AddRange(req.RemoveList);
             res.AddList.AddRange(req.AddList);
@@ -529,25 +893,196 @@ namespace GameServer
         #endregion
 
         #region item
+        /// <summary>One enchant step for the enchant table's price of the item's rank; none past the table.</summary>
         static PkResEnchantEquipment EnchantEquipment(Call c, PkReqEnchantEquipment req)
         {
             var p = c.Player;
             PkEquipItemInfo item;
             if (!p.Equipments.TryGetValue(req.ItemUid, out item)) return new PkResEnchantEquipment { Result = PacketResultCode.NoData, Gold = p.Info.Gold };
-            if (!Pay(p.Info, 2 * GoldPerVictim, 0)) return new PkResEnchantEquipment { Result = PacketResultCode.NotEnoughGold, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
-            item.EnchantNum++;
-            return new PkResEnchantEquipment { ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
+            int cost = GameTables.EnchantCost(item.EnchantNum + 1, item.Rank);
+            var code = cost < 0 ? PacketResultCode.MaxEquipItemEnchant : !Pay(p.Info, cost, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
+            if (code == PacketResultCode.Success) item.EnchantNum++;
+            return new PkResEnchantEquipment { Result = code, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
         }
 
+        /// <summary>Unworn items only; each pays what the equipment, strip cost tables make of its rank and rarity.</summary>
         static PkResSellEquipment SellEquipment(Call c, PkReqSellEquipment req)
         {
             var p = c.Player;
-            if (req.EquipmentUidList.Any(uid => !p.Equipments.ContainsKey(uid) || p.Equipments[uid].IsEquipped))
+            if (req.EquipmentUidList.Count == 0 || req.EquipmentUidList.Any(uid => !p.Equipments.ContainsKey(uid) || p.Equipments[uid].IsEquipped))
                 return new PkResSellEquipment { Result = PacketResultCode.NoData, Gold = p.Info.Gold };
-            foreach (var uid in req.EquipmentUidList) p.Equipments.Remove(uid);
-            p.Info.Gold += 50 * req.EquipmentUidList.Count;
+            foreach (var uid in req.EquipmentUidList)
+            {
+                var item = p.Equipments[uid];
+                p.Info.Gold += GameTables.EquipmentPrice(item.EquipItemId, item.Rank, item.Rarity);
+                p.Equipments.Remove(uid);
+            }
             var res = new PkResSellEquipment { Gold = p.Info.Gold };
             res.EquipmentUidList.AddRange(req.EquipmentUidList);
+            return res;
+        }
+
+        /// <summary>Feeds cost honor points and give exp by the feed table; the evolution level rises as the evolve table needs, to 10.</summary>
+        static PkResEvolutionSummonedCreature EvolveSummonedCreature(Call c, PkReqEvolutionSummonedCreature req)
+        {
+            var p = c.Player;
+            PkSummonedCreatureInfo creature;
+            var small = GameTables.Feed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Small);
+            var big = GameTables.Feed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Big);
+            var res = new PkResEvolutionSummonedCreature { SummonedCreatureId = req.SummonedCreatureId, HonorPoint = p.Info.HonorPoint };
+            if (!p.SummonedCreatures.TryGetValue(req.SummonedCreatureId, out creature) || small == null || big == null
+                || req.FeedCount1 < 0 || req.FeedCount2 < 0 || req.FeedCount1 + req.FeedCount2 == 0)
+            {
+                res.Result = PacketResultCode.NoData;
+                return res;
+            }
+            int cost = req.FeedCount1 * small.FeedCost + req.FeedCount2 * big.FeedCost;
+            if (p.Info.HonorPoint < cost)
+            {
+                res.Result = PacketResultCode.NotEnoughHonerPoint;
+                return res;
+            }
+            p.Info.HonorPoint -= cost;
+            creature.Exp += req.FeedCount1 * small.FeedExp + req.FeedCount2 * big.FeedExp;
+            while (creature.EvolutionLv < 10 && creature.Exp >= GameTables.SmonNeedExp(creature.EvolutionLv + 1))
+            {
+                creature.Exp -= GameTables.SmonNeedExp(creature.EvolutionLv + 1);
+                creature.EvolutionLv++;
+            }
+            res.HonorPoint = p.Info.HonorPoint;
+            res.EvolutionLv = creature.EvolutionLv;
+            res.Exp = creature.Exp;
+            return res;
+        }
+
+        /// <summary>A trained character's exp now: what it had when it started plus the training rate (a hour) since, up to its level's need.</summary>
+        static int TrainedExp(Player p, long uid, out int need)
+        {
+            var character = p.Characters[uid];
+            var start = p.TrainingStarts[uid];
+            need = GameTables.NeedExp(character.Lv, character.Rank);
+            double rate = GameTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
+            return (int)Math.Min(need, start.Value + rate * (DateTime.UtcNow - start.Key).TotalHours);
+        }
+
+        static TimeSpan TrainingRemain(Player p, long uid)
+        {
+            int need, exp = TrainedExp(p, uid, out need);
+            double rate = GameTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
+            return rate <= 0 ? TimeSpan.Zero : TimeSpan.FromSeconds(Math.Round((need - exp) * 3600.0 / rate));
+        }
+
+        static PkTrainingSlotInfo TrainingSlot(Player p, long uid)
+        {
+            return new PkTrainingSlotInfo { CharacterUid = uid, MaxExpRemainTime = uid == 0 ? TimeSpan.Zero : TrainingRemain(p, uid) };
+        }
+
+        /// <summary>The slots take the characters sent (0 for an empty one); a character taken out keeps the exp it trained.</summary>
+        static PkResUpdateTrainingCharacter UpdateTrainingCharacter(Call c, PkReqUpdateTrainingCharacter req)
+        {
+            var p = c.Player;
+            var uids = req.SlotCharacterUidList;
+            if (uids.Any(uid => uid != 0 && (!p.Characters.ContainsKey(uid) || p.StorageCharacters.Contains(uid))) || uids.Where(uid => uid != 0).Distinct().Count() != uids.Count(uid => uid != 0))
+                return new PkResUpdateTrainingCharacter { Result = PacketResultCode.NoData };
+            var res = new PkResUpdateTrainingCharacter();
+            foreach (var uid in p.TrainingStarts.Keys.ToList())
+            {
+                if (uids.Contains(uid)) continue;
+                int need;
+                if (p.Characters.ContainsKey(uid))
+                {
+                    p.Characters[uid].Exp = TrainedExp(p, uid, out need);
+                    res.RemoveCharacterUpdateInfoList.Add(UpdateInfo(p.Characters[uid]));
+                }
+                p.TrainingStarts.Remove(uid);
+            }
+            foreach (var uid in uids.Where(uid => uid != 0 && !p.TrainingStarts.ContainsKey(uid)))
+                p.TrainingStarts[uid] = new KeyValuePair<DateTime, int>(DateTime.UtcNow, p.Characters[uid].Exp);
+            for (int i = 0; i < Math.Max(uids.Count, p.TrainingSlots.Count); i++)
+            {
+                long uid = i < uids.Count ? uids[i] : 0;
+                if (i < p.TrainingSlots.Count) p.TrainingSlots[i] = uid; else p.TrainingSlots.Add(uid);
+            }
+            res.TrainingSlotList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
+            return res;
+        }
+
+        /// <summary>A character whose level's exp is full goes up a level and trains on from there; before that, nothing.</summary>
+        static PkResRecvTrainingExp RecvTrainingExp(Call c, PkReqRecvTrainingExp req)
+        {
+            var p = c.Player;
+            if (!p.TrainingStarts.ContainsKey(req.CharacterUid) || !p.Characters.ContainsKey(req.CharacterUid))
+                return new PkResRecvTrainingExp { Result = PacketResultCode.NoData };
+            var character = p.Characters[req.CharacterUid];
+            int need, exp = TrainedExp(p, character.Uid, out need);
+            if (exp < need || character.Lv >= GameTables.MaxLevel(character.Rank))
+                return new PkResRecvTrainingExp { Result = PacketResultCode.AlreadyAction, CharacterUpdateInfo = UpdateInfo(character) };
+            character.Lv++;
+            character.Exp = 0;
+            p.TrainingStarts[character.Uid] = new KeyValuePair<DateTime, int>(DateTime.UtcNow, 0);
+            var info = UpdateInfo(character);
+            info.MaxExpRemainTime = TrainingRemain(p, character.Uid);
+            return new PkResRecvTrainingExp { CharacterUpdateInfo = info };
+        }
+        #endregion
+
+        #region summon
+        static readonly Random s_random = new Random();
+
+        /// <summary>One character of the summonable ones, at its birth rank.</summary>
+        static PkCharacterInfo Summon(Call c)
+        {
+            var pool = GameTables.Summonable();
+            var data = pool[s_random.Next(pool.Length)];
+            var character = new PkCharacterInfo { Uid = c.State.NextUid(), CharacterId = (int)data.ID, Rank = Math.Max(1, data.BirthRank), Lv = 1 };
+            character.SkillLvList.AddRange(new[] { 1, 1 });
+            c.Player.Characters.Add(character.Uid, character);
+            return character;
+        }
+
+        /// <summary>Pays the gacha table's price (gold, cash or moonstones); null when it can't, with the code to answer.</summary>
+        static PkItemInfo PayGacha(Player p, GachaData gacha, int times, out PacketResultCode code)
+        {
+            code = PacketResultCode.Success;
+            var type = gacha.RequierItemType;
+            if (type == ItemType.MoonStone)
+            {
+                var stone = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.MoonStone && i.ItemId == gacha.RequierItemID);
+                if (stone == null || stone.Amount < gacha.RequierItemValue * times) { code = PacketResultCode.GloryMoonStone; return null; }
+                stone.Amount -= gacha.RequierItemValue * times;
+                return stone;
+            }
+            int gold = type == ItemType.Gold ? gacha.GoldCost * times : 0, cash = type == ItemType.Cash ? gacha.RequierItemValue * times : 0;
+            if (!Pay(p.Info, gold, cash)) code = cash > 0 ? PacketResultCode.NotEnoughCash : PacketResultCode.NotEnoughGold;
+            return null;
+        }
+
+        static PkResGacha Gacha(Call c, PkReqGacha req)
+        {
+            var p = c.Player;
+            var gacha = GameTables.Gacha(req.GachaId);
+            PacketResultCode code = gacha == null || GameTables.Summonable().Length == 0 ? PacketResultCode.NoData
+                : p.Characters.Count >= p.CharacterSlotNum + p.StorageCharacters.Count ? PacketResultCode.InventoryFull : PacketResultCode.Success;
+            var stone = code == PacketResultCode.Success ? PayGacha(p, gacha, 1, out code) : null;
+            var res = new PkResGacha { Result = code, Gold = p.Info.Gold, Cash = p.Info.Cash, FriendshipPoint = p.Info.FriendshipPoint, GachaId = req.GachaId };
+            if (code != PacketResultCode.Success) return res;
+            if (stone != null) res.UpdateItemInfoList.Add(stone);
+            res.NewCharacterInfo = Summon(c);
+            return res;
+        }
+
+        /// <summary>Ten summons at once, for ten times the ten-summon row's (Gacha10) price.</summary>
+        static PkResSuccessiveGacha SuccessiveGacha(Call c)
+        {
+            var p = c.Player;
+            var gacha = GameTables.Gacha((int)GachaDataID.Gacha10);
+            PacketResultCode code = gacha == null || GameTables.Summonable().Length == 0 ? PacketResultCode.NoData
+                : p.Characters.Count + 10 > p.CharacterSlotNum + p.StorageCharacters.Count ? PacketResultCode.InventoryFull : PacketResultCode.Success;
+            var stone = code == PacketResultCode.Success ? PayGacha(p, gacha, 10, out code) : null;
+            var res = new PkResSuccessiveGacha { Result = code, Gold = p.Info.Gold };
+            if (code != PacketResultCode.Success) return res;
+            if (stone != null) res.UpdateItemInfoList.Add(stone);
+            for (int i = 0; i < 10; i++) res.NewCharacterInfoList.Add(Summon(c));
             return res;
         }
         #endregion
@@ -564,6 +1099,12 @@ namespace GameServer
             info.Gold -= gold;
             info.Cash -= cash;
             return true;
+        }
+
+        /// <summary>The player's characters among these uids (unknown ones are left out).</summary>
+        static IEnumerable<PkCharacterInfo> Victims(Player p, List<long> uids)
+        {
+            return uids.Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid]);
         }
 
         /// <summary>Victims must be the player's, unlocked, not the target and not in a deck; the gold must be there.</summary>

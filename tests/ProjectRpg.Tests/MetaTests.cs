@@ -1,0 +1,515 @@
+using System;
+using System.Linq;
+using ProjectRpg;
+using Protocol;
+using UnityEngine;
+using Xunit;
+using static ProjectRpg.Tests.GameServerTests;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>Account, quest, mission, shop and option jobs, through the game's managers and the server stand-in.</summary>
+    [Collection("GameServer")]
+    public sealed class MetaTests : IDisposable
+    {
+        static int s_accounts;
+
+        public MetaTests(GameServerFixture server)
+        {
+            EngineLoop.Reset();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+        }
+
+        /// <summary>Await for an answer that is a value (a result code, an id).</summary>
+        static T AwaitValue<T>(Func<T?> reply) where T : struct
+        {
+            return (T)Await(() => (object)reply());
+        }
+
+        /// <summary>The UI root the start scene makes from its prefab, the prefab holding one root object a layer.</summary>
+        internal static void OpenUiRoot()
+        {
+            var prefab = (GameObject)Resources.Load<UnityEngine.Object>(typeof(UIManager).Name);
+            prefab.GetComponent<UIManager>().UILayerInfos = ((UILayer[])Enum.GetValues(typeof(UILayer))).Where(layer => layer != UILayer.None).Select(layer =>
+            {
+                var root = new GameObject(layer.ToString());
+                root.transform.SetParent(prefab.transform);
+                return new UIManager.UILayerInfo { Layer = layer, RootObject = root };
+            }).ToArray();
+            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
+        }
+
+        /// <summary>A new account with a registered player, its info handed to the managers as the login flow does.</summary>
+        static PkResPlayerInfo SignIn(string nickname)
+        {
+            TableDataTests.InitializedGameData();
+            var request = Singleton<GameRequest>.Instance;
+            string id = "meta" + (++s_accounts) + "-" + Guid.NewGuid().ToString("N");
+            PkResCreateAccount created = null;
+            PkResLogin login = null;
+            PkResRegisterPlayer registered = null;
+            PkResPlayerInfo info = null;
+            request.OnResCreateAccount += r => created = r;
+            request.OnResLogin += r => login = r;
+            request.OnResRegisterPlayer += r => registered = r;
+            request.OnResPlayerInfo += r => info = r;
+            request.CreateAccountTest(new PkReqCreateAccount { AccountId = id, AccountKey = id + "-key" });
+            Await(() => created);
+            request.Login(new PkReqLogin { Id = id, AccountKey = id + "-key" });
+            Assert.Equal(PacketResultCode.Success, Await(() => login).Result);
+            request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = nickname }, false);
+            Assert.Equal(PacketResultCode.Success, Await(() => registered).Result);
+            request.GetPlayerInfo(new PkReqPlayerInfo());
+            Assert.Equal(PacketResultCode.Success, Await(() => info).Result);
+
+            // The managers the start scene sets up before the login.
+            OpenUiRoot();
+            Singleton<NetEventErrorHandler>.Instance.Initialize();
+            var player = Singleton<PlayerInfo>.Instance;
+            player.Initialzie();
+            Singleton<VillageInfoManager>.Instance.Initialize();
+            // The parts of the player's info these jobs read, handed over as the login flow does.
+            player.SetPlayerInfo(info.Nickname, info.PlayerInfo, info.UserClass, info.CreateTime, info.ServerTime, info.BaseUtcOffset, info.ReviewState, info.NoticeSeq, info.CommunityType, info.PlayerUid);
+            Singleton<ItemInventory>.Instance.Initialize(info.ItemList);
+            player.SetPlayerAttendanceInfo(info.AttendanceDay, info.IsRecvAttendanceReward, info.NewUserAttendanceDay, info.IsRecvNewUserAttendanceReward, info.IsUseNewUserAttendance);
+            Singleton<QuestController>.Instance.Initialize(info.QuestList, info.EventMissionList, info.ActivationDay, info.ActivationWeekIndex);
+            return info;
+        }
+
+        /// <summary>Enters the first dungeon with the first deck and clears it.</summary>
+        static void ClearDungeon()
+        {
+            var request = Singleton<GameRequest>.Instance;
+            PkResEnterDungeon entered = null;
+            PkResLeaveDungeon left = null;
+            Action<PkResEnterDungeon> onEnter = r => entered = r;
+            Action<PkResLeaveDungeon> onLeave = r => left = r;
+            request.OnResEnterDungeon += onEnter;
+            request.OnResLeaveDungeon += onLeave;
+            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = 101 });
+            Assert.Equal(PacketResultCode.Success, Await(() => entered).Result);
+            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = 101, DungeonKey = entered.DungeonKey, IsClear = true });
+            Assert.Equal(PacketResultCode.Success, Await(() => left).Result);
+            request.OnResEnterDungeon -= onEnter;
+            request.OnResLeaveDungeon -= onLeave;
+        }
+
+        [Fact]
+        public void NicknameChangeGoesThroughTheBanWordFilterAndTheServer()
+        {
+            string taken = "Taken" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            SignIn(taken);
+            SignIn("Renamer");
+            var player = Singleton<PlayerInfo>.Instance;
+
+            // The scene's main camera, which the game's constants read once.
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            // The ban lists as the asset is built from its word lists.
+            string loaded = null;
+            player.StartCoroutine(BanWordFilter.Initialize(player, () => loaded = "yes"));
+            Await(() => loaded);
+            var banWords = ResourceLoader.LoadAsset<BanWordData>("BanWordData");
+            banWords.CreateDataLists();
+            banWords.LoadBanWordData(Resources.Load<TextAsset>("BanWordList"));
+            Assert.False(BanWordFilter.IsValidName("admin07"));
+            Assert.False(BanWordFilter.IsValidName("Bad Name"));
+            Assert.True(BanWordFilter.IsValidName("NewName"));
+
+            PacketResultCode? result = null;
+            player.OnActionNickNameChangeResult += code => result = code;
+            Assert.True(player.ReqChangeNickName("NewName"));
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => result));
+            Assert.Equal("NewName", player.Nickname);
+
+            result = null;
+            Assert.True(player.ReqChangeNickName(taken));
+            Assert.Equal(PacketResultCode.RESULT_FAIL_CHARACTER_INFO_SQL_UPDATE, AwaitValue(() => result));
+            Assert.Equal("NewName", player.Nickname);
+        }
+
+        [Fact]
+        public void DeletedAccountCannotLogInAgain()
+        {
+            SignIn("Leaver");
+            var request = Singleton<GameRequest>.Instance;
+            string id = request.AccountId, key = request.AccountKey;
+            // The option screen's reset popup; the login goes out once the deletion is answered.
+            UIManager.Instance.LoadUI<GameOptionResetPopupUI>().OnClickReset();
+            PkResLogin login = null;
+            request.OnResLogin += r => login = r;
+            bool sent = false;
+            Await(() =>
+            {
+                if (!sent) sent = request.Login(new PkReqLogin { Id = id, AccountKey = key });
+                return login;
+            });
+            Assert.Equal(PacketResultCode.WithdrawalAccount, login.Result);
+        }
+
+        [Fact]
+        public void QuestIsAcceptedCompletedAndGivenUp()
+        {
+            SignIn("Quester");
+            var quests = Singleton<QuestController>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            var first = quests.GetQuestInfo((int)QuestID.Quest1001_01);
+            Assert.Equal(ClientQuestState.Open, first.State);
+
+            PacketResultCode? accepted = null;
+            quests.OnActionResultAcceptQuest += (code, id) => accepted = code;
+            quests.ReqAcceptQuest(first);
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => accepted));
+            Assert.Equal(ClientQuestState.Accept, first.State);
+
+            ClearDungeon();
+            Assert.Equal(ClientQuestState.Complete, first.State);
+
+            PacketResultCode? completed = null;
+            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
+            quests.ReqCompleteQuest(first);
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
+            Assert.Equal(ClientQuestState.Close, first.State);
+            // The player's money as the server holds it: the dungeon's 100 gold and the quest's 100.
+            Assert.Equal(GameServer.GameState.StartGold + 200, player.Gold);
+
+            // The next quest of the chain opens; taken and given up, it is open again.
+            var second = quests.GetQuestInfo((int)QuestID.Quest1001_02);
+            Assert.Equal(ClientQuestState.Open, second.State);
+            accepted = null;
+            quests.ReqAcceptQuest(second);
+            AwaitValue(() => accepted);
+            int? givenUp = null;
+            quests.OnActionGiveupQuest += id => givenUp = id;
+            quests.ReqGiveUpQuest(second);
+            Assert.Equal((int)QuestID.Quest1001_02, AwaitValue(() => givenUp));
+            Assert.Equal(ClientQuestState.Open, second.State);
+
+            bool? refreshed = null;
+            quests.OnActionRefreshedQuest += (day, week) => refreshed = day;
+            quests.ReqRefreshQuest();
+            Assert.False(AwaitValue(() => refreshed));
+        }
+
+        [Fact]
+        public void MissionCountsUpToItsTargetAndPaysOnceComplete()
+        {
+            SignIn("Missioner");
+            var quests = Singleton<QuestController>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            var mission = quests.GetMissionInfo(QuestType.DailyMission, (int)DailyMissionID.DailyMissionID01);
+            Assert.Equal(ClientQuestState.Accept, mission.State);
+            Assert.Equal(2, mission.Condition.TargetValue);
+
+            // Not complete yet: the request is not even sent.
+            PacketResultCode? completed = null;
+            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
+            quests.ReqCompleteMission(mission);
+            ClearDungeon();
+            Assert.Null(completed);
+            Assert.Equal(1, mission.Condition.CurrentValue);
+            Assert.Equal(ClientQuestState.Accept, mission.State);
+
+            ClearDungeon();
+            Assert.Equal(2, mission.Condition.CurrentValue);
+            Assert.Equal(ClientQuestState.Complete, mission.State);
+            Assert.Equal(1, quests.GetCompletedMissionCount(QuestType.DailyMission));
+
+            int cash = player.Cash;
+            quests.ReqCompleteMission(mission);
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
+            Assert.Equal(ClientQuestState.Close, mission.State);
+            Assert.Equal(cash + 5, player.Cash);
+
+            // A closed mission is not paid twice, however often it is asked for.
+            completed = null;
+            Singleton<GameRequest>.Instance.CompleteQuest(new PkReqCompleteQuest { QuestType = QuestType.DailyMission, QuestId = mission.QuestID });
+            Assert.Equal(PacketResultCode.AlreadyAction, AwaitValue(() => completed));
+            Assert.Equal(cash + 5, player.Cash);
+        }
+
+        [Fact]
+        public void ShopSellsForCashWithinTheBuyLimit()
+        {
+            SignIn("Shopper");
+            var shop = Singleton<ShopManager>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            int bought = 0;
+            shop.OnResBuyCashShop += () => bought++;
+            int cash = player.Cash, gold = player.Gold, ap = player.ActionPoint;
+
+            shop.ReqBuyShopItem((int)ShopDataID.StoreGoldSet1);
+            Await(() => bought == 1 ? "bought" : null);
+            Assert.Equal(gold + 1000, player.Gold);
+            Assert.Equal(cash - 20, player.Cash);
+
+            // Action points: two a day, then the entry is sold out and nothing more is sent.
+            var apItem = shop.GetShopItem((int)ShopDataID.StoreActionPoint);
+            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
+            Await(() => bought == 2 ? "bought" : null);
+            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
+            Await(() => bought == 3 ? "bought" : null);
+            Assert.Equal(ap + 120, player.ActionPoint);
+            Assert.Equal(cash - 40, player.Cash);
+            Assert.True(apItem.IsSoldOut);
+            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
+            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
+            Assert.Equal(3, bought);
+            Assert.Equal(cash - 40, player.Cash);
+
+            // The counts come back from the server with the shop's purchase numbers.
+            string counted = null;
+            shop.OnInitShopData += () => counted = "yes";
+            Singleton<GameRequest>.Instance.GetPurchaseNumber();
+            Await(() => counted);
+            Assert.Equal(2, shop.GetShopItem((int)ShopDataID.StoreActionPoint).PurchaseCount);
+            Assert.Equal(0, shop.GetShopItem((int)ShopDataID.StoreActionPoint).RemainCount);
+        }
+
+        [Fact]
+        public void UnpaidPurchaseGivesNothing()
+        {
+            SignIn("Payer");
+            Singleton<PlatformManager>.Instance.Init();
+            var request = Singleton<GameRequest>.Instance;
+            var shop = Singleton<ShopManager>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            int cash = player.Cash;
+            PkResStartPelrilioBilling order = null;
+            PkResRecvBillingItem claimed = null;
+            string syncFailed = null;
+            int bought = 0;
+            request.OnResStartPelrilioBilling += r => order = r;
+            request.OnResRecvBillingItem += r => claimed = r;
+            shop.OnActionBillingSyncFail += () => syncFailed = "yes";
+            shop.OnResBuyCashShop += () => bought++;
+
+            // The store answers unpaid: the order is dropped and the shop takes other purchases again.
+            shop.ReqBuyShopItem((int)ShopDataID.OHInappCashSet120, true);
+            Assert.Equal(PacketResultCode.Success, Await(() => order).Result);
+            Await(() =>
+            {
+                if (bought == 0) shop.ReqBuyShopItem((int)ShopDataID.StoreGoldSet1);
+                return bought == 1 ? "bought" : null;
+            });
+            Assert.Null(claimed);
+            Assert.Equal(cash - 20, player.Cash);
+
+            // Claimed anyway, the unpaid order is refused by the server and nothing is given.
+            shop.ReqBillingItem(order.OrderId);
+            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
+            Assert.Equal("yes", syncFailed);
+            Assert.Equal(cash - 20, player.Cash);
+        }
+
+        [Fact]
+        public void ChargeTimerGivesOnePointPerIntervalUpToTheCap()
+        {
+            var gameData = TableDataTests.InitializedGameData();
+            int interval = (int)gameData.GetConstantValue(FloatConstantID.ArenaTicketChargeTime) * 60;
+            Assert.True(interval > 0);
+            var clock = Singleton<ServerTime>.Instance;
+            var start = new DateTime(2026, 1, 1, 12, 0, 0);
+            clock.RefreshServerTime(start);
+
+            var updater = new ArenaTicketChargeUpdater();
+            int charged = 0;
+            updater.OnActionChargePoint += () => charged++;
+            updater.SetMaxArenaTicket(10);
+            updater.OnChangePoint(8);
+            Assert.False(updater.IsActive);
+            updater.SetFreeChargeTime(TimeSpan.FromSeconds(30));
+            Assert.True(updater.IsActive);
+            Assert.InRange(updater.FreeChargeRemainTime.TotalSeconds, 29, 30);
+            Assert.InRange(updater.GetMaxChargeRemainSeconds(), interval + 29, interval + 30);
+
+            updater.Update();
+            Assert.Equal(0, charged);
+
+            // Past the due time one point comes, and the next is due a whole interval later.
+            clock.RefreshServerTime(start.AddSeconds(31));
+            updater.Update();
+            updater.Update();
+            Assert.Equal(1, charged);
+            Assert.InRange(updater.FreeChargeRemainTime.TotalSeconds, interval - 1, interval);
+
+            // Full: no more points and no time left, however late it gets.
+            updater.OnChangePoint(10);
+            clock.RefreshServerTime(start.AddSeconds(31 + 3 * interval));
+            updater.Update();
+            Assert.Equal(1, charged);
+            Assert.Equal(TimeSpan.Zero, updater.FreeChargeRemainTime);
+            Assert.Equal(0, updater.GetMaxChargeRemainSeconds());
+        }
+
+        [Fact]
+        public void LoginRewardIsGivenOnceADay()
+        {
+            SignIn("Attender");
+            var player = Singleton<PlayerInfo>.Instance;
+            var info = Singleton<GameRequest>.Instance;
+            Assert.True(player.IsRecvableAttendanceReward);
+            int day = player.AttendanceDay;
+            PkResAttendanceReward reward = null;
+            info.OnResAttendanceReward += r => reward = r;
+
+            var village = UIManager.Instance.LoadUI<VillageUI>(UILayer.FixedLayer);
+            village.OnClickLoginReward();
+            Assert.True(Await(() => reward).IsRecvAttendanceReward);
+            Assert.Equal(day + 1, player.AttendanceDay);
+            Assert.False(player.IsRecvableAttendanceReward);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<LoginRewardUI>());
+
+            // The same day again: nothing more.
+            reward = null;
+            village.OnClickLoginReward();
+            Assert.False(Await(() => reward).IsRecvAttendanceReward);
+            Assert.Equal(day + 1, player.AttendanceDay);
+        }
+
+        [Fact]
+        public void RouletteSpinsFreeOnceThenWantsATicket()
+        {
+            SignIn("Spinner");
+            var request = Singleton<GameRequest>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            PkResRouletteEventInfo info = null;
+            PkResUseRoulette spin = null;
+            request.OnResRouletteEventInfo += r => info = r;
+            request.OnResUseRoulette += r => spin = r;
+            int gold = player.Gold;
+
+            var popup = UIManager.Instance.LoadUI<RouletteEventPopupUI>();
+            Assert.True(Await(() => info).IsFree);
+            popup.OnClickRouletteStart();
+            Await(() => spin);
+            Assert.Equal(PacketResultCode.Success, spin.Result);
+            Assert.Equal((int)ItemType.Gold, spin.RewardInfo.ItemType);
+            int won = spin.RewardInfo.Amount;
+            Assert.Equal(gold + won, player.Gold);
+
+            // Opened again the same day: no free turn and no ticket left.
+            info = null;
+            spin = null;
+            var again = UIManager.Instance.LoadUI<RouletteEventPopupUI>();
+            Assert.False(Await(() => info).IsFree);
+            Assert.Equal(0, info.TotalTicket);
+            again.OnClickRouletteStart();
+            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => spin).Result);
+            Assert.Equal(gold + won, player.Gold);
+        }
+
+        [Fact]
+        public void SeasonRandomBoxTakesItsGoods()
+        {
+            SignIn("Boxer");
+            var request = Singleton<GameRequest>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            var goods = Singleton<ItemInventory>.Instance.SeasonEventInventory;
+            PkResSeasonEventRandomBox box = null;
+            request.OnResSeasonEventRandomBox += r => box = r;
+            var popup = UIManager.Instance.LoadUI<SeasonEventPopupUI>();
+
+            // No goods yet.
+            popup.OnClickGetEventRandomBox();
+            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => box).Result);
+
+            // The first quest pays ten of them.
+            var quests = Singleton<QuestController>.Instance;
+            var first = quests.GetQuestInfo((int)QuestID.Quest1001_01);
+            PacketResultCode? result = null;
+            quests.OnActionResultAcceptQuest += (code, id) => result = code;
+            quests.OnActionResultCompleteQuest += (code, type, id) => result = code;
+            quests.ReqAcceptQuest(first);
+            AwaitValue(() => result);
+            ClearDungeon();
+            result = null;
+            quests.ReqCompleteQuest(first);
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => result));
+            Assert.Equal(10, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
+
+            int gold = player.Gold;
+            box = null;
+            popup.OnClickGetEventRandomBox();
+            Assert.Equal(PacketResultCode.Success, Await(() => box).Result);
+            Assert.Equal(0, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
+            Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
+        }
+
+        [Fact]
+        public void SoundAndLanguageOptionsAreKeptAcrossARestart()
+        {
+            OpenUiRoot();
+            var options = Singleton<GameOptionInfo>.Instance;
+            options.Initialize();
+            var language = LanguageInfo.LanguageType;
+            try
+            {
+                // What the sound tab's off toggles call.
+                options.SetBgmMute(true);
+                options.SetSfxSoundMute(true);
+                Assert.True(options.IsBgmMute);
+                // What the language screen does on OK when it applies at once.
+                LanguageInfo.ChangeLanguage(GameLanguageType.Japanese, true);
+                options.SetLanguageType((int)GameLanguageType.Japanese);
+                // What the village does when the option screen closes.
+                options.SaveOptionInfos();
+
+                EngineLoop.Reset();
+                var reloaded = Singleton<GameOptionInfo>.Instance;
+                reloaded.Initialize();
+                Assert.True(reloaded.IsBgmMute);
+                Assert.Equal(1, reloaded.SfxSoundMute);
+                Assert.Equal((int)GameLanguageType.Japanese, reloaded.GetLanguageType());
+            }
+            finally
+            {
+                LanguageInfo.LanguageType = language;
+                var restore = Singleton<GameOptionInfo>.Instance;
+                restore.SetBgmMute(false);
+                restore.SetSfxSoundMute(false);
+                restore.SaveOptionInfos();
+            }
+        }
+
+        [Fact]
+        public void ReviewAnswerIsKeptByTheServer()
+        {
+            SignIn("Reviewer");
+            var player = Singleton<PlayerInfo>.Instance;
+            var request = Singleton<GameRequest>.Instance;
+            Assert.Equal(ReviewState.None, player.ReviewState);
+            PkResUpdateReviewState answered = null;
+            request.OnResUpdateReviewState += r => answered = r;
+
+            player.ReqUpdateReviewState(true);
+            Assert.Equal(PacketResultCode.Success, Await(() => answered).Result);
+            Assert.Equal(ReviewState.ReviewStateOk, player.ReviewState);
+
+            PkResPlayerInfo info = null;
+            request.OnResPlayerInfo += r => info = r;
+            request.GetPlayerInfo(new PkReqPlayerInfo());
+            Assert.Equal(ReviewState.ReviewStateOk, Await(() => info).ReviewState);
+        }
+
+        [Fact]
+        public void SyncChargeBringsTheServersActionPoints()
+        {
+            var info = SignIn("Syncer");
+            var request = Singleton<GameRequest>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            PkResSyncCharge synced = null;
+            request.OnResSyncCharge += r => synced = r;
+
+            // A new player holds more than the first level's free cap: nothing is charging.
+            Assert.True(request.SyncCharge());
+            Assert.Equal(PacketResultCode.Success, Await(() => synced).Result);
+            Assert.Equal(info.PlayerInfo.Ap, player.ActionPoint);
+            Assert.True(player.ActionPoint >= Singleton<GameData>.Instance.GetMaxFreeAp(player.Level));
+            Assert.Equal(TimeSpan.Zero, player.ApFreeChargeRemainTime);
+        }
+    }
+}
