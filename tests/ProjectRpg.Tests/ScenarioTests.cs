@@ -29,19 +29,6 @@ namespace ProjectRpg.Tests
             GameServerTests.Await(() => condition() ? "" : null);
         }
 
-        /// <summary>The UI root as the start scene makes it from its prefab, which holds one root object a layer.</summary>
-        static void OpenUiRoot()
-        {
-            var prefab = (GameObject)Resources.Load<UnityEngine.Object>(typeof(UIManager).Name);
-            prefab.GetComponent<UIManager>().UILayerInfos = ((UILayer[])Enum.GetValues(typeof(UILayer))).Where(layer => layer != UILayer.None).Select(layer =>
-            {
-                var root = new GameObject(layer.ToString(), typeof(RectTransform));
-                root.transform.SetParent(prefab.transform, false);
-                return new UIManager.UILayerInfo { Layer = layer, RootObject = root };
-            }).ToArray();
-            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
-        }
-
         /// <summary>What the scenario screens' prefabs hold beyond blank placeholders: a font for the cut scene's texts, a
         /// highlight texture a highlight type, an anchor a message and portrait alignment.</summary>
         static void AuthorScenarioPrefabs()
@@ -81,7 +68,7 @@ namespace ProjectRpg.Tests
         static void StartPlayer(string nickname)
         {
             Singleton<PlatformManager>.Instance.Init();
-            OpenUiRoot();
+            MetaTests.OpenUiRoot();
             AuthorScenarioPrefabs();
             TableDataTests.InitializedGameData();
             Singleton<ScenarioManager>.Instance.InitializeAsync();
@@ -342,7 +329,7 @@ namespace ProjectRpg.Tests
         [Fact]
         public void ScenarioConditionsHoldOnlyInTheirBattleOrUiState()
         {
-            OpenUiRoot();
+            MetaTests.OpenUiRoot();
             AuthorScenarioPrefabs();
             TableDataTests.InitializedGameData();
             // The controller keeps battle notices only while an act plays.
