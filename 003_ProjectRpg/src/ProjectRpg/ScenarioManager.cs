@@ -1006,7 +1006,7 @@ namespace ProjectRpg
             // The current scenario is ended even when the result check fails. In that case
             // CurrentScenarioData stays pointed at the ended scenario, because
             // SetCurrentScenarioID is skipped.
-            if (NetEventErrorHandler.CheckPacketResult(pkResEndScenario.Result, typeof(PkResEquipItem).ToString()))
+            if (NetEventErrorHandler.CheckPacketResult(pkResEndScenario.Result, typeof(PkResEndScenario).ToString()))
             {
                 Singleton<PlayerInfo>.Instance.SetRewardResult(pkResEndScenario.RewardResultInfo);
 
