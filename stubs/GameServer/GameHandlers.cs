@@ -77,7 +77,7 @@ namespace GameServer
             Played<PkResSyncCharge>("player/SyncCharge", SyncCharge);
             Played<PkReqGacha, PkResGacha>("shop/Gacha", Gacha);
             Played<PkResSuccessiveGacha>("shop/SuccessiveGacha", SuccessiveGacha);
-            Plain<PkResSpecialDungeon>("dungeon/GetSpecialDungeon");
+            Played<PkResSpecialDungeon>("dungeon/GetSpecialDungeon", GetSpecialDungeon);
             Played<PkReqEnchantEquipment, PkResEnchantEquipment>("item/EnchantEquipment", EnchantEquipment);
             Plain<PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti");
             Plain<PkResModificationEquipment>("item/ModifyEquipment");
@@ -99,10 +99,10 @@ namespace GameServer
             Played<PkReqMailList, PkResMailList>("mail/GetMailList", GetMailList);
             Played<PkReqRecvMailGift, PkResRecvMailGift>("mail/RecvMailGift", RecvMailGift);
             Played<PkReqRecvAllSocialPointMail, PkResRecvAllSocialPointMail>("mail/RecvAllSocialPointMail", RecvAllSocialPointMail);
-            Plain<PkResTrialDungeonInfo>("dungeon/GetTrialDungeonInfo");
-            Plain<PkResTrialDungeonFloorRankerList>("dungeon/GetTrialDungeonFloorRankerList");
-            Plain<PkResTrialDungeonRankerList>("dungeon/GetTrialDungeonRankerList");
-            Plain<PkResTrialDungeonAllClearRankerList>("dungeon/GetTrialDungeonAllClearRankerList");
+            Played<PkResTrialDungeonInfo>("dungeon/GetTrialDungeonInfo", GetTrialDungeonInfo);
+            Played<PkReqTrialDungeonFloorRankerList, PkResTrialDungeonFloorRankerList>("dungeon/GetTrialDungeonFloorRankerList", GetTrialDungeonFloorRankerList);
+            Played<PkReqTrialDungeonRankerList, PkResTrialDungeonRankerList>("dungeon/GetTrialDungeonRankerList", GetTrialDungeonRankerList);
+            Played<PkResTrialDungeonAllClearRankerList>("dungeon/GetTrialDungeonAllClearRankerList", GetTrialDungeonAllClearRankerList);
             Played<PkResPlayerRefreshInfo>("player/GetPlayerRefreshInfo", GetPlayerRefreshInfo);
             Plain<PkResFriendRepresentativeCharacterList>("friend/GetFriendRepresentativeCharacterList");
             Plain<PkResCharacterBoardRecommend>("board/RecommendCharacterBoard");
@@ -110,17 +110,17 @@ namespace GameServer
             Plain<PkResCharacterBoardList>("board/GetCharacterBoardList");
             Plain<PkResCharacterBoardCharacterInfo>("board/GetCharacterBoardCharacterInfo");
             Played<PkReqChangeNickname, PkResChangeNickname>("player/ChangeNickname", ChangeNickname);
-            Plain<PkResUpgradeBuilding>("building/UpgradeBuilding");
-            Plain<PkResUpgradeBuildingTechnique>("building/UpgradeBuildingTechnique");
-            Plain<PkResLearnBuildingTechnique>("building/LearnBuildingTechnique");
-            Plain<PkResInitializeSp>("building/InitializeSp");
-            Plain<PkResRecvFreeChargeCash>("building/RecvFreeChargeCash");
-            Plain<PkResRecvFreeChargeGold>("building/RecvFreeChargeGold");
+            Played<PkReqUpgradeBuilding, PkResUpgradeBuilding>("building/UpgradeBuilding", UpgradeBuilding);
+            Played<PkReqUpgradeBuildingTechnique, PkResUpgradeBuildingTechnique>("building/UpgradeBuildingTechnique", UpgradeBuildingTechnique);
+            Played<PkReqLearnBuildingTechnique, PkResLearnBuildingTechnique>("building/LearnBuildingTechnique", LearnBuildingTechnique);
+            Played<PkResInitializeSp>("building/InitializeSp", InitializeSp);
+            Played<PkResRecvFreeChargeCash>("building/RecvFreeChargeCash", RecvFreeChargeCash);
+            Played<PkResRecvFreeChargeGold>("building/RecvFreeChargeGold", RecvFreeChargeGold);
             Plain<PkResRefineAwakenMaterial>("item/RefineAwakenMaterial");
-            Plain<PkResCartShop>("shop/GetCartShop");
-            Plain<PkResRefreshCartShop>("shop/RefreshCartShop");
-            Plain<PkResOpenCartShopSlot>("shop/OpenCartShopSlot");
-            Plain<PkResBuyCartShop>("shop/BuyCartShop");
+            Played<PkResCartShop>("shop/GetCartShop", GetCartShop);
+            Played<PkResRefreshCartShop>("shop/RefreshCartShop", RefreshCartShop);
+            Played<PkResOpenCartShopSlot>("shop/OpenCartShopSlot", OpenCartShopSlot);
+            Played<PkReqBuyCartShop, PkResBuyCartShop>("shop/BuyCartShop", BuyCartShop);
             Played<PkReqCheckGuildName, PkResCheckGuildName>("guild/CheckGuildName", CheckGuildName);
             Played<PkReqCreateGuild, PkResCreateGuild>("guild/CreateGuild", CreateGuild);
             Played<PkResDeleteGuild>("guild/DeleteGuild", DeleteGuild);
@@ -150,8 +150,8 @@ namespace GameServer
             Played<PkReqRecvTrainingExp, PkResRecvTrainingExp>("character/RecvTrainingExp", RecvTrainingExp);
             Plain<PkResDungeonRevive>("dungeon/Revive");
             Played<PkReqRecvBillingItem, PkResRecvBillingItem>("shop/RecvBillingItem", RecvBillingItem);
-            Plain<PkResWishSpringInfo>("shop/GetWishSpringInfo");
-            Plain<PkResUseWishSpring>("shop/UseWishSpring");
+            Played<PkResWishSpringInfo>("shop/GetWishSpringInfo", GetWishSpringInfo);
+            Played<PkReqUseWishSpring, PkResUseWishSpring>("shop/UseWishSpring", UseWishSpring);
             Played<PkReqEndContentTutorial, PkResEndContentTutorial>("player/EndContentTutorial", EndContentTutorial);
             Plain<PkResUseHeroPiece>("item/UseHeroPiece");
             Plain<PkResPurchasableShopProduct>("shop/CheckPurchasableShopProduct");
@@ -286,6 +286,8 @@ namespace GameServer
             res.TrainingSlotInfoList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
             res.QuestList.AddRange(Missions(p));
             AddSocialInfo(c, res);
+            VillageInfo(p, res);
+            WorldInfo(p, res);
             return res;
         }
 
@@ -645,6 +647,7 @@ namespace GameServer
             p.DungeonKey = Guid.NewGuid().ToString("N");
             p.DungeonId = req.DungeonId;
             p.DungeonDeck = uids;
+            p.World.EnterTime = DateTime.UtcNow;
             var res = new PkResEnterDungeon { DungeonKey = p.DungeonKey, DungeonId = req.DungeonId, Gold = p.Info.Gold, Ap = p.Info.Ap };
             res.DeckCharacterInfoList.AddRange(uids.Select(uid => p.Characters[uid]));
             return res;
@@ -666,7 +669,8 @@ namespace GameServer
                 p.Info.Gold += res.RewardGold;
                 p.Info.Exp += res.RewardPlayerExp;
                 while (p.Info.Exp >= 100 * p.Info.Lv) { p.Info.Exp -= 100 * p.Info.Lv; p.Info.Lv++; }
-                p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
+                if (req.DungeonId < StoryDungeonIdEnd) p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
+                OnDungeonCleared(c, req.DungeonId);
                 foreach (var uid in p.DungeonDeck)
                 {
                     PkCharacterInfo character;
@@ -678,6 +682,7 @@ namespace GameServer
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
             if (req.IsClear) c.Notify.UpdateQuestList.AddRange(Progress(p, MissionConditionID.DungeonClear, 1));
+            c.Notify.OpenBuildingIdList.AddRange(OpenBuildings(p));
             return res;
         }
         #endregion

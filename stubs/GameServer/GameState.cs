@@ -52,6 +52,8 @@ namespace GameServer
         public readonly Dictionary<int, int> Purchases = new Dictionary<int, int>();
         /// <summary>Billing orders started, by order id: the shop entry each is for.</summary>
         public readonly Dictionary<string, int> BillingOrders = new Dictionary<string, int>();
+        public readonly VillageState Village = new VillageState();
+        public readonly WorldState World = new WorldState();
     }
 
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>
