@@ -26,7 +26,7 @@ namespace ProjectRpg.Tests
 
         static void Until(Func<bool> condition)
         {
-            GameServerTests.Await(() => condition() ? "" : null);
+            PlayerSession.Until(condition);
         }
 
         /// <summary>What the scenario screens' prefabs hold beyond blank placeholders: a font for the cut scene's texts, a
@@ -57,38 +57,12 @@ namespace ProjectRpg.Tests
             target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
 
-        /// <summary>What AccountController takes into ScenarioManager from the player info.</summary>
-        static void TakeScenarioState(PkResPlayerInfo info)
-        {
-            Singleton<ScenarioManager>.Instance.SetCurrentScenarioID((ScenarioID)info.ScenarioId, false);
-            Singleton<ScenarioManager>.Instance.SetupCompletedContentTutorials(info.EndContentTutorialIdList);
-        }
-
-        /// <summary>Logs a new player in and takes in its scenario state; the scenarios are loaded.</summary>
+        /// <summary>A new player logged in as the start scene does, on the scenario screens' prefabs; the scenarios are loaded.</summary>
         static void StartPlayer(string nickname)
         {
-            Singleton<PlatformManager>.Instance.Init();
-            MetaTests.OpenUiRoot();
+            PlayerSession.OpenUiRoot();
             AuthorScenarioPrefabs();
-            TableDataTests.InitializedGameData();
-            Singleton<ScenarioManager>.Instance.InitializeAsync();
-            var request = Singleton<GameRequest>.Instance;
-            PkResCreateAccount created = null;
-            PkResLogin login = null;
-            PkResRegisterPlayer registered = null;
-            PkResPlayerInfo info = null;
-            request.OnResCreateAccount += r => created = r;
-            request.OnResLogin += r => login = r;
-            request.OnResRegisterPlayer += r => registered = r;
-            request.OnResPlayerInfo += r => info = r;
-            request.CreateAccountTest(new PkReqCreateAccount { AccountId = nickname + Guid.NewGuid().ToString("N"), AccountKey = "key" });
-            GameServerTests.Await(() => created);
-            request.Login(new PkReqLogin { Id = created.AccountId, AccountKey = created.AccountKey });
-            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => login).Result);
-            request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = nickname + login.Uid }, false);
-            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => registered).Result);
-            request.GetPlayerInfo(new PkReqPlayerInfo());
-            TakeScenarioState(GameServerTests.Await(() => info));
+            PlayerSession.Start(nickname);
             Until(() => ScenarioManager.IsInitialized);
         }
 
@@ -98,9 +72,9 @@ namespace ProjectRpg.Tests
             PkResPlayerInfo info = null;
             Action<PkResPlayerInfo> onInfo = r => info = r;
             Singleton<GameRequest>.Instance.OnResPlayerInfo += onInfo;
-            Until(() => !Singleton<GameRequest>.Instance.IsWait);
+            PlayerSession.Settle();
             Singleton<GameRequest>.Instance.GetPlayerInfo(new PkReqPlayerInfo());
-            GameServerTests.Await(() => info);
+            PlayerSession.Await(() => info);
             Singleton<GameRequest>.Instance.OnResPlayerInfo -= onInfo;
             return info;
         }
@@ -230,7 +204,7 @@ namespace ProjectRpg.Tests
             // The server keeps both; the next login's player info says so, and the world map offers nothing.
             PkResPlayerInfo info = PlayerInfoNow();
             Assert.Equal(new[] { (int)ContentTutorialID.WorldClearReward, (int)ContentTutorialID.HeroEvolve }, info.EndContentTutorialIdList);
-            TakeScenarioState(info);
+            new AccountController().OnResPlayerInfo(info);
             Assert.True(scenarios.IsCompletedContentTutorial(ContentTutorialID.HeroEvolve));
             Assert.False(scenarios.CheckAndTryStartContentTutorialForTotalWorldMap());
         }
@@ -329,7 +303,7 @@ namespace ProjectRpg.Tests
         [Fact]
         public void ScenarioConditionsHoldOnlyInTheirBattleOrUiState()
         {
-            MetaTests.OpenUiRoot();
+            PlayerSession.OpenUiRoot();
             AuthorScenarioPrefabs();
             TableDataTests.InitializedGameData();
             // The controller keeps battle notices only while an act plays.
