@@ -177,7 +177,7 @@ namespace ProjectRpg.Tests
             Assert.False(ScenarioManager.IsScenarioActivated);
             Assert.Equal((int)ScenarioID.TutorialScenario03, PlayerInfoNow().ScenarioId);
         }
-    
+
         [Fact]
         public void ContentTutorialsEndOnTheServerAndAreNotOfferedAgain()
         {
