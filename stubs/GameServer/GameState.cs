@@ -28,7 +28,7 @@ namespace GameServer
         public readonly Dictionary<int, PkDeckInfo> Decks = new Dictionary<int, PkDeckInfo>();
         public readonly List<long> StorageCharacters = new List<long>();
         public readonly List<int> EndContentTutorials = new List<int>();
-        public int CharacterSlotNum = 50;
+        public int CharacterSlotNum = 20;
         public int CharacterStorageSlotNum = 10;
         public long RepresentativeCharacterUid;
         public long GuildRepresentativeCharacterUid;
@@ -38,6 +38,22 @@ namespace GameServer
         public string DungeonKey;
         public int DungeonId;
         public List<long> DungeonDeck = new List<long>();
+        public readonly Dictionary<int, PkSummonedCreatureInfo> SummonedCreatures = new Dictionary<int, PkSummonedCreatureInfo>();
+        /// <summary>The training center's slots (0 = empty) and when each trained character started, with the exp it had then.</summary>
+        public readonly List<long> TrainingSlots = new List<long> { 0, 0, 0 };
+        public readonly Dictionary<long, KeyValuePair<DateTime, int>> TrainingStarts = new Dictionary<long, KeyValuePair<DateTime, int>>();
+        public readonly List<PkQuestInfo> Quests = new List<PkQuestInfo>();
+        /// <summary>When the next free action point comes; MinValue while the points are full.</summary>
+        public DateTime ApChargeAt;
+        public int AttendanceDay;
+        public DateTime AttendanceDate;
+        public DateTime RouletteFreeDate;
+        public int RouletteTickets;
+        public readonly Dictionary<int, int> Purchases = new Dictionary<int, int>();
+        /// <summary>Billing orders started, by order id: the shop entry each is for.</summary>
+        public readonly Dictionary<string, int> BillingOrders = new Dictionary<string, int>();
+        public readonly VillageState Village = new VillageState();
+        public readonly WorldState World = new WorldState();
     }
 
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>
@@ -50,6 +66,9 @@ namespace GameServer
         readonly Dictionary<string, Account> m_byId = new Dictionary<string, Account>();
         readonly Dictionary<long, Account> m_byUid = new Dictionary<long, Account>();
         long m_nextUid = 1000;
+
+        public readonly SocialState Social = new SocialState();
+        public IEnumerable<Account> Accounts { get { return m_byUid.Values; } }
 
         public long NextUid() { return ++m_nextUid; }
 
@@ -93,7 +112,7 @@ namespace GameServer
                 CreateTime = DateTime.UtcNow,
                 Info = new PkPlayerInfo { Lv = 1, Gold = StartGold, Cash = StartCash, Ap = StartAp, ArenaTicket = 5 },
             };
-            var deck = new PkDeckInfo { Type = 0 };
+            var deck = new PkDeckInfo { Type = (int)DeckType.Scenario };
             foreach (ChrID characterId in StartCharacters)
             {
                 var character = new PkCharacterInfo { CharacterId = (int)characterId, Rank = 1, Lv = 1, Uid = NextUid() };

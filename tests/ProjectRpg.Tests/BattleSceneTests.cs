@@ -20,11 +20,7 @@ namespace ProjectRpg.Tests
         {
             EngineLoop.Reset();
             EngineLoop.FixedStep = 0.1f;
-            // The scenes the battle loads: the battle scene's root and the dungeon maps, each a BattleResource.
-            for (int i = 0; i <= (int)SceneName.PrologueScene; i++)
-                SceneTable.Add(((SceneName)i).ToString(), (SceneName)i == SceneName.BattleScene ? typeof(BattleScene) : null);
-            SceneTable.Add("Map_W01", typeof(BattleResource));
-            SceneTable.Add("Mon_SlimeBoss", typeof(BattleResource));
+            global::Program.FillSceneTable();
         }
 
         public void Dispose()
@@ -33,65 +29,19 @@ namespace ProjectRpg.Tests
             EngineLoop.Reset();
         }
 
-        /// <summary>Game data, the managers InitScene starts, a new player logged in, and the dungeon entered as the village does.</summary>
-        static PkResEnterDungeon LogInAndEnter(string account, DungeonID dungeonID)
+        /// <summary>A new player logged in as the start does, and the dungeon entered as the village does.</summary>
+        static PkResEnterDungeon LogInAndEnter(string nickname, DungeonID dungeonID, out Player player)
         {
-            TableDataTests.InitializedGameData();
             ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
-            Singleton<TimeScaleManager>.Instance.Initialize();
-            Singleton<NetEventErrorHandler>.Instance.Initialize();
-            Singleton<Indicator>.Instance.Initialize();
-            Singleton<GameOptionInfo>.Instance.Initialize();
-            Singleton<LocalizationFontManager>.Instance.Initialize();
-            Singleton<TooltipManager>.Instance.Initialize();
-            Singleton<PlatformManager>.Instance.Init();
-            Singleton<PlayerInfo>.Instance.Initialzie();
-            Singleton<VillageInfoManager>.Instance.Initialize();
-            Singleton<ScenarioManager>.Instance.InitializeAsync();
+            player = PlayerSession.Start(nickname);
 
-            var request = Singleton<GameRequest>.Instance;
-            var accounts = new AccountController();
-            PkResCreateAccount created = null;
-            PkResLogin login = null;
-            PkResRegisterPlayer registered = null;
-            PkResPlayerInfo info = null;
             PkResEnterDungeon entered = null;
-            request.OnResCreateAccount += r => created = r;
-            request.OnResLogin += r => login = r;
-            request.OnResRegisterPlayer += r => registered = r;
-            request.OnResEnterDungeon += r => entered = r;
-
-            request.CreateAccountTest(new PkReqCreateAccount { AccountId = account, AccountKey = account + "-key" });
-            GameServerTests.Await(() => created);
-            request.Login(new PkReqLogin { Id = account, AccountKey = account + "-key" });
-            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => login).Result);
-            request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = account }, false);
-            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => registered).Result);
-            // The new player's heroes go into the scenario deck, then the game takes in the player info.
-            PkResPlayerInfo first = null;
-            PkResUpdateDeck deckUpdated = null;
-            Action<PkResPlayerInfo> onFirst = r => first = r;
-            request.OnResPlayerInfo += onFirst;
-            request.GetPlayerInfo(new PkReqPlayerInfo());
-            GameServerTests.Await(() => first);
-            request.OnResPlayerInfo -= onFirst;
-            request.OnResUpdateDeck += r => deckUpdated = r;
-            request.UpdateDeck(new PkReqUpdateDeck { DeckInfo = new PkDeckInfo { Type = (int)DeckType.Scenario, Slot1 = first.CharacterList[0].Uid, Slot2 = first.CharacterList[1].Uid } });
-            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => deckUpdated).Result);
-            Action<PkResPlayerInfo> onInfo = r => { accounts.OnResPlayerInfo(r); info = r; };
-            request.OnResPlayerInfo += onInfo;
-            request.GetPlayerInfo(new PkReqPlayerInfo());
-            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => info).Result);
-            request.OnResPlayerInfo -= onInfo;
-
-            // The replies the login sets off come first, as they do before the player reaches a dungeon.
-            int idle = 0;
-            RunUntil(() => (idle = request.IsWait ? 0 : idle + 1) >= 5 ? request : null);
-
-            DungeonData dungeonData = Singleton<GameData>.Instance.GetDungeonData(dungeonID);
-            Singleton<BattleInfo>.Instance.SelectNormalBattle(dungeonData);
+            Action<PkResEnterDungeon> onEntered = r => entered = r;
+            Singleton<GameRequest>.Instance.OnResEnterDungeon += onEntered;
+            Singleton<BattleInfo>.Instance.SelectNormalBattle(Singleton<GameData>.Instance.GetDungeonData(dungeonID));
             BattleStarter.ReqBattleStart(dungeonID);
-            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => entered).Result);
+            Assert.Equal(PacketResultCode.Success, PlayerSession.Await(() => entered).Result);
+            Singleton<GameRequest>.Instance.OnResEnterDungeon -= onEntered;
             return entered;
         }
 
@@ -142,7 +92,8 @@ namespace ProjectRpg.Tests
         [Fact]
         public void ADungeonBattleIsWonAndTheServersRewardsAreShown()
         {
-            PkResEnterDungeon entered = LogInAndEnter("winner" + Guid.NewGuid().ToString("N"), DungeonID.DungeonW01L01D01);
+            Player player;
+            PkResEnterDungeon entered = LogInAndEnter("Winner", DungeonID.DungeonW01L01D01, out player);
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
             BattleScene scene = LoadBattle(entered);
@@ -172,6 +123,8 @@ namespace ProjectRpg.Tests
             Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
             Assert.Equal(4, Singleton<BattleInfo>.Instance.KillCount);
             Assert.Equal(100 + 10 * 4, left.RewardGold);
+            lock (GameServerHost.State)
+                Assert.Equal((int)DungeonID.DungeonW01L01D01, player.LastClearDungeon);
             BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
             Assert.True(Mark(result, "victoryMark"));
             Assert.Equal(GameState.StartGold + left.RewardGold, Singleton<PlayerInfo>.Instance.Gold);
@@ -180,7 +133,8 @@ namespace ProjectRpg.Tests
         [Fact]
         public void AGivenUpBattleIsReportedLostAndTheDefeatResultLeadsBack()
         {
-            PkResEnterDungeon entered = LogInAndEnter("loser" + Guid.NewGuid().ToString("N"), DungeonID.DungeonW01L01D02);
+            Player player;
+            PkResEnterDungeon entered = LogInAndEnter("Loser", DungeonID.DungeonW01L01D02, out player);
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
             LoadBattle(entered);
@@ -195,13 +149,13 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.Success, left.Result);
             Assert.Equal(BattleInfo.BattleResultType.Defeat, Singleton<BattleInfo>.Instance.Result);
             Assert.Equal(0, left.RewardGold);
-            // The server counted no clear: no gold, no cleared dungeon.
-            PkResPlayerInfo info = null;
-            Singleton<GameRequest>.Instance.OnResPlayerInfo += r => info = r;
-            RunUntil(() => Singleton<GameRequest>.Instance.GetPlayerInfo(new PkReqPlayerInfo()) ? "" : null);
-            GameServerTests.Await(() => info);
-            Assert.Equal(0, info.LastClearDungeon);
-            Assert.Equal(GameState.StartGold, info.PlayerInfo.Gold);
+            lock (GameServerHost.State)
+            {
+                Assert.Null(player.DungeonKey);
+                Assert.Equal(0, player.LastClearDungeon);
+                Assert.Equal(GameState.StartGold, player.Info.Gold);
+            }
+
             // The defeat result; a player still in the basic tutorial is taken back to the village from it.
             BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
             Assert.True(Mark(result, "defeatMark"));
