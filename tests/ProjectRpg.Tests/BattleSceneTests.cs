@@ -93,7 +93,7 @@ namespace ProjectRpg.Tests
         public void ADungeonBattleIsWonAndTheServersRewardsAreShown()
         {
             Player player;
-            PkResEnterDungeon entered = LogInAndEnter("Winner", DungeonID.DungeonW01L01D01, out player);
+            PkResEnterDungeon entered = LogInAndEnter("Winner", DungeonID.DungeonW01L01D02, out player);
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
             BattleScene scene = LoadBattle(entered);
@@ -114,20 +114,26 @@ namespace ProjectRpg.Tests
             Assert.False(cooling.IsSelectable);
             Assert.True(cooling.CoolTime > 0);
 
-            // The rest plays itself.
+            // The rest plays itself, the boss stage on the boss's own map.
             Active<BattleOptionMenuUI>().OnClickAutoBattleButton();
             Assert.True(scene.IsAIAuto);
             RunUntil(() => left);
+            Assert.Equal("Mon_SlimeBoss", SceneManager.GetActiveScene().name);
 
             Assert.Equal(PacketResultCode.Success, left.Result);
             Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
             Assert.Equal(4, Singleton<BattleInfo>.Instance.KillCount);
             Assert.Equal(100 + 10 * 4, left.RewardGold);
             lock (GameServerHost.State)
-                Assert.Equal((int)DungeonID.DungeonW01L01D01, player.LastClearDungeon);
+                Assert.Equal((int)DungeonID.DungeonW01L01D02, player.LastClearDungeon);
             BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
             Assert.True(Mark(result, "victoryMark"));
-            Assert.Equal(GameState.StartGold + left.RewardGold, Singleton<PlayerInfo>.Instance.Gold);
+            Assert.Equal(left.RewardGold.ToString(), result.GetComponentsInChildren<UnityEngine.UI.Text>(true).Single(t => t.name == "rewardGold").text);
+            lock (GameServerHost.State)
+            {
+                Assert.True(player.Info.Gold >= GameState.StartGold + left.RewardGold);
+                Assert.Equal(player.Info.Gold, Singleton<PlayerInfo>.Instance.Gold);
+            }
         }
 
         [Fact]
