@@ -49,7 +49,11 @@ namespace UnityEngine.SceneManagement
     {
         static Scene s_Active = new Scene { m_Index = -1, m_Name = "" };
 
-        internal static void ResetState() => s_Active = new Scene { m_Index = -1, m_Name = "" };
+        internal static void ResetState()
+        {
+            s_Active = new Scene { m_Index = -1, m_Name = "" };
+            SceneTable.s_Scenes.Clear();
+        }
 
         public static Scene GetActiveScene() => s_Active;
 
