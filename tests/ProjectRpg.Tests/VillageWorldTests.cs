@@ -1,0 +1,357 @@
+using System;
+using System.Linq;
+using GameServer;
+using ProjectRpg;
+using Protocol;
+using UnityEngine;
+using Xunit;
+using static ProjectRpg.Tests.PlayerSession;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>The village and world jobs, each through the game's managers and the server stand-in.</summary>
+    [Collection("GameServer")]
+    public sealed class VillageWorldTests : IDisposable
+    {
+        public VillageWorldTests(GameServerFixture server)
+        {
+            EngineLoop.Reset();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+        }
+
+        static PlayerInfo Me { get { return Singleton<PlayerInfo>.Instance; } }
+        static VillageInfoManager Village { get { return Singleton<VillageInfoManager>.Instance; } }
+
+        [Fact]
+        public void UpgradeBuildingAndCollectFreeGoldAndCash()
+        {
+            Player player = Start("Mayor");
+            Assert.Equal(1, Village.GetBuildingLv(BuildingID.VillageTownHall));
+            Assert.True(Village.IsBuildingOpen(BuildingID.VillageTownHall));
+            int gold = Me.Gold;
+
+            int upgraded = 0;
+            Village.OnActionRefreshBuilding += (id, lv) => { if (id == BuildingID.VillageTownHall) upgraded = lv; };
+            Village.ReqUpgradeBuilding(BuildingID.VillageTownHall);
+            Until(() => upgraded != 0);
+            Settle();
+            Assert.Equal(2, upgraded);
+            Assert.Equal(2, Village.GetBuildingLv(BuildingID.VillageTownHall));
+            Assert.Equal(2, Village.TownHallInfo.Level);
+            Assert.Equal(gold - 1000, Me.Gold);
+
+            // Some time later: 400 gold of tax and 3 ruby spring charges stored.
+            lock (GameServerHost.State)
+            {
+                player.Village.GoldStored = 400;
+                player.Village.CashStored = 3;
+                player.Village.GoldStart = player.Village.CashStart = DateTime.UtcNow;
+            }
+            int recvGold = -1, recvCash = -1;
+            Village.OnActionRecvFreeChargeGold += n => recvGold = n;
+            Village.OnActionRecvFreeChargeCash += n => recvCash = n;
+            Village.ReqGetFreeChargeGold();
+            Until(() => recvGold >= 0);
+            Settle();
+            Village.ReqGetFreeChargeCash();
+            Until(() => recvCash >= 0);
+            Assert.Equal(400, recvGold);
+            Assert.Equal(gold - 1000 + 400, Me.Gold);
+            Assert.Equal(3, recvCash);
+            Assert.Equal(GameState.StartCash + 3, Me.Cash);
+            Assert.Equal(0, Village.FreeChargeCashNum);
+            Assert.True(Village.MaxFreeChargeCashRemainTime > TimeSpan.Zero);
+        }
+
+        [Fact]
+        public void AcademyLearnsUpgradesAndResetsTechniques()
+        {
+            Player player = Start("Scholar");
+            lock (GameServerHost.State) { player.Info.Lv = 3; player.Info.HonorPoint = 100; }
+            int academyLv = 0, techLv = -1;
+            bool isReset = false;
+            Village.OnActionRefreshBuilding += (id, lv) => { if (id == BuildingID.VillageAcademy) academyLv = lv; };
+            Village.OnActionRefreshTechnique += (id, lv) => { if (id == TechniqueID.AttackPowerRateUp) techLv = lv; };
+            Village.OnActionSuccessResInitializeSp += () => isReset = true;
+
+            // The academy is paid for in honor points; each level lets a technique rise one level higher.
+            Village.ReqUpgradeBuilding(BuildingID.VillageAcademy);
+            Until(() => academyLv == 2);
+            Assert.Equal(0, Me.HonorPoint);
+            Settle();
+
+            Village.ReqLearnOrUpgradeBuildingTechnique(TechniqueID.AttackPowerRateUp);
+            Until(() => techLv == 1);
+            Assert.Equal(2, Me.AcademySp);
+            Settle();
+            Village.ReqLearnOrUpgradeBuildingTechnique(TechniqueID.AttackPowerRateUp);
+            Until(() => techLv == 2);
+            Assert.Equal(1, Me.AcademySp);
+            Settle();
+
+            // Level 3 would need the academy at level 3: refused, nothing changes.
+            techLv = -1;
+            Village.ReqLearnOrUpgradeBuildingTechnique(TechniqueID.AttackPowerRateUp);
+            Settle();
+            Assert.Equal(-1, techLv);
+            Assert.Equal(2, Village.GetTechniqueLv(TechniqueID.AttackPowerRateUp));
+
+            Village.ReqInitializeSp();
+            Until(() => isReset);
+            Assert.Equal(0, Village.GetTechniqueLv(TechniqueID.AttackPowerRateUp));
+            Assert.Equal(3, Me.AcademySp);
+            Assert.Equal(GameState.StartCash - GameHandlers.SpResetCash, Me.Cash);
+        }
+
+        [Fact]
+        public void WishSpringGrantsAFreeWishAndCountsItDown()
+        {
+            Start("Wisher");
+            var wishes = Singleton<WishSpringManager>.Instance;
+            Assert.Equal(3, wishes.GeneralFreeWishRemainAmount);
+            Assert.True(wishes.HaveFreeWish());
+            int gold = Me.Gold, cash = Me.Cash, friendship = Me.FriendshipPoint;
+
+            PkItemInfo got = null;
+            PacketResultCode result = PacketResultCode.NoData;
+            bool isRequested = false;
+            wishes.OnActionResUseWishSpring += (id, menu, item, reward, code) => { got = item; result = code; };
+            wishes.ReqWish(WishSpringID.GeneralWish, sent => isRequested = sent);
+            // The spring asks first; the wish goes out when the player says yes.
+            UnityEngine.Object.FindObjectOfType<SystemDialog>().OnClickOkButton();
+            Assert.True(isRequested);
+            Await(() => got);
+
+            Assert.Equal(PacketResultCode.Success, result);
+            Assert.Equal(2, wishes.GeneralFreeWishRemainAmount);
+            switch ((ItemType)got.ItemType)
+            {
+                case ItemType.Gold: Assert.Equal(gold + got.Amount, Me.Gold); break;
+                case ItemType.Cash: Assert.Equal(cash + got.Amount, Me.Cash); break;
+                default: Assert.Equal(friendship + got.Amount, Me.FriendshipPoint); break;
+            }
+        }
+
+        [Fact]
+        public void GoldenCartListsOpensASlotAndSells()
+        {
+            Start("Trader");
+            var cart = Singleton<GoldenCartManager>.Instance;
+            Assert.True(cart.ReqGoldenCartList());
+            Until(() => cart.GetCartProductInfo(0).ProductState == GoldenCartProductInfo.GoldenCartProductState.Open);
+            Settle();
+            Assert.Equal(GoldenCartProductInfo.GoldenCartProductState.Lock, cart.GetCartProductInfo(GoldenCartManager.DefaultGodenCartProductCount).ProductState);
+            Assert.True(cart.GetRemainRefreshTimeSpan() > TimeSpan.Zero);
+
+            int opened = -1;
+            cart.OnActionOpenGoldenCartProduct += slot => opened = slot;
+            cart.ReqOpenGoldenCartProduct(GoldenCartManager.DefaultGodenCartProductCount);
+            Until(() => opened >= 0);
+            Settle();
+            Assert.Equal(GoldenCartManager.DefaultGodenCartProductCount, opened);
+            Assert.Equal(GameState.StartCash - 20, Me.Cash);
+
+            var product = cart.GetCartProductInfo(0);
+            int gold = Me.Gold, characters = Singleton<GameCharacterManager>.Instance.InventoryCharacterCount;
+            bool isBought = false;
+            cart.OnActionBuyGoldenCartProduct += () => isBought = true;
+            cart.ReqBuyGoldenCartProduct(0);
+            Until(() => isBought);
+            Settle();
+            Assert.Equal(GoldenCartProductInfo.GoldenCartProductState.SlodOut, product.ProductState);
+            Assert.Equal(gold - product.Price, Me.Gold);
+            Assert.Equal(ItemType.Character, product.ItemType);
+            Assert.Equal(characters + 1, Singleton<GameCharacterManager>.Instance.InventoryCharacterCount);
+        }
+        /// <summary>Fills the scenario deck with the player's characters, as the deck screen does.</summary>
+        static CharacterDeckInfo ScenarioDeck()
+        {
+            var deck = Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.Scenario);
+            lock (GameServerHost.State)
+                foreach (var uid in GameServerHost.State.FindByUid(Singleton<GameRequest>.Instance.AccountUid).Player.Characters.Keys)
+                    if (!deck.Contain(uid)) deck.InsertCharacter(uid);
+            return deck;
+        }
+
+        /// <summary>Enters and clears a dungeon through GameRequest, as a battle does; returns the clear's reply.</summary>
+        static PkResLeaveDungeon ClearDungeon(DungeonID dungeonId)
+        {
+            var request = Singleton<GameRequest>.Instance;
+            PkResEnterDungeon entered = null;
+            PkResLeaveDungeon left = null;
+            request.OnResEnterDungeon += r => entered = r;
+            request.OnResLeaveDungeon += r => left = r;
+            Assert.True(request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)dungeonId, DeckInfo = ScenarioDeck().ExportPkDeckInfo() }));
+            Assert.Equal(PacketResultCode.Success, Await(() => entered).Result);
+            Settle();
+            Assert.True(request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = (int)dungeonId, DungeonKey = entered.DungeonKey, IsClear = true, KillCount = 1 }));
+            Await(() => left);
+            Settle();
+            return left;
+        }
+
+        [Fact]
+        public void WorldMapListsWorldsAndItsDungeonLeadsToEnterDungeon()
+        {
+            Start("Explorer");
+            var scenario = Singleton<WorldInfoManager>.Instance.ScenarioWorld;
+            var worlds = scenario.GetScenarioWorldInfoList();
+            Assert.Equal(new[] { WorldID.BattleWorld01, WorldID.BattleWorld02 }, new[] { worlds[0].WorldID, worlds[1].WorldID });
+            Assert.True(worlds[0].IsOpen());
+            Assert.False(worlds[1].IsOpen());
+            var dungeon = worlds[0].GetDungeonStateInfo((int)DungeonLevel.Easy, 0);
+            Assert.Equal(DungeonID.DungeonW01L01D01, dungeon.DungeonID);
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, dungeon.State);
+
+            // Choosing the dungeon on the map sets the battle up; the character screen then starts it.
+            var deck = ScenarioDeck().ExportPkDeckInfo();
+            Singleton<BattleInfo>.Instance.SelectNormalBattle(dungeon.DungeonData);
+            PkResEnterDungeon entered = null;
+            Singleton<GameRequest>.Instance.OnResEnterDungeon += r => entered = r;
+            BattleStarter.ReqBattleStart(dungeon.DungeonID);
+            Await(() => entered);
+            Assert.Equal(PacketResultCode.Success, entered.Result);
+            Assert.Equal((int)DungeonID.DungeonW01L01D01, entered.DungeonId);
+            Assert.Equal(new[] { deck.Slot1, deck.Slot2, deck.Slot3, deck.Slot4, deck.Slot5, deck.Slot6 }.Where(uid => uid != 0), entered.DeckCharacterInfoList.Select(c => c.Uid));
+        }
+
+        [Fact]
+        public void DungeonsUnlockInOrderAndTheWorldEndOpensTheNextWorld()
+        {
+            Start("Climber");
+            var scenario = Singleton<WorldInfoManager>.Instance.ScenarioWorld;
+            var first = scenario.GetDungeonStateInfo(DungeonID.DungeonW01L01D01);
+            var second = scenario.GetDungeonStateInfo(DungeonID.DungeonW01L01D02);
+            var nextWorld = scenario.GetDungeonStateInfo(DungeonID.DungeonW02L01D01);
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, first.State);
+            Assert.Equal(DungeonStateInfo.DungeonState.Lock, second.State);
+            Assert.Equal(DungeonStateInfo.DungeonState.Lock, nextWorld.State);
+
+            scenario.SetDungeonClear(DungeonID.DungeonW01L01D01, TimeSpan.FromSeconds(30), 0);
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, second.State);
+            Assert.Equal(DungeonStateInfo.DungeonState.Lock, nextWorld.State);
+
+            scenario.SetDungeonClear(DungeonID.DungeonW01L01D02, TimeSpan.FromSeconds(30), 0);
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, nextWorld.State);
+            Assert.True(scenario.GetScenarioWorldInfo(WorldID.BattleWorld02).IsOpen());
+        }
+
+        [Fact]
+        public void BuildingOpensByDungeonAndPlayerLevel()
+        {
+            Player player = Start("Gladiator");
+            // Not yet opened by the server: closed whatever the level.
+            Assert.Equal(0, Village.GetBuildingLv(BuildingID.VillageArena));
+            Assert.False(Village.IsBuildingOpen(BuildingID.VillageArena));
+
+            // Clearing its dungeon opens it (the server's notify), but the player is below its open level.
+            ClearDungeon(DungeonID.DungeonW01L01D01);
+            Assert.False(Village.IsExistNewOpenBuilding);
+            ClearDungeon(DungeonID.DungeonW01L01D02);
+            Assert.True(Village.IsExistNewOpenBuilding);
+            Assert.Equal(BuildingID.VillageArena, Village.PopNewOpenBuildingID());
+            Assert.Equal(1, Village.GetBuildingLv(BuildingID.VillageArena));
+            Assert.True(Me.Level < 5);
+            Assert.False(Village.IsBuildingOpen(BuildingID.VillageArena));
+
+            // At its open level it is open.
+            lock (GameServerHost.State) player.Info.Lv = 5;
+            Me.SetRewardResult(new PkRewardResultInfo { UpdatePlayerInfo = new PkPlayerInfo { Lv = 5, Gold = Me.Gold, Cash = Me.Cash } });
+            Assert.True(Village.IsBuildingOpen(BuildingID.VillageArena));
+        }
+
+        [Fact]
+        public void WorldClearRewardIsGivenOnceForTheWorldsLastDungeon()
+        {
+            Start("Finisher");
+            var rewards = Me.WorldClearRewardMgr;
+            Assert.False(rewards.IsReceiveReward(DungeonID.DungeonW01L01D02));
+            Assert.False(rewards.IsReceiveReward(DungeonID.DungeonW01L01D01));
+            int cash = Me.Cash;
+
+            ClearDungeon(DungeonID.DungeonW01L01D01);
+            var left = ClearDungeon(DungeonID.DungeonW01L01D02);
+            Assert.Equal(cash + 30, left.RewardResultInfo.UpdatePlayerInfo.Cash);
+            Me.CheckAndRefreshWorldClearReward(DungeonID.DungeonW01L01D02, null);
+            Assert.True(rewards.IsReceiveReward(DungeonID.DungeonW01L01D02));
+            Assert.True(rewards.IsReceiveReward(WorldClearRewardID.WorldClearRewardSet1));
+
+            // A second clear gives nothing more, and the next login still knows it was received.
+            left = ClearDungeon(DungeonID.DungeonW01L01D02);
+            Assert.Equal(cash + 30, left.RewardResultInfo.UpdatePlayerInfo.Cash);
+            PkResPlayerInfo info = null;
+            Singleton<GameRequest>.Instance.OnResPlayerInfo += r => info = r;
+            Singleton<GameRequest>.Instance.GetPlayerInfo(new PkReqPlayerInfo());
+            Await(() => info);
+            rewards.SetupReceivedRewardIds(info.WorldClearRewardIdList);
+            Assert.True(rewards.IsReceiveReward(DungeonID.DungeonW01L01D02));
+        }
+
+        [Fact]
+        public void TrialDungeonFloorsProgressAndRankers()
+        {
+            Start("Challenger");
+            var worlds = Singleton<WorldInfoManager>.Instance;
+            var trial = worlds.TrialWorld;
+            PacketResultCode? infoResult = null;
+            worlds.OnActionResTrialDungeonInfo += r => infoResult = r;
+            trial.EnqueueReqTrialDungeonInfo();
+            Until(() => infoResult.HasValue);
+            Settle();
+            Assert.Equal(PacketResultCode.Success, infoResult);
+            Assert.True(trial.IsExistTrialWorldInfo(0));
+            Assert.False(trial.IsExistTrialWorldInfo(1));
+            Assert.Equal(WorldID.TrialWorld01, trial.GetTrialWorldInfoList(0)[0].WorldID);
+            Assert.False(trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S01).IsClear);
+
+            ClearDungeon(DungeonID.DungeonTrialL01F01S01);
+            infoResult = null;
+            trial.EnqueueReqTrialDungeonInfo();
+            Until(() => infoResult.HasValue);
+            Settle();
+            Assert.True(trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S01).IsClear);
+            Assert.False(trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S02).IsClear);
+
+            DungeonID ranked = DungeonID.None;
+            int floorLevel = -1;
+            worlds.OnActionTrialDungeonRankerList += id => ranked = id;
+            worlds.OnActionTrialWorldTopRankerList += lv => floorLevel = lv;
+            trial.ReqTrialDungeonRankerList(DungeonID.DungeonTrialL01F01S01);
+            Until(() => ranked != DungeonID.None);
+            Settle();
+            var ranker = Assert.Single(trial.GetTrialDungeonBestRankerList(DungeonID.DungeonTrialL01F01S01));
+            Assert.Equal(Me.Nickname, ranker.Nickname);
+            Assert.Equal(1, ranker.Ranking);
+
+            trial.EnqueueReqTrialDungeonFloorRankerList(0);
+            Until(() => floorLevel == 0);
+            Settle();
+            Assert.True(trial.IsRecvFoorRankList(0));
+            Assert.Equal(Me.Nickname, trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S01).TopRankerInfo.Nickname);
+            Assert.Null(trial.GetDungeonStateInfo(DungeonID.DungeonTrialL01F01S02).TopRankerInfo);
+        }
+
+        [Fact]
+        public void SpecialDungeonsOpenTodaysWorldAndTheSecretDungeons()
+        {
+            Player player = Start("Seeker");
+            lock (GameServerHost.State)
+                player.World.SecretDungeons.Add(new SecretDungeon { SecretDungeonId = (int)SecretDungeonID.SecretDungeonTwingkleFire, OwnerUid = 7, Nickname = "Finder", EndTime = DateTime.UtcNow.AddHours(1) });
+            var dimension = Singleton<WorldInfoManager>.Instance.DimensionWorld;
+            Singleton<WorldInfoManager>.Instance.ReqGetSpecialDungeon();
+            Until(() => dimension.GetSecretDungeonStateInfoList().Count > 0);
+
+            var secret = Assert.Single(dimension.GetSecretDungeonStateInfoList());
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, secret.State);
+            Assert.Equal("Finder", secret.Spawner);
+            Assert.Equal(SecretDungeonID.SecretDungeonTwingkleFire, secret.SecretDungonId);
+            Assert.Equal(DungeonID.DungeonDaySecret, secret.DungeonID);
+            Assert.True(secret.RemainTime > TimeSpan.Zero && secret.RemainTime <= TimeSpan.FromHours(1));
+            Assert.Contains(WorldID.AlldayWorld, dimension.ActivatedDayOfWeekWorldIDs);
+        }
+    }
+}
