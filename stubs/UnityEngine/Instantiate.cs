@@ -117,7 +117,7 @@ namespace UnityEngine
             if (v == null) return null;
             if (v is Object o) return o.m_Destroyed ? null : (map.TryGetValue(o, out var m) ? m : o);
             Type type = v.GetType();
-            if (type.IsPrimitive || type.IsEnum || v is string || type.IsValueType && !type.IsDefined(typeof(SerializableAttribute), false)) return v;
+            if (type.IsPrimitive || type.IsEnum || v is string || (type.IsValueType && (type.Assembly == s_StandIn || !type.IsDefined(typeof(SerializableAttribute), false)))) return v;
             if (v is Delegate) return Skip;
             if (depth > 8) return v;
             if (v is Array arr)

@@ -1,20 +1,22 @@
 // Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
 // its serialized Unity-object fields filled by blank placeholders (a component field gets a child object, in a holder
-// object of its own, holding that component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
-// or for a serialized field by the field's name); a serialized text field with no file stays unset. What a prefab's
-// inspector would hold comes from <DataRoot>/../prefabs/<ClassName>.json when there is one: field name to value (a
-// string, number or enum name; a list; an object for a serializable entry); a GameObject or component is a child, by
-// name ("Name", holding the class of that name if there is one) or as {"name": "Name", "Class": {fields}, "children":
-// [...]}, holding what the file says and no more; a UnityEvent is the name of a public method on the nearest holder of
-// it up the hierarchy; "children" adds children. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
+// object of its own, holding that component, three levels deep). A TextAsset is read from a file under Resources.DataRoot
+// when one is there (by its path, or for a serialized field by the field's name); a serialized text field with no file
+// stays unset. The serialized values
+// a prefab is known to hold come from <Resources.DataRoot>/Prefabs/<ClassName>.xml when there is one, for each component
+// of that class the stand-in makes: an element a field (text, enum name, number; a list of elements; a serializable
+// entry's fields); a GameObject is a child of the name given, at the x, y, z given, holding the components its elements
+// name (with their values) and its Child elements, and no more; a component is such a child holding the class its
+// "class" attribute names; a UnityEvent names a public method of the nearest holder up the hierarchy; Child elements
+// add children. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json;
+using System.Xml.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -206,89 +208,94 @@ namespace UnityEngine
             return null;
         }
 
-        static string PrefabFile(Type type) =>
-            string.IsNullOrEmpty(DataRoot) ? null : Path.Combine(DataRoot, "..", "prefabs", type.Name + ".json");
-
         static void ApplyPrefabValues(object target, Type type, GameObject owner, int depth)
         {
-            string file = PrefabFile(type);
-            if (file == null || !File.Exists(file)) return;
-            using (var doc = JsonDocument.Parse(File.ReadAllText(file))) ApplyValues(target, doc.RootElement, owner, depth);
+            if (string.IsNullOrEmpty(DataRoot)) return;
+            string file = Path.Combine(DataRoot, "Prefabs", type.Name + ".xml");
+            if (File.Exists(file)) ApplyValues(target, XElement.Load(file), owner, depth);
         }
 
-        static void ApplyValues(object target, JsonElement values, GameObject owner, int depth)
+        static void ApplyValues(object target, XElement values, GameObject owner, int depth)
         {
-            foreach (var p in values.EnumerateObject())
+            foreach (var e in values.Elements())
             {
+                string name = e.Name.LocalName;
+                if (name == "Child") { MakeObject(owner, e, depth); continue; }
                 FieldInfo f = null;
-                for (var t = target.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(p.Name, Flags);
-                if (f != null) { f.SetValue(target, Value(f.FieldType, p.Value, owner, depth)); continue; }
-                if (p.Name == "children") { MakeChildren(p.Value, owner, depth); continue; }
-                if (target.GetType().GetProperty(p.Name)?.GetValue(target) is UnityEventBase e) AddCalls(e, p.Value, owner);
-                else throw new InvalidDataException(target.GetType().Name + " has no field " + p.Name);
+                for (var t = target.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(name, Flags);
+                if (f != null) f.SetValue(target, Value(f.FieldType, e, owner, depth));
+                else if (target.GetType().GetProperty(name)?.GetValue(target) is UnityEventBase ev) AddCall(ev, e.Value.Trim(), owner);
+                else throw new InvalidDataException(target.GetType().Name + " has no field " + name);
             }
         }
 
-        static void MakeChildren(JsonElement list, GameObject owner, int depth)
+        // A persistent call to the public method of that name on the nearest holder of it up the hierarchy.
+        static void AddCall(UnityEventBase e, string method, GameObject owner)
         {
-            foreach (var child in list.EnumerateArray()) Value(typeof(GameObject), child, owner, depth);
-        }
-
-        static void AddCalls(UnityEventBase e, JsonElement methods, GameObject owner)
-        {
-            foreach (var m in methods.ValueKind == JsonValueKind.Array ? methods.EnumerateArray().Select(x => x.GetString()) : new[] { methods.GetString() })
-                for (var up = owner.m_Transform; up != null; up = up.m_Parent)
-                {
-                    var holder = up.gameObject.m_Components.FirstOrDefault(c => c.GetType().GetMethod(m, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null) != null);
-                    if (holder != null) { e.AddPersistentCall(holder, m); break; }
-                }
-        }
-
-        static object Value(Type type, JsonElement v, GameObject owner, int depth)
-        {
-            if (v.ValueKind == JsonValueKind.Null) return null;
-            if (type == typeof(string)) return v.GetString();
-            if (type.IsEnum) return Enum.Parse(type, v.GetString());
-            if (type == typeof(bool)) return v.GetBoolean();
-            if (type.IsPrimitive) return Convert.ChangeType(v.ValueKind == JsonValueKind.String ? (object)v.GetString() : v.GetDouble(), type);
-            if (typeof(UnityEventBase).IsAssignableFrom(type))
+            for (var up = owner.m_Transform; up != null; up = up.m_Parent)
             {
-                var e = (UnityEventBase)Activator.CreateInstance(type);
-                AddCalls(e, v, owner);
-                return e;
+                var holder = up.gameObject.m_Components.FirstOrDefault(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null) != null);
+                if (holder != null) { e.AddPersistentCall(holder, method); return; }
             }
+            throw new InvalidDataException("no holder of " + method + " above " + owner.name);
+        }
+
+        // A GameObject of a prefab's data: its name (attribute or text), local x, y, z, its components (an element named
+        // for the class, holding its values) and its Child elements. It holds what the file says and no more.
+        static GameObject MakeObject(GameObject owner, XElement e, int depth)
+        {
+            var go = MakeChild(owner, (string)e.Attribute("name") ?? e.Value.Trim(), owner.m_Transform is RectTransform);
+            go.m_Placeholder = false;
+            float At(string axis) => float.Parse((string)e.Attribute(axis) ?? "0", System.Globalization.CultureInfo.InvariantCulture);
+            go.m_Transform.localPosition = new Vector3(At("x"), At("y"), At("z"));
+            foreach (var c in e.Elements())
+            {
+                if (c.Name.LocalName == "Child") { MakeObject(go, c, depth + 1); continue; }
+                Type t = FindComponentType(c.Name.LocalName, typeof(Component)) ?? throw new InvalidDataException("no component class " + c.Name.LocalName);
+                AddFilled(go, t, c, depth + 1);
+            }
+            return go;
+        }
+
+        static Component AddFilled(GameObject go, Type t, XElement values, int depth)
+        {
+            var c = go.AddComponent(t);
+            ApplyValues(c, values, go, depth);
+            FillFields(c, t, go, depth);
+            return c;
+        }
+
+        static object Value(Type type, XElement e, GameObject owner, int depth)
+        {
             if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var items = v.EnumerateArray().Select(x => Value(element, x, owner, depth)).ToList();
-                var array = Array.CreateInstance(element, items.Count);
-                for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+                var items = e.Elements().ToArray();
+                var array = Array.CreateInstance(element, items.Length);
+                for (int i = 0; i < items.Length; i++) array.SetValue(Value(element, items[i], owner, depth), i);
                 return type.IsArray ? array : Activator.CreateInstance(type, array);
             }
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            if (type == typeof(string)) return e.Value;
+            if (type.IsEnum) return Enum.Parse(type, e.Value.Trim());
+            if (type.IsPrimitive) return Convert.ChangeType(e.Value.Trim(), type, System.Globalization.CultureInfo.InvariantCulture);
+            if (typeof(UnityEventBase).IsAssignableFrom(type))
             {
-                string name = v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetProperty("name").GetString();
-                var child = MakeChild(owner, name, IsUiType(type));
-                child.m_Placeholder = false; // holds what the file says, no more
-                if (v.ValueKind == JsonValueKind.String)
-                {
-                    Type named = FindComponentType(name, type == typeof(GameObject) ? typeof(Component) : type);
-                    if (named != null) FillFields(child.AddComponent(named), named, child, depth + 1);
-                }
-                else
-                    foreach (var p in v.EnumerateObject().Where(p => p.Name != "name"))
-                    {
-                        if (p.Name == "children") { MakeChildren(p.Value, child, depth + 1); continue; }
-                        Type t = FindComponentType(p.Name, typeof(Component)) ?? throw new InvalidDataException("no component class " + p.Name);
-                        var c = child.AddComponent(t);
-                        ApplyValues(c, p.Value, child, depth + 1);
-                        FillFields(c, t, child, depth + 1);
-                    }
-                if (type == typeof(GameObject)) return child;
-                return child.GetComponent(type) ?? MakeComponent(child, type);
+                var ev = (UnityEventBase)Activator.CreateInstance(type);
+                AddCall(ev, e.Value.Trim(), owner);
+                return ev;
+            }
+            if (type == typeof(GameObject)) return MakeObject(owner, e, depth);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                // a child holding the class its "class" attribute names (else the field's), named by "name" or that class
+                string className = (string)e.Attribute("class") ?? type.Name;
+                Type t = FindComponentType(className, type) ?? throw new InvalidDataException("no component class " + className);
+                var child = MakeChild(owner, (string)e.Attribute("name") ?? className, IsUiType(t));
+                child.m_Placeholder = false;
+                return AddFilled(child, t, e, depth + 1);
             }
             object entry = Activator.CreateInstance(type, true);
-            ApplyValues(entry, v, owner, depth);
+            ApplyValues(entry, e, owner, depth);
             return entry;
         }
 
