@@ -117,6 +117,18 @@ namespace GameServer
             return rules.ToArray();
         }
 
+        static DungeonDatas s_dungeons;
+        static WorldDatas s_worlds;
+
+        /// <summary>The guild dungeons of the dungeon table: the ones of a guild dungeon world.</summary>
+        public static DungeonID[] GuildDungeons()
+        {
+            if (s_dungeons == null) s_dungeons = Read<DungeonDatas>("DungeonDatas.xml") ?? new DungeonDatas();
+            if (s_worlds == null) s_worlds = Read<WorldDatas>("WorldDatas.xml") ?? new WorldDatas();
+            var worlds = (s_worlds.ArrayDatas ?? new WorldData[0]).Where(w => w != null && w.WorldType == WorldType.GuildDungeon).Select(w => w.ID).ToList();
+            return (s_dungeons.ArrayDatas ?? new DungeonData[0]).Where(d => d != null && worlds.Contains(d.WorldID)).Select(d => d.ID).ToArray();
+        }
+
         static T Read<T>(string file) where T : class
         {
             string folder = FindTables();

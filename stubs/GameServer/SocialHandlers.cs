@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Protocol;
+using ProjectRpg;
 
 namespace GameServer
 {
@@ -553,7 +554,7 @@ namespace GameServer
             var deck = req.DeckInfo ?? p.Decks.Values.FirstOrDefault();
             var uids = deck == null ? new List<long>() : DeckSlots(deck).Where(uid => uid != 0).ToList();
             var res = new PkResStartArenaMatch { ArenaMatchType = req.ArenaMatchType, EnemyUid = req.EnemyUid, DefenceUid = req.DefenceUid, ArenaTicket = p.Info.ArenaTicket };
-            if (FindPlayer(c, req.EnemyUid) == null || uids.Count == 0 || uids.Any(uid => !p.Characters.ContainsKey(uid))) res.Result = PacketResultCode.NoData;
+            if ((req.ArenaMatchType == ArenaMatchType.Rival ? !IsInTournament(s, p.PlayerUid) : FindPlayer(c, req.EnemyUid) == null) || uids.Count == 0 || uids.Any(uid => !p.Characters.ContainsKey(uid))) res.Result = PacketResultCode.NoData;
             else if (p.Info.ArenaTicket <= 0) res.Result = PacketResultCode.NotEnoughArenaTicket;
             else
             {
@@ -563,6 +564,8 @@ namespace GameServer
                 res.MatchKey = Guid.NewGuid().ToString("N");
                 s.ArenaMatchKey[p.PlayerUid] = res.MatchKey;
                 s.ArenaEnemy[p.PlayerUid] = req.EnemyUid;
+                s.ArenaMatchTypes[p.PlayerUid] = req.ArenaMatchType;
+                s.ArenaDefenceOfMatch[p.PlayerUid] = req.DefenceUid;
                 p.DungeonDeck = uids;
                 res.DeckCharacterInfoList.AddRange(uids.Select(uid => p.Characters[uid]));
             }
@@ -571,27 +574,33 @@ namespace GameServer
 
         static int Power(IEnumerable<PkCharacterInfo> deck) { return deck.Sum(ch => ch.Lv * ch.Rank); }
 
-        /// <summary>The open match ends: the stronger deck (level x rank) wins and scores move both ways.</summary>
+        /// <summary>The open match of that key ends as the client's battle ended: scores move both ways (a friend's match moves none),
+        /// and the enemy's defence list keeps the record with its replay.</summary>
         static PkResEndArenaMatch EndArenaMatch(Call c, PkReqEndArenaMatch req)
         {
             var s = c.State.Social;
             var p = c.Player;
             long enemyUid;
+            string key;
             var res = new PkResEndArenaMatch { ArenaMatchType = ArenaMatchType.Normal };
-            if (!s.ArenaMatchKey.Remove(p.PlayerUid) || !s.ArenaEnemy.TryGetValue(p.PlayerUid, out enemyUid)) return res;
-            var enemy = FindPlayer(c, enemyUid);
-            var mine = p.DungeonDeck.Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid]).ToList();
-            bool win = enemy == null || Power(mine) >= Power(DeckCharacters(enemy));
+            if (!s.ArenaMatchKey.TryGetValue(p.PlayerUid, out key) || key != req.MatchKey || !s.ArenaEnemy.TryGetValue(p.PlayerUid, out enemyUid)) return res;
+            s.ArenaMatchKey.Remove(p.PlayerUid);
+            ArenaMatchType matchType;
+            s.ArenaMatchTypes.TryGetValue(p.PlayerUid, out matchType);
+            res.ArenaMatchType = matchType;
+            var result = (BattleInfo.BattleResultType)req.BattleResult;
+            bool win = result == BattleInfo.BattleResultType.Win, draw = result == BattleInfo.BattleResultType.Draw;
             res.EnemyUid = enemyUid;
-            res.MyChangedScore = win ? ArenaWinScore : -ArenaLoseScore;
-            res.EnemyChangedScore = win ? -ArenaLoseScore : ArenaWinScore;
+            if (matchType != ArenaMatchType.Friend && !draw)
+            {
+                res.MyChangedScore = win ? ArenaWinScore : -ArenaLoseScore;
+                res.EnemyChangedScore = win ? -ArenaLoseScore : ArenaWinScore;
+            }
             res.MyNewScore = s.ArenaScore[p.PlayerUid] = Math.Max(0, s.ScoreOf(p.PlayerUid) + res.MyChangedScore);
             res.EnemyNewScore = s.ArenaScore[enemyUid] = Math.Max(0, s.ScoreOf(enemyUid) + res.EnemyChangedScore);
+            EndArenaRecord(c, matchType, enemyUid, result, req.ReplayData);
             if (win)
             {
-                int wins;
-                s.ArenaWin.TryGetValue(p.PlayerUid, out wins);
-                s.ArenaWin[p.PlayerUid] = wins + 1;
                 res.RewardGold = ArenaWinGold;
                 p.Info.Gold += ArenaWinGold;
             }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Protocol;
+using ProjectRpg;
 
 namespace GameServer
 {
@@ -60,6 +61,52 @@ namespace GameServer
         public readonly Dictionary<long, int> ArenaWin = new Dictionary<long, int>();
         public readonly Dictionary<long, long> ArenaEnemy = new Dictionary<long, long>();
         public readonly Dictionary<long, string> ArenaMatchKey = new Dictionary<long, string>();
+
+        public readonly Dictionary<long, ArenaMatchType> ArenaMatchTypes = new Dictionary<long, ArenaMatchType>();
+        /// <summary>The defence record a revenge match answers, by the attacker's uid.</summary>
+        public readonly Dictionary<long, long> ArenaDefenceOfMatch = new Dictionary<long, long>();
+        public readonly Dictionary<long, int> ArenaLose = new Dictionary<long, int>();
+        public readonly Dictionary<long, int> ArenaWinRewarded = new Dictionary<long, int>();
+        public readonly List<ArenaDefence> ArenaDefences = new List<ArenaDefence>();
+        public readonly Dictionary<long, Tournament> Tournaments = new Dictionary<long, Tournament>();
+        public readonly Dictionary<long, GuildDungeonRecord> GuildDungeon = new Dictionary<long, GuildDungeonRecord>();
+        public readonly Dictionary<long, string> GuildDungeonKey = new Dictionary<long, string>();
+
+        /// <summary>One attack on a defender: how it went, the replay the attacker's client recorded, and the defender's revenge.</summary>
+        public sealed class ArenaDefence
+        {
+            public long DefenceUid, DefenderUid, AttackerUid;
+            public bool IsSuccessDefence, IsDrawDefence;
+            public DateTime Time;
+            public byte[] Replay;
+            public BattleInfo.BattleResultType? Revenge;
+        }
+
+        public sealed class Tournament
+        {
+            public DateTime End;
+            /// <summary>The rival to beat next; 0 once all are beaten.</summary>
+            public int RivalDataId;
+        }
+
+        /// <summary>A player's guild dungeon runs of the day and damage by day and week (UTC; the week starts on Monday).</summary>
+        public sealed class GuildDungeonRecord
+        {
+            public int Played;
+            public long Today, Yesterday, Weekly;
+            DateTime m_day = DateTime.UtcNow.Date;
+
+            public void CheckDay()
+            {
+                var today = DateTime.UtcNow.Date;
+                if (today == m_day) return;
+                Yesterday = today == m_day.AddDays(1) ? Today : 0;
+                if (today.DayOfWeek == DayOfWeek.Monday || today - m_day >= TimeSpan.FromDays(7)) Weekly = 0;
+                Today = 0;
+                Played = 0;
+                m_day = today;
+            }
+        }
 
         public HashSet<long> FriendsOf(long uid)
         {

@@ -304,7 +304,7 @@ namespace ProjectRpg.Tests
         }
 
         // Drives a BattleProcessor as the battle scene does, answering each phase when its event is heard.
-        class Battle
+        internal class Battle
         {
             public readonly BattleProcessor Processor;
             public readonly EventLog Log = EventLog.Create();

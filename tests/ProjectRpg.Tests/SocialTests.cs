@@ -35,12 +35,12 @@ namespace ProjectRpg.Tests
             EngineLoop.Reset();
         }
 
-        static T Await<T>(Func<T> reply) where T : class { return GameServerTests.Await(reply); }
+        internal static T Await<T>(Func<T> reply) where T : class { return GameServerTests.Await(reply); }
 
-        static void AwaitTrue(Func<bool> condition) { Await(() => condition() ? "done" : null); }
+        internal static void AwaitTrue(Func<bool> condition) { Await(() => condition() ? "done" : null); }
 
         /// <summary>Logs in to (creating if need be) the account of that name and hands its player info to the game as the login does.</summary>
-        static PkResPlayerInfo SignIn(string name)
+        internal static PkResPlayerInfo SignIn(string name)
         {
             var request = Singleton<GameRequest>.Instance;
             PkResCreateAccount created = null;
@@ -90,10 +90,10 @@ namespace ProjectRpg.Tests
             }
         }
 
-        static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }
+        internal static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }
 
         /// <summary>A row of a list screen, made from its prefab by name and filled as the list fills it.</summary>
-        static T Row<T>(FriendInfo info) where T : ItemFriendBase
+        internal static T Row<T>(FriendInfo info) where T : ItemFriendBase
         {
             var row = ResourceLoader.InstantiatePrefab(typeof(T).Name).GetComponent<T>();
             row.Initialize();
@@ -210,7 +210,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>Signs in and loads the player's own guild as the guild screen does.</summary>
-        static GuildManager SignInToGuild(string name)
+        internal static GuildManager SignInToGuild(string name)
         {
             SignIn(name);
             var guilds = Singleton<GuildManager>.Instance;
@@ -382,7 +382,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>a and b become friends through the friend manager; b's gift leaves a social point mail for a.</summary>
-        static void BefriendAndGift(string a, string b, long aUid, long bUid)
+        internal static void BefriendAndGift(string a, string b, long aUid, long bUid)
         {
             var friends = Singleton<FriendManager>.Instance;
             SignIn(a);
@@ -484,7 +484,7 @@ namespace ProjectRpg.Tests
             Assert.All(started.DeckCharacterInfoList, c => Assert.Contains(info.CharacterList, own => own.Uid == c.Uid));
             Assert.Equal(info.PlayerInfo.ArenaTicket - 1, started.ArenaTicket);
             battle.SetArenaInfo(started);
-            request.EndArenaMatch(new PkReqEndArenaMatch());
+            request.EndArenaMatch(new PkReqEndArenaMatch { MatchKey = started.MatchKey, BattleResult = (int)BattleInfo.BattleResultType.Win });
             Await(() => ended);
             Assert.Equal(enemyUid, ended.EnemyUid);
             Assert.Equal(1000 + ended.MyChangedScore, ended.MyNewScore);

@@ -880,10 +880,20 @@ namespace ProjectRpg
                     break;
                 case BattleMode.GuildDungeon:
                     battleInfo.GuildDungeonBattleInfo.SetDamage(m_battleProcessor.GetTotalBossEnemyDamage());
-                    Singleton<GameRequest>.Instance.EndGuildDungeon(new PkReqEndGuildDungeon());
+                    Singleton<GameRequest>.Instance.EndGuildDungeon(new PkReqEndGuildDungeon()
+                    {
+                        DungeonKey = battleInfo.DungeonKey,
+                        Damage = battleInfo.GuildDungeonBattleInfo.Damage,
+                    });
                     break;
                 case BattleMode.Arena:
-                    Singleton<GameRequest>.Instance.EndArenaMatch(new PkReqEndArenaMatch());
+                    Singleton<GameRequest>.Instance.EndArenaMatch(new PkReqEndArenaMatch()
+                    {
+                        MatchKey = battleInfo.DungeonKey,
+                        BattleResult = (int)resultType,
+                        KillOrderList = new System.Collections.Generic.List<int>(battleInfo.GetArenaBattleInfo().KillOrderList),
+                        ReplayData = m_battleProcessor.GetReplayArray(),
+                    });
                     break;
             }
         }
@@ -930,10 +940,14 @@ namespace ProjectRpg
                 return;
             }
 
+            if (NetEventErrorHandler.CheckPacketResult(pkResEndGuildDungeon.Result, typeof(PkResEndGuildDungeon).ToString()) == false)
+            {
+                return;
+            }
+
             m_sceneUI.OptionMenuUI.CloseBattleOptionPopupUI();
             m_battleStage.OnStageEnd();
-            // The reply carries no guild shop point, so no reward window is shown.
-            m_sceneUI.OpenGuildDungeonBattleResultUI(Singleton<BattleInfo>.Instance.DungeonID, 0);
+            m_sceneUI.OpenGuildDungeonBattleResultUI(Singleton<BattleInfo>.Instance.DungeonID, pkResEndGuildDungeon.RewardGuildShopPoint);
         }
 
         private void OnResEndArenaMatch(PkResEndArenaMatch pkResEndArenaMatch)

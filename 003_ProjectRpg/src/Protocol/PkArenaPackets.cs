@@ -23,6 +23,14 @@ namespace Protocol
 	[ProtoContract]
 	public class PkReqEndArenaMatch
 	{
+		[ProtoMember(1)]
+		public string MatchKey;
+		[ProtoMember(2)]
+		public int BattleResult;
+		[ProtoMember(3)]
+		public List<int> KillOrderList = new List<int>();
+		[ProtoMember(4)]
+		public byte[] ReplayData;
 	}
 
 	[ProtoContract]

@@ -61,6 +61,10 @@ namespace Protocol
 	[ProtoContract]
 	public class PkReqEndGuildDungeon
 	{
+		[ProtoMember(1)]
+		public string DungeonKey;
+		[ProtoMember(2)]
+		public long Damage;
 	}
 
 	[ProtoContract]
@@ -183,6 +187,10 @@ namespace Protocol
 	[ProtoContract]
 	public class PkResEndGuildDungeon
 	{
+		[ProtoMember(1)]
+		public PacketResultCode Result;
+		[ProtoMember(2)]
+		public int RewardGuildShopPoint;
 	}
 
 	[ProtoContract]

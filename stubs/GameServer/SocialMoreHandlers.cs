@@ -1,0 +1,269 @@
+// Stand-in for the game's server: the arena's defence records, replays, friends and tournament, and the guild dungeon
+// and ranking handlers, answering from SocialState.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Protocol;
+using ProjectRpg;
+
+namespace GameServer
+{
+    public static partial class GameHandlers
+    {
+        const int TournamentJoinCash = 50, ArenaWinsPerReward = 3, ArenaWinRewardCash = 20;
+        const int GuildDungeonTickets = 3, GuildDungeonPointPerDamage = 100, GuildDungeonMaxPoint = 100;
+        static readonly TimeSpan TournamentTime = TimeSpan.FromDays(1);
+
+        #region arena
+        /// <summary>Counts the win or loss, keeps the defence record (with the replay) on the enemy's side,
+        /// marks the revenge on the record it answers, and moves a won tournament on to its next rival.</summary>
+        static void EndArenaRecord(Call c, ArenaMatchType matchType, long enemyUid, BattleInfo.BattleResultType result, byte[] replay)
+        {
+            var s = c.State.Social;
+            long me = c.Player.PlayerUid;
+            bool win = result == BattleInfo.BattleResultType.Win, draw = result == BattleInfo.BattleResultType.Draw;
+            if (!draw) Count(win ? s.ArenaWin : s.ArenaLose, me);
+            long answered;
+            s.ArenaDefenceOfMatch.TryGetValue(me, out answered);
+            if (matchType == ArenaMatchType.Revenge)
+            {
+                var record = s.ArenaDefences.FirstOrDefault(d => d.DefenceUid == answered && d.DefenderUid == me);
+                if (record != null) record.Revenge = result;
+            }
+            if (matchType == ArenaMatchType.Rival)
+            {
+                SocialState.Tournament tournament;
+                if (win && s.Tournaments.TryGetValue(me, out tournament)) tournament.RivalDataId = NextRival(tournament.RivalDataId);
+                return;
+            }
+            if (matchType == ArenaMatchType.Friend) return;
+            s.ArenaDefences.Add(new SocialState.ArenaDefence
+            {
+                DefenceUid = c.State.NextUid(), DefenderUid = enemyUid, AttackerUid = me, Time = DateTime.UtcNow,
+                IsSuccessDefence = result == BattleInfo.BattleResultType.Defeat, IsDrawDefence = draw, Replay = replay,
+            });
+        }
+
+        static bool IsInTournament(SocialState s, long uid)
+        {
+            SocialState.Tournament t;
+            return s.Tournaments.TryGetValue(uid, out t) && t.End > DateTime.UtcNow && t.RivalDataId != 0;
+        }
+
+        static void Count(Dictionary<long, int> counts, long uid)
+        {
+            int n;
+            counts.TryGetValue(uid, out n);
+            counts[uid] = n + 1;
+        }
+
+        /// <summary>The rival after this one in the rival table's order; 0 once the last is beaten.</summary>
+        static int NextRival(int rivalDataId)
+        {
+            var ids = Enum.GetValues(typeof(ArenaRivalID)).Cast<int>().Where(id => id > 0).OrderBy(id => id).ToList();
+            return rivalDataId == 0 ? 0 : ids.FirstOrDefault(id => id > rivalDataId);
+        }
+
+        /// <summary>The newest attacks on the caller, with their attacker and whether the revenge has been fought.</summary>
+        static PkResArenaDefenceList GetArenaDefenceList(Call c)
+        {
+            var s = c.State.Social;
+            var res = new PkResArenaDefenceList();
+            foreach (var d in s.ArenaDefences.Where(d => d.DefenderUid == c.Player.PlayerUid).OrderByDescending(d => d.DefenceUid))
+            {
+                var attacker = FindPlayer(c, d.AttackerUid);
+                if (attacker == null) continue;
+                var guild = s.GuildOf(attacker.PlayerUid);
+                res.DefenceInfoList.Add(new PkArenaDefenceInfo
+                {
+                    EnemyUid = d.AttackerUid, DefenceUid = d.DefenceUid, Nickname = attacker.Nickname, Lv = attacker.Info.Lv, RepresentativeCharacterInfo = Representative(attacker),
+                    IsSuccessDefence = d.IsSuccessDefence, IsDrawDefence = d.IsDrawDefence, ElapsedTime = DateTime.UtcNow - d.Time,
+                    IsSuccessRevenge = d.Revenge == BattleInfo.BattleResultType.Win, IsFailRevenge = d.Revenge == BattleInfo.BattleResultType.Defeat, IsDrawRevenge = d.Revenge == BattleInfo.BattleResultType.Draw,
+                    GuildName = guild == null ? null : guild.Name,
+                });
+            }
+            return res;
+        }
+
+        /// <summary>The replay of a defence record of the caller's (as the defender or the attacker).</summary>
+        static PkResArenaReplayData GetArenaReplayData(Call c, PkReqArenaReplayData req)
+        {
+            long me = c.Player.PlayerUid;
+            var d = c.State.Social.ArenaDefences.FirstOrDefault(r => r.DefenceUid == req.DefenceUid && (r.DefenderUid == me || r.AttackerUid == me));
+            if (d == null || d.Replay == null) return new PkResArenaReplayData { Result = PacketResultCode.NoData, EnemyUid = req.EnemyUid, DefenceUid = req.DefenceUid };
+            return new PkResArenaReplayData { ReplayData = d.Replay, EnemyUid = req.EnemyUid, DefenceUid = req.DefenceUid };
+        }
+
+        static PkResArenaFriendList GetArenaFriendList(Call c)
+        {
+            var s = c.State.Social;
+            var res = new PkResArenaFriendList();
+            foreach (var p in Players(c).Where(p => s.FriendsOf(c.Player.PlayerUid).Contains(p.PlayerUid)).OrderByDescending(p => s.ScoreOf(p.PlayerUid)))
+            {
+                int win, lose;
+                s.ArenaWin.TryGetValue(p.PlayerUid, out win);
+                s.ArenaLose.TryGetValue(p.PlayerUid, out lose);
+                var guild = s.GuildOf(p.PlayerUid);
+                res.FriendList.Add(new PkArenaFriendInfo { FriendUid = p.PlayerUid, Nickname = p.Nickname, Lv = p.Info.Lv, Score = s.ScoreOf(p.PlayerUid), WinNum = win, LoseNum = lose, RepresentativeCharacterInfo = Representative(p), GuildName = guild == null ? null : guild.Name });
+            }
+            return res;
+        }
+
+        /// <summary>A joined tournament answers its rival and time left; none (or one run out) is NoData.</summary>
+        static PkResArenaTournament GetArenaTournament(Call c)
+        {
+            SocialState.Tournament t;
+            if (!c.State.Social.Tournaments.TryGetValue(c.Player.PlayerUid, out t) || t.End <= DateTime.UtcNow) return new PkResArenaTournament { Result = PacketResultCode.NoData };
+            return new PkResArenaTournament { RemainTime = t.End - DateTime.UtcNow, RivalDataId = t.RivalDataId };
+        }
+
+        /// <summary>Joining costs cash and starts at the first rival, for a day.</summary>
+        static PkResJoinArenaTournament JoinArenaTournament(Call c)
+        {
+            var s = c.State.Social;
+            SocialState.Tournament t;
+            if (s.Tournaments.TryGetValue(c.Player.PlayerUid, out t) && t.End > DateTime.UtcNow) return new PkResJoinArenaTournament { Result = PacketResultCode.AlreadyAction };
+            if (!Pay(c.Player.Info, 0, TournamentJoinCash)) return new PkResJoinArenaTournament { Result = PacketResultCode.CASH_SHORTAGE };
+            t = s.Tournaments[c.Player.PlayerUid] = new SocialState.Tournament { End = DateTime.UtcNow + TournamentTime, RivalDataId = NextRival(-1) };
+            return new PkResJoinArenaTournament { RemainTime = TournamentTime, ArenaRivalDataId = t.RivalDataId };
+        }
+
+        /// <summary>Each few wins earn one reward of cash; all the rewards earned and not taken come at once.</summary>
+        static PkResArenaWinReward RecvArenaWinReward(Call c)
+        {
+            var s = c.State.Social;
+            long me = c.Player.PlayerUid;
+            int wins, taken;
+            s.ArenaWin.TryGetValue(me, out wins);
+            s.ArenaWinRewarded.TryGetValue(me, out taken);
+            int due = wins / ArenaWinsPerReward - taken;
+            if (due <= 0) return new PkResArenaWinReward { Result = PacketResultCode.AlreadyAction, RewardNum = taken };
+            s.ArenaWinRewarded[me] = taken + due;
+            c.Player.Info.Cash += due * ArenaWinRewardCash;
+            return new PkResArenaWinReward { RewardNum = taken + due, RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = c.Player.Info } };
+        }
+        #endregion
+
+        #region guild dungeon
+        static SocialState.GuildDungeonRecord DungeonRecord(Call c, long uid)
+        {
+            SocialState.GuildDungeonRecord r;
+            if (!c.State.Social.GuildDungeon.TryGetValue(uid, out r)) c.State.Social.GuildDungeon[uid] = r = new SocialState.GuildDungeonRecord();
+            r.CheckDay();
+            return r;
+        }
+
+        static long GuildWeeklyDamage(Call c, Guild g) { return g.Members.Keys.Sum(uid => DungeonRecord(c, uid).Weekly); }
+
+        static List<Guild> GuildsByDungeonDamage(Call c)
+        {
+            return c.State.Social.Guilds.Values.OrderByDescending(g => GuildWeeklyDamage(c, g)).ThenBy(g => g.Uid).ToList();
+        }
+
+        static PkResGuildDungeonInfo GetGuildDungeonInfo(Call c)
+        {
+            var guild = c.State.Social.GuildOf(c.Player.PlayerUid);
+            if (guild == null) return new PkResGuildDungeonInfo { Result = PacketResultCode.R_GUILD_NOT_JOINED };
+            var data = ServerTables.GuildDungeons();
+            var mine = DungeonRecord(c, c.Player.PlayerUid);
+            var yesterday = guild.Members.Keys.OrderByDescending(uid => DungeonRecord(c, uid).Yesterday).ToList();
+            return new PkResGuildDungeonInfo
+            {
+                DungeonId = data.Length == 0 ? 0 : (int)data[0], RemainTime = DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow,
+                RemainTicket = GuildDungeonTickets - mine.Played, Ranking = GuildsByDungeonDamage(c).IndexOf(guild) + 1, WeeklyTotalDamage = GuildWeeklyDamage(c, guild),
+                MyYesterdayDamage = mine.Yesterday, MyYesterdayRanking = mine.Yesterday > 0 ? yesterday.IndexOf(c.Player.PlayerUid) + 1 : 0, MyTodayDamage = mine.Today,
+                IsEnablePlay = data.Length > 0 && mine.Played < GuildDungeonTickets,
+            };
+        }
+
+        static PkResGuildDungeonMemberInfoList GetGuildDungeonMemberInfoList(Call c)
+        {
+            var guild = c.State.Social.GuildOf(c.Player.PlayerUid);
+            if (guild == null) return new PkResGuildDungeonMemberInfoList { Result = PacketResultCode.R_GUILD_NOT_JOINED };
+            var res = new PkResGuildDungeonMemberInfoList();
+            foreach (var p in guild.Members.Keys.Select(uid => FindPlayer(c, uid)).Where(p => p != null).OrderByDescending(p => DungeonRecord(c, p.PlayerUid).Weekly))
+            {
+                var r = DungeonRecord(c, p.PlayerUid);
+                res.MemberDungeonInfoList.Add(new PkGuildMemberDungeonInfo { MemberUid = p.PlayerUid, Nickname = p.Nickname, Lv = p.Info.Lv, RepresentativeCharacterInfo = Representative(p), YesterdayDamage = r.Yesterday, WeeklyTotalDamage = r.Weekly });
+            }
+            return res;
+        }
+
+        /// <summary>A ticket of the day goes in for the guild dungeon and the deck sent (with a member's hero taken along).</summary>
+        static PkResStartGuildDungeon StartGuildDungeon(Call c, PkReqStartGuildDungeon req)
+        {
+            var p = c.Player;
+            var guild = c.State.Social.GuildOf(p.PlayerUid);
+            var uids = req.DeckInfo == null ? new List<long>() : DeckSlots(req.DeckInfo).Where(uid => uid != 0).ToList();
+            if (guild == null) return new PkResStartGuildDungeon { Result = PacketResultCode.R_GUILD_NOT_JOINED };
+            if (!ServerTables.GuildDungeons().Contains((DungeonID)req.DungeonId) || uids.Count == 0 || uids.Any(uid => !p.Characters.ContainsKey(uid)))
+                return new PkResStartGuildDungeon { Result = PacketResultCode.NoData };
+            var record = DungeonRecord(c, p.PlayerUid);
+            if (record.Played >= GuildDungeonTickets) return new PkResStartGuildDungeon { Result = PacketResultCode.AlreadyAction };
+            record.Played++;
+            var res = new PkResStartGuildDungeon { DungeonKey = Guid.NewGuid().ToString("N") };
+            c.State.Social.GuildDungeonKey[p.PlayerUid] = res.DungeonKey;
+            res.DeckCharacterInfoList.AddRange(uids.Select(uid => p.Characters[uid]));
+            var member = req.TakeMemberUId != 0 && guild.Members.ContainsKey(req.TakeMemberUId) ? FindPlayer(c, req.TakeMemberUId) : null;
+            if (member != null) res.GuildMemberCharacterInfo = Representative(member);
+            return res;
+        }
+
+        /// <summary>The open run of that key ends: its damage counts for the day and the week, and earns guild shop points.</summary>
+        static PkResEndGuildDungeon EndGuildDungeon(Call c, PkReqEndGuildDungeon req)
+        {
+            var s = c.State.Social;
+            string key;
+            if (!s.GuildDungeonKey.TryGetValue(c.Player.PlayerUid, out key) || key != req.DungeonKey || req.Damage < 0) return new PkResEndGuildDungeon { Result = PacketResultCode.NoData };
+            s.GuildDungeonKey.Remove(c.Player.PlayerUid);
+            var record = DungeonRecord(c, c.Player.PlayerUid);
+            record.Today += req.Damage;
+            record.Weekly += req.Damage;
+            int point = (int)Math.Min(GuildDungeonMaxPoint, req.Damage / GuildDungeonPointPerDamage);
+            c.Player.Info.GuildShopPoint += point;
+            return new PkResEndGuildDungeon { RewardGuildShopPoint = point };
+        }
+
+        static PkResGuildDungeonRankingList GetGuildDungeonRankingList(Call c)
+        {
+            var res = new PkResGuildDungeonRankingList();
+            var ranked = GuildsByDungeonDamage(c);
+            for (int i = 0; i < ranked.Count; i++)
+            {
+                var g = ranked[i];
+                res.GuildDungeonRankingInfoList.Add(new PkGuildDungeonRankingInfo { Uid = g.Uid, Name = g.Name, EmblemId1 = g.EmblemId1, EmblemId2 = g.EmblemId2, Color1 = g.Color1, Color2 = g.Color2, Ranking = i + 1, TotalDamage = GuildWeeklyDamage(c, g) });
+            }
+            return res;
+        }
+
+        static PkResGuildDungeonIndividualRankingList GetGuildDungeonIndividualRankingList(Call c)
+        {
+            var s = c.State.Social;
+            var ranked = Players(c).Where(p => s.GuildOf(p.PlayerUid) != null && DungeonRecord(c, p.PlayerUid).Weekly > 0).OrderByDescending(p => DungeonRecord(c, p.PlayerUid).Weekly).ThenBy(p => p.PlayerUid).ToList();
+            var res = new PkResGuildDungeonIndividualRankingList { AllUserTotalDamage = ranked.Sum(p => DungeonRecord(c, p.PlayerUid).Weekly), MyTotalDamage = DungeonRecord(c, c.Player.PlayerUid).Weekly, MyRanking = ranked.IndexOf(c.Player) + 1 };
+            for (int i = 0; i < ranked.Count && i < 100; i++)
+            {
+                var p = ranked[i];
+                var g = s.GuildOf(p.PlayerUid);
+                res.RankerList.Add(new PkGuildDungeonIndividualRankerInfo { Ranking = i + 1, PlayerUid = p.PlayerUid, Nickname = p.Nickname, Lv = p.Info.Lv, RepresentativeCharacterInfo = Representative(p), GuildName = g.Name, TotalDamage = DungeonRecord(c, p.PlayerUid).Weekly, EmblemId1 = g.EmblemId1, EmblemId2 = g.EmblemId2, Color1 = g.Color1, Color2 = g.Color2 });
+            }
+            return res;
+        }
+        #endregion
+
+        #region guild ranking
+        /// <summary>Guilds by level, then members, then age.</summary>
+        static PkResTopGuildList GetTopGuildList(Call c)
+        {
+            var res = new PkResTopGuildList();
+            var ranked = c.State.Social.Guilds.Values.OrderByDescending(g => g.Lv).ThenByDescending(g => g.Members.Count).ThenBy(g => g.Uid).Take(100).ToList();
+            for (int i = 0; i < ranked.Count; i++)
+            {
+                var g = ranked[i];
+                res.GuildRankingInfoList.Add(new PkGuildRankingInfo { Uid = g.Uid, Name = g.Name, Lv = g.Lv, EmblemId1 = g.EmblemId1, EmblemId2 = g.EmblemId2, Color1 = g.Color1, Color2 = g.Color2, Ranking = i + 1 });
+            }
+            return res;
+        }
+        #endregion
+    }
+}
