@@ -129,6 +129,15 @@ namespace GameServer
             return (s_dungeons.ArrayDatas ?? new DungeonData[0]).Where(d => d != null && worlds.Contains(d.WorldID)).Select(d => d.ID).ToArray();
         }
 
+        static ArenaRivalDatas s_rivals;
+
+        /// <summary>The tournament's rivals in the rival table's order.</summary>
+        public static int[] ArenaRivals()
+        {
+            if (s_rivals == null) s_rivals = Read<ArenaRivalDatas>("ArenaRivalDatas.xml") ?? new ArenaRivalDatas();
+            return (s_rivals.ArrayDatas ?? new ArenaRivalData[0]).Where(r => r != null).Select(r => (int)r.ID).ToArray();
+        }
+
         static T Read<T>(string file) where T : class
         {
             string folder = FindTables();

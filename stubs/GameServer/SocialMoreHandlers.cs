@@ -57,11 +57,13 @@ namespace GameServer
             counts[uid] = n + 1;
         }
 
-        /// <summary>The rival after this one in the rival table's order; 0 once the last is beaten.</summary>
+        /// <summary>The rival after this one in the rival table's order (the first after -1); 0 once the last is beaten.</summary>
         static int NextRival(int rivalDataId)
         {
-            var ids = Enum.GetValues(typeof(ArenaRivalID)).Cast<int>().Where(id => id > 0).OrderBy(id => id).ToList();
-            return rivalDataId == 0 ? 0 : ids.FirstOrDefault(id => id > rivalDataId);
+            var ids = ServerTables.ArenaRivals().ToList();
+            if (rivalDataId == 0) return 0;
+            int at = rivalDataId < 0 ? -1 : ids.IndexOf(rivalDataId);
+            return at + 1 < ids.Count ? ids[at + 1] : 0;
         }
 
         /// <summary>The newest attacks on the caller, with their attacker and whether the revenge has been fought.</summary>

@@ -49,8 +49,10 @@ namespace ProjectRpg.Tests
             bool deckShown = false;
             Action onDeck = () => deckShown = true;
             battleInfo.OnActionResArenaEnemyDeckInfo += onDeck;
-            battleInfo.SelectArenaBattle(matchType, enemyUid, 0, defenceUid);
-            SocialTests.AwaitTrue(() => deckShown);
+            int rival = matchType == ArenaMatchType.Rival ? Singleton<ArenaInfoManager>.Instance.GetArenaTournamentInfo().RivalDataId : 0;
+            battleInfo.SelectArenaBattle(matchType, enemyUid, rival, defenceUid);
+            // A rival's deck comes from the rival table at once; a player's is asked for.
+            SocialTests.AwaitTrue(() => deckShown || matchType == ArenaMatchType.Rival);
             battleInfo.OnActionResArenaEnemyDeckInfo -= onDeck;
 
             PkResStartArenaMatch started = null;
@@ -65,7 +67,7 @@ namespace ProjectRpg.Tests
 
             var arena = battleInfo.GetArenaBattleInfo();
             var fight = new BattleTests.Battle();
-            Assert.True(fight.Processor.InitializeArenaBattle(battleInfo.GetDeckGameCharacterDatas(), arena.GetEnemyGameCharacterDatas(), battleInfo.GetAcademyTechnicDatas(), arena.GetEnemyAcademyTechnicDatas(), false));
+            Assert.True(fight.Processor.InitializeArenaBattle(battleInfo.GetDeckGameCharacterDatas(), arena.GetEnemyGameCharacterDatas(), battleInfo.GetAcademyTechnicDatas(), arena.GetEnemyAcademyTechnicDatas(), battleInfo.IsRivalMatch()));
             fight.Processor.SetAIMode(true);
             Assert.True(fight.Run());
             var result = fight.Log.Calls.Contains("OnBattleClear") ? BattleInfo.BattleResultType.Win : fight.Log.Calls.Contains("OnBattleDraw") ? BattleInfo.BattleResultType.Draw : BattleInfo.BattleResultType.Defeat;
@@ -128,13 +130,20 @@ namespace ProjectRpg.Tests
             Assert.Equal(!revengeWon, record.IsFailRevenge);
         }
 
+        /// <summary>Signs in and founds a guild as the guild creation screen does, once its own guild info is in.</summary>
+        static GuildManager CreateGuild(string master, string guildName)
+        {
+            var guilds = SocialTests.SignInToGuild(master);
+            guilds.ReqCreateGuild(guildName, guildName, 1, 1, 0, 0);
+            SocialTests.AwaitTrue(() => guilds.GuildMemberNum == 1 && !Singleton<GameRequest>.Instance.IsWait);
+            return guilds;
+        }
+
         [Fact]
         public void GuildDungeonRunScoresItsDamageForTheMemberAndTheGuild()
         {
             string name = SocialTests.Unique("gd");
-            var guilds = SocialTests.SignInToGuild(name);
-            guilds.ReqCreateGuild(SocialTests.Unique("Raiders"), "raid", 1, 1, 0, 0);
-            SocialTests.AwaitTrue(() => guilds.IsJoinedGuild && guilds.GuildMemberNum == 1);
+            var guilds = CreateGuild(name, SocialTests.Unique("Raiders"));
             var request = Singleton<GameRequest>.Instance;
 
             PkResGuildDungeonInfo dungeon = null;
@@ -199,6 +208,138 @@ namespace ProjectRpg.Tests
 
             SocialTests.SignIn(name);
             Assert.Equal(point, Singleton<PlayerInfo>.Instance.GuildShopPoint);
+        }
+        /// <summary>Asks the tournament state as the tournament screen does.</summary>
+        static ArenaTournamentInfo Tournament()
+        {
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            arena.ReqGetArenaTournament();
+            SocialTests.AwaitTrue(() => arena.GetArenaTournamentInfo().IsValid);
+            return arena.GetArenaTournamentInfo();
+        }
+
+        static ArenaTournamentInfo Join()
+        {
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            PkResJoinArenaTournament joined = null;
+            Action<PkResJoinArenaTournament> onJoined = res => joined = res;
+            Singleton<GameRequest>.Instance.OnResJoinArenaTournament += onJoined;
+            arena.ReqJoinTournament();
+            Await(() => joined);
+            Singleton<GameRequest>.Instance.OnResJoinArenaTournament -= onJoined;
+            return arena.GetArenaTournamentInfo();
+        }
+
+        [Fact]
+        public void TournamentIsJoinedForCashAndAWonRivalMatchBringsTheNextRival()
+        {
+            string name = SocialTests.Unique("tn");
+            SaveDeck(name, DeckType.ArenaAttack);
+            Assert.False(Tournament().isJoin);
+            int cash = Singleton<PlayerInfo>.Instance.Cash;
+            var tournament = Join();
+            Assert.True(tournament.isJoin);
+            Assert.Equal((int)ArenaRivalID.RivalCha11, tournament.RivalDataId);
+            Assert.True(tournament.RemainTime > TimeSpan.FromHours(23));
+            SocialTests.SignIn(name);
+            Assert.Equal(cash - 50, Singleton<PlayerInfo>.Instance.Cash);
+
+            PkResEndArenaMatch ended;
+            FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+            Assert.Equal(ArenaMatchType.Rival, ended.ArenaMatchType);
+            Assert.Equal((int)ArenaRivalID.RivalCha12, Tournament().RivalDataId);
+
+            // A second join while in is refused; someone without the cash to join stays out.
+            Assert.True(Join().isJoin);
+            string poor = SocialTests.Unique("tp");
+            SocialTests.SignIn(poor);
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            for (int i = 0; i < 6; i++)
+            {
+                bool refreshed = false;
+                Action onRefresh = () => refreshed = true;
+                arena.OnActionResRefreshArenaEnemyList += onRefresh;
+                arena.ReqRenewalEnemyList(false);
+                SocialTests.AwaitTrue(() => refreshed);
+                arena.OnActionResRefreshArenaEnemyList -= onRefresh;
+            }
+            Join();
+            Assert.False(Tournament().isJoin);
+            Assert.True(Singleton<PlayerInfo>.Instance.Cash < 50);
+        }
+
+        [Fact]
+        public void ArenaWinRewardComesForEachThreeWins()
+        {
+            string name = SocialTests.Unique("wr");
+            SaveDeck(name, DeckType.ArenaAttack);
+            Join();
+            SocialTests.SignIn(name);
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            bool rewarded = false;
+            arena.OnActionResArenaWinReward += () => rewarded = true;
+            PkResArenaWinReward reply = null;
+            Singleton<GameRequest>.Instance.OnResArenaWinReward += res => reply = res;
+            PkResEndArenaMatch ended;
+            for (int i = 0; i < 2; i++) FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+            Singleton<GameRequest>.Instance.RecvArenaWinReward();
+            Assert.Equal(PacketResultCode.AlreadyAction, Await(() => reply).Result);
+            Assert.False(rewarded);
+
+            FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+            int cash = ended.RewardResultInfo.UpdatePlayerInfo.Cash;
+            reply = null;
+            Singleton<GameRequest>.Instance.RecvArenaWinReward();
+            SocialTests.AwaitTrue(() => rewarded);
+            Assert.Equal(1, arena.RewardNum);
+            Assert.Equal(cash + 20, Singleton<PlayerInfo>.Instance.Cash);
+        }
+
+        [Fact]
+        public void FriendsArenaListsFriendsAndAFriendlyMatchMovesNoScore()
+        {
+            string a = SocialTests.Unique("fa"), b = SocialTests.Unique("fb");
+            long aUid = SaveDeck(a, DeckType.ArenaAttack).PlayerUid;
+            long bUid = SaveDeck(b, DeckType.ArenaAttack).PlayerUid;
+            SocialTests.BefriendAndGift(a, b, aUid, bUid);
+
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            bool listed = false;
+            arena.OnActionResArenaFriendList += () => listed = true;
+            Singleton<GameRequest>.Instance.GetArenaFriendList();
+            SocialTests.AwaitTrue(() => listed);
+            var friend = arena.GetArenaFriendInfoList().Single();
+            Assert.Equal(aUid, friend.FriendUid);
+            Assert.Equal(1000, friend.Score);
+            Assert.Equal(a, arena.GetArenaUserInfo(aUid, ArenaMatchType.Friend).name);
+
+            PkResEndArenaMatch ended;
+            FightArena(ArenaMatchType.Friend, aUid, 0, out ended);
+            Assert.Equal(ArenaMatchType.Friend, ended.ArenaMatchType);
+            Assert.Equal(0, ended.MyChangedScore);
+            Assert.Equal(1000, ended.MyNewScore);
+            Assert.Equal(1000, ended.EnemyNewScore);
+        }
+
+        [Fact]
+        public void TopGuildsAreRankedByLevelThenMembers()
+        {
+            string master = SocialTests.Unique("tg"), member = SocialTests.Unique("tm"), guildName = SocialTests.Unique("Top");
+            long memberUid = SocialTests.SignIn(member).PlayerUid;
+            var guilds = CreateGuild(master, guildName);
+            long loneUid = CreateGuild(SocialTests.Unique("tl"), SocialTests.Unique("Lone")).GuildUID;
+            SocialTests.Apply(member, guildName);
+            guilds = SocialTests.SignInToGuild(master);
+            guilds.ReqAcceptJoinGuild(memberUid);
+            SocialTests.AwaitTrue(() => guilds.GuildMemberNum == 2);
+
+            PkResTopGuildList top = null;
+            Singleton<GameRequest>.Instance.OnResTopGuildList += res => top = res;
+            Singleton<GameRequest>.Instance.GetTopGuildList();
+            var list = Await(() => top).GuildRankingInfoList;
+            var mine = list.Single(g => g.Uid == guilds.GuildUID);
+            Assert.True(mine.Ranking < list.Single(g => g.Uid == loneUid).Ranking);
+            Assert.Equal(Enumerable.Range(1, list.Count), list.Select(g => g.Ranking));
         }
     }
 }

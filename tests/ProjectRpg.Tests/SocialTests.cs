@@ -223,7 +223,7 @@ namespace ProjectRpg.Tests
             return guilds;
         }
 
-        static void Apply(string name, string guildName)
+        internal static void Apply(string name, string guildName)
         {
             var guilds = SignInToGuild(name);
             guilds.ReqRecommendAndGetJoinRequestGuildList();
