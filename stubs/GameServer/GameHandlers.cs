@@ -519,16 +519,19 @@ namespace GameServer
             if (info.Cash < data.PaymentTypeCash) { res.Result = PacketResultCode.NotEnoughCash; return res; }
             if (info.HonorPoint < data.PaymentTypeHonor) { res.Result = PacketResultCode.NotEnoughHonerPoint; return res; }
             if (info.FriendshipPoint < data.PaymentTypeFriendshipPoint) { res.Result = PacketResultCode.NotEnoughSocialPoint; return res; }
+            if (info.GuildShopPoint < data.PaymentTypeGuildShopPoint) { res.Result = PacketResultCode.NotEnoughGuildShopPoint; return res; }
             info.Cash -= data.PaymentTypeCash;
             info.HonorPoint -= data.PaymentTypeHonor;
             info.FriendshipPoint -= data.PaymentTypeFriendshipPoint;
-            Give(p, data.Product);
-            p.Purchases[req.ShopDataId] = res.PurchaseNumber = bought + 1;
+            info.GuildShopPoint -= data.PaymentTypeGuildShopPoint;
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = info };
+            Give(p, data.Product, res.RewardResultInfo.UpdateItemInfoList);
+            p.Purchases[req.ShopDataId] = res.PurchaseNumber = bought + 1;
             return res;
         }
 
-        static void Give(Player p, ShopProductID product)
+        /// <summary>Points go to the player; moon stones to its stacks, each stack as it now is added to the changed items.</summary>
+        static void Give(Player p, ShopProductID product, List<PkItemInfo> changed)
         {
             foreach (var item in ServerTables.ProductItems(product))
             {
@@ -536,6 +539,7 @@ namespace GameServer
                 else if (item.Type == ItemType.Cash) p.Info.Cash += item.Num;
                 else if (item.Type == ItemType.ActionPoint) p.Info.Ap += item.Num;
                 else if (item.Type == ItemType.ArenaTicket) p.Info.ArenaTicket += item.Num;
+                else if (item.Type == ItemType.MoonStone) changed.Add(AddItem(p, item.Type, item.Id, item.Num));
             }
         }
 

@@ -60,18 +60,18 @@ namespace GameServer
             return s_shop.ArrayDatas == null ? null : s_shop.ArrayDatas.FirstOrDefault(d => d != null && (int)d.ID == shopDataId);
         }
 
-        /// <summary>What a product gives: (item type, amount) for each of its sets.</summary>
-        public static (ItemType Type, int Num)[] ProductItems(ShopProductID id)
+        /// <summary>What a product gives: (item type, item id, amount) for each of its sets.</summary>
+        public static (ItemType Type, int Id, int Num)[] ProductItems(ShopProductID id)
         {
             if (s_products == null) s_products = Read<ShopProductDatas>("ShopProductDatas.xml") ?? new ShopProductDatas();
             var d = s_products.ArrayDatas == null ? null : s_products.ArrayDatas.FirstOrDefault(p => p != null && p.ID == id);
-            if (d == null) return new (ItemType, int)[0];
+            if (d == null) return new (ItemType, int, int)[0];
             return new[]
             {
-                (d.ProductSet01itemType, d.ProductSet01itemNum), (d.ProductSet02itemType, d.ProductSet02itemNum), (d.ProductSet03itemType, d.ProductSet03itemNum),
-                (d.ProductSet04itemType, d.ProductSet04itemNum), (d.ProductSet05itemType, d.ProductSet05itemNum), (d.ProductSet06itemType, d.ProductSet06itemNum),
-                (d.ProductSet07itemType, d.ProductSet07itemNum),
-            }.Where(i => i.Item1 != ItemType.None && i.Item2 > 0).ToArray();
+                (d.ProductSet01itemType, d.ProductSet01itemID, d.ProductSet01itemNum), (d.ProductSet02itemType, d.ProductSet02itemID, d.ProductSet02itemNum), (d.ProductSet03itemType, d.ProductSet03itemID, d.ProductSet03itemNum),
+                (d.ProductSet04itemType, d.ProductSet04itemID, d.ProductSet04itemNum), (d.ProductSet05itemType, d.ProductSet05itemID, d.ProductSet05itemNum), (d.ProductSet06itemType, d.ProductSet06itemID, d.ProductSet06itemNum),
+                (d.ProductSet07itemType, d.ProductSet07itemID, d.ProductSet07itemNum),
+            }.Where(i => i.Item1 != ItemType.None && i.Item3 > 0).ToArray();
         }
 
         public static QuestRule[] Rules

@@ -603,6 +603,7 @@ namespace GameServer
             {
                 res.RewardGold = ArenaWinGold;
                 p.Info.Gold += ArenaWinGold;
+                p.Info.HonorPoint += ArenaWinHonor;
             }
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             return res;

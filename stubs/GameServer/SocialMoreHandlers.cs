@@ -10,7 +10,7 @@ namespace GameServer
 {
     public static partial class GameHandlers
     {
-        const int TournamentJoinCash = 50, ArenaWinsPerReward = 3, ArenaWinRewardCash = 20;
+        const int TournamentJoinCash = 50, ArenaWinHonor = 10, ArenaWinsPerReward = 3, ArenaWinRewardCash = 20;
         const int GuildDungeonTickets = 3, GuildDungeonPointPerDamage = 100, GuildDungeonMaxPoint = 100;
         static readonly TimeSpan TournamentTime = TimeSpan.FromDays(1);
 

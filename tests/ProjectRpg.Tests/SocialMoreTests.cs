@@ -139,6 +139,37 @@ namespace ProjectRpg.Tests
             return guilds;
         }
 
+        /// <summary>A guild dungeon run: chosen on the guild dungeon screen, started as the battle starter sends it, fought on a
+        /// battle processor and ended as the battle scene reports it.</summary>
+        static PkResEndGuildDungeon RunGuildDungeon(DungeonID dungeonId)
+        {
+            var request = Singleton<GameRequest>.Instance;
+            var battleInfo = Singleton<BattleInfo>.Instance;
+            battleInfo.SelectGuildDungeonBattle(Singleton<GameData>.Instance.GetDungeonData(dungeonId));
+            PkResStartGuildDungeon started = null;
+            Action<PkResStartGuildDungeon> onStart = res => started = res;
+            request.OnResStartGuildDungeon += onStart;
+            BattleStarter.ReqBattleStart(dungeonId);
+            Assert.Equal(PacketResultCode.Success, Await(() => started).Result);
+            battleInfo.SetGuildDungeonInfo(started);
+            Assert.Equal(BattleMode.GuildDungeon, battleInfo.BattleMode);
+
+            var fight = new BattleTests.Battle();
+            Assert.True(fight.Processor.InitializeGuildDungeon(battleInfo.DungeonID, battleInfo.GetDeckGameCharacterDatas(), battleInfo.GetAcademyTechnicDatas(), SummonedCreatureID.None, 0));
+            fight.Processor.SetAIMode(true);
+            Assert.True(fight.Run());
+            battleInfo.GuildDungeonBattleInfo.SetDamage(fight.Processor.GetTotalBossEnemyDamage());
+            long damage = battleInfo.GuildDungeonBattleInfo.Damage;
+            PkResEndGuildDungeon ended = null;
+            Action<PkResEndGuildDungeon> onEnd = res => ended = res;
+            request.OnResEndGuildDungeon += onEnd;
+            request.EndGuildDungeon(new PkReqEndGuildDungeon { DungeonKey = battleInfo.DungeonKey, Damage = damage });
+            Assert.Equal(PacketResultCode.Success, Await(() => ended).Result);
+            request.OnResStartGuildDungeon -= onStart;
+            request.OnResEndGuildDungeon -= onEnd;
+            return ended;
+        }
+
         [Fact]
         public void GuildDungeonRunScoresItsDamageForTheMemberAndTheGuild()
         {
@@ -154,29 +185,14 @@ namespace ProjectRpg.Tests
             Assert.Equal(DungeonID.GuildDungeonL01W01D01, (DungeonID)dungeon.DungeonId);
             int tickets = dungeon.RemainTicket;
 
-            // Chosen on the guild dungeon screen and started as the battle starter sends it.
             var battleInfo = Singleton<BattleInfo>.Instance;
-            battleInfo.SelectGuildDungeonBattle(Singleton<GameData>.Instance.GetDungeonData((DungeonID)dungeon.DungeonId));
-            PkResStartGuildDungeon started = null;
-            request.OnResStartGuildDungeon += res => started = res;
-            BattleStarter.ReqBattleStart((DungeonID)dungeon.DungeonId);
-            Assert.Equal(PacketResultCode.Success, Await(() => started).Result);
-            battleInfo.SetGuildDungeonInfo(started);
+            PkResEndGuildDungeon ended = RunGuildDungeon((DungeonID)dungeon.DungeonId);
             Assert.Equal(BattleMode.GuildDungeon, battleInfo.BattleMode);
-
-            var fight = new BattleTests.Battle();
-            Assert.True(fight.Processor.InitializeGuildDungeon(battleInfo.DungeonID, battleInfo.GetDeckGameCharacterDatas(), battleInfo.GetAcademyTechnicDatas(), SummonedCreatureID.None, 0));
-            fight.Processor.SetAIMode(true);
-            Assert.True(fight.Run());
-            battleInfo.GuildDungeonBattleInfo.SetDamage(fight.Processor.GetTotalBossEnemyDamage());
             long damage = battleInfo.GuildDungeonBattleInfo.Damage;
             Assert.True(damage > 0);
-            PkResEndGuildDungeon ended = null;
-            request.OnResEndGuildDungeon += res => ended = res;
-            request.EndGuildDungeon(new PkReqEndGuildDungeon { DungeonKey = battleInfo.DungeonKey, Damage = damage });
-            Assert.Equal(PacketResultCode.Success, Await(() => ended).Result);
             int point = ended.RewardGuildShopPoint;
             Assert.Equal(Math.Min(100, damage / 100), point);
+            request.OnResEndGuildDungeon += res => ended = res;
             // The same run is not counted twice.
             ended = null;
             request.EndGuildDungeon(new PkReqEndGuildDungeon { DungeonKey = battleInfo.DungeonKey, Damage = damage });
@@ -340,6 +356,66 @@ namespace ProjectRpg.Tests
             var mine = list.Single(g => g.Uid == guilds.GuildUID);
             Assert.True(mine.Ranking < list.Single(g => g.Uid == loneUid).Ranking);
             Assert.Equal(Enumerable.Range(1, list.Count), list.Select(g => g.Ranking));
+        }
+        [Fact]
+        public void GuildShopSellsForTheGuildDungeonsPoints()
+        {
+            string name = SocialTests.Unique("gs");
+            CreateGuild(name, SocialTests.Unique("Shop"));
+            int point = RunGuildDungeon(DungeonID.GuildDungeonL01W01D01).RewardGuildShopPoint;
+            SocialTests.SignIn(name);
+            var shop = Singleton<ShopManager>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            Assert.Equal(point, player.GuildShopPoint);
+            int bought = 0;
+            shop.OnResBuyGuildShop += () => bought++;
+            int stones = ItemInventory.Instance.MoonStoneInventory.GetAmount(MoonStoneID.MysteryMoonStone);
+            for (int i = 0; i < point / 10; i++)
+            {
+                shop.ReqBuyShopItem((int)ShopDataID.StoreGuildMysteryMoonstone);
+                SocialTests.AwaitTrue(() => bought == i + 1);
+            }
+            Assert.Equal(point % 10, player.GuildShopPoint);
+            Assert.Equal(stones + point / 10, ItemInventory.Instance.MoonStoneInventory.GetAmount(MoonStoneID.MysteryMoonStone));
+
+            // Short of points, the server refuses and nothing changes.
+            PkResShopBuy refused = null;
+            Singleton<GameRequest>.Instance.OnResShopBuy += res => refused = res;
+            shop.ReqBuyShopItem((int)ShopDataID.StoreGuildMysteryMoonstone);
+            Assert.Equal(PacketResultCode.NotEnoughGuildShopPoint, Await(() => refused).Result);
+            Assert.Equal(point % 10, player.GuildShopPoint);
+        }
+
+        [Fact]
+        public void HonorShopSellsForTheHonorOfArenaWins()
+        {
+            string name = SocialTests.Unique("hs");
+            SaveDeck(name, DeckType.ArenaAttack);
+            Join();
+            var player = Singleton<PlayerInfo>.Instance;
+            PkResEndArenaMatch ended;
+            for (int i = 0; i < 2; i++)
+            {
+                FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+                Assert.True(ended.RewardGold > 0);
+            }
+            SocialTests.SignIn(name);
+            Assert.Equal(20, player.HonorPoint);
+
+            var shop = Singleton<ShopManager>.Instance;
+            int bought = 0;
+            shop.OnResBuyHonorShop += () => bought++;
+            int ap = player.ActionPoint;
+            shop.ReqBuyShopItem((int)ShopDataID.StoreHonorActionPoint);
+            SocialTests.AwaitTrue(() => bought == 1);
+            Assert.Equal(0, player.HonorPoint);
+            Assert.Equal(ap + 60, player.ActionPoint);
+
+            PkResShopBuy refused = null;
+            Singleton<GameRequest>.Instance.OnResShopBuy += res => refused = res;
+            shop.ReqBuyShopItem((int)ShopDataID.StoreHonorActionPoint);
+            Assert.Equal(PacketResultCode.NotEnoughHonerPoint, Await(() => refused).Result);
+            Assert.Equal(ap + 60, player.ActionPoint);
         }
     }
 }
