@@ -70,7 +70,7 @@ namespace GameServer
             Played<PkReqDeleteFriend, PkResDeleteFriend>("friend/DeleteFriend", DeleteFriend);
             Played<PkReqAcceptFriend, PkResAcceptFriend>("friend/AcceptFriend", AcceptFriend);
             Played<PkReqFindFriend, PkResFindFriend>("friend/FindFriend", FindFriend);
-            Plain<PkResVisitFriend>("friend/VisitFriend");
+            Played<PkReqVisitFriend, PkResVisitFriend>("friend/VisitFriend", VisitFriend);
             Played<PkReqSendFriendGift, PkResSendFriendGift>("friend/SendFriendGift", SendFriendGift);
             Played<PkReqShopBuy, PkResShopBuy>("shop/buy", ShopBuy);
             Played<PkResPurchaseNumber>("shop/GetPurchaseNumber", GetPurchaseNumber);
@@ -159,7 +159,7 @@ namespace GameServer
             Played<PkReqUpdateReviewState, PkResUpdateReviewState>("player/UpdateReviewState", UpdateReviewState);
             Plain<PkResEquipmentInfo>("item/GetEquipmentInfo");
             Plain<PkResBillingList>("shop/GetBillingList");
-            Plain<PkResTopDungeonUseCharacterInfo>("dungeon/GetTopDungeonUseCharacterInfo");
+            Played<PkReqTopDungeonUseCharacterInfo, PkResTopDungeonUseCharacterInfo>("dungeon/GetTopDungeonUseCharacterInfo", GetTopDungeonUseCharacterInfo);
             Played<PkResAttendanceReward>("player/GetAttendanceReward", GetAttendanceReward);
             Plain<PkResSpecialGachaData>("shop/GetSpecialGachaData");
             Played<PkResGuildDungeonInfo>("guild/GetGuildDungeonInfo", GetGuildDungeonInfo);
@@ -668,6 +668,7 @@ namespace GameServer
                 p.Info.Exp += res.RewardPlayerExp;
                 while (p.Info.Exp >= 100 * p.Info.Lv) { p.Info.Exp -= 100 * p.Info.Lv; p.Info.Lv++; }
                 p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
+                CountDungeonUse(c, req.DungeonId, p.DungeonDeck);
                 foreach (var uid in p.DungeonDeck)
                 {
                     PkCharacterInfo character;

@@ -267,5 +267,63 @@ namespace GameServer
             return res;
         }
         #endregion
+        #region friend visit
+        /// <summary>Another player's heroes, arena defence deck and arena record, as its visitor sees them.</summary>
+        static PkResVisitFriend VisitFriend(Call c, PkReqVisitFriend req)
+        {
+            var s = c.State.Social;
+            var p = FindPlayer(c, req.FriendUid);
+            if (p == null || p == c.Player) return new PkResVisitFriend { Result = PacketResultCode.NoData, FriendUid = req.FriendUid };
+            int win, lose;
+            s.ArenaWin.TryGetValue(p.PlayerUid, out win);
+            s.ArenaLose.TryGetValue(p.PlayerUid, out lose);
+            var defences = s.ArenaDefences.Where(d => d.DefenderUid == p.PlayerUid).ToList();
+            var res = new PkResVisitFriend
+            {
+                FriendUid = p.PlayerUid, Nickname = p.Nickname, Lv = p.Info.Lv, Exp = p.Info.Exp, RepresentativeCharacterUid = p.RepresentativeCharacterUid,
+                ArenaRank = Ranked(c).IndexOf(p) + 1, ArenaPoint = s.ScoreOf(p.PlayerUid), ArenaWin = win, ArenaLose = lose,
+                ArenaDefenceWin = defences.Count(d => d.IsSuccessDefence), ArenaDefenceDraw = defences.Count(d => d.IsDrawDefence), ArenaDefenceLose = defences.Count(d => !d.IsSuccessDefence && !d.IsDrawDefence),
+                IsFriend = s.FriendsOf(c.Player.PlayerUid).Contains(p.PlayerUid),
+            };
+            res.CharacterList.AddRange(p.Characters.Values);
+            PkDeckInfo deck;
+            if (p.Decks.TryGetValue((int)DeckType.ArenaDefence, out deck)) res.DefenceDeckCharacterUidList.AddRange(DeckSlots(deck));
+            return res;
+        }
+        #endregion
+
+        #region heroes used
+        static void CountDungeonUse(Call c, int dungeonId, List<long> deck)
+        {
+            var p = c.Player;
+            Dictionary<int, int> use;
+            if (!c.State.Social.DungeonUse.TryGetValue(dungeonId, out use)) c.State.Social.DungeonUse[dungeonId] = use = new Dictionary<int, int>();
+            foreach (var uid in deck.Where(p.Characters.ContainsKey))
+            {
+                int n;
+                use.TryGetValue(p.Characters[uid].CharacterId, out n);
+                use[p.Characters[uid].CharacterId] = n + 1;
+            }
+        }
+
+        /// <summary>For each dungeon asked, the heroes of its clearing decks, most used first.</summary>
+        static PkResTopDungeonUseCharacterInfo GetTopDungeonUseCharacterInfo(Call c, PkReqTopDungeonUseCharacterInfo req)
+        {
+            var res = new PkResTopDungeonUseCharacterInfo();
+            foreach (int dungeonId in req.DungeonId)
+            {
+                Dictionary<int, int> use;
+                if (!c.State.Social.DungeonUse.TryGetValue(dungeonId, out use)) use = new Dictionary<int, int>();
+                var info = new PkTopDungeonUseCharacterInfo { DungeonId = dungeonId, TotalUseNum = use.Values.Sum() };
+                foreach (var kv in use.OrderByDescending(kv => kv.Value).ThenBy(kv => kv.Key).Take(10))
+                {
+                    info.CharacterIdList.Add(kv.Key);
+                    info.UseNumList.Add(kv.Value);
+                }
+                res.TopDungeonUseCharacterInfoList.Add(info);
+            }
+            return res;
+        }
+        #endregion
     }
 }

@@ -71,6 +71,8 @@ namespace GameServer
         public readonly Dictionary<long, Tournament> Tournaments = new Dictionary<long, Tournament>();
         public readonly Dictionary<long, GuildDungeonRecord> GuildDungeon = new Dictionary<long, GuildDungeonRecord>();
         public readonly Dictionary<long, string> GuildDungeonKey = new Dictionary<long, string>();
+        /// <summary>Dungeon id to the heroes (character id to times) of the decks that cleared it.</summary>
+        public readonly Dictionary<int, Dictionary<int, int>> DungeonUse = new Dictionary<int, Dictionary<int, int>>();
 
         /// <summary>One attack on a defender: how it went, the replay the attacker's client recorded, and the defender's revenge.</summary>
         public sealed class ArenaDefence

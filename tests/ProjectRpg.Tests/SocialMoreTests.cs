@@ -4,6 +4,7 @@ using GameLogic;
 using ProjectRpg;
 using Protocol;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace ProjectRpg.Tests
@@ -416,6 +417,69 @@ namespace ProjectRpg.Tests
             shop.ReqBuyShopItem((int)ShopDataID.StoreHonorActionPoint);
             Assert.Equal(PacketResultCode.NotEnoughHonerPoint, Await(() => refused).Result);
             Assert.Equal(ap + 60, player.ActionPoint);
+        }
+        [Fact]
+        public void FriendIsVisitedFromTheVillageWithHeroesDeckAndArenaRecord()
+        {
+            string a = SocialTests.Unique("va"), b = SocialTests.Unique("vb");
+            var aInfo = SaveDeck(a, DeckType.ArenaDefence);
+            long bUid = SocialTests.SignIn(b).PlayerUid;
+            SocialTests.BefriendAndGift(a, b, aInfo.PlayerUid, bUid);
+
+            var visit = Singleton<VisitPlayerInfo>.Instance;
+            Assert.False(visit.ReqVisit(aInfo.PlayerUid));
+            // Visits start only in the village.
+            SceneTable.Add(SceneName.VillageScene.ToString(), null);
+            SceneManager.LoadSceneNow(SceneName.VillageScene.ToString());
+            PacketResultCode? result = null;
+            visit.OnActionVisitPlayer += code => result = code;
+            Assert.True(visit.ReqVisit(aInfo.PlayerUid));
+            SocialTests.AwaitTrue(() => result.HasValue);
+            Assert.Equal(PacketResultCode.Success, result.Value);
+            Assert.Equal(a, visit.Nickname);
+            Assert.True(visit.IsFriend);
+            Assert.Equal(aInfo.CharacterList.Count, visit.InventoryCharacterCount);
+            Assert.Equal(aInfo.DeckList[0].Slot1, visit.GetDeckInfo(DeckType.ArenaDefence).GetSlot(0));
+        }
+
+        /// <summary>Asks the heroes used in a dungeon as the ranking screen asks for its world's dungeons.</summary>
+        static PkTopDungeonUseCharacterInfo HeroesUsed(DungeonID dungeonId)
+        {
+            PkResTopDungeonUseCharacterInfo res = null;
+            Action<PkResTopDungeonUseCharacterInfo> onRes = r => res = r;
+            Singleton<GameRequest>.Instance.OnResTopDungeonUseCharacterInfo += onRes;
+            Singleton<GameRequest>.Instance.GetTopDungeonUseCharacterInfo(new PkReqTopDungeonUseCharacterInfo { DungeonId = { (int)dungeonId } });
+            Await(() => res);
+            Singleton<GameRequest>.Instance.OnResTopDungeonUseCharacterInfo -= onRes;
+            return res.TopDungeonUseCharacterInfoList.Single();
+        }
+
+        static int Uses(PkTopDungeonUseCharacterInfo info, ChrID id)
+        {
+            int at = info.CharacterIdList.IndexOf((int)id);
+            return at < 0 ? 0 : info.UseNumList[at];
+        }
+
+        [Fact]
+        public void HeroesUsedAreCountedFromTheDecksThatClearADungeon()
+        {
+            var info = SocialTests.SignIn(SocialTests.Unique("hu"));
+            var before = HeroesUsed(DungeonID.DungeonW01L01D01);
+            var request = Singleton<GameRequest>.Instance;
+            PkResEnterDungeon entered = null;
+            PkResLeaveDungeon left = null;
+            request.OnResEnterDungeon += r => entered = r;
+            request.OnResLeaveDungeon += r => left = r;
+            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)DungeonID.DungeonW01L01D01, DeckInfo = info.DeckList[0] });
+            Assert.Equal(PacketResultCode.Success, Await(() => entered).Result);
+            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = (int)DungeonID.DungeonW01L01D01, DungeonKey = entered.DungeonKey, IsClear = true });
+            Assert.Equal(PacketResultCode.Success, Await(() => left).Result);
+
+            var after = HeroesUsed(DungeonID.DungeonW01L01D01);
+            Assert.Equal(before.TotalUseNum + 3, after.TotalUseNum);
+            Assert.Equal(Uses(before, ChrID.HeroKnight) + 2, Uses(after, ChrID.HeroKnight));
+            Assert.Equal(Uses(before, ChrID.HeroMage) + 1, Uses(after, ChrID.HeroMage));
+            Assert.True(after.UseNumList.Zip(after.UseNumList.Skip(1), (x, y) => x >= y).All(ok => ok));
         }
     }
 }
