@@ -1,5 +1,5 @@
-// Stand-in for the game's server: the few tables it answers from (quests, daily missions, shop, random boxes, levels, constants), read from the
-// shipped XML with the game's own table classes.
+// Stand-in for the game's server: the few tables it answers from (quests, daily missions, shop, random boxes, levels, constants, and any
+// table by its class through Get), read from the shipped XML with the game's own table classes.
 using System;
 using System.IO;
 using System.Linq;
@@ -23,6 +23,24 @@ namespace GameServer
 
     public static class ServerTables
     {
+        static readonly System.Collections.Generic.Dictionary<Type, GameDataBase> s_tables = new System.Collections.Generic.Dictionary<Type, GameDataBase>();
+
+        /// <summary>The table of that class from its file (named after the class), read once and built; an empty one when the file is missing.</summary>
+        public static T Get<T>() where T : GameDataBase, new()
+        {
+            lock (s_tables)
+            {
+                GameDataBase table;
+                if (s_tables.TryGetValue(typeof(T), out table)) return (T)table;
+                T read = Read<T>(typeof(T).Name + ".xml") ?? new T();
+                foreach (var field in typeof(T).GetFields())
+                    if (field.FieldType.IsArray && field.GetValue(read) == null) field.SetValue(read, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+                read.CreateData();
+                s_tables[typeof(T)] = read;
+                return read;
+            }
+        }
+
         static QuestRule[] s_rules;
         static ShopDatas s_shop;
         static ShopProductDatas s_products;
