@@ -135,7 +135,7 @@ namespace GameServer
             Played<PkReqBanishGuildMember, PkResBanishGuildMember>("guild/BanishGuildMember", BanishGuildMember);
             Played<PkReqUpdateGuild, PkResUpdateGuild>("guild/UpdateGuild", UpdateGuild);
             Played<PkResJoinRequestGuildList>("guild/GetJoinRequestGuildList", GetJoinRequestGuildList);
-            Plain<PkResGuildSkillLevelUp>("guild/LevelUpGuildSkill");
+            Played<PkReqGuildSkillLevelUp, PkResGuildSkillLevelUp>("guild/LevelUpGuildSkill", LevelUpGuildSkill);
             Played<PkResGuildAttendance>("guild/AttendanceGuild", AttendanceGuild);
             Played<PkResGuildAttendanceReward>("guild/RecvGuildAttendanceReward", RecvGuildAttendanceReward);
             Played<PkResTopGuildList>("guild/GetTopGuildList", GetTopGuildList);

@@ -156,6 +156,15 @@ namespace GameServer
             return (s_rivals.ArrayDatas ?? new ArenaRivalData[0]).Where(r => r != null).Select(r => (int)r.ID).ToArray();
         }
 
+        static GuildSkillLevelDatas s_guildSkills;
+
+        /// <summary>A guild skill's row of that level, or null.</summary>
+        public static GuildSkillLevelData GuildSkillLevel(GuildSkillID skill, int lv)
+        {
+            if (s_guildSkills == null) s_guildSkills = Read<GuildSkillLevelDatas>("GuildSkillLevelDatas.xml") ?? new GuildSkillLevelDatas();
+            return (s_guildSkills.ArrayDatas ?? new GuildSkillLevelData[0]).FirstOrDefault(d => d != null && d.GuildSkill == skill && d.GuildSkillLevel == lv);
+        }
+
         static T Read<T>(string file) where T : class
         {
             string folder = FindTables();

@@ -345,9 +345,10 @@ namespace GameServer
             {
                 GuildUid = guild.Uid, Name = guild.Name, Desc = guild.Desc, Notice = guild.Notice, Lv = guild.Lv, MaxGuildMember = guild.MaxMember,
                 EmblemId1 = guild.EmblemId1, EmblemId2 = guild.EmblemId2, Color1 = guild.Color1, Color2 = guild.Color2,
-                IsAttendance = guild.AttendedToday.Contains(me), IsRecvAttendanceReward = guild.RewardedToday.Contains(me), YesterdayAttendanceNum = guild.YesterdayAttendanceNum,
+                Sp = guild.Sp, IsAttendance = guild.AttendedToday.Contains(me), IsRecvAttendanceReward = guild.RewardedToday.Contains(me), YesterdayAttendanceNum = guild.YesterdayAttendanceNum,
             };
             res.MemberList.AddRange(guild.Members.Select(m => MemberInfo(c, guild, m.Key, m.Value)));
+            res.GuildSkillList.AddRange(guild.Skills.Select(k => new PkGuildSkillInfo { GuildSkillId = k.Key, Lv = k.Value }));
             GuildMemberClass myClass;
             if (guild.Members.TryGetValue(me, out myClass))
             {
@@ -482,6 +483,7 @@ namespace GameServer
             var guild = c.State.Social.GuildOf(c.Player.PlayerUid);
             if (guild == null) return new PkResGuildAttendance { Result = PacketResultCode.R_GUILD_NOT_JOINED };
             if (!guild.AttendedToday.Add(c.Player.PlayerUid)) return new PkResGuildAttendance { Result = PacketResultCode.AlreadyAction };
+            guild.Sp += GuildSpPerAttendance;
             return new PkResGuildAttendance();
         }
 

@@ -11,7 +11,7 @@ namespace GameServer
     public static partial class GameHandlers
     {
         const int TournamentJoinCash = 50, ArenaWinHonor = 10, ArenaWinsPerReward = 3, ArenaWinRewardCash = 20;
-        const int GuildDungeonTickets = 3, GuildDungeonPointPerDamage = 100, GuildDungeonMaxPoint = 100;
+        const int GuildSpPerAttendance = 10, GuildDungeonTickets = 3, GuildDungeonPointPerDamage = 100, GuildDungeonMaxPoint = 100;
         static readonly TimeSpan TournamentTime = TimeSpan.FromDays(1);
 
         #region arena
@@ -321,6 +321,35 @@ namespace GameServer
                     info.UseNumList.Add(kv.Value);
                 }
                 res.TopDungeonUseCharacterInfoList.Add(info);
+            }
+            return res;
+        }
+        #endregion
+        #region guild skill
+        /// <summary>A master or manager raises a skill a level, when the guild's level reaches the level's and its points pay for it;
+        /// more members is a larger guild.</summary>
+        static PkResGuildSkillLevelUp LevelUpGuildSkill(Call c, PkReqGuildSkillLevelUp req)
+        {
+            Guild guild;
+            GuildMemberClass myClass;
+            var res = new PkResGuildSkillLevelUp { GuildSkillId = req.GuildSkillId, Result = ManagedGuild(c, out guild, out myClass) };
+            if (res.Result != PacketResultCode.Success) return res;
+            int lv;
+            guild.Skills.TryGetValue(req.GuildSkillId, out lv);
+            res.Sp = guild.Sp;
+            res.Lv = lv;
+            var next = ServerTables.GuildSkillLevel((GuildSkillID)req.GuildSkillId, lv + 1);
+            if (next == null || next.GuildSkillLevelUpActive > guild.Lv) res.Result = PacketResultCode.Rejected;
+            else if (guild.Sp < next.GuildSkillLevelUpNeedPoint) res.Result = PacketResultCode.NotEnoughAbilityPoint;
+            else
+            {
+                res.Sp = guild.Sp -= next.GuildSkillLevelUpNeedPoint;
+                res.Lv = guild.Skills[req.GuildSkillId] = lv + 1;
+                if ((GuildSkillID)req.GuildSkillId == GuildSkillID.GuildMemberMaxUp)
+                {
+                    var current = ServerTables.GuildSkillLevel(GuildSkillID.GuildMemberMaxUp, lv);
+                    guild.MaxMember += next.GuildSkillValue - (current == null ? 0 : current.GuildSkillValue);
+                }
             }
             return res;
         }

@@ -22,6 +22,9 @@ namespace GameServer
         public readonly HashSet<long> AttendedToday = new HashSet<long>();
         public readonly HashSet<long> RewardedToday = new HashSet<long>();
         public int YesterdayAttendanceNum;
+        /// <summary>Skill points earned by attendance, and the skills' levels by skill id.</summary>
+        public int Sp;
+        public readonly Dictionary<int, int> Skills = new Dictionary<int, int>();
         DateTime m_day = DateTime.UtcNow.Date;
 
         /// <summary>A new day (UTC) starts the attendance afresh; the count of the day before is kept.</summary>

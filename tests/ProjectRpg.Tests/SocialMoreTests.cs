@@ -481,5 +481,44 @@ namespace ProjectRpg.Tests
             Assert.Equal(Uses(before, ChrID.HeroMage) + 1, Uses(after, ChrID.HeroMage));
             Assert.True(after.UseNumList.Zip(after.UseNumList.Skip(1), (x, y) => x >= y).All(ok => ok));
         }
+        [Fact]
+        public void GuildSkillIsLearnedWithAttendancePointsUpToTheGuildsLevel()
+        {
+            string master = SocialTests.Unique("gk");
+            var guilds = CreateGuild(master, SocialTests.Unique("Skill"));
+            Assert.Equal(20, guilds.MaxGuildMemberNum);
+            int? sp = null;
+            PacketResultCode? result = null;
+            guilds.OnActionResGuildSkillLevelUp += (points, code) => { sp = points; result = code; };
+            guilds.ReqGuildSkillLevelUp(GuildSkillID.GuildMemberMaxUp);
+            SocialTests.AwaitTrue(() => result.HasValue);
+            Assert.Equal(PacketResultCode.NotEnoughAbilityPoint, result.Value);
+            Assert.Equal(0, guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp));
+
+            // The day's attendance earns the guild its points, seen in the guild's info.
+            PacketResultCode? attended = null;
+            guilds.OnActionResGuildAttendance += code => attended = code;
+            guilds.ReqGuildAttendance();
+            SocialTests.AwaitTrue(() => attended.HasValue);
+            guilds = SocialTests.SignInToGuild(master);
+            Assert.Equal(10, guilds.MyGuildInfo.GuildSkillPoint);
+
+            result = null;
+            guilds.ReqGuildSkillLevelUp(GuildSkillID.GuildMemberMaxUp);
+            SocialTests.AwaitTrue(() => result.HasValue);
+            Assert.Equal(PacketResultCode.Success, result.Value);
+            Assert.Equal(0, sp);
+            Assert.Equal(1, guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp));
+            Assert.Equal(25, guilds.MaxGuildMemberNum);
+
+            // The second level wants a guild of level 2.
+            result = null;
+            guilds.ReqGuildSkillLevelUp(GuildSkillID.GuildMemberMaxUp);
+            SocialTests.AwaitTrue(() => result.HasValue);
+            Assert.Equal(PacketResultCode.Rejected, result.Value);
+            guilds = SocialTests.SignInToGuild(master);
+            Assert.Equal(1, guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp));
+            Assert.Equal(25, guilds.MyGuildInfo.MaxGuildMember);
+        }
     }
 }
