@@ -155,7 +155,7 @@ namespace GameServer
             Played<PkReqEndContentTutorial, PkResEndContentTutorial>("player/EndContentTutorial", EndContentTutorial);
             Plain<PkResUseHeroPiece>("item/UseHeroPiece");
             Plain<PkResPurchasableShopProduct>("shop/CheckPurchasableShopProduct");
-            Plain<PkResInviteFriend>("friend/InviteFriend");
+            Played<PkResInviteFriend>("friend/InviteFriend", InviteFriend);
             Played<PkReqUpdateReviewState, PkResUpdateReviewState>("player/UpdateReviewState", UpdateReviewState);
             Plain<PkResEquipmentInfo>("item/GetEquipmentInfo");
             Plain<PkResBillingList>("shop/GetBillingList");

@@ -165,6 +165,15 @@ namespace GameServer
             return (s_guildSkills.ArrayDatas ?? new GuildSkillLevelData[0]).FirstOrDefault(d => d != null && d.GuildSkill == skill && d.GuildSkillLevel == lv);
         }
 
+        static InviteRewardDatas s_inviteRewards;
+
+        /// <summary>The invite rewards: (invites wanted, item type, amount), in the table's order.</summary>
+        public static (int InviteNum, ItemType Type, int Num)[] InviteRewards()
+        {
+            if (s_inviteRewards == null) s_inviteRewards = Read<InviteRewardDatas>("InviteRewardDatas.xml") ?? new InviteRewardDatas();
+            return (s_inviteRewards.ArrayDatas ?? new InviteRewardData[0]).Where(d => d != null).Select(d => (d.InviteNum, d.RewardType, d.RewardNum)).ToArray();
+        }
+
         static T Read<T>(string file) where T : class
         {
             string folder = FindTables();

@@ -88,6 +88,9 @@ namespace GameServer
             int deleted;
             s.DeleteNum.TryGetValue(me, out deleted);
             res.FriendDeleteNum = deleted;
+            int invited;
+            s.InviteNum.TryGetValue(me, out invited);
+            res.FriendInviteNum = invited;
             return res;
         }
 

@@ -354,5 +354,19 @@ namespace GameServer
             return res;
         }
         #endregion
+        #region friend invite
+        /// <summary>One friend invited through the platform; each invite count the reward table names sends its reward by mail.</summary>
+        static PkResInviteFriend InviteFriend(Call c)
+        {
+            var s = c.State.Social;
+            long me = c.Player.PlayerUid;
+            int invited;
+            s.InviteNum.TryGetValue(me, out invited);
+            s.InviteNum[me] = ++invited;
+            foreach (var reward in ServerTables.InviteRewards().Where(r => r.InviteNum == invited))
+                s.MailsOf(me).Add(s.NewMail(MailType.InviteReward, "GM", reward.Type, reward.Num));
+            return new PkResInviteFriend { InviteNum = invited, SuccessNum = 1 };
+        }
+        #endregion
     }
 }

@@ -74,6 +74,7 @@ namespace GameServer
         public readonly Dictionary<long, Tournament> Tournaments = new Dictionary<long, Tournament>();
         public readonly Dictionary<long, GuildDungeonRecord> GuildDungeon = new Dictionary<long, GuildDungeonRecord>();
         public readonly Dictionary<long, string> GuildDungeonKey = new Dictionary<long, string>();
+        public readonly Dictionary<long, int> InviteNum = new Dictionary<long, int>();
         /// <summary>Dungeon id to the heroes (character id to times) of the decks that cleared it.</summary>
         public readonly Dictionary<int, Dictionary<int, int>> DungeonUse = new Dictionary<int, Dictionary<int, int>>();
 

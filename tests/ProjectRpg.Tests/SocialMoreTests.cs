@@ -520,5 +520,31 @@ namespace ProjectRpg.Tests
             Assert.Equal(1, guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp));
             Assert.Equal(25, guilds.MyGuildInfo.MaxGuildMember);
         }
+        [Fact]
+        public void InvitesCountAndTheirRewardsComeByMail()
+        {
+            string name = SocialTests.Unique("iv");
+            SocialTests.SignIn(name);
+            var friends = Singleton<FriendManager>.Instance;
+            var mails = Singleton<MailController>.Instance;
+            bool listed = false;
+            mails.OnActionResMailList += () => listed = true;
+
+            // As the platform's invite reports one friend invited each time.
+            for (int i = 1; i <= 3; i++)
+            {
+                Singleton<GameRequest>.Instance.InviteFriend(new PkReqInviteFriend());
+                SocialTests.AwaitTrue(() => friends.FriendInviteNum == i);
+            }
+            Singleton<GameRequest>.Instance.GetMailList(new PkReqMailList { LastMailUid = mails.LastMailUid });
+            SocialTests.AwaitTrue(() => listed);
+            var rewards = mails.GetMailList().Where(m => m.Type == (int)MailType.InviteReward).OrderBy(m => m.MailUid).ToList();
+            Assert.Equal(new[] { 50, 100 }, rewards.Select(m => m.GiftCount));
+            Assert.All(rewards, m => Assert.Equal(ItemType.Cash, m.GiftType));
+
+            friends.ReqFriendList();
+            SocialTests.AwaitTrue(() => friends.IsResFriendList);
+            Assert.Equal(3, friends.FriendInviteNum);
+        }
     }
 }
