@@ -43,6 +43,8 @@ public static class Program
             SceneTable.Add(((SceneName)i).ToString(), SceneRoots[i] == null ? null : game.GetType(SceneRoots[i], true));
         SceneTable.Add("ScenarioTool", typeof(ScenarioTool.ScenarioTool));
         SceneTable.Add("TestScene", typeof(TorvaTo.TestScene));
+        SceneTable.Add("TestProtobuf", typeof(TestProtobuf));
+        SceneTable.Add("TestRotation", typeof(TestRotation));
     }
 
     static int Main(string[] args)

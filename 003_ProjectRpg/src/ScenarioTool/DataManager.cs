@@ -202,6 +202,7 @@ namespace ScenarioTool
         /// </summary>
         private void FindResourceNames(DirectoryInfo directoryInfo, ref List<string> nameList)
         {
+            if (!directoryInfo.Exists) return;
             foreach (var fi in directoryInfo.GetFiles())
             {
                 if (fi.Extension == ".png")
