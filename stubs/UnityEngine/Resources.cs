@@ -259,7 +259,7 @@ namespace UnityEngine
 
         static Component AddFilled(GameObject go, Type t, XElement values, int depth)
         {
-            var c = go.AddComponent(t);
+            var c = go.AddComponent(t) ?? go.GetComponent(t); // a transform is there already
             ApplyValues(c, values, go, depth);
             FillFields(c, t, go, depth);
             return c;
