@@ -149,6 +149,14 @@ namespace GameServer
 
         static ArenaRivalDatas s_rivals;
 
+        /// <summary>How many heroes a rival's deck holds (0 for a rival the table does not hold).</summary>
+        public static int RivalDeckSize(int rivalDataId)
+        {
+            ArenaRivals();
+            var d = s_rivals.ArrayDatas == null ? null : s_rivals.ArrayDatas.FirstOrDefault(r => r != null && (int)r.ID == rivalDataId);
+            return d == null ? 0 : new[] { d.DeckCharacter01, d.DeckCharacter02, d.DeckCharacter03, d.DeckCharacter04 }.Count(id => id != ChrID.None);
+        }
+
         /// <summary>The tournament's rivals in the rival table's order.</summary>
         public static int[] ArenaRivals()
         {

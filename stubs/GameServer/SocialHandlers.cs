@@ -594,6 +594,8 @@ namespace GameServer
             s.ArenaMatchTypes.TryGetValue(p.PlayerUid, out matchType);
             res.ArenaMatchType = matchType;
             var result = (BattleInfo.BattleResultType)req.BattleResult;
+            // A win stands only when the kill order names every position of the enemy's deck.
+            if (result == BattleInfo.BattleResultType.Win && req.KillOrderList.Distinct().Count() < EnemyDeckSize(c, matchType, enemyUid)) result = BattleInfo.BattleResultType.Defeat;
             bool win = result == BattleInfo.BattleResultType.Win, draw = result == BattleInfo.BattleResultType.Draw;
             res.EnemyUid = enemyUid;
             if (matchType != ArenaMatchType.Friend && !draw)

@@ -44,6 +44,14 @@ namespace GameServer
             });
         }
 
+        static int EnemyDeckSize(Call c, ArenaMatchType matchType, long enemyUid)
+        {
+            SocialState.Tournament t;
+            if (matchType == ArenaMatchType.Rival) return c.State.Social.Tournaments.TryGetValue(c.Player.PlayerUid, out t) ? ServerTables.RivalDeckSize(t.RivalDataId) : 0;
+            var enemy = FindPlayer(c, enemyUid);
+            return enemy == null ? 0 : DeckCharacters(enemy).Count;
+        }
+
         static bool IsInTournament(SocialState s, long uid)
         {
             SocialState.Tournament t;

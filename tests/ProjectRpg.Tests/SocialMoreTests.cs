@@ -71,6 +71,13 @@ namespace ProjectRpg.Tests
             Assert.True(fight.Processor.InitializeArenaBattle(battleInfo.GetDeckGameCharacterDatas(), arena.GetEnemyGameCharacterDatas(), battleInfo.GetAcademyTechnicDatas(), arena.GetEnemyAcademyTechnicDatas(), battleInfo.IsRivalMatch()));
             fight.Processor.SetAIMode(true);
             Assert.True(fight.Run());
+            // Each fallen hero is told to the battle info by its position, as the stage's commands do.
+            var fighters = (ChrData[])fight.Log.All("OnStageStart").Single()[1];
+            foreach (var defeated in fight.Log.All("OnDefeat"))
+            {
+                var chr = fighters.Single(f => f.Handle == (int)defeated[0]);
+                battleInfo.CharacterDie(chr.IsEnemy, chr.Position);
+            }
             var result = fight.Log.Calls.Contains("OnBattleClear") ? BattleInfo.BattleResultType.Win : fight.Log.Calls.Contains("OnBattleDraw") ? BattleInfo.BattleResultType.Draw : BattleInfo.BattleResultType.Defeat;
             byte[] replay = fight.Processor.GetReplayArray();
             request.EndArenaMatch(new PkReqEndArenaMatch { MatchKey = battleInfo.DungeonKey, BattleResult = (int)result, KillOrderList = arena.KillOrderList.ToList(), ReplayData = replay });
