@@ -78,18 +78,18 @@ namespace GameServer
             return s_shop.ArrayDatas == null ? null : s_shop.ArrayDatas.FirstOrDefault(d => d != null && (int)d.ID == shopDataId);
         }
 
-        /// <summary>What a product gives: (item type, amount) for each of its sets.</summary>
-        public static (ItemType Type, int Num)[] ProductItems(ShopProductID id)
+        /// <summary>What a product gives: (item type, item id, amount) for each of its sets.</summary>
+        public static (ItemType Type, int Id, int Num)[] ProductItems(ShopProductID id)
         {
             if (s_products == null) s_products = Read<ShopProductDatas>("ShopProductDatas.xml") ?? new ShopProductDatas();
             var d = s_products.ArrayDatas == null ? null : s_products.ArrayDatas.FirstOrDefault(p => p != null && p.ID == id);
-            if (d == null) return new (ItemType, int)[0];
+            if (d == null) return new (ItemType, int, int)[0];
             return new[]
             {
-                (d.ProductSet01itemType, d.ProductSet01itemNum), (d.ProductSet02itemType, d.ProductSet02itemNum), (d.ProductSet03itemType, d.ProductSet03itemNum),
-                (d.ProductSet04itemType, d.ProductSet04itemNum), (d.ProductSet05itemType, d.ProductSet05itemNum), (d.ProductSet06itemType, d.ProductSet06itemNum),
-                (d.ProductSet07itemType, d.ProductSet07itemNum),
-            }.Where(i => i.Item1 != ItemType.None && i.Item2 > 0).ToArray();
+                (d.ProductSet01itemType, d.ProductSet01itemID, d.ProductSet01itemNum), (d.ProductSet02itemType, d.ProductSet02itemID, d.ProductSet02itemNum), (d.ProductSet03itemType, d.ProductSet03itemID, d.ProductSet03itemNum),
+                (d.ProductSet04itemType, d.ProductSet04itemID, d.ProductSet04itemNum), (d.ProductSet05itemType, d.ProductSet05itemID, d.ProductSet05itemNum), (d.ProductSet06itemType, d.ProductSet06itemID, d.ProductSet06itemNum),
+                (d.ProductSet07itemType, d.ProductSet07itemID, d.ProductSet07itemNum),
+            }.Where(i => i.Item1 != ItemType.None && i.Item3 > 0).ToArray();
         }
 
         public static QuestRule[] Rules
@@ -133,6 +133,53 @@ namespace GameServer
                         RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardIds = new[] { d.RewardId01, d.RewardId02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
                     });
             return rules.ToArray();
+        }
+
+        static DungeonDatas s_dungeons;
+        static WorldDatas s_worlds;
+
+        /// <summary>The guild dungeons of the dungeon table: the ones of a guild dungeon world.</summary>
+        public static DungeonID[] GuildDungeons()
+        {
+            if (s_dungeons == null) s_dungeons = Read<DungeonDatas>("DungeonDatas.xml") ?? new DungeonDatas();
+            if (s_worlds == null) s_worlds = Read<WorldDatas>("WorldDatas.xml") ?? new WorldDatas();
+            var worlds = (s_worlds.ArrayDatas ?? new WorldData[0]).Where(w => w != null && w.WorldType == WorldType.GuildDungeon).Select(w => w.ID).ToList();
+            return (s_dungeons.ArrayDatas ?? new DungeonData[0]).Where(d => d != null && worlds.Contains(d.WorldID)).Select(d => d.ID).ToArray();
+        }
+
+        static ArenaRivalDatas s_rivals;
+
+        /// <summary>How many heroes a rival's deck holds (0 for a rival the table does not hold).</summary>
+        public static int RivalDeckSize(int rivalDataId)
+        {
+            ArenaRivals();
+            var d = s_rivals.ArrayDatas == null ? null : s_rivals.ArrayDatas.FirstOrDefault(r => r != null && (int)r.ID == rivalDataId);
+            return d == null ? 0 : new[] { d.DeckCharacter01, d.DeckCharacter02, d.DeckCharacter03, d.DeckCharacter04 }.Count(id => id != ChrID.None);
+        }
+
+        /// <summary>The tournament's rivals in the rival table's order.</summary>
+        public static int[] ArenaRivals()
+        {
+            if (s_rivals == null) s_rivals = Read<ArenaRivalDatas>("ArenaRivalDatas.xml") ?? new ArenaRivalDatas();
+            return (s_rivals.ArrayDatas ?? new ArenaRivalData[0]).Where(r => r != null).Select(r => (int)r.ID).ToArray();
+        }
+
+        static GuildSkillLevelDatas s_guildSkills;
+
+        /// <summary>A guild skill's row of that level, or null.</summary>
+        public static GuildSkillLevelData GuildSkillLevel(GuildSkillID skill, int lv)
+        {
+            if (s_guildSkills == null) s_guildSkills = Read<GuildSkillLevelDatas>("GuildSkillLevelDatas.xml") ?? new GuildSkillLevelDatas();
+            return (s_guildSkills.ArrayDatas ?? new GuildSkillLevelData[0]).FirstOrDefault(d => d != null && d.GuildSkill == skill && d.GuildSkillLevel == lv);
+        }
+
+        static InviteRewardDatas s_inviteRewards;
+
+        /// <summary>The invite rewards: (invites wanted, item type, amount), in the table's order.</summary>
+        public static (int InviteNum, ItemType Type, int Num)[] InviteRewards()
+        {
+            if (s_inviteRewards == null) s_inviteRewards = Read<InviteRewardDatas>("InviteRewardDatas.xml") ?? new InviteRewardDatas();
+            return (s_inviteRewards.ArrayDatas ?? new InviteRewardData[0]).Where(d => d != null).Select(d => (d.InviteNum, d.RewardType, d.RewardNum)).ToArray();
         }
 
         static T Read<T>(string file) where T : class
