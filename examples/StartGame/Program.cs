@@ -46,7 +46,7 @@ public static class Program
         SceneTable.Add("TestProtobuf", typeof(TestProtobuf));
         SceneTable.Add("TestRotation", typeof(TestRotation));
         // The dungeon maps (the dungeon table's ResourceName and BossResourceName, the day secret maps) hold a BattleResource.
-        foreach (string map in new[] { "Map_W01", "Mon_SlimeBoss" }.Concat(Enum.GetNames(typeof(ElementalType)).Skip(1).Select(e => "MapDaySecret_" + e)))
+        foreach (string map in new[] { "Map_W01", "Mon_SlimeBoss", "Map_Arena" }.Concat(Enum.GetNames(typeof(ElementalType)).Skip(1).Select(e => "MapDaySecret_" + e)))
             SceneTable.Add(map, typeof(BattleResource));
     }
 

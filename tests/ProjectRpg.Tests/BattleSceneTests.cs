@@ -30,10 +30,11 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>A new player logged in as the start does, and the dungeon entered as the village does.</summary>
-        static PkResEnterDungeon LogInAndEnter(string nickname, DungeonID dungeonID, out Player player)
+        internal static PkResEnterDungeon LogInAndEnter(string nickname, DungeonID dungeonID, out Player player, Action<Player> beforeEntering = null)
         {
             ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
             player = PlayerSession.Start(nickname);
+            if (beforeEntering != null) beforeEntering(player);
 
             PkResEnterDungeon entered = null;
             Action<PkResEnterDungeon> onEntered = r => entered = r;
@@ -46,7 +47,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>What the village does with the entry: the battle info, then the battle scene's loading.</summary>
-        static BattleScene LoadBattle(PkResEnterDungeon entered)
+        internal static BattleScene LoadBattle(PkResEnterDungeon entered)
         {
             Singleton<BattleInfo>.Instance.SetDungeonInfo(entered);
             Singleton<LoadingManager>.Instance.StartBattleSceneLoading(Singleton<BattleInfo>.Instance.GetDungeonResourceName());
@@ -55,7 +56,7 @@ namespace ProjectRpg.Tests
             return scene;
         }
 
-        static T RunUntil<T>(Func<T> done) where T : class
+        internal static T RunUntil<T>(Func<T> done) where T : class
         {
             for (int frame = 0; frame < FrameCap; frame++)
             {
@@ -68,12 +69,12 @@ namespace ProjectRpg.Tests
             throw new Xunit.Sdk.XunitException("not done after " + FrameCap + " frames");
         }
 
-        static T Active<T>(Func<T, bool> which = null) where T : Component
+        internal static T Active<T>(Func<T, bool> which = null) where T : Component
         {
             return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && (which == null || which(c)));
         }
 
-        static bool Mark(Component ui, string name)
+        internal static bool Mark(Component ui, string name)
         {
             return ui.GetComponentsInChildren<Transform>(true).Single(t => t.name == name).gameObject.activeInHierarchy;
         }

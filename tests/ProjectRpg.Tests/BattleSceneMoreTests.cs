@@ -1,0 +1,143 @@
+using System;
+using System.Linq;
+using GameServer;
+using Protocol;
+using UnityEngine;
+using Xunit;
+using static ProjectRpg.Tests.BattleSceneTests;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>An arena battle and its replay played in BattleScene, and a lost dungeon battle's fail guide.</summary>
+    [Collection("GameServer")]
+    public sealed class BattleSceneMoreTests : IDisposable
+    {
+        readonly BattleSceneTests m_scene;
+
+        public BattleSceneMoreTests(GameServerFixture server)
+        {
+            m_scene = new BattleSceneTests(server);
+        }
+
+        public void Dispose()
+        {
+            m_scene.Dispose();
+        }
+
+        /// <summary>What the village does with an arena start or a replay: the battle scene's loading, played on auto.</summary>
+        static BattleScene LoadArena()
+        {
+            Singleton<LoadingManager>.Instance.StartBattleSceneLoading(Singleton<BattleInfo>.Instance.GetDungeonResourceName());
+            BattleScene scene = RunUntil(() => UnityEngine.Object.FindObjectOfType<BattleScene>());
+            RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? scene : null);
+            if (!scene.IsAIAuto && !Singleton<BattleInfo>.Instance.IsReplayMode)
+                RunUntil(() => Active<BattleOptionMenuUI>()).OnClickAutoBattleButton();
+            return scene;
+        }
+
+        [Fact]
+        public void AnArenaBattleIsFoughtOnAutoAndItsReplayIsWatchedFromTheDefenceList()
+        {
+            string defender = SocialTests.Unique("sd");
+            new SocialTests(null);
+            global::Program.FillSceneTable();
+            long defenderUid = SocialTests.SignIn(defender).PlayerUid;
+            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
+            Player attacker = PlayerSession.Start("Duelist");
+            var request = Singleton<GameRequest>.Instance;
+            var battleInfo = Singleton<BattleInfo>.Instance;
+
+            // The arena attack deck made from the first deck's heroes, as the deck screen does.
+            var characters = Singleton<GameCharacterManager>.Instance;
+            var attack = characters.GetDeckInfo(DeckType.ArenaAttack);
+            foreach (long uid in characters.GetDeckInfo(DeckType.Scenario).GetEnumerator().Where(uid => uid != 0))
+                attack.InsertCharacter(uid);
+
+            // The enemy list, the enemy's deck, and the start as the arena screen asks for them.
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            bool listed = false, deckShown = false;
+            arena.OnActionResArenaEnemyList += () => listed = true;
+            request.GetArenaEnemyList();
+            PlayerSession.Until(() => listed);
+            Assert.Contains(arena.GetArenaEnemyInfoList(), e => e.PlayerUid == defenderUid);
+            battleInfo.OnActionResArenaEnemyDeckInfo += () => deckShown = true;
+            battleInfo.SelectArenaBattle(ArenaMatchType.Normal, defenderUid, 0, 0);
+            PlayerSession.Until(() => deckShown);
+            PkResStartArenaMatch started = null;
+            PkResEndArenaMatch ended = null;
+            request.OnResStartArenaMatch += r => started = r;
+            request.OnResEndArenaMatch += r => ended = r;
+            BattleStarter.ReqBattleStart(DungeonID.DungeonArena);
+            Assert.Equal(PacketResultCode.Success, PlayerSession.Await(() => started).Result);
+            battleInfo.SetArenaInfo(started);
+
+            BattleScene scene = LoadArena();
+            Assert.True(scene.IsAIAuto);
+            RunUntil(() => ended);
+            BattleInfo.BattleResultType result = battleInfo.Result;
+            Assert.Equal(defenderUid, ended.EnemyUid);
+            Assert.Equal(result == BattleInfo.BattleResultType.Win, ended.MyChangedScore > 0);
+            Assert.Equal(result == BattleInfo.BattleResultType.Win ? 3 : battleInfo.GetArenaBattleInfo().KillOrderList.Count(), battleInfo.GetArenaBattleInfo().KillOrderList.Distinct().Count());
+            RunUntil(() => Active<ArenaResultUI>());
+
+            // The defender's list holds the attack with the replay the scene sent; it plays back without asking the server for an end.
+            new SocialTests(null);
+            global::Program.FillSceneTable();
+            SocialTests.SignIn(defender);
+            bool defences = false, replaying = false;
+            arena.OnActionResArenaDefenceList += () => defences = true;
+            arena.OnActionPlayArenaReplay += () => replaying = true;
+            request.GetArenaDefenceList();
+            PlayerSession.Until(() => defences);
+            var record = arena.GetArenaDefenceInfoList().Single();
+            var row = ResourceLoader.InstantiatePrefab(typeof(ArenaDefenseListBoxtUI).Name).GetComponent<ArenaDefenseListBoxtUI>();
+            row.SetUpArenaDefenceInfo(record);
+            row.OnClickReplayBtn();
+            PlayerSession.Until(() => replaying);
+            Assert.True(battleInfo.IsReplayMode);
+            Assert.NotEmpty(battleInfo.ReplayData);
+
+            ended = null;
+            LoadArena();
+            RunUntil(() => Active<BattleResultArenaReplayUI>());
+            Assert.Null(ended);
+            Assert.Equal(result, battleInfo.Result);
+        }
+
+        [Fact]
+        public void ALostDungeonBattleAfterTheTutorialShowsTheFailGuide()
+        {
+            // A player past the basic tutorial, as the server keeps it and the login hands it over; one hero left in the deck.
+            Player player;
+            PkResEnterDungeon entered = LogInAndEnter("Fallen", DungeonID.DungeonW01L01D02, out player, p =>
+            {
+                lock (GameServerHost.State) p.ScenarioId = (int)ScenarioID.Scenario01_1001;
+                PkResPlayerInfo info = null;
+                Action<PkResPlayerInfo> onInfo = r => info = r;
+                Singleton<GameRequest>.Instance.OnResPlayerInfo += onInfo;
+                Singleton<GameRequest>.Instance.GetPlayerInfo(new PkReqPlayerInfo());
+                Singleton<ScenarioManager>.Instance.SetCurrentScenarioID((ScenarioID)PlayerSession.Await(() => info).ScenarioId, false);
+                Singleton<GameRequest>.Instance.OnResPlayerInfo -= onInfo;
+                var deck = Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.Scenario);
+                for (int slot = deck.Count - 1; slot > deck.GetEnumerator().ToList().FindIndex(uid => uid != 0); slot--)
+                    deck.ClearSlot(slot);
+            });
+            Assert.False(Singleton<ScenarioManager>.Instance.IsCurrentBasicTutorial);
+            Assert.Single(entered.DeckCharacterInfoList);
+            PkResLeaveDungeon left = null;
+            Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
+            LoadBattle(entered);
+            Active<BattleOptionMenuUI>().OnClickAutoBattleButton();
+            // The fallen party is offered a revive first; the player declines it.
+            RunUntil(() => Active<BattleResultResurrectionUI>());
+            Active<BattleResultUI>().OnClickResurrectionButton(false);
+            RunUntil(() => left);
+
+            Assert.Equal(BattleInfo.BattleResultType.Defeat, Singleton<BattleInfo>.Instance.Result);
+            Assert.Equal(0, left.RewardGold);
+            BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
+            Assert.True(Mark(result, "defeatMark"));
+            RunUntil(() => Active<BattleFailGuideUI>());
+        }
+    }
+}
