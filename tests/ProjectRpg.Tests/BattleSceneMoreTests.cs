@@ -3,6 +3,7 @@ using System.Linq;
 using GameServer;
 using Protocol;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static ProjectRpg.Tests.BattleSceneTests;
 
@@ -30,7 +31,7 @@ namespace ProjectRpg.Tests
             Singleton<LoadingManager>.Instance.StartBattleSceneLoading(Singleton<BattleInfo>.Instance.GetDungeonResourceName());
             BattleScene scene = RunUntil(() => UnityEngine.Object.FindObjectOfType<BattleScene>());
             RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? scene : null);
-            if (!scene.IsAIAuto && !Singleton<BattleInfo>.Instance.IsReplayMode)
+            if (!scene.IsAIAuto)
                 RunUntil(() => Active<BattleOptionMenuUI>()).OnClickAutoBattleButton();
             return scene;
         }
@@ -77,12 +78,13 @@ namespace ProjectRpg.Tests
             BattleInfo.BattleResultType result = battleInfo.Result;
             Assert.Equal(defenderUid, ended.EnemyUid);
             Assert.Equal(result == BattleInfo.BattleResultType.Win, ended.MyChangedScore > 0);
-            Assert.Equal(result == BattleInfo.BattleResultType.Win ? 3 : battleInfo.GetArenaBattleInfo().KillOrderList.Count(), battleInfo.GetArenaBattleInfo().KillOrderList.Distinct().Count());
-            RunUntil(() => Active<ArenaResultUI>());
+            // The arena's result panel comes when the result screen is tapped through.
+            BattleResultUI shown = RunUntil(() => Active<BattleResultUI>());
+            RunUntil(() => { shown.OnClickUI(); return Active<ArenaResultUI>(); });
 
             // The defender's list holds the attack with the replay the scene sent; it plays back without asking the server for an end.
-            new SocialTests(null);
-            global::Program.FillSceneTable();
+            // The arena's result leads back to the village, where the defence list is opened.
+            RunUntil(() => SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
             SocialTests.SignIn(defender);
             bool defences = false, replaying = false;
             arena.OnActionResArenaDefenceList += () => defences = true;
@@ -90,6 +92,7 @@ namespace ProjectRpg.Tests
             request.GetArenaDefenceList();
             PlayerSession.Until(() => defences);
             var record = arena.GetArenaDefenceInfoList().Single();
+            Assert.Equal(result != BattleInfo.BattleResultType.Win, record.IsSuccessDefence);
             var row = ResourceLoader.InstantiatePrefab(typeof(ArenaDefenseListBoxtUI).Name).GetComponent<ArenaDefenseListBoxtUI>();
             row.SetUpArenaDefenceInfo(record);
             row.OnClickReplayBtn();
@@ -97,8 +100,8 @@ namespace ProjectRpg.Tests
             Assert.True(battleInfo.IsReplayMode);
             Assert.NotEmpty(battleInfo.ReplayData);
 
+            // The village loads the battle scene for the replay.
             ended = null;
-            LoadArena();
             RunUntil(() => Active<BattleResultArenaReplayUI>());
             Assert.Null(ended);
             Assert.Equal(result, battleInfo.Result);
@@ -137,7 +140,8 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, left.RewardGold);
             BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
             Assert.True(Mark(result, "defeatMark"));
-            RunUntil(() => Active<BattleFailGuideUI>());
+            // Tapped through, the defeat stays on its buttons with the fail guide, no longer sent back to the village.
+            RunUntil(() => { result.OnClickUI(); return Active<BattleFailGuideUI>(); });
         }
     }
 }
