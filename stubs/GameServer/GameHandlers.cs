@@ -145,7 +145,7 @@ namespace GameServer
             Played<PkReqUnlockCharacterStorageSlot, PkResUnlockCharacterStorageSlot>("player/UnlockCharacterStorageSlot", UnlockCharacterStorageSlot);
             Played<PkReqUpdateCharacterStorage, PkResUpdateCharacterStorage>("character/UpdateCharacterStorage", UpdateCharacterStorage);
             Played<PkReqEvolutionSummonedCreature, PkResEvolutionSummonedCreature>("character/EvolveSummonedCreature", EvolveSummonedCreature);
-            Plain<PkResEventList>("player/GetEventList");
+            Played<PkResEventList>("player/GetEventList", GetEventList);
             Played<PkReqUpdateTrainingCharacter, PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter", UpdateTrainingCharacter);
             Played<PkReqRecvTrainingExp, PkResRecvTrainingExp>("character/RecvTrainingExp", RecvTrainingExp);
             Plain<PkResDungeonRevive>("dungeon/Revive");
@@ -658,6 +658,7 @@ namespace GameServer
             if (req.IsClear)
             {
                 res.RewardGold = 100 + 10 * Math.Max(0, req.KillCount);
+                if (IsRunning(c, ServerEventType.GoldUp)) res.RewardGold *= 2;
                 res.RewardPlayerExp = 10;
                 res.RewardCharacterExp = 20;
                 p.Info.Gold += res.RewardGold;

@@ -54,6 +54,16 @@ namespace GameServer
         public readonly Dictionary<string, int> BillingOrders = new Dictionary<string, int>();
     }
 
+    /// <summary>An event the server runs for every player between two times: a server event (EventType, Param) or a shop event (ShopEventId).</summary>
+    public sealed class ScheduledEvent
+    {
+        public ServerEventType EventType;
+        public int Param;
+        public ShopEventDataID ShopEventId;
+        public DateTime Start;
+        public DateTime End;
+    }
+
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>
     public sealed class GameState
     {
@@ -66,6 +76,8 @@ namespace GameServer
         long m_nextUid = 1000;
 
         public readonly SocialState Social = new SocialState();
+        /// <summary>The events the server runs (server events and shop events), each with its time.</summary>
+        public readonly List<ScheduledEvent> Events = new List<ScheduledEvent>();
         public IEnumerable<Account> Accounts { get { return m_byUid.Values; } }
 
         public long NextUid() { return ++m_nextUid; }

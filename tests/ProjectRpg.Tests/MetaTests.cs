@@ -25,7 +25,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>Await for an answer that is a value (a result code, an id).</summary>
-        static T AwaitValue<T>(Func<T?> reply) where T : struct
+        internal static T AwaitValue<T>(Func<T?> reply) where T : struct
         {
             return (T)Await(() => (object)reply());
         }
@@ -44,7 +44,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>A new account with a registered player, its info handed to the managers as the login flow does.</summary>
-        static PkResPlayerInfo SignIn(string nickname)
+        internal static PkResPlayerInfo SignIn(string nickname)
         {
             TableDataTests.InitializedGameData();
             var request = Singleton<GameRequest>.Instance;
@@ -81,7 +81,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>Enters the first dungeon with the first deck and clears it.</summary>
-        static void ClearDungeon()
+        internal static void ClearDungeon()
         {
             var request = Singleton<GameRequest>.Instance;
             PkResEnterDungeon entered = null;
