@@ -33,6 +33,15 @@ namespace ProjectRpg.Tests
             lock (GameServerHost.State) GameServerHost.State.Events.Add(scheduled);
         }
 
+        /// <summary>A serialized field of a prefab's component, as the asset sets it (set when a value is given).</summary>
+        static object Serialized(object component, string name, object value = null)
+        {
+            var field = component.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
+                ?? component.GetType().BaseType.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            if (value != null) field.SetValue(component, value);
+            return field.GetValue(component);
+        }
+
         /// <summary>The event list as the village asks for it.</summary>
         static GameEventManager RefreshEvents()
         {
@@ -67,6 +76,46 @@ namespace ProjectRpg.Tests
             int gold = player.Gold;
             ClearDungeon();
             Assert.Equal(gold + 200, player.Gold);
+        }
+
+        [Fact]
+        public void EventPackPopsUpOnceAndNotAgainWhenTicked()
+        {
+            SignIn("Popper");
+            Singleton<GameOptionInfo>.Instance.Initialize();
+            // The kept choice as the popup closed unticked leaves it (the options are kept across runs).
+            Singleton<GameOptionInfo>.Instance.NoticePopupInfo.SetAndSaveNoticePopupInfo(ShopEventDataID.EquipmentPackage, 0);
+            Schedule(new ScheduledEvent { ShopEventId = ShopEventDataID.EquipmentPackage }, TimeSpan.FromDays(2));
+            var events = RefreshEvents();
+            Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.SkillPackage));
+            Assert.True(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
+
+            // The pack's prefab holds its one product.
+            var prefab = Resources.Load<GameObject>(typeof(EventPopupUI05).Name);
+            var product = ResourceLoader.InstantiatePrefab(typeof(EventPopupProductUI).Name).GetComponent<EventPopupProductUI>();
+            product.transform.SetParent(prefab.transform);
+            Serialized(product, "m_shopDataID", ShopDataID.OHInappPkgEquipment);
+            Serialized(prefab.GetComponent<EventPopupUI05>(), "m_EventPopupProductUIs", new[] { product });
+
+            // What the village does on entering: the pack pops up once this session.
+            Assert.True(events.ReqOpenEquipPack());
+            var popup = UnityEngine.Object.FindObjectOfType<EventPopupUI05>();
+            Assert.NotNull(popup);
+            Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
+            // It shows how many of its product are left.
+            Assert.Equal("1", ((UnityEngine.UI.Text)Serialized(popup, "m_remainCount")).text);
+
+            // "Not again today" ticked and closed: after a restart it still does not pop up today.
+            popup.OnClickCheckMark();
+            popup.DestroyUI();
+            EngineLoop.RunFrame();
+            EngineLoop.Reset();
+            SignIn("Popper2");
+            Singleton<GameOptionInfo>.Instance.Initialize();
+            events = RefreshEvents();
+            Assert.NotNull(events.GetEventNoticeInfo((int)ShopEventDataID.EquipmentPackage));
+            Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
+            Singleton<GameOptionInfo>.Instance.NoticePopupInfo.SetAndSaveNoticePopupInfo(ShopEventDataID.EquipmentPackage, 0);
         }
     }
 }
