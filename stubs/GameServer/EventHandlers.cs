@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the events it runs (server events with their buffs, shop events), answered from its calendar.
 using System;
 using System.Linq;
+using ProjectRpg;
 using Protocol;
 
 namespace GameServer
@@ -14,12 +15,28 @@ namespace GameServer
             return c.State.Events.Any(e => e.ShopEventId == ShopEventDataID.None && e.EventType == type && (param == null || e.Param == param) && e.Start <= now && now < e.End);
         }
 
+        /// <summary>While a panel event runs, its missions (the event missions of the tables) are the player's, with the event's times.</summary>
+        static void AddEventMissions(Call c, PkResPlayerInfo res)
+        {
+            var now = DateTime.UtcNow;
+            var panel = c.State.Events.FirstOrDefault(e => e.ShopEventId == ShopEventDataID.PanelEvent && e.Start <= now && now < e.End);
+            if (panel == null) return;
+            foreach (var rule in ServerTables.Rules.Where(r => r.Type == QuestType.Event))
+            {
+                if (FindQuest(c.Player, rule.Type, rule.Id) == null) c.Player.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
+                res.EventMissionList.Add(new PkEventMissionInfo { MissionId = rule.Id, StartTime = panel.Start, EndTime = panel.End });
+            }
+            res.QuestList.RemoveAll(q => q.QuestType == QuestType.Event);
+            res.QuestList.AddRange(c.Player.Quests.Where(q => q.QuestType == QuestType.Event));
+        }
+
         /// <summary>The events running now: shop events with their times, server events with the time they have left.</summary>
         static PkResEventList GetEventList(Call c)
         {
             var now = DateTime.UtcNow;
             var res = new PkResEventList();
-            foreach (var e in c.State.Events.Where(e => e.Start <= now && now < e.End))
+            // The panel event is not a shop event of the list: the client makes its entry from the event missions.
+            foreach (var e in c.State.Events.Where(e => e.Start <= now && now < e.End && e.ShopEventId != ShopEventDataID.PanelEvent))
             {
                 if (e.ShopEventId != ShopEventDataID.None) res.EventInfoList.Add(new PkEventInfo { EventId = (int)e.ShopEventId, StartTime = e.Start, EndTime = e.End });
                 else res.ServerEventInfoList.Add(new PkServerEventInfo { EventType = (int)e.EventType, Param = e.Param, RemainTime = e.End - now });

@@ -285,6 +285,7 @@ namespace GameServer
             res.SummonedCreatureInfoList.AddRange(p.SummonedCreatures.Values);
             res.TrainingSlotInfoList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
             res.QuestList.AddRange(Missions(p));
+            AddEventMissions(c, res);
             AddSocialInfo(c, res);
             return res;
         }
@@ -390,7 +391,7 @@ namespace GameServer
         /// <summary>The player's quests, with every daily mission of the tables held (accepted at 0 until counted).</summary>
         static List<PkQuestInfo> Missions(Player p)
         {
-            foreach (var rule in ServerTables.Rules.Where(r => r.Type != QuestType.Normal))
+            foreach (var rule in ServerTables.Rules.Where(r => r.Type != QuestType.Normal && r.Type != QuestType.Event))
                 if (FindQuest(p, rule.Type, rule.Id) == null)
                     p.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
             return p.Quests;

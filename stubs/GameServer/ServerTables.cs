@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the few tables it answers from (quests, daily missions, shop, random boxes, levels, constants), read from the
+// Stand-in for the game's server: the few tables it answers from (quests, daily and event missions, shop, random boxes, levels, constants), read from the
 // shipped XML with the game's own table classes.
 using System;
 using System.IO;
@@ -92,6 +92,7 @@ namespace GameServer
         {
             var quests = Read<QuestDatas>("QuestDatas.xml");
             var daily = Read<DailyMissionDatas>("DailyMissionDatas.xml");
+            var events = Read<EventMissionDatas>("EventMissionDatas.xml");
             var rules = new System.Collections.Generic.List<QuestRule>();
             if (quests != null && quests.ArrayDatas != null)
                 foreach (var q in quests.ArrayDatas.Where(q => q != null && q.ID != QuestID.None))
@@ -111,6 +112,14 @@ namespace GameServer
                     rules.Add(new QuestRule
                     {
                         Type = QuestType.DailyMission, Id = (int)d.ID,
+                        Conditions = new[] { d.ConditionID }, Targets = new[] { d.ConditionValue },
+                        RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardIds = new[] { d.RewardId01, d.RewardId02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
+                    });
+            if (events != null && events.ArrayDatas != null)
+                foreach (var d in events.ArrayDatas.Where(d => d != null && d.ID != EventMissionID.None))
+                    rules.Add(new QuestRule
+                    {
+                        Type = QuestType.Event, Id = (int)d.ID,
                         Conditions = new[] { d.ConditionID }, Targets = new[] { d.ConditionValue },
                         RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardIds = new[] { d.RewardId01, d.RewardId02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
                     });

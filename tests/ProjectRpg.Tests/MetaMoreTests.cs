@@ -117,5 +117,52 @@ namespace ProjectRpg.Tests
             Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
             Singleton<GameOptionInfo>.Instance.NoticePopupInfo.SetAndSaveNoticePopupInfo(ShopEventDataID.EquipmentPackage, 0);
         }
+
+        [Fact]
+        public void PanelEventMissionsRunWithTheEventAndPayFromThePopup()
+        {
+            Schedule(new ScheduledEvent { ShopEventId = ShopEventDataID.PanelEvent }, TimeSpan.FromDays(7));
+            SignIn("Paneller");
+            var quests = Singleton<QuestController>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            var first = quests.GetDefaultPanelEventMission();
+            Assert.Equal((int)EventMissionID.PanelEventMission01, first.QuestID);
+            Assert.Equal(ClientQuestState.Accept, first.State);
+            // The event list gets its panel entry from the missions, with their times.
+            var notice = RefreshEvents().GetEventNoticeInfo((int)ShopEventDataID.PanelEvent);
+            Assert.True(notice.EndTime > DateTime.UtcNow.AddDays(6));
+
+            // The popup's prefab holds one row a mission.
+            var prefab = Resources.Load<GameObject>(typeof(PanelEventPopupUI).Name);
+            var row = ResourceLoader.InstantiatePrefab(typeof(PanelEventMissionUI).Name).GetComponent<PanelEventMissionUI>();
+            row.transform.SetParent(prefab.transform);
+            Serialized(row, "m_eventMissionID", EventMissionID.PanelEventMission01);
+            Serialized(prefab.GetComponent<PanelEventPopupUI>(), "m_eventMissionUis", new[] { row });
+            var popup = UIManager.Instance.LoadUI<PanelEventPopupUI>();
+            popup.SetupUI(null);
+            row = popup.GetComponentInChildren<PanelEventMissionUI>();
+
+            ClearDungeon();
+            Assert.Equal(ClientQuestState.Complete, first.State);
+            Assert.Equal(ClientQuestState.Accept, quests.GetMissionInfo(QuestType.Event, (int)EventMissionID.PanelEventMission02).State);
+
+            // The row's button claims it.
+            int cash = player.Cash;
+            PacketResultCode? completed = null;
+            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
+            row.OnClickMissionStateBtn();
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
+            Assert.Equal(ClientQuestState.Close, first.State);
+            Assert.Equal(cash + 10, player.Cash);
+            Assert.True(((GameObject)Serialized(row, "m_completeMark")).activeSelf);
+        }
+
+        [Fact]
+        public void NoPanelMissionsWithoutTheEvent()
+        {
+            SignIn("Unpaneled");
+            Assert.Null(Singleton<QuestController>.Instance.GetDefaultPanelEventMission());
+            Assert.Null(RefreshEvents().GetEventNoticeInfo((int)ShopEventDataID.PanelEvent));
+        }
     }
 }
