@@ -12,7 +12,7 @@ namespace GameServer
         static bool IsRunning(Call c, ServerEventType type, int? param = null)
         {
             var now = DateTime.UtcNow;
-            return c.State.Events.Any(e => e.ShopEventId == ShopEventDataID.None && e.EventType == type && (param == null || e.Param == param) && e.Start <= now && now < e.End);
+            return c.State.Events.Any(e => e.ShopEventId == ShopEventDataID.None && e.WorldId == 0 && e.EventType == type && (param == null || e.Param == param) && e.Start <= now && now < e.End);
         }
 
         /// <summary>While a panel event runs, its missions (the event missions of the tables) are the player's, with the event's times.</summary>
@@ -38,9 +38,20 @@ namespace GameServer
             // The panel event is not a shop event of the list: the client makes its entry from the event missions.
             foreach (var e in c.State.Events.Where(e => e.Start <= now && now < e.End && e.ShopEventId != ShopEventDataID.PanelEvent))
             {
+                if (e.WorldId != 0) continue;
                 if (e.ShopEventId != ShopEventDataID.None) res.EventInfoList.Add(new PkEventInfo { EventId = (int)e.ShopEventId, StartTime = e.Start, EndTime = e.End });
                 else res.ServerEventInfoList.Add(new PkServerEventInfo { EventType = (int)e.EventType, Param = e.Param, RemainTime = e.End - now });
             }
+            return res;
+        }
+
+        /// <summary>Today's day-of-week world is open until the next midnight (UTC); event dungeons are the worlds the calendar opens now.</summary>
+        static PkResSpecialDungeon GetSpecialDungeon(Call c)
+        {
+            var now = DateTime.UtcNow;
+            var res = new PkResSpecialDungeon { ActivatedDayOfWeek = 1 << (int)now.DayOfWeek, DayOfWeekRemainTime = now.Date.AddDays(1) - now };
+            foreach (var e in c.State.Events.Where(e => e.WorldId != 0 && e.Start <= now && now < e.End))
+                res.EventDungeonList.Add(new PkEventDungeonInfo { WorldId = e.WorldId, RemainTime = e.End - now });
             return res;
         }
     }

@@ -77,7 +77,7 @@ namespace GameServer
             Played<PkResSyncCharge>("player/SyncCharge", SyncCharge);
             Played<PkReqGacha, PkResGacha>("shop/Gacha", Gacha);
             Played<PkResSuccessiveGacha>("shop/SuccessiveGacha", SuccessiveGacha);
-            Plain<PkResSpecialDungeon>("dungeon/GetSpecialDungeon");
+            Played<PkResSpecialDungeon>("dungeon/GetSpecialDungeon", GetSpecialDungeon);
             Played<PkReqEnchantEquipment, PkResEnchantEquipment>("item/EnchantEquipment", EnchantEquipment);
             Plain<PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti");
             Plain<PkResModificationEquipment>("item/ModifyEquipment");

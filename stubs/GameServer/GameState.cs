@@ -54,9 +54,10 @@ namespace GameServer
         public readonly Dictionary<string, int> BillingOrders = new Dictionary<string, int>();
     }
 
-    /// <summary>An event the server runs for every player between two times: a server event (EventType, Param) or a shop event (ShopEventId).</summary>
+    /// <summary>An event the server runs for every player between two times: a server event (EventType, Param), a shop event (ShopEventId) or an event dungeon's world (WorldId).</summary>
     public sealed class ScheduledEvent
     {
+        public int WorldId;
         public ServerEventType EventType;
         public int Param;
         public ShopEventDataID ShopEventId;

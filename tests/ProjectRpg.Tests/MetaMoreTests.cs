@@ -164,5 +164,30 @@ namespace ProjectRpg.Tests
             Assert.Null(Singleton<QuestController>.Instance.GetDefaultPanelEventMission());
             Assert.Null(RefreshEvents().GetEventNoticeInfo((int)ShopEventDataID.PanelEvent));
         }
+
+        [Fact]
+        public void TodaysDayOfWeekDungeonAndTheRunningEventDungeonsAreOpen()
+        {
+            Schedule(new ScheduledEvent { WorldId = (int)WorldID.EventWorld01 }, TimeSpan.FromHours(3));
+            SignIn("Delver");
+            var worlds = Singleton<WorldInfoManager>.Instance;
+            string refreshed = null;
+            worlds.OnRefreshEventDungeonInfo += () => refreshed = "yes";
+            // What the dimension gate asks on opening.
+            worlds.ReqGetSpecialDungeon();
+            Await(() => refreshed);
+
+            var today = DimensionWorldManager.DayOfWeekWorldIDs[(int)DateTime.UtcNow.DayOfWeek + 1];
+            var tomorrow = DimensionWorldManager.DayOfWeekWorldIDs[((int)DateTime.UtcNow.DayOfWeek + 1) % 7 + 1];
+            Assert.True(worlds.DimensionWorld.IsActivatedDayOfWeekWorld(today));
+            Assert.False(worlds.DimensionWorld.IsActivatedDayOfWeekWorld(tomorrow));
+            Assert.True(worlds.DimensionWorld.IsActivatedDayOfWeekWorld(WorldID.AlldayWorld));
+            Assert.InRange(worlds.DimensionWorld.DayOfWeekRemainTime, TimeSpan.Zero, TimeSpan.FromDays(1));
+
+            // The event world is listed, and the village's notice tells of it with its time left.
+            Assert.Equal(new[] { WorldID.EventWorld01 }, worlds.DimensionWorld.GetEventWorldInfoList().Select(w => w.WorldID));
+            var notice = worlds.GetOpenEventDungeonInfo();
+            Assert.InRange(notice.RemainTime.TotalHours, 2.9, 3);
+        }
     }
 }
