@@ -16,18 +16,25 @@ namespace GameServer
         }
 
         /// <summary>While a panel event runs, its missions (the event missions of the tables) are the player's, with the event's times.</summary>
-        static void AddEventMissions(Call c, PkResPlayerInfo res)
+        static System.Collections.Generic.List<PkEventMissionInfo> EventMissions(Call c)
         {
             var now = DateTime.UtcNow;
+            var list = new System.Collections.Generic.List<PkEventMissionInfo>();
             var panel = c.State.Events.FirstOrDefault(e => e.ShopEventId == ShopEventDataID.PanelEvent && e.Start <= now && now < e.End);
-            if (panel == null) return;
+            if (panel == null) return list;
             foreach (var rule in ServerTables.Rules.Where(r => r.Type == QuestType.Event))
             {
                 if (FindQuest(c.Player, rule.Type, rule.Id) == null) c.Player.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
-                res.EventMissionList.Add(new PkEventMissionInfo { MissionId = rule.Id, StartTime = panel.Start, EndTime = panel.End });
+                list.Add(new PkEventMissionInfo { MissionId = rule.Id, StartTime = panel.Start, EndTime = panel.End });
             }
+            return list;
+        }
+
+        static void AddEventMissions(Call c, PkResPlayerInfo res)
+        {
+            res.EventMissionList.AddRange(EventMissions(c));
             res.QuestList.RemoveAll(q => q.QuestType == QuestType.Event);
-            res.QuestList.AddRange(c.Player.Quests.Where(q => q.QuestType == QuestType.Event));
+            res.QuestList.AddRange(c.Player.Quests.Where(q => q.QuestType == QuestType.Event && res.EventMissionList.Any(m => m.MissionId == q.QuestId)));
         }
 
         /// <summary>The events running now: shop events with their times, server events with the time they have left.</summary>

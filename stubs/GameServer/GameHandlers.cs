@@ -275,6 +275,7 @@ namespace GameServer
                 AttendanceDay = p.AttendanceDay,
                 IsRecvAttendanceReward = p.AttendanceDate != DateTime.UtcNow.Date,
                 ActivationDay = ActivationDay(),
+                ActivationWeekIndex = ActivationWeek(),
             };
             res.CharacterList.AddRange(p.Characters.Values);
             res.DeckList.AddRange(p.Decks.Values);
@@ -388,10 +389,13 @@ namespace GameServer
         /// <summary>The day the daily missions belong to: 1 (Sunday) to 7.</summary>
         static int ActivationDay() { return (int)DateTime.UtcNow.DayOfWeek + 1; }
 
+        /// <summary>The week of the month the weekly missions belong to: 1 to 5.</summary>
+        static int ActivationWeek() { return (DateTime.UtcNow.Day - 1) / 7 + 1; }
+
         /// <summary>The player's quests, with every daily mission of the tables held (accepted at 0 until counted).</summary>
         static List<PkQuestInfo> Missions(Player p)
         {
-            foreach (var rule in ServerTables.Rules.Where(r => r.Type != QuestType.Normal && r.Type != QuestType.Event))
+            foreach (var rule in ServerTables.Rules.Where(r => r.Type != QuestType.Normal && r.Type != QuestType.Event && (r.ActivationWeek == 0 || r.ActivationWeek == ActivationWeek())))
                 if (FindQuest(p, rule.Type, rule.Id) == null)
                     p.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
             return p.Quests;
@@ -493,7 +497,9 @@ namespace GameServer
 
         static PkResRefreshQuest RefreshQuest(Call c)
         {
-            return new PkResRefreshQuest { ActivationDay = ActivationDay() };
+            var res = new PkResRefreshQuest { ActivationDay = ActivationDay(), ActivationWeekIndex = ActivationWeek() };
+            res.EventMissionList.AddRange(EventMissions(c));
+            return res;
         }
 
         static PkResRefreshMissionDetail RefreshMissionDetail(Call c)

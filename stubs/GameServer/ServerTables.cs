@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the few tables it answers from (quests, daily and event missions, shop, random boxes, levels, constants), read from the
+// Stand-in for the game's server: the few tables it answers from (quests, daily, weekly and event missions, achievements, shop, random boxes, levels, constants), read from the
 // shipped XML with the game's own table classes.
 using System;
 using System.IO;
@@ -19,6 +19,8 @@ namespace GameServer
         public int[] RewardIds;
         public int[] RewardNums;
         public int RequireQuest;
+        /// <summary>The week of the month a weekly mission belongs to (0: every week).</summary>
+        public int ActivationWeek;
     }
 
     public static class ServerTables
@@ -93,6 +95,8 @@ namespace GameServer
             var quests = Read<QuestDatas>("QuestDatas.xml");
             var daily = Read<DailyMissionDatas>("DailyMissionDatas.xml");
             var events = Read<EventMissionDatas>("EventMissionDatas.xml");
+            var weekly = Read<WeeklyMissionDatas>("WeeklyMissionDatas.xml");
+            var achievements = Read<AchievementDatas>("AchievementDatas.xml");
             var rules = new System.Collections.Generic.List<QuestRule>();
             if (quests != null && quests.ArrayDatas != null)
                 foreach (var q in quests.ArrayDatas.Where(q => q != null && q.ID != QuestID.None))
@@ -112,6 +116,22 @@ namespace GameServer
                     rules.Add(new QuestRule
                     {
                         Type = QuestType.DailyMission, Id = (int)d.ID,
+                        Conditions = new[] { d.ConditionID }, Targets = new[] { d.ConditionValue },
+                        RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardIds = new[] { d.RewardId01, d.RewardId02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
+                    });
+            if (weekly != null && weekly.ArrayDatas != null)
+                foreach (var d in weekly.ArrayDatas.Where(d => d != null && d.ID != WeeklyMissionID.None))
+                    rules.Add(new QuestRule
+                    {
+                        Type = QuestType.Weekly, Id = (int)d.ID, ActivationWeek = d.ActivationWeek,
+                        Conditions = new[] { d.ConditionID }, Targets = new[] { d.ConditionValue },
+                        RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardIds = new[] { d.RewardId01, d.RewardId02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
+                    });
+            if (achievements != null && achievements.ArrayDatas != null)
+                foreach (var d in achievements.ArrayDatas.Where(d => d != null && d.ID != AchievementID.None))
+                    rules.Add(new QuestRule
+                    {
+                        Type = QuestType.Achievement, Id = (int)d.ID,
                         Conditions = new[] { d.ConditionID }, Targets = new[] { d.ConditionValue },
                         RewardTypes = new[] { d.RewardType01, d.RewardType02 }, RewardIds = new[] { d.RewardId01, d.RewardId02 }, RewardNums = new[] { d.RewardNum01, d.RewardNum02 },
                     });
