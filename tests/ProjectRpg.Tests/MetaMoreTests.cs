@@ -233,5 +233,29 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
             Assert.Equal(gold + 300, player.Gold);
         }
+
+        [Fact]
+        public void QuestListOpensTheDialogOfAnOpenQuestAndNoticesItsProgress()
+        {
+            SignIn("Listener");
+            var quests = Singleton<QuestController>.Instance;
+            // What the village's quest button does for the first quest.
+            var questUI = UIManager.Instance.LoadUI<QuestUI>();
+            questUI.SetupQuestList((int)QuestID.Quest1001_01, null, null);
+            Assert.True(((QuestDialogUI)Serialized(questUI, "m_questDialogUI")).gameObject.activeSelf);
+
+            PacketResultCode? accepted = null;
+            quests.OnActionResultAcceptQuest += (code, id) => accepted = code;
+            questUI.OnClickAccept();
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => accepted));
+            Assert.Equal(ClientQuestState.Accept, quests.GetQuestInfo((int)QuestID.Quest1001_01).State);
+
+            // A clear counts for it, and the notice tells the progress.
+            ClearDungeon();
+            EngineLoop.RunFrame();
+            var notice = UnityEngine.Object.FindObjectOfType<QuestNoticeUI>();
+            Assert.NotNull(notice);
+            Assert.Equal("(1/1)", ((UnityEngine.UI.Text)Serialized(notice, "m_missionProgressValue")).text);
+        }
     }
 }
