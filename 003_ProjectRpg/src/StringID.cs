@@ -526,4 +526,8 @@ public enum StringID
     DungeonNameW01L01D01,
     DungeonNameW01L01D02,
     WorldNameBattleWorld01,
+    HelpTitle01,
+    HelpDesc01,
+    HelpTitle02,
+    HelpDesc02,
 }

@@ -257,5 +257,25 @@ namespace ProjectRpg.Tests
             Assert.NotNull(notice);
             Assert.Equal("(1/1)", ((UnityEngine.UI.Text)Serialized(notice, "m_missionProgressValue")).text);
         }
+
+        [Fact]
+        public void HelpShowsTheFirstTopicAndTheOneChosen()
+        {
+            var gameData = TableDataTests.InitializedGameData();
+            OpenUiRoot();
+            // The option screen's help button.
+            var help = UIManager.Instance.LoadUI<HelpUI>();
+            var title = (UnityEngine.UI.Text)Serialized(help, "m_helpTitle");
+            var desc = (UnityEngine.UI.Text)Serialized(help, "m_helpDesc");
+            Assert.Equal(gameData.GetString(StringID.HelpTitle01), title.text);
+            Assert.NotEqual("", gameData.GetString(StringID.HelpDesc01));
+            Assert.Equal(gameData.GetString(StringID.HelpDesc01), desc.text);
+
+            var items = help.GetComponentsInChildren<HelpTitleListItemUI>();
+            Assert.Equal(2, items.Length);
+            items[1].OnSelect(true);
+            Assert.Equal(gameData.GetString(StringID.HelpTitle02), title.text);
+            Assert.Equal(gameData.GetString(StringID.HelpDesc02), desc.text);
+        }
     }
 }
