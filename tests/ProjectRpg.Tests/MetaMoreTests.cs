@@ -277,5 +277,27 @@ namespace ProjectRpg.Tests
             Assert.Equal(gameData.GetString(StringID.HelpTitle02), title.text);
             Assert.Equal(gameData.GetString(StringID.HelpDesc02), desc.text);
         }
+
+        [Fact]
+        public void PatchVersionCheckListsEveryLoadedBundleWithItsHash()
+        {
+            TableDataTests.InitializedGameData();
+            AssetBundles.AssetBundleManager.Initialize();
+            // The option screen's info tab, loaded from its bundle.
+            var tab = ResourceLoader.InstantiatePrefab(typeof(InfoTabUI).Name).GetComponent<InfoTabUI>();
+            var check = (GameOptionCheckPatchVerUI)Serialized(tab, "m_checkPatchVerUI");
+            check.gameObject.SetActive(false);
+            tab.OnClickCheckPatchVer();
+            EngineLoop.RunFrame();
+
+            var bundles = AssetBundles.AssetBundleManager.GetAssetBundleHashInfos();
+            Assert.Contains(bundles, b => b.StartsWith(typeof(InfoTabUI).Name.ToLowerInvariant() + ":"));
+            Assert.Equal("File Count : " + bundles.Length.ToString("N0"), ((UnityEngine.UI.Text)Serialized(check, "m_count")).text);
+            Assert.Equal(bundles.Length, ((UnityEngine.UI.ScrollRect)Serialized(check, "m_scrollRect")).content.childCount);
+
+            // OK hides it again.
+            check.OnClickOk();
+            Assert.False(check.gameObject.activeSelf);
+        }
     }
 }
