@@ -57,9 +57,16 @@ namespace GameServer
         {
             var now = DateTime.UtcNow;
             var res = new PkResSpecialDungeon { ActivatedDayOfWeek = 1 << (int)now.DayOfWeek, DayOfWeekRemainTime = now.Date.AddDays(1) - now };
-            foreach (var e in c.State.Events.Where(e => e.WorldId != 0 && e.Start <= now && now < e.End))
-                res.EventDungeonList.Add(new PkEventDungeonInfo { WorldId = e.WorldId, RemainTime = e.End - now });
+            res.EventDungeonList.AddRange(EventDungeons(c));
             return res;
+        }
+
+        /// <summary>The event dungeons open now, with their time left.</summary>
+        static System.Collections.Generic.IEnumerable<PkEventDungeonInfo> EventDungeons(Call c)
+        {
+            var now = DateTime.UtcNow;
+            return c.State.Events.Where(e => e.WorldId != 0 && e.Start <= now && now < e.End)
+                .Select(e => new PkEventDungeonInfo { WorldId = e.WorldId, RemainTime = e.End - now }).ToList();
         }
     }
 }

@@ -276,6 +276,7 @@ namespace GameServer
                 IsRecvAttendanceReward = p.AttendanceDate != DateTime.UtcNow.Date,
                 ActivationDay = ActivationDay(),
                 ActivationWeekIndex = ActivationWeek(),
+                NoticeSeq = c.State.NoticeSeq,
             };
             res.CharacterList.AddRange(p.Characters.Values);
             res.DeckList.AddRange(p.Decks.Values);
@@ -287,6 +288,7 @@ namespace GameServer
             res.TrainingSlotInfoList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
             res.QuestList.AddRange(Missions(p));
             AddEventMissions(c, res);
+            res.EventDungeonList.AddRange(EventDungeons(c));
             AddSocialInfo(c, res);
             return res;
         }
@@ -363,7 +365,9 @@ namespace GameServer
 
         static PkResPlayerRefreshInfo GetPlayerRefreshInfo(Call c)
         {
-            return new PkResPlayerRefreshInfo { ServerTime = DateTime.UtcNow };
+            var res = new PkResPlayerRefreshInfo { ServerTime = DateTime.UtcNow, NoticeSeq = c.State.NoticeSeq };
+            res.EventDungeonList.AddRange(EventDungeons(c));
+            return res;
         }
 
         static PkResEndScenario EndScenario(Call c, PkReqEndscenario req)

@@ -79,6 +79,8 @@ namespace GameServer
         public readonly SocialState Social = new SocialState();
         /// <summary>The events the server runs (server events and shop events), each with its time.</summary>
         public readonly List<ScheduledEvent> Events = new List<ScheduledEvent>();
+        /// <summary>The number of the latest notice posted (0: none yet).</summary>
+        public int NoticeSeq;
         public IEnumerable<Account> Accounts { get { return m_byUid.Values; } }
 
         public long NextUid() { return ++m_nextUid; }

@@ -299,5 +299,37 @@ namespace ProjectRpg.Tests
             check.OnClickOk();
             Assert.False(check.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void NewNoticeIsMarkedUntilTheNoticesAreOpened()
+        {
+            int seq;
+            lock (GameServerHost.State) seq = ++GameServerHost.State.NoticeSeq;
+            SignIn("Reader");
+            var options = Singleton<GameOptionInfo>.Instance;
+            options.Initialize();
+            // No notice read yet, as on a fresh install (the options are kept across runs).
+            options.SetGameNoticeSeq(0);
+            var player = Singleton<PlayerInfo>.Instance;
+            var request = Singleton<GameRequest>.Instance;
+            Assert.Equal(seq, player.NoticeSeq);
+
+            // A notice posted meanwhile comes with the village's periodic refresh.
+            lock (GameServerHost.State) seq = ++GameServerHost.State.NoticeSeq;
+            PkResPlayerRefreshInfo refreshed = null;
+            request.OnResPlayerRefreshInfo += r => refreshed = r;
+            request.EnqueueRequest(request.GetPlayerRefreshInfo);
+            Await(() => refreshed);
+            Assert.Equal(seq, player.NoticeSeq);
+            Assert.NotEqual(seq, options.NoticeSeq);
+
+            // Opening the notices from the village marks them read, kept with the options.
+            UIManager.Instance.LoadUI<VillageUI>(UILayer.FixedLayer).OnClickStoveNotice();
+            Assert.Equal(seq, options.NoticeSeq);
+            options.SaveOptionInfos();
+            EngineLoop.Reset();
+            Singleton<GameOptionInfo>.Instance.Initialize();
+            Assert.Equal(seq, Singleton<GameOptionInfo>.Instance.NoticeSeq);
+        }
     }
 }
