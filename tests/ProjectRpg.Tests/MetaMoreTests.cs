@@ -331,5 +331,30 @@ namespace ProjectRpg.Tests
             Singleton<GameOptionInfo>.Instance.Initialize();
             Assert.Equal(seq, Singleton<GameOptionInfo>.Instance.NoticeSeq);
         }
+
+        [Fact]
+        public void ServerEventsOnAWorldTypeLowerItsDungeonsActionPointCost()
+        {
+            SignIn("Saver");
+            var battle = Singleton<BattleInfo>.Instance;
+            var dungeon = DungeonID.DungeonW01L01D01;
+            Assert.Equal(3, battle.GetNeedActionPointForBattle(dungeon));
+
+            // Free entry for another kind of world changes nothing; for the dungeon's kind it is free.
+            Schedule(new ScheduledEvent { EventType = ServerEventType.FreeDungeonAp, Param = (int)WorldType.DayOfWeek }, TimeSpan.FromHours(1));
+            RefreshEvents();
+            Assert.Equal(3, battle.GetNeedActionPointForBattle(dungeon));
+            Schedule(new ScheduledEvent { EventType = ServerEventType.DiscountDungeon1Ap, Param = (int)WorldType.Scenario }, TimeSpan.FromHours(1));
+            RefreshEvents();
+            Assert.Equal(2, battle.GetNeedActionPointForBattle(dungeon));
+            Schedule(new ScheduledEvent { EventType = ServerEventType.FreeDungeonAp, Param = (int)WorldType.Scenario }, TimeSpan.FromHours(1));
+            RefreshEvents();
+            Assert.Equal(0, battle.GetNeedActionPointForBattle(dungeon));
+
+            // Ended events are gone with the next list.
+            lock (GameServerHost.State) GameServerHost.State.Events.Clear();
+            RefreshEvents();
+            Assert.Equal(3, battle.GetNeedActionPointForBattle(dungeon));
+        }
     }
 }
