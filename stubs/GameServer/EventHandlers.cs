@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the events it runs (server events with their buffs, shop events), answered from its calendar.
+// Stand-in for the game's server: the events it runs (server events with their buffs, shop events, panel events, event dungeons), answered from its calendar.
 using System;
 using System.Linq;
 using ProjectRpg;
@@ -49,15 +49,6 @@ namespace GameServer
                 if (e.ShopEventId != ShopEventDataID.None) res.EventInfoList.Add(new PkEventInfo { EventId = (int)e.ShopEventId, StartTime = e.Start, EndTime = e.End });
                 else res.ServerEventInfoList.Add(new PkServerEventInfo { EventType = (int)e.EventType, Param = e.Param, RemainTime = e.End - now });
             }
-            return res;
-        }
-
-        /// <summary>Today's day-of-week world is open until the next midnight (UTC); event dungeons are the worlds the calendar opens now.</summary>
-        static PkResSpecialDungeon GetSpecialDungeon(Call c)
-        {
-            var now = DateTime.UtcNow;
-            var res = new PkResSpecialDungeon { ActivatedDayOfWeek = 1 << (int)now.DayOfWeek, DayOfWeekRemainTime = now.Date.AddDays(1) - now };
-            res.EventDungeonList.AddRange(EventDungeons(c));
             return res;
         }
 

@@ -52,6 +52,8 @@ namespace GameServer
         public readonly Dictionary<int, int> Purchases = new Dictionary<int, int>();
         /// <summary>Billing orders started, by order id: the shop entry each is for.</summary>
         public readonly Dictionary<string, int> BillingOrders = new Dictionary<string, int>();
+        public readonly VillageState Village = new VillageState();
+        public readonly WorldState World = new WorldState();
     }
 
     /// <summary>An event the server runs for every player between two times: a server event (EventType, Param), a shop event (ShopEventId) or an event dungeon's world (WorldId).</summary>

@@ -134,6 +134,8 @@ namespace ProjectRpg.Tests
         [Fact]
         public void DeletedAccountCannotLogInAgain()
         {
+            // The deletion restarts the game; here the restart scene is a blank one, so the session stays.
+            UnityEngine.SceneManagement.SceneTable.Add(SceneName.RestartScene.ToString(), null);
             SignIn("Leaver");
             var request = Singleton<GameRequest>.Instance;
             string id = request.AccountId, key = request.AccountKey;
