@@ -4,6 +4,7 @@ using GameServer;
 using ProjectRpg;
 using Protocol;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static ProjectRpg.Tests.GameServerTests;
 using static ProjectRpg.Tests.MetaTests;
@@ -183,6 +184,25 @@ namespace ProjectRpg.Tests
             Assert.False(worlds.DimensionWorld.IsActivatedDayOfWeekWorld(tomorrow));
             Assert.True(worlds.DimensionWorld.IsActivatedDayOfWeekWorld(WorldID.AlldayWorld));
             Assert.InRange(worlds.DimensionWorld.DayOfWeekRemainTime, TimeSpan.Zero, TimeSpan.FromDays(1));
+
+            // The day-of-week tab of the dimension gate: one toggle a world, today's open and chosen.
+            var prefab = Resources.Load<GameObject>(typeof(DayOfWeekDungeonUI).Name);
+            var toggles = DimensionWorldManager.DayOfWeekWorldIDs.Select(id =>
+            {
+                var toggle = ResourceLoader.InstantiatePrefab(typeof(DayOfWeekDungeonSelectToggleUI).Name).GetComponent<DayOfWeekDungeonSelectToggleUI>();
+                toggle.transform.SetParent(prefab.transform);
+                Serialized(toggle, "m_worldID", id);
+                return toggle;
+            }).ToArray();
+            Serialized(prefab.GetComponent<DayOfWeekDungeonUI>(), "m_dayOfWeekDungeonSelectToggleUIs", toggles);
+            var tab = ResourceLoader.InstantiatePrefab(prefab).GetComponent<DayOfWeekDungeonUI>();
+            toggles = (DayOfWeekDungeonSelectToggleUI[])Serialized(tab, "m_dayOfWeekDungeonSelectToggleUIs");
+            foreach (var toggle in toggles) ((Toggle)Serialized(toggle, "m_toggle")).onValueChanged.AddListener(toggle.OnToggleValueChanged);
+            tab.Initialize();
+            tab.EnableUI(true);
+            Assert.Equal(today, tab.SelectedWorldID);
+            Assert.True(toggles.Single(t => t.WorldID == today).IsEnable);
+            Assert.False(toggles.Single(t => t.WorldID == tomorrow).IsEnable);
 
             // The event world is listed, and the village's notice tells of it with its time left.
             Assert.Equal(new[] { WorldID.EventWorld01 }, worlds.DimensionWorld.GetEventWorldInfoList().Select(w => w.WorldID));
