@@ -70,7 +70,7 @@ namespace GameServer
             Played<PkReqDeleteFriend, PkResDeleteFriend>("friend/DeleteFriend", DeleteFriend);
             Played<PkReqAcceptFriend, PkResAcceptFriend>("friend/AcceptFriend", AcceptFriend);
             Played<PkReqFindFriend, PkResFindFriend>("friend/FindFriend", FindFriend);
-            Plain<PkResVisitFriend>("friend/VisitFriend");
+            Played<PkReqVisitFriend, PkResVisitFriend>("friend/VisitFriend", VisitFriend);
             Played<PkReqSendFriendGift, PkResSendFriendGift>("friend/SendFriendGift", SendFriendGift);
             Played<PkReqShopBuy, PkResShopBuy>("shop/buy", ShopBuy);
             Played<PkResPurchaseNumber>("shop/GetPurchaseNumber", GetPurchaseNumber);
@@ -90,12 +90,12 @@ namespace GameServer
             Played<PkReqEndArenaMatch, PkResEndArenaMatch>("arena/EndArenaMatch", EndArenaMatch);
             Played<PkResArenaRankerList>("arena/GetArenaRankerList", GetArenaRankerList);
             Played<PkResArenaRanking>("arena/GetArenaRanking", GetArenaRanking);
-            Plain<PkResArenaDefenceList>("arena/GetArenaDefenceList");
-            Plain<PkResArenaFriendList>("arena/GetArenaFriendList");
-            Plain<PkResArenaTournament>("arena/GetArenaTournament");
-            Plain<PkResJoinArenaTournament>("arena/JoinArenaTournament");
-            Plain<PkResArenaWinReward>("arena/RecvArenaWinReward");
-            Plain<PkResArenaReplayData>("arena/GetArenaReplayData");
+            Played<PkResArenaDefenceList>("arena/GetArenaDefenceList", GetArenaDefenceList);
+            Played<PkResArenaFriendList>("arena/GetArenaFriendList", GetArenaFriendList);
+            Played<PkResArenaTournament>("arena/GetArenaTournament", GetArenaTournament);
+            Played<PkResJoinArenaTournament>("arena/JoinArenaTournament", JoinArenaTournament);
+            Played<PkResArenaWinReward>("arena/RecvArenaWinReward", RecvArenaWinReward);
+            Played<PkReqArenaReplayData, PkResArenaReplayData>("arena/GetArenaReplayData", GetArenaReplayData);
             Played<PkReqMailList, PkResMailList>("mail/GetMailList", GetMailList);
             Played<PkReqRecvMailGift, PkResRecvMailGift>("mail/RecvMailGift", RecvMailGift);
             Played<PkReqRecvAllSocialPointMail, PkResRecvAllSocialPointMail>("mail/RecvAllSocialPointMail", RecvAllSocialPointMail);
@@ -135,10 +135,10 @@ namespace GameServer
             Played<PkReqBanishGuildMember, PkResBanishGuildMember>("guild/BanishGuildMember", BanishGuildMember);
             Played<PkReqUpdateGuild, PkResUpdateGuild>("guild/UpdateGuild", UpdateGuild);
             Played<PkResJoinRequestGuildList>("guild/GetJoinRequestGuildList", GetJoinRequestGuildList);
-            Plain<PkResGuildSkillLevelUp>("guild/LevelUpGuildSkill");
+            Played<PkReqGuildSkillLevelUp, PkResGuildSkillLevelUp>("guild/LevelUpGuildSkill", LevelUpGuildSkill);
             Played<PkResGuildAttendance>("guild/AttendanceGuild", AttendanceGuild);
             Played<PkResGuildAttendanceReward>("guild/RecvGuildAttendanceReward", RecvGuildAttendanceReward);
-            Plain<PkResTopGuildList>("guild/GetTopGuildList");
+            Played<PkResTopGuildList>("guild/GetTopGuildList", GetTopGuildList);
             Played<PkReqSellCharacter, PkResSellCharacter>("character/SellCharacter", SellCharacter);
             Played<PkReqSellEquipment, PkResSellEquipment>("item/SellEquipment", SellEquipment);
             Played<PkReqEndscenario, PkResEndScenario>("player/EndScenario", EndScenario);
@@ -155,20 +155,20 @@ namespace GameServer
             Played<PkReqEndContentTutorial, PkResEndContentTutorial>("player/EndContentTutorial", EndContentTutorial);
             Plain<PkResUseHeroPiece>("item/UseHeroPiece");
             Plain<PkResPurchasableShopProduct>("shop/CheckPurchasableShopProduct");
-            Plain<PkResInviteFriend>("friend/InviteFriend");
+            Played<PkResInviteFriend>("friend/InviteFriend", InviteFriend);
             Played<PkReqUpdateReviewState, PkResUpdateReviewState>("player/UpdateReviewState", UpdateReviewState);
             Plain<PkResEquipmentInfo>("item/GetEquipmentInfo");
             Plain<PkResBillingList>("shop/GetBillingList");
-            Plain<PkResTopDungeonUseCharacterInfo>("dungeon/GetTopDungeonUseCharacterInfo");
+            Played<PkReqTopDungeonUseCharacterInfo, PkResTopDungeonUseCharacterInfo>("dungeon/GetTopDungeonUseCharacterInfo", GetTopDungeonUseCharacterInfo);
             Played<PkResAttendanceReward>("player/GetAttendanceReward", GetAttendanceReward);
             Plain<PkResSpecialGachaData>("shop/GetSpecialGachaData");
-            Plain<PkResGuildDungeonInfo>("guild/GetGuildDungeonInfo");
+            Played<PkResGuildDungeonInfo>("guild/GetGuildDungeonInfo", GetGuildDungeonInfo);
             Plain<PkResGuildRepresentativeCharacterList>("guild/GetGuildRepresentativeCharacterList");
-            Plain<PkResGuildDungeonMemberInfoList>("guild/GetGuildDungeonMemberInfoList");
-            Plain<PkResStartGuildDungeon>("guild/StartGuildDungeon");
-            Plain<PkResEndGuildDungeon>("guild/EndGuildDungeon");
-            Plain<PkResGuildDungeonRankingList>("guild/GetGuildDungeonRankingList");
-            Plain<PkResGuildDungeonIndividualRankingList>("guild/GetGuildDungeonIndividualRankingList");
+            Played<PkResGuildDungeonMemberInfoList>("guild/GetGuildDungeonMemberInfoList", GetGuildDungeonMemberInfoList);
+            Played<PkReqStartGuildDungeon, PkResStartGuildDungeon>("guild/StartGuildDungeon", StartGuildDungeon);
+            Played<PkReqEndGuildDungeon, PkResEndGuildDungeon>("guild/EndGuildDungeon", EndGuildDungeon);
+            Played<PkResGuildDungeonRankingList>("guild/GetGuildDungeonRankingList", GetGuildDungeonRankingList);
+            Played<PkResGuildDungeonIndividualRankingList>("guild/GetGuildDungeonIndividualRankingList", GetGuildDungeonIndividualRankingList);
             Played<PkReqSeasonEventRandomBox, PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox", UseSeasonEventRandomBox);
             Plain<PkResPopularCharacterList>("character/GetPopularCharacterList");
             Played<PkResRouletteEventInfo>("shop/GetRouletteEventInfo", GetRouletteEventInfo);
@@ -538,16 +538,19 @@ namespace GameServer
             if (info.Cash < data.PaymentTypeCash) { res.Result = PacketResultCode.NotEnoughCash; return res; }
             if (info.HonorPoint < data.PaymentTypeHonor) { res.Result = PacketResultCode.NotEnoughHonerPoint; return res; }
             if (info.FriendshipPoint < data.PaymentTypeFriendshipPoint) { res.Result = PacketResultCode.NotEnoughSocialPoint; return res; }
+            if (info.GuildShopPoint < data.PaymentTypeGuildShopPoint) { res.Result = PacketResultCode.NotEnoughGuildShopPoint; return res; }
             info.Cash -= data.PaymentTypeCash;
             info.HonorPoint -= data.PaymentTypeHonor;
             info.FriendshipPoint -= data.PaymentTypeFriendshipPoint;
-            Give(p, data.Product);
-            p.Purchases[req.ShopDataId] = res.PurchaseNumber = bought + 1;
+            info.GuildShopPoint -= data.PaymentTypeGuildShopPoint;
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = info };
+            Give(p, data.Product, res.RewardResultInfo.UpdateItemInfoList);
+            p.Purchases[req.ShopDataId] = res.PurchaseNumber = bought + 1;
             return res;
         }
 
-        static void Give(Player p, ShopProductID product)
+        /// <summary>Points go to the player; moon stones to its stacks, each stack as it now is added to the changed items.</summary>
+        static void Give(Player p, ShopProductID product, List<PkItemInfo> changed)
         {
             foreach (var item in ServerTables.ProductItems(product))
             {
@@ -555,6 +558,7 @@ namespace GameServer
                 else if (item.Type == ItemType.Cash) p.Info.Cash += item.Num;
                 else if (item.Type == ItemType.ActionPoint) p.Info.Ap += item.Num;
                 else if (item.Type == ItemType.ArenaTicket) p.Info.ArenaTicket += item.Num;
+                else if (item.Type == ItemType.MoonStone) changed.Add(AddItem(p, item.Type, item.Id, item.Num));
             }
         }
 
@@ -686,6 +690,7 @@ namespace GameServer
                 while (p.Info.Exp >= 100 * p.Info.Lv) { p.Info.Exp -= 100 * p.Info.Lv; p.Info.Lv++; }
                 if (req.DungeonId < StoryDungeonIdEnd) p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
                 OnDungeonCleared(c, req.DungeonId);
+                CountDungeonUse(c, req.DungeonId, p.DungeonDeck);
                 foreach (var uid in p.DungeonDeck)
                 {
                     PkCharacterInfo character;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Protocol;
+using ProjectRpg;
 
 namespace GameServer
 {
@@ -87,6 +88,9 @@ namespace GameServer
             int deleted;
             s.DeleteNum.TryGetValue(me, out deleted);
             res.FriendDeleteNum = deleted;
+            int invited;
+            s.InviteNum.TryGetValue(me, out invited);
+            res.FriendInviteNum = invited;
             return res;
         }
 
@@ -344,9 +348,10 @@ namespace GameServer
             {
                 GuildUid = guild.Uid, Name = guild.Name, Desc = guild.Desc, Notice = guild.Notice, Lv = guild.Lv, MaxGuildMember = guild.MaxMember,
                 EmblemId1 = guild.EmblemId1, EmblemId2 = guild.EmblemId2, Color1 = guild.Color1, Color2 = guild.Color2,
-                IsAttendance = guild.AttendedToday.Contains(me), IsRecvAttendanceReward = guild.RewardedToday.Contains(me), YesterdayAttendanceNum = guild.YesterdayAttendanceNum,
+                Sp = guild.Sp, IsAttendance = guild.AttendedToday.Contains(me), IsRecvAttendanceReward = guild.RewardedToday.Contains(me), YesterdayAttendanceNum = guild.YesterdayAttendanceNum,
             };
             res.MemberList.AddRange(guild.Members.Select(m => MemberInfo(c, guild, m.Key, m.Value)));
+            res.GuildSkillList.AddRange(guild.Skills.Select(k => new PkGuildSkillInfo { GuildSkillId = k.Key, Lv = k.Value }));
             GuildMemberClass myClass;
             if (guild.Members.TryGetValue(me, out myClass))
             {
@@ -481,6 +486,7 @@ namespace GameServer
             var guild = c.State.Social.GuildOf(c.Player.PlayerUid);
             if (guild == null) return new PkResGuildAttendance { Result = PacketResultCode.R_GUILD_NOT_JOINED };
             if (!guild.AttendedToday.Add(c.Player.PlayerUid)) return new PkResGuildAttendance { Result = PacketResultCode.AlreadyAction };
+            guild.Sp += GuildSpPerAttendance;
             return new PkResGuildAttendance();
         }
 
@@ -553,7 +559,7 @@ namespace GameServer
             var deck = req.DeckInfo ?? p.Decks.Values.FirstOrDefault();
             var uids = deck == null ? new List<long>() : DeckSlots(deck).Where(uid => uid != 0).ToList();
             var res = new PkResStartArenaMatch { ArenaMatchType = req.ArenaMatchType, EnemyUid = req.EnemyUid, DefenceUid = req.DefenceUid, ArenaTicket = p.Info.ArenaTicket };
-            if (FindPlayer(c, req.EnemyUid) == null || uids.Count == 0 || uids.Any(uid => !p.Characters.ContainsKey(uid))) res.Result = PacketResultCode.NoData;
+            if ((req.ArenaMatchType == ArenaMatchType.Rival ? !IsInTournament(s, p.PlayerUid) : FindPlayer(c, req.EnemyUid) == null) || uids.Count == 0 || uids.Any(uid => !p.Characters.ContainsKey(uid))) res.Result = PacketResultCode.NoData;
             else if (p.Info.ArenaTicket <= 0) res.Result = PacketResultCode.NotEnoughArenaTicket;
             else
             {
@@ -563,6 +569,8 @@ namespace GameServer
                 res.MatchKey = Guid.NewGuid().ToString("N");
                 s.ArenaMatchKey[p.PlayerUid] = res.MatchKey;
                 s.ArenaEnemy[p.PlayerUid] = req.EnemyUid;
+                s.ArenaMatchTypes[p.PlayerUid] = req.ArenaMatchType;
+                s.ArenaDefenceOfMatch[p.PlayerUid] = req.DefenceUid;
                 p.DungeonDeck = uids;
                 res.DeckCharacterInfoList.AddRange(uids.Select(uid => p.Characters[uid]));
             }
@@ -571,29 +579,38 @@ namespace GameServer
 
         static int Power(IEnumerable<PkCharacterInfo> deck) { return deck.Sum(ch => ch.Lv * ch.Rank); }
 
-        /// <summary>The open match ends: the stronger deck (level x rank) wins and scores move both ways.</summary>
+        /// <summary>The open match of that key ends as the client's battle ended: scores move both ways (a friend's match moves none),
+        /// and the enemy's defence list keeps the record with its replay.</summary>
         static PkResEndArenaMatch EndArenaMatch(Call c, PkReqEndArenaMatch req)
         {
             var s = c.State.Social;
             var p = c.Player;
             long enemyUid;
+            string key;
             var res = new PkResEndArenaMatch { ArenaMatchType = ArenaMatchType.Normal };
-            if (!s.ArenaMatchKey.Remove(p.PlayerUid) || !s.ArenaEnemy.TryGetValue(p.PlayerUid, out enemyUid)) return res;
-            var enemy = FindPlayer(c, enemyUid);
-            var mine = p.DungeonDeck.Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid]).ToList();
-            bool win = enemy == null || Power(mine) >= Power(DeckCharacters(enemy));
+            if (!s.ArenaMatchKey.TryGetValue(p.PlayerUid, out key) || key != req.MatchKey || !s.ArenaEnemy.TryGetValue(p.PlayerUid, out enemyUid)) return res;
+            s.ArenaMatchKey.Remove(p.PlayerUid);
+            ArenaMatchType matchType;
+            s.ArenaMatchTypes.TryGetValue(p.PlayerUid, out matchType);
+            res.ArenaMatchType = matchType;
+            var result = (BattleInfo.BattleResultType)req.BattleResult;
+            // A win stands only when the kill order names every position of the enemy's deck.
+            if (result == BattleInfo.BattleResultType.Win && req.KillOrderList.Distinct().Count() < EnemyDeckSize(c, matchType, enemyUid)) result = BattleInfo.BattleResultType.Defeat;
+            bool win = result == BattleInfo.BattleResultType.Win, draw = result == BattleInfo.BattleResultType.Draw;
             res.EnemyUid = enemyUid;
-            res.MyChangedScore = win ? ArenaWinScore : -ArenaLoseScore;
-            res.EnemyChangedScore = win ? -ArenaLoseScore : ArenaWinScore;
+            if (matchType != ArenaMatchType.Friend && !draw)
+            {
+                res.MyChangedScore = win ? ArenaWinScore : -ArenaLoseScore;
+                res.EnemyChangedScore = win ? -ArenaLoseScore : ArenaWinScore;
+            }
             res.MyNewScore = s.ArenaScore[p.PlayerUid] = Math.Max(0, s.ScoreOf(p.PlayerUid) + res.MyChangedScore);
             res.EnemyNewScore = s.ArenaScore[enemyUid] = Math.Max(0, s.ScoreOf(enemyUid) + res.EnemyChangedScore);
+            EndArenaRecord(c, matchType, enemyUid, result, req.ReplayData);
             if (win)
             {
-                int wins;
-                s.ArenaWin.TryGetValue(p.PlayerUid, out wins);
-                s.ArenaWin[p.PlayerUid] = wins + 1;
                 res.RewardGold = ArenaWinGold;
                 p.Info.Gold += ArenaWinGold;
+                p.Info.HonorPoint += ArenaWinHonor;
             }
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             return res;

@@ -10,6 +10,8 @@
 // name (with their values) and its Child elements, and no more; a component is such a child holding the class its
 // "class" attribute names; a UnityEvent names a public method of the nearest holder up the hierarchy; Child elements
 // add children. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
+// A new script's serialized fields get Unity's defaults (no null string, array, list or serializable entry), and an
+// array's null serializable entries are filled.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -139,6 +141,28 @@ namespace UnityEngine
         // UI classes live under a RectTransform (their namespaces or names say so).
         static bool IsUiType(Type t) => (t.Namespace ?? "").StartsWith("UnityEngine.UI") || (t.Namespace ?? "").StartsWith("UnityEngine.EventSystems") || t.Name.EndsWith("UI") || typeof(RectTransform).IsAssignableFrom(t);
 
+        // What Unity's serializer gives a new script's fields: no null string, array, list or serializable class (references stay null).
+        internal static void SetSerializedDefaults(object target, Type type, int depth)
+        {
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(Flags))
+                {
+                    if (!Serialized(f) || f.GetValue(target) != null) continue;
+                    Type ft = f.FieldType;
+                    object value = null;
+                    if (ft == typeof(string)) value = "";
+                    else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+                    else if (!ft.IsValueType && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                             && ft.IsDefined(typeof(SerializableAttribute), false) && depth < MaxNesting && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        value = Activator.CreateInstance(ft);
+                        SetSerializedDefaults(value, ft, depth + 1);
+                    }
+                    if (value != null) f.SetValue(target, value);
+                }
+        }
+
         internal static void FillSerializedFields(Component c) => FillFields(c, c.GetType(), c.gameObject, 1);
 
         static bool Serialized(FieldInfo f) =>
@@ -156,7 +180,22 @@ namespace UnityEngine
                     if (standIn && f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
                     object current = f.GetValue(target);
                     if (current is Object o && o) continue;
-                    if (current != null && !(current is Object)) continue;
+                    // Unity's serializer leaves no element of a serializable class null
+                    if (current is Array items && !typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                        for (int i = 0; i < items.Length; i++)
+                            if (items.GetValue(i) == null) items.SetValue(Placeholder(f.FieldType.GetElementType(), f.Name, owner, depth), i);
+                    if (current != null && !(current is Object))
+                    {
+                        // a serializable class made with the component still gets its references filled
+                        Type ct = current.GetType();
+                        if (!ct.IsValueType && !(current is string) && !(current is IEnumerable) && ct.IsDefined(typeof(SerializableAttribute), false) && s_Nesting < MaxNesting)
+                        {
+                            s_Nesting++;
+                            try { FillFields(current, ct, owner, depth); }
+                            finally { s_Nesting--; }
+                        }
+                        continue;
+                    }
                     object value = Placeholder(f.FieldType, f.Name, owner, depth);
                     if (value != null) f.SetValue(target, value);
                 }

@@ -1,0 +1,557 @@
+using System;
+using System.Linq;
+using GameLogic;
+using ProjectRpg;
+using Protocol;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>The arena's defence records, replays, friends and tournament, and the guild dungeon, through the game's managers against the server stand-in.</summary>
+    [Collection("GameServer")]
+    public sealed class SocialMoreTests : IDisposable
+    {
+        readonly SocialTests m_social;
+
+        public SocialMoreTests(GameServerFixture server)
+        {
+            m_social = new SocialTests(server);
+        }
+
+        public void Dispose()
+        {
+            m_social.Dispose();
+        }
+
+        static T Await<T>(Func<T> reply) where T : class { return SocialTests.Await(reply); }
+
+        /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>
+        static PkResPlayerInfo SaveDeck(string name, DeckType type)
+        {
+            var info = SocialTests.SignIn(name);
+            PkResUpdateDeck saved = null;
+            Action<PkResUpdateDeck> onSaved = res => saved = res;
+            Singleton<GameRequest>.Instance.OnResUpdateDeck += onSaved;
+            var deck = info.DeckList[0];
+            Singleton<GameRequest>.Instance.UpdateDeck(new PkReqUpdateDeck { DeckInfo = new PkDeckInfo { Type = (int)type, Slot1 = deck.Slot1, Slot2 = deck.Slot2, Slot3 = deck.Slot3 } });
+            Assert.Equal(PacketResultCode.Success, Await(() => saved).Result);
+            Singleton<GameRequest>.Instance.OnResUpdateDeck -= onSaved;
+            return SocialTests.SignIn(name);
+        }
+
+        /// <summary>Starts an arena match as the arena screen does, fights it on a battle processor as the battle scene does,
+        /// and ends it as the scene reports it; gives the replay the processor recorded.</summary>
+        static byte[] FightArena(ArenaMatchType matchType, long enemyUid, long defenceUid, out PkResEndArenaMatch ended)
+        {
+            var request = Singleton<GameRequest>.Instance;
+            var battleInfo = Singleton<BattleInfo>.Instance;
+            bool deckShown = false;
+            Action onDeck = () => deckShown = true;
+            battleInfo.OnActionResArenaEnemyDeckInfo += onDeck;
+            int rival = matchType == ArenaMatchType.Rival ? Singleton<ArenaInfoManager>.Instance.GetArenaTournamentInfo().RivalDataId : 0;
+            battleInfo.SelectArenaBattle(matchType, enemyUid, rival, defenceUid);
+            // A rival's deck comes from the rival table at once; a player's is asked for.
+            SocialTests.AwaitTrue(() => deckShown || matchType == ArenaMatchType.Rival);
+            battleInfo.OnActionResArenaEnemyDeckInfo -= onDeck;
+
+            PkResStartArenaMatch started = null;
+            PkResEndArenaMatch end = null;
+            Action<PkResStartArenaMatch> onStart = res => started = res;
+            Action<PkResEndArenaMatch> onEnd = res => end = res;
+            request.OnResStartArenaMatch += onStart;
+            request.OnResEndArenaMatch += onEnd;
+            BattleStarter.ReqBattleStart(DungeonID.DungeonArena);
+            Assert.Equal(PacketResultCode.Success, Await(() => started).Result);
+            battleInfo.SetArenaInfo(started);
+
+            var arena = battleInfo.GetArenaBattleInfo();
+            var fight = new BattleTests.Battle();
+            Assert.True(fight.Processor.InitializeArenaBattle(battleInfo.GetDeckGameCharacterDatas(), arena.GetEnemyGameCharacterDatas(), battleInfo.GetAcademyTechnicDatas(), arena.GetEnemyAcademyTechnicDatas(), battleInfo.IsRivalMatch()));
+            fight.Processor.SetAIMode(true);
+            Assert.True(fight.Run());
+            // Each fallen hero is told to the battle info by its position, as the stage's commands do.
+            var fighters = (ChrData[])fight.Log.All("OnStageStart").Single()[1];
+            foreach (var defeated in fight.Log.All("OnDefeat"))
+            {
+                var chr = fighters.Single(f => f.Handle == (int)defeated[0]);
+                battleInfo.CharacterDie(chr.IsEnemy, chr.Position);
+            }
+            var result = fight.Log.Calls.Contains("OnBattleClear") ? BattleInfo.BattleResultType.Win : fight.Log.Calls.Contains("OnBattleDraw") ? BattleInfo.BattleResultType.Draw : BattleInfo.BattleResultType.Defeat;
+            byte[] replay = fight.Processor.GetReplayArray();
+            request.EndArenaMatch(new PkReqEndArenaMatch { MatchKey = battleInfo.DungeonKey, BattleResult = (int)result, KillOrderList = arena.KillOrderList.ToList(), ReplayData = replay });
+            ended = Await(() => end);
+            request.OnResStartArenaMatch -= onStart;
+            request.OnResEndArenaMatch -= onEnd;
+            return replay;
+        }
+
+        [Fact]
+        public void ArenaAttackIsKeptWithItsReplayForTheDefenderWhoWatchesAndTakesRevenge()
+        {
+            string defender = SocialTests.Unique("dd"), attacker = SocialTests.Unique("da");
+            long defenderUid = SaveDeck(defender, DeckType.ArenaAttack).PlayerUid;
+            long attackerUid = SaveDeck(attacker, DeckType.ArenaAttack).PlayerUid;
+            PkResEndArenaMatch ended;
+            byte[] replay = FightArena(ArenaMatchType.Normal, defenderUid, 0, out ended);
+            Assert.NotEmpty(replay);
+            bool won = ended.MyChangedScore > 0;
+
+            // The defender's list holds the attack; its row asks for the replay, which the battle plays back.
+            SocialTests.SignIn(defender);
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            bool listed = false, replaying = false;
+            arena.OnActionResArenaDefenceList += () => listed = true;
+            arena.OnActionPlayArenaReplay += () => replaying = true;
+            Singleton<GameRequest>.Instance.GetArenaDefenceList();
+            SocialTests.AwaitTrue(() => listed);
+            var record = arena.GetArenaDefenceInfoList().Single();
+            Assert.Equal(attackerUid, record.EnemyUid);
+            Assert.Equal(attacker, record.Nickname);
+            Assert.Equal(!won, record.IsSuccessDefence);
+            Assert.False(record.IsSuccessRevenge || record.IsFailRevenge || record.IsDrawRevenge);
+            var row = ResourceLoader.InstantiatePrefab(typeof(ArenaDefenseListBoxtUI).Name).GetComponent<ArenaDefenseListBoxtUI>();
+            row.SetUpArenaDefenceInfo(record);
+            row.OnClickReplayBtn();
+            SocialTests.AwaitTrue(() => replaying);
+            var battleInfo = Singleton<BattleInfo>.Instance;
+            Assert.True(battleInfo.IsReplayMode);
+            Assert.Equal(replay, battleInfo.ReplayData);
+            var player = new BattleProcessor();
+            var replayed = new BattleTests.Battle(player);
+            player.InitializeReplay(replayed.Log.Receiver);
+            Assert.True(player.StartReplay(battleInfo.ReplayData, true));
+            replayed.Continue();
+            Assert.Equal(won, replayed.Log.Calls.Contains("OnBattleClear"));
+
+            // A revenge ends on the record it answers and keeps no record of its own.
+            SaveDeck(defender, DeckType.ArenaAttack);
+            FightArena(ArenaMatchType.Revenge, attackerUid, record.DefenceUid, out ended);
+            Assert.Equal(ArenaMatchType.Revenge, ended.ArenaMatchType);
+            bool revengeWon = ended.MyChangedScore > 0;
+            listed = false;
+            Singleton<GameRequest>.Instance.GetArenaDefenceList();
+            SocialTests.AwaitTrue(() => listed);
+            record = arena.GetArenaDefenceInfoList().Single();
+            Assert.Equal(revengeWon, record.IsSuccessRevenge);
+            Assert.Equal(!revengeWon, record.IsFailRevenge);
+        }
+
+        /// <summary>Signs in and founds a guild as the guild creation screen does, once its own guild info is in.</summary>
+        static GuildManager CreateGuild(string master, string guildName)
+        {
+            var guilds = SocialTests.SignInToGuild(master);
+            guilds.ReqCreateGuild(guildName, guildName, 1, 1, 0, 0);
+            SocialTests.AwaitTrue(() => guilds.GuildMemberNum == 1 && !Singleton<GameRequest>.Instance.IsWait);
+            return guilds;
+        }
+
+        /// <summary>A guild dungeon run: chosen on the guild dungeon screen, started as the battle starter sends it, fought on a
+        /// battle processor and ended as the battle scene reports it.</summary>
+        static PkResEndGuildDungeon RunGuildDungeon(DungeonID dungeonId)
+        {
+            var request = Singleton<GameRequest>.Instance;
+            var battleInfo = Singleton<BattleInfo>.Instance;
+            battleInfo.SelectGuildDungeonBattle(Singleton<GameData>.Instance.GetDungeonData(dungeonId));
+            PkResStartGuildDungeon started = null;
+            Action<PkResStartGuildDungeon> onStart = res => started = res;
+            request.OnResStartGuildDungeon += onStart;
+            BattleStarter.ReqBattleStart(dungeonId);
+            Assert.Equal(PacketResultCode.Success, Await(() => started).Result);
+            battleInfo.SetGuildDungeonInfo(started);
+            Assert.Equal(BattleMode.GuildDungeon, battleInfo.BattleMode);
+
+            var fight = new BattleTests.Battle();
+            Assert.True(fight.Processor.InitializeGuildDungeon(battleInfo.DungeonID, battleInfo.GetDeckGameCharacterDatas(), battleInfo.GetAcademyTechnicDatas(), SummonedCreatureID.None, 0));
+            fight.Processor.SetAIMode(true);
+            Assert.True(fight.Run());
+            battleInfo.GuildDungeonBattleInfo.SetDamage(fight.Processor.GetTotalBossEnemyDamage());
+            long damage = battleInfo.GuildDungeonBattleInfo.Damage;
+            PkResEndGuildDungeon ended = null;
+            Action<PkResEndGuildDungeon> onEnd = res => ended = res;
+            request.OnResEndGuildDungeon += onEnd;
+            request.EndGuildDungeon(new PkReqEndGuildDungeon { DungeonKey = battleInfo.DungeonKey, Damage = damage });
+            Assert.Equal(PacketResultCode.Success, Await(() => ended).Result);
+            request.OnResStartGuildDungeon -= onStart;
+            request.OnResEndGuildDungeon -= onEnd;
+            return ended;
+        }
+
+        [Fact]
+        public void GuildDungeonRunScoresItsDamageForTheMemberAndTheGuild()
+        {
+            string name = SocialTests.Unique("gd");
+            var guilds = CreateGuild(name, SocialTests.Unique("Raiders"));
+            var request = Singleton<GameRequest>.Instance;
+
+            PkResGuildDungeonInfo dungeon = null;
+            request.OnResGuildDungeonInfo += res => dungeon = res;
+            request.GetGuildDungeonInfo();
+            Assert.Equal(PacketResultCode.Success, Await(() => dungeon).Result);
+            Assert.True(dungeon.IsEnablePlay);
+            Assert.Equal(DungeonID.GuildDungeonL01W01D01, (DungeonID)dungeon.DungeonId);
+            int tickets = dungeon.RemainTicket;
+
+            var battleInfo = Singleton<BattleInfo>.Instance;
+            PkResEndGuildDungeon ended = RunGuildDungeon((DungeonID)dungeon.DungeonId);
+            Assert.Equal(BattleMode.GuildDungeon, battleInfo.BattleMode);
+            long damage = battleInfo.GuildDungeonBattleInfo.Damage;
+            Assert.True(damage > 0);
+            int point = ended.RewardGuildShopPoint;
+            Assert.Equal(Math.Min(100, damage / 100), point);
+            request.OnResEndGuildDungeon += res => ended = res;
+            // The same run is not counted twice.
+            ended = null;
+            request.EndGuildDungeon(new PkReqEndGuildDungeon { DungeonKey = battleInfo.DungeonKey, Damage = damage });
+            Assert.Equal(PacketResultCode.NoData, Await(() => ended).Result);
+
+            dungeon = null;
+            request.GetGuildDungeonInfo();
+            Await(() => dungeon);
+            Assert.Equal(tickets - 1, dungeon.RemainTicket);
+            Assert.Equal(damage, dungeon.MyTodayDamage);
+            Assert.Equal(damage, dungeon.WeeklyTotalDamage);
+
+            PkResGuildDungeonMemberInfoList members = null;
+            PkResGuildDungeonRankingList guildRanking = null;
+            PkResGuildDungeonIndividualRankingList ranking = null;
+            request.OnResGuildDungeonMemberInfoList += res => members = res;
+            request.OnResGuildDungeonRankingList += res => guildRanking = res;
+            request.OnResGuildDungeonIndividualRankingList += res => ranking = res;
+            request.GetGuildDungeonMemberInfoList();
+            Assert.Equal(damage, Await(() => members).MemberDungeonInfoList.Single().WeeklyTotalDamage);
+            request.GetGuildDungeonRankingList();
+            var mine = Await(() => guildRanking).GuildDungeonRankingInfoList.Single(g => g.Uid == guilds.GuildUID);
+            Assert.Equal(dungeon.Ranking, mine.Ranking);
+            Assert.Equal(damage, mine.TotalDamage);
+            request.GetGuildDungeonIndividualRankingList();
+            Await(() => ranking);
+            Assert.Equal(damage, ranking.MyTotalDamage);
+            Assert.Equal(name, ranking.RankerList[ranking.MyRanking - 1].Nickname);
+
+            SocialTests.SignIn(name);
+            Assert.Equal(point, Singleton<PlayerInfo>.Instance.GuildShopPoint);
+        }
+        /// <summary>Asks the tournament state as the tournament screen does.</summary>
+        static ArenaTournamentInfo Tournament()
+        {
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            arena.ReqGetArenaTournament();
+            SocialTests.AwaitTrue(() => arena.GetArenaTournamentInfo().IsValid);
+            return arena.GetArenaTournamentInfo();
+        }
+
+        static ArenaTournamentInfo Join()
+        {
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            PkResJoinArenaTournament joined = null;
+            Action<PkResJoinArenaTournament> onJoined = res => joined = res;
+            Singleton<GameRequest>.Instance.OnResJoinArenaTournament += onJoined;
+            arena.ReqJoinTournament();
+            Await(() => joined);
+            Singleton<GameRequest>.Instance.OnResJoinArenaTournament -= onJoined;
+            return arena.GetArenaTournamentInfo();
+        }
+
+        [Fact]
+        public void TournamentIsJoinedForCashAndAWonRivalMatchBringsTheNextRival()
+        {
+            string name = SocialTests.Unique("tn");
+            SaveDeck(name, DeckType.ArenaAttack);
+            Assert.False(Tournament().isJoin);
+            int cash = Singleton<PlayerInfo>.Instance.Cash;
+            var tournament = Join();
+            Assert.True(tournament.isJoin);
+            Assert.Equal((int)ArenaRivalID.RivalCha11, tournament.RivalDataId);
+            Assert.True(tournament.RemainTime > TimeSpan.FromHours(23));
+            SocialTests.SignIn(name);
+            Assert.Equal(cash - 50, Singleton<PlayerInfo>.Instance.Cash);
+
+            PkResEndArenaMatch ended;
+            FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+            Assert.Equal(ArenaMatchType.Rival, ended.ArenaMatchType);
+            Assert.Equal((int)ArenaRivalID.RivalCha12, Tournament().RivalDataId);
+
+            // A second join while in is refused; someone without the cash to join stays out.
+            Assert.True(Join().isJoin);
+            string poor = SocialTests.Unique("tp");
+            SocialTests.SignIn(poor);
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            for (int i = 0; i < 6; i++)
+            {
+                bool refreshed = false;
+                Action onRefresh = () => refreshed = true;
+                arena.OnActionResRefreshArenaEnemyList += onRefresh;
+                arena.ReqRenewalEnemyList(false);
+                SocialTests.AwaitTrue(() => refreshed);
+                arena.OnActionResRefreshArenaEnemyList -= onRefresh;
+            }
+            Join();
+            Assert.False(Tournament().isJoin);
+            Assert.True(Singleton<PlayerInfo>.Instance.Cash < 50);
+        }
+
+        [Fact]
+        public void ArenaWinRewardComesForEachThreeWins()
+        {
+            string name = SocialTests.Unique("wr");
+            SaveDeck(name, DeckType.ArenaAttack);
+            Join();
+            SocialTests.SignIn(name);
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            bool rewarded = false;
+            arena.OnActionResArenaWinReward += () => rewarded = true;
+            PkResArenaWinReward reply = null;
+            Singleton<GameRequest>.Instance.OnResArenaWinReward += res => reply = res;
+            PkResEndArenaMatch ended;
+            for (int i = 0; i < 2; i++) FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+            Singleton<GameRequest>.Instance.RecvArenaWinReward();
+            Assert.Equal(PacketResultCode.AlreadyAction, Await(() => reply).Result);
+            Assert.False(rewarded);
+
+            FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+            int cash = ended.RewardResultInfo.UpdatePlayerInfo.Cash;
+            reply = null;
+            Singleton<GameRequest>.Instance.RecvArenaWinReward();
+            SocialTests.AwaitTrue(() => rewarded);
+            Assert.Equal(1, arena.RewardNum);
+            Assert.Equal(cash + 20, Singleton<PlayerInfo>.Instance.Cash);
+        }
+
+        [Fact]
+        public void FriendsArenaListsFriendsAndAFriendlyMatchMovesNoScore()
+        {
+            string a = SocialTests.Unique("fa"), b = SocialTests.Unique("fb");
+            long aUid = SaveDeck(a, DeckType.ArenaAttack).PlayerUid;
+            long bUid = SaveDeck(b, DeckType.ArenaAttack).PlayerUid;
+            SocialTests.BefriendAndGift(a, b, aUid, bUid);
+
+            var arena = Singleton<ArenaInfoManager>.Instance;
+            bool listed = false;
+            arena.OnActionResArenaFriendList += () => listed = true;
+            Singleton<GameRequest>.Instance.GetArenaFriendList();
+            SocialTests.AwaitTrue(() => listed);
+            var friend = arena.GetArenaFriendInfoList().Single();
+            Assert.Equal(aUid, friend.FriendUid);
+            Assert.Equal(1000, friend.Score);
+            Assert.Equal(a, arena.GetArenaUserInfo(aUid, ArenaMatchType.Friend).name);
+
+            PkResEndArenaMatch ended;
+            FightArena(ArenaMatchType.Friend, aUid, 0, out ended);
+            Assert.Equal(ArenaMatchType.Friend, ended.ArenaMatchType);
+            Assert.Equal(0, ended.MyChangedScore);
+            Assert.Equal(1000, ended.MyNewScore);
+            Assert.Equal(1000, ended.EnemyNewScore);
+        }
+
+        [Fact]
+        public void TopGuildsAreRankedByLevelThenMembers()
+        {
+            string master = SocialTests.Unique("tg"), member = SocialTests.Unique("tm"), guildName = SocialTests.Unique("Top");
+            long memberUid = SocialTests.SignIn(member).PlayerUid;
+            var guilds = CreateGuild(master, guildName);
+            long loneUid = CreateGuild(SocialTests.Unique("tl"), SocialTests.Unique("Lone")).GuildUID;
+            SocialTests.Apply(member, guildName);
+            guilds = SocialTests.SignInToGuild(master);
+            guilds.ReqAcceptJoinGuild(memberUid);
+            SocialTests.AwaitTrue(() => guilds.GuildMemberNum == 2);
+
+            PkResTopGuildList top = null;
+            Singleton<GameRequest>.Instance.OnResTopGuildList += res => top = res;
+            Singleton<GameRequest>.Instance.GetTopGuildList();
+            var list = Await(() => top).GuildRankingInfoList;
+            var mine = list.Single(g => g.Uid == guilds.GuildUID);
+            Assert.True(mine.Ranking < list.Single(g => g.Uid == loneUid).Ranking);
+            Assert.Equal(Enumerable.Range(1, list.Count), list.Select(g => g.Ranking));
+        }
+        [Fact]
+        public void GuildShopSellsForTheGuildDungeonsPoints()
+        {
+            string name = SocialTests.Unique("gs");
+            CreateGuild(name, SocialTests.Unique("Shop"));
+            int point = RunGuildDungeon(DungeonID.GuildDungeonL01W01D01).RewardGuildShopPoint;
+            SocialTests.SignIn(name);
+            var shop = Singleton<ShopManager>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            Assert.Equal(point, player.GuildShopPoint);
+            int bought = 0;
+            shop.OnResBuyGuildShop += () => bought++;
+            int stones = ItemInventory.Instance.MoonStoneInventory.GetAmount(MoonStoneID.MysteryMoonStone);
+            for (int i = 0; i < point / 10; i++)
+            {
+                shop.ReqBuyShopItem((int)ShopDataID.StoreGuildMysteryMoonstone);
+                SocialTests.AwaitTrue(() => bought == i + 1);
+            }
+            Assert.Equal(point % 10, player.GuildShopPoint);
+            Assert.Equal(stones + point / 10, ItemInventory.Instance.MoonStoneInventory.GetAmount(MoonStoneID.MysteryMoonStone));
+
+            // Short of points, the server refuses and nothing changes.
+            PkResShopBuy refused = null;
+            Singleton<GameRequest>.Instance.OnResShopBuy += res => refused = res;
+            shop.ReqBuyShopItem((int)ShopDataID.StoreGuildMysteryMoonstone);
+            Assert.Equal(PacketResultCode.NotEnoughGuildShopPoint, Await(() => refused).Result);
+            Assert.Equal(point % 10, player.GuildShopPoint);
+        }
+
+        [Fact]
+        public void HonorShopSellsForTheHonorOfArenaWins()
+        {
+            string name = SocialTests.Unique("hs");
+            SaveDeck(name, DeckType.ArenaAttack);
+            Join();
+            var player = Singleton<PlayerInfo>.Instance;
+            PkResEndArenaMatch ended;
+            for (int i = 0; i < 2; i++)
+            {
+                FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+                Assert.True(ended.RewardGold > 0);
+            }
+            SocialTests.SignIn(name);
+            Assert.Equal(20, player.HonorPoint);
+
+            var shop = Singleton<ShopManager>.Instance;
+            int bought = 0;
+            shop.OnResBuyHonorShop += () => bought++;
+            int ap = player.ActionPoint;
+            shop.ReqBuyShopItem((int)ShopDataID.StoreHonorActionPoint);
+            SocialTests.AwaitTrue(() => bought == 1);
+            Assert.Equal(0, player.HonorPoint);
+            Assert.Equal(ap + 60, player.ActionPoint);
+
+            PkResShopBuy refused = null;
+            Singleton<GameRequest>.Instance.OnResShopBuy += res => refused = res;
+            shop.ReqBuyShopItem((int)ShopDataID.StoreHonorActionPoint);
+            Assert.Equal(PacketResultCode.NotEnoughHonerPoint, Await(() => refused).Result);
+            Assert.Equal(ap + 60, player.ActionPoint);
+        }
+        [Fact]
+        public void FriendIsVisitedFromTheVillageWithHeroesDeckAndArenaRecord()
+        {
+            string a = SocialTests.Unique("va"), b = SocialTests.Unique("vb");
+            var aInfo = SaveDeck(a, DeckType.ArenaDefence);
+            long bUid = SocialTests.SignIn(b).PlayerUid;
+            SocialTests.BefriendAndGift(a, b, aInfo.PlayerUid, bUid);
+
+            var visit = Singleton<VisitPlayerInfo>.Instance;
+            Assert.False(visit.ReqVisit(aInfo.PlayerUid));
+            // Visits start only in the village.
+            SceneTable.Add(SceneName.VillageScene.ToString(), null);
+            SceneManager.LoadSceneNow(SceneName.VillageScene.ToString());
+            PacketResultCode? result = null;
+            visit.OnActionVisitPlayer += code => result = code;
+            Assert.True(visit.ReqVisit(aInfo.PlayerUid));
+            SocialTests.AwaitTrue(() => result.HasValue);
+            Assert.Equal(PacketResultCode.Success, result.Value);
+            Assert.Equal(a, visit.Nickname);
+            Assert.True(visit.IsFriend);
+            Assert.Equal(aInfo.CharacterList.Count, visit.InventoryCharacterCount);
+            Assert.Equal(aInfo.DeckList[0].Slot1, visit.GetDeckInfo(DeckType.ArenaDefence).GetSlot(0));
+        }
+
+        /// <summary>Asks the heroes used in a dungeon as the ranking screen asks for its world's dungeons.</summary>
+        static PkTopDungeonUseCharacterInfo HeroesUsed(DungeonID dungeonId)
+        {
+            PkResTopDungeonUseCharacterInfo res = null;
+            Action<PkResTopDungeonUseCharacterInfo> onRes = r => res = r;
+            Singleton<GameRequest>.Instance.OnResTopDungeonUseCharacterInfo += onRes;
+            Singleton<GameRequest>.Instance.GetTopDungeonUseCharacterInfo(new PkReqTopDungeonUseCharacterInfo { DungeonId = { (int)dungeonId } });
+            Await(() => res);
+            Singleton<GameRequest>.Instance.OnResTopDungeonUseCharacterInfo -= onRes;
+            return res.TopDungeonUseCharacterInfoList.Single();
+        }
+
+        static int Uses(PkTopDungeonUseCharacterInfo info, ChrID id)
+        {
+            int at = info.CharacterIdList.IndexOf((int)id);
+            return at < 0 ? 0 : info.UseNumList[at];
+        }
+
+        [Fact]
+        public void HeroesUsedAreCountedFromTheDecksThatClearADungeon()
+        {
+            var info = SocialTests.SignIn(SocialTests.Unique("hu"));
+            var before = HeroesUsed(DungeonID.DungeonW01L01D01);
+            var request = Singleton<GameRequest>.Instance;
+            PkResEnterDungeon entered = null;
+            PkResLeaveDungeon left = null;
+            request.OnResEnterDungeon += r => entered = r;
+            request.OnResLeaveDungeon += r => left = r;
+            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)DungeonID.DungeonW01L01D01, DeckInfo = info.DeckList[0] });
+            Assert.Equal(PacketResultCode.Success, Await(() => entered).Result);
+            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = (int)DungeonID.DungeonW01L01D01, DungeonKey = entered.DungeonKey, IsClear = true });
+            Assert.Equal(PacketResultCode.Success, Await(() => left).Result);
+
+            var after = HeroesUsed(DungeonID.DungeonW01L01D01);
+            Assert.Equal(before.TotalUseNum + 3, after.TotalUseNum);
+            Assert.Equal(Uses(before, ChrID.HeroKnight) + 2, Uses(after, ChrID.HeroKnight));
+            Assert.Equal(Uses(before, ChrID.HeroMage) + 1, Uses(after, ChrID.HeroMage));
+            Assert.True(after.UseNumList.Zip(after.UseNumList.Skip(1), (x, y) => x >= y).All(ok => ok));
+        }
+        [Fact]
+        public void GuildSkillIsLearnedWithAttendancePointsUpToTheGuildsLevel()
+        {
+            string master = SocialTests.Unique("gk");
+            var guilds = CreateGuild(master, SocialTests.Unique("Skill"));
+            Assert.Equal(20, guilds.MaxGuildMemberNum);
+            int? sp = null;
+            PacketResultCode? result = null;
+            guilds.OnActionResGuildSkillLevelUp += (points, code) => { sp = points; result = code; };
+            guilds.ReqGuildSkillLevelUp(GuildSkillID.GuildMemberMaxUp);
+            SocialTests.AwaitTrue(() => result.HasValue);
+            Assert.Equal(PacketResultCode.NotEnoughAbilityPoint, result.Value);
+            Assert.Equal(0, guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp));
+
+            // The day's attendance earns the guild its points, seen in the guild's info.
+            PacketResultCode? attended = null;
+            guilds.OnActionResGuildAttendance += code => attended = code;
+            guilds.ReqGuildAttendance();
+            SocialTests.AwaitTrue(() => attended.HasValue);
+            guilds = SocialTests.SignInToGuild(master);
+            Assert.Equal(10, guilds.MyGuildInfo.GuildSkillPoint);
+
+            result = null;
+            guilds.ReqGuildSkillLevelUp(GuildSkillID.GuildMemberMaxUp);
+            SocialTests.AwaitTrue(() => result.HasValue);
+            Assert.Equal(PacketResultCode.Success, result.Value);
+            Assert.Equal(0, sp);
+            Assert.Equal(1, guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp));
+            Assert.Equal(25, guilds.MaxGuildMemberNum);
+
+            // The second level wants a guild of level 2.
+            result = null;
+            guilds.ReqGuildSkillLevelUp(GuildSkillID.GuildMemberMaxUp);
+            SocialTests.AwaitTrue(() => result.HasValue);
+            Assert.Equal(PacketResultCode.Rejected, result.Value);
+            guilds = SocialTests.SignInToGuild(master);
+            Assert.Equal(1, guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp));
+            Assert.Equal(25, guilds.MyGuildInfo.MaxGuildMember);
+        }
+        [Fact]
+        public void InvitesCountAndTheirRewardsComeByMail()
+        {
+            string name = SocialTests.Unique("iv");
+            SocialTests.SignIn(name);
+            var friends = Singleton<FriendManager>.Instance;
+            var mails = Singleton<MailController>.Instance;
+            bool listed = false;
+            mails.OnActionResMailList += () => listed = true;
+
+            // As the platform's invite reports one friend invited each time.
+            for (int i = 1; i <= 3; i++)
+            {
+                Singleton<GameRequest>.Instance.InviteFriend(new PkReqInviteFriend());
+                SocialTests.AwaitTrue(() => friends.FriendInviteNum == i);
+            }
+            Singleton<GameRequest>.Instance.GetMailList(new PkReqMailList { LastMailUid = mails.LastMailUid });
+            SocialTests.AwaitTrue(() => listed);
+            var rewards = mails.GetMailList().Where(m => m.Type == (int)MailType.InviteReward).OrderBy(m => m.MailUid).ToList();
+            Assert.Equal(new[] { 50, 100 }, rewards.Select(m => m.GiftCount));
+            Assert.All(rewards, m => Assert.Equal(ItemType.Cash, m.GiftType));
+
+            friends.ReqFriendList();
+            SocialTests.AwaitTrue(() => friends.IsResFriendList);
+            Assert.Equal(3, friends.FriendInviteNum);
+        }
+    }
+}
