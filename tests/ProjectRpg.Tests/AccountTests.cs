@@ -1,0 +1,179 @@
+using System;
+using System.Linq;
+using GameServer;
+using ProjectRpg;
+using Protocol;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static ProjectRpg.Tests.GameServerTests;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>Account jobs of the start: the terms, a custom account and its login, the server list.</summary>
+    [Collection("GameServer")]
+    public sealed class AccountTests : IDisposable
+    {
+        public AccountTests(GameServerFixture server)
+        {
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 1f / 30f;
+            PlayerSession.OpenUiRoot();
+            Singleton<NetEventErrorHandler>.Instance.Initialize();
+            Singleton<GameOptionInfo>.Instance.Initialize();
+            Singleton<PlayerInfo>.Instance.Initialzie();
+            Singleton<SystemStringDataBox>.Instance.LoadSystemStringData();
+            PlayerSession.LoadTables();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 0f;
+        }
+
+        static T Find<T>(Component ui, string name) where T : Component
+        {
+            return ui.GetComponentsInChildren<T>(true).Single(c => c.gameObject.name == name);
+        }
+
+        /// <summary>Types the text into the screen's input field and touches its enter button.</summary>
+        static void Enter(Component ui, string text)
+        {
+            ui.GetComponentsInChildren<InputField>(true).Single().text = text;
+            Find<Button>(ui, "EnterButton").onClick.Invoke();
+        }
+
+        /// <summary>The login of the id and key the player info holds, as the start's account controller makes it.</summary>
+        static AccountController LoginController(Action onNoPlayer)
+        {
+            var request = Singleton<GameRequest>.Instance;
+            var accounts = new AccountController();
+            accounts.OnActionEventNoExistPlayerInfo += onNoPlayer;
+            Action<PkResLogin> onLogin = accounts.OnResLogin;
+            Action<PkResPlayerInfo> onInfo = accounts.OnResPlayerInfo;
+            request.OnResLogin += onLogin;
+            request.OnResPlayerInfo += onInfo;
+            return accounts;
+        }
+
+        [Fact]
+        public void TermsCloseOnlyOnceBothAreAccepted()
+        {
+            var terms = UIManager.Instance.LoadUI<TermsUI>();
+            bool closed = false;
+            terms.OnActionCloseUI += () => closed = true;
+            var service = Find<Toggle>(terms, "TermsServiceAgreeToggle");
+            var personal = Find<Toggle>(terms, "TermsPersonalAgreeToggle");
+            Assert.False(service.isOn);
+            Assert.False(personal.isOn);
+
+            service.isOn = true;
+            for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
+            Assert.False(closed);
+            Assert.True(service.enabled);
+
+            // Both accepted: the toggles lock and the screen closes after its short delay.
+            personal.isOn = true;
+            Assert.False(service.enabled);
+            Assert.False(personal.enabled);
+            PlayerSession.Until(() => closed);
+            Assert.True(terms.IsClosedUI);
+            Assert.False(terms.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void CustomAccountIsCreatedAndLogsInWithoutAPlayerYet()
+        {
+            string id = "custom" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var request = Singleton<GameRequest>.Instance;
+            PkResCreateAccount created = null;
+            Action<PkResCreateAccount> onCreated = r => created = r;
+            request.OnResCreateAccount += onCreated;
+            string noPlayer = null;
+            var accounts = LoginController(() => noPlayer = "nickname");
+            try
+            {
+                // The custom account screen hands its id over; it is made with the id as its key, then logged in.
+                var screen = UIManager.Instance.LoadUI<CreateCustomAccountUI>();
+                screen.OnActionClickEnterButton += text => request.CreateAccountTest(new PkReqCreateAccount { AccountId = text, AccountKey = text });
+                Enter(screen, id);
+                Await(() => created);
+                Assert.Equal(PacketResultCode.Success, created.Result);
+                Assert.Equal(id, created.AccountId);
+                Assert.Equal(id, created.AccountKey);
+                screen.DestroyUI();
+
+                Singleton<PlayerInfo>.Instance.SetAccount(created.AccountId, created.AccountKey);
+                accounts.ReqLogin();
+                Await(() => noPlayer);
+                long uid;
+                lock (GameServerHost.State) uid = GameServerHost.State.FindById(id).Uid;
+                Assert.Equal(uid, request.AccountUid);
+                Assert.Equal(id, request.AccountId);
+            }
+            finally
+            {
+                request.OnResCreateAccount -= onCreated;
+                request.OnResLogin -= accounts.OnResLogin;
+                request.OnResPlayerInfo -= accounts.OnResPlayerInfo;
+            }
+        }
+
+        [Fact]
+        public void LoginWithAWrongKeyShowsTheLoginError()
+        {
+            string id = "keyed" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            lock (GameServerHost.State) GameServerHost.State.CreateAccount(id, "other");
+            var request = Singleton<GameRequest>.Instance;
+            var accounts = LoginController(() => { });
+            try
+            {
+                // The login screen takes the id, used as its key too; the screen closes on enter.
+                var screen = UIManager.Instance.LoadUI<LoginUI>();
+                screen.OnActionClickEnterButton += text =>
+                {
+                    Singleton<PlayerInfo>.Instance.SetAccount(text, text);
+                    accounts.ReqLogin();
+                };
+                Enter(screen, id);
+                Assert.True(screen.IsClosedUI);
+
+                string alert = Singleton<SystemStringDataBox>.Instance.GetString(SystemStringID.SystemMessageAlertLoginError);
+                var dialog = Await(() => UnityEngine.Object.FindObjectsOfType<SystemDialog>().FirstOrDefault(d => d.gameObject.activeInHierarchy));
+                Assert.Contains(dialog.GetComponentsInChildren<Text>(), t => t.text.StartsWith(alert + "\n") && t.text.Contains(PacketResultCode.NoData.ToString()));
+                Assert.Equal(0L, request.AccountUid);
+            }
+            finally
+            {
+                request.OnResLogin -= accounts.OnResLogin;
+                request.OnResPlayerInfo -= accounts.OnResPlayerInfo;
+            }
+        }
+
+        [Fact]
+        public void ServerListFromTheInfoTabKeepsTheServerWhenNoneIsPicked()
+        {
+            var options = Singleton<GameOptionInfo>.Instance;
+            options.SetServerName("Main");
+            new GameObject("InfoTab").AddComponent<InfoTabUI>().OnClickServerOption();
+            var list = UnityEngine.Object.FindObjectsOfType<ServerListUI>().Single();
+            var common = list.transform.Find("CommonGroup").gameObject;
+            var onlyOk = list.transform.Find("OnlyOkGroup").gameObject;
+            Assert.True(common.activeSelf);
+            Assert.False(onlyOk.activeSelf);
+
+            // Without the back button only the OK group shows.
+            list.SetBackBtnActive(false);
+            Assert.False(common.activeSelf);
+            Assert.True(onlyOk.activeSelf);
+
+            // Nothing picked: OK closes without asking to restart, and the saved server stays.
+            Find<Button>(onlyOk.transform, "OkButton").onClick.Invoke();
+            EngineLoop.RunFrame();
+            Assert.True(list.IsClosedUI);
+            Assert.Equal("main", options.ServerName);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<SystemDialog>(), d => d.gameObject.activeInHierarchy);
+        }
+    }
+}
