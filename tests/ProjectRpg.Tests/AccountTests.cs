@@ -30,6 +30,7 @@ namespace ProjectRpg.Tests
         {
             EngineLoop.Reset();
             EngineLoop.FixedStep = 0f;
+            PlayerPrefs.DeleteKey(GameOptionInfo.OptionServerName);
         }
 
         static T Find<T>(Component ui, string name) where T : Component
