@@ -84,6 +84,34 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void LongTermsAreSplitAcrossTextsWithNoLineLost()
+        {
+            string root = Resources.DataRoot;
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "terms" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Prefabs"));
+            try
+            {
+                System.IO.File.Copy(System.IO.Path.Combine(root, "Prefabs", "TermsUI.xml"), System.IO.Path.Combine(folder, "Prefabs", "TermsUI.xml"));
+                // Longer than one text holds: 4000 lines of 11 characters.
+                var lines = Enumerable.Range(0, 4000).Select(i => "Line " + i.ToString("D5")).ToArray();
+                foreach (var language in new[] { "Korean", "English" })
+                    System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "TermsService" + language + ".txt"), string.Join(Environment.NewLine, lines));
+                Resources.DataRoot = folder;
+
+                var terms = UIManager.Instance.LoadUI<TermsUI>();
+                var texts = terms.transform.Find("Main/TermsServiceScrollRect/Content").GetComponentsInChildren<Text>(true);
+                Assert.Equal(3, texts.Length);
+                Assert.All(texts, t => Assert.True(t.text.Length < 16250));
+                Assert.Equal(lines, string.Concat(texts.Select(t => t.text)).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+            }
+            finally
+            {
+                Resources.DataRoot = root;
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void CustomAccountIsCreatedAndLogsInWithoutAPlayerYet()
         {
             string id = "custom" + Guid.NewGuid().ToString("N").Substring(0, 8);

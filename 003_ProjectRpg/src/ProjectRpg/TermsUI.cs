@@ -126,9 +126,8 @@ namespace ProjectRpg
             {
                 string str = lastadd + splitone + System.Environment.NewLine;
 
-                // A line that would reach the limit closes the current chunk and is dropped, not
-                // carried over. For example, with limit 10, "abcd" then "efghijk" gives
-                // ["abcd\n"], and the second line is lost.
+                // A line that would reach the limit closes the current chunk and starts the next.
+                // For example, with limit 10, "abcd" then "efghijk" gives ["abcd\n", "efghijk\n"].
                 if (str.Length < splitLength)
                 {
                     lastadd = str;
@@ -136,7 +135,7 @@ namespace ProjectRpg
                 else
                 {
                     list.Add(lastadd);
-                    lastadd = string.Empty;
+                    lastadd = splitone + System.Environment.NewLine;
                 }
             }
 
