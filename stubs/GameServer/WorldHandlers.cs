@@ -17,6 +17,8 @@ namespace GameServer
         public readonly Dictionary<int, TimeSpan> TrialBest = new Dictionary<int, TimeSpan>();
         public DateTime TrialResetTime;
         public readonly List<SecretDungeon> SecretDungeons = new List<SecretDungeon>();
+        /// <summary>Day-of-week, devil and hell gate worlds: world id to the furthest dungeon cleared in it.</summary>
+        public readonly Dictionary<int, int> LastClears = new Dictionary<int, int>();
     }
 
     /// <summary>A secret dungeon opened to the player by its owner, until its end time.</summary>
@@ -41,6 +43,12 @@ namespace GameServer
         {
             WorldClearReward(c, dungeonId);
             var p = c.Player;
+            var world = WorldOf(dungeonId);
+            if (world != null && (world.WorldType == WorldType.DayOfWeek || world.WorldType == WorldType.Devil || world.WorldType == WorldType.HellGate))
+            {
+                int last;
+                if (!p.World.LastClears.TryGetValue((int)world.ID, out last) || last < dungeonId) p.World.LastClears[(int)world.ID] = dungeonId;
+            }
             if (dungeonId < TrialDungeonIdStart || dungeonId >= TrialDungeonIdEnd) return;
             TrialReset(p, DateTime.UtcNow);
             var time = DateTime.UtcNow - p.World.EnterTime;
@@ -68,6 +76,20 @@ namespace GameServer
         static void WorldInfo(Player p, PkResPlayerInfo res)
         {
             res.WorldClearRewardIdList.AddRange(p.World.ClearRewardIds);
+            // The day-of-week worlds in the client's order: all-day, then Sunday to Saturday.
+            var days = new[] { WorldID.AlldayWorld, WorldID.SundayWorld, WorldID.MondayWorld, WorldID.TuesdayWorld, WorldID.WednesdayWorld, WorldID.ThursdayWorld, WorldID.FridayWorld, WorldID.SaturdayWorld };
+            int last;
+            foreach (var day in days) res.LastClearDayOfWeekDungeonIdList.Add(p.World.LastClears.TryGetValue((int)day, out last) ? last : 0);
+            foreach (var world in ServerTables.Get<WorldDatas>().ArrayDatas.Where(w => w.WorldType == WorldType.Devil && p.World.LastClears.ContainsKey((int)w.ID)))
+                res.DevilDungeonList.Add(new PkEventDungeonInfo { WorldId = (int)world.ID, LastDungeonId = p.World.LastClears[(int)world.ID] });
+            var hellgate = ServerTables.Get<WorldDatas>().ArrayDatas.FirstOrDefault(w => w.WorldType == WorldType.HellGate);
+            if (hellgate != null && p.World.LastClears.TryGetValue((int)hellgate.ID, out last)) res.LastHellGateDungeonId = last;
+        }
+
+        static WorldData WorldOf(int dungeonId)
+        {
+            var dungeon = ServerTables.Get<DungeonDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == dungeonId);
+            return dungeon == null ? null : ServerTables.Get<WorldDatas>().ArrayDatas.FirstOrDefault(w => w.ID == dungeon.WorldID);
         }
 
         #region trial

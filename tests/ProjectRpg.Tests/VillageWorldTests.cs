@@ -168,7 +168,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(characters + 1, Singleton<GameCharacterManager>.Instance.InventoryCharacterCount);
         }
         /// <summary>Fills the scenario deck with the player's characters, as the deck screen does.</summary>
-        static CharacterDeckInfo ScenarioDeck()
+        internal static CharacterDeckInfo ScenarioDeck()
         {
             var deck = Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.Scenario);
             lock (GameServerHost.State)
@@ -178,7 +178,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>Enters and clears a dungeon through GameRequest, as a battle does; returns the clear's reply.</summary>
-        static PkResLeaveDungeon ClearDungeon(DungeonID dungeonId)
+        internal static PkResLeaveDungeon ClearDungeon(DungeonID dungeonId)
         {
             var request = Singleton<GameRequest>.Instance;
             PkResEnterDungeon entered = null;

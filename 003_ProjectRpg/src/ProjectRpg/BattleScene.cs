@@ -913,6 +913,7 @@ namespace ProjectRpg
             if (battleInfo.IsBattleClear)
             {
                 SetDungeonClear();
+                Singleton<PlayerInfo>.Instance.CheckAndRefreshWorldClearReward(battleInfo.DungeonID, null);
             }
 
             if (pkResLeaveDungeon.CharacterUpdateInfoList != null)

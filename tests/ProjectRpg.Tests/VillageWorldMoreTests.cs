@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using GameServer;
+using ProjectRpg;
+using Protocol;
+using UnityEngine;
+using Xunit;
+using static ProjectRpg.Tests.PlayerSession;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>More village and world jobs: the dimension gate and its devil dungeon, the hell gate, the dungeon result, the town hall, the notice and signboard.</summary>
+    [Collection("GameServer")]
+    public sealed class VillageWorldMoreTests : IDisposable
+    {
+        public VillageWorldMoreTests(GameServerFixture server)
+        {
+            EngineLoop.Reset();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+        }
+
+        static PlayerInfo Me { get { return Singleton<PlayerInfo>.Instance; } }
+        static WorldInfoManager Worlds { get { return Singleton<WorldInfoManager>.Instance; } }
+
+        /// <summary>Plays a dungeon to a win as the battle does: the entry sets the battle up, the battle ends won, then the server takes the clear.</summary>
+        static PkResLeaveDungeon WinDungeon(DungeonID dungeonId)
+        {
+            var battle = Singleton<BattleInfo>.Instance;
+            Action<PkResEnterDungeon> onEntered = r => { battle.SetDungeonInfo(r); battle.EndBattle(BattleInfo.BattleResultType.Win); };
+            Singleton<GameRequest>.Instance.OnResEnterDungeon += onEntered;
+            try { return VillageWorldTests.ClearDungeon(dungeonId); }
+            finally { Singleton<GameRequest>.Instance.OnResEnterDungeon -= onEntered; }
+        }
+
+        /// <summary>Asks the server for the player info again and hands the world progress to the managers, as the login does.</summary>
+        static PkResPlayerInfo Relogin()
+        {
+            PkResPlayerInfo info = null;
+            Action<PkResPlayerInfo> onInfo = r => info = r;
+            Singleton<GameRequest>.Instance.OnResPlayerInfo += onInfo;
+            Singleton<GameRequest>.Instance.GetPlayerInfo(new PkReqPlayerInfo());
+            Await(() => info);
+            Singleton<GameRequest>.Instance.OnResPlayerInfo -= onInfo;
+            return info;
+        }
+
+        [Fact]
+        public void DimensionGateOpensItsDevilTabAndPicksADungeon()
+        {
+            Start("Gatekeeper");
+            bool refreshed = false;
+            Worlds.OnRefreshEventDungeonInfo += () => refreshed = true;
+            var gate = UIManager.Instance.LoadUI<DimensionGateUI>();
+            Assert.Same(gate, DimensionGateUI.Instance);
+            // Opening the gate asks the server for today's special dungeons.
+            Until(() => refreshed);
+            Settle();
+            Assert.Contains(WorldID.AlldayWorld, Worlds.DimensionWorld.ActivatedDayOfWeekWorldIDs);
+            Assert.True(Worlds.DimensionWorld.DayOfWeekRemainTime > TimeSpan.Zero);
+
+            DungeonID picked = DungeonID.None;
+            gate.OnActionSelectDungeon += id => picked = id;
+            gate.Open(WorldType.Devil, WorldID.None);
+            var item = Assert.Single(gate.GetComponentsInChildren<DimensionDungeonListItemUI>());
+            item.OnClickBattleButton();
+            Assert.Equal(DungeonID.DugeonDevil0101, picked);
+        }
+
+        [Fact]
+        public void DevilDungeonClearIsKeptAndComesBackAtLogin()
+        {
+            Start("Demonslayer");
+            var devilWorld = Assert.Single(Worlds.DimensionWorld.GetDevilWorldInfoList());
+            var dungeon = devilWorld.GetDungeonStateInfo(DungeonID.DugeonDevil0101);
+            Assert.Equal(DungeonStateInfo.DungeonState.Battle, dungeon.State);
+            Assert.False(dungeon.IsClear);
+
+            WinDungeon(DungeonID.DugeonDevil0101);
+            Assert.True(dungeon.IsClear);
+            Assert.Equal(devilWorld.WorldID, Worlds.DimensionWorld.GetRecentPlayWorldID(WorldType.Devil));
+
+            // The server keeps the clear: a new start learns it from the player info.
+            var info = Relogin();
+            var fresh = new DimensionWorldManager();
+            fresh.Initialize();
+            fresh.SetLastClearDevilWorlds(info.DevilDungeonList);
+            Assert.True(fresh.GetDungeonStateInfo(devilWorld.WorldID, DungeonID.DugeonDevil0101).IsClear);
+            Assert.Equal(DungeonID.DugeonDevil0101, fresh.GetRecentPlayDungeonID(devilWorld.WorldID));
+        }
+
+        [Fact]
+        public void HellgateOpensOnItsFirstClearAndKeepsIt()
+        {
+            Start("Hellwalker");
+            var hellgate = Worlds.HellGateWorld;
+            Assert.False(hellgate.IsOpend);
+            var dungeon = hellgate.GetFirstDungeonStateInfo();
+            Assert.Equal(DungeonID.DungeonHellGate01, dungeon.DungeonID);
+            Assert.Same(dungeon, Assert.Single(hellgate.GetDungeonStateInfoList(WorldID.HellGateWorld01)));
+
+            WinDungeon(DungeonID.DungeonHellGate01);
+            Assert.True(dungeon.IsClear);
+            Assert.Equal(DungeonID.None, Worlds.GetNextPlayDungeonID(DungeonID.DungeonHellGate01));
+
+            var info = Relogin();
+            Assert.Equal((int)DungeonID.DungeonHellGate01, info.LastHellGateDungeonId);
+            var fresh = new HellgateWorldManager();
+            fresh.Initialize();
+            fresh.SetLastClearHellgateDungeon(info.LastHellGateDungeonId);
+            Assert.True(fresh.IsOpend);
+            Assert.True(fresh.GetDungeonStateInfo(DungeonID.DungeonHellGate01).IsClear);
+        }
+    }
+}
