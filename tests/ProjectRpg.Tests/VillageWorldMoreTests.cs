@@ -49,25 +49,25 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void DimensionGateOpensItsDevilTabAndPicksADungeon()
+        public void DimensionGateAsksForTodaysDungeonsAndCountsTheSecretOnes()
         {
-            Start("Gatekeeper");
+            Player player = Start("Gatekeeper");
+            lock (GameServerHost.State)
+                player.World.SecretDungeons.Add(new SecretDungeon { SecretDungeonId = (int)SecretDungeonID.SecretDungeonTwingkleFire, OwnerUid = 7, Nickname = "Finder", EndTime = DateTime.UtcNow.AddHours(1) });
             bool refreshed = false;
             Worlds.OnRefreshEventDungeonInfo += () => refreshed = true;
             var gate = UIManager.Instance.LoadUI<DimensionGateUI>();
             Assert.Same(gate, DimensionGateUI.Instance);
-            // Opening the gate asks the server for today's special dungeons.
+            // Opening the gate asks the server for today's special dungeons; the secret tab's badge shows their number.
             Until(() => refreshed);
             Settle();
             Assert.Contains(WorldID.AlldayWorld, Worlds.DimensionWorld.ActivatedDayOfWeekWorldIDs);
             Assert.True(Worlds.DimensionWorld.DayOfWeekRemainTime > TimeSpan.Zero);
+            Assert.Equal(1, Worlds.DimensionWorld.SecretDungeonCount);
+            Assert.Contains(gate.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.name.StartsWith("secretDungeonCountText") && text.text == "1");
 
-            DungeonID picked = DungeonID.None;
-            gate.OnActionSelectDungeon += id => picked = id;
-            gate.Open(WorldType.Devil, WorldID.None);
-            var item = Assert.Single(gate.GetComponentsInChildren<DimensionDungeonListItemUI>());
-            item.OnClickBattleButton();
-            Assert.Equal(DungeonID.DugeonDevil0101, picked);
+            gate.OnClickClose();
+            Assert.Null(DimensionGateUI.Instance);
         }
 
         [Fact]
