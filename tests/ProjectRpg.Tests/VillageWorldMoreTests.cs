@@ -114,5 +114,37 @@ namespace ProjectRpg.Tests
             Assert.True(fresh.IsOpend);
             Assert.True(fresh.GetDungeonStateInfo(DungeonID.DungeonHellGate01).IsClear);
         }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        [Fact]
+        public void DungeonResultOffersTheNextStageAfterAStoryWinAndOnlyARetryAtTheGate()
+        {
+            Start("Veteran");
+            var result = UIManager.Instance.LoadUI<DungeonResultUI>();
+            var story = Field<DungeonResultUI.ScenarioWorldResultPanel>(result, "m_scenarioWorldResultPanel");
+            var gate = Field<DungeonResultUI.DimensionGateResultPanel>(result, "m_dimensionGateResultPanel");
+
+            WinDungeon(DungeonID.DungeonW01L01D01);
+            result.SetupUI(false);
+            Assert.True(story.IsActive);
+            Assert.False(gate.IsActive);
+            Assert.True(story.NextStageButton.interactable);
+            Assert.True(story.RetryButton.interactable);
+            var battle = Singleton<BattleInfo>.Instance;
+            Assert.Equal(battle.GetNeedActionPointForBattle(DungeonID.DungeonW01L01D02).ToString(), story.NextStageConsumeApText.text);
+            Assert.Equal(battle.GetNeedActionPointForBattle(DungeonID.DungeonW01L01D01).ToString(), story.RetryConsumeApText.text);
+
+            // At the gate there is no next stage; a forced return to the village allows no retry.
+            WinDungeon(DungeonID.DugeonDevil0101);
+            result.SetupUI(true);
+            Assert.False(story.IsActive);
+            Assert.True(gate.IsActive);
+            Assert.False(gate.RetryButton.interactable);
+            Assert.False(gate.StopButton.interactable);
+        }
     }
 }
