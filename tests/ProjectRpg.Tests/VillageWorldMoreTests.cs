@@ -146,5 +146,50 @@ namespace ProjectRpg.Tests
             Assert.False(gate.RetryButton.interactable);
             Assert.False(gate.StopButton.interactable);
         }
+
+        [Fact]
+        public void TownHallSkillIsLearnedFromItsListOnceTheHallIsUpgraded()
+        {
+            Start("Alderman");
+            var village = Singleton<VillageInfoManager>.Instance;
+            var townHall = UIManager.Instance.LoadUI<TownHallUI>();
+            var slot = Assert.Single(townHall.GetComponentsInChildren<TechItemSlotUI>(true));
+            int level = -1;
+            village.OnActionRefreshTechnique += (id, lv) => { if (id == TechniqueID.TownHallGoldAdd) level = lv; };
+
+            // The skill opens at the hall's level 2.
+            int upgraded = 0;
+            village.OnActionRefreshBuilding += (id, lv) => { if (id == BuildingID.VillageTownHall) upgraded = lv; };
+            village.ReqUpgradeBuilding(BuildingID.VillageTownHall);
+            Until(() => upgraded == 2);
+            Settle();
+
+            slot.OnClickUpgrade();
+            UnityEngine.Object.FindObjectOfType<SystemDialog>().OnClickOkButton();
+            Until(() => level == 1);
+            Settle();
+            Assert.Equal(1, village.GetTechniqueLv(TechniqueID.TownHallGoldAdd));
+            Assert.Contains(slot.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.text == "Lv. 1");
+        }
+
+        [Fact]
+        public void TownHallTaxShowsTheStoredGoldAndItsCollection()
+        {
+            Player player = Start("Taxman");
+            var village = Singleton<VillageInfoManager>.Instance;
+            lock (GameServerHost.State)
+            {
+                player.Village.GoldStored = 400;
+                player.Village.GoldStart = DateTime.UtcNow;
+            }
+            var tax = UIManager.Instance.LoadUI<VillageTownHallTaxUI>();
+            var texts = tax.GetComponentsInChildren<UnityEngine.UI.Text>(true);
+            int received = -1;
+            village.OnActionRecvFreeChargeGold += n => received = n;
+            village.ReqGetFreeChargeGold();
+            Until(() => received >= 0);
+            Assert.Equal(400, received);
+            Assert.Contains(texts, text => text.text == "+400" && text.gameObject.activeSelf);
+        }
     }
 }
