@@ -191,5 +191,40 @@ namespace ProjectRpg.Tests
             Assert.Equal(400, received);
             Assert.Contains(texts, text => text.text == "+400" && text.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void NoticeMenuOpensAndClosesItsPanelAndShowsTheServerTime()
+        {
+            Start("Herald");
+            var menu = UIManager.Instance.LoadUI<VillageNoticeMenuUI>();
+            Assert.False(menu.IsOpenMenuPanel);
+            Assert.Contains(menu.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.text == string.Format("{0:tt hh:mm}", DateTime.UtcNow.Add(Me.BaseUtcOffset)));
+            menu.OnClickUI();
+            Assert.True(menu.IsOpenMenuPanel);
+            // A tap outside the panel closes it.
+            menu.OnClickPopupPanelUI();
+            Assert.False(menu.IsOpenMenuPanel);
+        }
+
+        [Fact]
+        public void SignboardsNameTheBuildingsButTheSmithyAndTheDock()
+        {
+            Start("Signwright");
+            var buildings = new[] { BuildingID.VillageTownHall, BuildingID.VillageSmithy }.Select(id =>
+            {
+                var building = new GameObject(id.ToString()).AddComponent<VillageObjectComponent>();
+                typeof(VillageObjectComponent).GetField("m_buildingID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(building, id);
+                return building;
+            }).ToList();
+            // The village scene puts a signboard on the HUD for each building.
+            var signs = buildings.Select(building =>
+            {
+                var sign = UIManager.Instance.LoadUIOnHudLayer<VillageSignboardUI>();
+                sign.SetupUI(building);
+                return sign.GetComponentsInChildren<UnityEngine.UI.Text>(true).Single().text;
+            }).ToList();
+            var townHallName = Singleton<GameData>.Instance.GetString(Singleton<GameData>.Instance.GetBuildingData(BuildingID.VillageTownHall).Name);
+            Assert.Equal(new[] { townHallName, "" }, signs);
+        }
     }
 }
