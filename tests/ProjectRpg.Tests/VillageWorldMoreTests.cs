@@ -226,5 +226,16 @@ namespace ProjectRpg.Tests
             var townHallName = Singleton<GameData>.Instance.GetString(Singleton<GameData>.Instance.GetBuildingData(BuildingID.VillageTownHall).Name);
             Assert.Equal(new[] { townHallName, "" }, signs);
         }
+
+        [Fact]
+        public void RubySpringChargesHourlyAndTheGateAndCaveOpenAfterAStoryDungeon()
+        {
+            Start("Keeper");
+            // The table gives the spring's time in hours; the village reads minutes from it.
+            Assert.Equal(60, Singleton<VillageInfoManager>.Instance.GetRubySpringProduceTime());
+            // The unlock constants name the story dungeon whose clear opens each.
+            foreach (var unlock in new[] { FloatConstantID.GateOfDimensionUnlockTime, FloatConstantID.TrialCaveUnlockTime })
+                Assert.NotNull(Worlds.ScenarioWorld.GetDungeonStateInfo((DungeonID)Singleton<GameData>.Instance.GetConstantValue(unlock)));
+        }
     }
 }
