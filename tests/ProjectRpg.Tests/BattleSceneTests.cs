@@ -130,6 +130,7 @@ namespace ProjectRpg.Tests
                 Assert.Equal((int)DungeonID.DungeonW01L01D02, player.LastClearDungeon);
             BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
             Assert.True(Mark(result, "victoryMark"));
+            Assert.True(Singleton<PlayerInfo>.Instance.WorldClearRewardMgr.IsReceiveReward(DungeonID.DungeonW01L01D02));
             Assert.Equal(left.RewardGold.ToString(), result.GetComponentsInChildren<UnityEngine.UI.Text>(true).Single(t => t.name == "rewardGold").text);
             lock (GameServerHost.State)
             {
