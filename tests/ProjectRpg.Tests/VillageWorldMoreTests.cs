@@ -49,7 +49,7 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void DimensionGateAsksForTodaysDungeonsAndCountsTheSecretOnes()
+        public void DimensionGateAsksForTodaysDungeonsAndPicksADevilDungeon()
         {
             Player player = Start("Gatekeeper");
             lock (GameServerHost.State)
@@ -65,6 +65,14 @@ namespace ProjectRpg.Tests
             Assert.True(Worlds.DimensionWorld.DayOfWeekRemainTime > TimeSpan.Zero);
             Assert.Equal(1, Worlds.DimensionWorld.SecretDungeonCount);
             Assert.Contains(gate.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.name.StartsWith("secretDungeonCountText") && text.text == "1");
+
+            // The player taps the devil tab and its dungeon's battle button.
+            DungeonID picked = DungeonID.None;
+            gate.OnActionSelectDungeon += id => picked = id;
+            gate.OnChangedDevilToggle(true);
+            var item = Assert.Single(UnityEngine.Object.FindObjectsOfType<DimensionDungeonListItemUI>());
+            item.OnClickBattleButton();
+            Assert.Equal(DungeonID.DugeonDevil0101, picked);
 
             gate.OnClickClose();
             Assert.Null(DimensionGateUI.Instance);
