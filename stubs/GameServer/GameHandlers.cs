@@ -145,7 +145,7 @@ namespace GameServer
             Played<PkReqUnlockCharacterStorageSlot, PkResUnlockCharacterStorageSlot>("player/UnlockCharacterStorageSlot", UnlockCharacterStorageSlot);
             Played<PkReqUpdateCharacterStorage, PkResUpdateCharacterStorage>("character/UpdateCharacterStorage", UpdateCharacterStorage);
             Played<PkReqEvolutionSummonedCreature, PkResEvolutionSummonedCreature>("character/EvolveSummonedCreature", EvolveSummonedCreature);
-            Plain<PkResEventList>("player/GetEventList");
+            Played<PkResEventList>("player/GetEventList", GetEventList);
             Played<PkReqUpdateTrainingCharacter, PkResUpdateTrainingCharacter>("character/UpdateTrainingCharacter", UpdateTrainingCharacter);
             Played<PkReqRecvTrainingExp, PkResRecvTrainingExp>("character/RecvTrainingExp", RecvTrainingExp);
             Plain<PkResDungeonRevive>("dungeon/Revive");
@@ -278,6 +278,8 @@ namespace GameServer
                 AttendanceDay = p.AttendanceDay,
                 IsRecvAttendanceReward = p.AttendanceDate != DateTime.UtcNow.Date,
                 ActivationDay = ActivationDay(),
+                ActivationWeekIndex = ActivationWeek(),
+                NoticeSeq = c.State.NoticeSeq,
             };
             res.CharacterList.AddRange(p.Characters.Values);
             res.DeckList.AddRange(p.Decks.Values);
@@ -288,6 +290,8 @@ namespace GameServer
             res.SummonedCreatureInfoList.AddRange(p.SummonedCreatures.Values);
             res.TrainingSlotInfoList.AddRange(p.TrainingSlots.Select(uid => TrainingSlot(p, uid)));
             res.QuestList.AddRange(Missions(p));
+            AddEventMissions(c, res);
+            res.EventDungeonList.AddRange(EventDungeons(c));
             AddSocialInfo(c, res);
             VillageInfo(p, res);
             WorldInfo(p, res);
@@ -366,7 +370,9 @@ namespace GameServer
 
         static PkResPlayerRefreshInfo GetPlayerRefreshInfo(Call c)
         {
-            return new PkResPlayerRefreshInfo { ServerTime = DateTime.UtcNow };
+            var res = new PkResPlayerRefreshInfo { ServerTime = DateTime.UtcNow, NoticeSeq = c.State.NoticeSeq };
+            res.EventDungeonList.AddRange(EventDungeons(c));
+            return res;
         }
 
         /// <summary>The player goes on to the next scenario of ScenarioID; a skip of the basic tutorial goes past all of it.</summary>
@@ -395,10 +401,13 @@ namespace GameServer
         /// <summary>The day the daily missions belong to: 1 (Sunday) to 7.</summary>
         static int ActivationDay() { return (int)DateTime.UtcNow.DayOfWeek + 1; }
 
+        /// <summary>The week of the month the weekly missions belong to: 1 to 5.</summary>
+        static int ActivationWeek() { return (DateTime.UtcNow.Day - 1) / 7 + 1; }
+
         /// <summary>The player's quests, with every daily mission of the tables held (accepted at 0 until counted).</summary>
         static List<PkQuestInfo> Missions(Player p)
         {
-            foreach (var rule in ServerTables.Rules.Where(r => r.Type != QuestType.Normal))
+            foreach (var rule in ServerTables.Rules.Where(r => r.Type != QuestType.Normal && r.Type != QuestType.Event && (r.ActivationWeek == 0 || r.ActivationWeek == ActivationWeek())))
                 if (FindQuest(p, rule.Type, rule.Id) == null)
                     p.Quests.Add(NewQuest(rule, ClientQuestState.Accept));
             return p.Quests;
@@ -500,7 +509,9 @@ namespace GameServer
 
         static PkResRefreshQuest RefreshQuest(Call c)
         {
-            return new PkResRefreshQuest { ActivationDay = ActivationDay() };
+            var res = new PkResRefreshQuest { ActivationDay = ActivationDay(), ActivationWeekIndex = ActivationWeek() };
+            res.EventMissionList.AddRange(EventMissions(c));
+            return res;
         }
 
         static PkResRefreshMissionDetail RefreshMissionDetail(Call c)
@@ -671,6 +682,7 @@ namespace GameServer
             if (req.IsClear)
             {
                 res.RewardGold = 100 + 10 * Math.Max(0, req.KillCount);
+                if (IsRunning(c, ServerEventType.GoldUp)) res.RewardGold *= 2;
                 res.RewardPlayerExp = 10;
                 res.RewardCharacterExp = 20;
                 p.Info.Gold += res.RewardGold;

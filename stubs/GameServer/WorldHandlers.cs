@@ -226,6 +226,7 @@ namespace GameServer
             var res = new PkResSpecialDungeon { ActivatedDayOfWeek = 1 << (int)now.DayOfWeek, DayOfWeekRemainTime = now.Date.AddDays(1) - now };
             p.World.SecretDungeons.RemoveAll(s => s.EndTime <= now);
             res.SecretDungeonList.AddRange(p.World.SecretDungeons.Select(s => new PkSecretDungeonInfo { SecretDungeonId = s.SecretDungeonId, OwnerUid = s.OwnerUid, Nickname = s.Nickname, RemainTime = s.EndTime - now }));
+            res.EventDungeonList.AddRange(EventDungeons(c));
             return res;
         }
         #endregion
