@@ -56,6 +56,17 @@ namespace GameServer
         public readonly WorldState World = new WorldState();
     }
 
+    /// <summary>An event the server runs for every player between two times: a server event (EventType, Param), a shop event (ShopEventId) or an event dungeon's world (WorldId).</summary>
+    public sealed class ScheduledEvent
+    {
+        public int WorldId;
+        public ServerEventType EventType;
+        public int Param;
+        public ShopEventDataID ShopEventId;
+        public DateTime Start;
+        public DateTime End;
+    }
+
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>
     public sealed class GameState
     {
@@ -68,6 +79,10 @@ namespace GameServer
         long m_nextUid = 1000;
 
         public readonly SocialState Social = new SocialState();
+        /// <summary>The events the server runs (server events and shop events), each with its time.</summary>
+        public readonly List<ScheduledEvent> Events = new List<ScheduledEvent>();
+        /// <summary>The number of the latest notice posted (0: none yet).</summary>
+        public int NoticeSeq;
         public IEnumerable<Account> Accounts { get { return m_byUid.Values; } }
 
         public long NextUid() { return ++m_nextUid; }

@@ -1,0 +1,380 @@
+using System;
+using System.Linq;
+using GameServer;
+using ProjectRpg;
+using Protocol;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static ProjectRpg.Tests.GameServerTests;
+using static ProjectRpg.Tests.MetaTests;
+
+namespace ProjectRpg.Tests
+{
+    /// <summary>Event, event mission, dungeon and notice jobs, through the game's managers and the server stand-in.</summary>
+    [Collection("GameServer")]
+    public sealed class MetaMoreTests : IDisposable
+    {
+        public MetaMoreTests(GameServerFixture server)
+        {
+            EngineLoop.Reset();
+        }
+
+        public void Dispose()
+        {
+            lock (GameServerHost.State) GameServerHost.State.Events.Clear();
+            EngineLoop.Reset();
+        }
+
+        /// <summary>Puts an event on the server's calendar, running from an hour ago for the given time.</summary>
+        static void Schedule(ScheduledEvent scheduled, TimeSpan left)
+        {
+            scheduled.Start = DateTime.UtcNow.AddHours(-1);
+            scheduled.End = DateTime.UtcNow + left;
+            lock (GameServerHost.State) GameServerHost.State.Events.Add(scheduled);
+        }
+
+        /// <summary>A serialized field of a prefab's component, as the asset sets it (set when a value is given).</summary>
+        static object Serialized(object component, string name, object value = null)
+        {
+            var field = component.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
+                ?? component.GetType().BaseType.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            if (value != null) field.SetValue(component, value);
+            return field.GetValue(component);
+        }
+
+        /// <summary>The event list as the village asks for it.</summary>
+        static GameEventManager RefreshEvents()
+        {
+            var events = Singleton<GameEventManager>.Instance;
+            string refreshed = null;
+            Action onRefresh = () => refreshed = "yes";
+            events.OnActionRefreshEventItem += onRefresh;
+            events.ReqEventList();
+            Await(() => refreshed);
+            events.OnActionRefreshEventItem -= onRefresh;
+            return events;
+        }
+
+        [Fact]
+        public void EventListBringsTheRunningServerEventsWithTheirBuffs()
+        {
+            SignIn("Eventer");
+            var player = Singleton<PlayerInfo>.Instance;
+            Schedule(new ScheduledEvent { EventType = ServerEventType.GoldUp }, TimeSpan.FromHours(1));
+            Schedule(new ScheduledEvent { EventType = ServerEventType.ExpUp }, TimeSpan.FromHours(-0.5));
+            Schedule(new ScheduledEvent { ShopEventId = ShopEventDataID.EquipmentPackage }, TimeSpan.FromDays(2));
+
+            var events = RefreshEvents();
+            Assert.True(events.IsOngoingServerEvent(ServerEventType.GoldUp));
+            Assert.False(events.IsOngoingServerEvent(ServerEventType.ExpUp));
+            var goldUp = events.GetServerEventInfo(ServerEventType.GoldUp, 0);
+            Assert.Equal(ServerBuffID.GoldEarningUpEvent, goldUp.ServerBuffID);
+            Assert.InRange(goldUp.RemainTime.TotalMinutes, 58, 60);
+            Assert.NotNull(events.GetEventNoticeInfo((int)ShopEventDataID.EquipmentPackage));
+
+            // While gold-up runs a dungeon pays double.
+            int gold = player.Gold;
+            ClearDungeon();
+            Assert.Equal(gold + 200, player.Gold);
+        }
+
+        [Fact]
+        public void EventPackPopsUpOnceAndNotAgainWhenTicked()
+        {
+            SignIn("Popper");
+            Singleton<GameOptionInfo>.Instance.Initialize();
+            // The kept choice as the popup closed unticked leaves it (the options are kept across runs).
+            Singleton<GameOptionInfo>.Instance.NoticePopupInfo.SetAndSaveNoticePopupInfo(ShopEventDataID.EquipmentPackage, 0);
+            Schedule(new ScheduledEvent { ShopEventId = ShopEventDataID.EquipmentPackage }, TimeSpan.FromDays(2));
+            var events = RefreshEvents();
+            Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.SkillPackage));
+            Assert.True(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
+
+            // The pack's prefab holds its one product.
+            var prefab = Resources.Load<GameObject>(typeof(EventPopupUI05).Name);
+            var product = ResourceLoader.InstantiatePrefab(typeof(EventPopupProductUI).Name).GetComponent<EventPopupProductUI>();
+            product.transform.SetParent(prefab.transform);
+            Serialized(product, "m_shopDataID", ShopDataID.OHInappPkgEquipment);
+            Serialized(prefab.GetComponent<EventPopupUI05>(), "m_EventPopupProductUIs", new[] { product });
+
+            // What the village does on entering: the pack pops up once this session.
+            Assert.True(events.ReqOpenEquipPack());
+            var popup = UnityEngine.Object.FindObjectOfType<EventPopupUI05>();
+            Assert.NotNull(popup);
+            Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
+            // It shows how many of its product are left.
+            Assert.Equal("1", ((UnityEngine.UI.Text)Serialized(popup, "m_remainCount")).text);
+
+            // "Not again today" ticked and closed: after a restart it still does not pop up today.
+            popup.OnClickCheckMark();
+            popup.DestroyUI();
+            EngineLoop.RunFrame();
+            EngineLoop.Reset();
+            SignIn("Popper2");
+            Singleton<GameOptionInfo>.Instance.Initialize();
+            events = RefreshEvents();
+            Assert.NotNull(events.GetEventNoticeInfo((int)ShopEventDataID.EquipmentPackage));
+            Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
+            Singleton<GameOptionInfo>.Instance.NoticePopupInfo.SetAndSaveNoticePopupInfo(ShopEventDataID.EquipmentPackage, 0);
+        }
+
+        [Fact]
+        public void PanelEventMissionsRunWithTheEventAndPayFromThePopup()
+        {
+            Schedule(new ScheduledEvent { ShopEventId = ShopEventDataID.PanelEvent }, TimeSpan.FromDays(7));
+            SignIn("Paneller");
+            var quests = Singleton<QuestController>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            var first = quests.GetDefaultPanelEventMission();
+            Assert.Equal((int)EventMissionID.PanelEventMission01, first.QuestID);
+            Assert.Equal(ClientQuestState.Accept, first.State);
+            // The event list gets its panel entry from the missions, with their times.
+            var notice = RefreshEvents().GetEventNoticeInfo((int)ShopEventDataID.PanelEvent);
+            Assert.True(notice.EndTime > DateTime.UtcNow.AddDays(6));
+
+            // The popup's prefab holds one row a mission.
+            var prefab = Resources.Load<GameObject>(typeof(PanelEventPopupUI).Name);
+            var row = ResourceLoader.InstantiatePrefab(typeof(PanelEventMissionUI).Name).GetComponent<PanelEventMissionUI>();
+            row.transform.SetParent(prefab.transform);
+            Serialized(row, "m_eventMissionID", EventMissionID.PanelEventMission01);
+            Serialized(prefab.GetComponent<PanelEventPopupUI>(), "m_eventMissionUis", new[] { row });
+            var popup = UIManager.Instance.LoadUI<PanelEventPopupUI>();
+            popup.SetupUI(null);
+            row = popup.GetComponentInChildren<PanelEventMissionUI>();
+
+            ClearDungeon();
+            Assert.Equal(ClientQuestState.Complete, first.State);
+            Assert.Equal(ClientQuestState.Accept, quests.GetMissionInfo(QuestType.Event, (int)EventMissionID.PanelEventMission02).State);
+
+            // The row's button claims it.
+            int cash = player.Cash;
+            PacketResultCode? completed = null;
+            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
+            row.OnClickMissionStateBtn();
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
+            Assert.Equal(ClientQuestState.Close, first.State);
+            Assert.Equal(cash + 10, player.Cash);
+            Assert.True(((GameObject)Serialized(row, "m_completeMark")).activeSelf);
+        }
+
+        [Fact]
+        public void NoPanelMissionsWithoutTheEvent()
+        {
+            SignIn("Unpaneled");
+            Assert.Null(Singleton<QuestController>.Instance.GetDefaultPanelEventMission());
+            Assert.Null(RefreshEvents().GetEventNoticeInfo((int)ShopEventDataID.PanelEvent));
+        }
+
+        [Fact]
+        public void TodaysDayOfWeekDungeonAndTheRunningEventDungeonsAreOpen()
+        {
+            Schedule(new ScheduledEvent { WorldId = (int)WorldID.EventWorld01 }, TimeSpan.FromHours(3));
+            SignIn("Delver");
+            var worlds = Singleton<WorldInfoManager>.Instance;
+            string refreshed = null;
+            worlds.OnRefreshEventDungeonInfo += () => refreshed = "yes";
+            // What the dimension gate asks on opening.
+            worlds.ReqGetSpecialDungeon();
+            Await(() => refreshed);
+
+            var today = DimensionWorldManager.DayOfWeekWorldIDs[(int)DateTime.UtcNow.DayOfWeek + 1];
+            var tomorrow = DimensionWorldManager.DayOfWeekWorldIDs[((int)DateTime.UtcNow.DayOfWeek + 1) % 7 + 1];
+            Assert.True(worlds.DimensionWorld.IsActivatedDayOfWeekWorld(today));
+            Assert.False(worlds.DimensionWorld.IsActivatedDayOfWeekWorld(tomorrow));
+            Assert.True(worlds.DimensionWorld.IsActivatedDayOfWeekWorld(WorldID.AlldayWorld));
+            Assert.InRange(worlds.DimensionWorld.DayOfWeekRemainTime, TimeSpan.Zero, TimeSpan.FromDays(1));
+
+            // The day-of-week tab of the dimension gate: one toggle a world, today's open and chosen.
+            var prefab = Resources.Load<GameObject>(typeof(DayOfWeekDungeonUI).Name);
+            var toggles = DimensionWorldManager.DayOfWeekWorldIDs.Select(id =>
+            {
+                var toggle = ResourceLoader.InstantiatePrefab(typeof(DayOfWeekDungeonSelectToggleUI).Name).GetComponent<DayOfWeekDungeonSelectToggleUI>();
+                toggle.transform.SetParent(prefab.transform);
+                Serialized(toggle, "m_worldID", id);
+                return toggle;
+            }).ToArray();
+            Serialized(prefab.GetComponent<DayOfWeekDungeonUI>(), "m_dayOfWeekDungeonSelectToggleUIs", toggles);
+            var tab = ResourceLoader.InstantiatePrefab(prefab).GetComponent<DayOfWeekDungeonUI>();
+            toggles = (DayOfWeekDungeonSelectToggleUI[])Serialized(tab, "m_dayOfWeekDungeonSelectToggleUIs");
+            foreach (var toggle in toggles) ((Toggle)Serialized(toggle, "m_toggle")).onValueChanged.AddListener(toggle.OnToggleValueChanged);
+            tab.Initialize();
+            tab.EnableUI(true);
+            Assert.Equal(today, tab.SelectedWorldID);
+            Assert.True(toggles.Single(t => t.WorldID == today).IsEnable);
+            Assert.False(toggles.Single(t => t.WorldID == tomorrow).IsEnable);
+
+            // The event world is listed, and the village's notice tells of it with its time left.
+            Assert.Equal(new[] { WorldID.EventWorld01 }, worlds.DimensionWorld.GetEventWorldInfoList().Select(w => w.WorldID));
+            var notice = worlds.GetOpenEventDungeonInfo();
+            Assert.InRange(notice.RemainTime.TotalHours, 2.9, 3);
+        }
+
+        [Fact]
+        public void WeeklyMissionsAndAchievementStepsCountTheirProgress()
+        {
+            SignIn("Achiever");
+            var quests = Singleton<QuestController>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            // The every-week mission and this week's one of the month's set; the other weeks' are not held.
+            int week = (DateTime.UtcNow.Day - 1) / 7 + 1;
+            Assert.Equal(new[] { 1, week + 1 }, quests.GetMissionEnumerable(QuestType.Weekly).Select(m => m.QuestID).OrderBy(id => id));
+            var weekly = quests.GetMissionInfo(QuestType.Weekly, (int)WeeklyMissionID.WeekelyMissionID01);
+            var first = quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear01);
+            var second = quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear02);
+            Assert.Equal(ClientQuestState.Accept, first.State);
+            // The group's next step waits for the first.
+            Assert.Equal(ClientQuestState.NotOpen, second.State);
+
+            ClearDungeon();
+            Assert.Equal(ClientQuestState.Complete, first.State);
+            Assert.Equal(ClientQuestState.NotOpen, second.State);
+            Assert.Equal(1, weekly.Condition.CurrentValue);
+            Assert.Equal(ClientQuestState.Accept, weekly.State);
+
+            // Claimed, the first step pays and opens the next, which kept counting meanwhile.
+            int cash = player.Cash;
+            PacketResultCode? completed = null;
+            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
+            quests.ReqCompleteMission(first);
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
+            Assert.Equal(ClientQuestState.Close, first.State);
+            Assert.Equal(cash + 10, player.Cash);
+            Assert.Equal(ClientQuestState.Accept, second.State);
+            Assert.Equal(1, second.Condition.CurrentValue);
+
+            ClearDungeon();
+            ClearDungeon();
+            Assert.Equal(ClientQuestState.Complete, second.State);
+            Assert.Equal(ClientQuestState.Complete, weekly.State);
+            int gold = player.Gold;
+            completed = null;
+            quests.ReqCompleteMission(weekly);
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
+            Assert.Equal(gold + 300, player.Gold);
+        }
+
+        [Fact]
+        public void QuestListOpensTheDialogOfAnOpenQuestAndNoticesItsProgress()
+        {
+            SignIn("Listener");
+            var quests = Singleton<QuestController>.Instance;
+            // What the village's quest button does for the first quest.
+            var questUI = UIManager.Instance.LoadUI<QuestUI>();
+            questUI.SetupQuestList((int)QuestID.Quest1001_01, null, null);
+            Assert.True(((QuestDialogUI)Serialized(questUI, "m_questDialogUI")).gameObject.activeSelf);
+
+            PacketResultCode? accepted = null;
+            quests.OnActionResultAcceptQuest += (code, id) => accepted = code;
+            questUI.OnClickAccept();
+            Assert.Equal(PacketResultCode.Success, AwaitValue(() => accepted));
+            Assert.Equal(ClientQuestState.Accept, quests.GetQuestInfo((int)QuestID.Quest1001_01).State);
+
+            // A clear counts for it, and the notice tells the progress.
+            ClearDungeon();
+            EngineLoop.RunFrame();
+            var notice = UnityEngine.Object.FindObjectOfType<QuestNoticeUI>();
+            Assert.NotNull(notice);
+            Assert.Equal("(1/1)", ((UnityEngine.UI.Text)Serialized(notice, "m_missionProgressValue")).text);
+        }
+
+        [Fact]
+        public void HelpShowsTheFirstTopicAndTheOneChosen()
+        {
+            var gameData = TableDataTests.InitializedGameData();
+            OpenUiRoot();
+            // The option screen's help button.
+            var help = UIManager.Instance.LoadUI<HelpUI>();
+            var title = (UnityEngine.UI.Text)Serialized(help, "m_helpTitle");
+            var desc = (UnityEngine.UI.Text)Serialized(help, "m_helpDesc");
+            Assert.Equal(gameData.GetString(StringID.HelpTitle01), title.text);
+            Assert.NotEqual("", gameData.GetString(StringID.HelpDesc01));
+            Assert.Equal(gameData.GetString(StringID.HelpDesc01), desc.text);
+
+            var items = help.GetComponentsInChildren<HelpTitleListItemUI>();
+            Assert.Equal(2, items.Length);
+            items[1].OnSelect(true);
+            Assert.Equal(gameData.GetString(StringID.HelpTitle02), title.text);
+            Assert.Equal(gameData.GetString(StringID.HelpDesc02), desc.text);
+        }
+
+        [Fact]
+        public void PatchVersionCheckListsEveryLoadedBundleWithItsHash()
+        {
+            TableDataTests.InitializedGameData();
+            AssetBundles.AssetBundleManager.Initialize();
+            // The option screen's info tab, loaded from its bundle.
+            var tab = ResourceLoader.InstantiatePrefab(typeof(InfoTabUI).Name).GetComponent<InfoTabUI>();
+            var check = (GameOptionCheckPatchVerUI)Serialized(tab, "m_checkPatchVerUI");
+            check.gameObject.SetActive(false);
+            tab.OnClickCheckPatchVer();
+            EngineLoop.RunFrame();
+
+            var bundles = AssetBundles.AssetBundleManager.GetAssetBundleHashInfos();
+            Assert.Contains(bundles, b => b.StartsWith(typeof(InfoTabUI).Name.ToLowerInvariant() + ":"));
+            Assert.Equal("File Count : " + bundles.Length.ToString("N0"), ((UnityEngine.UI.Text)Serialized(check, "m_count")).text);
+            Assert.Equal(bundles.Length, ((UnityEngine.UI.ScrollRect)Serialized(check, "m_scrollRect")).content.childCount);
+
+            // OK hides it again.
+            check.OnClickOk();
+            Assert.False(check.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void NewNoticeIsMarkedUntilTheNoticesAreOpened()
+        {
+            int seq;
+            lock (GameServerHost.State) seq = ++GameServerHost.State.NoticeSeq;
+            SignIn("Reader");
+            var options = Singleton<GameOptionInfo>.Instance;
+            options.Initialize();
+            // No notice read yet, as on a fresh install (the options are kept across runs).
+            options.SetGameNoticeSeq(0);
+            var player = Singleton<PlayerInfo>.Instance;
+            var request = Singleton<GameRequest>.Instance;
+            Assert.Equal(seq, player.NoticeSeq);
+
+            // A notice posted meanwhile comes with the village's periodic refresh.
+            lock (GameServerHost.State) seq = ++GameServerHost.State.NoticeSeq;
+            PkResPlayerRefreshInfo refreshed = null;
+            request.OnResPlayerRefreshInfo += r => refreshed = r;
+            request.EnqueueRequest(request.GetPlayerRefreshInfo);
+            Await(() => refreshed);
+            Assert.Equal(seq, player.NoticeSeq);
+            Assert.NotEqual(seq, options.NoticeSeq);
+
+            // Opening the notices from the village marks them read, kept with the options.
+            UIManager.Instance.LoadUI<VillageUI>(UILayer.FixedLayer).OnClickStoveNotice();
+            Assert.Equal(seq, options.NoticeSeq);
+            options.SaveOptionInfos();
+            EngineLoop.Reset();
+            Singleton<GameOptionInfo>.Instance.Initialize();
+            Assert.Equal(seq, Singleton<GameOptionInfo>.Instance.NoticeSeq);
+        }
+
+        [Fact]
+        public void ServerEventsOnAWorldTypeLowerItsDungeonsActionPointCost()
+        {
+            SignIn("Saver");
+            var battle = Singleton<BattleInfo>.Instance;
+            var dungeon = DungeonID.DungeonW01L01D01;
+            Assert.Equal(3, battle.GetNeedActionPointForBattle(dungeon));
+
+            // Free entry for another kind of world changes nothing; for the dungeon's kind it is free.
+            Schedule(new ScheduledEvent { EventType = ServerEventType.FreeDungeonAp, Param = (int)WorldType.DayOfWeek }, TimeSpan.FromHours(1));
+            RefreshEvents();
+            Assert.Equal(3, battle.GetNeedActionPointForBattle(dungeon));
+            Schedule(new ScheduledEvent { EventType = ServerEventType.DiscountDungeon1Ap, Param = (int)WorldType.Scenario }, TimeSpan.FromHours(1));
+            RefreshEvents();
+            Assert.Equal(2, battle.GetNeedActionPointForBattle(dungeon));
+            Schedule(new ScheduledEvent { EventType = ServerEventType.FreeDungeonAp, Param = (int)WorldType.Scenario }, TimeSpan.FromHours(1));
+            RefreshEvents();
+            Assert.Equal(0, battle.GetNeedActionPointForBattle(dungeon));
+
+            // Ended events are gone with the next list.
+            lock (GameServerHost.State) GameServerHost.State.Events.Clear();
+            RefreshEvents();
+            Assert.Equal(3, battle.GetNeedActionPointForBattle(dungeon));
+        }
+    }
+}
