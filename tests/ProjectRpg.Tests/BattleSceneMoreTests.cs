@@ -44,7 +44,7 @@ namespace ProjectRpg.Tests
             global::Program.FillSceneTable();
             long defenderUid = SocialTests.SignIn(defender).PlayerUid;
             ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
-            Player attacker = PlayerSession.Start("Duelist");
+            PlayerSession.Start("Duelist");
             var request = Singleton<GameRequest>.Instance;
             var battleInfo = Singleton<BattleInfo>.Instance;
 
@@ -82,9 +82,10 @@ namespace ProjectRpg.Tests
             BattleResultUI shown = RunUntil(() => Active<BattleResultUI>());
             RunUntil(() => { shown.OnClickUI(); return Active<ArenaResultUI>(); });
 
-            // The defender's list holds the attack with the replay the scene sent; it plays back without asking the server for an end.
-            // The arena's result leads back to the village, where the defence list is opened.
+            // The arena's result leads back to the village; there the defender's list holds the attack with the replay the scene sent,
+            // which the village loads and plays back without asking the server for an end.
             RunUntil(() => SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
+            PlayerSession.Settle();
             SocialTests.SignIn(defender);
             bool defences = false, replaying = false;
             arena.OnActionResArenaDefenceList += () => defences = true;
@@ -100,7 +101,6 @@ namespace ProjectRpg.Tests
             Assert.True(battleInfo.IsReplayMode);
             Assert.NotEmpty(battleInfo.ReplayData);
 
-            // The village loads the battle scene for the replay.
             ended = null;
             RunUntil(() => Active<BattleResultArenaReplayUI>());
             Assert.Null(ended);
