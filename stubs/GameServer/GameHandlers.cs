@@ -79,7 +79,7 @@ namespace GameServer
             Played<PkResSuccessiveGacha>("shop/SuccessiveGacha", SuccessiveGacha);
             Played<PkResSpecialDungeon>("dungeon/GetSpecialDungeon", GetSpecialDungeon);
             Played<PkReqEnchantEquipment, PkResEnchantEquipment>("item/EnchantEquipment", EnchantEquipment);
-            Plain<PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti");
+            Played<PkReqEnchantEquipmentMulti, PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti", EnchantEquipmentMulti);
             Plain<PkResModificationEquipment>("item/ModifyEquipment");
             Plain<PkResDisassembleEquipment>("item/DisassembleEquipment");
             Played<PkReqCharacterCollection, PkResCharacterCollection>("character/GetCharacterCollection", GetCharacterCollection);
@@ -905,6 +905,20 @@ namespace GameServer
             var code = cost < 0 ? PacketResultCode.MaxEquipItemEnchant : !Pay(p.Info, cost, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
             if (code == PacketResultCode.Success) item.EnchantNum++;
             return new PkResEnchantEquipment { Result = code, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
+        }
+
+        /// <summary>Up to Number enchant steps, one answer each, stopping after the first that fails; the first one's code is the result.</summary>
+        static PkResEnchantEquipmentMulti EnchantEquipmentMulti(Call c, PkReqEnchantEquipmentMulti req)
+        {
+            var res = new PkResEnchantEquipmentMulti();
+            for (int i = 0; i < Math.Max(1, req.Number); i++)
+            {
+                var step = EnchantEquipment(c, new PkReqEnchantEquipment { ItemUid = req.ItemUid });
+                if (i == 0) res.Result = step.Result;
+                if (step.Result != PacketResultCode.Success) break;
+                res.ResEnchantEquipmentList.Add(step);
+            }
+            return res;
         }
 
         /// <summary>Unworn items only; each pays what the equipment, strip cost tables make of its rank and rarity.</summary>

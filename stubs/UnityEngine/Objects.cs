@@ -156,7 +156,11 @@ namespace UnityEngine
             foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        Component MakePlaceholder(Type type) => m_Placeholder && !m_Destroyed && Resources.CanMake(type) ? Resources.MakeComponent(this, type) : null;
+        // An object already holding a component of the game's own is the asset that component names: a lookup for another
+        // class of the game's finds none, as in Unity (engine components are still made).
+        Component MakePlaceholder(Type type) => m_Placeholder && !m_Destroyed && Resources.CanMake(type)
+            && (type.Assembly == typeof(Object).Assembly || !m_Components.Any(c => !c.m_Destroyed && c.GetType().Assembly != typeof(Object).Assembly))
+            ? Resources.MakeComponent(this, type) : null;
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
         public void GetComponents(Type type, List<Component> results) { results.Clear(); results.AddRange(GetComponents(type)); }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
 // its serialized Unity-object fields filled by blank placeholders (a component field gets a child object holding that
-// component, three levels deep). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
+// component, four levels deep; a component looked up on a placeholder is filled as a prefab's own). A TextAsset is read from a file under Resources.DataRoot when one is there (by its path,
 // or for a serialized field by the field's name); a serialized text field with no file stays unset.
 using System;
 using System.Collections;
@@ -23,7 +23,7 @@ namespace UnityEngine
         /// <summary>Folder searched for TextAssets by path (stand-in only), by default the shipped data folder; null: text assets are blank.</summary>
         public static string DataRoot = TableAssets.FindShippedFolder();
 
-        const int MaxDepth = 3, MaxNesting = 4;
+        const int MaxDepth = 4, MaxNesting = 4;
         static int s_Nesting;
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
@@ -205,7 +205,7 @@ namespace UnityEngine
         internal static Component MakeComponent(GameObject go, Type type)
         {
             var c = go.AddComponent(type);
-            if (c != null && !(c is Transform)) FillFields(c, type, go, MaxDepth);
+            if (c != null && !(c is Transform)) FillFields(c, type, go, 1);
             return c;
         }
 

@@ -9,7 +9,7 @@ using Xunit;
 namespace ProjectRpg.Tests
 {
     [Collection("GameServer")]
-    public sealed class CharactersTests : IDisposable
+    public sealed partial class CharactersTests : IDisposable
     {
         static int s_accounts;
 

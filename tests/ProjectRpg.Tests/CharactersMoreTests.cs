@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using Protocol;
+using UnityEngine;
+using Xunit;
+
+namespace ProjectRpg.Tests
+{
+    // The characters part's second round: altar, equipment, hero pieces, refinery, book, board and popular characters.
+    public sealed partial class CharactersTests
+    {
+        /// <summary>The village's buildings and the player's level, as the login step hands them to the game.</summary>
+        static void OpenVillage(PkResPlayerInfo info)
+        {
+            Singleton<VillageInfoManager>.Instance.Initialize();
+            Player.SetPlayerInfo(info.Nickname, info.PlayerInfo, info.UserClass, info.CreateTime, info.ServerTime, info.BaseUtcOffset, info.ReviewState, info.NoticeSeq, info.CommunityType, info.PlayerUid);
+            Singleton<VillageInfoManager>.Instance.SetupBuildingInfos(info.BuildingInfoList);
+        }
+
+        /// <summary>What the screen's prefab holds in a list field of its own: that many slots of the field's type, under its holder.</summary>
+        static void PrefabSlots<TScreen, THolder>(string field, int count) where TScreen : BaseUI where THolder : Component
+        {
+            var holder = Resources.Load<GameObject>(typeof(TScreen).Name).GetComponentInChildren<THolder>(true);
+            var info = typeof(THolder).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            var type = info.FieldType.GetElementType();
+            var slots = Array.CreateInstance(type, count);
+            for (int i = 0; i < count; i++)
+            {
+                var slot = (Component)UnityEngine.Object.Instantiate(Resources.Load(type.Name, type));
+                slot.transform.SetParent(holder.transform);
+                slots.SetValue(slot, i);
+            }
+            info.SetValue(holder, slots);
+        }
+
+        /// <summary>A sacrifice the altar takes: of the fused hero's birth rank (3), at its max level and strengthened to it.</summary>
+        long Sacrifice(ChrID id)
+        {
+            long uid = Spare(id, 3, 30);
+            Seed(p => p.Characters[uid].StrengthenLv = 3);
+            return uid;
+        }
+
+        [Fact]
+        public void AltarFusesItsHeroFromTheChosenSacrifices()
+        {
+            long knight = Sacrifice(ChrID.HeroKnight), awakened = Sacrifice(ChrID.HeroKnightAwk);
+            var info = Load();
+            OpenVillage(info);
+            PrefabSlots<HeroAltarUI, HeroAltarInfoUI>("m_altarSacrificeSlots", 2);
+            var altarData = Singleton<GameData>.Instance.GetAltarData(ChrID.HeroMage);
+            int gold = Player.Gold, count = Characters.InventoryCharacterCount;
+
+            var altar = UIManager.Instance.LoadUI<HeroAltarUI>();
+            altar.GetComponentsInChildren<HeroAltarSlotItemUI>().Single(s => s.CharacterData.ID == ChrID.HeroMage).OnClickItem();
+            var slots = altar.GetComponentsInChildren<HeroAltarInfoSlotItemUI>();
+            foreach (var pick in new[] { knight, awakened })
+            {
+                // Each slot's picker lists the copies that qualify; choosing one closes it.
+                slots.Single(s => s.CharacterData != null && s.CharacterData.ID == Characters.GetCharacterInfo(pick).CharacterID).OnClickItem();
+                var picker = UIManager.Instance.GetOpenedUI<SelectSacrificeUI>();
+                picker.GetComponentsInChildren<SelectSacrificeSlotItemUI>().Single().OnClickItem();
+            }
+            altar.OnClickSummonHero();
+            Until(() => Characters.InventoryCharacterCount != count);
+
+            Assert.Equal(gold - altarData.GoldCost, Player.Gold);
+            Assert.Null(Characters.GetCharacterInfo(knight));
+            Assert.Null(Characters.GetCharacterInfo(awakened));
+            Assert.Equal(count - 1, Characters.InventoryCharacterCount);
+            var fused = Characters.GetInventoryCharacterInfos(ChrID.HeroMage).Single(c => c.Rank == 3);
+            Assert.Equal(1, fused.Level);
+            // After the fusion's effect, the new hero is shown.
+            Until(() => UIManager.Instance.GetOpenedUI<CommonCharacterInfoUI>() != null);
+        }
+
+        [Fact]
+        public void MultiEnchantStepsUntilTheGoldRunsOut()
+        {
+            long item = FirstEquipmentUid();
+            var data = Singleton<GameData>.Instance;
+            Seed(p => p.Info.Gold = data.GetEnchantCost(1, 1) + data.GetEnchantCost(2, 1));
+            Load();
+            var equipment = Equipment.GetEquipmentInfo(item);
+            PacketResultCode? result = null;
+            List<PkResEnchantEquipment> steps = null;
+            Equipment.OnActionResultEquipmentStrengthenMulti += (code, list, uid, enchanted) => { result = code; steps = list; Assert.Equal(item, uid); Assert.True(enchanted); };
+
+            Assert.True(Equipment.ReqEquipmentStrengthenMulti(item, 3));
+            Until(() => result != null);
+
+            // Two steps paid; the third is not made.
+            Assert.Equal(PacketResultCode.Success, result);
+            Assert.Equal(new[] { 1, 2 }, steps.Select(st => st.EnchantNum));
+            Assert.Equal(2, equipment.StrengthenLevel);
+            Assert.Equal(0, Player.Gold);
+            Assert.False(Equipment.IsWaitResponse);
+        }
+    }
+}
