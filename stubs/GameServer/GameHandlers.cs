@@ -153,7 +153,7 @@ namespace GameServer
             Played<PkResWishSpringInfo>("shop/GetWishSpringInfo", GetWishSpringInfo);
             Played<PkReqUseWishSpring, PkResUseWishSpring>("shop/UseWishSpring", UseWishSpring);
             Played<PkReqEndContentTutorial, PkResEndContentTutorial>("player/EndContentTutorial", EndContentTutorial);
-            Plain<PkResUseHeroPiece>("item/UseHeroPiece");
+            Played<PkReqUseHeroPiece, PkResUseHeroPiece>("item/UseHeroPiece", UseHeroPiece);
             Plain<PkResPurchasableShopProduct>("shop/CheckPurchasableShopProduct");
             Plain<PkResInviteFriend>("friend/InviteFriend");
             Played<PkReqUpdateReviewState, PkResUpdateReviewState>("player/UpdateReviewState", UpdateReviewState);
@@ -161,7 +161,7 @@ namespace GameServer
             Plain<PkResBillingList>("shop/GetBillingList");
             Plain<PkResTopDungeonUseCharacterInfo>("dungeon/GetTopDungeonUseCharacterInfo");
             Played<PkResAttendanceReward>("player/GetAttendanceReward", GetAttendanceReward);
-            Plain<PkResSpecialGachaData>("shop/GetSpecialGachaData");
+            Played<PkResSpecialGachaData>("shop/GetSpecialGachaData", GetSpecialGachaData);
             Plain<PkResGuildDungeonInfo>("guild/GetGuildDungeonInfo");
             Plain<PkResGuildRepresentativeCharacterList>("guild/GetGuildRepresentativeCharacterList");
             Plain<PkResGuildDungeonMemberInfoList>("guild/GetGuildDungeonMemberInfoList");
@@ -1084,6 +1084,39 @@ namespace GameServer
             if (code != PacketResultCode.Success) return res;
             if (stone != null) res.UpdateItemInfoList.Add(stone);
             res.NewCharacterInfo = Summon(c);
+            return res;
+        }
+
+        /// <summary>A hero piece table row's count of pieces and its gold give its hero, at the hero's birth rank.</summary>
+        static PkResUseHeroPiece UseHeroPiece(Call c, PkReqUseHeroPiece req)
+        {
+            var p = c.Player;
+            var data = ServerTables.Get<HeroPieceDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == req.HeroPieceId);
+            var piece = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.Piece && i.ItemId == req.HeroPieceId);
+            var res = new PkResUseHeroPiece { Gold = p.Info.Gold, HeroPieceId = req.HeroPieceId, HeroPieceNum = piece == null ? 0 : piece.Amount };
+            var hero = data == null ? null : GameTables.Character((int)data.HeroID);
+            res.Result = hero == null ? PacketResultCode.NoData
+                : piece == null || piece.Amount < data.HeroGetCount ? PacketResultCode.NOT_ENOUGH_ITEM
+                : p.Characters.Count >= p.CharacterSlotNum + p.StorageCharacters.Count ? PacketResultCode.InventoryFull
+                : !Pay(p.Info, data.HeroGetGold, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
+            if (res.Result != PacketResultCode.Success) return res;
+            piece.Amount -= data.HeroGetCount;
+            var character = new PkCharacterInfo { Uid = c.State.NextUid(), CharacterId = (int)hero.ID, Rank = Math.Max(1, hero.BirthRank), Lv = 1 };
+            character.SkillLvList.AddRange(new[] { 1, 1 });
+            p.Characters.Add(character.Uid, character);
+            res.Gold = p.Info.Gold;
+            res.HeroPieceNum = piece.Amount;
+            res.NewCharacterInfo = character;
+            return res;
+        }
+
+        /// <summary>The special summon's lineup, until the end of the day (UTC): three weeks of 16 heroes each, taken from the summonable ones in turn.</summary>
+        static PkResSpecialGachaData GetSpecialGachaData(Call c)
+        {
+            var pool = GameTables.Summonable();
+            var res = new PkResSpecialGachaData { ExpireTime = DateTime.UtcNow.Date.AddDays(1) };
+            if (pool.Length == 0) res.Result = PacketResultCode.NoData;
+            else res.CharacterIdList.AddRange(Enumerable.Range(0, 3 * 16).Select(i => (int)pool[i % pool.Length].ID));
             return res;
         }
 

@@ -99,5 +99,42 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, Player.Gold);
             Assert.False(Equipment.IsWaitResponse);
         }
+
+        [Fact]
+        public void ThirtyHeroPiecesAndTheirGoldSummonTheirHero()
+        {
+            var piece = HeroPieceID.TwingkleLightPiece;
+            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.Piece, ItemId = (int)piece, Amount = 31 }));
+            Load();
+            var data = Singleton<GameData>.Instance.HeroPieceDataList.Single(d => d.ID == piece);
+            var pieces = Singleton<ItemInventory>.Instance.HeroPieceInventory;
+            int count = Characters.InventoryCharacterCount, gold = Player.Gold;
+
+            // Enough pieces give the summon screen a tab of their own; the summon button then uses them.
+            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
+            summon.GetComponentsInChildren<SummonHeroListBoxUI>().Single(tab => tab.HeroPieceID == piece).OnClickTab();
+            summon.OnClickSummon();
+            Until(() => Characters.InventoryCharacterCount > count);
+
+            Assert.Equal(31 - data.HeroGetCount, pieces.GetHeroPieces().Single(h => h.ID == piece).Amount);
+            Assert.Equal(gold - data.HeroGetGold, Player.Gold);
+            Assert.Contains(Characters.GetInventoryCharacterInfos(data.HeroID), c => Characters.IsNewCharacter(c.UID));
+        }
+
+        [Fact]
+        public void TheSpecialSummonListsItsHeroesUntilTheDayEnds()
+        {
+            Load();
+            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
+            // The first tap asks the server; once it has answered, the next opens the list.
+            summon.OnClickSpecialHeroList();
+            Until(() => !Singleton<GameRequest>.Instance.IsWait);
+            summon.OnClickSpecialHeroList();
+
+            var list = UIManager.Instance.GetOpenedUI<ExSummonUI>();
+            // A week a row.
+            Assert.Equal(3, list.GetComponentsInChildren<ExSummonListItemUI>().Length);
+            Assert.Equal(DateTime.UtcNow.Date.AddDays(1).DayOfYear, Singleton<GameOptionInfo>.Instance.SpecialGachaNextExpireDay);
+        }
     }
 }
