@@ -885,11 +885,15 @@ namespace GameServer
             return res;
         }
 
+        /// <summary>The collectible heroes the player holds of the element asked for (by their model's element); the count is of every element.</summary>
         static PkResCharacterCollection GetCharacterCollection(Call c, PkReqCharacterCollection req)
         {
-            var res = new PkResCharacterCollection();
-            res.CharacterIdList.AddRange(c.Player.Characters.Values.Select(ch => ch.CharacterId).Distinct().OrderBy(id => id));
-            res.TotalCount = res.CharacterIdList.Count;
+            var models = ServerTables.Get<ModelDatas>().ArrayDatas;
+            var owned = c.Player.Characters.Values.Select(ch => GameTables.Character(ch.CharacterId)).Where(d => d != null && d.IsCollectible)
+                .Select(d => d.ID).Distinct().OrderBy(id => id).ToList();
+            Func<ChrID, int> element = id => models.Where(m => m.ID == GameTables.Character((int)id).ModelDataID).Select(m => (int)m.Elemental).FirstOrDefault();
+            var res = new PkResCharacterCollection { TotalCount = owned.Count };
+            res.CharacterIdList.AddRange(owned.Where(id => element(id) == req.ElementalType).Select(id => (int)id));
             return res;
         }
         #endregion

@@ -5,6 +5,7 @@ using System.Reflection;
 using GameServer;
 using Protocol;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace ProjectRpg.Tests
@@ -135,6 +136,21 @@ namespace ProjectRpg.Tests
             // A week a row.
             Assert.Equal(3, list.GetComponentsInChildren<ExSummonListItemUI>().Length);
             Assert.Equal(DateTime.UtcNow.Date.AddDays(1).DayOfYear, Singleton<GameOptionInfo>.Instance.SpecialGachaNextExpireDay);
+        }
+
+        [Fact]
+        public void TheBookCountsTheHeroesHeldOfEachElement()
+        {
+            Spare(ChrID.HeroKnightAwk);
+            Spare(ChrID.EnemySlime);
+            Load();
+            var book = UIManager.Instance.LoadUI<CharacterBookUI>();
+            var counts = book.GetComponentsInChildren<Text>();
+            // The element toggles' handlers. Fire: the knight and its awakened form; the mage is water, the slime no hero of the book.
+            book.OnToggleFireChanged(true);
+            Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(2/2)")));
+            book.OnToggleWaterChanged(true);
+            Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(1/1)")));
         }
     }
 }
