@@ -116,7 +116,7 @@ namespace GameServer
             Played<PkResInitializeSp>("building/InitializeSp", InitializeSp);
             Played<PkResRecvFreeChargeCash>("building/RecvFreeChargeCash", RecvFreeChargeCash);
             Played<PkResRecvFreeChargeGold>("building/RecvFreeChargeGold", RecvFreeChargeGold);
-            Plain<PkResRefineAwakenMaterial>("item/RefineAwakenMaterial");
+            Played<PkReqRefineAwakenMaterial, PkResRefineAwakenMaterial>("item/RefineAwakenMaterial", RefineAwakenMaterial);
             Played<PkResCartShop>("shop/GetCartShop", GetCartShop);
             Played<PkResRefreshCartShop>("shop/RefreshCartShop", RefreshCartShop);
             Played<PkResOpenCartShopSlot>("shop/OpenCartShopSlot", OpenCartShopSlot);
@@ -922,6 +922,35 @@ namespace GameServer
                 if (step.Result != PacketResultCode.Success) break;
                 res.ResEnchantEquipmentList.Add(step);
             }
+            return res;
+        }
+
+        /// <summary>The refinery makes each stone asked for (of the next grade) from ten of the grade below, for the constants table's cost of that grade's rank.</summary>
+        static PkResRefineAwakenMaterial RefineAwakenMaterial(Call c, PkReqRefineAwakenMaterial req)
+        {
+            var p = c.Player;
+            var res = new PkResRefineAwakenMaterial { Gold = p.Info.Gold };
+            var materials = ServerTables.Get<AwakenMaterialDatas>().ArrayDatas;
+            var source = materials.FirstOrDefault(m => (int)m.ID == req.AwakenMaterialId - 1);
+            var target = materials.FirstOrDefault(m => (int)m.ID == req.AwakenMaterialId);
+            var id = source == null || target == null || req.Amount < 1 ? FloatConstantID.None
+                : source.Rank == 1 ? FloatConstantID.Refinery1to2Cost : source.Rank == 2 ? FloatConstantID.Refinery2to3Cost : FloatConstantID.None;
+            Func<int, PkItemInfo> stock = materialId =>
+            {
+                var item = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.AwakenMaterial && i.ItemId == materialId);
+                if (item == null) p.Items.Add(item = new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = materialId });
+                return item;
+            };
+            int gold = id == FloatConstantID.None ? 0 : (int)ServerTables.Constant(id) * req.Amount;
+            res.Result = id == FloatConstantID.None ? PacketResultCode.NoData
+                : stock(req.AwakenMaterialId - 1).Amount < 10 * req.Amount ? PacketResultCode.NOT_ENOUGH_ITEM
+                : !Pay(p.Info, gold, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
+            if (res.Result != PacketResultCode.Success) return res;
+            stock(req.AwakenMaterialId - 1).Amount -= 10 * req.Amount;
+            stock(req.AwakenMaterialId).Amount += req.Amount;
+            res.Gold = p.Info.Gold;
+            res.UpdateItemInfoList.Add(stock(req.AwakenMaterialId - 1));
+            res.UpdateItemInfoList.Add(stock(req.AwakenMaterialId));
             return res;
         }
 

@@ -152,5 +152,29 @@ namespace ProjectRpg.Tests
             book.OnToggleWaterChanged(true);
             Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(1/1)")));
         }
+
+        [Fact]
+        public void TheRefineryMakesANextGradeStoneFromTenForItsGold()
+        {
+            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = (int)AwakenMaterialID.FireMagicStone01, Amount = 12 }));
+            OpenVillage(Load());
+            var stones = Singleton<ItemInventory>.Instance.AwakenMaterialInventory;
+            int gold = Player.Gold, cost = Singleton<VillageInfoManager>.Instance.GetRefineryCost(1, 1);
+            PkResRefineAwakenMaterial result = null;
+            Singleton<GameRequest>.Instance.OnResRefineAwakenMaterial += r => result = r;
+
+            // The refinery's panel, as the screen drives it: the stone picked, then the refine confirmed.
+            var refinery = UIManager.Instance.LoadUI<RefineryUI>();
+            var panel = refinery.GetComponentInChildren<RefineryInfoUI>();
+            panel.Setup(AwakenMaterialID.FireMagicStone01);
+            panel.ReqRefine();
+            GameServerTests.Await(() => result);
+
+            Assert.Equal(PacketResultCode.Success, result.Result);
+            Assert.Equal(1000, cost);
+            Assert.Equal(gold - cost, Player.Gold);
+            Assert.Equal(2, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
+            Assert.Equal(1, stones.GetAmount(AwakenMaterialID.FireMagicStone02));
+        }
     }
 }
