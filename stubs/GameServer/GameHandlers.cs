@@ -80,8 +80,8 @@ namespace GameServer
             Played<PkResSpecialDungeon>("dungeon/GetSpecialDungeon", GetSpecialDungeon);
             Played<PkReqEnchantEquipment, PkResEnchantEquipment>("item/EnchantEquipment", EnchantEquipment);
             Played<PkReqEnchantEquipmentMulti, PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti", EnchantEquipmentMulti);
-            Plain<PkResModificationEquipment>("item/ModifyEquipment");
-            Plain<PkResDisassembleEquipment>("item/DisassembleEquipment");
+            Played<PkReqModificationEquipment, PkResModificationEquipment>("item/ModifyEquipment", ModifyEquipment);
+            Played<PkReqDisassembleEquipment, PkResDisassembleEquipment>("item/DisassembleEquipment", DisassembleEquipment);
             Played<PkReqCharacterCollection, PkResCharacterCollection>("character/GetCharacterCollection", GetCharacterCollection);
             Played<PkResArenaEnemyList>("arena/GetArenaEnemyList", GetArenaEnemyList);
             Played<PkReqRefreshArenaEnemyList, PkResRefreshArenaEnemyList>("arena/RefreshArenaEnemyList", RefreshArenaEnemyList);
@@ -952,6 +952,23 @@ namespace GameServer
             res.UpdateItemInfoList.Add(stock(req.AwakenMaterialId - 1));
             res.UpdateItemInfoList.Add(stock(req.AwakenMaterialId));
             return res;
+        }
+
+        /// <summary>A re-polish of an item of the player's counts on it (the answer carries nothing; the item info shows it).</summary>
+        static PkResModificationEquipment ModifyEquipment(Call c, PkReqModificationEquipment req)
+        {
+            PkEquipItemInfo item;
+            if (c.Player.Equipments.TryGetValue(req.ItemUid, out item)) item.ModificationNum++;
+            return new PkResModificationEquipment();
+        }
+
+        /// <summary>Unworn items of the player's are taken apart (gone); a list with any other item changes nothing.</summary>
+        static PkResDisassembleEquipment DisassembleEquipment(Call c, PkReqDisassembleEquipment req)
+        {
+            var p = c.Player;
+            if (req.ItemUidList.All(uid => p.Equipments.ContainsKey(uid) && !p.Equipments[uid].IsEquipped))
+                foreach (var uid in req.ItemUidList) p.Equipments.Remove(uid);
+            return new PkResDisassembleEquipment();
         }
 
         /// <summary>Unworn items only; each pays what the equipment, strip cost tables make of its rank and rarity.</summary>

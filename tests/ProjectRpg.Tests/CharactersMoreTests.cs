@@ -176,5 +176,29 @@ namespace ProjectRpg.Tests
             Assert.Equal(2, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
             Assert.Equal(1, stones.GetAmount(AwakenMaterialID.FireMagicStone02));
         }
+
+        [Fact]
+        public void TheConsolesModifyAndDisassembleCommandsChangeTheItemsKept()
+        {
+            long item = FirstEquipmentUid(), spare = 0;
+            Seed(p => { var e = new PkEquipItemInfo { Uid = GameServerHost.State.NextUid(), EquipItemId = 1, Rank = 1, Rarity = 1 }; p.Equipments.Add(e.Uid, e); spare = e.Uid; });
+            Load();
+            var field = new GameObject("CommandField").AddComponent<InputField>();
+            // The console's command handler only (kept asleep: its logging handlers need the rest of its scene).
+            var sleeping = new GameObject("TestScene");
+            sleeping.SetActive(false);
+            var console = sleeping.AddComponent<TorvaTo.TestScene>();
+            foreach (var command in new[] { "modifyequip " + item, "disassembleequip " + spare })
+            {
+                field.text = command;
+                console.OnClickCommandExecute();
+                Until(() => !Singleton<GameRequest>.Instance.IsWait);
+            }
+
+            // The answers carry nothing: the next player info shows the item re-polished once and the spare taken apart.
+            var items = Load().EquipItemList;
+            Assert.Equal(1, items.Single(e => e.Uid == item).ModificationNum);
+            Assert.DoesNotContain(items, e => e.Uid == spare);
+        }
     }
 }
