@@ -170,7 +170,7 @@ namespace GameServer
             Plain<PkResGuildDungeonRankingList>("guild/GetGuildDungeonRankingList");
             Plain<PkResGuildDungeonIndividualRankingList>("guild/GetGuildDungeonIndividualRankingList");
             Played<PkReqSeasonEventRandomBox, PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox", UseSeasonEventRandomBox);
-            Plain<PkResPopularCharacterList>("character/GetPopularCharacterList");
+            Played<PkResPopularCharacterList>("character/GetPopularCharacterList", GetPopularCharacterList);
             Played<PkResRouletteEventInfo>("shop/GetRouletteEventInfo", GetRouletteEventInfo);
             Played<PkReqUseRoulette, PkResUseRoulette>("shop/UseRoulette", UseRoulette);
             Played<PkReqStartPelrilioBilling, PkResStartPelrilioBilling>("shop/StartPelrilioBilling", StartPelrilioBilling);
@@ -894,6 +894,17 @@ namespace GameServer
             Func<ChrID, int> element = id => models.Where(m => m.ID == GameTables.Character((int)id).ModelDataID).Select(m => (int)m.Elemental).FirstOrDefault();
             var res = new PkResCharacterCollection { TotalCount = owned.Count };
             res.CharacterIdList.AddRange(owned.Where(id => element(id) == req.ElementalType).Select(id => (int)id));
+            return res;
+        }
+        /// <summary>The playable heroes ranked by how many players hold one (then by id).</summary>
+        static PkResPopularCharacterList GetPopularCharacterList(Call c)
+        {
+            var owners = c.State.Accounts.Where(a => a.Player != null)
+                .SelectMany(a => a.Player.Characters.Values.Select(ch => ch.CharacterId).Distinct())
+                .Where(id => GameTables.Character(id) != null && GameTables.Character(id).IsPlayable)
+                .GroupBy(id => id).OrderByDescending(g => g.Count()).ThenBy(g => g.Key).ToList();
+            var res = new PkResPopularCharacterList();
+            for (int i = 0; i < owners.Count; i++) res.PopularCharacterInfoList.Add(new PkPopularCharacterInfo { CharacterId = owners[i].Key, Ranking = i + 1 });
             return res;
         }
         #endregion

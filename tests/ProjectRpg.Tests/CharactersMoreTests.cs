@@ -200,5 +200,19 @@ namespace ProjectRpg.Tests
             Assert.Equal(1, items.Single(e => e.Uid == item).ModificationNum);
             Assert.DoesNotContain(items, e => e.Uid == spare);
         }
+
+        [Fact]
+        public void PopularHeroesAreRankedByHowManyPlayersHoldThem()
+        {
+            Load();
+            var popular = UIManager.Instance.LoadUI<FavoriteRankUI>();
+            Until(() => popular.GetComponentsInChildren<FavoriteRankingListItemUI>().Length > 0);
+            Until(() => !Singleton<GameRequest>.Instance.IsWait);
+
+            // Every player starts with the knight and the mage, so they lead (a tie goes by id); fewer hold any other hero.
+            var rows = popular.GetComponentsInChildren<FavoriteRankingListItemUI>().Select(r => r.GetComponentsInChildren<Text>().First().text).ToList();
+            var data = Singleton<GameData>.Instance;
+            Assert.Equal(new[] { ChrID.HeroKnight, ChrID.HeroMage }.Select(id => data.GetString(data.GetCharacterData(id).Name)), rows.Take(2));
+        }
     }
 }
