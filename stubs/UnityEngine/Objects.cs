@@ -158,10 +158,15 @@ namespace UnityEngine
             return null;
         }
         // An object already holding a component of the game's own is the asset that component names: a lookup for another
-        // class of the game's finds none, as in Unity (engine components are still made).
-        Component MakePlaceholder(Type type) => m_Placeholder && !m_Destroyed && Resources.CanMake(type)
-            && (type.Assembly == typeof(Object).Assembly || !m_Components.Any(c => !c.m_Destroyed && c.GetType().Assembly != typeof(Object).Assembly))
+        // class of the same kind (one of the game's base classes in common, e.g. another screen) finds none, as in Unity.
+        Component MakePlaceholder(Type type) => m_Placeholder && !m_Destroyed && Resources.CanMake(type) && !HoldsOtherOfKind(type)
             ? Resources.MakeComponent(this, type) : null;
+        bool HoldsOtherOfKind(Type type)
+        {
+            for (var b = type.BaseType; b != null && b.Assembly != typeof(Object).Assembly; b = b.BaseType)
+                if (m_Components.Any(c => !c.m_Destroyed && b.IsInstanceOfType(c))) return true;
+            return false;
+        }
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
         public void GetComponents(Type type, List<Component> results) { results.Clear(); results.AddRange(GetComponents(type)); }
