@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using Protocol;
 using UnityEngine;
@@ -21,22 +20,6 @@ namespace ProjectRpg.Tests
             Singleton<VillageInfoManager>.Instance.SetupBuildingInfos(info.BuildingInfoList);
         }
 
-        /// <summary>What the screen's prefab holds in a list field of its own: that many slots of the field's type, under its holder.</summary>
-        static void PrefabSlots<TScreen, THolder>(string field, int count) where TScreen : BaseUI where THolder : Component
-        {
-            var holder = Resources.Load<GameObject>(typeof(TScreen).Name).GetComponentInChildren<THolder>(true);
-            var info = typeof(THolder).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            var type = info.FieldType.GetElementType();
-            var slots = Array.CreateInstance(type, count);
-            for (int i = 0; i < count; i++)
-            {
-                var slot = (Component)UnityEngine.Object.Instantiate(Resources.Load(type.Name, type));
-                slot.transform.SetParent(holder.transform);
-                slots.SetValue(slot, i);
-            }
-            info.SetValue(holder, slots);
-        }
-
         /// <summary>A sacrifice the altar takes: of the fused hero's birth rank (3), at its max level and strengthened to it.</summary>
         long Sacrifice(ChrID id)
         {
@@ -51,7 +34,6 @@ namespace ProjectRpg.Tests
             long knight = Sacrifice(ChrID.HeroKnight), awakened = Sacrifice(ChrID.HeroKnightAwk);
             var info = Load();
             OpenVillage(info);
-            PrefabSlots<HeroAltarUI, HeroAltarInfoUI>("m_altarSacrificeSlots", 2);
             var altarData = Singleton<GameData>.Instance.GetAltarData(ChrID.HeroMage);
             int gold = Player.Gold, count = Characters.InventoryCharacterCount;
 
