@@ -105,10 +105,10 @@ namespace GameServer
             Played<PkResTrialDungeonAllClearRankerList>("dungeon/GetTrialDungeonAllClearRankerList", GetTrialDungeonAllClearRankerList);
             Played<PkResPlayerRefreshInfo>("player/GetPlayerRefreshInfo", GetPlayerRefreshInfo);
             Plain<PkResFriendRepresentativeCharacterList>("friend/GetFriendRepresentativeCharacterList");
-            Plain<PkResCharacterBoardRecommend>("board/RecommendCharacterBoard");
-            Plain<PkResCharacterBoardWrite>("board/WriteCharacterBoard");
-            Plain<PkResCharacterBoardList>("board/GetCharacterBoardList");
-            Plain<PkResCharacterBoardCharacterInfo>("board/GetCharacterBoardCharacterInfo");
+            Played<PkReqCharacterBoardRecommend, PkResCharacterBoardRecommend>("board/RecommendCharacterBoard", RecommendCharacterBoard);
+            Played<PkReqCharacterBoardWrite, PkResCharacterBoardWrite>("board/WriteCharacterBoard", WriteCharacterBoard);
+            Played<PkReqCharacterBoardList, PkResCharacterBoardList>("board/GetCharacterBoardList", GetCharacterBoardList);
+            Played<PkReqCharacterBoardCharacterInfo, PkResCharacterBoardCharacterInfo>("board/GetCharacterBoardCharacterInfo", GetCharacterBoardCharacterInfo);
             Played<PkReqChangeNickname, PkResChangeNickname>("player/ChangeNickname", ChangeNickname);
             Played<PkReqUpgradeBuilding, PkResUpgradeBuilding>("building/UpgradeBuilding", UpgradeBuilding);
             Played<PkReqUpgradeBuildingTechnique, PkResUpgradeBuildingTechnique>("building/UpgradeBuildingTechnique", UpgradeBuildingTechnique);

@@ -196,5 +196,27 @@ namespace ProjectRpg.Tests
             var data = Singleton<GameData>.Instance;
             Assert.Equal(new[] { ChrID.HeroKnight, ChrID.HeroMage }.Select(id => data.GetString(data.GetCharacterData(id).Name)), rows.Take(2));
         }
+
+        [Fact]
+        public void APostOnAHerosBoardIsListedThere()
+        {
+            long knight = Load().RepresentativeCharacterUid;
+            // The banned words list, as the start scene loads it.
+            bool loaded = false;
+            Player.StartCoroutine(BanWordFilter.Initialize(Player, () => loaded = true));
+            Until(() => loaded);
+            var data = Singleton<GameData>.Instance.GetCharacterData(ChrID.HeroKnight);
+            UIManager.Instance.OpenCharacterBoardUI(data, knight);
+            var board = UIManager.Instance.GetOpenedUI<CharacterBoardUI>();
+            Until(() => !Singleton<GameRequest>.Instance.IsWait);
+
+            // The board's input: the keyboard opens, the text is typed and sent; the board then lists its posts again.
+            board.GetComponentInChildren<CustomInputFieldUI>().OnClickInputButton();
+            EngineLoop.RunFrame();
+            Assert.True(TouchScreenKeyboard.Submit("Holds the line"));
+            var list = board.GetComponentInChildren<CharacterBoardList>();
+            Until(() => list.GetComponentsInChildren<Text>().Any(t => t.text == "Holds the line"));
+            Assert.Equal(1, list.ItemCount);
+        }
     }
 }
