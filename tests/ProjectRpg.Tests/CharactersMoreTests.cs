@@ -61,6 +61,26 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void ASacrificeNeedsTheFusedHerosRankAtMaxLevelAndStrengthenedToIt()
+        {
+            // For a rank 3 hero: rank 3 at its max level (30) strengthened to 3, or any higher rank as it is.
+            Assert.True(HeroAltarUtil.IsEnoughToSacrifice(Hero(1, 3, 30, 3), 3));
+            Assert.False(HeroAltarUtil.IsEnoughToSacrifice(Hero(2, 3, 29, 3), 3));
+            Assert.False(HeroAltarUtil.IsEnoughToSacrifice(Hero(3, 3, 30, 2), 3));
+            Assert.False(HeroAltarUtil.IsEnoughToSacrifice(Hero(4, 2, 20, 2), 3));
+            Assert.True(HeroAltarUtil.IsEnoughToSacrifice(Hero(5, 4, 1, 0), 3));
+            Assert.False(HeroAltarUtil.IsEnoughToSacrifice(null, 3));
+
+            // The tooltip names the first want, in the order rank, level, strengthen; it asks a higher rank for them too.
+            Assert.Equal(HeroAltarUtil.SacrificeResult.EnoughAll, HeroAltarUtil.GetSacrificeResult(Hero(1, 3, 30, 3), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotEnoughRank, HeroAltarUtil.GetSacrificeResult(Hero(4, 2, 20, 2), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotEnoughLevel, HeroAltarUtil.GetSacrificeResult(Hero(2, 3, 29, 0), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotEnoughStrengthen, HeroAltarUtil.GetSacrificeResult(Hero(3, 3, 30, 2), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotEnoughLevel, HeroAltarUtil.GetSacrificeResult(Hero(5, 4, 1, 0), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotExist, HeroAltarUtil.GetSacrificeResult(null, 3));
+        }
+
+        [Fact]
         public void MultiEnchantStepsUntilTheGoldRunsOut()
         {
             long item = FirstEquipmentUid();
