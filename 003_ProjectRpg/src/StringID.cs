@@ -535,4 +535,8 @@ public enum StringID
     ScenarioTutorial01Message01,
     ContentTutorialArenaOpenMessage01,
     ContentTutorialHeroEvolveMessage01,
+    HelpTitle01,
+    HelpDesc01,
+    HelpTitle02,
+    HelpDesc02,
 }
