@@ -22,7 +22,7 @@ namespace ProjectRpg.Tests
             TableDataTests.InitializedGameData();
             // The scene's main camera (the game's constants read it) and the screens' manager, made as the start scene makes it.
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-            MetaTests.OpenUiRoot();
+            PlayerSession.OpenUiRoot();
             var request = Singleton<GameRequest>.Instance;
             string id = "chars" + (++s_accounts);
             PkResCreateAccount created = null;

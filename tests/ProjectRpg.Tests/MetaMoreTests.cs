@@ -282,7 +282,7 @@ namespace ProjectRpg.Tests
         public void HelpShowsTheFirstTopicAndTheOneChosen()
         {
             var gameData = TableDataTests.InitializedGameData();
-            OpenUiRoot();
+            PlayerSession.OpenUiRoot();
             // The option screen's help button.
             var help = UIManager.Instance.LoadUI<HelpUI>();
             var title = (UnityEngine.UI.Text)Serialized(help, "m_helpTitle");

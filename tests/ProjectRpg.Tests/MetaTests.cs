@@ -30,19 +30,6 @@ namespace ProjectRpg.Tests
             return (T)Await(() => (object)reply());
         }
 
-        /// <summary>The UI root the start scene makes from its prefab, the prefab holding one root object a layer.</summary>
-        internal static void OpenUiRoot()
-        {
-            var prefab = (GameObject)Resources.Load<UnityEngine.Object>(typeof(UIManager).Name);
-            prefab.GetComponent<UIManager>().UILayerInfos = ((UILayer[])Enum.GetValues(typeof(UILayer))).Where(layer => layer != UILayer.None).Select(layer =>
-            {
-                var root = new GameObject(layer.ToString());
-                root.transform.SetParent(prefab.transform);
-                return new UIManager.UILayerInfo { Layer = layer, RootObject = root };
-            }).ToArray();
-            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
-        }
-
         /// <summary>A new account with a registered player, its info handed to the managers as the login flow does.</summary>
         internal static PkResPlayerInfo SignIn(string nickname)
         {
@@ -67,7 +54,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.Success, Await(() => info).Result);
 
             // The managers the start scene sets up before the login.
-            OpenUiRoot();
+            PlayerSession.OpenUiRoot();
             Singleton<NetEventErrorHandler>.Instance.Initialize();
             var player = Singleton<PlayerInfo>.Instance;
             player.Initialzie();
@@ -444,7 +431,7 @@ namespace ProjectRpg.Tests
         [Fact]
         public void SoundAndLanguageOptionsAreKeptAcrossARestart()
         {
-            OpenUiRoot();
+            PlayerSession.OpenUiRoot();
             var options = Singleton<GameOptionInfo>.Instance;
             options.Initialize();
             var language = LanguageInfo.LanguageType;
