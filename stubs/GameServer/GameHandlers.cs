@@ -79,9 +79,9 @@ namespace GameServer
             Played<PkResSuccessiveGacha>("shop/SuccessiveGacha", SuccessiveGacha);
             Played<PkResSpecialDungeon>("dungeon/GetSpecialDungeon", GetSpecialDungeon);
             Played<PkReqEnchantEquipment, PkResEnchantEquipment>("item/EnchantEquipment", EnchantEquipment);
-            Plain<PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti");
-            Plain<PkResModificationEquipment>("item/ModifyEquipment");
-            Plain<PkResDisassembleEquipment>("item/DisassembleEquipment");
+            Played<PkReqEnchantEquipmentMulti, PkResEnchantEquipmentMulti>("item/EnchantEquipmentMulti", EnchantEquipmentMulti);
+            Played<PkReqModificationEquipment, PkResModificationEquipment>("item/ModifyEquipment", ModifyEquipment);
+            Played<PkReqDisassembleEquipment, PkResDisassembleEquipment>("item/DisassembleEquipment", DisassembleEquipment);
             Played<PkReqCharacterCollection, PkResCharacterCollection>("character/GetCharacterCollection", GetCharacterCollection);
             Played<PkResArenaEnemyList>("arena/GetArenaEnemyList", GetArenaEnemyList);
             Played<PkReqRefreshArenaEnemyList, PkResRefreshArenaEnemyList>("arena/RefreshArenaEnemyList", RefreshArenaEnemyList);
@@ -105,10 +105,10 @@ namespace GameServer
             Played<PkResTrialDungeonAllClearRankerList>("dungeon/GetTrialDungeonAllClearRankerList", GetTrialDungeonAllClearRankerList);
             Played<PkResPlayerRefreshInfo>("player/GetPlayerRefreshInfo", GetPlayerRefreshInfo);
             Plain<PkResFriendRepresentativeCharacterList>("friend/GetFriendRepresentativeCharacterList");
-            Plain<PkResCharacterBoardRecommend>("board/RecommendCharacterBoard");
-            Plain<PkResCharacterBoardWrite>("board/WriteCharacterBoard");
-            Plain<PkResCharacterBoardList>("board/GetCharacterBoardList");
-            Plain<PkResCharacterBoardCharacterInfo>("board/GetCharacterBoardCharacterInfo");
+            Played<PkReqCharacterBoardRecommend, PkResCharacterBoardRecommend>("board/RecommendCharacterBoard", RecommendCharacterBoard);
+            Played<PkReqCharacterBoardWrite, PkResCharacterBoardWrite>("board/WriteCharacterBoard", WriteCharacterBoard);
+            Played<PkReqCharacterBoardList, PkResCharacterBoardList>("board/GetCharacterBoardList", GetCharacterBoardList);
+            Played<PkReqCharacterBoardCharacterInfo, PkResCharacterBoardCharacterInfo>("board/GetCharacterBoardCharacterInfo", GetCharacterBoardCharacterInfo);
             Played<PkReqChangeNickname, PkResChangeNickname>("player/ChangeNickname", ChangeNickname);
             Played<PkReqUpgradeBuilding, PkResUpgradeBuilding>("building/UpgradeBuilding", UpgradeBuilding);
             Played<PkReqUpgradeBuildingTechnique, PkResUpgradeBuildingTechnique>("building/UpgradeBuildingTechnique", UpgradeBuildingTechnique);
@@ -116,7 +116,7 @@ namespace GameServer
             Played<PkResInitializeSp>("building/InitializeSp", InitializeSp);
             Played<PkResRecvFreeChargeCash>("building/RecvFreeChargeCash", RecvFreeChargeCash);
             Played<PkResRecvFreeChargeGold>("building/RecvFreeChargeGold", RecvFreeChargeGold);
-            Plain<PkResRefineAwakenMaterial>("item/RefineAwakenMaterial");
+            Played<PkReqRefineAwakenMaterial, PkResRefineAwakenMaterial>("item/RefineAwakenMaterial", RefineAwakenMaterial);
             Played<PkResCartShop>("shop/GetCartShop", GetCartShop);
             Played<PkResRefreshCartShop>("shop/RefreshCartShop", RefreshCartShop);
             Played<PkResOpenCartShopSlot>("shop/OpenCartShopSlot", OpenCartShopSlot);
@@ -153,7 +153,7 @@ namespace GameServer
             Played<PkResWishSpringInfo>("shop/GetWishSpringInfo", GetWishSpringInfo);
             Played<PkReqUseWishSpring, PkResUseWishSpring>("shop/UseWishSpring", UseWishSpring);
             Played<PkReqEndContentTutorial, PkResEndContentTutorial>("player/EndContentTutorial", EndContentTutorial);
-            Plain<PkResUseHeroPiece>("item/UseHeroPiece");
+            Played<PkReqUseHeroPiece, PkResUseHeroPiece>("item/UseHeroPiece", UseHeroPiece);
             Plain<PkResPurchasableShopProduct>("shop/CheckPurchasableShopProduct");
             Played<PkResInviteFriend>("friend/InviteFriend", InviteFriend);
             Played<PkReqUpdateReviewState, PkResUpdateReviewState>("player/UpdateReviewState", UpdateReviewState);
@@ -161,7 +161,7 @@ namespace GameServer
             Plain<PkResBillingList>("shop/GetBillingList");
             Played<PkReqTopDungeonUseCharacterInfo, PkResTopDungeonUseCharacterInfo>("dungeon/GetTopDungeonUseCharacterInfo", GetTopDungeonUseCharacterInfo);
             Played<PkResAttendanceReward>("player/GetAttendanceReward", GetAttendanceReward);
-            Plain<PkResSpecialGachaData>("shop/GetSpecialGachaData");
+            Played<PkResSpecialGachaData>("shop/GetSpecialGachaData", GetSpecialGachaData);
             Played<PkResGuildDungeonInfo>("guild/GetGuildDungeonInfo", GetGuildDungeonInfo);
             Plain<PkResGuildRepresentativeCharacterList>("guild/GetGuildRepresentativeCharacterList");
             Played<PkResGuildDungeonMemberInfoList>("guild/GetGuildDungeonMemberInfoList", GetGuildDungeonMemberInfoList);
@@ -170,7 +170,7 @@ namespace GameServer
             Played<PkResGuildDungeonRankingList>("guild/GetGuildDungeonRankingList", GetGuildDungeonRankingList);
             Played<PkResGuildDungeonIndividualRankingList>("guild/GetGuildDungeonIndividualRankingList", GetGuildDungeonIndividualRankingList);
             Played<PkReqSeasonEventRandomBox, PkResSeasonEventRandomBox>("shop/UseSeasonEventRandomBox", UseSeasonEventRandomBox);
-            Plain<PkResPopularCharacterList>("character/GetPopularCharacterList");
+            Played<PkResPopularCharacterList>("character/GetPopularCharacterList", GetPopularCharacterList);
             Played<PkResRouletteEventInfo>("shop/GetRouletteEventInfo", GetRouletteEventInfo);
             Played<PkReqUseRoulette, PkResUseRoulette>("shop/UseRoulette", UseRoulette);
             Played<PkReqStartPelrilioBilling, PkResStartPelrilioBilling>("shop/StartPelrilioBilling", StartPelrilioBilling);
@@ -908,11 +908,26 @@ namespace GameServer
             return res;
         }
 
+        /// <summary>The collectible heroes the player holds of the element asked for (by their model's element); the count is of every element.</summary>
         static PkResCharacterCollection GetCharacterCollection(Call c, PkReqCharacterCollection req)
         {
-            var res = new PkResCharacterCollection();
-            res.CharacterIdList.AddRange(c.Player.Characters.Values.Select(ch => ch.CharacterId).Distinct().OrderBy(id => id));
-            res.TotalCount = res.CharacterIdList.Count;
+            var models = ServerTables.Get<ModelDatas>().ArrayDatas;
+            var owned = c.Player.Characters.Values.Select(ch => GameTables.Character(ch.CharacterId)).Where(d => d != null && d.IsCollectible)
+                .Select(d => d.ID).Distinct().OrderBy(id => id).ToList();
+            Func<ChrID, int> element = id => models.Where(m => m.ID == GameTables.Character((int)id).ModelDataID).Select(m => (int)m.Elemental).FirstOrDefault();
+            var res = new PkResCharacterCollection { TotalCount = owned.Count };
+            res.CharacterIdList.AddRange(owned.Where(id => element(id) == req.ElementalType).Select(id => (int)id));
+            return res;
+        }
+        /// <summary>The playable heroes ranked by how many players hold one (then by id).</summary>
+        static PkResPopularCharacterList GetPopularCharacterList(Call c)
+        {
+            var owners = c.State.Accounts.Where(a => a.Player != null)
+                .SelectMany(a => a.Player.Characters.Values.Select(ch => ch.CharacterId).Distinct())
+                .Where(id => GameTables.Character(id) != null && GameTables.Character(id).IsPlayable)
+                .GroupBy(id => id).OrderByDescending(g => g.Count()).ThenBy(g => g.Key).ToList();
+            var res = new PkResPopularCharacterList();
+            for (int i = 0; i < owners.Count; i++) res.PopularCharacterInfoList.Add(new PkPopularCharacterInfo { CharacterId = owners[i].Key, Ranking = i + 1 });
             return res;
         }
         #endregion
@@ -928,6 +943,66 @@ namespace GameServer
             var code = cost < 0 ? PacketResultCode.MaxEquipItemEnchant : !Pay(p.Info, cost, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
             if (code == PacketResultCode.Success) item.EnchantNum++;
             return new PkResEnchantEquipment { Result = code, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
+        }
+
+        /// <summary>Up to Number enchant steps, one answer each, stopping after the first that fails; the first one's code is the result.</summary>
+        static PkResEnchantEquipmentMulti EnchantEquipmentMulti(Call c, PkReqEnchantEquipmentMulti req)
+        {
+            var res = new PkResEnchantEquipmentMulti();
+            for (int i = 0; i < Math.Max(1, req.Number); i++)
+            {
+                var step = EnchantEquipment(c, new PkReqEnchantEquipment { ItemUid = req.ItemUid });
+                if (i == 0) res.Result = step.Result;
+                if (step.Result != PacketResultCode.Success) break;
+                res.ResEnchantEquipmentList.Add(step);
+            }
+            return res;
+        }
+
+        /// <summary>The refinery makes each stone asked for (of the next grade) from ten of the grade below, for the constants table's cost of that grade's rank.</summary>
+        static PkResRefineAwakenMaterial RefineAwakenMaterial(Call c, PkReqRefineAwakenMaterial req)
+        {
+            var p = c.Player;
+            var res = new PkResRefineAwakenMaterial { Gold = p.Info.Gold };
+            var materials = ServerTables.Get<AwakenMaterialDatas>().ArrayDatas;
+            var source = materials.FirstOrDefault(m => (int)m.ID == req.AwakenMaterialId - 1);
+            var target = materials.FirstOrDefault(m => (int)m.ID == req.AwakenMaterialId);
+            var id = source == null || target == null || req.Amount < 1 ? FloatConstantID.None
+                : source.Rank == 1 ? FloatConstantID.Refinery1to2Cost : source.Rank == 2 ? FloatConstantID.Refinery2to3Cost : FloatConstantID.None;
+            Func<int, PkItemInfo> stock = materialId =>
+            {
+                var item = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.AwakenMaterial && i.ItemId == materialId);
+                if (item == null) p.Items.Add(item = new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = materialId });
+                return item;
+            };
+            int gold = id == FloatConstantID.None ? 0 : (int)ServerTables.Constant(id) * req.Amount;
+            res.Result = id == FloatConstantID.None ? PacketResultCode.NoData
+                : stock(req.AwakenMaterialId - 1).Amount < 10 * req.Amount ? PacketResultCode.NOT_ENOUGH_ITEM
+                : !Pay(p.Info, gold, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
+            if (res.Result != PacketResultCode.Success) return res;
+            stock(req.AwakenMaterialId - 1).Amount -= 10 * req.Amount;
+            stock(req.AwakenMaterialId).Amount += req.Amount;
+            res.Gold = p.Info.Gold;
+            res.UpdateItemInfoList.Add(stock(req.AwakenMaterialId - 1));
+            res.UpdateItemInfoList.Add(stock(req.AwakenMaterialId));
+            return res;
+        }
+
+        /// <summary>A re-polish of an item of the player's counts on it (the answer carries nothing; the item info shows it).</summary>
+        static PkResModificationEquipment ModifyEquipment(Call c, PkReqModificationEquipment req)
+        {
+            PkEquipItemInfo item;
+            if (c.Player.Equipments.TryGetValue(req.ItemUid, out item)) item.ModificationNum++;
+            return new PkResModificationEquipment();
+        }
+
+        /// <summary>Unworn items of the player's are taken apart (gone); a list with any other item changes nothing.</summary>
+        static PkResDisassembleEquipment DisassembleEquipment(Call c, PkReqDisassembleEquipment req)
+        {
+            var p = c.Player;
+            if (req.ItemUidList.All(uid => p.Equipments.ContainsKey(uid) && !p.Equipments[uid].IsEquipped))
+                foreach (var uid in req.ItemUidList) p.Equipments.Remove(uid);
+            return new PkResDisassembleEquipment();
         }
 
         /// <summary>Unworn items only; each pays what the equipment, strip cost tables make of its rank and rarity.</summary>
@@ -1093,6 +1168,39 @@ namespace GameServer
             if (code != PacketResultCode.Success) return res;
             if (stone != null) res.UpdateItemInfoList.Add(stone);
             res.NewCharacterInfo = Summon(c);
+            return res;
+        }
+
+        /// <summary>A hero piece table row's count of pieces and its gold give its hero, at the hero's birth rank.</summary>
+        static PkResUseHeroPiece UseHeroPiece(Call c, PkReqUseHeroPiece req)
+        {
+            var p = c.Player;
+            var data = ServerTables.Get<HeroPieceDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == req.HeroPieceId);
+            var piece = p.Items.FirstOrDefault(i => i.ItemType == (int)ItemType.Piece && i.ItemId == req.HeroPieceId);
+            var res = new PkResUseHeroPiece { Gold = p.Info.Gold, HeroPieceId = req.HeroPieceId, HeroPieceNum = piece == null ? 0 : piece.Amount };
+            var hero = data == null ? null : GameTables.Character((int)data.HeroID);
+            res.Result = hero == null ? PacketResultCode.NoData
+                : piece == null || piece.Amount < data.HeroGetCount ? PacketResultCode.NOT_ENOUGH_ITEM
+                : p.Characters.Count >= p.CharacterSlotNum + p.StorageCharacters.Count ? PacketResultCode.InventoryFull
+                : !Pay(p.Info, data.HeroGetGold, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
+            if (res.Result != PacketResultCode.Success) return res;
+            piece.Amount -= data.HeroGetCount;
+            var character = new PkCharacterInfo { Uid = c.State.NextUid(), CharacterId = (int)hero.ID, Rank = Math.Max(1, hero.BirthRank), Lv = 1 };
+            character.SkillLvList.AddRange(new[] { 1, 1 });
+            p.Characters.Add(character.Uid, character);
+            res.Gold = p.Info.Gold;
+            res.HeroPieceNum = piece.Amount;
+            res.NewCharacterInfo = character;
+            return res;
+        }
+
+        /// <summary>The special summon's lineup, until the end of the day (UTC): three weeks of 16 heroes each, taken from the summonable ones in turn.</summary>
+        static PkResSpecialGachaData GetSpecialGachaData(Call c)
+        {
+            var pool = GameTables.Summonable();
+            var res = new PkResSpecialGachaData { ExpireTime = DateTime.UtcNow.Date.AddDays(1) };
+            if (pool.Length == 0) res.Result = PacketResultCode.NoData;
+            else res.CharacterIdList.AddRange(Enumerable.Range(0, 3 * 16).Select(i => (int)pool[i % pool.Length].ID));
             return res;
         }
 

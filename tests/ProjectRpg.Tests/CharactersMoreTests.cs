@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using Protocol;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace ProjectRpg.Tests
+{
+    // The characters part's second round: altar, equipment, hero pieces, refinery, book, board and popular characters.
+    public sealed partial class CharactersTests
+    {
+        /// <summary>The village's buildings and the player's level, as the login step hands them to the game.</summary>
+        static void OpenVillage(PkResPlayerInfo info)
+        {
+            Singleton<VillageInfoManager>.Instance.Initialize();
+            Player.SetPlayerInfo(info.Nickname, info.PlayerInfo, info.UserClass, info.CreateTime, info.ServerTime, info.BaseUtcOffset, info.ReviewState, info.NoticeSeq, info.CommunityType, info.PlayerUid);
+            Singleton<VillageInfoManager>.Instance.SetupBuildingInfos(info.BuildingInfoList);
+        }
+
+        /// <summary>A sacrifice the altar takes: of the fused hero's birth rank (3), at its max level and strengthened to it.</summary>
+        long Sacrifice(ChrID id)
+        {
+            long uid = Spare(id, 3, 30);
+            Seed(p => p.Characters[uid].StrengthenLv = 3);
+            return uid;
+        }
+
+        [Fact]
+        public void AltarFusesItsHeroFromTheChosenSacrifices()
+        {
+            long knight = Sacrifice(ChrID.HeroKnight), awakened = Sacrifice(ChrID.HeroKnightAwk);
+            var info = Load();
+            OpenVillage(info);
+            var altarData = Singleton<GameData>.Instance.GetAltarData(ChrID.HeroMage);
+            int gold = Player.Gold, count = Characters.InventoryCharacterCount;
+
+            var altar = UIManager.Instance.LoadUI<HeroAltarUI>();
+            altar.GetComponentsInChildren<HeroAltarSlotItemUI>().Single(s => s.CharacterData.ID == ChrID.HeroMage).OnClickItem();
+            var slots = altar.GetComponentsInChildren<HeroAltarInfoSlotItemUI>();
+            foreach (var pick in new[] { knight, awakened })
+            {
+                // Each slot's picker lists the copies that qualify; choosing one closes it.
+                slots.Single(s => s.CharacterData != null && s.CharacterData.ID == Characters.GetCharacterInfo(pick).CharacterID).OnClickItem();
+                var picker = UIManager.Instance.GetOpenedUI<SelectSacrificeUI>();
+                picker.GetComponentsInChildren<SelectSacrificeSlotItemUI>().Single().OnClickItem();
+            }
+            altar.OnClickSummonHero();
+            Until(() => Characters.InventoryCharacterCount != count);
+
+            Assert.Equal(gold - altarData.GoldCost, Player.Gold);
+            Assert.Null(Characters.GetCharacterInfo(knight));
+            Assert.Null(Characters.GetCharacterInfo(awakened));
+            Assert.Equal(count - 1, Characters.InventoryCharacterCount);
+            var fused = Characters.GetInventoryCharacterInfos(ChrID.HeroMage).Single(c => c.Rank == 3);
+            Assert.Equal(1, fused.Level);
+            // After the fusion's effect, the new hero is shown.
+            Until(() => UIManager.Instance.GetOpenedUI<CommonCharacterInfoUI>() != null);
+        }
+
+        [Fact]
+        public void ASacrificeNeedsTheFusedHerosRankAtMaxLevelAndStrengthenedToIt()
+        {
+            // For a rank 3 hero: rank 3 at its max level (30) strengthened to 3, or any higher rank as it is.
+            Assert.True(HeroAltarUtil.IsEnoughToSacrifice(Hero(1, 3, 30, 3), 3));
+            Assert.False(HeroAltarUtil.IsEnoughToSacrifice(Hero(2, 3, 29, 3), 3));
+            Assert.False(HeroAltarUtil.IsEnoughToSacrifice(Hero(3, 3, 30, 2), 3));
+            Assert.False(HeroAltarUtil.IsEnoughToSacrifice(Hero(4, 2, 20, 2), 3));
+            Assert.True(HeroAltarUtil.IsEnoughToSacrifice(Hero(5, 4, 1, 0), 3));
+            Assert.False(HeroAltarUtil.IsEnoughToSacrifice(null, 3));
+
+            // The tooltip names the first want, in the order rank, level, strengthen; it asks a higher rank for them too.
+            Assert.Equal(HeroAltarUtil.SacrificeResult.EnoughAll, HeroAltarUtil.GetSacrificeResult(Hero(1, 3, 30, 3), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotEnoughRank, HeroAltarUtil.GetSacrificeResult(Hero(4, 2, 20, 2), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotEnoughLevel, HeroAltarUtil.GetSacrificeResult(Hero(2, 3, 29, 0), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotEnoughStrengthen, HeroAltarUtil.GetSacrificeResult(Hero(3, 3, 30, 2), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotEnoughLevel, HeroAltarUtil.GetSacrificeResult(Hero(5, 4, 1, 0), 3));
+            Assert.Equal(HeroAltarUtil.SacrificeResult.NotExist, HeroAltarUtil.GetSacrificeResult(null, 3));
+        }
+
+        [Fact]
+        public void MultiEnchantStepsUntilTheGoldRunsOut()
+        {
+            long item = FirstEquipmentUid();
+            var data = Singleton<GameData>.Instance;
+            Seed(p => p.Info.Gold = data.GetEnchantCost(1, 1) + data.GetEnchantCost(2, 1));
+            Load();
+            var equipment = Equipment.GetEquipmentInfo(item);
+            PacketResultCode? result = null;
+            List<PkResEnchantEquipment> steps = null;
+            Equipment.OnActionResultEquipmentStrengthenMulti += (code, list, uid, enchanted) => { result = code; steps = list; Assert.Equal(item, uid); Assert.True(enchanted); };
+
+            Assert.True(Equipment.ReqEquipmentStrengthenMulti(item, 3));
+            Until(() => result != null);
+
+            // Two steps paid; the third is not made.
+            Assert.Equal(PacketResultCode.Success, result);
+            Assert.Equal(new[] { 1, 2 }, steps.Select(st => st.EnchantNum));
+            Assert.Equal(2, equipment.StrengthenLevel);
+            Assert.Equal(0, Player.Gold);
+            Assert.False(Equipment.IsWaitResponse);
+        }
+
+        [Fact]
+        public void ThirtyHeroPiecesAndTheirGoldSummonTheirHero()
+        {
+            var piece = HeroPieceID.TwingkleLightPiece;
+            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.Piece, ItemId = (int)piece, Amount = 31 }));
+            Load();
+            var data = Singleton<GameData>.Instance.HeroPieceDataList.Single(d => d.ID == piece);
+            var pieces = Singleton<ItemInventory>.Instance.HeroPieceInventory;
+            int count = Characters.InventoryCharacterCount, gold = Player.Gold;
+
+            // Enough pieces give the summon screen a tab of their own; the summon button then uses them.
+            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
+            summon.GetComponentsInChildren<SummonHeroListBoxUI>().Single(tab => tab.HeroPieceID == piece).OnClickTab();
+            summon.OnClickSummon();
+            Until(() => Characters.InventoryCharacterCount > count);
+
+            Assert.Equal(31 - data.HeroGetCount, pieces.GetHeroPieces().Single(h => h.ID == piece).Amount);
+            Assert.Equal(gold - data.HeroGetGold, Player.Gold);
+            Assert.Contains(Characters.GetInventoryCharacterInfos(data.HeroID), c => Characters.IsNewCharacter(c.UID));
+        }
+
+        [Fact]
+        public void TheSpecialSummonListsItsHeroesUntilTheDayEnds()
+        {
+            Load();
+            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
+            // The first tap asks the server; once it has answered, the next opens the list.
+            summon.OnClickSpecialHeroList();
+            Until(() => !Singleton<GameRequest>.Instance.IsWait);
+            summon.OnClickSpecialHeroList();
+
+            var list = UIManager.Instance.GetOpenedUI<ExSummonUI>();
+            // A week a row.
+            Assert.Equal(3, list.GetComponentsInChildren<ExSummonListItemUI>().Length);
+            Assert.Equal(DateTime.UtcNow.Date.AddDays(1).DayOfYear, Singleton<GameOptionInfo>.Instance.SpecialGachaNextExpireDay);
+        }
+
+        [Fact]
+        public void TheBookCountsTheHeroesHeldOfEachElement()
+        {
+            Spare(ChrID.HeroKnightAwk);
+            Spare(ChrID.EnemySlime);
+            Load();
+            var book = UIManager.Instance.LoadUI<CharacterBookUI>();
+            var counts = book.GetComponentsInChildren<Text>();
+            // The element toggles' handlers. Fire: the knight and its awakened form; the mage is water, the slime no hero of the book.
+            book.OnToggleFireChanged(true);
+            Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(2/2)")));
+            book.OnToggleWaterChanged(true);
+            Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(1/1)")));
+        }
+
+        [Fact]
+        public void TheRefineryMakesANextGradeStoneFromTenForItsGold()
+        {
+            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = (int)AwakenMaterialID.FireMagicStone01, Amount = 12 }));
+            OpenVillage(Load());
+            var stones = Singleton<ItemInventory>.Instance.AwakenMaterialInventory;
+            int gold = Player.Gold, cost = Singleton<VillageInfoManager>.Instance.GetRefineryCost(1, 1);
+            PkResRefineAwakenMaterial result = null;
+            Singleton<GameRequest>.Instance.OnResRefineAwakenMaterial += r => result = r;
+
+            // The refinery's panel, as the screen drives it: the stone picked, then the refine confirmed.
+            var refinery = UIManager.Instance.LoadUI<RefineryUI>();
+            var panel = refinery.GetComponentInChildren<RefineryInfoUI>();
+            panel.Setup(AwakenMaterialID.FireMagicStone01);
+            panel.ReqRefine();
+            GameServerTests.Await(() => result);
+
+            Assert.Equal(PacketResultCode.Success, result.Result);
+            Assert.Equal(1000, cost);
+            Assert.Equal(gold - cost, Player.Gold);
+            Assert.Equal(2, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
+            Assert.Equal(1, stones.GetAmount(AwakenMaterialID.FireMagicStone02));
+        }
+
+        [Fact]
+        public void TheConsolesModifyAndDisassembleCommandsChangeTheItemsKept()
+        {
+            long item = FirstEquipmentUid(), spare = 0;
+            Seed(p => { var e = new PkEquipItemInfo { Uid = GameServerHost.State.NextUid(), EquipItemId = 1, Rank = 1, Rarity = 1 }; p.Equipments.Add(e.Uid, e); spare = e.Uid; });
+            Load();
+            var field = new GameObject("CommandField").AddComponent<InputField>();
+            // The console's command handler only (kept asleep: its logging handlers need the rest of its scene).
+            var sleeping = new GameObject("TestScene");
+            sleeping.SetActive(false);
+            var console = sleeping.AddComponent<TorvaTo.TestScene>();
+            foreach (var command in new[] { "modifyequip " + item, "disassembleequip " + spare })
+            {
+                field.text = command;
+                console.OnClickCommandExecute();
+                Until(() => !Singleton<GameRequest>.Instance.IsWait);
+            }
+
+            // The answers carry nothing: the next player info shows the item re-polished once and the spare taken apart.
+            var items = Load().EquipItemList;
+            Assert.Equal(1, items.Single(e => e.Uid == item).ModificationNum);
+            Assert.DoesNotContain(items, e => e.Uid == spare);
+        }
+
+        [Fact]
+        public void PopularHeroesAreRankedByHowManyPlayersHoldThem()
+        {
+            Load();
+            var popular = UIManager.Instance.LoadUI<FavoriteRankUI>();
+            Until(() => popular.GetComponentsInChildren<FavoriteRankingListItemUI>().Length > 0);
+            Until(() => !Singleton<GameRequest>.Instance.IsWait);
+
+            // Every player starts with the knight and the mage, so they lead (a tie goes by id); fewer hold any other hero.
+            var rows = popular.GetComponentsInChildren<FavoriteRankingListItemUI>().Select(r => r.GetComponentsInChildren<Text>().First().text).ToList();
+            var data = Singleton<GameData>.Instance;
+            Assert.Equal(new[] { ChrID.HeroKnight, ChrID.HeroMage }.Select(id => data.GetString(data.GetCharacterData(id).Name)), rows.Take(2));
+        }
+
+        [Fact]
+        public void APostOnAHerosBoardIsListedThere()
+        {
+            long knight = Load().RepresentativeCharacterUid;
+            // The banned words list, as the start scene loads it.
+            bool loaded = false;
+            Player.StartCoroutine(BanWordFilter.Initialize(Player, () => loaded = true));
+            Until(() => loaded);
+            var data = Singleton<GameData>.Instance.GetCharacterData(ChrID.HeroKnight);
+            UIManager.Instance.OpenCharacterBoardUI(data, knight);
+            var board = UIManager.Instance.GetOpenedUI<CharacterBoardUI>();
+            Until(() => !Singleton<GameRequest>.Instance.IsWait);
+
+            // The board's input: the keyboard opens, the text is typed and sent; the board then lists its posts again.
+            board.GetComponentInChildren<CustomInputFieldUI>().OnClickInputButton();
+            EngineLoop.RunFrame();
+            Assert.True(TouchScreenKeyboard.Submit("Holds the line"));
+            var list = board.GetComponentInChildren<CharacterBoardList>();
+            Until(() => list.GetComponentsInChildren<Text>().Any(t => t.text == "Holds the line"));
+            Assert.Equal(1, list.ItemCount);
+        }
+    }
+}
