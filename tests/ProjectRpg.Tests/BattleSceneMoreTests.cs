@@ -78,6 +78,10 @@ namespace ProjectRpg.Tests
             BattleInfo.BattleResultType result = battleInfo.Result;
             Assert.Equal(defenderUid, ended.EnemyUid);
             Assert.Equal(result == BattleInfo.BattleResultType.Win, ended.MyChangedScore > 0);
+            // The kill order sent names each fallen enemy once by position; a win names the whole enemy deck.
+            var killOrder = battleInfo.GetArenaBattleInfo().KillOrderList.ToList();
+            Assert.Equal(battleInfo.KillCount, killOrder.Distinct().Count());
+            Assert.Equal(result == BattleInfo.BattleResultType.Win, killOrder.Count == battleInfo.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
             // The arena's result panel comes when the result screen is tapped through.
             BattleResultUI shown = RunUntil(() => Active<BattleResultUI>());
             RunUntil(() => { shown.OnClickUI(); return Active<ArenaResultUI>(); });
