@@ -1061,14 +1061,14 @@ namespace GameServer
             var character = p.Characters[uid];
             var start = p.TrainingStarts[uid];
             need = GameTables.NeedExp(character.Lv, character.Rank);
-            double rate = GameTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
+            double rate = ServerTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
             return (int)Math.Min(need, start.Value + rate * (DateTime.UtcNow - start.Key).TotalHours);
         }
 
         static TimeSpan TrainingRemain(Player p, long uid)
         {
             int need, exp = TrainedExp(p, uid, out need);
-            double rate = GameTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
+            double rate = ServerTables.Constant(FloatConstantID.TrainingSchoolDefaultPerExp);
             return rate <= 0 ? TimeSpan.Zero : TimeSpan.FromSeconds(Math.Round((need - exp) * 3600.0 / rate));
         }
 

@@ -1,38 +1,27 @@
 // Stand-in for the game's server: the shipped tables it prices growth, sales and summons by, read once from the
-// project's XML table files with the game's own table classes.
+// project's XML table files with the game's own table classes (through ServerTables.Get).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
-using UnityEngine;
 
 namespace GameServer
 {
     public static class GameTables
     {
-        static readonly Lazy<CharacterCostDatas> s_costs = new Lazy<CharacterCostDatas>(Read<CharacterCostDatas>);
-        static readonly Lazy<CharacterLevelDatas> s_levels = new Lazy<CharacterLevelDatas>(Read<CharacterLevelDatas>);
-        static readonly Lazy<CharacterRankDatas> s_ranks = new Lazy<CharacterRankDatas>(Read<CharacterRankDatas>);
-        static readonly Lazy<CharacterSlotDatas> s_slots = new Lazy<CharacterSlotDatas>(Read<CharacterSlotDatas>);
-        static readonly Lazy<CharacterStorageSlotDatas> s_storageSlots = new Lazy<CharacterStorageSlotDatas>(Read<CharacterStorageSlotDatas>);
-        static readonly Lazy<EquipmentDatas> s_equipments = new Lazy<EquipmentDatas>(Read<EquipmentDatas>);
-        static readonly Lazy<EnchantDatas> s_enchants = new Lazy<EnchantDatas>(Read<EnchantDatas>);
-        static readonly Lazy<StripCostDatas> s_stripCosts = new Lazy<StripCostDatas>(Read<StripCostDatas>);
-        static readonly Lazy<GachaDatas> s_gachas = new Lazy<GachaDatas>(Read<GachaDatas>);
-        static readonly Lazy<SummonedCreatureFeedDatas> s_feeds = new Lazy<SummonedCreatureFeedDatas>(Read<SummonedCreatureFeedDatas>);
-        static readonly Lazy<SummonedCreatureEvolveDatas> s_evolves = new Lazy<SummonedCreatureEvolveDatas>(Read<SummonedCreatureEvolveDatas>);
-        static readonly Lazy<FloatConstantDatas> s_constants = new Lazy<FloatConstantDatas>(Read<FloatConstantDatas>);
-        static readonly Lazy<AltarDatas> s_altars = new Lazy<AltarDatas>(Read<AltarDatas>);
-        static readonly Lazy<AwakenDatas> s_awakens = new Lazy<AwakenDatas>(Read<AwakenDatas>);
-        static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(Read<CharacterDatas>);
-
-        static T Read<T>() where T : class
-        {
-            string file = Resources.DataRoot == null ? null : Path.Combine(Resources.DataRoot, typeof(T).Name + ".xml");
-            if (file == null || !File.Exists(file)) return null;
-            using (var stream = File.OpenRead(file)) return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
-        }
+        static readonly Lazy<CharacterCostDatas> s_costs = new Lazy<CharacterCostDatas>(ServerTables.Get<CharacterCostDatas>);
+        static readonly Lazy<CharacterLevelDatas> s_levels = new Lazy<CharacterLevelDatas>(ServerTables.Get<CharacterLevelDatas>);
+        static readonly Lazy<CharacterRankDatas> s_ranks = new Lazy<CharacterRankDatas>(ServerTables.Get<CharacterRankDatas>);
+        static readonly Lazy<CharacterSlotDatas> s_slots = new Lazy<CharacterSlotDatas>(ServerTables.Get<CharacterSlotDatas>);
+        static readonly Lazy<CharacterStorageSlotDatas> s_storageSlots = new Lazy<CharacterStorageSlotDatas>(ServerTables.Get<CharacterStorageSlotDatas>);
+        static readonly Lazy<EquipmentDatas> s_equipments = new Lazy<EquipmentDatas>(ServerTables.Get<EquipmentDatas>);
+        static readonly Lazy<EnchantDatas> s_enchants = new Lazy<EnchantDatas>(ServerTables.Get<EnchantDatas>);
+        static readonly Lazy<StripCostDatas> s_stripCosts = new Lazy<StripCostDatas>(ServerTables.Get<StripCostDatas>);
+        static readonly Lazy<GachaDatas> s_gachas = new Lazy<GachaDatas>(ServerTables.Get<GachaDatas>);
+        static readonly Lazy<SummonedCreatureFeedDatas> s_feeds = new Lazy<SummonedCreatureFeedDatas>(ServerTables.Get<SummonedCreatureFeedDatas>);
+        static readonly Lazy<SummonedCreatureEvolveDatas> s_evolves = new Lazy<SummonedCreatureEvolveDatas>(ServerTables.Get<SummonedCreatureEvolveDatas>);
+        static readonly Lazy<AltarDatas> s_altars = new Lazy<AltarDatas>(ServerTables.Get<AltarDatas>);
+        static readonly Lazy<AwakenDatas> s_awakens = new Lazy<AwakenDatas>(ServerTables.Get<AwakenDatas>);
+        static readonly Lazy<CharacterDatas> s_characters = new Lazy<CharacterDatas>(ServerTables.Get<CharacterDatas>);
 
         static CharacterCostData Cost(int targetRank, int victimRank)
         {
@@ -187,13 +176,6 @@ namespace GameServer
             var evolves = s_evolves.Value;
             var d = evolves == null || evolves.ArrayDatas == null ? null : evolves.ArrayDatas.FirstOrDefault(e => (int)e.ID == Math.Min(level, 10));
             return d == null ? int.MaxValue : d.NeedExpPhase;
-        }
-
-        public static float Constant(FloatConstantID id)
-        {
-            var constants = s_constants.Value;
-            var d = constants == null || constants.ArrayDatas == null ? null : constants.ArrayDatas.FirstOrDefault(f => f.ID == id);
-            return d == null ? 0f : d.Value;
         }
 
         /// <summary>The altar's recipe for this hero: the heroes it takes and its gold.</summary>

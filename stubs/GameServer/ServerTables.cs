@@ -53,7 +53,7 @@ namespace GameServer
         /// <summary>The free action points a level charges up to (0 for a level the tables do not hold).</summary>
         public static int MaxFreeAp(int level)
         {
-            if (s_levels == null) s_levels = Read<UserLevelDatas>("UserLevelDatas.xml") ?? new UserLevelDatas();
+            if (s_levels == null) s_levels = Get<UserLevelDatas>();
             var d = s_levels.ArrayDatas == null ? null : s_levels.ArrayDatas.FirstOrDefault(l => l != null && (int)l.ID == level);
             return d == null ? 0 : d.MaxFreeAp;
         }
@@ -61,7 +61,7 @@ namespace GameServer
         /// <summary>A constant of the tables, as the client reads it.</summary>
         public static float Constant(FloatConstantID id)
         {
-            if (s_constants == null) s_constants = Read<FloatConstantDatas>("FloatConstantDatas.xml") ?? new FloatConstantDatas();
+            if (s_constants == null) s_constants = Get<FloatConstantDatas>();
             var d = s_constants.ArrayDatas == null ? null : s_constants.ArrayDatas.FirstOrDefault(c => c != null && c.ID == id);
             return d == null ? 0f : d.Value;
         }
@@ -69,21 +69,21 @@ namespace GameServer
         /// <summary>How many of its season goods a random box takes, or 0 for a box the tables do not hold.</summary>
         public static int BoxCost(int boxId)
         {
-            if (s_boxes == null) s_boxes = Read<SeasonEventRandomBoxDatas>("SeasonEventRandomBoxDatas.xml") ?? new SeasonEventRandomBoxDatas();
+            if (s_boxes == null) s_boxes = Get<SeasonEventRandomBoxDatas>();
             var d = s_boxes.ArrayDatas == null ? null : s_boxes.ArrayDatas.FirstOrDefault(b => b != null && (int)b.ID == boxId);
             return d == null ? 0 : d.SeasonEventGoodsValue;
         }
 
         public static ShopData FindShop(int shopDataId)
         {
-            if (s_shop == null) s_shop = Read<ShopDatas>("ShopDatas.xml") ?? new ShopDatas();
+            if (s_shop == null) s_shop = Get<ShopDatas>();
             return s_shop.ArrayDatas == null ? null : s_shop.ArrayDatas.FirstOrDefault(d => d != null && (int)d.ID == shopDataId);
         }
 
         /// <summary>What a product gives: (item type, item id, amount) for each of its sets.</summary>
         public static (ItemType Type, int Id, int Num)[] ProductItems(ShopProductID id)
         {
-            if (s_products == null) s_products = Read<ShopProductDatas>("ShopProductDatas.xml") ?? new ShopProductDatas();
+            if (s_products == null) s_products = Get<ShopProductDatas>();
             var d = s_products.ArrayDatas == null ? null : s_products.ArrayDatas.FirstOrDefault(p => p != null && p.ID == id);
             if (d == null) return new (ItemType, int, int)[0];
             return new[]
@@ -170,8 +170,8 @@ namespace GameServer
         /// <summary>The guild dungeons of the dungeon table: the ones of a guild dungeon world.</summary>
         public static DungeonID[] GuildDungeons()
         {
-            if (s_dungeons == null) s_dungeons = Read<DungeonDatas>("DungeonDatas.xml") ?? new DungeonDatas();
-            if (s_worlds == null) s_worlds = Read<WorldDatas>("WorldDatas.xml") ?? new WorldDatas();
+            if (s_dungeons == null) s_dungeons = Get<DungeonDatas>();
+            if (s_worlds == null) s_worlds = Get<WorldDatas>();
             var worlds = (s_worlds.ArrayDatas ?? new WorldData[0]).Where(w => w != null && w.WorldType == WorldType.GuildDungeon).Select(w => w.ID).ToList();
             return (s_dungeons.ArrayDatas ?? new DungeonData[0]).Where(d => d != null && worlds.Contains(d.WorldID)).Select(d => d.ID).ToArray();
         }
@@ -189,7 +189,7 @@ namespace GameServer
         /// <summary>The tournament's rivals in the rival table's order.</summary>
         public static int[] ArenaRivals()
         {
-            if (s_rivals == null) s_rivals = Read<ArenaRivalDatas>("ArenaRivalDatas.xml") ?? new ArenaRivalDatas();
+            if (s_rivals == null) s_rivals = Get<ArenaRivalDatas>();
             return (s_rivals.ArrayDatas ?? new ArenaRivalData[0]).Where(r => r != null).Select(r => (int)r.ID).ToArray();
         }
 
@@ -198,7 +198,7 @@ namespace GameServer
         /// <summary>A guild skill's row of that level, or null.</summary>
         public static GuildSkillLevelData GuildSkillLevel(GuildSkillID skill, int lv)
         {
-            if (s_guildSkills == null) s_guildSkills = Read<GuildSkillLevelDatas>("GuildSkillLevelDatas.xml") ?? new GuildSkillLevelDatas();
+            if (s_guildSkills == null) s_guildSkills = Get<GuildSkillLevelDatas>();
             return (s_guildSkills.ArrayDatas ?? new GuildSkillLevelData[0]).FirstOrDefault(d => d != null && d.GuildSkill == skill && d.GuildSkillLevel == lv);
         }
 
@@ -207,7 +207,7 @@ namespace GameServer
         /// <summary>The invite rewards: (invites wanted, item type, amount), in the table's order.</summary>
         public static (int InviteNum, ItemType Type, int Num)[] InviteRewards()
         {
-            if (s_inviteRewards == null) s_inviteRewards = Read<InviteRewardDatas>("InviteRewardDatas.xml") ?? new InviteRewardDatas();
+            if (s_inviteRewards == null) s_inviteRewards = Get<InviteRewardDatas>();
             return (s_inviteRewards.ArrayDatas ?? new InviteRewardData[0]).Where(d => d != null).Select(d => (d.InviteNum, d.RewardType, d.RewardNum)).ToArray();
         }
 
