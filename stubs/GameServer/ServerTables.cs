@@ -213,20 +213,9 @@ namespace GameServer
 
         static T Read<T>(string file) where T : class
         {
-            string folder = FindTables();
+            string folder = UnityEngine.Resources.DataRoot;
             if (folder == null || !File.Exists(Path.Combine(folder, file))) return null;
             using (var stream = File.OpenRead(Path.Combine(folder, file))) return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
-        }
-
-        static string FindTables()
-        {
-            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-                {
-                    string candidate = Path.Combine(dir.FullName, "003_ProjectRpg", "data", "tables");
-                    if (Directory.Exists(candidate)) return candidate;
-                }
-            return null;
         }
     }
 }
