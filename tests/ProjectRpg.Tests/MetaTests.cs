@@ -34,24 +34,8 @@ namespace ProjectRpg.Tests
         internal static PkResPlayerInfo SignIn(string nickname)
         {
             TableDataTests.InitializedGameData();
-            var request = Singleton<GameRequest>.Instance;
             string id = "meta" + (++s_accounts) + "-" + Guid.NewGuid().ToString("N");
-            PkResCreateAccount created = null;
-            PkResLogin login = null;
-            PkResRegisterPlayer registered = null;
-            PkResPlayerInfo info = null;
-            request.OnResCreateAccount += r => created = r;
-            request.OnResLogin += r => login = r;
-            request.OnResRegisterPlayer += r => registered = r;
-            request.OnResPlayerInfo += r => info = r;
-            request.CreateAccountTest(new PkReqCreateAccount { AccountId = id, AccountKey = id + "-key" });
-            Await(() => created);
-            request.Login(new PkReqLogin { Id = id, AccountKey = id + "-key" });
-            Assert.Equal(PacketResultCode.Success, Await(() => login).Result);
-            request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = nickname }, false);
-            Assert.Equal(PacketResultCode.Success, Await(() => registered).Result);
-            request.GetPlayerInfo(new PkReqPlayerInfo());
-            Assert.Equal(PacketResultCode.Success, Await(() => info).Result);
+            var info = PlayerSession.LogIn(id, id + "-key", accountUid => nickname, out _);
 
             // The managers the start scene sets up before the login.
             PlayerSession.OpenUiRoot();

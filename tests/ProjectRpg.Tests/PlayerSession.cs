@@ -75,6 +75,21 @@ namespace ProjectRpg.Tests
             LoadTables();
             Singleton<VillageInfoManager>.Instance.Initialize();
             Singleton<ScenarioManager>.Instance.InitializeAsync();
+            long uid;
+            var info = LogIn(nickname + Guid.NewGuid().ToString("N"), "key", accountUid => nickname + accountUid, out uid);
+            bool ready = false;
+            var accounts = new AccountController();
+            accounts.OnActionReadyToGoVillage += () => ready = true;
+            accounts.OnResPlayerInfo(info);
+            Assert.True(ready);
+            Settle();
+            lock (GameServerHost.State) return GameServerHost.State.FindByUid(uid).Player;
+        }
+
+        /// <summary>Creates the account (the server keeps an existing one), logs it in, registers its player with the
+        /// nickname made from the account's uid when the server has none, and returns its player info.</summary>
+        internal static PkResPlayerInfo LogIn(string id, string key, Func<long, string> nickname, out long accountUid)
+        {
             var request = Singleton<GameRequest>.Instance;
             PkResCreateAccount created = null;
             PkResLogin login = null;
@@ -90,20 +105,22 @@ namespace ProjectRpg.Tests
             request.OnResPlayerInfo += onInfo;
             try
             {
-                request.CreateAccountTest(new PkReqCreateAccount { AccountId = nickname + Guid.NewGuid().ToString("N"), AccountKey = "key" });
+                request.CreateAccountTest(new PkReqCreateAccount { AccountId = id, AccountKey = key });
                 Await(() => created);
-                request.Login(new PkReqLogin { Id = created.AccountId, AccountKey = created.AccountKey });
+                request.Login(new PkReqLogin { Id = id, AccountKey = key });
                 Assert.Equal(PacketResultCode.Success, Await(() => login).Result);
-                request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = nickname + login.Uid }, false);
-                Assert.Equal(PacketResultCode.Success, Await(() => registered).Result);
+                accountUid = login.Uid;
                 request.GetPlayerInfo(new PkReqPlayerInfo());
-                Assert.Equal(PacketResultCode.Success, Await(() => info).Result);
-                bool ready = false;
-                var accounts = new AccountController();
-                accounts.OnActionReadyToGoVillage += () => ready = true;
-                accounts.OnResPlayerInfo(info);
-                Assert.True(ready);
-                Settle();
+                if (Await(() => info).Result == PacketResultCode.NoData)
+                {
+                    info = null;
+                    request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = nickname(login.Uid) }, false);
+                    Assert.Equal(PacketResultCode.Success, Await(() => registered).Result);
+                    request.GetPlayerInfo(new PkReqPlayerInfo());
+                    Await(() => info);
+                }
+                Assert.Equal(PacketResultCode.Success, info.Result);
+                return info;
             }
             finally
             {
@@ -112,7 +129,6 @@ namespace ProjectRpg.Tests
                 request.OnResRegisterPlayer -= onRegistered;
                 request.OnResPlayerInfo -= onInfo;
             }
-            lock (GameServerHost.State) return GameServerHost.State.FindByUid(login.Uid).Player;
         }
     }
 }

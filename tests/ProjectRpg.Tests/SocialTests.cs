@@ -42,52 +42,16 @@ namespace ProjectRpg.Tests
         /// <summary>Logs in to (creating if need be) the account of that name and hands its player info to the game as the login does.</summary>
         internal static PkResPlayerInfo SignIn(string name)
         {
-            var request = Singleton<GameRequest>.Instance;
-            PkResCreateAccount created = null;
-            PkResLogin login = null;
-            PkResRegisterPlayer registered = null;
-            PkResPlayerInfo info = null;
-            Action<PkResCreateAccount> onCreated = r => created = r;
-            Action<PkResLogin> onLogin = r => login = r;
-            Action<PkResRegisterPlayer> onRegistered = r => registered = r;
-            Action<PkResPlayerInfo> onInfo = r => info = r;
-            request.OnResCreateAccount += onCreated;
-            request.OnResLogin += onLogin;
-            request.OnResRegisterPlayer += onRegistered;
-            request.OnResPlayerInfo += onInfo;
-            try
-            {
-                request.CreateAccountTest(new PkReqCreateAccount { AccountId = name, AccountKey = name + "-key" });
-                Await(() => created);
-                request.Login(new PkReqLogin { Id = name, AccountKey = name + "-key" });
-                Assert.Equal(PacketResultCode.Success, Await(() => login).Result);
-                request.GetPlayerInfo(new PkReqPlayerInfo());
-                if (Await(() => info).Result == PacketResultCode.NoData)
-                {
-                    info = null;
-                    request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = name }, false);
-                    Assert.Equal(PacketResultCode.Success, Await(() => registered).Result);
-                    request.GetPlayerInfo(new PkReqPlayerInfo());
-                    Await(() => info);
-                }
-                Assert.Equal(PacketResultCode.Success, info.Result);
-                // The part of the login's hand-over (AccountController.OnResPlayerInfo) that the social managers rest on.
-                Singleton<PlayerInfo>.Instance.SetPlayerInfo(info.Nickname, info.PlayerInfo, info.UserClass, info.CreateTime, info.ServerTime, info.BaseUtcOffset, info.ReviewState, info.NoticeSeq, info.CommunityType, info.PlayerUid);
-                Singleton<EquipmentController>.Instance.Initialize(info.EquipItemList);
-                Singleton<GameCharacterManager>.Instance.Initialize(info.CharacterList, info.DeckList, info.CharacterSlotNum, info.RepresentativeCharacterUid, info.GuildRepresentativeCharacterUid, info.StorageCharacterList, info.CharacterStorageSlotNum);
-                Singleton<MailController>.Instance.Initialize(info.MailNum);
-                Singleton<FriendManager>.Instance.Initialize(info.FriendRequestNum);
-                Singleton<GuildManager>.Instance.Initialize(info.GuildKey, info.GuildNotice, info.GuildUid, info.GuildRejoinRemainTime, info.GuildCreateRemainTime, info.GuildJoinRequestNum, info.CompleteGuildMissionNum, info.GuildDungeonWeeklyResultInfo);
-                Singleton<ArenaInfoManager>.Instance.Initialize(info.ArenaRewardInfo, info.LastArenaDefenceUid, info.ArenaDataIndex);
-                return info;
-            }
-            finally
-            {
-                request.OnResCreateAccount -= onCreated;
-                request.OnResLogin -= onLogin;
-                request.OnResRegisterPlayer -= onRegistered;
-                request.OnResPlayerInfo -= onInfo;
-            }
+            var info = PlayerSession.LogIn(name, name + "-key", accountUid => name, out _);
+            // The part of the login's hand-over (AccountController.OnResPlayerInfo) that the social managers rest on.
+            Singleton<PlayerInfo>.Instance.SetPlayerInfo(info.Nickname, info.PlayerInfo, info.UserClass, info.CreateTime, info.ServerTime, info.BaseUtcOffset, info.ReviewState, info.NoticeSeq, info.CommunityType, info.PlayerUid);
+            Singleton<EquipmentController>.Instance.Initialize(info.EquipItemList);
+            Singleton<GameCharacterManager>.Instance.Initialize(info.CharacterList, info.DeckList, info.CharacterSlotNum, info.RepresentativeCharacterUid, info.GuildRepresentativeCharacterUid, info.StorageCharacterList, info.CharacterStorageSlotNum);
+            Singleton<MailController>.Instance.Initialize(info.MailNum);
+            Singleton<FriendManager>.Instance.Initialize(info.FriendRequestNum);
+            Singleton<GuildManager>.Instance.Initialize(info.GuildKey, info.GuildNotice, info.GuildUid, info.GuildRejoinRemainTime, info.GuildCreateRemainTime, info.GuildJoinRequestNum, info.CompleteGuildMissionNum, info.GuildDungeonWeeklyResultInfo);
+            Singleton<ArenaInfoManager>.Instance.Initialize(info.ArenaRewardInfo, info.LastArenaDefenceUid, info.ArenaDataIndex);
+            return info;
         }
 
         internal static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }
