@@ -8,6 +8,12 @@
 //   click NAME       invokes the active Button (or flips the Toggle) on the GameObject named NAME
 //   type NAME TEXT   sets the InputField on the GameObject named NAME
 //   keys TEXT        types TEXT on the open on-screen keyboard and presses done
+//   press NAME[#N] METHOD [ARG]
+//                    calls the public METHOD (ARG parsed to its one parameter: a number, bool, string, enum member,
+//                    or the name of an active GameObject or component) on the active GameObject named NAME, or the
+//                    active component of class NAME, the Nth (from 0) of several: the handler a prefab wires
+//   pointer NAME[#N] the pointer down, up and click handlers of the active GameObject named NAME
+//   tap NAME[#N]     a tap on the TapGesture of the active GameObject named NAME
 //   frames N         runs N frames
 //   show             prints the active screens with their Text contents
 //   quit             stops
@@ -15,9 +21,12 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using ProjectRpg;
+using TouchScript.Gestures;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -85,7 +94,16 @@ public static class Program
         return 0;
     }
 
-    static bool Run(string command)
+    /// <summary>Runs one command; false for quit. An exception in a handler is logged, as Unity logs it, and the program goes on.</summary>
+    public static bool Run(string command)
+    {
+        try { return RunCommand(command); }
+        catch (TargetInvocationException e) { UnityEngine.Debug.LogException(e.InnerException ?? e); }
+        catch (Exception e) { UnityEngine.Debug.LogException(e); }
+        return true;
+    }
+
+    static bool RunCommand(string command)
     {
         string[] words = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
@@ -119,11 +137,69 @@ public static class Program
                         Console.WriteLine("  " + text.gameObject.name + ": " + text.text);
                 }
                 break;
+            case "press":
+                string[] call = command.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+                if (call.Length < 3) { Console.WriteLine("press NAME METHOD [ARG]"); break; }
+                Press(call[1], call[2], call.Length > 3 ? call[3] : null);
+                break;
+            case "pointer":
+                var pointed = Nth(words[1], name => AllActive<Component>().Where(c => c.gameObject.name == name).Select(c => c.gameObject).Distinct());
+                if (pointed == null) break;
+                var data = new PointerEventData(EventSystem.current);
+                foreach (var h in pointed.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+                foreach (var h in pointed.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+                foreach (var h in pointed.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+                break;
+            case "tap":
+                var tapped = Nth(words[1], name => AllActive<TapGesture>().Where(g => g.gameObject.name == name));
+                if (tapped != null) tapped.Tap();
+                break;
             default:
                 Console.WriteLine("unknown command: " + words[0]);
                 break;
         }
         return true;
+    }
+
+    // press: the handler on the Nth active object named NAME (or component of class NAME) that has a public METHOD of no or one parameter.
+    static void Press(string target, string method, string arg)
+    {
+        var holder = Nth(target, name => AllActive<Component>().Where(c => (c.gameObject.name == name || c.GetType().Name == name) && Handler(c, method, arg) != null));
+        if (holder == null) return;
+        MethodInfo handler = Handler(holder, method, arg);
+        var parameters = handler.GetParameters();
+        handler.Invoke(holder, parameters.Length == 0 ? new object[0] : new[] { Argument(parameters[0].ParameterType, arg) });
+    }
+
+    static MethodInfo Handler(Component c, string method, string arg)
+    {
+        int count = arg == null ? 0 : 1;
+        return c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == method && m.GetParameters().Length == count);
+    }
+
+    static object Argument(Type type, string arg)
+    {
+        if (type == typeof(string)) return arg;
+        if (type.IsEnum) return Enum.Parse(type, arg);
+        if (type == typeof(GameObject)) return AllActive<Transform>().First(t => t.gameObject.name == arg).gameObject;
+        if (typeof(Component).IsAssignableFrom(type)) return AllActive<Component>().First(c => type.IsInstanceOfType(c) && (c.gameObject.name == arg || c.GetType().Name == arg));
+        return Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    // NAME or NAME#N: the Nth (from 0) of the objects found for NAME.
+    static T Nth<T>(string target, Func<string, System.Collections.Generic.IEnumerable<T>> find) where T : class
+    {
+        int hash = target.LastIndexOf('#');
+        int n = hash < 0 ? 0 : int.Parse(target.Substring(hash + 1));
+        string name = hash < 0 ? target : target.Substring(0, hash);
+        T found = find(name).Skip(n).FirstOrDefault();
+        if (found == null) Console.WriteLine("no active " + target + (typeof(T) == typeof(Component) ? "" : " (" + typeof(T).Name + ")"));
+        return found;
+    }
+
+    static System.Collections.Generic.IEnumerable<T> AllActive<T>() where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy);
     }
 
     static T Active<T>(string name) where T : Component

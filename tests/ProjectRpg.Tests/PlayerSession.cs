@@ -42,6 +42,40 @@ namespace ProjectRpg.Tests
             Until(() => (idle = Singleton<GameRequest>.Instance.IsWait ? 0 : idle + 1) >= 5);
         }
 
+        /// <summary>Starts the game as the program does (examples/StartGame): the start scene, the title's touch, the
+        /// platform's sign-in with the account given, the nickname for a new player, and the village, loaded.</summary>
+        public static void StartGame(string account, string nickname)
+        {
+            Environment.SetEnvironmentVariable("PROJECTRPG_TEST_ACCOUNT", account);
+            global::Program.FillSceneTable();
+            UnityEngine.SceneManagement.SceneManager.LoadSceneNow(SceneName.InitScene.ToString());
+            Run("click TouchArea");
+            Until(() => Found("InputButton") || Found("VillageUI"));
+            if (Found("InputButton"))
+            {
+                Run("click InputButton");
+                Run("keys " + nickname);
+                Run("click EnterButton");
+            }
+            Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && !Singleton<LoadingManager>.Instance.IsWorking && Found("VillageUI"));
+            Settle();
+        }
+
+        /// <summary>Runs one of the start's commands (click, press, pointer, tap, keys, ...) once its object is active.</summary>
+        public static void Run(string command)
+        {
+            string[] words = command.Split(' ');
+            if (words[0] != "keys" && words[0] != "frames") Until(() => Found(words[1].Split('#')[0]));
+            Assert.True(global::Program.Run(command));
+            EngineLoop.RunFrame();
+        }
+
+        /// <summary>An active GameObject of that name, or an active component of that class.</summary>
+        public static bool Found(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<Component>().Any(c => c.gameObject.activeInHierarchy && (c.gameObject.name == name || c.GetType().Name == name));
+        }
+
         /// <summary>The UI root the start scene makes from its prefab; the prefab (an asset the project lacks) holds one root object a layer.</summary>
         public static void OpenUiRoot()
         {

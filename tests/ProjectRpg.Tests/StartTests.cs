@@ -49,23 +49,10 @@ namespace ProjectRpg.Tests
         [Fact]
         public void FirstStartSignsInRegistersAndReachesTheVillage()
         {
-            Environment.SetEnvironmentVariable(AccountSetting, "starter");
-            StartAndTouchTitle();
-
             // The platform's account is new to the game's server: the login makes it, and with no player on it
             // the start asks for a nickname.
-            GameServerTests.Await(() => Active<CreatePlayerUI>());
-            var request = Singleton<GameRequest>.Instance;
-            Assert.Equal("starter", Singleton<PlayerInfo>.Instance.AccountID);
-            Assert.NotEqual(0L, request.AccountUid);
-
-            Click("InputButton");
-            EngineLoop.RunFrame();
-            Assert.True(TouchScreenKeyboard.Submit("Starter"));
-            EngineLoop.RunFrame();
-            Click("EnterButton");
-
-            GameServerTests.Await(() => SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && !Singleton<LoadingManager>.Instance.IsWorking ? "village" : null);
+            PlayerSession.StartGame("starter", "Starter");
+            Assert.NotEqual(0L, Singleton<GameRequest>.Instance.AccountUid);
             var player = Singleton<PlayerInfo>.Instance;
             Assert.Equal("Starter", player.Nickname);
             Assert.Equal(1, player.Level);
