@@ -1,7 +1,7 @@
 // Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
 // its serialized Unity-object fields filled by blank placeholders (a component field gets a child object, in a holder
-// object of its own, holding that component, four levels deep; a component looked up on a placeholder is filled as a prefab's own). A TextAsset is read from a file under Resources.DataRoot
+// object of its own, holding that component, however deep, a class met again below itself cut; a component looked up on a placeholder is filled as a prefab's own). A TextAsset is read from a file under Resources.DataRoot
 // when one is there (by its path, or for a serialized field by the field's name); a serialized text field with no file
 // stays unset. The serialized values
 // a prefab is known to hold come from <Resources.DataRoot>/Prefabs/<ClassName>.xml when there is one, for each component
@@ -34,8 +34,10 @@ namespace UnityEngine
         /// <summary>Folder searched for TextAssets by path (stand-in only), by default the shipped data folder; null: text assets are blank.</summary>
         public static string DataRoot = TableAssets.FindShippedFolder();
 
-        const int MaxDepth = 4, MaxNesting = 4;
+        const int MaxNesting = 4;
         static int s_Nesting;
+        // component classes being filled down the current chain: one met again below itself is cut (a finite prefab)
+        static readonly HashSet<Type> s_Filling = new HashSet<Type>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
@@ -214,7 +216,7 @@ namespace UnityEngine
                 if (type == typeof(TextAsset)) return LoadText(childName);
                 if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 {
-                    if (owner == null || depth > MaxDepth) return null;
+                    if (owner == null) return null;
                     if (typeof(Component).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly)
                         for (var up = owner.m_Transform.m_Parent; up != null; up = up.m_Parent)
                             if (up.gameObject.m_Components.FirstOrDefault(c => c.GetType() == type) is Component held) return held;
@@ -226,10 +228,15 @@ namespace UnityEngine
                         return type == typeof(GameObject) ? (object)go : go.m_Transform;
                     }
                     // a referenced component sits in a holder of its own, as a widget in its frame does
-                    var child = MakeChild(MakeChild(owner, childName, rect), childName, rect);
-                    var c = child.AddComponent(type);
-                    if (c != null) FillFields(c, type, child, depth + 1);
-                    return c;
+                    if (!s_Filling.Add(type)) return null;
+                    try
+                    {
+                        var child = MakeChild(MakeChild(owner, childName, rect), childName, rect);
+                        var c = child.AddComponent(type);
+                        if (c != null) FillFields(c, type, child, depth + 1);
+                        return c;
+                    }
+                    finally { s_Filling.Remove(type); }
                 }
                 return Blank(type, fieldName);
             }

@@ -63,6 +63,19 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void TheCharacterBoxOpensFromTheVillageWithItsDeepestWidgetsFilled()
+        {
+            PlayerSession.StartGame("boxer", "Boxer");
+            PlayerSession.Run("press VillageUI OnClickCharacterBoxButton");
+            var box = GameServerTests.Await(() => Active<CharacterBoxUI.CharacterBoxUI>());
+            // the rank icons sit five and more holders down the box's prefab
+            var image = typeof(RankIconUI).GetField("m_rankImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var icons = box.GetComponentsInChildren<RankIconUI>(true);
+            Assert.NotEmpty(icons);
+            Assert.All(icons, icon => Assert.NotNull(image.GetValue(icon)));
+        }
+
+        [Fact]
         public void WithoutTheServerTheStartShowsTheRetryDialog()
         {
             string address = BuildConfig.inst.ipConfig;
