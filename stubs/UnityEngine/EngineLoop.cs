@@ -200,10 +200,17 @@ namespace UnityEngine
             }
         }
 
+        internal static void Awaken(MonoBehaviour mb)
+        {
+            mb.m_Awoken = true;
+            Messages.Call(mb, "Awake");
+        }
+
         internal static void RefreshEnabled(MonoBehaviour mb) => Refresh(mb);
 
         internal static void RefreshActive(GameObject go)
         {
+            if (go.activeInHierarchy) go.m_WasActive = true;
             foreach (var c in go.m_Components.ToArray())
                 if (c is MonoBehaviour mb) Refresh(mb);
             foreach (var child in go.m_Transform.m_Children.ToArray()) RefreshActive(child.gameObject);
@@ -215,8 +222,7 @@ namespace UnityEngine
             bool active = mb.m_GameObject.activeInHierarchy;
             if (active && !mb.m_Awoken)
             {
-                mb.m_Awoken = true;
-                Messages.Call(mb, "Awake");
+                Awaken(mb);
                 if (mb.m_Destroyed) return;
                 active = mb.m_GameObject.activeInHierarchy;
             }

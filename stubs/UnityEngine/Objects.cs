@@ -83,6 +83,8 @@ namespace UnityEngine
         // A placeholder (part of a prefab the project does not hold) answers a lookup for a component or a named child it
         // lacks with a blank one, as the real prefab would have held it.
         internal bool m_Placeholder;
+        // Active in the scene at some time since it was made (a prefab's component would have had its Awake then).
+        internal bool m_WasActive;
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -124,7 +126,9 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type componentType)
+        public Component AddComponent(Type componentType) => AddComponent(componentType, null);
+        // fill: sets a placeholder's serialized fields before the component's lifecycle starts, as a prefab's are
+        internal Component AddComponent(Type componentType, Action<Component> fill)
         {
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
@@ -146,6 +150,7 @@ namespace UnityEngine
             c.m_GameObject = this;
             if (c is MonoBehaviour) Resources.SetSerializedDefaults(c, componentType, 0);
             m_Components.Add(c);
+            fill?.Invoke(c);
             EngineLoop.OnComponentAdded(c);
             return c;
         }

@@ -357,10 +357,12 @@ namespace UnityEngine
 
         internal static bool CanMake(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters;
 
+        // A component looked up on a placeholder was there from the prefab: its fields are filled before its Awake, which
+        // has run if the object was ever active.
         internal static Component MakeComponent(GameObject go, Type type)
         {
-            var c = go.AddComponent(type);
-            if (c != null && !(c is Transform)) FillFields(c, type, go, 1);
+            var c = go.AddComponent(type, made => FillFields(made, type, go, 1));
+            if (c is MonoBehaviour mb && !mb.m_Awoken && go.m_WasActive) EngineLoop.Awaken(mb);
             return c;
         }
 

@@ -65,5 +65,22 @@ namespace ProjectRpg.Tests
             Assert.Equal(7, EncryptedPlayerPrefs.GetInt("stage"));
             Assert.False(PlayerPrefs.HasKey("nickname"));
         }
+    
+
+        [Fact]
+        public void AComponentLookedUpOnAPlaceholderIsFilledBeforeItsAwakeWhichRanIfTheObjectWasActive()
+        {
+            // a list's blank item prefab taking its item class (the scenario tool's event row): Awake fills its drop-downs
+            var row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("listItemPrefab"));
+            row.GetComponent<ScenarioTool.ScenarioEventUI>();
+            Assert.Contains(row.GetComponentsInChildren<UnityEngine.UI.Dropdown>(true), d => d.options.Count == Enum.GetNames(typeof(NpcEffect)).Length);
+
+            // a pooled model (made active, then put into a hidden view) taking its model class: its Awake has run
+            var model = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Chr_Model"));
+            var view = new GameObject("ModelView");
+            model.transform.SetParent(view.transform, false);
+            view.SetActive(false);
+            Assert.NotNull(model.GetComponent<BattleObjectComponent>().Status);
+        }
     }
 }
