@@ -1,6 +1,7 @@
 // Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
-// its serialized Unity-object fields filled by blank placeholders (a component field gets a child object, in a holder
+// its serialized Unity-object fields filled by blank placeholders, named after the field (a prefab field after its class too)
+// (a component field gets a child object, in a holder
 // object of its own, holding that component, however deep, a class met again below itself cut; a component looked up on a placeholder is filled as a prefab's own). A TextAsset is read from a file under Resources.DataRoot
 // when one is there (by its path, or for a serialized field by the field's name); a serialized text field with no file
 // stays unset. The serialized values
@@ -198,13 +199,13 @@ namespace UnityEngine
                         }
                         continue;
                     }
-                    object value = Placeholder(f.FieldType, f.Name, owner, depth);
+                    object value = Placeholder(f.FieldType, f.Name, owner, depth, target.GetType());
                     if (value != null) f.SetValue(target, value);
                 }
             }
         }
 
-        static object Placeholder(Type type, string fieldName, GameObject owner, int depth)
+        static object Placeholder(Type type, string fieldName, GameObject owner, int depth, Type holder = null)
         {
             if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
@@ -212,6 +213,8 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type))
             {
                 string childName = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
+                // a prefab a field names is an asset of its own: named after the holding class too, two prefabs never share a name
+                if (holder != null && fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) childName = holder.Name + "." + childName;
                 // text is content, not a look: a text field is read from a file named after the field, or stays unset
                 if (type == typeof(TextAsset)) return LoadText(childName);
                 if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))

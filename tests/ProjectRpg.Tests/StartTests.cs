@@ -76,6 +76,20 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void AnAcceptedQuestIsListedWithItsOwnListsItem()
+        {
+            PlayerSession.StartGame("questtaker", "QuestTaker");
+            PlayerSession.Run("press VillageUI OnClickQuestButton");
+            PlayerSession.Run("press QuestListBoxUI OnClickItem");
+            int quest = GameServerTests.Await(() => Active<QuestUI>()).QuestID;
+            PlayerSession.Run("press QuestUI OnClickAccept");
+            PlayerSession.Settle();
+            Assert.Equal(ClientQuestState.Accept, Singleton<QuestController>.Instance.GetQuestInfo(quest).State);
+            // the list's item prefab is its own, not another list's item of the same field name from the pool
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<QuestListBoxUI>(), item => item.QuestInfo.ID == quest && item.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
         public void WithoutTheServerTheStartShowsTheRetryDialog()
         {
             string address = BuildConfig.inst.ipConfig;
