@@ -278,12 +278,12 @@ namespace UnityEngine
             }
         }
 
-        // A persistent call to the public method of that name on the nearest holder of it up the hierarchy.
+        // A persistent call to the public method of that name (of no parameter, or of the event's one) on the nearest holder of it up the hierarchy.
         static void AddCall(UnityEventBase e, string method, GameObject owner)
         {
             for (var up = owner.m_Transform; up != null; up = up.m_Parent)
             {
-                var holder = up.gameObject.m_Components.FirstOrDefault(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null) != null);
+                var holder = up.gameObject.m_Components.FirstOrDefault(c => e.FindMethod(c.GetType(), method) != null);
                 if (holder != null) { e.AddPersistentCall(holder, method); return; }
             }
             throw new InvalidDataException("no holder of " + method + " above " + owner.name);

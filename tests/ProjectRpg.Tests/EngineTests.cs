@@ -82,5 +82,30 @@ namespace ProjectRpg.Tests
             view.SetActive(false);
             Assert.NotNull(model.GetComponent<BattleObjectComponent>().Status);
         }
+    
+
+        [Fact]
+        public void APrefabsToggleCallsItsHandlerWithTheNewValue()
+        {
+            // a list row whose prefab wires its toggle's change to the row's OnSelect(bool), as Unity's dynamic call does
+            string shipped = Resources.DataRoot, root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "Prefabs"));
+            File.WriteAllText(Path.Combine(root, "Prefabs", "ScenarioListItemUI.xml"), "<ScenarioListItemUI><m_toggle><onValueChanged>OnSelect</onValueChanged></m_toggle></ScenarioListItemUI>");
+            try
+            {
+                Resources.DataRoot = root;
+                var row = UnityEngine.Object.Instantiate(Resources.Load<ScenarioTool.ScenarioListItemUI>("ScenarioListItemUI"));
+                row.SetIndex(3);
+                int selected = -1;
+                row.OnActionSelectItem += index => selected = index;
+                row.Select();
+                Assert.Equal(3, selected);
+            }
+            finally
+            {
+                Resources.DataRoot = shipped;
+                Directory.Delete(root, true);
+            }
+        }
     }
 }

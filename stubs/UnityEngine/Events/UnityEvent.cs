@@ -1,6 +1,7 @@
 // Stand-in for Unity's events (UnityEngine.Events): UnityAction delegates and UnityEvent with
-// listeners added at run time. Invoke calls the persistent (serialized) calls of a no-argument event, each a
-// public method without parameters on a target object, then every listener in the order added.
+// listeners added at run time. Invoke calls the persistent (serialized) calls of a no-argument or one-argument event,
+// each a public method on a target object, taking the event's argument (a dynamic call) or none, then every listener
+// in the order added.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -35,11 +36,24 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName });
         }
 
-        protected void InvokePersistentCalls()
+        // The public method of that name taking the event's arguments (Unity's dynamic call), else none.
+        internal MethodInfo FindMethod(Type targetType, string name)
+        {
+            Type[] arguments = Type.EmptyTypes;
+            for (var t = GetType(); t != null; t = t.BaseType)
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(UnityEvent<>)) arguments = t.GetGenericArguments();
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
+            return targetType.GetMethod(name, flags, null, arguments, null) ?? targetType.GetMethod(name, flags, null, Type.EmptyTypes, null);
+        }
+
+        protected void InvokePersistentCalls(params object[] args)
         {
             foreach (var call in m_PersistentCalls.ToArray())
                 if (call.m_Target)
-                    call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null)?.Invoke(call.m_Target, null);
+                {
+                    var method = FindMethod(call.m_Target.GetType(), call.m_MethodName);
+                    method?.Invoke(call.m_Target, method.GetParameters().Length == 0 ? null : args);
+                }
         }
 
         public void RemoveAllListeners()
@@ -87,6 +101,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCalls(arg0);
             foreach (Delegate d in Calls())
                 ((UnityAction<T0>)d)(arg0);
         }
