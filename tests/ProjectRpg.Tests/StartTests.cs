@@ -65,7 +65,7 @@ namespace ProjectRpg.Tests
         [Fact]
         public void TheCharacterBoxOpensFromTheVillageWithItsDeepestWidgetsFilled()
         {
-            PlayerSession.StartGame("boxer", "Boxer");
+            PlayerSession.StartGame("boxopener", "BoxOpener");
             PlayerSession.Run("press VillageUI OnClickCharacterBoxButton");
             var box = GameServerTests.Await(() => Active<CharacterBoxUI.CharacterBoxUI>());
             // the rank icons sit five and more holders down the box's prefab
