@@ -87,6 +87,8 @@ namespace UnityEngine
     public sealed class Font : Object
     {
         public Font(string name) { this.name = name; }
+        // The engine's built-in font, which a Text has until another is set.
+        internal static readonly Font s_Builtin = new Font("Arial") { fontNames = new[] { "Arial" } };
         public string[] fontNames { get; set; } = new string[0];
         public int fontSize { get; set; } = 16;
         public Material material { get; set; }

@@ -107,5 +107,25 @@ namespace ProjectRpg.Tests
                 Directory.Delete(root, true);
             }
         }
+    
+
+        [Fact]
+        public void ADialogTypesItsLineInItsTextsFont()
+        {
+            // a cut scene's dialogue readies the line's glyphs in its text's font, then types it over the frames
+            var dialog = UnityEngine.Object.Instantiate(Resources.Load<DialogUI>("DialogUI"));
+            dialog.Initialize();
+            dialog.SetDialog(null, "Guide", "Welcome");
+            EngineLoop.FixedStep = 0.1f;
+            try
+            {
+                for (int i = 0; i < 20; i++) EngineLoop.RunFrame();
+            }
+            finally
+            {
+                EngineLoop.FixedStep = 0f;
+            }
+            Assert.Contains(dialog.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "Welcome");
+        }
     }
 }

@@ -112,7 +112,7 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        [SerializeField] Font m_Font;
+        [SerializeField] Font m_Font = Font.s_Builtin;
         [SerializeField] int m_FontSize = 14;
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
         [SerializeField] HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
