@@ -90,6 +90,17 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void TheVillagesBuildingsStandWithTheirSignboardsAndOpenTheirScreens()
+        {
+            PlayerSession.StartGame("villagewalker", "VillageWalker");
+            var buildings = Singleton<GameData>.Instance.BuildingDataList.Select(b => b.ID).ToArray();
+            Assert.All(buildings, id => Assert.True(PlayerSession.Found(id.ToString())));
+            Assert.Equal(buildings.Length, UnityEngine.Object.FindObjectsOfType<VillageSignboardUI>().Length);
+            PlayerSession.Run("press VillageHeroSummonSquare Select");
+            GameServerTests.Await(() => Active<SummonHeroUI>());
+        }
+
+        [Fact]
         public void WithoutTheServerTheStartShowsTheRetryDialog()
         {
             string address = BuildConfig.inst.ipConfig;
