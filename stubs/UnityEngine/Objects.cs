@@ -127,7 +127,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type componentType) => AddComponent(componentType, null);
-        // fill: sets a placeholder's serialized fields before the component's lifecycle starts, as a prefab's are
+        // fill: sets a placeholder's serialized fields (its required components' too) before the lifecycle starts, as a prefab's are
         internal Component AddComponent(Type componentType, Action<Component> fill)
         {
             if (typeof(Transform).IsAssignableFrom(componentType))
@@ -145,7 +145,7 @@ namespace UnityEngine
             if (componentType.IsAbstract) throw new ArgumentException("Cannot add an abstract component: " + componentType);
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && FindComponent(t) == null) AddComponent(t);
+                    if (t != null && FindComponent(t) == null) AddComponent(t, fill);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             if (c is MonoBehaviour) Resources.SetSerializedDefaults(c, componentType, 0);

@@ -31,7 +31,9 @@ namespace UnityEngine
         public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
-        public RenderTexture targetTexture { get; set; }
+        // Serialized as in Unity: a scene's camera may render into a texture (a placeholder's is a blank one).
+        [SerializeField] RenderTexture m_TargetTexture;
+        public RenderTexture targetTexture { get => m_TargetTexture; set => m_TargetTexture = value; }
         public DepthTextureMode depthTextureMode { get; set; }
         public void SetReplacementShader(Shader shader, string replacementTag) { }
 

@@ -176,11 +176,11 @@ namespace UnityEngine
             if (target is Component && owner != null) ApplyPrefabValues(target, type, owner, depth);
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
-                bool standIn = t.Assembly == typeof(Object).Assembly; // stand-ins get only their object references filled
+                bool standIn = t.Assembly == typeof(Object).Assembly; // stand-ins get only their object and render texture references filled
                 foreach (var f in t.GetFields(Flags))
                 {
                     if (!Serialized(f)) continue;
-                    if (standIn && f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
+                    if (standIn && f.FieldType != typeof(GameObject) && f.FieldType != typeof(RenderTexture) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
                     object current = f.GetValue(target);
                     if (current is Object o && o) continue;
                     // Unity's serializer leaves no element of a serializable class null
@@ -235,9 +235,7 @@ namespace UnityEngine
                     try
                     {
                         var child = MakeChild(MakeChild(owner, childName, rect), childName, rect);
-                        var c = child.AddComponent(type);
-                        if (c != null) FillFields(c, type, child, depth + 1);
-                        return c;
+                        return child.AddComponent(type, made => FillFields(made, made.GetType(), child, depth + 1));
                     }
                     finally { s_Filling.Remove(type); }
                 }
@@ -364,7 +362,7 @@ namespace UnityEngine
         // has run if the object was ever active.
         internal static Component MakeComponent(GameObject go, Type type)
         {
-            var c = go.AddComponent(type, made => FillFields(made, type, go, 1));
+            var c = go.AddComponent(type, made => FillFields(made, made.GetType(), go, 1));
             if (c is MonoBehaviour mb && !mb.m_Awoken && go.m_WasActive) EngineLoop.Awaken(mb);
             return c;
         }
@@ -375,6 +373,7 @@ namespace UnityEngine
             Object o;
             if (type == typeof(Sprite) || type == typeof(Object)) o = Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
             else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(4, 4);
+            else if (type == typeof(RenderTexture)) o = new RenderTexture(4, 4, 0, RenderTextureFormat.Default);
             else if (type == typeof(Material)) o = new Material((Shader)null);
             else if (type == typeof(AudioClip)) o = new AudioClip { length = 1f };
             else if (type == typeof(TextAsset)) o = new TextAsset();

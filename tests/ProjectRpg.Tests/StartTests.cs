@@ -90,12 +90,14 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void TheVillagesBuildingsStandWithTheirSignboardsAndOpenTheirScreens()
+        public void TheVillageStandsWithItsBuildingsSignboardsAndProjectorAndABuildingOpensItsScreen()
         {
             PlayerSession.StartGame("villagewalker", "VillageWalker");
             var buildings = Singleton<GameData>.Instance.BuildingDataList.Select(b => b.ID).ToArray();
             Assert.All(buildings, id => Assert.True(PlayerSession.Found(id.ToString())));
             Assert.Equal(buildings.Length, UnityEngine.Object.FindObjectsOfType<VillageSignboardUI>().Length);
+            // the light projector's camera renders into the texture the scene gives it
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<ProjectorCamera>().GetComponent<Camera>().targetTexture);
             PlayerSession.Run("press VillageHeroSummonSquare Select");
             GameServerTests.Await(() => Active<SummonHeroUI>());
         }
