@@ -377,7 +377,12 @@ namespace UnityEngine
             else if (type == typeof(Material)) o = new Material((Shader)null);
             else if (type == typeof(AudioClip)) o = new AudioClip { length = 1f };
             else if (type == typeof(TextAsset)) o = new TextAsset();
-            else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = type.IsAbstract ? null : TableAssets.Load(type, name) ?? ScriptableObject.CreateInstance(type);
+            else if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                // a table whose file is missing is a missing asset: its reference stays null, as in a build without it
+                if (type.IsAbstract || (o = TableAssets.Load(type, name)) == null && TableAssets.IsTable(type)) return null;
+                o = o ?? ScriptableObject.CreateInstance(type);
+            }
             else if (type.IsAbstract) return null;
             else
             {

@@ -1,6 +1,7 @@
 // Stand-in for Unity's serialized ScriptableObject assets (UnityEngine): the project ships its tables as XML files,
 // one per ScriptableObject class (<Resources.DataRoot>/<ClassName>.xml, in the class's XmlRoot shape). A placeholder of a
 // class that has such a file is read from it with XmlSerializer; arrays the file leaves out come back empty, as Unity's do.
+// A table with no file is a missing asset (Resources gives null for it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +26,9 @@ namespace UnityEngine
                 }
             return null;
         }
+
+        // A table class: one in an XmlRoot shape, whose asset is its file.
+        internal static bool IsTable(Type type) => type.IsDefined(typeof(XmlRootAttribute), false);
 
         internal static ScriptableObject Load(Type type, string name)
         {

@@ -57,6 +57,31 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void AMissingTableIsReportedByGameDatasCheckAndTheOthersStillLoad()
+        {
+            string shipped = Resources.DataRoot, root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            foreach (string file in Directory.GetFiles(shipped, "*.xml"))
+                if (Path.GetFileName(file) != "StringDatas.xml") File.Copy(file, Path.Combine(root, Path.GetFileName(file)));
+            var errors = new System.Collections.Generic.List<string>();
+            Application.RegisterLogCallback((text, stack, type) => { lock (errors) errors.Add(text); });
+            try
+            {
+                Resources.DataRoot = root;
+                GameData gameData = InitializedGameData();
+                Assert.Null(gameData.StringDatas);
+                Assert.Contains("[TTLog](Error) : Not Found StringDatas (ScriptableObject).", errors);
+                Assert.NotNull(gameData.GetSkillData(SkillID.MageMeteor));
+            }
+            finally
+            {
+                Application.RegisterLogCallback(null);
+                Resources.DataRoot = shipped;
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
         public void SystemStringsLoadFromTheShippedFile()
         {
             SystemStringDataBox box = Singleton<SystemStringDataBox>.Instance;
