@@ -5,7 +5,8 @@
 //
 //   dotnet run --project examples/StartGame -- [SCENE] [--frames N] [--seconds S]
 //
-//   click NAME       invokes the active Button (or flips the Toggle) on the GameObject named NAME
+//   click NAME       invokes the active Button (or flips the Toggle) on the GameObject named NAME; with none, presses
+//                    the immediate-mode GUI button (OnGUI's GUI.Button) whose label is, or begins with, NAME
 //   type NAME TEXT   sets the InputField on the GameObject named NAME
 //   keys TEXT        types TEXT on the open on-screen keyboard and presses done
 //   press NAME[#N] METHOD [ARG]
@@ -15,7 +16,7 @@
 //   pointer NAME[#N] the pointer down, up and click handlers of the active GameObject named NAME
 //   tap NAME[#N]     a tap on the TapGesture of the active GameObject named NAME
 //   frames N         runs N frames
-//   show             prints the active screens with their Text contents
+//   show             prints the active screens with their Text contents, and the labels of the GUI buttons drawn
 //   quit             stops
 using System;
 using System.Collections.Concurrent;
@@ -119,7 +120,7 @@ public static class Program
                 var toggle = Active<Toggle>(words[1]);
                 if (button != null) button.onClick.Invoke();
                 else if (toggle != null) toggle.isOn = !toggle.isOn;
-                else Console.WriteLine("no active button or toggle named " + words[1]);
+                else GUI.Click(command.Substring(command.IndexOf(' ') + 1).Trim()); // an immediate-mode button of that label
                 break;
             case "type":
                 var input = Active<InputField>(words[1]);
@@ -136,6 +137,7 @@ public static class Program
                     foreach (var text in ui.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
                         Console.WriteLine("  " + text.gameObject.name + ": " + text.text);
                 }
+                if (GUI.Labels.Length > 0) Console.WriteLine("[GUI] " + string.Join(" | ", GUI.Labels));
                 break;
             case "press":
                 string[] call = command.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);

@@ -28,7 +28,7 @@ namespace UnityEngine
     /// <summary>
     /// The stand-in's own frame loop (not part of Unity's API).
     /// RunFrame(): advances Time (by the real clock, or by FixedStep seconds when FixedStep &gt; 0), runs pending Starts,
-    /// Update, due Invokes, coroutines, LateUpdate, end-of-frame coroutines, then pending destroys and a pending scene load.
+    /// Update, due Invokes, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, then pending destroys and a pending scene load.
     /// Reset(): destroys every object and clears all engine state and the clock (for tests); the scene table is kept.
     /// </summary>
     public static class EngineLoop
@@ -65,6 +65,9 @@ namespace UnityEngine
                 StepCoroutines(false);
                 foreach (var mb in s_Behaviours.ToArray())
                     if (mb.m_EnabledState && mb.m_Started && !mb.m_Destroyed) Messages.Call(mb, "LateUpdate");
+                foreach (var mb in s_Behaviours.ToArray())
+                    if (mb.m_EnabledState && mb.m_Started && !mb.m_Destroyed) Messages.Call(mb, "OnGUI");
+                GUI.EndFrame();
                 StepCoroutines(true);
                 RunDestroys();
                 if (s_PendingSceneLoad != null) { var load = s_PendingSceneLoad; s_PendingSceneLoad = null; load(); }
@@ -95,6 +98,7 @@ namespace UnityEngine
             Resources.ClearCache();
             SceneManager.ResetState();
             TouchScreenKeyboard.s_Open = null;
+            GUI.EndFrame();
         }
 
         static void AdvanceTime()

@@ -218,8 +218,44 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
     }
 
+    // The immediate-mode GUI: there is no pointer, so a button is pressed by the stand-in's own GUI.Click(label).
     public static class GUI
     {
-        public static bool Button(Rect position, string text) => false;
+        static readonly List<string> s_Clicked = new List<string>();
+        static readonly List<string> s_Drawn = new List<string>();
+        static string[] s_Labels = new string[0];
+
+        /// <summary>The labels of the buttons the last frame's OnGUI drew (stand-in only).</summary>
+        public static string[] Labels => s_Labels;
+
+        /// <summary>Presses the immediate-mode button whose label is, or begins with, LABEL in the next frame's OnGUI (stand-in only).</summary>
+        public static void Click(string label)
+        {
+            lock (s_Clicked) s_Clicked.Add(label);
+        }
+
+        // True once for a clicked label.
+        public static bool Button(Rect position, string text)
+        {
+            lock (s_Clicked)
+            {
+                s_Drawn.Add(text);
+                int i = s_Clicked.FindIndex(label => text != null && text.StartsWith(label, StringComparison.Ordinal));
+                if (i < 0) return false;
+                s_Clicked.RemoveAt(i);
+                return true;
+            }
+        }
+
+        // A click no button of the frame's OnGUI took is dropped; the labels drawn are kept for the start's show.
+        internal static void EndFrame()
+        {
+            lock (s_Clicked)
+            {
+                s_Clicked.Clear();
+                s_Labels = s_Drawn.ToArray();
+                s_Drawn.Clear();
+            }
+        }
     }
 }

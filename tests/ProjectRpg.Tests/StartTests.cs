@@ -103,6 +103,19 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void AClickPressesTheImmediateModeButtonOfThatLabelOnce()
+        {
+            SceneManager.LoadSceneNow("TestRotation");
+            EngineLoop.RunFrame();
+            Assert.Contains("X : 3", GUI.Labels);
+            Assert.True(global::Program.Run("click X"));
+            EngineLoop.RunFrame();
+            EngineLoop.RunFrame();
+            Assert.Contains("X : -1", GUI.Labels);
+            Assert.Contains("Y : 5", GUI.Labels);
+        }
+
+        [Fact]
         public void WithoutTheServerTheStartShowsTheRetryDialog()
         {
             string address = BuildConfig.inst.ipConfig;
