@@ -36,6 +36,7 @@ namespace UnityEngine
                 if (!s_Serializers.TryGetValue(type, out serializer)) s_Serializers[type] = serializer = new XmlSerializer(type);
             ScriptableObject so;
             using (var stream = File.OpenRead(file)) so = (ScriptableObject)serializer.Deserialize(stream);
+            SerializedFieldAssets.Read(so, file);
             FillAsUnityDoes(so, 0);
             so.name = name;
             Messages.Call(so, "Awake");
