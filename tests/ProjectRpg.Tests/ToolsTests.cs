@@ -56,40 +56,33 @@ namespace ProjectRpg.Tests
             return Field<ScrollRect>(list, "m_scrollRect").content.GetComponentsInChildren<T>();
         }
 
-        static InputField Field(string name)
-        {
-            return new GameObject(name, typeof(RectTransform)).AddComponent<InputField>();
-        }
-
         [Fact]
         public void TestSceneButtonsMakeAnAccountAndPlayADungeonThroughTheServer()
         {
             Directory.CreateDirectory(m_temp);
             Directory.SetCurrentDirectory(m_temp);
             SceneManager.LoadSceneNow("TestScene");
-            var deckFields = Enumerable.Range(1, 5).Select(i => Field("DeckInputField" + i)).ToArray();
-            Field("DungeonInputField").text = "101";
-            EngineLoop.RunFrame();
+            PlayerSession.Run("type DungeonInputField 101");
             var scene = UnityEngine.Object.FindObjectOfType<TorvaTo.TestScene>();
             var request = Singleton<GameRequest>.Instance;
 
-            var created = Await<PkResCreateAccount>(a => request.OnResCreateAccount += a, a => request.OnResCreateAccount -= a, scene.OnClickCreateAccount);
+            var created = Await<PkResCreateAccount>(a => request.OnResCreateAccount += a, a => request.OnResCreateAccount -= a, () => PlayerSession.Run("press TestScene OnClickCreateAccount"));
             Assert.Equal(new[] { created.AccountId, created.AccountKey }, File.ReadAllLines("account.txt"));
-            var login = Await<PkResLogin>(a => request.OnResLogin += a, a => request.OnResLogin -= a, scene.OnClickLogin);
+            var login = Await<PkResLogin>(a => request.OnResLogin += a, a => request.OnResLogin -= a, () => PlayerSession.Run("press TestScene OnClickLogin"));
             Assert.Equal(PacketResultCode.Success, login.Result);
             Assert.Equal(login.Uid, Field<long>(scene, "m_uid"));
-            Assert.Equal(PacketResultCode.Success, Await<PkResRegisterPlayer>(a => request.OnResRegisterPlayer += a, a => request.OnResRegisterPlayer -= a, scene.OnClickRegisterPlayer).Result);
+            Assert.Equal(PacketResultCode.Success, Await<PkResRegisterPlayer>(a => request.OnResRegisterPlayer += a, a => request.OnResRegisterPlayer -= a, () => PlayerSession.Run("press TestScene OnClickRegisterPlayer")).Result);
 
             // the player info fills the deck fields with the first deck, which the dungeon entry sends back
-            var info = Await<PkResPlayerInfo>(a => request.OnResPlayerInfo += a, a => request.OnResPlayerInfo -= a, scene.OnClickPlayerInfo);
-            Assert.Equal(info.DeckList[0].Slot1.ToString(), deckFields[0].text);
-            var entered = Await<PkResEnterDungeon>(a => request.OnResEnterDungeon += a, a => request.OnResEnterDungeon -= a, scene.OnClickEnterDungeon);
+            var info = Await<PkResPlayerInfo>(a => request.OnResPlayerInfo += a, a => request.OnResPlayerInfo -= a, () => PlayerSession.Run("press TestScene OnClickPlayerInfo"));
+            Assert.Equal(info.DeckList[0].Slot1.ToString(), GameObject.Find("DeckInputField1").GetComponent<InputField>().text);
+            var entered = Await<PkResEnterDungeon>(a => request.OnResEnterDungeon += a, a => request.OnResEnterDungeon -= a, () => PlayerSession.Run("press TestScene OnClickEnterDungeon"));
             Assert.Equal(PacketResultCode.Success, entered.Result);
             Assert.Equal(entered.DungeonKey, Field<string>(scene, "m_dungeonKey"));
             Assert.Contains(info.DeckList[0].Slot1, entered.DeckCharacterInfoList.Select(c => c.Uid));
 
             // leaving clears with the scene's fixed 9 kills: 100 gold and 10 a kill
-            var left = Await<PkResLeaveDungeon>(a => request.OnResLeaveDungeon += a, a => request.OnResLeaveDungeon -= a, scene.OnClickLeaveDungeon);
+            var left = Await<PkResLeaveDungeon>(a => request.OnResLeaveDungeon += a, a => request.OnResLeaveDungeon -= a, () => PlayerSession.Run("press TestScene OnClickLeaveDungeon"));
             Assert.Equal(PacketResultCode.Success, left.Result);
             Assert.Equal(190, left.RewardGold);
             Assert.Equal(string.Empty, Field<string>(scene, "m_dungeonKey"));
@@ -121,16 +114,27 @@ namespace ProjectRpg.Tests
             Assert.Contains("NameNPC_001", data.GetNpcNames());
 
             var toolUI = Field<ScenarioToolUI>(tool, "m_scenarioToolUI");
-            toolUI.OnClickLoad();
+            PlayerSession.Run("press ScenarioToolUI OnClickLoad");
+            PlayerSession.Run("press ScenarioListUI OnSelectTutorialToggle true");
             var scenarioList = Field<ScenarioListUI>(toolUI, "m_scenarioListUI");
-            scenarioList.OnSelectTutorialToggle(true);
             var scenarios = Rows<ScenarioListItemUI>(scenarioList).ToArray();
             Assert.Equal(new[] { "Scenario #1", "Scenario #2" }, scenarios.Select(i => Field<Text>(i, "m_title").text));
 
-            scenarios[0].OnSelect(true);
+            // the first row of each list is its item prefab, the rows follow it
+            PlayerSession.Run("press ScenarioListItemUI#1 OnSelect true");
             var sceneList = Field<SceneListUI>(toolUI, "m_sceneListUI");
             Assert.Same(scenarios[0].Data, sceneList.Data);
             Assert.Equal(new[] { "Scene #1", "Scene #2" }, Rows<SceneListItemUI>(sceneList).Select(i => Field<Text>(i, "m_title").text));
+
+            // a new event of the first scene, its speech edited, played and saved to the data file
+            PlayerSession.Run("press SceneListItemUI#1 OnSelect true");
+            PlayerSession.Run("press EventListUI OnClickAddEvent");
+            PlayerSession.Run("press ScenarioEventUI#1 OnEndEditInputField ScenarioCutScene001Speach02");
+            PlayerSession.Run("press ScenarioToolUI OnClickPlay");
+            PlayerSession.Run("press ScenarioToolUI OnClickSave");
+            var saved = System.Xml.Linq.XDocument.Load(Path.Combine(m_temp, "Data", "ScenarioCutSceneDatas.xml"));
+            var events = saved.Root.Element("ScenarioCutSceneData").Element("SceneData").Elements("EventData").ToArray();
+            Assert.Equal(new[] { "ScenarioCutScene001Speach01", "ScenarioCutScene001Speach02" }, events.Select(e => (string)e.Attribute("Speach")));
         }
     }
 }
