@@ -893,15 +893,7 @@ namespace GameServer
             p.StorageCharacters.RemoveAll(uid => req.RemoveList.Contains(uid));
             p.StorageCharacters.AddRange(req.AddList.Where(uid => !p.StorageCharacters.Contains(uid)));
             // A stored character leaves the decks, as the client takes it out of its battle decks.
-            foreach (var deck in p.Decks.Values)
-            {
-                if (req.AddList.Contains(deck.Slot1)) deck.Slot1 = 0;
-                if (req.AddList.Contains(deck.Slot2)) deck.Slot2 = 0;
-                if (req.AddList.Contains(deck.Slot3)) deck.Slot3 = 0;
-                if (req.AddList.Contains(deck.Slot4)) deck.Slot4 = 0;
-                if (req.AddList.Contains(deck.Slot5)) deck.Slot5 = 0;
-                if (req.AddList.Contains(deck.Slot6)) deck.Slot6 = 0;
-            }
+            LeaveDecks(p.Decks.Values, req.AddList);
             var res = new PkResUpdateCharacterStorage();
             res.RemoveList.AddRange(req.RemoveList);
             res.AddList.AddRange(req.AddList);
@@ -1226,6 +1218,19 @@ namespace GameServer
             return new[] { deck.Slot1, deck.Slot2, deck.Slot3, deck.Slot4, deck.Slot5, deck.Slot6 };
         }
 
+        static void LeaveDecks(IEnumerable<PkDeckInfo> decks, List<long> uids)
+        {
+            foreach (var deck in decks)
+            {
+                if (uids.Contains(deck.Slot1)) deck.Slot1 = 0;
+                if (uids.Contains(deck.Slot2)) deck.Slot2 = 0;
+                if (uids.Contains(deck.Slot3)) deck.Slot3 = 0;
+                if (uids.Contains(deck.Slot4)) deck.Slot4 = 0;
+                if (uids.Contains(deck.Slot5)) deck.Slot5 = 0;
+                if (uids.Contains(deck.Slot6)) deck.Slot6 = 0;
+            }
+        }
+
         static bool Pay(PkPlayerInfo info, int gold, int cash)
         {
             if (info.Gold < gold || info.Cash < cash) return false;
@@ -1240,7 +1245,8 @@ namespace GameServer
             return uids.Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid]);
         }
 
-        /// <summary>Victims must be the player's, unlocked, not the target and not in a deck; the gold must be there.</summary>
+        /// <summary>Victims must be the player's, unlocked, not the target, neither representative and not in the arena defence
+        /// deck (the client's rule, CharacterPassDown.TrySetVictimSlot); the gold must be there.</summary>
         static PacketResultCode CheckVictims(Player p, long targetUid, List<long> victims, int gold)
         {
             if (targetUid != 0 && !p.Characters.ContainsKey(targetUid)) return PacketResultCode.NoData;
@@ -1248,15 +1254,19 @@ namespace GameServer
             {
                 PkCharacterInfo victim;
                 if (uid == targetUid || !p.Characters.TryGetValue(uid, out victim) || victim.IsLock) return PacketResultCode.NoData;
-                if (p.Decks.Values.Any(d => DeckSlots(d).Contains(uid)) || uid == p.RepresentativeCharacterUid) return PacketResultCode.AlreadyAction;
+                PkDeckInfo defence;
+                if (p.Decks.TryGetValue((int)DeckType.ArenaDefence, out defence) && DeckSlots(defence).Contains(uid)
+                    || uid == p.RepresentativeCharacterUid || uid == p.GuildRepresentativeCharacterUid) return PacketResultCode.AlreadyAction;
             }
             if (p.Info.Gold < gold) return PacketResultCode.NotEnoughGold;
             return PacketResultCode.Success;
         }
 
-        /// <summary>Removes the victims (their items come off) and takes the gold (a negative amount pays the player).</summary>
+        /// <summary>Removes the victims (their items come off, they leave the battle decks as the client's
+        /// RemoveCharacterInBattleDeck takes them out) and takes the gold (a negative amount pays the player).</summary>
         static void Consume(Player p, List<long> victims, int gold)
         {
+            LeaveDecks(p.Decks.Values.Where(d => d.Type != (int)DeckType.ArenaDefence), victims);
             foreach (var uid in victims)
             {
                 foreach (var item in p.Characters[uid].EquipItemList) item.IsEquipped = false;
