@@ -1262,8 +1262,8 @@ namespace GameServer
             return PacketResultCode.Success;
         }
 
-        /// <summary>Removes the victims (their items come off, they leave the battle decks as the client's
-        /// RemoveCharacterInBattleDeck takes them out) and takes the gold (a negative amount pays the player).</summary>
+        /// <summary>Removes the victims (their items come off, they leave the decks that may hold a material) and takes the
+        /// gold (a negative amount pays the player).</summary>
         static void Consume(Player p, List<long> victims, int gold)
         {
             LeaveDecks(p.Decks.Values.Where(d => d.Type != (int)DeckType.ArenaDefence), victims);

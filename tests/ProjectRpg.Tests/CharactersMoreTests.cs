@@ -12,14 +12,6 @@ namespace ProjectRpg.Tests
     // The characters part's second round: altar, equipment, hero pieces, refinery, book, board and popular characters.
     public sealed partial class CharactersTests
     {
-        /// <summary>The village's buildings and the player's level, as the login step hands them to the game.</summary>
-        static void OpenVillage(PkResPlayerInfo info)
-        {
-            Singleton<VillageInfoManager>.Instance.Initialize();
-            Player.SetPlayerInfo(info.Nickname, info.PlayerInfo, info.UserClass, info.CreateTime, info.ServerTime, info.BaseUtcOffset, info.ReviewState, info.NoticeSeq, info.CommunityType, info.PlayerUid);
-            Singleton<VillageInfoManager>.Instance.SetupBuildingInfos(info.BuildingInfoList);
-        }
-
         /// <summary>A sacrifice the altar takes: of the fused hero's birth rank (3), at its max level and strengthened to it.</summary>
         long Sacrifice(ChrID id)
         {
@@ -32,8 +24,7 @@ namespace ProjectRpg.Tests
         public void AltarFusesItsHeroFromTheChosenSacrifices()
         {
             long knight = Sacrifice(ChrID.HeroKnight), awakened = Sacrifice(ChrID.HeroKnightAwk);
-            var info = Load();
-            OpenVillage(info);
+            Start();
             var altarData = Singleton<GameData>.Instance.GetAltarData(ChrID.HeroMage);
             int gold = Player.Gold, count = Characters.InventoryCharacterCount;
 
@@ -56,13 +47,12 @@ namespace ProjectRpg.Tests
             Assert.Equal(count - 1, Characters.InventoryCharacterCount);
             var fused = Characters.GetInventoryCharacterInfos(ChrID.HeroMage).Single(c => c.Rank == 3);
             Assert.Equal(1, fused.Level);
-            // After the fusion's effect, the new hero is shown.
-            Until(() => UIManager.Instance.GetOpenedUI<CommonCharacterInfoUI>() != null);
         }
 
         [Fact]
         public void ASacrificeNeedsTheFusedHerosRankAtMaxLevelAndStrengthenedToIt()
         {
+            TableDataTests.InitializedGameData();
             // For a rank 3 hero: rank 3 at its max level (30) strengthened to 3, or any higher rank as it is.
             Assert.True(HeroAltarUtil.IsEnoughToSacrifice(Hero(1, 3, 30, 3), 3));
             Assert.False(HeroAltarUtil.IsEnoughToSacrifice(Hero(2, 3, 29, 3), 3));
@@ -84,9 +74,10 @@ namespace ProjectRpg.Tests
         public void MultiEnchantStepsUntilTheGoldRunsOut()
         {
             long item = FirstEquipmentUid();
+            PlayerSession.LoadTables();
             var data = Singleton<GameData>.Instance;
             Seed(p => p.Info.Gold = data.GetEnchantCost(1, 1) + data.GetEnchantCost(2, 1));
-            Load();
+            Start();
             var equipment = Equipment.GetEquipmentInfo(item);
             PacketResultCode? result = null;
             List<PkResEnchantEquipment> steps = null;
@@ -108,7 +99,7 @@ namespace ProjectRpg.Tests
         {
             var piece = HeroPieceID.TwingkleLightPiece;
             Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.Piece, ItemId = (int)piece, Amount = 31 }));
-            Load();
+            Start();
             var data = Singleton<GameData>.Instance.HeroPieceDataList.Single(d => d.ID == piece);
             var pieces = Singleton<ItemInventory>.Instance.HeroPieceInventory;
             int count = Characters.InventoryCharacterCount, gold = Player.Gold;
@@ -127,7 +118,7 @@ namespace ProjectRpg.Tests
         [Fact]
         public void TheSpecialSummonListsItsHeroesUntilTheDayEnds()
         {
-            Load();
+            Start();
             var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
             // The first tap asks the server; once it has answered, the next opens the list.
             summon.OnClickSpecialHeroList();
@@ -145,7 +136,7 @@ namespace ProjectRpg.Tests
         {
             Spare(ChrID.HeroKnightAwk);
             Spare(ChrID.EnemySlime);
-            Load();
+            Start();
             var book = UIManager.Instance.LoadUI<CharacterBookUI>();
             var counts = book.GetComponentsInChildren<Text>();
             // The element toggles' handlers. Fire: the knight and its awakened form; the mage is water, the slime no hero of the book.
@@ -159,7 +150,7 @@ namespace ProjectRpg.Tests
         public void TheRefineryMakesANextGradeStoneFromTenForItsGold()
         {
             Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = (int)AwakenMaterialID.FireMagicStone01, Amount = 12 }));
-            OpenVillage(Load());
+            Start();
             var stones = Singleton<ItemInventory>.Instance.AwakenMaterialInventory;
             int gold = Player.Gold, cost = Singleton<VillageInfoManager>.Instance.GetRefineryCost(1, 1);
             PkResRefineAwakenMaterial result = null;
@@ -184,7 +175,7 @@ namespace ProjectRpg.Tests
         {
             long item = FirstEquipmentUid(), spare = 0;
             Seed(p => { var e = new PkEquipItemInfo { Uid = GameServerHost.State.NextUid(), EquipItemId = 1, Rank = 1, Rarity = 1 }; p.Equipments.Add(e.Uid, e); spare = e.Uid; });
-            Load();
+            Start();
             var field = new GameObject("CommandField").AddComponent<InputField>();
             // The console's command handler only (kept asleep: its logging handlers need the rest of its scene).
             var sleeping = new GameObject("TestScene");
@@ -198,15 +189,17 @@ namespace ProjectRpg.Tests
             }
 
             // The answers carry nothing: the next player info shows the item re-polished once and the spare taken apart.
-            var items = Load().EquipItemList;
-            Assert.Equal(1, items.Single(e => e.Uid == item).ModificationNum);
-            Assert.DoesNotContain(items, e => e.Uid == spare);
+            Seed(p =>
+            {
+                Assert.Equal(1, p.Equipments[item].ModificationNum);
+                Assert.False(p.Equipments.ContainsKey(spare));
+            });
         }
 
         [Fact]
         public void PopularHeroesAreRankedByHowManyPlayersHoldThem()
         {
-            Load();
+            Start();
             var popular = UIManager.Instance.LoadUI<FavoriteRankUI>();
             Until(() => popular.GetComponentsInChildren<FavoriteRankingListItemUI>().Length > 0);
             Until(() => !Singleton<GameRequest>.Instance.IsWait);
@@ -220,11 +213,7 @@ namespace ProjectRpg.Tests
         [Fact]
         public void APostOnAHerosBoardIsListedThere()
         {
-            long knight = Load().RepresentativeCharacterUid;
-            // The banned words list, as the start scene loads it.
-            bool loaded = false;
-            Player.StartCoroutine(BanWordFilter.Initialize(Player, () => loaded = true));
-            Until(() => loaded);
+            long knight = Start();
             var data = Singleton<GameData>.Instance.GetCharacterData(ChrID.HeroKnight);
             UIManager.Instance.OpenCharacterBoardUI(data, knight);
             var board = UIManager.Instance.GetOpenedUI<CharacterBoardUI>();

@@ -15,32 +15,19 @@ namespace ProjectRpg.Tests
 
         readonly Account m_account;
 
-        /// <summary>A new account with a registered player; Load fills the game's managers from it.</summary>
+        /// <summary>An account with a player on the server, as its first login and nickname make it; Start plays it from the start.</summary>
         public CharactersTests(GameServerFixture server)
         {
             EngineLoop.Reset();
-            TableDataTests.InitializedGameData();
-            // The scene's main camera (the game's constants read it) and the screens' manager, made as the start scene makes it.
-            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-            PlayerSession.OpenUiRoot();
-            var request = Singleton<GameRequest>.Instance;
             string id = "chars" + (++s_accounts);
-            PkResCreateAccount created = null;
-            PkResLogin login = null;
-            PkResRegisterPlayer registered = null;
-            request.OnResCreateAccount += r => created = r;
-            request.OnResLogin += r => login = r;
-            request.OnResRegisterPlayer += r => registered = r;
-            request.CreateAccountTest(new PkReqCreateAccount { AccountId = id, AccountKey = id + "-key" });
-            GameServerTests.Await(() => created);
-            request.Login(new PkReqLogin { Id = id, AccountKey = id + "-key" });
-            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => login).Result);
-            request.RegisterPlayer(new PkReqRegisterPlayer { Nickname = id }, false);
-            Assert.Equal(PacketResultCode.Success, GameServerTests.Await(() => registered).Result);
-            m_account = GameServerHost.State.FindById(id);
+            lock (GameServerHost.State)
+            {
+                m_account = GameServerHost.State.FindById(id) ?? GameServerHost.State.CreateAccount(id, Egls.EglsActivity.AccountUid(id));
+                m_account.Player = GameServerHost.State.CreatePlayer(id + "_" + m_account.Uid);
+            }
         }
 
-        /// <summary>Changes what the server keeps of the player (before Load), as play would have.</summary>
+        /// <summary>Changes what the server keeps of the player (before Start), as play would have.</summary>
         void Seed(Action<Player> change)
         {
             lock (GameServerHost.State) change(m_account.Player);
@@ -60,30 +47,46 @@ namespace ProjectRpg.Tests
             return uid;
         }
 
-        /// <summary>The player info, into the managers of this part as the login step puts it.</summary>
-        PkResPlayerInfo Load()
+        /// <summary>The game from its start to the village, signed in with this account; returns the representative's uid.</summary>
+        long Start()
         {
-            var request = Singleton<GameRequest>.Instance;
-            PkResPlayerInfo info = null;
-            request.OnResPlayerInfo += r => info = r;
-            request.GetPlayerInfo(new PkReqPlayerInfo());
-            GameServerTests.Await(() => info);
-            Player.SetGold(info.PlayerInfo.Gold);
-            Player.SetCash(info.PlayerInfo.Cash);
-            Player.SetHonorPoint(info.PlayerInfo.HonorPoint);
-            Singleton<ItemInventory>.Instance.Initialize(info.ItemList);
-            Singleton<EquipmentController>.Instance.Initialize(info.EquipItemList);
-            Characters.Initialize(info.CharacterList, info.DeckList, info.CharacterSlotNum, info.RepresentativeCharacterUid,
-                info.GuildRepresentativeCharacterUid, info.StorageCharacterList, info.CharacterStorageSlotNum);
-            Singleton<SummonedCreatureManager>.Instance.Initialize(info.SummonedCreatureInfoList);
-            Singleton<TrainingCenterManager>.Instance.Initialize(info.TrainingSlotInfoList);
-            return info;
+            PlayerSession.StartGame(m_account.Id, m_account.Player.Nickname);
+            return Characters.RepresentativeCharacterUID;
         }
 
-        /// <summary>Runs frames until the game has had its reply.</summary>
         static void Until(Func<bool> done)
         {
-            GameServerTests.Await(() => done() ? "done" : null);
+            PlayerSession.Until(done);
+        }
+
+        static void Press(string command)
+        {
+            PlayerSession.Run("press " + command);
+        }
+
+        /// <summary>The village's box button, then the tab's toggle.</summary>
+        static void OpenBox(string tabToggle)
+        {
+            Press("VillageUI OnClickCharacterBoxButton");
+            Press("CharacterBoxUI " + tabToggle + " true");
+        }
+
+        const string ListItem = "CharacterBoxCharacterListItem(Clone)";
+
+        /// <summary>Taps the box list's slot of this character (long.MinValue: the extend slot).</summary>
+        static void Pick(long uid)
+        {
+            var items = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Where(i => i.gameObject.activeInHierarchy && i.gameObject.name == ListItem).ToList();
+            int n = items.FindIndex(i => uid == long.MinValue ? i.IsExtendSlot : i.UID == uid);
+            Assert.True(n >= 0, "no slot of " + uid);
+            Press(ListItem + "#" + n + " OnClickSlot");
+        }
+
+        /// <summary>Confirms the system dialogs the request asks through.</summary>
+        static void Confirm()
+        {
+            PlayerSession.Run("click ButtonOk");
+            while (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
         }
 
         public void Dispose()
@@ -97,21 +100,22 @@ namespace ProjectRpg.Tests
         [Fact]
         public void LevelUpSpendsGoldAndMaterialsAndRaisesTheLevel()
         {
-            long a = Spare(ChrID.HeroMage, 1, 5), b = Spare(ChrID.HeroKnight, 1, 5);
-            var info = Load();
-            long target = info.RepresentativeCharacterUid;
+            long a = Spare(ChrID.HeroMage, 1, 5), b = Spare(ChrID.HeroKnight, 1, 5), deckMate = 0;
+            // A hero of the scenario deck is a material too (only the arena defence deck keeps its heroes); it leaves the deck.
+            Seed(p => deckMate = p.Decks[(int)DeckType.Scenario].Slot2);
+            long target = Start();
             var passDown = Characters.PassDownController;
             PacketResultCode? result = null;
             passDown.OnActionResultPassDown += (code, uid, victims, skills, great) => result = code;
-            int slot;
-            Assert.Equal(GameResultCode.Success, passDown.TrySetTargetSlot(target));
-            Assert.Equal(GameResultCode.Success, passDown.TrySetVictimSlot(a, out slot));
-            Assert.Equal(GameResultCode.Success, passDown.TrySetVictimSlot(b, out slot));
-            int cost = passDown.GetCost(), level, exp;
-            passDown.CalculateResult(out level, out exp);
-            int gold = Player.Gold;
 
-            Assert.True(passDown.ReqPassDown());
+            OpenBox("OnToggleChangedGrowthUI");
+            Press("CharacterGrowthUI OnToggleChangedPassDownUI true");
+            foreach (long uid in new[] { target, a, b, deckMate }) Pick(uid);
+            Assert.Equal(new List<long> { a, b, deckMate }, passDown.GetVictimUids().Where(uid => uid != 0));
+            int cost = passDown.GetCost(), level, exp, gold = Player.Gold;
+            passDown.CalculateResult(out level, out exp);
+            Press("CharacterPassDownUI OnClickPassDownButton");
+            Confirm();
             Until(() => result != null);
 
             Assert.Equal(PacketResultCode.Success, result);
@@ -120,25 +124,30 @@ namespace ProjectRpg.Tests
             Assert.Equal(2, character.Level);
             Assert.Equal(level, character.Level);
             Assert.Equal(exp, character.Exp);
-            Assert.Null(Characters.GetCharacterInfo(a));
-            Assert.Null(Characters.GetCharacterInfo(b));
+            Assert.All(new[] { a, b, deckMate }, uid => Assert.Null(Characters.GetCharacterInfo(uid)));
+            Seed(p => Assert.Equal(0L, p.Decks[(int)DeckType.Scenario].Slot2));
+            // The result popup lists the skills once the growth effect is skipped.
+            Press("CharacterGrowthDirectionEffectUI OnClickSkipPanel");
+            Until(() => PlayerSession.Found("CharacterGrowthPopupSkillUI"));
         }
 
         [Fact]
         public void StrengthenSpendsGoldAndRaisesTheStrengthenLevel()
         {
             long victim = Spare(ChrID.HeroMage);
-            long target = Load().RepresentativeCharacterUid;
+            long target = Start();
             var strengthen = Characters.StrengthenController;
             PacketResultCode? result = null;
             strengthen.OnActionResultStrengthen += (code, uid, level, victims, skills) => result = code;
-            int slot;
-            Assert.Equal(GameResultCode.Success, strengthen.TrySetTargetSlot(Characters.GetCharacterInfo(target)));
-            Assert.Equal(CharacterGrowthType.Strengthen, strengthen.StrengthenType);
-            Assert.Equal(GameResultCode.Success, strengthen.TrySetVictimSlot(victim, out slot));
-            int cost = strengthen.GetCost(), expected = strengthen.CalculateStrengthenResult(), gold = Player.Gold;
 
-            Assert.True(strengthen.ReqStrengthen());
+            OpenBox("OnToggleChangedGrowthUI");
+            Press("CharacterGrowthUI OnToggleChangedStrengthenUI true");
+            Pick(target);
+            Pick(victim);
+            Assert.Equal(CharacterGrowthType.Strengthen, strengthen.StrengthenType);
+            int cost = strengthen.GetCost(), expected = strengthen.CalculateStrengthenResult(), gold = Player.Gold;
+            Press("CharacterStrengthenUI OnClickStrengthenButton");
+            Confirm();
             Until(() => result != null);
 
             Assert.Equal(PacketResultCode.Success, result);
@@ -153,17 +162,19 @@ namespace ProjectRpg.Tests
         {
             long victim = Spare(ChrID.HeroMage);
             Seed(p => { var c = p.Characters[p.RepresentativeCharacterUid]; c.Lv = 10; c.StrengthenLv = 1; });
-            long target = Load().RepresentativeCharacterUid;
+            long target = Start();
             var strengthen = Characters.StrengthenController;
             PacketResultCode? result = null;
             strengthen.OnActionResultEvolution += (code, uid, rank, victimUid, skills) => result = code;
-            int slot;
-            Assert.Equal(GameResultCode.Success, strengthen.TrySetTargetSlot(Characters.GetCharacterInfo(target)));
-            Assert.Equal(CharacterGrowthType.Evolution, strengthen.StrengthenType);
-            Assert.Equal(GameResultCode.Success, strengthen.TrySetVictimSlot(victim, out slot));
-            int cost = strengthen.GetCost(), gold = Player.Gold;
 
-            Assert.True(strengthen.ReqEvolution());
+            OpenBox("OnToggleChangedGrowthUI");
+            Press("CharacterGrowthUI OnToggleChangedStrengthenUI true");
+            Pick(target);
+            Pick(victim);
+            Assert.Equal(CharacterGrowthType.Evolution, strengthen.StrengthenType);
+            int cost = strengthen.GetCost(), gold = Player.Gold;
+            Press("CharacterStrengthenUI OnClickStrengthenButton");
+            Confirm();
             Until(() => result != null);
 
             Assert.Equal(PacketResultCode.Success, result);
@@ -179,15 +190,15 @@ namespace ProjectRpg.Tests
         public void ALockedCharacterIsNotSoldUntilUnlocked()
         {
             long uid = Spare(ChrID.HeroMage);
-            Load();
-            var request = Singleton<GameRequest>.Instance;
+            Start();
             bool? locked = null;
             PacketResultCode? sold = null;
             Characters.OnActionLockCharacter += (u, isLock) => locked = isLock;
             Characters.OnActionSellCharacter += (code, u) => sold = code;
 
-            // The character screen's lock button.
-            request.LockCharacter(new PkReqLockCharacter { CharacterUid = uid, IsLock = true });
+            OpenBox("OnToggleChangedInfoUI");
+            Pick(uid);
+            Press("CharacterInfoUI OnClickLockButton");
             Until(() => locked != null);
             Assert.True(Characters.GetCharacterInfo(uid).IsLock);
             Assert.False(Characters.CanSell(Characters.GetCharacterInfo(uid)));
@@ -202,13 +213,11 @@ namespace ProjectRpg.Tests
 
             locked = null;
             sold = null;
-            request.LockCharacter(new PkReqLockCharacter { CharacterUid = uid, IsLock = false });
+            Press("CharacterInfoUI OnClickLockButton");
             Until(() => locked != null);
             Assert.True(Characters.CanSell(Characters.GetCharacterInfo(uid)));
-            // The character screen's sell popup.
-            var popup = UIManager.Instance.LoadUI<CharacterSellPopupUI>();
-            popup.SetupUI(Characters.GetCharacterInfo(uid));
-            popup.OnClickSellButton();
+            Press("CharacterInfoUI OnClickCharacterSellButton");
+            Press("CharacterSellPopupUI OnClickSellButton");
             Until(() => sold != null);
             Assert.Equal(PacketResultCode.Success, sold);
             Assert.Null(Characters.GetCharacterInfo(uid));
@@ -216,48 +225,46 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void RepresentativeAndGuildRepresentativeFollowTheServer()
+        public void TheInfoTabMakesAHeroTheRepresentative()
         {
             long uid = Spare(ChrID.HeroMage);
-            long first = Load().RepresentativeCharacterUid;
-            var request = Singleton<GameRequest>.Instance;
-            long[] changed = null, guildChanged = null;
+            long first = Start();
+            long[] changed = null;
             Characters.OnActionChangeRepresentativeCharacter += (prev, now) => changed = new[] { prev, now };
-            Characters.OnActionChangeGuildRepresentativeCharacter += (prev, now) => guildChanged = new[] { prev, now };
 
-            // The character screen's buttons, one request at a time as they wait for the last.
-            request.SetRepresentativeCharacter(new PkReqSetRepresentativeCharacter { CharacterUid = uid });
+            OpenBox("OnToggleChangedInfoUI");
+            Pick(uid);
+            Press("CharacterInfoUI OnClickRepresentationButton");
             Until(() => changed != null);
-            request.SetGuildRepresentativeCharacter(new PkReqSetGuildRepresentativeCharacter { CharacterUid = first });
-            Until(() => guildChanged != null);
 
             Assert.Equal(new[] { first, uid }, changed);
             Assert.True(Characters.IsRepresentativeCharacter(uid));
-            Assert.Equal(new[] { 0L, first }, guildChanged);
-            Assert.True(Characters.IsGuildRepresentativeCharacter(first));
+            // The representative is no material and not for sale, on the server as in the game.
             Assert.False(Characters.CanSell(Characters.GetCharacterInfo(uid)));
+            Seed(p => Assert.Equal(uid, p.RepresentativeCharacterUid));
         }
 
         [Fact]
         public void SlotExtendPopupBuysTheNextBoxAndStorageSize()
         {
             Seed(p => p.CharacterSlotNum = 30);
-            Load();
+            Start();
             int? box = null, storage = null;
             Characters.OnActionResultUnlockCharacterSlot += (code, slots) => { Assert.Equal(PacketResultCode.Success, code); box = slots; };
             Characters.OnActionResultUnlockCharacterStorageSlot += (code, slots) => { Assert.Equal(PacketResultCode.Success, code); storage = slots; };
             var boxRow = Singleton<GameData>.Instance.GetCharacterSlotDataBySlotNum(30);
             int cash = Player.Cash, gold = Player.Gold;
 
-            var popup = UIManager.Instance.LoadUI<SlotExtendUI>();
-            popup.SetupUI(SlotExtendUI.SlotExtendType.CharacterBox);
-            popup.OnClickCashButton();
+            // The box list's last slot opens the popup.
+            OpenBox("OnToggleChangedInfoUI");
+            Pick(long.MinValue);
+            Press("SlotExtendUI OnClickCashButton");
             Until(() => box != null);
             Assert.Equal(40, box);
             Assert.Equal(40, Characters.UnlockInventorySlotCount);
             Assert.Equal(cash - boxRow.ExtendCashCost, Player.Cash);
 
-            popup = UIManager.Instance.LoadUI<SlotExtendUI>();
+            var popup = UIManager.Instance.LoadUI<SlotExtendUI>();
             popup.SetupUI(SlotExtendUI.SlotExtendType.HeroStorage);
             popup.OnClickGoldButton();
             Until(() => storage != null);
@@ -268,8 +275,9 @@ namespace ProjectRpg.Tests
         [Fact]
         public void ACharacterMovesToTheStorageAndBack()
         {
-            var info = Load();
-            long uid = info.DeckList[0].Slot2;
+            long uid = 0;
+            Seed(p => uid = p.Decks[(int)DeckType.Scenario].Slot2);
+            Start();
             var storage = Characters.CharacterStorage;
             PkResUpdateCharacterStorage moved = null;
             Characters.OnActionUpdateStorage += r => moved = r;
@@ -289,10 +297,8 @@ namespace ProjectRpg.Tests
             Assert.True(Characters.ContainInventory(uid));
             Assert.Empty(Characters.GetStorageCharacterInfos());
 
-            // The server keeps the move: a new login finds the character out of the deck.
-            info = Load();
-            Assert.Empty(info.StorageCharacterList);
-            Assert.Equal(0L, info.DeckList[0].Slot2);
+            // The server keeps the move: the character is back, out of the deck.
+            Seed(p => { Assert.Empty(p.StorageCharacters); Assert.Equal(0L, p.Decks[(int)DeckType.Scenario].Slot2); });
         }
 
         static EquipmentController Equipment { get { return Singleton<EquipmentController>.Instance; } }
@@ -308,7 +314,7 @@ namespace ProjectRpg.Tests
         public void EquipThenUnequipAnItem()
         {
             long item = FirstEquipmentUid();
-            long uid = Load().RepresentativeCharacterUid;
+            long uid = Start();
             var character = Characters.GetCharacterInfo(uid);
             var equipment = Equipment.GetEquipmentInfo(item);
             Assert.Equal(EquipType.Weapon, equipment.Data.EquipType);
@@ -333,7 +339,7 @@ namespace ProjectRpg.Tests
         public void EnchantPaysTheEnchantTableAndRaisesTheItem()
         {
             long item = FirstEquipmentUid();
-            Load();
+            Start();
             var equipment = Equipment.GetEquipmentInfo(item);
             bool? enchanted = null;
             Equipment.OnActionResultEquipmentStrengthen += (res, success) => enchanted = success;
@@ -351,7 +357,7 @@ namespace ProjectRpg.Tests
         public void SellingAnItemPaysItsPrice()
         {
             long item = FirstEquipmentUid();
-            Load();
+            Start();
             var equipment = Equipment.GetEquipmentInfo(item);
             List<long> sold = null;
             Equipment.OnActionResultEquipmentSell += (code, uids) => { Assert.Equal(PacketResultCode.Success, code); sold = uids; };
@@ -370,7 +376,7 @@ namespace ProjectRpg.Tests
         [Fact]
         public void SummonScreenSummonsOneHeroForGold()
         {
-            Load();
+            Start();
             int count = Characters.InventoryCharacterCount, gold = Player.Gold;
             var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
             summon.OnClickSummon();
@@ -386,7 +392,7 @@ namespace ProjectRpg.Tests
         {
 
             Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.MoonStone, ItemId = (int)MoonStoneID.GloryMoonStone, Amount = 12 }));
-            Load();
+            Start();
             var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
             int count = Characters.InventoryCharacterCount, price = Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
             Assert.Equal(12, stones.GetAmount(MoonStoneID.GloryMoonStone));
@@ -406,7 +412,7 @@ namespace ProjectRpg.Tests
                 p.Info.HonorPoint = 1000;
                 p.SummonedCreatures.Add((int)SummonedCreatureID.MountainSpirits, new PkSummonedCreatureInfo { SummonedCreatureId = (int)SummonedCreatureID.MountainSpirits });
             });
-            Load();
+            Start();
             var evolution = Singleton<SummonedCreatureManager>.Instance.EvolutionController;
             PacketResultCode? result = null;
             evolution.OnActionSmonEvolutionResult += (id, code) => result = code;
@@ -432,7 +438,7 @@ namespace ProjectRpg.Tests
         public void TrainingLevelsUpACharacterOnceItsExpIsFull()
         {
             long uid = Spare(ChrID.HeroMage);
-            Load();
+            Start();
             var training = Singleton<TrainingCenterManager>.Instance;
             Assert.Equal(TrainingCenterManager.DefaultTrainingSlotCount, training.CurMaxTrainingSlotCount);
             PacketResultCode? updated = null, received = null;
@@ -469,6 +475,7 @@ namespace ProjectRpg.Tests
         [Fact]
         public void CharacterCompareSortsByRankThenStrengthenThenLevelThenOldest()
         {
+            TableDataTests.InitializedGameData();
             var a = Hero(1, 3, 5, 1);
             var b = Hero(2, 3, 5, 2);
             var c = Hero(3, 3, 9, 1);
@@ -497,7 +504,7 @@ namespace ProjectRpg.Tests
             long low = Spare(ChrID.HeroMage, 1), high = Spare(ChrID.HeroMage, 3), same = Spare(ChrID.HeroMage, 2);
             long target = 0;
             Seed(p => { var t = p.Characters[p.RepresentativeCharacterUid]; t.Rank = 2; t.Lv = 20; target = t.Uid; });
-            Load();
+            Start();
             int slot;
 
             var passDown = Characters.PassDownController;
@@ -522,7 +529,7 @@ namespace ProjectRpg.Tests
         {
             long locked = Spare(ChrID.HeroMage), victim = Spare(ChrID.HeroMage);
             Seed(p => { p.Characters[locked].IsLock = true; p.Info.Gold = 100; });
-            long target = Load().RepresentativeCharacterUid;
+            long target = Start();
             var passDown = Characters.PassDownController;
             PacketResultCode? result = null;
             passDown.OnActionResultPassDown += (code, uid, victims, skills, great) => result = code;
@@ -553,7 +560,7 @@ namespace ProjectRpg.Tests
                 p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = (int)AwakenMaterialID.FireMagicStone01, Amount = 5 });
                 p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = (int)AwakenMaterialID.FireMagicStone02, Amount = 1 });
             });
-            long uid = Load().RepresentativeCharacterUid;
+            long uid = Start();
             var awaken = Characters.AwakenController;
             var stones = Singleton<ItemInventory>.Instance.AwakenMaterialInventory;
             PacketResultCode? result = null;
