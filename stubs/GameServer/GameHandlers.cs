@@ -584,17 +584,27 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Gives an order's product only once the store has confirmed its payment. No store confirms a payment to this
-        /// stand-in, so every order stays unpaid and is refused.
+        /// Gives an order's product only once the store has confirmed its payment, and only once: the order is then closed.
+        /// An unpaid, unknown or already given order is refused.
         /// </summary>
         static PkResRecvBillingItem RecvBillingItem(Call c, PkReqRecvBillingItem req)
         {
+            var p = c.Player;
             int shopDataId;
-            c.Player.BillingOrders.TryGetValue(req.OrderId ?? "", out shopDataId);
-            return new PkResRecvBillingItem { Result = PacketResultCode.NoData, ShopDataId = shopDataId };
+            p.BillingOrders.TryGetValue(req.OrderId ?? "", out shopDataId);
+            var res = new PkResRecvBillingItem { Result = PacketResultCode.NoData, ShopDataId = shopDataId };
+            if (shopDataId == 0 || !Egls.EglsPayment.IsPaid(req.OrderId)) return res;
+            p.BillingOrders.Remove(req.OrderId);
+            int bought;
+            p.Purchases.TryGetValue(shopDataId, out bought);
+            res.Result = PacketResultCode.Success;
+            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
+            Give(p, ServerTables.FindShop(shopDataId).Product, res.RewardResultInfo.UpdateItemInfoList);
+            p.Purchases[shopDataId] = res.PurchaseNumber = bought + 1;
+            return res;
         }
 
-        /// <summary>One reward a day: the attendance count goes up by one on the first claim of the (UTC) day.</summary>
+        /// <summary>One reward a day: the attendance count goes up by one on the first claim of the (UTC) day, and the day's reward is mailed.</summary>
         static PkResAttendanceReward GetAttendanceReward(Call c)
         {
             var p = c.Player;
@@ -604,6 +614,7 @@ namespace GameServer
                 p.AttendanceDate = DateTime.UtcNow.Date;
                 p.AttendanceDay++;
                 res.IsRecvAttendanceReward = true;
+                SendAttendanceReward(c, p.AttendanceDay);
             }
             res.AttendanceDay = p.AttendanceDay;
             return res;
@@ -625,31 +636,33 @@ namespace GameServer
 
         const int RouletteDailyMaxTicket = 5;
 
+        /// <summary>The running roulette event's days, with the player's free spin and tickets; none without the event.</summary>
         static PkResRouletteEventInfo GetRouletteEventInfo(Call c)
         {
             var p = c.Player;
-            var today = DateTime.UtcNow.Date;
+            var roulette = RunningEvent(c, ServerEventType.RouletteEvent);
+            if (roulette == null) return new PkResRouletteEventInfo { Result = PacketResultCode.NoData };
             return new PkResRouletteEventInfo
             {
-                StartTime = today, EndTime = today.AddDays(7), DailyMaxTicket = RouletteDailyMaxTicket,
-                IsFree = p.RouletteFreeDate != today, TotalTicket = p.RouletteTickets,
+                StartTime = roulette.Start, EndTime = roulette.End, DailyMaxTicket = RouletteDailyMaxTicket,
+                IsFree = p.RouletteFreeDate != DateTime.UtcNow.Date, TotalTicket = p.RouletteTickets,
             };
         }
 
-        /// <summary>A spin takes the day's free turn or one ticket; the wheel's slot decides the gold won.</summary>
+        /// <summary>While the roulette runs, a spin takes the day's free turn or one ticket; the wheel stops on a slot of the roulette's table and gives its prize.</summary>
         static PkResUseRoulette UseRoulette(Call c, PkReqUseRoulette req)
         {
             var p = c.Player;
             var today = DateTime.UtcNow.Date;
+            if (RunningEvent(c, ServerEventType.RouletteEvent) == null) return new PkResUseRoulette { Result = PacketResultCode.NoData };
             if (req.IsFree && p.RouletteFreeDate != today) p.RouletteFreeDate = today;
             else if (!req.IsFree && p.RouletteTickets > 0) p.RouletteTickets--;
             else return new PkResUseRoulette { Result = PacketResultCode.NOT_ENOUGH_ITEM };
-            // The wheel's slots are numbered from 1 (fifteen of 24 degrees).
-            int slot = new Random().Next(1, 16);
-            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * slot };
-            p.Info.Gold += reward.Amount;
+            var slots = ServerEvents.Read().Roulette;
+            var slot = slots[new Random().Next(slots.Count)];
+            Give(c, slot.ItemType, slot.ItemId, slot.Amount);
             c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
-            return new PkResUseRoulette { RouletteEventDataId = slot, RewardInfo = reward };
+            return new PkResUseRoulette { RouletteEventDataId = slot.Slot, RewardInfo = new PkItemInfo { ItemType = (int)slot.ItemType, ItemId = slot.ItemId, Amount = slot.Amount } };
         }
         #endregion
 

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the accounts and players it keeps, in memory only.
 using System;
 using System.Collections.Generic;
+using System.Xml.Serialization;
 using Protocol;
 
 namespace GameServer
@@ -59,12 +60,14 @@ namespace GameServer
     /// <summary>An event the server runs for every player between two times: a server event (EventType, Param), a shop event (ShopEventId) or an event dungeon's world (WorldId).</summary>
     public sealed class ScheduledEvent
     {
-        public int WorldId;
-        public ServerEventType EventType;
-        public int Param;
-        public ShopEventDataID ShopEventId;
+        [XmlAttribute] public int WorldId;
+        [XmlAttribute] public ServerEventType EventType;
+        [XmlAttribute] public int Param;
+        [XmlAttribute] public ShopEventDataID ShopEventId;
         public DateTime Start;
         public DateTime End;
+        /// <summary>How long an event of the server's data file runs from the server's start.</summary>
+        [XmlAttribute] public double Days;
     }
 
     /// <summary>All accounts, looked up by id or uid. Callers hold the lock of this object.</summary>
@@ -80,7 +83,7 @@ namespace GameServer
 
         public readonly SocialState Social = new SocialState();
         /// <summary>The events the server runs (server events and shop events), each with its time.</summary>
-        public readonly List<ScheduledEvent> Events = new List<ScheduledEvent>();
+        public readonly List<ScheduledEvent> Events = ServerEvents.Read().Running(DateTime.UtcNow);
         /// <summary>The number of the latest notice posted (0: none yet).</summary>
         public int NoticeSeq;
         public IEnumerable<Account> Accounts { get { return m_byUid.Values; } }

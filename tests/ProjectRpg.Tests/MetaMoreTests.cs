@@ -22,15 +22,18 @@ namespace ProjectRpg.Tests
 
         public void Dispose()
         {
-            lock (GameServerHost.State) GameServerHost.State.Events.Clear();
+            lock (GameServerHost.State) GameServerHost.State.Events.RemoveAll(m_scheduled.Contains);
             EngineLoop.Reset();
         }
 
-        /// <summary>Puts an event on the server's calendar, running from an hour ago for the given time.</summary>
-        static void Schedule(ScheduledEvent scheduled, TimeSpan left)
+        readonly System.Collections.Generic.List<ScheduledEvent> m_scheduled = new System.Collections.Generic.List<ScheduledEvent>();
+
+        /// <summary>Puts an event on the server's calendar beside the ones it keeps, running from an hour ago for the given time.</summary>
+        void Schedule(ScheduledEvent scheduled, TimeSpan left)
         {
             scheduled.Start = DateTime.UtcNow.AddHours(-1);
             scheduled.End = DateTime.UtcNow + left;
+            m_scheduled.Add(scheduled);
             lock (GameServerHost.State) GameServerHost.State.Events.Add(scheduled);
         }
 
@@ -63,7 +66,6 @@ namespace ProjectRpg.Tests
             var player = Singleton<PlayerInfo>.Instance;
             Schedule(new ScheduledEvent { EventType = ServerEventType.GoldUp }, TimeSpan.FromHours(1));
             Schedule(new ScheduledEvent { EventType = ServerEventType.ExpUp }, TimeSpan.FromHours(-0.5));
-            Schedule(new ScheduledEvent { ShopEventId = ShopEventDataID.EquipmentPackage }, TimeSpan.FromDays(2));
 
             var events = RefreshEvents();
             Assert.True(events.IsOngoingServerEvent(ServerEventType.GoldUp));
@@ -86,17 +88,9 @@ namespace ProjectRpg.Tests
             Singleton<GameOptionInfo>.Instance.Initialize();
             // The kept choice as the popup closed unticked leaves it (the options are kept across runs).
             Singleton<GameOptionInfo>.Instance.NoticePopupInfo.SetAndSaveNoticePopupInfo(ShopEventDataID.EquipmentPackage, 0);
-            Schedule(new ScheduledEvent { ShopEventId = ShopEventDataID.EquipmentPackage }, TimeSpan.FromDays(2));
             var events = RefreshEvents();
             Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.SkillPackage));
             Assert.True(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
-
-            // The pack's prefab holds its one product.
-            var prefab = Resources.Load<GameObject>(typeof(EventPopupUI05).Name);
-            var product = ResourceLoader.InstantiatePrefab(typeof(EventPopupProductUI).Name).GetComponent<EventPopupProductUI>();
-            product.transform.SetParent(prefab.transform);
-            Serialized(product, "m_shopDataID", ShopDataID.OHInappPkgEquipment);
-            Serialized(prefab.GetComponent<EventPopupUI05>(), "m_EventPopupProductUIs", new[] { product });
 
             // What the village does on entering: the pack pops up once this session.
             Assert.True(events.ReqOpenEquipPack());
@@ -122,7 +116,6 @@ namespace ProjectRpg.Tests
         [Fact]
         public void PanelEventMissionsRunWithTheEventAndPayFromThePopup()
         {
-            Schedule(new ScheduledEvent { ShopEventId = ShopEventDataID.PanelEvent }, TimeSpan.FromDays(7));
             SignIn("Paneller");
             var quests = Singleton<QuestController>.Instance;
             var player = Singleton<PlayerInfo>.Instance;
@@ -134,14 +127,9 @@ namespace ProjectRpg.Tests
             Assert.True(notice.EndTime > DateTime.UtcNow.AddDays(6));
 
             // The popup's prefab holds one row a mission.
-            var prefab = Resources.Load<GameObject>(typeof(PanelEventPopupUI).Name);
-            var row = ResourceLoader.InstantiatePrefab(typeof(PanelEventMissionUI).Name).GetComponent<PanelEventMissionUI>();
-            row.transform.SetParent(prefab.transform);
-            Serialized(row, "m_eventMissionID", EventMissionID.PanelEventMission01);
-            Serialized(prefab.GetComponent<PanelEventPopupUI>(), "m_eventMissionUis", new[] { row });
             var popup = UIManager.Instance.LoadUI<PanelEventPopupUI>();
             popup.SetupUI(null);
-            row = popup.GetComponentInChildren<PanelEventMissionUI>();
+            var row = popup.GetComponentInChildren<PanelEventMissionUI>();
 
             ClearDungeon();
             Assert.Equal(ClientQuestState.Complete, first.State);
@@ -156,14 +144,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(ClientQuestState.Close, first.State);
             Assert.Equal(cash + 10, player.Cash);
             Assert.True(((GameObject)Serialized(row, "m_completeMark")).activeSelf);
-        }
-
-        [Fact]
-        public void NoPanelMissionsWithoutTheEvent()
-        {
-            SignIn("Unpaneled");
-            Assert.Null(Singleton<QuestController>.Instance.GetDefaultPanelEventMission());
-            Assert.Null(RefreshEvents().GetEventNoticeInfo((int)ShopEventDataID.PanelEvent));
         }
 
         [Fact]
@@ -372,7 +352,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, battle.GetNeedActionPointForBattle(dungeon));
 
             // Ended events are gone with the next list.
-            lock (GameServerHost.State) GameServerHost.State.Events.Clear();
+            lock (GameServerHost.State) GameServerHost.State.Events.RemoveAll(m_scheduled.Contains);
             RefreshEvents();
             Assert.Equal(3, battle.GetNeedActionPointForBattle(dungeon));
         }

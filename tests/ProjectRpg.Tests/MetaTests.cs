@@ -279,6 +279,33 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void PaidOrderIsDeliveredOnce()
+        {
+            SignIn("Buyer");
+            Singleton<PlatformManager>.Instance.Init();
+            var request = Singleton<GameRequest>.Instance;
+            var player = Singleton<PlayerInfo>.Instance;
+            int cash = player.Cash;
+            PkResStartPelrilioBilling order = null;
+            PkResRecvBillingItem claimed = null;
+            request.OnResStartPelrilioBilling += r => order = r;
+            request.OnResRecvBillingItem += r => claimed = r;
+
+            // The store is paid for this one order: the server gives its product (rubies) once the game claims it.
+            Egls.EglsPayment.ApproveNextPayment();
+            Singleton<ShopManager>.Instance.ReqBuyShopItem((int)ShopDataID.OHInappCashSet120, true);
+            Assert.Equal(PacketResultCode.Success, Await(() => claimed).Result);
+            int product = Singleton<GameData>.Instance.ShopProductDatas.GetData(ShopProductID.ProductCashSet1).ProductSet01itemNum;
+            Assert.Equal(cash + product, player.Cash);
+
+            // Claimed again, the order is refused: it was given once.
+            claimed = null;
+            Singleton<ShopManager>.Instance.ReqBillingItem(order.OrderId);
+            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
+            Assert.Equal(cash + product, player.Cash);
+        }
+
+        [Fact]
         public void ChargeTimerGivesOnePointPerIntervalUpToTheCap()
         {
             var gameData = TableDataTests.InitializedGameData();
@@ -335,6 +362,14 @@ namespace ProjectRpg.Tests
             Assert.Equal(day + 1, player.AttendanceDay);
             Assert.False(player.IsRecvableAttendanceReward);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<LoginRewardUI>());
+            // The day's reward, as the calendar shows it (its row of the table), comes by mail.
+            var row = Singleton<GameData>.Instance.DailyRewardDataList[day];
+            lock (GameServer.GameServerHost.State)
+            {
+                var mail = GameServer.GameServerHost.State.Social.MailsOf(player.PlayerUid).Last();
+                Assert.Equal((int)MailType.AttendanceReward, mail.Type);
+                Assert.Equal(((int)row.NewDailyRewardType, row.NewDailyRewardNum), (mail.GiftType, mail.GiftCount));
+            }
 
             // The same day again: nothing more.
             reward = null;
@@ -357,12 +392,16 @@ namespace ProjectRpg.Tests
 
             var popup = UIManager.Instance.LoadUI<RouletteEventPopupUI>();
             Assert.True(Await(() => info).IsFree);
+            int cash = player.Cash;
+            // The roulette runs as the server's events have it; the wheel's slot gives its prize from the roulette's table.
+            Assert.Equal(GameServer.GameServerHost.State.Events.Single(e => e.EventType == ServerEventType.RouletteEvent).End, info.EndTime);
             popup.OnClickRouletteStart();
             Await(() => spin);
             Assert.Equal(PacketResultCode.Success, spin.Result);
-            Assert.Equal((int)ItemType.Gold, spin.RewardInfo.ItemType);
-            int won = spin.RewardInfo.Amount;
-            Assert.Equal(gold + won, player.Gold);
+            var slot = GameServer.ServerEvents.Read().Roulette.Single(s => s.Slot == spin.RouletteEventDataId);
+            Assert.Equal((int)slot.ItemType, spin.RewardInfo.ItemType);
+            int won = slot.Amount;
+            Assert.Equal(gold + cash + won, player.Gold + player.Cash);
 
             // Opened again the same day: no free turn and no ticket left.
             info = null;
@@ -372,7 +411,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, info.TotalTicket);
             again.OnClickRouletteStart();
             Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => spin).Result);
-            Assert.Equal(gold + won, player.Gold);
+            Assert.Equal(gold + cash + won, player.Gold + player.Cash);
         }
 
         [Fact]
