@@ -10,7 +10,7 @@ namespace GameServer
     public static partial class GameHandlers
     {
         const int MaxFriends = 50, MaxRecvRequests = 30, MaxSendRequests = 10, MaxRecommend = 5;
-        const int MaxJoinRequests = 3, MaxGuildApplicants = 20, MaxSubMasters = 2, GuildCreateGold = 1000;
+        const int MaxJoinRequests = 3, MaxGuildApplicants = 20, MaxSubMasters = 2;
         const int ArenaRefreshCash = 10, ArenaWinScore = 20, ArenaLoseScore = 10, ArenaWinGold = 100;
 
         #region players
@@ -159,24 +159,22 @@ namespace GameServer
             return res;
         }
 
+        /// <summary>The player found, with the arena record and defence deck its visit shows.</summary>
         static PkResFindFriend FindFriend(Call c, PkReqFindFriend req)
         {
             var s = c.State.Social;
             var p = Players(c).FirstOrDefault(o => o.Nickname == req.name && o != c.Player);
             if (p == null) return new PkResFindFriend { Result = PacketResultCode.NoData };
-            int win;
-            s.ArenaWin.TryGetValue(p.PlayerUid, out win);
+            var visit = VisitFriend(c, new PkReqVisitFriend { FriendUid = p.PlayerUid });
             var res = new PkResFindFriend
             {
                 FriendInfo = FriendInfo(c, p),
-                ArenaPoint = s.ScoreOf(p.PlayerUid),
-                ArenaWin = win,
-                IsFriend = s.FriendsOf(c.Player.PlayerUid).Contains(p.PlayerUid),
+                ArenaRank = visit.ArenaRank, ArenaPoint = visit.ArenaPoint, ArenaWin = visit.ArenaWin, ArenaLose = visit.ArenaLose, ArenaDraw = visit.ArenaDraw,
+                ArenaDefenceWin = visit.ArenaDefenceWin, ArenaDefenceLose = visit.ArenaDefenceLose, ArenaDefenceDraw = visit.ArenaDefenceDraw,
+                IsFriend = visit.IsFriend,
                 IsFriendRequest = IsRequested(s, c.Player.PlayerUid, p.PlayerUid),
             };
-            PkDeckInfo deck;
-            if (p.Decks.TryGetValue(0, out deck))
-                res.DefenceDeckCharacterIdList.AddRange(DeckSlots(deck).Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid].CharacterId));
+            res.DefenceDeckCharacterIdList.AddRange(visit.DefenceDeckCharacterUidList.Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid].CharacterId));
             return res;
         }
 
@@ -290,7 +288,8 @@ namespace GameServer
             if (s.GuildOf(me.PlayerUid) != null) res.Result = PacketResultCode.AlreadyAction;
             else if (s.Guilds.Values.Any(g => g.Applicants.Contains(me.PlayerUid))) res.Result = PacketResultCode.R_ALREADY_APPLIED_GUILD;
             else if (string.IsNullOrEmpty(req.GuildName) || s.Guilds.Values.Any(g => g.Name == req.GuildName)) res.Result = PacketResultCode.R_FAIL_CHEK_GUILD_NAME;
-            else if (!Pay(me.Info, GuildCreateGold, 0)) res.Result = PacketResultCode.NotEnoughGold;
+            else if (me.Info.Lv < ServerTables.Constant(FloatConstantID.NeedLevelForCreateGuild)) res.Result = PacketResultCode.Rejected;
+            else if (!Pay(me.Info, (int)ServerTables.Constant(FloatConstantID.GoldCostForCreateGuild), 0)) res.Result = PacketResultCode.NotEnoughGold;
             else
             {
                 var guild = new Guild { Uid = c.State.NextUid(), Key = Guid.NewGuid().ToString("N"), Name = req.GuildName, Desc = req.GuildDesc, EmblemId1 = req.EmblemId1, EmblemId2 = req.EmblemId2, Color1 = req.Color1, Color2 = req.Color2 };
@@ -346,12 +345,13 @@ namespace GameServer
             guild.CheckDay();
             var res = new PkResGuildInfo
             {
-                GuildUid = guild.Uid, Name = guild.Name, Desc = guild.Desc, Notice = guild.Notice, Lv = guild.Lv, MaxGuildMember = guild.MaxMember,
+                GuildUid = guild.Uid, Name = guild.Name, Desc = guild.Desc, Notice = guild.Notice, Lv = guild.Lv, Exp = guild.Exp, MaxGuildMember = guild.MaxMember,
                 EmblemId1 = guild.EmblemId1, EmblemId2 = guild.EmblemId2, Color1 = guild.Color1, Color2 = guild.Color2,
                 Sp = guild.Sp, IsAttendance = guild.AttendedToday.Contains(me), IsRecvAttendanceReward = guild.RewardedToday.Contains(me), YesterdayAttendanceNum = guild.YesterdayAttendanceNum,
             };
             res.MemberList.AddRange(guild.Members.Select(m => MemberInfo(c, guild, m.Key, m.Value)));
             res.GuildSkillList.AddRange(guild.Skills.Select(k => new PkGuildSkillInfo { GuildSkillId = k.Key, Lv = k.Value }));
+            res.GuildMemberMissionInfoList.AddRange(guild.MissionJoins.Select(j => new PkGuildMemberMissionInfo { MissionId = j.Key.Item1, MemberUid = j.Key.Item2, JoinNum = j.Value }));
             GuildMemberClass myClass;
             if (guild.Members.TryGetValue(me, out myClass))
             {
@@ -606,8 +606,10 @@ namespace GameServer
             res.MyNewScore = s.ArenaScore[p.PlayerUid] = Math.Max(0, s.ScoreOf(p.PlayerUid) + res.MyChangedScore);
             res.EnemyNewScore = s.ArenaScore[enemyUid] = Math.Max(0, s.ScoreOf(enemyUid) + res.EnemyChangedScore);
             EndArenaRecord(c, matchType, enemyUid, result, req.ReplayData);
+            CountGuildMission(c, MissionConditionID.ArenaBattle);
             if (win)
             {
+                CountGuildMission(c, MissionConditionID.ArenaWin);
                 res.RewardGold = ArenaWinGold;
                 p.Info.Gold += ArenaWinGold;
                 p.Info.HonorPoint += ArenaWinHonor;

@@ -211,6 +211,7 @@ namespace GameServer
             var record = DungeonRecord(c, p.PlayerUid);
             if (record.Played >= GuildDungeonTickets) return new PkResStartGuildDungeon { Result = PacketResultCode.AlreadyAction };
             record.Played++;
+            CountGuildMission(c, MissionConditionID.GuildDungeonEnter);
             var res = new PkResStartGuildDungeon { DungeonKey = Guid.NewGuid().ToString("N") };
             c.State.Social.GuildDungeonKey[p.PlayerUid] = res.DungeonKey;
             res.DeckCharacterInfoList.AddRange(uids.Select(uid => p.Characters[uid]));
@@ -270,11 +271,38 @@ namespace GameServer
             for (int i = 0; i < ranked.Count; i++)
             {
                 var g = ranked[i];
-                res.GuildRankingInfoList.Add(new PkGuildRankingInfo { Uid = g.Uid, Name = g.Name, Lv = g.Lv, EmblemId1 = g.EmblemId1, EmblemId2 = g.EmblemId2, Color1 = g.Color1, Color2 = g.Color2, Ranking = i + 1 });
+                res.GuildRankingInfoList.Add(new PkGuildRankingInfo { Uid = g.Uid, Name = g.Name, Lv = g.Lv, Exp = g.Exp, EmblemId1 = g.EmblemId1, EmblemId2 = g.EmblemId2, Color1 = g.Color1, Color2 = g.Color2, Ranking = i + 1 });
             }
             return res;
         }
         #endregion
+        #region guild missions
+        /// <summary>The player's action counts for each open guild mission of that condition, up to the mission's joins a
+        /// member; each join earns the guild the mission's exp, and the guild levels up as its level table needs.</summary>
+        static void CountGuildMission(Call c, MissionConditionID condition)
+        {
+            var guild = c.State.Social.GuildOf(c.Player.PlayerUid);
+            if (guild == null) return;
+            foreach (var mission in ServerTables.Get<GuildMissionDatas>().ArrayDatas.Where(m => m.ConditionID == condition && m.ActivationGuildLevel <= guild.Lv))
+            {
+                var key = Tuple.Create((int)mission.ID, c.Player.PlayerUid);
+                int joins;
+                guild.MissionJoins.TryGetValue(key, out joins);
+                if (joins >= mission.MissionJoinCount) continue;
+                guild.MissionJoins[key] = joins + 1;
+                guild.Exp += mission.RewardGuildLevelExp;
+            }
+            var levels = ServerTables.Get<GuildLevelDatas>().ArrayDatas;
+            GuildLevelData level, next;
+            while ((level = levels.FirstOrDefault(l => (int)l.ID == guild.Lv)) != null && (next = levels.FirstOrDefault(l => (int)l.ID == guild.Lv + 1)) != null && guild.Exp >= level.NeedGuildExp)
+            {
+                guild.Exp -= level.NeedGuildExp;
+                guild.Lv++;
+                guild.MaxMember = next.MaxGulidMemberCount;
+            }
+        }
+        #endregion
+
         #region friend visit
         /// <summary>Another player's heroes, arena defence deck and arena record, as its visitor sees them.</summary>
         static PkResVisitFriend VisitFriend(Call c, PkReqVisitFriend req)

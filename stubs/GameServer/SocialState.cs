@@ -14,8 +14,10 @@ namespace GameServer
         public string Desc;
         public string Notice;
         public int EmblemId1, EmblemId2, Color1, Color2;
-        public int Lv = 1;
+        public int Lv = 1, Exp;
         public int MaxMember = 20;
+        /// <summary>Guild mission id and member uid to the times the member took part in it.</summary>
+        public readonly Dictionary<Tuple<int, long>, int> MissionJoins = new Dictionary<Tuple<int, long>, int>();
         /// <summary>Member player uid to class, in joining order.</summary>
         public readonly Dictionary<long, GuildMemberClass> Members = new Dictionary<long, GuildMemberClass>();
         public readonly List<long> Applicants = new List<long>();

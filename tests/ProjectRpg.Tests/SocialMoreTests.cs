@@ -141,6 +141,7 @@ namespace ProjectRpg.Tests
         /// <summary>Signs in and founds a guild as the guild creation screen does, once its own guild info is in.</summary>
         static GuildManager CreateGuild(string master, string guildName)
         {
+            SocialTests.Founder(master);
             var guilds = SocialTests.SignInToGuild(master);
             guilds.ReqCreateGuild(guildName, guildName, 1, 1, 0, 0);
             SocialTests.AwaitTrue(() => guilds.GuildMemberNum == 1 && !Singleton<GameRequest>.Instance.IsWait);

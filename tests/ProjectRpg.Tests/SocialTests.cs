@@ -54,6 +54,19 @@ namespace ProjectRpg.Tests
             return info;
         }
 
+        /// <summary>Brings the account's player on the server to the guild founding level with the gold it costs, as play
+        /// would (the tables' NeedLevelForCreateGuild and GoldCostForCreateGuild), and signs in again.</summary>
+        internal static void Founder(string name)
+        {
+            long uid = SignIn(name).PlayerUid;
+            lock (GameServer.GameServerHost.State)
+            {
+                var info = GameServer.GameServerHost.State.Accounts.First(a => a.Player != null && a.Player.PlayerUid == uid).Player.Info;
+                info.Lv = Math.Max(info.Lv, (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild));
+                info.Gold += (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild);
+            }
+        }
+
         internal static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }
 
         /// <summary>A row of a list screen, made from its prefab by name and filled as the list fills it.</summary>
@@ -81,6 +94,7 @@ namespace ProjectRpg.Tests
         public void ChatChannelsAndGuildChannelCarryMessages()
         {
             string name = Unique("talk");
+            Founder(name);
             SignIn(name);
             var guilds = Singleton<GuildManager>.Instance;
             guilds.ReqCreateGuild(Unique("Chatters"), "talk", 1, 1, 0, 0);
@@ -208,7 +222,7 @@ namespace ProjectRpg.Tests
             string master = Unique("gm"), p = Unique("gp"), q = Unique("gq"), r = Unique("gr"), guildName = Unique("Guild");
             var request = Singleton<GameRequest>.Instance;
             long pUid = SignIn(p).PlayerUid, qUid = SignIn(q).PlayerUid, rUid = SignIn(r).PlayerUid;
-
+            Founder(master);
             var guilds = SignInToGuild(master);
             Assert.False(guilds.IsJoinedGuild);
             PkResCheckGuildName checkedName = null;
@@ -220,7 +234,7 @@ namespace ProjectRpg.Tests
             AwaitTrue(() => guilds.GuildMemberNum == 1);
             Assert.True(guilds.IsMasterMemberClass);
             Assert.Equal(guildName, guilds.MyGuildInfo.Name);
-            Assert.True(Singleton<PlayerInfo>.Instance.Gold < gold);
+            Assert.Equal(gold - (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild), Singleton<PlayerInfo>.Instance.Gold);
             checkedName = null;
             request.CheckGuildName(new PkReqCheckGuildName { GuildName = guildName });
             Assert.Equal(PacketResultCode.GuildName, Await(() => checkedName).Result);
@@ -287,6 +301,7 @@ namespace ProjectRpg.Tests
         {
             string master = Unique("rm"), manager = Unique("rs"), member = Unique("rc"), applicant = Unique("ra"), guildName = Unique("Ranks");
             long managerUid = SignIn(manager).PlayerUid, memberUid = SignIn(member).PlayerUid, applicantUid = SignIn(applicant).PlayerUid;
+            Founder(master);
             var guilds = SignInToGuild(master);
             long masterUid = Singleton<PlayerInfo>.Instance.PlayerUid;
             guilds.ReqCreateGuild(guildName, "", 1, 1, 0, 0);
