@@ -27,6 +27,41 @@ namespace ProjectRpg.Tests
 
         static T Await<T>(Func<T> reply) where T : class { return SocialTests.Await(reply); }
 
+        /// <summary>Starts the game for the account at the arena's opening (the level and cleared dungeon of BuildingDatas'
+        /// VillageArena, standing in for the clears that bring it), and opens the arena from its building.</summary>
+        static void StartAtArena(string account)
+        {
+            EngineLoop.Reset();
+            PlayerSession.LogIn(account, Egls.EglsActivity.AccountUid(account), uid => account, out _);
+            PlayerSession.LoadTables();
+            var arena = Singleton<GameData>.Instance.GetBuildingData(BuildingID.VillageArena);
+            lock (GameServer.GameServerHost.State)
+            {
+                var player = GameServer.GameServerHost.State.FindById(account).Player;
+                player.Info.Lv = Math.Max(player.Info.Lv, arena.OpenUserLevel);
+                player.LastClearDungeon = Math.Max(player.LastClearDungeon, (int)arena.OpenDungeonID);
+            }
+            EngineLoop.Reset();
+            PlayerSession.StartGame(account, account);
+            PlayerSession.Run("press VillageSceneUI OpenArenaUI Peak");
+            PlayerSession.Settle();
+        }
+
+        [Fact]
+        public void ArenaFromTheVillage()
+        {
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 1f / 30f;
+            string enemy = SocialTests.Unique("ae"), me = SocialTests.Unique("am");
+            StartAtArena(enemy);
+            StartAtArena(me);
+            PlayerSession.Run("press ArenaDefenceUI OnClickReady");
+            PlayerSession.Settle();
+            PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
+            PlayerSession.Settle();
+            global::Program.Run("show");
+        }
+
         /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>
         static PkResPlayerInfo SaveDeck(string name, DeckType type)
         {
