@@ -14,6 +14,14 @@ namespace ProjectRpg.Tests
     [Collection("GameServer")]
     public sealed class AccountTests : IDisposable
     {
+        // Every test starts as a player who agreed the terms at an earlier start; the terms' own test clears it.
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void TermsAgreedAtAnEarlierStart()
+        {
+            PlayerPrefs.SetInt(InitScene.TermsAgreedKey, 1);
+            PlayerPrefs.Save();
+        }
+
         public AccountTests(GameServerFixture server)
         {
             EngineLoop.Reset();
@@ -58,29 +66,66 @@ namespace ProjectRpg.Tests
             return accounts;
         }
 
-        [Fact]
-        public void TermsCloseOnlyOnceBothAreAccepted()
+        /// <summary>The start scene on a clean engine, as the program loads it, up to its title or its terms.</summary>
+        static void LoadStartScene(string account)
         {
-            var terms = UIManager.Instance.LoadUI<TermsUI>();
-            bool closed = false;
-            terms.OnActionCloseUI += () => closed = true;
-            var service = Find<Toggle>(terms, "TermsServiceAgreeToggle");
-            var personal = Find<Toggle>(terms, "TermsPersonalAgreeToggle");
-            Assert.False(service.isOn);
-            Assert.False(personal.isOn);
+            EngineLoop.Reset();
+            Environment.SetEnvironmentVariable("PROJECTRPG_TEST_ACCOUNT", account);
+            global::Program.FillSceneTable();
+            UnityEngine.SceneManagement.SceneManager.LoadSceneNow(SceneName.InitScene.ToString());
+        }
 
-            service.isOn = true;
-            for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
-            Assert.False(closed);
-            Assert.True(service.enabled);
+        [Fact]
+        public void TermsComeBeforeTheTouchAtTheFirstStartUntilBothAreAgreed()
+        {
+            PlayerPrefs.DeleteKey(InitScene.TermsAgreedKey);
+            try
+            {
+                LoadStartScene("terms");
+                PlayerSession.Until(() => PlayerSession.Found("TermsUI"));
+                var service = Find<Toggle>(UnityEngine.Object.FindObjectOfType<TermsUI>(), "TermsServiceAgreeToggle");
+                PlayerSession.Run("click TermsServiceAgreeToggle");
+                for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
+                Assert.True(PlayerSession.Found("TermsUI"));
+                Assert.False(PlayerSession.Found("TouchArea"));
+                Assert.True(service.enabled);
 
-            // Both accepted: the toggles lock and the screen closes after its short delay.
-            personal.isOn = true;
-            Assert.False(service.enabled);
-            Assert.False(personal.enabled);
-            PlayerSession.Until(() => closed);
-            Assert.True(terms.IsClosedUI);
-            Assert.False(terms.gameObject.activeInHierarchy);
+                // both agreed: the toggles lock, the screen closes after its short delay, the title takes the touch
+                PlayerSession.Run("click TermsPersonalAgreeToggle");
+                Assert.False(service.enabled);
+                PlayerSession.Until(() => PlayerSession.Found("TouchArea"));
+                Assert.False(PlayerSession.Found("TermsUI"));
+
+                // the next start goes straight to the title
+                PlayerPrefs.Reload();
+                LoadStartScene("terms");
+                PlayerSession.Until(() => PlayerSession.Found("TouchArea"));
+                Assert.False(PlayerSession.Found("TermsUI"));
+            }
+            finally
+            {
+                PlayerPrefs.SetInt(InitScene.TermsAgreedKey, 1);
+                PlayerPrefs.Save();
+            }
+        }
+
+        [Fact]
+        public void NicknamesOfTheBanListOrOfAWrongLengthAreRefusedWithTheirMessage()
+        {
+            LoadStartScene("nick" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            PlayerSession.Run("click TouchArea");
+            foreach (var refused in new[] { new { Name = "admin1", Message = StringID.UiAlertPopupNotUseWord }, new { Name = "a bad name", Message = StringID.UiAlertPopupNotUseWord }, new { Name = "ab", Message = StringID.UiAlertPopupNickNameCreationInvisibility } })
+            {
+                PlayerSession.Run("click InputButton");
+                PlayerSession.Run("keys " + refused.Name);
+                var dialog = PlayerSession.Await(() => UnityEngine.Object.FindObjectsOfType<SystemDialog>().FirstOrDefault(d => d.gameObject.activeInHierarchy));
+                string message = GameData.Instance.GetString(refused.Message);
+                Assert.NotEmpty(message);
+                Assert.Contains(dialog.GetComponentsInChildren<Text>(), t => t.text == message);
+                PlayerSession.Run("click ButtonOk");
+                PlayerSession.Run("click EnterButton");
+                Assert.False(Singleton<GameRequest>.Instance.IsWait);
+            }
         }
 
         [Fact]

@@ -9,10 +9,13 @@ namespace ProjectRpg
 	/// Start scene. It brings up the managers, loads the game data under the title and waits for a
 	/// touch. The touch signs in through the platform, logs in to the game server and, once the
 	/// player info has arrived, loads the village. An account without a player registers a
-	/// nickname first.
+	/// nickname first. At the first start the terms are agreed before the touch.
 	/// </summary>
 	public class InitScene : MonoBehaviour
 	{
+		/// <summary>PlayerPrefs key, 1 once both terms have been agreed.</summary>
+		public const string TermsAgreedKey = "TermsAgreed";
+
 		private readonly AccountController m_accountController = new AccountController();
 
 		private InitSceneUI m_sceneUI = null;
@@ -172,6 +175,30 @@ namespace ProjectRpg
 			}
 		}
 
+		/// <summary>
+		/// The terms screen closes only once both terms are agreed (its back button quits), so its
+		/// closing is the agreement, kept for the later starts.
+		/// </summary>
+		private IEnumerator WaitForTermsAgreed()
+		{
+			TermsUI termsUI = UIManager.Instance.LoadUI<TermsUI>();
+			if (termsUI == null)
+			{
+				DalnoTix.LogError("failed load ui : TermsUI", true);
+				yield break;
+			}
+
+			bool isAgreed = false;
+			termsUI.OnActionCloseUI += () => isAgreed = true;
+			while (isAgreed == false)
+			{
+				yield return null;
+			}
+
+			PlayerPrefs.SetInt(TermsAgreedKey, 1);
+			PlayerPrefs.Save();
+		}
+
 		private void InitializeManagers()
 		{
 			Singleton<TimeScaleManager>.Instance.Initialize();
@@ -238,6 +265,12 @@ namespace ProjectRpg
 			if (m_sceneUI != null)
 			{
 				yield return StartCoroutine(m_sceneUI.SetupScene(this));
+			}
+
+			// At the first start the terms come before the title's touch.
+			if (PlayerPrefs.GetInt(TermsAgreedKey, 0) == 0)
+			{
+				yield return StartCoroutine(WaitForTermsAgreed());
 			}
 
 			m_isReadyToStart = true;
