@@ -654,24 +654,33 @@ namespace GameServer
         #endregion
 
         #region dungeon
-        /// <summary>The deck sent (or the first deck) goes in; the key names this entry until it is left.</summary>
+        /// <summary>The deck sent (or the first deck) goes into a dungeon of the tables that is open to the player, for
+        /// its action points; the key names this entry until it is left.</summary>
         static PkResEnterDungeon EnterDungeon(Call c, PkReqEnterDungeon req)
         {
             var p = c.Player;
             var deck = req.DeckInfo ?? p.Decks.Values.FirstOrDefault();
             var uids = deck == null ? new List<long>() : DeckSlots(deck).Where(uid => uid != 0).ToList();
-            if (uids.Count == 0 || uids.Any(uid => !p.Characters.ContainsKey(uid)))
+            var dungeon = DungeonOf(req.DungeonId);
+            if (dungeon == null) return new PkResEnterDungeon { Result = PacketResultCode.PACKET_RESULT_INVALID_DUNGEON };
+            if (uids.Count == 0 || uids.Any(uid => !p.Characters.ContainsKey(uid)) || IsLocked(p, dungeon))
                 return new PkResEnterDungeon { Result = PacketResultCode.PACKET_RESULT_INVALID_DUNGEON_ENTRANCE };
+            var apRemain = ChargeAp(p);
+            int ap = NeedAp(c, dungeon);
+            if (p.Info.Ap < ap) return new PkResEnterDungeon { Result = PacketResultCode.NotEnoughAbilityPoint };
+            p.Info.Ap -= ap;
+            apRemain = ChargeAp(p);
             p.DungeonKey = Guid.NewGuid().ToString("N");
             p.DungeonId = req.DungeonId;
             p.DungeonDeck = uids;
             p.World.EnterTime = DateTime.UtcNow;
-            var res = new PkResEnterDungeon { DungeonKey = p.DungeonKey, DungeonId = req.DungeonId, Gold = p.Info.Gold, Ap = p.Info.Ap };
+            var res = new PkResEnterDungeon { DungeonKey = p.DungeonKey, DungeonId = req.DungeonId, Gold = p.Info.Gold, Ap = p.Info.Ap, ApRemainTime = apRemain };
             res.DeckCharacterInfoList.AddRange(uids.Select(uid => p.Characters[uid]));
             return res;
         }
 
-        /// <summary>A clear adds gold (100 + 10 a kill) and exp to the player and exp to the deck's characters; the money comes back as a notify too.</summary>
+        /// <summary>A clear adds the dungeon's gold and exp to the player and its character exp to the deck's characters, and
+        /// keeps the best clear time; the money comes back as a notify too.</summary>
         static PkResLeaveDungeon LeaveDungeon(Call c, PkReqLeaveDungeon req)
         {
             var p = c.Player;
@@ -681,13 +690,16 @@ namespace GameServer
             var res = new PkResLeaveDungeon();
             if (req.IsClear)
             {
-                res.RewardGold = 100 + 10 * Math.Max(0, req.KillCount);
+                var dungeon = DungeonOf(req.DungeonId);
+                res.RewardGold = dungeon.DropMoney;
                 if (IsRunning(c, ServerEventType.GoldUp)) res.RewardGold *= 2;
-                res.RewardPlayerExp = 10;
-                res.RewardCharacterExp = 20;
+                res.RewardPlayerExp = dungeon.ClearUserExp;
+                res.RewardCharacterExp = dungeon.ClearCharacterExp;
                 p.Info.Gold += res.RewardGold;
-                p.Info.Exp += res.RewardPlayerExp;
-                while (p.Info.Exp >= 100 * p.Info.Lv) { p.Info.Exp -= 100 * p.Info.Lv; p.Info.Lv++; }
+                AddPlayerExp(p, res.RewardPlayerExp);
+                TimeSpan best;
+                res.IsBestClearTime = KeepBestTime(p, req.DungeonId, out best);
+                res.BestClearTime = best;
                 if (req.DungeonId < StoryDungeonIdEnd) p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
                 OnDungeonCleared(c, req.DungeonId);
                 CountDungeonUse(c, req.DungeonId, p.DungeonDeck);

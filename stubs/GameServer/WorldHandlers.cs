@@ -1,4 +1,5 @@
-// Stand-in for the game's server: world progress beyond the last cleared story dungeon — the world clear rewards,
+// Stand-in for the game's server: the dungeons' entry (open story dungeons, action points), clear times and the player's
+// level by the level table; world progress beyond the last cleared story dungeon — the world clear rewards,
 // the trial dungeon (its weekly floors, the player's progress and the rankers of all players) and the special
 // dungeons (today's day-of-week dungeon and the secret dungeons open to the player), answered from the players'
 // WorldState and the shipped world clear reward, trial arrangement and dungeon tables.
@@ -19,6 +20,8 @@ namespace GameServer
         public readonly List<SecretDungeon> SecretDungeons = new List<SecretDungeon>();
         /// <summary>Day-of-week, devil and hell gate worlds: world id to the furthest dungeon cleared in it.</summary>
         public readonly Dictionary<int, int> LastClears = new Dictionary<int, int>();
+        /// <summary>Every other dungeon id to the player's best clear time.</summary>
+        public readonly Dictionary<int, TimeSpan> BestTimes = new Dictionary<int, TimeSpan>();
     }
 
     /// <summary>A secret dungeon opened to the player by its owner, until its end time.</summary>
@@ -38,7 +41,7 @@ namespace GameServer
         const int TrialDungeonIdStart = 500000, TrialDungeonIdEnd = 600000;
         const int TrialRankerMax = 10;
 
-        /// <summary>A cleared dungeon counts for its world's clear reward, or for the trial's progress and rankers.</summary>
+        /// <summary>A cleared dungeon counts for its world's clear reward, and in a day-of-week, devil or hell gate world for the furthest cleared.</summary>
         static void OnDungeonCleared(Call c, int dungeonId)
         {
             WorldClearReward(c, dungeonId);
@@ -49,11 +52,64 @@ namespace GameServer
                 int last;
                 if (!p.World.LastClears.TryGetValue((int)world.ID, out last) || last < dungeonId) p.World.LastClears[(int)world.ID] = dungeonId;
             }
-            if (dungeonId < TrialDungeonIdStart || dungeonId >= TrialDungeonIdEnd) return;
-            TrialReset(p, DateTime.UtcNow);
-            var time = DateTime.UtcNow - p.World.EnterTime;
-            TimeSpan best;
-            if (!p.World.TrialBest.TryGetValue(dungeonId, out best) || time < best) p.World.TrialBest[dungeonId] = time;
+        }
+
+        /// <summary>The time since the entry is kept when it is the player's best of the dungeon (a trial's since the trial's reset).</summary>
+        static bool KeepBestTime(Player p, int dungeonId, out TimeSpan best)
+        {
+            var now = DateTime.UtcNow;
+            bool trial = dungeonId >= TrialDungeonIdStart && dungeonId < TrialDungeonIdEnd;
+            if (trial) TrialReset(p, now);
+            var times = trial ? p.World.TrialBest : p.World.BestTimes;
+            var time = now - p.World.EnterTime;
+            if (times.TryGetValue(dungeonId, out best) && best <= time) return false;
+            times[dungeonId] = best = time;
+            return true;
+        }
+
+        static DungeonData DungeonOf(int dungeonId)
+        {
+            return dungeonId == 0 ? null : ServerTables.Get<DungeonDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == dungeonId);
+        }
+
+        /// <summary>A story dungeon opens once the one before it (in id order: level, world, stage) is cleared.</summary>
+        static bool IsLocked(Player p, DungeonData dungeon)
+        {
+            var world = ServerTables.Get<WorldDatas>().ArrayDatas.FirstOrDefault(w => w.ID == dungeon.WorldID);
+            if (world == null || world.WorldType != WorldType.Scenario) return false;
+            var scenario = ServerTables.Get<WorldDatas>().ArrayDatas.Where(w => w.WorldType == WorldType.Scenario).Select(w => w.ID).ToList();
+            var story = ServerTables.Get<DungeonDatas>().ArrayDatas.Where(d => scenario.Contains(d.WorldID)).Select(d => (int)d.ID).OrderBy(id => id).ToList();
+            return story.IndexOf((int)dungeon.ID) > story.Count(id => id <= p.LastClearDungeon);
+        }
+
+        /// <summary>The action points a dungeon takes, as the client counts them: none for the arena's and guild's worlds,
+        /// none during a free event of its world type and one less during a discount event, none for a cleared trial.</summary>
+        static int NeedAp(Call c, DungeonData dungeon)
+        {
+            var world = ServerTables.Get<WorldDatas>().ArrayDatas.FirstOrDefault(w => w.ID == dungeon.WorldID);
+            if (world == null || world.WorldType == WorldType.None || world.WorldType == WorldType.Arena || world.WorldType == WorldType.GuildDungeon) return 0;
+            if (IsRunning(c, ServerEventType.FreeDungeonAp, (int)world.WorldType)) return 0;
+            if (IsRunning(c, ServerEventType.DiscountDungeon1Ap, (int)world.WorldType)) return Math.Max(0, dungeon.NeedActionPoint - 1);
+            if (world.WorldType == WorldType.Trial)
+            {
+                TrialReset(c.Player, DateTime.UtcNow);
+                if (c.Player.World.TrialBest.ContainsKey((int)dungeon.ID)) return 0;
+            }
+            return dungeon.NeedActionPoint;
+        }
+
+        /// <summary>A level's NeedExp (the level table's) takes the player to the next level, while the table holds one.</summary>
+        static void AddPlayerExp(Player p, int exp)
+        {
+            p.Info.Exp += exp;
+            var levels = ServerTables.Get<UserLevelDatas>().ArrayDatas;
+            UserLevelData level;
+            while ((level = levels.FirstOrDefault(l => l != null && (int)l.ID == p.Info.Lv)) != null && p.Info.Exp >= level.NeedExp
+                   && levels.Any(l => l != null && (int)l.ID == p.Info.Lv + 1))
+            {
+                p.Info.Exp -= level.NeedExp;
+                p.Info.Lv++;
+            }
         }
 
         /// <summary>The first clear of a world's reward dungeon gives the reward's sets and marks it received.</summary>

@@ -9,7 +9,7 @@ using static ProjectRpg.Tests.BattleSceneTests;
 
 namespace ProjectRpg.Tests
 {
-    /// <summary>An arena battle and its replay played in BattleScene, and a lost dungeon battle's fail guide.</summary>
+    /// <summary>An arena battle and its replay played in BattleScene, and a lost dungeon battle's fail guide from the start.</summary>
     [Collection("GameServer")]
     public sealed class BattleSceneMoreTests : IDisposable
     {
@@ -114,30 +114,27 @@ namespace ProjectRpg.Tests
         [Fact]
         public void ALostDungeonBattleAfterTheTutorialShowsTheFailGuide()
         {
-            // A player past the basic tutorial, as the server keeps it and the login hands it over; one hero left in the deck.
-            Player player;
-            PkResEnterDungeon entered = LogInAndEnter("Fallen", DungeonID.DungeonW01L01D02, out player, p =>
+            // A player past the basic tutorial who has cleared the first world (and had its reward), as the server keeps it; the game started again
+            // takes it in. The second world's first dungeon is too hard for the starting heroes.
+            PlayerSession.StartGame("fallen", "Fallen");
+            lock (GameServerHost.State)
             {
-                lock (GameServerHost.State) p.ScenarioId = (int)ScenarioID.Scenario01_1001;
-                PkResPlayerInfo info = null;
-                Action<PkResPlayerInfo> onInfo = r => info = r;
-                Singleton<GameRequest>.Instance.OnResPlayerInfo += onInfo;
-                Singleton<GameRequest>.Instance.GetPlayerInfo(new PkReqPlayerInfo());
-                Singleton<ScenarioManager>.Instance.SetCurrentScenarioID((ScenarioID)PlayerSession.Await(() => info).ScenarioId, false);
-                Singleton<GameRequest>.Instance.OnResPlayerInfo -= onInfo;
-                var deck = Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.Scenario);
-                for (int slot = deck.Count - 1; slot > deck.GetEnumerator().ToList().FindIndex(uid => uid != 0); slot--)
-                    deck.ClearSlot(slot);
-            });
+                Player player = GameServerHost.State.FindById("fallen").Player;
+                player.ScenarioId = (int)ScenarioID.Scenario01_1001;
+                player.LastClearDungeon = (int)DungeonID.DungeonW01L01D02;
+                player.World.ClearRewardIds.Add((int)WorldClearRewardID.WorldClearRewardSet1);
+            }
+            EngineLoop.Reset();
+            PlayerSession.StartGame("fallen", "Fallen");
             Assert.False(Singleton<ScenarioManager>.Instance.IsCurrentBasicTutorial);
-            Assert.Single(entered.DeckCharacterInfoList);
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
-            LoadBattle(entered);
-            Active<BattleOptionMenuUI>().OnClickAutoBattleButton();
+            EnterFromTheVillage("World02", 0);
+            Assert.Equal(DungeonID.DungeonW02L01D01, Singleton<BattleInfo>.Instance.DungeonID);
+            PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
             // The fallen party is offered a revive first; the player declines it.
             RunUntil(() => Active<BattleResultResurrectionUI>());
-            Active<BattleResultUI>().OnClickResurrectionButton(false);
+            PlayerSession.Run("press BattleResultUI OnClickResurrectionButton false");
             RunUntil(() => left);
 
             Assert.Equal(BattleInfo.BattleResultType.Defeat, Singleton<BattleInfo>.Instance.Result);

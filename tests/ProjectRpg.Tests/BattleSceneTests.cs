@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ProjectRpg.Tests
 {
-    /// <summary>A dungeon battle as the game plays it: entered through the server stand-in, loaded into BattleScene, reported back.</summary>
+    /// <summary>A dungeon battle as the game plays it from the start: the world map, the deck screen, BattleScene, the server stand-in's result.</summary>
     [Collection("GameServer")]
     public sealed class BattleSceneTests : IDisposable
     {
@@ -29,31 +29,24 @@ namespace ProjectRpg.Tests
             EngineLoop.Reset();
         }
 
-        /// <summary>A new player logged in as the start does, and the dungeon entered as the village does.</summary>
-        internal static PkResEnterDungeon LogInAndEnter(string nickname, DungeonID dungeonID, out Player player, Action<Player> beforeEntering = null)
+        /// <summary>The game started for the account (see PlayerSession.StartGame), then from the village to a battle as the
+        /// user goes: the battle button, the world, the dungeon's spot, its info's start and the deck screen's start.</summary>
+        internal static BattleScene EnterFromTheVillage(string world, int spot)
         {
-            ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
-            player = PlayerSession.Start(nickname);
-            if (beforeEntering != null) beforeEntering(player);
-
-            PkResEnterDungeon entered = null;
-            Action<PkResEnterDungeon> onEntered = r => entered = r;
-            Singleton<GameRequest>.Instance.OnResEnterDungeon += onEntered;
-            Singleton<BattleInfo>.Instance.SelectNormalBattle(Singleton<GameData>.Instance.GetDungeonData(dungeonID));
-            BattleStarter.ReqBattleStart(dungeonID);
-            Assert.Equal(PacketResultCode.Success, PlayerSession.Await(() => entered).Result);
-            Singleton<GameRequest>.Instance.OnResEnterDungeon -= onEntered;
-            return entered;
+            PlayerSession.Run("press VillageUI OnClickBattleStartButton");
+            PlayerSession.Run("press " + world + " OnClickWorld");
+            PlayerSession.Run("press DungeonSpot(Clone)#" + spot + " OnSelectDungeon");
+            PlayerSession.Run("press WorldMapSelectDungeonInfoUI OnSelectBattle");
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            BattleScene scene = RunUntil(() => UnityEngine.Object.FindObjectOfType<BattleScene>());
+            return RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? scene : null);
         }
 
-        /// <summary>What the village does with the entry: the battle info, then the battle scene's loading.</summary>
-        internal static BattleScene LoadBattle(PkResEnterDungeon entered)
+        /// <summary>The start's name for an active object: NAME#N, the Nth of that name as the start counts them.</summary>
+        internal static string Named(Component c)
         {
-            Singleton<BattleInfo>.Instance.SetDungeonInfo(entered);
-            Singleton<LoadingManager>.Instance.StartBattleSceneLoading(Singleton<BattleInfo>.Instance.GetDungeonResourceName());
-            BattleScene scene = RunUntil(() => UnityEngine.Object.FindObjectOfType<BattleScene>());
-            RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? scene : null);
-            return scene;
+            var named = UnityEngine.Object.FindObjectsOfType<Component>().Where(o => o.gameObject.activeInHierarchy && o.gameObject.name == c.gameObject.name);
+            return c.gameObject.name + "#" + named.Select(o => o.gameObject).Distinct().ToList().IndexOf(c.gameObject);
         }
 
         internal static T RunUntil<T>(Func<T> done) where T : class
@@ -79,27 +72,28 @@ namespace ProjectRpg.Tests
             return ui.GetComponentsInChildren<Transform>(true).Single(t => t.name == name).gameObject.activeInHierarchy;
         }
 
-        /// <summary>A player's turn played by hand: the skill pressed on the skill bar, then an enemy tapped.</summary>
+        /// <summary>A player's turn played by hand: a skill of the skill bar pointed at, then a living enemy tapped.</summary>
         static SkillID PlayTurnByHand(int slotIndex)
         {
-            BattleSkillSlotUI slot = RunUntil(() => Active<BattleSkillSlotUI>(s => s.SlotIndex >= 0 && s.IsSelectable));
-            slot = Active<BattleSkillSlotUI>(s => s.SlotIndex == slotIndex && s.IsSelectable) ?? slot;
-            slot.OnPointerDown(new PointerEventData(EventSystem.current));
-            slot.OnPointerUp(new PointerEventData(EventSystem.current));
-            Active<BattleObjectComponent>(o => o.IsEnemy && !o.IsDead).OnTapped(null, EventArgs.Empty);
+            RunUntil(() => Active<BattleSkillSlotUI>(s => s.SlotIndex >= 0 && s.IsSelectable));
+            BattleSkillSlotUI slot = Active<BattleSkillSlotUI>(s => s.SlotIndex == slotIndex && s.IsSelectable) ?? Active<BattleSkillSlotUI>(s => s.SlotIndex == 0);
+            PlayerSession.Run("pointer " + Named(slot));
+            PlayerSession.Run("tap " + Named(Active<TouchScript.Gestures.TapGesture>(g => g.GetComponent<BattleObjectComponent>().IsEnemy && !g.GetComponent<BattleObjectComponent>().IsDead)));
             return slot.SkillID;
         }
 
         [Fact]
-        public void ADungeonBattleIsWonAndTheServersRewardsAreShown()
+        public void ADungeonOfTheWorldMapIsPlayedByHandThenOnAutoToTheTablesRewards()
         {
-            Player player;
-            PkResEnterDungeon entered = LogInAndEnter("Winner", DungeonID.DungeonW01L01D02, out player);
+            PlayerSession.StartGame("battler", "Battler");
+            int ap = Singleton<PlayerInfo>.Instance.ActionPoint;
+            BattleScene scene = EnterFromTheVillage("World01", 0);
+            Assert.Equal(DungeonID.DungeonW01L01D01, Singleton<BattleInfo>.Instance.DungeonID);
+            Assert.Equal("Map_W01", SceneManager.GetActiveScene().name);
+            Assert.Equal(ap - 3, Singleton<PlayerInfo>.Instance.ActionPoint);
+            Assert.False(scene.IsAIAuto);
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
-            BattleScene scene = LoadBattle(entered);
-            Assert.Equal("Map_W01", SceneManager.GetActiveScene().name);
-            Assert.False(scene.IsAIAuto);
 
             // The first hero's second skill by hand; it is cooling down when that hero's turn comes again.
             SkillID chosen = PlayTurnByHand(1);
@@ -115,56 +109,41 @@ namespace ProjectRpg.Tests
             Assert.False(cooling.IsSelectable);
             Assert.True(cooling.CoolTime > 0);
 
-            // The rest plays itself, the boss stage on the boss's own map.
-            Active<BattleOptionMenuUI>().OnClickAutoBattleButton();
+            // The rest plays itself; the server pays the dungeon's row.
+            PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
             Assert.True(scene.IsAIAuto);
             RunUntil(() => left);
-            Assert.Equal("Mon_SlimeBoss", SceneManager.GetActiveScene().name);
-
             Assert.Equal(PacketResultCode.Success, left.Result);
             Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
-            // The boss is the boss stage's clear condition: the slime beside it may be left standing.
-            int kills = Singleton<BattleInfo>.Instance.KillCount;
-            Assert.InRange(kills, 3, 4);
-            Assert.Equal(100 + 10 * kills, left.RewardGold);
-            lock (GameServerHost.State)
-                Assert.Equal((int)DungeonID.DungeonW01L01D02, player.LastClearDungeon);
+            Assert.Equal(100, left.RewardGold);
+            Assert.Equal(10, left.RewardPlayerExp);
+            Assert.Equal(20, left.RewardCharacterExp);
+            Assert.True(left.IsBestClearTime);
             BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
             Assert.True(Mark(result, "victoryMark"));
-            Assert.True(Singleton<PlayerInfo>.Instance.WorldClearRewardMgr.IsReceiveReward(DungeonID.DungeonW01L01D02));
-            Assert.Equal(left.RewardGold.ToString(), result.GetComponentsInChildren<UnityEngine.UI.Text>(true).Single(t => t.name == "rewardGold").text);
-            lock (GameServerHost.State)
-            {
-                Assert.True(player.Info.Gold >= GameState.StartGold + left.RewardGold);
-                Assert.Equal(player.Info.Gold, Singleton<PlayerInfo>.Instance.Gold);
-            }
+            Assert.Equal("100", result.GetComponentsInChildren<UnityEngine.UI.Text>(true).Single(t => t.name == "rewardGold").text);
+            Assert.Equal(GameState.StartGold + 100, Singleton<PlayerInfo>.Instance.Gold);
         }
 
         [Fact]
         public void AGivenUpBattleIsReportedLostAndTheDefeatResultLeadsBack()
         {
-            Player player;
-            PkResEnterDungeon entered = LogInAndEnter("Loser", DungeonID.DungeonW01L01D02, out player);
+            PlayerSession.StartGame("quitter", "Quitter");
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
-            LoadBattle(entered);
+            EnterFromTheVillage("World01", 0);
             RunUntil(() => Active<BattleSkillSlotUI>(s => s.SlotIndex >= 0 && s.IsSelectable));
 
             // Option button, give up, and the confirmation's OK.
-            Active<BattleOptionMenuUI>().OnClickOptionButton();
-            RunUntil(() => Active<BattleOptionPopupUI>()).OnClickGiveUpButton();
-            RunUntil(() => Active<SystemDialog>()).OnClickOkButton();
+            PlayerSession.Run("press BattleOptionMenuUI OnClickOptionButton");
+            PlayerSession.Run("press BattleOptionPopupUI OnClickGiveUpButton");
+            PlayerSession.Run("press SystemDialog OnClickOkButton");
             RunUntil(() => left);
 
             Assert.Equal(PacketResultCode.Success, left.Result);
             Assert.Equal(BattleInfo.BattleResultType.Defeat, Singleton<BattleInfo>.Instance.Result);
             Assert.Equal(0, left.RewardGold);
-            lock (GameServerHost.State)
-            {
-                Assert.Null(player.DungeonKey);
-                Assert.Equal(0, player.LastClearDungeon);
-                Assert.Equal(GameState.StartGold, player.Info.Gold);
-            }
+            Assert.Equal(GameState.StartGold, Singleton<PlayerInfo>.Instance.Gold);
 
             // The defeat result; a player still in the basic tutorial is taken back to the village from it.
             BattleResultUI result = RunUntil(() => Active<BattleResultUI>());

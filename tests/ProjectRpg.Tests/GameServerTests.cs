@@ -151,24 +151,82 @@ namespace ProjectRpg.Tests
             request.UpdateDeck(new PkReqUpdateDeck { DeckInfo = deck });
             Assert.Equal(PacketResultCode.Success, Await(() => deckUpdated).Result);
 
-            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = 101, DeckInfo = deck });
+            const int dungeon = (int)DungeonID.DungeonW01L01D01;
+            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = dungeon, DeckInfo = deck });
             Await(() => entered);
             Assert.Equal(PacketResultCode.Success, entered.Result);
             Assert.Equal(uid, Assert.Single(entered.DeckCharacterInfoList).Uid);
 
-            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = 101, DungeonKey = entered.DungeonKey, IsClear = true, KillCount = 3 });
+            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = dungeon, DungeonKey = entered.DungeonKey, IsClear = true, KillCount = 3 });
             Await(() => left);
             Assert.Equal(PacketResultCode.Success, left.Result);
-            Assert.Equal(130, left.RewardGold);
-            Assert.Equal(GameState.StartGold + 130, Await(() => notify).MoneyInfo.Gold);
+            Assert.Equal(100, left.RewardGold);
+            Assert.Equal(GameState.StartGold + 100, Await(() => notify).MoneyInfo.Gold);
 
             request.GetPlayerInfo(new PkReqPlayerInfo());
             Await(() => info);
-            Assert.Equal(GameState.StartGold + 130, info.PlayerInfo.Gold);
+            Assert.Equal(GameState.StartGold + 100, info.PlayerInfo.Gold);
             Assert.Equal(left.RewardPlayerExp, info.PlayerInfo.Exp);
-            Assert.Equal(101, info.LastClearDungeon);
+            Assert.Equal(dungeon, info.LastClearDungeon);
             Assert.Equal(uid, info.DeckList.Find(d => d.Type == deck.Type).Slot1);
             Assert.Equal(left.RewardCharacterExp, info.CharacterList.Find(c => c.Uid == uid).Exp);
+        }
+
+        /// <summary>The entry is refused for a dungeon the tables lack, a story dungeon not yet open and too few action
+        /// points, and otherwise charged; a clear keeps the best time and raises the level by the level table.</summary>
+        [Fact]
+        public void DungeonEntryRulesBestTimeAndLevel()
+        {
+            var request = Singleton<GameRequest>.Instance;
+            long accountUid;
+            var deck = PlayerSession.LogIn("ruler", "ruler-key", uid => "Ruler", out accountUid).DeckList[0];
+            Player player;
+            lock (GameServerHost.State) player = GameServerHost.State.FindByUid(accountUid).Player;
+            Func<DungeonID, PkResEnterDungeon> enter = id =>
+            {
+                PkResEnterDungeon res = null;
+                Action<PkResEnterDungeon> on = r => res = r;
+                request.OnResEnterDungeon += on;
+                request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)id, DeckInfo = deck });
+                Await(() => res);
+                request.OnResEnterDungeon -= on;
+                return res;
+            };
+            Func<PkResEnterDungeon, TimeSpan, PkResLeaveDungeon> clear = (entered, took) =>
+            {
+                PkResLeaveDungeon res = null;
+                Action<PkResLeaveDungeon> on = r => res = r;
+                request.OnResLeaveDungeon += on;
+                lock (GameServerHost.State) player.World.EnterTime = DateTime.UtcNow - took;
+                request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = entered.DungeonId, DungeonKey = entered.DungeonKey, IsClear = true });
+                Await(() => res);
+                request.OnResLeaveDungeon -= on;
+                return res;
+            };
+
+            Assert.Equal(PacketResultCode.PACKET_RESULT_INVALID_DUNGEON, enter((DungeonID)101).Result);
+            Assert.Equal(PacketResultCode.PACKET_RESULT_INVALID_DUNGEON_ENTRANCE, enter(DungeonID.DungeonW01L01D02).Result);
+            lock (GameServerHost.State) player.Info.Ap = 2;
+            Assert.Equal(PacketResultCode.NotEnoughAbilityPoint, enter(DungeonID.DungeonW01L01D01).Result);
+            lock (GameServerHost.State) { player.Info.Ap = 30; player.Info.Exp = 95; }
+            var first = enter(DungeonID.DungeonW01L01D01);
+            Assert.Equal(27, first.Ap);
+
+            // 10 exp over 95 passes level 1's 100; the second clear, slower, leaves the first's time the best.
+            var left = clear(first, TimeSpan.FromMinutes(1));
+            Assert.True(left.IsBestClearTime);
+            Assert.Equal(2, left.RewardResultInfo.UpdatePlayerInfo.Lv);
+            Assert.Equal(5, left.RewardResultInfo.UpdatePlayerInfo.Exp);
+            left = clear(enter(DungeonID.DungeonW01L01D01), TimeSpan.FromMinutes(2));
+            Assert.False(left.IsBestClearTime);
+            Assert.InRange(left.BestClearTime, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1.5));
+
+            // The first clear opened the next story dungeon; the table's last level is as high as the level goes.
+            lock (GameServerHost.State) { player.Info.Lv = 5; player.Info.Exp = 0; }
+            left = clear(enter(DungeonID.DungeonW01L01D02), TimeSpan.FromMinutes(1));
+            Assert.Equal(PacketResultCode.Success, left.Result);
+            Assert.Equal(5, left.RewardResultInfo.UpdatePlayerInfo.Lv);
+            Assert.Equal(20, left.RewardResultInfo.UpdatePlayerInfo.Exp);
         }
 
         [Fact]

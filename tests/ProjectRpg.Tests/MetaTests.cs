@@ -61,9 +61,9 @@ namespace ProjectRpg.Tests
             Action<PkResLeaveDungeon> onLeave = r => left = r;
             request.OnResEnterDungeon += onEnter;
             request.OnResLeaveDungeon += onLeave;
-            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = 101 });
+            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)DungeonID.DungeonW01L01D01 });
             Assert.Equal(PacketResultCode.Success, Await(() => entered).Result);
-            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = 101, DungeonKey = entered.DungeonKey, IsClear = true });
+            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = (int)DungeonID.DungeonW01L01D01, DungeonKey = entered.DungeonKey, IsClear = true });
             Assert.Equal(PacketResultCode.Success, Await(() => left).Result);
             request.OnResEnterDungeon -= onEnter;
             request.OnResLeaveDungeon -= onLeave;

@@ -68,7 +68,7 @@ namespace ProjectRpg.Tests
             Directory.SetCurrentDirectory(m_temp);
             SceneManager.LoadSceneNow("TestScene");
             var deckFields = Enumerable.Range(1, 5).Select(i => Field("DeckInputField" + i)).ToArray();
-            Field("DungeonInputField").text = "101";
+            Field("DungeonInputField").text = "110101";
             EngineLoop.RunFrame();
             var scene = UnityEngine.Object.FindObjectOfType<TorvaTo.TestScene>();
             var request = Singleton<GameRequest>.Instance;
@@ -88,16 +88,16 @@ namespace ProjectRpg.Tests
             Assert.Equal(entered.DungeonKey, Field<string>(scene, "m_dungeonKey"));
             Assert.Contains(info.DeckList[0].Slot1, entered.DeckCharacterInfoList.Select(c => c.Uid));
 
-            // leaving clears with the scene's fixed 9 kills: 100 gold and 10 a kill
+            // leaving clears the dungeon: its row's 100 gold, whatever the scene's fixed 9 kills
             var left = Await<PkResLeaveDungeon>(a => request.OnResLeaveDungeon += a, a => request.OnResLeaveDungeon -= a, scene.OnClickLeaveDungeon);
             Assert.Equal(PacketResultCode.Success, left.Result);
-            Assert.Equal(190, left.RewardGold);
+            Assert.Equal(100, left.RewardGold);
             Assert.Equal(string.Empty, Field<string>(scene, "m_dungeonKey"));
             lock (GameServerHost.State)
             {
                 var player = GameServerHost.State.FindByUid(login.Uid).Player;
                 Assert.Equal("Nick_" + login.Uid, player.Nickname);
-                Assert.Equal(info.PlayerInfo.Gold + 190, player.Info.Gold);
+                Assert.Equal(info.PlayerInfo.Gold + 100, player.Info.Gold);
             }
         }
 
