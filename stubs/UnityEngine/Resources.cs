@@ -1,7 +1,8 @@
 // Stand-in for Unity's Resources (UnityEngine): the project holds no assets, so loading gives blank placeholders.
 // A prefab by name is a template GameObject holding the component class of that name (searched in the loaded assemblies),
-// its serialized Unity-object fields filled by blank placeholders (a component field gets a child object, in a holder
-// object of its own, holding that component, four levels deep; a component looked up on a placeholder is filled as a prefab's own). A TextAsset is read from a file under Resources.DataRoot
+// its serialized Unity-object fields filled by blank placeholders, named after the field (a prefab field after its class too)
+// (a component field gets a child object, in a holder
+// object of its own, holding that component, however deep, a class met again below itself cut; a component looked up on a placeholder is filled as a prefab's own). A TextAsset is read from a file under Resources.DataRoot
 // when one is there (by its path, or for a serialized field by the field's name); a serialized text field with no file
 // stays unset. The serialized values
 // a prefab is known to hold come from <Resources.DataRoot>/Prefabs/<ClassName>.xml when there is one, for each component
@@ -34,8 +35,10 @@ namespace UnityEngine
         /// <summary>Folder searched for TextAssets by path (stand-in only), by default the shipped data folder; null: text assets are blank.</summary>
         public static string DataRoot = TableAssets.FindShippedFolder();
 
-        const int MaxDepth = 4, MaxNesting = 4;
+        const int MaxNesting = 4;
         static int s_Nesting;
+        // component classes being filled down the current chain: one met again below itself is cut (a finite prefab)
+        static readonly HashSet<Type> s_Filling = new HashSet<Type>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
@@ -196,13 +199,13 @@ namespace UnityEngine
                         }
                         continue;
                     }
-                    object value = Placeholder(f.FieldType, f.Name, owner, depth);
+                    object value = Placeholder(f.FieldType, f.Name, owner, depth, target.GetType());
                     if (value != null) f.SetValue(target, value);
                 }
             }
         }
 
-        static object Placeholder(Type type, string fieldName, GameObject owner, int depth)
+        static object Placeholder(Type type, string fieldName, GameObject owner, int depth, Type holder = null)
         {
             if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
@@ -210,11 +213,13 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type))
             {
                 string childName = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
+                // a prefab a field names is an asset of its own: named after the holding class too, two prefabs never share a name
+                if (holder != null && fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) childName = holder.Name + "." + childName;
                 // text is content, not a look: a text field is read from a file named after the field, or stays unset
                 if (type == typeof(TextAsset)) return LoadText(childName);
                 if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 {
-                    if (owner == null || depth > MaxDepth) return null;
+                    if (owner == null) return null;
                     if (typeof(Component).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly)
                         for (var up = owner.m_Transform.m_Parent; up != null; up = up.m_Parent)
                             if (up.gameObject.m_Components.FirstOrDefault(c => c.GetType() == type) is Component held) return held;
@@ -226,10 +231,15 @@ namespace UnityEngine
                         return type == typeof(GameObject) ? (object)go : go.m_Transform;
                     }
                     // a referenced component sits in a holder of its own, as a widget in its frame does
-                    var child = MakeChild(MakeChild(owner, childName, rect), childName, rect);
-                    var c = child.AddComponent(type);
-                    if (c != null) FillFields(c, type, child, depth + 1);
-                    return c;
+                    if (!s_Filling.Add(type)) return null;
+                    try
+                    {
+                        var child = MakeChild(MakeChild(owner, childName, rect), childName, rect);
+                        var c = child.AddComponent(type);
+                        if (c != null) FillFields(c, type, child, depth + 1);
+                        return c;
+                    }
+                    finally { s_Filling.Remove(type); }
                 }
                 return Blank(type, fieldName);
             }
@@ -268,12 +278,12 @@ namespace UnityEngine
             }
         }
 
-        // A persistent call to the public method of that name on the nearest holder of it up the hierarchy.
+        // A persistent call to the public method of that name (of no parameter, or of the event's one) on the nearest holder of it up the hierarchy.
         static void AddCall(UnityEventBase e, string method, GameObject owner)
         {
             for (var up = owner.m_Transform; up != null; up = up.m_Parent)
             {
-                var holder = up.gameObject.m_Components.FirstOrDefault(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null) != null);
+                var holder = up.gameObject.m_Components.FirstOrDefault(c => e.FindMethod(c.GetType(), method) != null);
                 if (holder != null) { e.AddPersistentCall(holder, method); return; }
             }
             throw new InvalidDataException("no holder of " + method + " above " + owner.name);
@@ -350,10 +360,12 @@ namespace UnityEngine
 
         internal static bool CanMake(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters;
 
+        // A component looked up on a placeholder was there from the prefab: its fields are filled before its Awake, which
+        // has run if the object was ever active.
         internal static Component MakeComponent(GameObject go, Type type)
         {
-            var c = go.AddComponent(type);
-            if (c != null && !(c is Transform)) FillFields(c, type, go, 1);
+            var c = go.AddComponent(type, made => FillFields(made, type, go, 1));
+            if (c is MonoBehaviour mb && !mb.m_Awoken && go.m_WasActive) EngineLoop.Awaken(mb);
             return c;
         }
 

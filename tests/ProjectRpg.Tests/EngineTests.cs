@@ -65,5 +65,67 @@ namespace ProjectRpg.Tests
             Assert.Equal(7, EncryptedPlayerPrefs.GetInt("stage"));
             Assert.False(PlayerPrefs.HasKey("nickname"));
         }
+    
+
+        [Fact]
+        public void AComponentLookedUpOnAPlaceholderIsFilledBeforeItsAwakeWhichRanIfTheObjectWasActive()
+        {
+            // a list's blank item prefab taking its item class (the scenario tool's event row): Awake fills its drop-downs
+            var row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("listItemPrefab"));
+            row.GetComponent<ScenarioTool.ScenarioEventUI>();
+            Assert.Contains(row.GetComponentsInChildren<UnityEngine.UI.Dropdown>(true), d => d.options.Count == Enum.GetNames(typeof(NpcEffect)).Length);
+
+            // a pooled model (made active, then put into a hidden view) taking its model class: its Awake has run
+            var model = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Chr_Model"));
+            var view = new GameObject("ModelView");
+            model.transform.SetParent(view.transform, false);
+            view.SetActive(false);
+            Assert.NotNull(model.GetComponent<BattleObjectComponent>().Status);
+        }
+    
+
+        [Fact]
+        public void APrefabsToggleCallsItsHandlerWithTheNewValue()
+        {
+            // a list row whose prefab wires its toggle's change to the row's OnSelect(bool), as Unity's dynamic call does
+            string shipped = Resources.DataRoot, root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "Prefabs"));
+            File.WriteAllText(Path.Combine(root, "Prefabs", "ScenarioListItemUI.xml"), "<ScenarioListItemUI><m_toggle><onValueChanged>OnSelect</onValueChanged></m_toggle></ScenarioListItemUI>");
+            try
+            {
+                Resources.DataRoot = root;
+                var row = UnityEngine.Object.Instantiate(Resources.Load<ScenarioTool.ScenarioListItemUI>("ScenarioListItemUI"));
+                row.SetIndex(3);
+                int selected = -1;
+                row.OnActionSelectItem += index => selected = index;
+                row.Select();
+                Assert.Equal(3, selected);
+            }
+            finally
+            {
+                Resources.DataRoot = shipped;
+                Directory.Delete(root, true);
+            }
+        }
+    
+
+        [Fact]
+        public void ADialogTypesItsLineInItsTextsFont()
+        {
+            // a cut scene's dialogue readies the line's glyphs in its text's font, then types it over the frames
+            var dialog = UnityEngine.Object.Instantiate(Resources.Load<DialogUI>("DialogUI"));
+            dialog.Initialize();
+            dialog.SetDialog(null, "Guide", "Welcome");
+            EngineLoop.FixedStep = 0.1f;
+            try
+            {
+                for (int i = 0; i < 20; i++) EngineLoop.RunFrame();
+            }
+            finally
+            {
+                EngineLoop.FixedStep = 0f;
+            }
+            Assert.Contains(dialog.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "Welcome");
+        }
     }
 }

@@ -63,6 +63,33 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void TheCharacterBoxOpensFromTheVillageWithItsDeepestWidgetsFilled()
+        {
+            PlayerSession.StartGame("boxopener", "BoxOpener");
+            PlayerSession.Run("press VillageUI OnClickCharacterBoxButton");
+            var box = GameServerTests.Await(() => Active<CharacterBoxUI.CharacterBoxUI>());
+            // the rank icons sit five and more holders down the box's prefab
+            var image = typeof(RankIconUI).GetField("m_rankImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var icons = box.GetComponentsInChildren<RankIconUI>(true);
+            Assert.NotEmpty(icons);
+            Assert.All(icons, icon => Assert.NotNull(image.GetValue(icon)));
+        }
+
+        [Fact]
+        public void AnAcceptedQuestIsListedWithItsOwnListsItem()
+        {
+            PlayerSession.StartGame("questtaker", "QuestTaker");
+            PlayerSession.Run("press VillageUI OnClickQuestButton");
+            PlayerSession.Run("press QuestListBoxUI OnClickItem");
+            int quest = GameServerTests.Await(() => Active<QuestUI>()).QuestID;
+            PlayerSession.Run("press QuestUI OnClickAccept");
+            PlayerSession.Settle();
+            Assert.Equal(ClientQuestState.Accept, Singleton<QuestController>.Instance.GetQuestInfo(quest).State);
+            // the list's item prefab is its own, not another list's item of the same field name from the pool
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<QuestListBoxUI>(), item => item.QuestInfo.ID == quest && item.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
         public void WithoutTheServerTheStartShowsTheRetryDialog()
         {
             string address = BuildConfig.inst.ipConfig;
