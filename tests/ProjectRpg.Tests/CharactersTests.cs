@@ -248,6 +248,9 @@ namespace ProjectRpg.Tests
         public void SlotExtendPopupBuysTheNextBoxAndStorageSize()
         {
             Seed(p => p.CharacterSlotNum = 30);
+            // Five heroes: the list still holds a row for each and one for the extend slot.
+            Spare(ChrID.HeroMage);
+            Spare(ChrID.HeroMage);
             Start();
             int? box = null, storage = null;
             Characters.OnActionResultUnlockCharacterSlot += (code, slots) => { Assert.Equal(PacketResultCode.Success, code); box = slots; };
@@ -533,22 +536,27 @@ namespace ProjectRpg.Tests
             var passDown = Characters.PassDownController;
             PacketResultCode? result = null;
             passDown.OnActionResultPassDown += (code, uid, victims, skills, great) => result = code;
-            int slot;
-            passDown.TrySetTargetSlot(target);
+            OpenBox("OnToggleChangedGrowthUI");
+            Press("CharacterGrowthUI OnToggleChangedPassDownUI true");
+            Pick(target);
 
-            // The game refuses a locked material itself.
-            Assert.Equal(GameResultCode.LockCharacter, passDown.TrySetVictimSlot(locked, out slot));
-            Assert.Equal(GameResultCode.Success, passDown.TrySetVictimSlot(victim, out slot));
+            // The game refuses a locked material itself, with its dialog.
+            Pick(locked);
+            Assert.Equal(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupStrengthenLock), UIManager.Instance.GetOpenedUI<SystemDialog>().GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Single(t => t.Length > 0));
+            PlayerSession.Run("click ButtonOk");
+            Pick(victim);
+            Assert.Equal(new List<long> { victim }, passDown.GetVictimUids().Where(uid => uid != 0));
             Assert.True(passDown.GetCost() > Player.Gold);
 
             // The server refuses what the gold can't pay; the selection stays for a retry.
-            Assert.True(passDown.ReqPassDown());
+            Press("CharacterPassDownUI OnClickPassDownButton");
+            Confirm();
             Until(() => result != null);
             Assert.Equal(PacketResultCode.NotEnoughGold, result);
             Assert.Equal(100, Player.Gold);
             Assert.Equal(1, Characters.GetCharacterInfo(target).Level);
             Assert.NotNull(Characters.GetCharacterInfo(victim));
-            Assert.Equal(new List<long> { victim }, passDown.GetVictimUids());
+            Assert.Equal(new List<long> { victim }, passDown.GetVictimUids().Where(uid => uid != 0));
             Assert.False(passDown.IsWaitResponse);
         }
 
@@ -567,10 +575,12 @@ namespace ProjectRpg.Tests
             awaken.OnActionResultAwakening += (code, info) => result = code;
             Assert.Equal(ChrID.HeroKnight, Characters.GetCharacterInfo(uid).CharacterID);
 
-            Assert.True(awaken.SetTargetSlot(uid));
+            OpenBox("OnToggleChangedAwakeningUI");
+            Pick(uid);
             Assert.Equal(CharacterAwaken.AwakeningState.StandBy, awaken.State);
             Assert.True(awaken.IsEnoughAwakenMaterial);
-            Assert.Equal(GameResultCode.Success, awaken.ReqAwakening());
+            Press("CharacterAwakeningUI OnClickAwakeningButton");
+            Confirm();
             Until(() => result != null);
 
             Assert.Equal(PacketResultCode.Success, result);
@@ -580,7 +590,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(2, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
             Assert.Equal(0, stones.GetAmount(AwakenMaterialID.FireMagicStone02));
             // Once awakened, there is nothing left to awaken.
-            Assert.True(awaken.SetTargetSlot(uid));
             Assert.Equal(CharacterAwaken.AwakeningState.Completed, awaken.State);
         }
     }
