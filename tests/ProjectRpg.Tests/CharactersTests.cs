@@ -82,11 +82,28 @@ namespace ProjectRpg.Tests
             Press(ListItem + "#" + n + " OnClickSlot");
         }
 
-        /// <summary>Confirms the system dialogs the request asks through.</summary>
+        /// <summary>Confirms the system dialogs the request asks through (a yes/no dialog or a notice).</summary>
         static void Confirm()
         {
-            PlayerSession.Run("click ButtonOk");
-            while (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
+            PlayerSession.Until(() => PlayerSession.Found("ButtonYes") || PlayerSession.Found("ButtonOk"));
+            while (PlayerSession.Found("ButtonYes") || PlayerSession.Found("ButtonOk"))
+                PlayerSession.Run(PlayerSession.Found("ButtonYes") ? "click ButtonYes" : "click ButtonOk");
+        }
+
+        /// <summary>Taps the equipment list's item of this uid (the last list opened lists it last).</summary>
+        static void PickItem(long uid)
+        {
+            var items = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterEquipmentListItemUI>().Where(i => i.gameObject.activeInHierarchy).ToList();
+            int n = items.FindLastIndex(i => i.UID == uid);
+            Assert.True(n >= 0, "no item " + uid);
+            Press("CharacterEquipmentListItemUI#" + n + " OnClickItemUI");
+        }
+
+        /// <summary>The box's equipment tab, its weapons listed.</summary>
+        static void OpenWeapons()
+        {
+            OpenBox("OnToggleChangedEquipmentUI");
+            Press("CharacterEquipmentCategoryPanelUI OnClickEquipTypeWeaponButton");
         }
 
         public void Dispose()
@@ -325,13 +342,20 @@ namespace ProjectRpg.Tests
             Equipment.OnActionResultEquipItem += (code, c, i, old) => equipped = code;
             Equipment.OnActionResultUnequipItem += (code, c, i) => unequipped = code;
 
-            Assert.True(Equipment.ReqEquipItem(character, equipment));
+            OpenWeapons();
+            Pick(uid);
+            PickItem(item);
+            Press("CharacterEquipmentInfoPopupUI OnClickEquipButton");
+            Confirm();
             Until(() => equipped != null);
             Assert.Equal(PacketResultCode.Success, equipped);
             Assert.Same(equipment, character.GetEquipmentInfo(EquipType.Weapon));
             Assert.True(character.IsEquipped(equipment));
 
-            Equipment.ReqUnequipItem(character, equipment);
+            // The worn item's slot opens its popup; taking it off asks first.
+            Press("WeaponSlot OnClickSlot");
+            Press("CharacterEquipmentInfoPopupUI OnClickEquipButton");
+            Confirm();
             Until(() => unequipped != null);
             Assert.Equal(PacketResultCode.Success, unequipped);
             Assert.Null(character.GetEquipmentInfo(EquipType.Weapon));
@@ -348,7 +372,10 @@ namespace ProjectRpg.Tests
             Equipment.OnActionResultEquipmentStrengthen += (res, success) => enchanted = success;
             int gold = Player.Gold, cost = Singleton<GameData>.Instance.GetEnchantCost(equipment.StrengthenLevel + 1, equipment.Rank);
 
-            Assert.True(Equipment.ReqEquipmentStrengthen(item));
+            OpenWeapons();
+            PickItem(item);
+            Press("CharacterEquipmentInfoPopupUI OnClickStrengthenButton");
+            Press("EquipmentStrengthenUI OnClickStrengthenButton");
             Until(() => enchanted != null);
 
             Assert.True(enchanted);
@@ -357,23 +384,31 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void SellingAnItemPaysItsPrice()
+        public void SellingTwoItemsPaysTheirPrice()
         {
-            long item = FirstEquipmentUid();
+            long item = FirstEquipmentUid(), second = 0;
+            Seed(p => { var e = new PkEquipItemInfo { Uid = GameServerHost.State.NextUid(), EquipItemId = 1, Rank = 1, Rarity = 1 }; p.Equipments.Add(e.Uid, e); second = e.Uid; });
             Start();
-            var equipment = Equipment.GetEquipmentInfo(item);
+            var items = new List<EquipmentInfo> { Equipment.GetEquipmentInfo(item), Equipment.GetEquipmentInfo(second) };
             List<long> sold = null;
             Equipment.OnActionResultEquipmentSell += (code, uids) => { Assert.Equal(PacketResultCode.Success, code); sold = uids; };
-            int gold = Player.Gold, price = Equipment.CalcEquipmentListPrice(new List<EquipmentInfo> { equipment });
+            int gold = Player.Gold, price = Equipment.CalcEquipmentListPrice(items);
 
-            // The sale the game makes without its price dialog (as a quest step does).
-            Equipment.ImmediatelyReqEquipmentSell(equipment);
+            // The tab's sell popup: the weapons' tab, both picked, sold once confirmed.
+            OpenBox("OnToggleChangedEquipmentUI");
+            Press("CharacterEquipmentUI OnClickEquipmentSellButton");
+            PlayerSession.Run("click WeaponTab");
+            PickItem(item);
+            PickItem(second);
+            Press("CharacterEquipmentSellUI OnClickSellButton");
+            Confirm();
             Until(() => sold != null);
 
-            Assert.Equal(new List<long> { item }, sold);
+            Assert.Equal(new[] { item, second }, sold.OrderBy(uid => uid));
             Assert.True(price > 0);
             Assert.Equal(gold + price, Player.Gold);
             Assert.Null(Equipment.GetEquipmentInfo(item));
+            Assert.Null(Equipment.GetEquipmentInfo(second));
         }
 
         [Fact]
