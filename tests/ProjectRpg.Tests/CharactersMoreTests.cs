@@ -137,12 +137,14 @@ namespace ProjectRpg.Tests
             Spare(ChrID.HeroKnightAwk);
             Spare(ChrID.EnemySlime);
             Start();
-            var book = UIManager.Instance.LoadUI<CharacterBookUI>();
-            var counts = book.GetComponentsInChildren<Text>();
+            // The box's book button.
+            OpenBox("OnToggleChangedInfoUI");
+            Press("CharacterBoxUI OnClickCollectionButton");
+            var counts = UIManager.Instance.GetOpenedUI<CharacterBookUI>().GetComponentsInChildren<Text>();
             // The element toggles' handlers. Fire: the knight and its awakened form; the mage is water, the slime no hero of the book.
-            book.OnToggleFireChanged(true);
+            Press("CharacterBookUI OnToggleFireChanged true");
             Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(2/2)")));
-            book.OnToggleWaterChanged(true);
+            Press("CharacterBookUI OnToggleWaterChanged true");
             Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(1/1)")));
         }
 
@@ -200,7 +202,8 @@ namespace ProjectRpg.Tests
         public void PopularHeroesAreRankedByHowManyPlayersHoldThem()
         {
             Start();
-            var popular = UIManager.Instance.LoadUI<FavoriteRankUI>();
+            Press("VillageUI OnClickFavoriteRangking");
+            var popular = UIManager.Instance.GetOpenedUI<FavoriteRankUI>();
             Until(() => popular.GetComponentsInChildren<FavoriteRankingListItemUI>().Length > 0);
             Until(() => !Singleton<GameRequest>.Instance.IsWait);
 
@@ -214,15 +217,16 @@ namespace ProjectRpg.Tests
         public void APostOnAHerosBoardIsListedThere()
         {
             long knight = Start();
-            var data = Singleton<GameData>.Instance.GetCharacterData(ChrID.HeroKnight);
-            UIManager.Instance.OpenCharacterBoardUI(data, knight);
+            // The info tab's board button, for the knight.
+            OpenBox("OnToggleChangedInfoUI");
+            Pick(knight);
+            Press("CharacterInfoUI OnClickCharacterDebateButton");
             var board = UIManager.Instance.GetOpenedUI<CharacterBoardUI>();
             Until(() => !Singleton<GameRequest>.Instance.IsWait);
 
             // The board's input: the keyboard opens, the text is typed and sent; the board then lists its posts again.
-            board.GetComponentInChildren<CustomInputFieldUI>().OnClickInputButton();
-            EngineLoop.RunFrame();
-            Assert.True(TouchScreenKeyboard.Submit("Holds the line"));
+            Press("CustomInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys Holds the line");
             var list = board.GetComponentInChildren<CharacterBoardList>();
             Until(() => list.GetComponentsInChildren<Text>().Any(t => t.text == "Holds the line"));
             Assert.Equal(1, list.ItemCount);
