@@ -59,6 +59,52 @@ namespace ProjectRpg.Tests
             return events;
         }
 
+        /// <summary>Presses the village's icon of that event, as the player taps it.</summary>
+        static void PressEventIcon(ShopEventDataID id)
+        {
+            var field = typeof(EventIconUI).GetField("m_eventId", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var icons = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is EventIconUI).ToList();
+            PlayerSession.Run("press EventIconUI#" + icons.FindIndex(c => (int)field.GetValue(c) == (int)id) + " OnClickEventIcon");
+        }
+
+        [Fact]
+        public void TheServersEventsOpenFromTheirIconsAndTheRouletteGivesItsTablesPrize()
+        {
+            PlayerSession.StartGame("metaspinner", "Spinner");
+            var player = Singleton<PlayerInfo>.Instance;
+            RefreshEvents();
+            PressEventIcon(ShopEventDataID.PanelEvent);
+            Assert.True(PlayerSession.Found("PanelEventPopupUI"));
+            PressEventIcon(ShopEventDataID.HalloweenEventGoodsShop);
+            Assert.True(PlayerSession.Found("SeasonEventPopupUI"));
+            PressEventIcon(ShopEventDataID.EquipmentPackage);
+            Assert.True(PlayerSession.Found("EventPopupUI05"));
+
+            PkResRouletteEventInfo info = null;
+            PkResUseRoulette spin = null;
+            Singleton<GameRequest>.Instance.OnResRouletteEventInfo += r => info = r;
+            Singleton<GameRequest>.Instance.OnResUseRoulette += r => spin = r;
+            PressEventIcon(ShopEventDataID.RouletteEvent);
+            // The roulette runs as the server keeps it, with today's free spin.
+            Assert.True(Await(() => info).IsFree);
+            lock (GameServerHost.State) Assert.Equal(GameServerHost.State.Events.Single(e => e.EventType == ServerEventType.RouletteEvent).End, info.EndTime);
+            int wealth = player.Gold + player.Cash;
+            PlayerSession.Run("press RouletteEventPopupUI OnClickRouletteStart");
+            Assert.Equal(PacketResultCode.Success, Await(() => spin).Result);
+            // The wheel's slot gives its prize from the roulette's table.
+            var slot = ServerEvents.Read().Roulette.Single(s => s.Slot == spin.RouletteEventDataId);
+            Assert.Equal(((int)slot.ItemType, slot.Amount), (spin.RewardInfo.ItemType, spin.RewardInfo.Amount));
+            Assert.Equal(wealth + slot.Amount, player.Gold + player.Cash);
+
+            // Once the wheel stops, no free turn and no ticket are left: the spin is refused.
+            PlayerSession.Until(() => PlayerSession.Found("CommonItemInfoUI"));
+            PlayerSession.Run("press CommonItemInfoUI DestroyUI");
+            spin = null;
+            PlayerSession.Run("press RouletteEventPopupUI OnClickRouletteStart");
+            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => spin).Result);
+            Assert.Equal(wealth + slot.Amount, player.Gold + player.Cash);
+        }
+
         [Fact]
         public void EventListBringsTheRunningServerEventsWithTheirBuffs()
         {

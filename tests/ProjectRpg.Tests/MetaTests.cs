@@ -279,33 +279,6 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void PaidOrderIsDeliveredOnce()
-        {
-            SignIn("Buyer");
-            Singleton<PlatformManager>.Instance.Init();
-            var request = Singleton<GameRequest>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            int cash = player.Cash;
-            PkResStartPelrilioBilling order = null;
-            PkResRecvBillingItem claimed = null;
-            request.OnResStartPelrilioBilling += r => order = r;
-            request.OnResRecvBillingItem += r => claimed = r;
-
-            // The store is paid for this one order: the server gives its product (rubies) once the game claims it.
-            Egls.EglsPayment.ApproveNextPayment();
-            Singleton<ShopManager>.Instance.ReqBuyShopItem((int)ShopDataID.OHInappCashSet120, true);
-            Assert.Equal(PacketResultCode.Success, Await(() => claimed).Result);
-            int product = Singleton<GameData>.Instance.ShopProductDatas.GetData(ShopProductID.ProductCashSet1).ProductSet01itemNum;
-            Assert.Equal(cash + product, player.Cash);
-
-            // Claimed again, the order is refused: it was given once.
-            claimed = null;
-            Singleton<ShopManager>.Instance.ReqBillingItem(order.OrderId);
-            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
-            Assert.Equal(cash + product, player.Cash);
-        }
-
-        [Fact]
         public void ChargeTimerGivesOnePointPerIntervalUpToTheCap()
         {
             var gameData = TableDataTests.InitializedGameData();
@@ -346,22 +319,47 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void LoginRewardIsGivenOnceADay()
+        public void PaidOrderOfTheChargeShopIsDeliveredOnce()
         {
-            SignIn("Attender");
+            PlayerSession.StartGame("metabuyer", "Buyer");
             var player = Singleton<PlayerInfo>.Instance;
-            var info = Singleton<GameRequest>.Instance;
+            int cash = player.Cash;
+            PkResStartPelrilioBilling order = null;
+            PkResRecvBillingItem claimed = null;
+            Singleton<GameRequest>.Instance.OnResStartPelrilioBilling += r => order = r;
+            Singleton<GameRequest>.Instance.OnResRecvBillingItem += r => claimed = r;
+
+            // The store is paid for this one order: the charge shop's rubies come once the game claims them.
+            Egls.EglsPayment.ApproveNextPayment();
+            PlayerSession.Run("press WealthInfoUI OnClickChargetCash");
+            PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+            Assert.Equal(PacketResultCode.Success, Await(() => claimed).Result);
+            int product = Singleton<GameData>.Instance.ShopProductDatas.GetData(ShopProductID.ProductCashSet1).ProductSet01itemNum;
+            Assert.Equal(cash + product, player.Cash);
+
+            // Claimed again, the order is refused: it was given once.
+            claimed = null;
+            Singleton<ShopManager>.Instance.ReqBillingItem(order.OrderId);
+            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
+            Assert.Equal(cash + product, player.Cash);
+        }
+
+        [Fact]
+        public void LoginRewardIsGivenOnceADayAndMailsTheDaysReward()
+        {
+            PlayerSession.StartGame("metaattender", "Attender");
+            var player = Singleton<PlayerInfo>.Instance;
             Assert.True(player.IsRecvableAttendanceReward);
             int day = player.AttendanceDay;
             PkResAttendanceReward reward = null;
-            info.OnResAttendanceReward += r => reward = r;
+            Singleton<GameRequest>.Instance.OnResAttendanceReward += r => reward = r;
 
-            var village = UIManager.Instance.LoadUI<VillageUI>(UILayer.FixedLayer);
-            village.OnClickLoginReward();
+            PlayerSession.Run("press VillageUI OnClickLoginReward");
             Assert.True(Await(() => reward).IsRecvAttendanceReward);
             Assert.Equal(day + 1, player.AttendanceDay);
             Assert.False(player.IsRecvableAttendanceReward);
-            Assert.NotNull(UnityEngine.Object.FindObjectOfType<LoginRewardUI>());
+            Assert.True(PlayerSession.Found("LoginRewardUI"));
             // The day's reward, as the calendar shows it (its row of the table), comes by mail.
             var row = Singleton<GameData>.Instance.DailyRewardDataList[day];
             lock (GameServer.GameServerHost.State)
@@ -373,45 +371,10 @@ namespace ProjectRpg.Tests
 
             // The same day again: nothing more.
             reward = null;
-            village.OnClickLoginReward();
+            PlayerSession.Run("press LoginRewardUI DestroyUI");
+            PlayerSession.Run("press VillageUI OnClickLoginReward");
             Assert.False(Await(() => reward).IsRecvAttendanceReward);
             Assert.Equal(day + 1, player.AttendanceDay);
-        }
-
-        [Fact]
-        public void RouletteSpinsFreeOnceThenWantsATicket()
-        {
-            SignIn("Spinner");
-            var request = Singleton<GameRequest>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            PkResRouletteEventInfo info = null;
-            PkResUseRoulette spin = null;
-            request.OnResRouletteEventInfo += r => info = r;
-            request.OnResUseRoulette += r => spin = r;
-            int gold = player.Gold;
-
-            var popup = UIManager.Instance.LoadUI<RouletteEventPopupUI>();
-            Assert.True(Await(() => info).IsFree);
-            int cash = player.Cash;
-            // The roulette runs as the server's events have it; the wheel's slot gives its prize from the roulette's table.
-            Assert.Equal(GameServer.GameServerHost.State.Events.Single(e => e.EventType == ServerEventType.RouletteEvent).End, info.EndTime);
-            popup.OnClickRouletteStart();
-            Await(() => spin);
-            Assert.Equal(PacketResultCode.Success, spin.Result);
-            var slot = GameServer.ServerEvents.Read().Roulette.Single(s => s.Slot == spin.RouletteEventDataId);
-            Assert.Equal((int)slot.ItemType, spin.RewardInfo.ItemType);
-            int won = slot.Amount;
-            Assert.Equal(gold + cash + won, player.Gold + player.Cash);
-
-            // Opened again the same day: no free turn and no ticket left.
-            info = null;
-            spin = null;
-            var again = UIManager.Instance.LoadUI<RouletteEventPopupUI>();
-            Assert.False(Await(() => info).IsFree);
-            Assert.Equal(0, info.TotalTicket);
-            again.OnClickRouletteStart();
-            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => spin).Result);
-            Assert.Equal(gold + cash + won, player.Gold + player.Cash);
         }
 
         [Fact]
