@@ -47,19 +47,35 @@ namespace ProjectRpg.Tests
             PlayerSession.Settle();
         }
 
+        /// <summary>Waits for the system dialog showing that string, and closes it.</summary>
+        static void Dialog(StringID id)
+        {
+            string text = Singleton<GameData>.Instance.GetString(id);
+            Assert.False(string.IsNullOrEmpty(text));
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<SystemDialog>().Any(d => d.gameObject.activeInHierarchy && d.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == text)));
+            PlayerSession.Run("click ButtonOk");
+        }
+
         [Fact]
-        public void ArenaFromTheVillage()
+        public void ArenaOpensFromTheVillageOnTheDefenceDeckWhichIsSaved()
         {
             EngineLoop.Reset();
             EngineLoop.FixedStep = 1f / 30f;
-            string enemy = SocialTests.Unique("ae"), me = SocialTests.Unique("am");
-            StartAtArena(enemy);
+            string me = SocialTests.Unique("am");
             StartAtArena(me);
+            // With no defence deck yet the arena opens its defence screen; an empty deck is refused.
+            PlayerSession.Until(() => PlayerSession.Found("ArenaDefCharSlotUI"));
             PlayerSession.Run("press ArenaDefenceUI OnClickReady");
-            PlayerSession.Settle();
-            PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
-            PlayerSession.Settle();
-            global::Program.Run("show");
+            Dialog(StringID.UiAlertPopupArenaDefenceDecNo);
+            PlayerSession.Run("press ArenaDefCharSlotUI OnSelectSlot");
+            PlayerSession.Run("press ArenaDefenceUI OnClickReady");
+            Dialog(StringID.UiAlertPopupArenaDefenceConfirm);
+            lock (GameServer.GameServerHost.State)
+            {
+                var player = GameServer.GameServerHost.State.FindById(me).Player;
+                Assert.Contains(player.Decks[(int)DeckType.ArenaDefence].Slot1, player.Characters.Keys);
+            }
+            Assert.False(Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.ArenaDefence).IsEmpty());
         }
 
         /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>
