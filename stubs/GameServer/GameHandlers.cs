@@ -584,17 +584,27 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Gives an order's product only once the store has confirmed its payment. No store confirms a payment to this
-        /// stand-in, so every order stays unpaid and is refused.
+        /// Gives an order's product only once the store has confirmed its payment, and only once: the order is then closed.
+        /// An unpaid, unknown or already given order is refused.
         /// </summary>
         static PkResRecvBillingItem RecvBillingItem(Call c, PkReqRecvBillingItem req)
         {
+            var p = c.Player;
             int shopDataId;
-            c.Player.BillingOrders.TryGetValue(req.OrderId ?? "", out shopDataId);
-            return new PkResRecvBillingItem { Result = PacketResultCode.NoData, ShopDataId = shopDataId };
+            p.BillingOrders.TryGetValue(req.OrderId ?? "", out shopDataId);
+            var res = new PkResRecvBillingItem { Result = PacketResultCode.NoData, ShopDataId = shopDataId };
+            if (shopDataId == 0 || !Egls.EglsPayment.IsPaid(req.OrderId)) return res;
+            p.BillingOrders.Remove(req.OrderId);
+            int bought;
+            p.Purchases.TryGetValue(shopDataId, out bought);
+            res.Result = PacketResultCode.Success;
+            res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
+            Give(p, ServerTables.FindShop(shopDataId).Product, res.RewardResultInfo.UpdateItemInfoList);
+            p.Purchases[shopDataId] = res.PurchaseNumber = bought + 1;
+            return res;
         }
 
-        /// <summary>One reward a day: the attendance count goes up by one on the first claim of the (UTC) day.</summary>
+        /// <summary>One reward a day: the attendance count goes up by one on the first claim of the (UTC) day, and the day's reward is mailed.</summary>
         static PkResAttendanceReward GetAttendanceReward(Call c)
         {
             var p = c.Player;
@@ -604,6 +614,7 @@ namespace GameServer
                 p.AttendanceDate = DateTime.UtcNow.Date;
                 p.AttendanceDay++;
                 res.IsRecvAttendanceReward = true;
+                SendAttendanceReward(c, p.AttendanceDay);
             }
             res.AttendanceDay = p.AttendanceDay;
             return res;
@@ -625,31 +636,33 @@ namespace GameServer
 
         const int RouletteDailyMaxTicket = 5;
 
+        /// <summary>The running roulette event's days, with the player's free spin and tickets; none without the event.</summary>
         static PkResRouletteEventInfo GetRouletteEventInfo(Call c)
         {
             var p = c.Player;
-            var today = DateTime.UtcNow.Date;
+            var roulette = RunningEvent(c, ServerEventType.RouletteEvent);
+            if (roulette == null) return new PkResRouletteEventInfo { Result = PacketResultCode.NoData };
             return new PkResRouletteEventInfo
             {
-                StartTime = today, EndTime = today.AddDays(7), DailyMaxTicket = RouletteDailyMaxTicket,
-                IsFree = p.RouletteFreeDate != today, TotalTicket = p.RouletteTickets,
+                StartTime = roulette.Start, EndTime = roulette.End, DailyMaxTicket = RouletteDailyMaxTicket,
+                IsFree = p.RouletteFreeDate != DateTime.UtcNow.Date, TotalTicket = p.RouletteTickets,
             };
         }
 
-        /// <summary>A spin takes the day's free turn or one ticket; the wheel's slot decides the gold won.</summary>
+        /// <summary>While the roulette runs, a spin takes the day's free turn or one ticket; the wheel stops on a slot of the roulette's table and gives its prize.</summary>
         static PkResUseRoulette UseRoulette(Call c, PkReqUseRoulette req)
         {
             var p = c.Player;
             var today = DateTime.UtcNow.Date;
+            if (RunningEvent(c, ServerEventType.RouletteEvent) == null) return new PkResUseRoulette { Result = PacketResultCode.NoData };
             if (req.IsFree && p.RouletteFreeDate != today) p.RouletteFreeDate = today;
             else if (!req.IsFree && p.RouletteTickets > 0) p.RouletteTickets--;
             else return new PkResUseRoulette { Result = PacketResultCode.NOT_ENOUGH_ITEM };
-            // The wheel's slots are numbered from 1 (fifteen of 24 degrees).
-            int slot = new Random().Next(1, 16);
-            var reward = new PkItemInfo { ItemType = (int)ItemType.Gold, ItemId = 0, Amount = 100 * slot };
-            p.Info.Gold += reward.Amount;
+            var slots = ServerEvents.Read().Roulette;
+            var slot = slots[new Random().Next(slots.Count)];
+            Give(c, slot.ItemType, slot.ItemId, slot.Amount);
             c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
-            return new PkResUseRoulette { RouletteEventDataId = slot, RewardInfo = reward };
+            return new PkResUseRoulette { RouletteEventDataId = slot.Slot, RewardInfo = new PkItemInfo { ItemType = (int)slot.ItemType, ItemId = slot.ItemId, Amount = slot.Amount } };
         }
         #endregion
 
@@ -893,15 +906,7 @@ namespace GameServer
             p.StorageCharacters.RemoveAll(uid => req.RemoveList.Contains(uid));
             p.StorageCharacters.AddRange(req.AddList.Where(uid => !p.StorageCharacters.Contains(uid)));
             // A stored character leaves the decks, as the client takes it out of its battle decks.
-            foreach (var deck in p.Decks.Values)
-            {
-                if (req.AddList.Contains(deck.Slot1)) deck.Slot1 = 0;
-                if (req.AddList.Contains(deck.Slot2)) deck.Slot2 = 0;
-                if (req.AddList.Contains(deck.Slot3)) deck.Slot3 = 0;
-                if (req.AddList.Contains(deck.Slot4)) deck.Slot4 = 0;
-                if (req.AddList.Contains(deck.Slot5)) deck.Slot5 = 0;
-                if (req.AddList.Contains(deck.Slot6)) deck.Slot6 = 0;
-            }
+            LeaveDecks(p.Decks.Values, req.AddList);
             var res = new PkResUpdateCharacterStorage();
             res.RemoveList.AddRange(req.RemoveList);
             res.AddList.AddRange(req.AddList);
@@ -1226,6 +1231,19 @@ namespace GameServer
             return new[] { deck.Slot1, deck.Slot2, deck.Slot3, deck.Slot4, deck.Slot5, deck.Slot6 };
         }
 
+        static void LeaveDecks(IEnumerable<PkDeckInfo> decks, List<long> uids)
+        {
+            foreach (var deck in decks)
+            {
+                if (uids.Contains(deck.Slot1)) deck.Slot1 = 0;
+                if (uids.Contains(deck.Slot2)) deck.Slot2 = 0;
+                if (uids.Contains(deck.Slot3)) deck.Slot3 = 0;
+                if (uids.Contains(deck.Slot4)) deck.Slot4 = 0;
+                if (uids.Contains(deck.Slot5)) deck.Slot5 = 0;
+                if (uids.Contains(deck.Slot6)) deck.Slot6 = 0;
+            }
+        }
+
         static bool Pay(PkPlayerInfo info, int gold, int cash)
         {
             if (info.Gold < gold || info.Cash < cash) return false;
@@ -1240,7 +1258,8 @@ namespace GameServer
             return uids.Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid]);
         }
 
-        /// <summary>Victims must be the player's, unlocked, not the target and not in a deck; the gold must be there.</summary>
+        /// <summary>Victims must be the player's, unlocked, not the target, neither representative and not in the arena defence
+        /// deck (the client's rule, CharacterPassDown.TrySetVictimSlot); the gold must be there.</summary>
         static PacketResultCode CheckVictims(Player p, long targetUid, List<long> victims, int gold)
         {
             if (targetUid != 0 && !p.Characters.ContainsKey(targetUid)) return PacketResultCode.NoData;
@@ -1248,15 +1267,19 @@ namespace GameServer
             {
                 PkCharacterInfo victim;
                 if (uid == targetUid || !p.Characters.TryGetValue(uid, out victim) || victim.IsLock) return PacketResultCode.NoData;
-                if (p.Decks.Values.Any(d => DeckSlots(d).Contains(uid)) || uid == p.RepresentativeCharacterUid) return PacketResultCode.AlreadyAction;
+                PkDeckInfo defence;
+                if (p.Decks.TryGetValue((int)DeckType.ArenaDefence, out defence) && DeckSlots(defence).Contains(uid)
+                    || uid == p.RepresentativeCharacterUid || uid == p.GuildRepresentativeCharacterUid) return PacketResultCode.AlreadyAction;
             }
             if (p.Info.Gold < gold) return PacketResultCode.NotEnoughGold;
             return PacketResultCode.Success;
         }
 
-        /// <summary>Removes the victims (their items come off) and takes the gold (a negative amount pays the player).</summary>
+        /// <summary>Removes the victims (their items come off, they leave the decks that may hold a material) and takes the
+        /// gold (a negative amount pays the player).</summary>
         static void Consume(Player p, List<long> victims, int gold)
         {
+            LeaveDecks(p.Decks.Values.Where(d => d.Type != (int)DeckType.ArenaDefence), victims);
             foreach (var uid in victims)
             {
                 foreach (var item in p.Characters[uid].EquipItemList) item.IsEquipped = false;
