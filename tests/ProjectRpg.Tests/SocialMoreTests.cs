@@ -76,6 +76,9 @@ namespace ProjectRpg.Tests
                 Assert.Contains(player.Decks[(int)DeckType.ArenaDefence].Slot1, player.Characters.Keys);
             }
             Assert.False(Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.ArenaDefence).IsEmpty());
+            PlayerSession.Run("press ArenaDefenceUI CloseUI");
+            PlayerSession.Settle();
+            global::Program.Run("show");
         }
 
         /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>
