@@ -133,11 +133,7 @@ namespace UnityEngine
             var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.m_IsAsset = true;
             go.m_Placeholder = true;
-            if (componentType != null && !typeof(Transform).IsAssignableFrom(componentType))
-            {
-                var c = go.AddComponent(componentType);
-                FillFields(c, componentType, go, 1);
-            }
+            if (componentType != null && !typeof(Transform).IsAssignableFrom(componentType)) AddFilled(go, componentType, 1);
             return go;
         }
 
@@ -234,8 +230,7 @@ namespace UnityEngine
                     if (!s_Filling.Add(type)) return null;
                     try
                     {
-                        var child = MakeChild(MakeChild(owner, childName, rect), childName, rect);
-                        return child.AddComponent(type, made => FillFields(made, made.GetType(), child, depth + 1));
+                        return AddFilled(MakeChild(MakeChild(owner, childName, rect), childName, rect), type, depth + 1);
                     }
                     finally { s_Filling.Remove(type); }
                 }
@@ -356,13 +351,16 @@ namespace UnityEngine
             return child;
         }
 
+        // A component with its serialized fields (and its required components') filled before its lifecycle starts.
+        static Component AddFilled(GameObject go, Type type, int depth) => go.AddComponent(type, made => FillFields(made, made.GetType(), go, depth));
+
         internal static bool CanMake(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters;
 
         // A component looked up on a placeholder was there from the prefab: its fields are filled before its Awake, which
         // has run if the object was ever active.
         internal static Component MakeComponent(GameObject go, Type type)
         {
-            var c = go.AddComponent(type, made => FillFields(made, made.GetType(), go, 1));
+            var c = AddFilled(go, type, 1);
             if (c is MonoBehaviour mb && !mb.m_Awoken && go.m_WasActive) EngineLoop.Awaken(mb);
             return c;
         }
