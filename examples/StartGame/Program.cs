@@ -6,7 +6,7 @@
 //   dotnet run --project examples/StartGame -- [SCENE] [--frames N] [--seconds S]
 //
 //   click NAME       invokes the active Button (or flips the Toggle) on the GameObject named NAME; with none, presses
-//                    the immediate-mode GUI button (OnGUI's GUI.Button) whose label is, or begins with, NAME
+//                    the immediate-mode GUI button (OnGUI's GUI.Button) last drawn whose label is, or begins with, NAME
 //   type NAME TEXT   sets the InputField on the GameObject named NAME
 //   keys TEXT        types TEXT on the open on-screen keyboard and presses done
 //   press NAME[#N] METHOD [ARG]
@@ -116,11 +116,13 @@ public static class Program
                 for (int i = int.Parse(words[1]); i > 0; i--) EngineLoop.RunFrame();
                 break;
             case "click":
+                string label = command.Substring(command.IndexOf(' ') + 1).Trim();
                 var button = Active<Button>(words[1]);
                 var toggle = Active<Toggle>(words[1]);
                 if (button != null) button.onClick.Invoke();
                 else if (toggle != null) toggle.isOn = !toggle.isOn;
-                else GUI.Click(command.Substring(command.IndexOf(' ') + 1).Trim()); // an immediate-mode button of that label
+                else if (GUI.Labels.Any(l => l.StartsWith(label, StringComparison.Ordinal))) GUI.Click(label); // an immediate-mode button drawn
+                else Console.WriteLine("no active button or toggle named " + label);
                 break;
             case "type":
                 var input = Active<InputField>(words[1]);

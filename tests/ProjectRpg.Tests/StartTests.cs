@@ -63,11 +63,22 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void TheCharacterBoxOpensFromTheVillageWithItsDeepestWidgetsFilled()
+        public void TheCharacterBoxOpensFromTheVillageWithoutAnExceptionItsDeepestWidgetsFilled()
         {
             PlayerSession.StartGame("boxopener", "BoxOpener");
-            PlayerSession.Run("press VillageUI OnClickCharacterBoxButton");
-            var box = GameServerTests.Await(() => Active<CharacterBoxUI.CharacterBoxUI>());
+            var exceptions = new System.Collections.Generic.List<string>();
+            Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(text); });
+            CharacterBoxUI.CharacterBoxUI box;
+            try
+            {
+                PlayerSession.Run("press VillageUI OnClickCharacterBoxButton");
+                box = GameServerTests.Await(() => Active<CharacterBoxUI.CharacterBoxUI>());
+            }
+            finally
+            {
+                Application.RegisterLogCallback(null);
+            }
+            Assert.Empty(exceptions);
             // the rank icons sit five and more holders down the box's prefab
             var image = typeof(RankIconUI).GetField("m_rankImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             var icons = box.GetComponentsInChildren<RankIconUI>(true);
