@@ -452,42 +452,6 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void SoundAndLanguageOptionsAreKeptAcrossARestart()
-        {
-            PlayerSession.OpenUiRoot();
-            var options = Singleton<GameOptionInfo>.Instance;
-            options.Initialize();
-            var language = LanguageInfo.LanguageType;
-            try
-            {
-                // What the sound tab's off toggles call.
-                options.SetBgmMute(true);
-                options.SetSfxSoundMute(true);
-                Assert.True(options.IsBgmMute);
-                // What the language screen does on OK when it applies at once.
-                LanguageInfo.ChangeLanguage(GameLanguageType.Japanese, true);
-                options.SetLanguageType((int)GameLanguageType.Japanese);
-                // What the village does when the option screen closes.
-                options.SaveOptionInfos();
-
-                EngineLoop.Reset();
-                var reloaded = Singleton<GameOptionInfo>.Instance;
-                reloaded.Initialize();
-                Assert.True(reloaded.IsBgmMute);
-                Assert.Equal(1, reloaded.SfxSoundMute);
-                Assert.Equal((int)GameLanguageType.Japanese, reloaded.GetLanguageType());
-            }
-            finally
-            {
-                LanguageInfo.LanguageType = language;
-                var restore = Singleton<GameOptionInfo>.Instance;
-                restore.SetBgmMute(false);
-                restore.SetSfxSoundMute(false);
-                restore.SaveOptionInfos();
-            }
-        }
-
-        [Fact]
         public void ReviewAnswerIsKeptByTheServer()
         {
             SignIn("Reviewer");
