@@ -29,39 +29,10 @@ namespace ProjectRpg.Tests
             PlayerSession.Until(condition);
         }
 
-        /// <summary>What the scenario screens' prefabs hold beyond blank placeholders: a font for the cut scene's texts, a
-        /// highlight texture a highlight type, an anchor a message and portrait alignment.</summary>
-        static void AuthorScenarioPrefabs()
-        {
-            foreach (var text in Resources.Load<GameObject>(typeof(ScenarioCutSceneUI).Name).GetComponentsInChildren<Text>(true))
-                text.font = new Font("Arial");
-            var touchGuide = Resources.Load<GameObject>(typeof(ScenarioTouchGuideUI).Name).GetComponent<ScenarioTouchGuideUI>();
-            SetField(touchGuide, "m_highlightTextures", Enum.GetValues(typeof(ScenarioTouchGuideUI.HighlightType)).Cast<object>().Select(t => (Texture)new Texture2D(4, 4)).ToArray());
-            var messageBox = Resources.Load<GameObject>(typeof(ScenarioMessageBoxUI).Name).GetComponent<ScenarioMessageBoxUI>();
-            SetField(messageBox, "m_messagePositions", Anchors(messageBox, typeof(ScenarioMessageBoxUI.MessageAlign)));
-            SetField(messageBox, "m_portraitPositions", Anchors(messageBox, typeof(ScenarioMessageBoxUI.PortraitAlign)));
-        }
-
-        static Transform[] Anchors(Component owner, Type align)
-        {
-            return Enum.GetNames(align).Select(name =>
-            {
-                var anchor = new GameObject(name, typeof(RectTransform));
-                anchor.transform.SetParent(owner.transform, false);
-                return anchor.transform;
-            }).ToArray();
-        }
-
-        static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
         /// <summary>A new player logged in as the start scene does, on the scenario screens' prefabs; the scenarios are loaded.</summary>
         static void StartPlayer(string nickname)
         {
             PlayerSession.OpenUiRoot();
-            AuthorScenarioPrefabs();
             PlayerSession.Start(nickname);
             Until(() => ScenarioManager.IsInitialized);
         }
@@ -110,6 +81,34 @@ namespace ProjectRpg.Tests
             control.OwnerRootObject = owner.gameObject;
             go.SetActive(true);
             return button;
+        }
+
+        [Fact]
+        public void NewAccountsTutorialGreetsInTheVillageAndItsSkipEndsItOnTheServer()
+        {
+            PlayerSession.StartGame("tutorial", "Tutor");
+            var scenarios = Singleton<ScenarioManager>.Instance;
+            Until(() => PlayerSession.Found("ScenarioCutSceneDialogue"));
+            Assert.Equal(ScenarioID.TutorialScenario01, scenarios.CurrentScenarioID);
+            for (int tap = 0; tap < 20 && PlayerSession.Found("ScenarioCutSceneDialogue"); ++tap)
+                PlayerSession.Run("press ScenarioCutSceneDialogue OnClickNext");
+            Assert.False(PlayerSession.Found("ScenarioCutSceneDialogue"));
+
+            // the title and the subtitle show their texts
+            foreach (var shown in new[] { new { Screen = typeof(ScenarioTitleUI), Text = StringID.ScenarioTutorial01Title }, new { Screen = typeof(ScenarioSubTitleUI), Text = StringID.ScenarioTutorial01SubTitle } })
+            {
+                string text = GameData.Instance.GetString(shown.Text);
+                Assert.NotEmpty(text);
+                Until(() => PlayerSession.Found(shown.Screen.Name) && ((Component)UnityEngine.Object.FindObjectOfType(shown.Screen)).GetComponentsInChildren<Text>().Any(t => t.text == text));
+            }
+
+            // the skip asks first, then ends the tutorial on the server, which gives the first episode's scenario
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            var dialog = PlayerSession.Await(() => UnityEngine.Object.FindObjectsOfType<SystemDialog>().FirstOrDefault(d => d.gameObject.activeInHierarchy));
+            Assert.Contains(dialog.GetComponentsInChildren<Text>(), t => t.text == GameData.Instance.GetString(StringID.UiPopupTutorialConfirm));
+            PlayerSession.Run("click ButtonYes");
+            Until(() => scenarios.CurrentScenarioID == ScenarioID.Scenario01_1001);
+            Assert.Equal((int)ScenarioID.Scenario01_1001, PlayerInfoNow().ScenarioId);
         }
 
         [Fact]
@@ -304,7 +303,6 @@ namespace ProjectRpg.Tests
         public void ScenarioConditionsHoldOnlyInTheirBattleOrUiState()
         {
             PlayerSession.OpenUiRoot();
-            AuthorScenarioPrefabs();
             TableDataTests.InitializedGameData();
             // The controller keeps battle notices only while an act plays.
             var controller = new ScenarioActController();
