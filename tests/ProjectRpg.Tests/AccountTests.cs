@@ -228,9 +228,13 @@ namespace ProjectRpg.Tests
         [Fact]
         public void ServerListFromTheInfoTabKeepsTheServerWhenNoneIsPicked()
         {
+            EngineLoop.Reset();
+            PlayerSession.StartGame("servers", "Servers");
             var options = Singleton<GameOptionInfo>.Instance;
-            options.SetServerName("Main");
-            new GameObject("InfoTab").AddComponent<InfoTabUI>().OnClickServerOption();
+            string server = options.ServerName;
+            PlayerSession.Run("press VillageUI OnClickGameOption");
+            PlayerSession.Run("click InfoTabToggle");
+            PlayerSession.Run("press InfoTabUI OnClickServerOption");
             var list = UnityEngine.Object.FindObjectsOfType<ServerListUI>().Single();
             var common = list.transform.Find("CommonGroup").gameObject;
             var onlyOk = list.transform.Find("OnlyOkGroup").gameObject;
@@ -243,10 +247,9 @@ namespace ProjectRpg.Tests
             Assert.True(onlyOk.activeSelf);
 
             // Nothing picked: OK closes without asking to restart, and the saved server stays.
-            Find<Button>(onlyOk.transform, "OkButton").onClick.Invoke();
-            EngineLoop.RunFrame();
+            PlayerSession.Run("click OkButton");
             Assert.True(list.IsClosedUI);
-            Assert.Equal("main", options.ServerName);
+            Assert.Equal(server, options.ServerName);
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<SystemDialog>(), d => d.gameObject.activeInHierarchy);
         }
     }
