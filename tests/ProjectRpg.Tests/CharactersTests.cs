@@ -426,20 +426,33 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void SummonScreenSummonsTenHeroesForMoonstones()
+        public void TheHonorShopsMoonstonesSummonTenHeroes()
         {
-
-            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.MoonStone, ItemId = (int)MoonStoneID.GloryMoonStone, Amount = 12 }));
+            // The honor of two arena wins.
+            Seed(p => p.Info.HonorPoint = 20);
             Start();
             var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
             int count = Characters.InventoryCharacterCount, price = Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
-            Assert.Equal(12, stones.GetAmount(MoonStoneID.GloryMoonStone));
+
+            // The shop's honor tab sells ten glory moonstones.
+            Press("VillageUI OnClickShopButton");
+            Until(() => PlayerSession.Found("ChargeShopUI.listItemPrefab(Clone)"));
+            Press("ShopUI OnClickHonorShopToggle");
+            const string honorRow = "HonorShopUI.listItemPrefab(Clone)";
+            List<ShopItemListBoxUI> rows = null;
+            Until(() => (rows = UnityEngine.Object.FindObjectsOfType<ShopItemListBoxUI>().Where(r => r.gameObject.activeInHierarchy && r.gameObject.name == honorRow).ToList())
+                .Any(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone));
+            Press(honorRow + "#" + rows.FindIndex(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone) + " OnClickBtnBuy");
+            Press("ShopBuyItemInfoUI OnClickBtnBuy");
+            Until(() => stones.GetAmount(MoonStoneID.GloryMoonStone) == 10);
+            Assert.Equal(0, Player.HonorPoint);
+
             var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
-            summon.OnClick10TimesSummon();
+            Press("SummonHeroUI OnClick10TimesSummon");
             Until(() => Characters.InventoryCharacterCount > count);
 
             Assert.Equal(count + 10, Characters.InventoryCharacterCount);
-            Assert.Equal(12 - price, stones.GetAmount(MoonStoneID.GloryMoonStone));
+            Assert.Equal(10 - price, stones.GetAmount(MoonStoneID.GloryMoonStone));
         }
 
         [Fact]
