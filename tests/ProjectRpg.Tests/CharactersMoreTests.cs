@@ -28,17 +28,15 @@ namespace ProjectRpg.Tests
             var altarData = Singleton<GameData>.Instance.GetAltarData(ChrID.HeroMage);
             int gold = Player.Gold, count = Characters.InventoryCharacterCount;
 
-            var altar = UIManager.Instance.LoadUI<HeroAltarUI>();
-            altar.GetComponentsInChildren<HeroAltarSlotItemUI>().Single(s => s.CharacterData.ID == ChrID.HeroMage).OnClickItem();
-            var slots = altar.GetComponentsInChildren<HeroAltarInfoSlotItemUI>();
+            Tap(BuildingID.VillageHeroAltar);
+            PressOn<HeroAltarSlotItemUI>(s => s.CharacterData.ID == ChrID.HeroMage, "OnClickItem");
             foreach (var pick in new[] { knight, awakened })
             {
                 // Each slot's picker lists the copies that qualify; choosing one closes it.
-                slots.Single(s => s.CharacterData != null && s.CharacterData.ID == Characters.GetCharacterInfo(pick).CharacterID).OnClickItem();
-                var picker = UIManager.Instance.GetOpenedUI<SelectSacrificeUI>();
-                picker.GetComponentsInChildren<SelectSacrificeSlotItemUI>().Single().OnClickItem();
+                PressOn<HeroAltarInfoSlotItemUI>(s => s.CharacterData != null && s.CharacterData.ID == Characters.GetCharacterInfo(pick).CharacterID, "OnClickItem");
+                Press("SelectSacrificeSlotItemUI OnClickItem");
             }
-            altar.OnClickSummonHero();
+            Press("HeroAltarUI OnClickSummonHero");
             Until(() => Characters.InventoryCharacterCount != count);
 
             Assert.Equal(gold - altarData.GoldCost, Player.Gold);
@@ -105,9 +103,9 @@ namespace ProjectRpg.Tests
             int count = Characters.InventoryCharacterCount, gold = Player.Gold;
 
             // Enough pieces give the summon screen a tab of their own; the summon button then uses them.
-            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
-            summon.GetComponentsInChildren<SummonHeroListBoxUI>().Single(tab => tab.HeroPieceID == piece).OnClickTab();
-            summon.OnClickSummon();
+            Tap(BuildingID.VillageHeroSummonSquare);
+            PressOn<SummonHeroListBoxUI>(tab => tab.HeroPieceID == piece, "OnClickTab");
+            Press("SummonHeroUI OnClickSummon");
             Until(() => Characters.InventoryCharacterCount > count);
 
             Assert.Equal(31 - data.HeroGetCount, pieces.GetHeroPieces().Single(h => h.ID == piece).Amount);
@@ -119,11 +117,11 @@ namespace ProjectRpg.Tests
         public void TheSpecialSummonListsItsHeroesUntilTheDayEnds()
         {
             Start();
-            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
+            Tap(BuildingID.VillageHeroSummonSquare);
             // The first tap asks the server; once it has answered, the next opens the list.
-            summon.OnClickSpecialHeroList();
+            Press("SummonHeroUI OnClickSpecialHeroList");
             Until(() => !Singleton<GameRequest>.Instance.IsWait);
-            summon.OnClickSpecialHeroList();
+            Press("SummonHeroUI OnClickSpecialHeroList");
 
             var list = UIManager.Instance.GetOpenedUI<ExSummonUI>();
             // A week a row.
@@ -158,11 +156,11 @@ namespace ProjectRpg.Tests
             PkResRefineAwakenMaterial result = null;
             Singleton<GameRequest>.Instance.OnResRefineAwakenMaterial += r => result = r;
 
-            // The refinery's panel, as the screen drives it: the stone picked, then the refine confirmed.
-            var refinery = UIManager.Instance.LoadUI<RefineryUI>();
-            var panel = refinery.GetComponentInChildren<RefineryInfoUI>();
-            panel.Setup(AwakenMaterialID.FireMagicStone01);
-            panel.ReqRefine();
+            // The refinery: the stone picked, then the refine confirmed.
+            Tap(BuildingID.VillageRefinery);
+            Press("FireMagicStone01 OnClickItem");
+            Press("RefineryUI OnClickRefine");
+            Confirm();
             GameServerTests.Await(() => result);
 
             Assert.Equal(PacketResultCode.Success, result.Result);

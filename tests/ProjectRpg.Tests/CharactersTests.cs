@@ -64,6 +64,21 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press " + command);
         }
 
+        /// <summary>Presses the handler on the active T that matches (as the start's press names it, by class and index).</summary>
+        static void PressOn<T>(Func<T, bool> match, string method) where T : Component
+        {
+            var all = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c.GetType() == typeof(T)).Cast<T>().ToList();
+            int n = all.FindIndex(c => match(c));
+            Assert.True(n >= 0, "no " + typeof(T).Name);
+            Press(typeof(T).Name + "#" + n + " " + method);
+        }
+
+        /// <summary>Taps the village's building (the object of that name): its screen opens.</summary>
+        static void Tap(BuildingID building)
+        {
+            Press(building + " Select");
+        }
+
         /// <summary>The village's box button, then the tab's toggle.</summary>
         static void OpenBox(string tabToggle)
         {
@@ -416,8 +431,8 @@ namespace ProjectRpg.Tests
         {
             Start();
             int count = Characters.InventoryCharacterCount, gold = Player.Gold;
-            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
-            summon.OnClickSummon();
+            Tap(BuildingID.VillageHeroSummonSquare);
+            Press("SummonHeroUI OnClickSummon");
             Until(() => Characters.InventoryCharacterCount > count);
 
             Assert.Equal(count + 1, Characters.InventoryCharacterCount);
@@ -447,7 +462,8 @@ namespace ProjectRpg.Tests
             Until(() => stones.GetAmount(MoonStoneID.GloryMoonStone) == 10);
             Assert.Equal(0, Player.HonorPoint);
 
-            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
+            Press("ShopUI OnClickBtnBack");
+            Tap(BuildingID.VillageHeroSummonSquare);
             Press("SummonHeroUI OnClick10TimesSummon");
             Until(() => Characters.InventoryCharacterCount > count);
 
