@@ -27,9 +27,9 @@ namespace ProjectRpg.Tests
         static VillageInfoManager Village { get { return Singleton<VillageInfoManager>.Instance; } }
 
         [Fact]
-        public void UpgradeBuildingAndCollectFreeGoldAndCash()
+        public void UpgradeBuilding()
         {
-            Player player = Start("Mayor");
+            Start("Mayor");
             Assert.Equal(1, Village.GetBuildingLv(BuildingID.VillageTownHall));
             Assert.True(Village.IsBuildingOpen(BuildingID.VillageTownHall));
             int gold = Me.Gold;
@@ -43,28 +43,47 @@ namespace ProjectRpg.Tests
             Assert.Equal(2, Village.GetBuildingLv(BuildingID.VillageTownHall));
             Assert.Equal(2, Village.TownHallInfo.Level);
             Assert.Equal(gold - 1000, Me.Gold);
+        }
 
-            // Some time later: 400 gold of tax and 3 ruby spring charges stored.
+        [Fact]
+        public void TheRubySpringAndTheTownHallTaxAreCollectedByTappingThemOnceTheirTimeIsUp()
+        {
+            PlayerSession.StartGame("villagecollector", "Collector");
+            // Too early: the empty spring's tap opens its screen, and the hall's too with less than the minimum tax.
+            PlayerSession.Run("press VillageRubySpring Select");
+            Assert.True(PlayerSession.Found("RubyFountainUI"));
+            PlayerSession.Run("press RubyFountainUI DestroyUI");
+            PlayerSession.Run("press VillageTownHall Select");
+            Assert.True(PlayerSession.Found("TownHallUI"));
+            PlayerSession.Run("press TownHallUI DestroyUI");
+
+            // The spring's charge time (the table's) and two hours of tax pass, on the server's clock and the game's.
+            int minutes = Village.GetRubySpringProduceTime();
             lock (GameServerHost.State)
             {
-                player.Village.GoldStored = 400;
-                player.Village.CashStored = 3;
-                player.Village.GoldStart = player.Village.CashStart = DateTime.UtcNow;
+                var village = GameServerHost.State.FindById("villagecollector").Player.Village;
+                village.CashStart -= TimeSpan.FromMinutes(minutes);
+                village.GoldStart -= TimeSpan.FromHours(2);
             }
-            int recvGold = -1, recvCash = -1;
-            Village.OnActionRecvFreeChargeGold += n => recvGold = n;
+            Singleton<ServerTime>.Instance.RefreshServerTime(Singleton<ServerTime>.Instance.CurServerTime.AddMinutes(Math.Max(minutes, 120)));
+            EngineLoop.FixedStep = 60f;
+            Until(() => Village.FreeChargeCashNum == 1 && !Village.IsTownHallTaxMinimum());
+            EngineLoop.FixedStep = 0f;
+
+            // Now each tap collects: one ruby, and the hall's two hours of tax.
+            int cash = Me.Cash, gold = Me.Gold, recvCash = -1, recvGold = -1;
             Village.OnActionRecvFreeChargeCash += n => recvCash = n;
-            Village.ReqGetFreeChargeGold();
-            Until(() => recvGold >= 0);
-            Settle();
-            Village.ReqGetFreeChargeCash();
+            Village.OnActionRecvFreeChargeGold += n => recvGold = n;
+            PlayerSession.Settle();
+            PlayerSession.Run("press VillageRubySpring Select");
             Until(() => recvCash >= 0);
-            Assert.Equal(400, recvGold);
-            Assert.Equal(gold - 1000 + 400, Me.Gold);
-            Assert.Equal(3, recvCash);
-            Assert.Equal(GameState.StartCash + 3, Me.Cash);
+            Assert.Equal((1, cash + 1), (recvCash, Me.Cash));
             Assert.Equal(0, Village.FreeChargeCashNum);
-            Assert.True(Village.MaxFreeChargeCashRemainTime > TimeSpan.Zero);
+            PlayerSession.Settle();
+            PlayerSession.Run("press VillageTownHall Select");
+            Until(() => recvGold >= 0);
+            int tax = 2 * Village.TownHallInfo.GoldCollectionPerHour;
+            Assert.Equal((tax, gold + tax), (recvGold, Me.Gold));
         }
 
         [Fact]
