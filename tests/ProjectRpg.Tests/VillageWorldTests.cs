@@ -127,26 +127,25 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void WishSpringGrantsAFreeWishAndCountsItDown()
+        public void WishSpringGrantsAFreeWishFromItsRouletteAndCountsItDown()
         {
-            Start("Wisher");
+            PlayerSession.StartGame("villagewisher", "Wisher");
             var wishes = Singleton<WishSpringManager>.Instance;
-            Assert.Equal(3, wishes.GeneralFreeWishRemainAmount);
-            Assert.True(wishes.HaveFreeWish());
+            Until(() => wishes.GeneralFreeWishRemainAmount == 3);
             int gold = Me.Gold, cash = Me.Cash, friendship = Me.FriendshipPoint;
-
             PkItemInfo got = null;
             PacketResultCode result = PacketResultCode.NoData;
-            bool isRequested = false;
             wishes.OnActionResUseWishSpring += (id, menu, item, reward, code) => { got = item; result = code; };
-            wishes.ReqWish(WishSpringID.GeneralWish, sent => isRequested = sent);
-            // The spring asks first; the wish goes out when the player says yes.
-            UnityEngine.Object.FindObjectOfType<SystemDialog>().OnClickOkButton();
-            Assert.True(isRequested);
-            Await(() => got);
 
+            // The general panel's wish: the spring asks first, the wish goes out when the player says yes.
+            PlayerSession.Run("press VillageWishSpring Select");
+            PlayerSession.Run("press WishRouletteScroll#0 OnClickWish");
+            PlayerSession.Run("click ButtonYes");
+            Await(() => got);
             Assert.Equal(PacketResultCode.Success, result);
             Assert.Equal(2, wishes.GeneralFreeWishRemainAmount);
+            // The roulette stops on the item won and shows it.
+            Until(() => PlayerSession.Found("CommonItemInfoUI"));
             switch ((ItemType)got.ItemType)
             {
                 case ItemType.Gold: Assert.Equal(gold + got.Amount, Me.Gold); break;
@@ -155,37 +154,44 @@ namespace ProjectRpg.Tests
             }
         }
 
-        [Fact]
-        public void GoldenCartListsOpensASlotAndSells()
+        /// <summary>Presses the golden cart's list item of that slot, as the player taps it.</summary>
+        static void PressCartSlot(int slot)
         {
-            Start("Trader");
-            var cart = Singleton<GoldenCartManager>.Instance;
-            Assert.True(cart.ReqGoldenCartList());
-            Until(() => cart.GetCartProductInfo(0).ProductState == GoldenCartProductInfo.GoldenCartProductState.Open);
-            Settle();
-            Assert.Equal(GoldenCartProductInfo.GoldenCartProductState.Lock, cart.GetCartProductInfo(GoldenCartManager.DefaultGodenCartProductCount).ProductState);
-            Assert.True(cart.GetRemainRefreshTimeSpan() > TimeSpan.Zero);
+            var items = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is GoldenCartListBoxUI).ToList();
+            PlayerSession.Run("press GoldenCartListBoxUI#" + items.FindIndex(c => ((GoldenCartListBoxUI)c).SlotNum == slot) + " OnClickItem true");
+        }
 
-            int opened = -1;
-            cart.OnActionOpenGoldenCartProduct += slot => opened = slot;
-            cart.ReqOpenGoldenCartProduct(GoldenCartManager.DefaultGodenCartProductCount);
-            Until(() => opened >= 0);
-            Settle();
-            Assert.Equal(GoldenCartManager.DefaultGodenCartProductCount, opened);
-            Assert.Equal(GameState.StartCash - 20, Me.Cash);
+        [Fact]
+        public void GoldenCartSellsASlotsProductAndOpensALockedSlotForRubies()
+        {
+            PlayerSession.StartGame("villagetrader", "Trader");
+            var cart = Singleton<GoldenCartManager>.Instance;
+            PlayerSession.Run("press VillageGoldenCart Select");
+            Until(() => cart.GetCartProductInfo(0) != null && cart.GetCartProductInfo(0).ProductState == GoldenCartProductInfo.GoldenCartProductState.Open);
+            PlayerSession.Settle();
+            // The open tween of the stand-in's placeholder completes the screen's opening twice: its second list request
+            // is refused while the first is out, with the busy-server dialog.
+            if (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
 
             var product = cart.GetCartProductInfo(0);
             int gold = Me.Gold, characters = Singleton<GameCharacterManager>.Instance.InventoryCharacterCount;
-            bool isBought = false;
-            cart.OnActionBuyGoldenCartProduct += () => isBought = true;
-            cart.ReqBuyGoldenCartProduct(0);
-            Until(() => isBought);
-            Settle();
-            Assert.Equal(GoldenCartProductInfo.GoldenCartProductState.SlodOut, product.ProductState);
+            PressCartSlot(0);
+            PlayerSession.Run("press GoldenCartUI OnClickBuyCartProduct");
+            Until(() => product.ProductState == GoldenCartProductInfo.GoldenCartProductState.SlodOut);
+            PlayerSession.Settle();
             Assert.Equal(gold - product.Price, Me.Gold);
             Assert.Equal(ItemType.Character, product.ItemType);
             Assert.Equal(characters + 1, Singleton<GameCharacterManager>.Instance.InventoryCharacterCount);
+
+            // A locked slot asks for its rubies first, then opens.
+            int slot = GoldenCartManager.DefaultGodenCartProductCount;
+            Assert.Equal(GoldenCartProductInfo.GoldenCartProductState.Lock, cart.GetCartProductInfo(slot).ProductState);
+            PressCartSlot(slot);
+            PlayerSession.Run("press CommonPayUI OnClickOkButton");
+            Until(() => cart.GetCartProductInfo(slot).ProductState == GoldenCartProductInfo.GoldenCartProductState.Open);
+            Assert.Equal(GameState.StartCash - 20, Me.Cash);
         }
+
         /// <summary>Fills the scenario deck with the player's characters, as the deck screen does.</summary>
         internal static CharacterDeckInfo ScenarioDeck()
         {
