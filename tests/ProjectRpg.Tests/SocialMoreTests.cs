@@ -52,8 +52,9 @@ namespace ProjectRpg.Tests
         {
             string text = Singleton<GameData>.Instance.GetString(id);
             Assert.False(string.IsNullOrEmpty(text));
-            PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<SystemDialog>().Any(d => d.gameObject.activeInHierarchy && d.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == text)));
-            PlayerSession.Run("click ButtonOk");
+            Func<bool> shown = () => UnityEngine.Object.FindObjectsOfType<SystemDialog>().Any(d => d.gameObject.activeInHierarchy && d.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == text));
+            PlayerSession.Until(shown);
+            while (shown()) PlayerSession.Run("click ButtonOk");
         }
 
         [Fact]
@@ -62,6 +63,8 @@ namespace ProjectRpg.Tests
             EngineLoop.Reset();
             EngineLoop.FixedStep = 1f / 30f;
             string me = SocialTests.Unique("am");
+            StartAtArena(SocialTests.Unique("ae"));
+            EngineLoop.Reset();
             StartAtArena(me);
             // With no defence deck yet the arena opens its defence screen; an empty deck is refused.
             PlayerSession.Until(() => PlayerSession.Found("ArenaDefCharSlotUI"));
@@ -76,7 +79,12 @@ namespace ProjectRpg.Tests
                 Assert.Contains(player.Decks[(int)DeckType.ArenaDefence].Slot1, player.Characters.Keys);
             }
             Assert.False(Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.ArenaDefence).IsEmpty());
-            PlayerSession.Run("press ArenaDefenceUI CloseUI");
+            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            PlayerSession.Settle();
+            PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
+            PlayerSession.Settle();
+            global::Program.Run("show");
+            PlayerSession.Run("press ArenaEnemyListBoxtUI OnClickArenaBattle");
             PlayerSession.Settle();
             global::Program.Run("show");
         }
