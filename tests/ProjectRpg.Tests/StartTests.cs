@@ -90,6 +90,32 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void TheVillageStandsWithItsBuildingsSignboardsAndProjectorAndABuildingOpensItsScreen()
+        {
+            PlayerSession.StartGame("villagewalker", "VillageWalker");
+            var buildings = Singleton<GameData>.Instance.BuildingDataList.Select(b => b.ID).ToArray();
+            Assert.All(buildings, id => Assert.True(PlayerSession.Found(id.ToString())));
+            Assert.Equal(buildings.Length, UnityEngine.Object.FindObjectsOfType<VillageSignboardUI>().Length);
+            // the light projector's camera renders into the texture the scene gives it
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<ProjectorCamera>().GetComponent<Camera>().targetTexture);
+            PlayerSession.Run("press VillageHeroSummonSquare Select");
+            GameServerTests.Await(() => Active<SummonHeroUI>());
+        }
+
+        [Fact]
+        public void AClickPressesTheImmediateModeButtonOfThatLabelOnce()
+        {
+            SceneManager.LoadSceneNow("TestRotation");
+            EngineLoop.RunFrame();
+            Assert.Contains("X : 3", GUI.Labels);
+            Assert.True(global::Program.Run("click X"));
+            EngineLoop.RunFrame();
+            EngineLoop.RunFrame();
+            Assert.Contains("X : -1", GUI.Labels);
+            Assert.Contains("Y : 5", GUI.Labels);
+        }
+
+        [Fact]
         public void WithoutTheServerTheStartShowsTheRetryDialog()
         {
             string address = BuildConfig.inst.ipConfig;
