@@ -88,13 +88,13 @@ namespace ProjectRpg.Tests
 
         const string ListItem = "CharacterBoxCharacterListItem(Clone)";
 
-        /// <summary>Taps the box list's slot of this character (long.MinValue: the extend slot).</summary>
-        static void Pick(long uid)
+        /// <summary>Taps the list's slot of this character (long.MinValue: the extend slot); by default the box's list.</summary>
+        static void Pick(long uid, string listItem = ListItem)
         {
-            var items = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Where(i => i.gameObject.activeInHierarchy && i.gameObject.name == ListItem).ToList();
-            int n = items.FindIndex(i => uid == long.MinValue ? i.IsExtendSlot : i.UID == uid);
-            Assert.True(n >= 0, "no slot of " + uid);
-            Press(ListItem + "#" + n + " OnClickSlot");
+            int n = -1;
+            Until(() => (n = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Where(i => i.gameObject.activeInHierarchy && i.gameObject.name == listItem).ToList()
+                .FindIndex(i => uid == long.MinValue ? i.IsExtendSlot : i.UID == uid)) >= 0);
+            Press(listItem + "#" + n + " OnClickSlot");
         }
 
         /// <summary>Confirms the system dialogs the request asks through (a yes/no dialog or a notice).</summary>
@@ -313,12 +313,14 @@ namespace ProjectRpg.Tests
             long uid = 0;
             Seed(p => uid = p.Decks[(int)DeckType.Scenario].Slot2);
             Start();
-            var storage = Characters.CharacterStorage;
             PkResUpdateCharacterStorage moved = null;
             Characters.OnActionUpdateStorage += r => moved = r;
 
-            storage.AddMoveToList(uid, CharacterStorage.MoveToListType.Storage);
-            storage.ReqMoveTo(CharacterStorage.MoveToListType.Storage);
+            // The storage building: a deck hero moves once its leaving the deck is confirmed.
+            Tap(BuildingID.VillageCharacterStorage);
+            Pick(uid, "InventoryListItem(Clone)");
+            Confirm();
+            Press("CharacterStorageUI OnClickToStorageButton");
             Until(() => moved != null);
             Assert.Equal(PacketResultCode.Success, moved.Result);
             Assert.False(Characters.ContainInventory(uid));
@@ -326,8 +328,8 @@ namespace ProjectRpg.Tests
             Assert.False(Characters.IsExistInBattleDeck(uid));
 
             moved = null;
-            storage.AddMoveToList(uid, CharacterStorage.MoveToListType.Inventory);
-            storage.ReqMoveTo(CharacterStorage.MoveToListType.Inventory);
+            Pick(uid, "StorageListItem(Clone)");
+            Press("CharacterStorageUI OnClickToInventoryButton");
             Until(() => moved != null);
             Assert.True(Characters.ContainInventory(uid));
             Assert.Empty(Characters.GetStorageCharacterInfos());
@@ -451,11 +453,11 @@ namespace ProjectRpg.Tests
 
             // The shop's honor tab sells ten glory moonstones.
             Press("VillageUI OnClickShopButton");
-            Until(() => PlayerSession.Found("ChargeShopUI.listItemPrefab(Clone)"));
-            Press("ShopUI OnClickHonorShopToggle");
             const string honorRow = "HonorShopUI.listItemPrefab(Clone)";
             List<ShopItemListBoxUI> rows = null;
-            Until(() => (rows = UnityEngine.Object.FindObjectsOfType<ShopItemListBoxUI>().Where(r => r.gameObject.activeInHierarchy && r.gameObject.name == honorRow).ToList())
+            // The tab's toggle, pressed until the opened shop shows the tab.
+            Until(() => global::Program.Run("press ShopUI OnClickHonorShopToggle")
+                && (rows = UnityEngine.Object.FindObjectsOfType<ShopItemListBoxUI>().Where(r => r.gameObject.activeInHierarchy && r.gameObject.name == honorRow).ToList())
                 .Any(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone));
             Press(honorRow + "#" + rows.FindIndex(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone) + " OnClickBtnBuy");
             Press("ShopBuyItemInfoUI OnClickBtnBuy");
