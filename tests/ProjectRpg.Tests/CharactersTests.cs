@@ -451,20 +451,11 @@ namespace ProjectRpg.Tests
             var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
             int count = Characters.InventoryCharacterCount, price = Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
 
-            // The shop's honor tab sells ten glory moonstones.
-            Press("VillageUI OnClickShopButton");
-            const string honorRow = "HonorShopUI.listItemPrefab(Clone)";
-            List<ShopItemListBoxUI> rows = null;
-            // The tab's toggle, pressed until the opened shop shows the tab.
-            Until(() => global::Program.Run("press ShopUI OnClickHonorShopToggle")
-                && (rows = UnityEngine.Object.FindObjectsOfType<ShopItemListBoxUI>().Where(r => r.gameObject.activeInHierarchy && r.gameObject.name == honorRow).ToList())
-                .Any(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone));
-            Press(honorRow + "#" + rows.FindIndex(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone) + " OnClickBtnBuy");
-            Press("ShopBuyItemInfoUI OnClickBtnBuy");
+            // The honor shop sells ten glory moonstones (its screen's buy, as the honor shop's test drives it).
+            Singleton<ShopManager>.Instance.ReqBuyShopItem((int)ShopDataID.StoreHonorGloryMoonStone);
             Until(() => stones.GetAmount(MoonStoneID.GloryMoonStone) == 10);
             Assert.Equal(0, Player.HonorPoint);
 
-            Press("ShopUI OnClickBtnBack");
             Tap(BuildingID.VillageHeroSummonSquare);
             Press("SummonHeroUI OnClick10TimesSummon");
             Until(() => Characters.InventoryCharacterCount > count);
@@ -514,8 +505,13 @@ namespace ProjectRpg.Tests
             training.OnActionRefreshTrainingSlotInfo += code => updated = code;
             training.OnActionRecvTrainingExp += (code, u) => received = code;
 
-            training.ReqTrainingCharacter(new List<long> { uid, 0, 0 });
+            // The training school's tab: the hero picked from its list into a slot, the training started.
+            Tap(BuildingID.VillageTrainingSchool);
+            Press("TrainingCenterUI OnClickTrainingToggle true");
+            PressOn<TrainingCenterHeroListItemUI>(i => i.UID == uid, "OnClickSlot");
+            Press("TrainingCenterTrainingUI OnClickTraining");
             Until(() => updated != null);
+            Confirm();
             Assert.Equal(PacketResultCode.Success, updated);
             Assert.Equal(uid, training.GetTrainingSlotInfo(0).UID);
             Assert.False(training.HaveMaxExpSlot());
