@@ -476,14 +476,17 @@ namespace ProjectRpg.Tests
             var evolution = Singleton<SummonedCreatureManager>.Instance.EvolutionController;
             PacketResultCode? result = null;
             evolution.OnActionSmonEvolutionResult += (id, code) => result = code;
-            int amount, level, exp;
-            evolution.SetTargetSmon(SummonedCreatureID.MountainSpirits);
-            Assert.Equal(GameResultCode.Success, evolution.TryAddFeed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Big, out amount));
-            Assert.Equal(GameResultCode.Success, evolution.TryAddFeed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Small, out amount));
+            int level, exp;
+
+            // The pet temple: the creature's evolve button, a big and a small feed, then the evolution confirmed.
+            Tap(BuildingID.VillagePetTemple);
+            Press("SummonedCreatureTempleItemSlotUI OnClickEvolution");
+            Press("BigFeed OnClickPlus");
+            Press("SmallFeed OnClickPlus");
             evolution.CalculateResult(out level, out exp);
             int cost = evolution.GetCost(), honor = Player.HonorPoint;
-
-            evolution.ReqEvolution();
+            Press("SmonEvolInfoUI OnClickEvolution");
+            Confirm();
             Until(() => result != null);
 
             Assert.Equal(PacketResultCode.Success, result);
