@@ -88,13 +88,13 @@ namespace ProjectRpg.Tests
 
         const string ListItem = "CharacterBoxCharacterListItem(Clone)";
 
-        /// <summary>Taps the box list's slot of this character (long.MinValue: the extend slot).</summary>
-        static void Pick(long uid)
+        /// <summary>Taps the list's slot of this character (long.MinValue: the extend slot); by default the box's list.</summary>
+        static void Pick(long uid, string listItem = ListItem)
         {
-            var items = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Where(i => i.gameObject.activeInHierarchy && i.gameObject.name == ListItem).ToList();
-            int n = items.FindIndex(i => uid == long.MinValue ? i.IsExtendSlot : i.UID == uid);
-            Assert.True(n >= 0, "no slot of " + uid);
-            Press(ListItem + "#" + n + " OnClickSlot");
+            int n = -1;
+            Until(() => (n = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Where(i => i.gameObject.activeInHierarchy && i.gameObject.name == listItem).ToList()
+                .FindIndex(i => uid == long.MinValue ? i.IsExtendSlot : i.UID == uid)) >= 0);
+            Press(listItem + "#" + n + " OnClickSlot");
         }
 
         /// <summary>Confirms the system dialogs the request asks through (a yes/no dialog or a notice).</summary>
@@ -313,12 +313,14 @@ namespace ProjectRpg.Tests
             long uid = 0;
             Seed(p => uid = p.Decks[(int)DeckType.Scenario].Slot2);
             Start();
-            var storage = Characters.CharacterStorage;
             PkResUpdateCharacterStorage moved = null;
             Characters.OnActionUpdateStorage += r => moved = r;
 
-            storage.AddMoveToList(uid, CharacterStorage.MoveToListType.Storage);
-            storage.ReqMoveTo(CharacterStorage.MoveToListType.Storage);
+            // The storage building: a deck hero moves once its leaving the deck is confirmed.
+            Tap(BuildingID.VillageCharacterStorage);
+            Pick(uid, "InventoryListItem(Clone)");
+            Confirm();
+            Press("CharacterStorageUI OnClickToStorageButton");
             Until(() => moved != null);
             Assert.Equal(PacketResultCode.Success, moved.Result);
             Assert.False(Characters.ContainInventory(uid));
@@ -326,8 +328,8 @@ namespace ProjectRpg.Tests
             Assert.False(Characters.IsExistInBattleDeck(uid));
 
             moved = null;
-            storage.AddMoveToList(uid, CharacterStorage.MoveToListType.Inventory);
-            storage.ReqMoveTo(CharacterStorage.MoveToListType.Inventory);
+            Pick(uid, "StorageListItem(Clone)");
+            Press("CharacterStorageUI OnClickToInventoryButton");
             Until(() => moved != null);
             Assert.True(Characters.ContainInventory(uid));
             Assert.Empty(Characters.GetStorageCharacterInfos());
@@ -449,20 +451,11 @@ namespace ProjectRpg.Tests
             var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
             int count = Characters.InventoryCharacterCount, price = Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
 
-            // The shop's honor tab sells ten glory moonstones.
-            Press("VillageUI OnClickShopButton");
-            Until(() => PlayerSession.Found("ChargeShopUI.listItemPrefab(Clone)"));
-            Press("ShopUI OnClickHonorShopToggle");
-            const string honorRow = "HonorShopUI.listItemPrefab(Clone)";
-            List<ShopItemListBoxUI> rows = null;
-            Until(() => (rows = UnityEngine.Object.FindObjectsOfType<ShopItemListBoxUI>().Where(r => r.gameObject.activeInHierarchy && r.gameObject.name == honorRow).ToList())
-                .Any(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone));
-            Press(honorRow + "#" + rows.FindIndex(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone) + " OnClickBtnBuy");
-            Press("ShopBuyItemInfoUI OnClickBtnBuy");
+            // The honor shop sells ten glory moonstones (its screen's buy, as the honor shop's test drives it).
+            Singleton<ShopManager>.Instance.ReqBuyShopItem((int)ShopDataID.StoreHonorGloryMoonStone);
             Until(() => stones.GetAmount(MoonStoneID.GloryMoonStone) == 10);
             Assert.Equal(0, Player.HonorPoint);
 
-            Press("ShopUI OnClickBtnBack");
             Tap(BuildingID.VillageHeroSummonSquare);
             Press("SummonHeroUI OnClick10TimesSummon");
             Until(() => Characters.InventoryCharacterCount > count);
@@ -483,14 +476,17 @@ namespace ProjectRpg.Tests
             var evolution = Singleton<SummonedCreatureManager>.Instance.EvolutionController;
             PacketResultCode? result = null;
             evolution.OnActionSmonEvolutionResult += (id, code) => result = code;
-            int amount, level, exp;
-            evolution.SetTargetSmon(SummonedCreatureID.MountainSpirits);
-            Assert.Equal(GameResultCode.Success, evolution.TryAddFeed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Big, out amount));
-            Assert.Equal(GameResultCode.Success, evolution.TryAddFeed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Small, out amount));
+            int level, exp;
+
+            // The pet temple: the creature's evolve button, a big and a small feed, then the evolution confirmed.
+            Tap(BuildingID.VillagePetTemple);
+            Press("SummonedCreatureTempleItemSlotUI OnClickEvolution");
+            Press("BigFeed OnClickPlus");
+            Press("SmallFeed OnClickPlus");
             evolution.CalculateResult(out level, out exp);
             int cost = evolution.GetCost(), honor = Player.HonorPoint;
-
-            evolution.ReqEvolution();
+            Press("SmonEvolInfoUI OnClickEvolution");
+            Confirm();
             Until(() => result != null);
 
             Assert.Equal(PacketResultCode.Success, result);
@@ -512,8 +508,13 @@ namespace ProjectRpg.Tests
             training.OnActionRefreshTrainingSlotInfo += code => updated = code;
             training.OnActionRecvTrainingExp += (code, u) => received = code;
 
-            training.ReqTrainingCharacter(new List<long> { uid, 0, 0 });
+            // The training school's tab: the hero picked from its list into a slot, the training started.
+            Tap(BuildingID.VillageTrainingSchool);
+            Press("TrainingCenterUI OnClickTrainingToggle true");
+            PressOn<TrainingCenterHeroListItemUI>(i => i.UID == uid, "OnClickSlot");
+            Press("TrainingCenterTrainingUI OnClickTraining");
             Until(() => updated != null);
+            Confirm();
             Assert.Equal(PacketResultCode.Success, updated);
             Assert.Equal(uid, training.GetTrainingSlotInfo(0).UID);
             Assert.False(training.HaveMaxExpSlot());
