@@ -21,6 +21,7 @@ namespace ProjectRpg.Tests
 
         public void Dispose()
         {
+            EngineLoop.FixedStep = 0f;
             EngineLoop.Reset();
         }
 
@@ -167,41 +168,80 @@ namespace ProjectRpg.Tests
             Assert.False(AwaitValue(() => refreshed));
         }
 
-        [Fact]
-        public void MissionCountsUpToItsTargetAndPaysOnceComplete()
+        static bool Under(Transform t, Transform root)
         {
-            SignIn("Missioner");
+            return t != null && (t == root || Under(t.parent, root));
+        }
+
+        /// <summary>Presses the state button of the shown list item of that mission (in the achievement tab's list or another).</summary>
+        static void PressMissionItem(IMissionInfo mission, bool isAchievement)
+        {
+            var achievements = (Component)typeof(ChallengeMissionUI).GetField("m_customAchievementListBoxUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(UnityEngine.Object.FindObjectOfType<ChallengeMissionUI>());
+            Func<Component, bool> isItem = c => c.gameObject.activeInHierarchy && c is MissionListItemUI && ((MissionListItemUI)c).MissionID == mission.QuestID
+                && Under(c.transform, achievements.transform) == isAchievement;
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<Component>().Any(isItem));
+            var items = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is MissionListItemUI).ToList();
+            PlayerSession.Run("press MissionListItemUI#" + items.FindIndex(c => isItem(c)) + " OnClickMissionStateButton");
+        }
+
+        /// <summary>The world map's first dungeon played on auto to its win, and back to the village from its result.</summary>
+        static void WinFirstDungeon()
+        {
+            // Auto battle, once set, stays set for the next battle.
+            if (!BattleSceneTests.EnterFromTheVillage("World01", 0).IsAIAuto) PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
+            PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+            BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
+            PlayerSession.Settle();
+        }
+
+        [Fact]
+        public void AQuestADailyMissionAndAnAchievementAreCompletedByPlayAndPaid()
+        {
+            EngineLoop.FixedStep = 0.1f;
+            PlayerSession.StartGame("metaplayer", "Rewarded");
             var quests = Singleton<QuestController>.Instance;
             var player = Singleton<PlayerInfo>.Instance;
-            var mission = quests.GetMissionInfo(QuestType.DailyMission, (int)DailyMissionID.DailyMissionID01);
-            Assert.Equal(ClientQuestState.Accept, mission.State);
-            Assert.Equal(2, mission.Condition.TargetValue);
+            var quest = quests.GetQuestInfo((int)QuestID.Quest1001_01);
+            var daily = quests.GetMissionInfo(QuestType.DailyMission, (int)DailyMissionID.DailyMissionID01);
+            var achievement = quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear01);
+            PlayerSession.Run("press VillageUI OnClickQuestButton");
+            PlayerSession.Run("press QuestListBoxUI OnClickItem");
+            PlayerSession.Run("press QuestUI OnClickAccept");
+            PlayerSession.Until(() => quest.State == ClientQuestState.Accept);
+            PlayerSession.Run("press QuestUI DestroyUI");
 
-            // Not complete yet: the request is not even sent.
-            PacketResultCode? completed = null;
-            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
-            quests.ReqCompleteMission(mission);
-            ClearDungeon();
-            Assert.Null(completed);
-            Assert.Equal(1, mission.Condition.CurrentValue);
-            Assert.Equal(ClientQuestState.Accept, mission.State);
+            // Two dungeons won from the world map count for all three.
+            WinFirstDungeon();
+            WinFirstDungeon();
+            Assert.Equal(new[] { ClientQuestState.Complete, ClientQuestState.Complete, ClientQuestState.Complete }, new[] { quest.State, daily.State, achievement.State });
 
-            ClearDungeon();
-            Assert.Equal(2, mission.Condition.CurrentValue);
-            Assert.Equal(ClientQuestState.Complete, mission.State);
-            Assert.Equal(1, quests.GetCompletedMissionCount(QuestType.DailyMission));
-
-            int cash = player.Cash;
-            quests.ReqCompleteMission(mission);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
-            Assert.Equal(ClientQuestState.Close, mission.State);
+            // Each screen's button pays as its table says: the quest 100 gold, the daily mission 5 rubies, the achievement 10.
+            int gold = player.Gold, cash = player.Cash;
+            PlayerSession.Run("press VillageUI OnClickQuestButton");
+            PlayerSession.Run("press QuestListBoxUI OnClickItem");
+            PlayerSession.Run("press QuestUI OnClickCompleteReward");
+            PlayerSession.Until(() => quest.State == ClientQuestState.Close);
+            Assert.Equal(gold + 100, player.Gold);
+            PlayerSession.Run("press CommonItemInfoUI DestroyUI");
+            PlayerSession.Run("press QuestUI DestroyUI");
+            PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
+            PressMissionItem(daily, false);
+            PlayerSession.Until(() => daily.State == ClientQuestState.Close);
             Assert.Equal(cash + 5, player.Cash);
+            PlayerSession.Run("click AchievementToggle");
+            PressMissionItem(achievement, true);
+            PlayerSession.Until(() => achievement.State == ClientQuestState.Close);
+            Assert.Equal(cash + 15, player.Cash);
 
             // A closed mission is not paid twice, however often it is asked for.
-            completed = null;
-            Singleton<GameRequest>.Instance.CompleteQuest(new PkReqCompleteQuest { QuestType = QuestType.DailyMission, QuestId = mission.QuestID });
+            PacketResultCode? completed = null;
+            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
+            Singleton<GameRequest>.Instance.CompleteQuest(new PkReqCompleteQuest { QuestType = QuestType.DailyMission, QuestId = daily.QuestID });
             Assert.Equal(PacketResultCode.AlreadyAction, AwaitValue(() => completed));
-            Assert.Equal(cash + 5, player.Cash);
+            Assert.Equal(cash + 15, player.Cash);
+            PlayerSession.Run("press ChallengeMissionUI OnClickBackButton");
         }
 
         [Fact]
