@@ -22,6 +22,7 @@ namespace ProjectRpg.Tests
 
         public void Dispose()
         {
+            EngineLoop.FixedStep = 0f;
             lock (GameServerHost.State) GameServerHost.State.Events.RemoveAll(m_scheduled.Contains);
             EngineLoop.Reset();
         }
@@ -162,34 +163,35 @@ namespace ProjectRpg.Tests
         [Fact]
         public void PanelEventMissionsRunWithTheEventAndPayFromThePopup()
         {
-            SignIn("Paneller");
+            EngineLoop.FixedStep = 0.1f;
+            PlayerSession.StartGame("metapaneller", "Paneller");
             var quests = Singleton<QuestController>.Instance;
             var player = Singleton<PlayerInfo>.Instance;
             var first = quests.GetDefaultPanelEventMission();
             Assert.Equal((int)EventMissionID.PanelEventMission01, first.QuestID);
             Assert.Equal(ClientQuestState.Accept, first.State);
-            // The event list gets its panel entry from the missions, with their times.
+            // The event list gets its panel entry from the missions, with the server's event times.
             var notice = RefreshEvents().GetEventNoticeInfo((int)ShopEventDataID.PanelEvent);
-            Assert.True(notice.EndTime > DateTime.UtcNow.AddDays(6));
+            lock (GameServerHost.State) Assert.Equal(GameServerHost.State.Events.Single(e => e.ShopEventId == ShopEventDataID.PanelEvent).End, notice.EndTime);
 
-            // The popup's prefab holds one row a mission.
-            var popup = UIManager.Instance.LoadUI<PanelEventPopupUI>();
-            popup.SetupUI(null);
-            var row = popup.GetComponentInChildren<PanelEventMissionUI>();
-
-            ClearDungeon();
+            // A dungeon won from the world map completes the first mission only.
+            MetaTests.WinFirstDungeon();
             Assert.Equal(ClientQuestState.Complete, first.State);
             Assert.Equal(ClientQuestState.Accept, quests.GetMissionInfo(QuestType.Event, (int)EventMissionID.PanelEventMission02).State);
 
-            // The row's button claims it.
+            // The popup, opened from its icon, holds one row a mission; the first row's button claims it.
+            RefreshEvents();
+            PressEventIcon(ShopEventDataID.PanelEvent);
             int cash = player.Cash;
             PacketResultCode? completed = null;
             quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
-            row.OnClickMissionStateBtn();
+            PlayerSession.Run("press PanelEventMission01 OnClickMissionStateBtn");
             Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
             Assert.Equal(ClientQuestState.Close, first.State);
             Assert.Equal(cash + 10, player.Cash);
+            var row = UnityEngine.Object.FindObjectsOfType<PanelEventMissionUI>().Single(r => r.gameObject.activeInHierarchy && r.name == "PanelEventMission01");
             Assert.True(((GameObject)Serialized(row, "m_completeMark")).activeSelf);
+            PlayerSession.Run("press PanelEventPopupUI DestroyUI");
         }
 
         [Fact]

@@ -186,7 +186,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>The world map's first dungeon played on auto to its win, and back to the village from its result.</summary>
-        static void WinFirstDungeon()
+        internal static void WinFirstDungeon()
         {
             // Auto battle, once set, stays set for the next battle.
             if (!BattleSceneTests.EnterFromTheVillage("World01", 0).IsAIAuto) PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
