@@ -43,7 +43,7 @@ namespace ProjectRpg.Tests
             }
             EngineLoop.Reset();
             PlayerSession.StartGame(account, account);
-            PlayerSession.Run("press VillageSceneUI OpenArenaUI Peak");
+            PlayerSession.Run("press VillageArena Select");
             PlayerSession.Settle();
         }
 
@@ -58,12 +58,12 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ArenaOpensFromTheVillageOnTheDefenceDeckWhichIsSaved()
+        public void ArenaOpensFromItsBuildingOnTheDefenceDeckThenListsTheOtherPlayer()
         {
-            EngineLoop.Reset();
             EngineLoop.FixedStep = 1f / 30f;
             string me = SocialTests.Unique("am");
-            StartAtArena(SocialTests.Unique("ae"));
+            string enemy = SocialTests.Unique("ae");
+            StartAtArena(enemy);
             EngineLoop.Reset();
             StartAtArena(me);
             // With no defence deck yet the arena opens its defence screen; an empty deck is refused.
@@ -83,10 +83,11 @@ namespace ProjectRpg.Tests
             PlayerSession.Settle();
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
-            global::Program.Run("show");
+            // The other account is an opponent; choosing it shows its deck on the battle's deck screen.
+            Assert.Contains(Singleton<ArenaInfoManager>.Instance.GetArenaEnemyInfoList(), e => e.Nickname == enemy);
             PlayerSession.Run("press ArenaEnemyListBoxtUI OnClickArenaBattle");
-            PlayerSession.Settle();
-            global::Program.Run("show");
+            PlayerSession.Until(() => PlayerSession.Found("SelectBattleCharacterUI") && Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count > 0);
+            Assert.Equal(3, Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
         }
 
         /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>

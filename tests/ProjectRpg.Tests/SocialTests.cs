@@ -33,6 +33,7 @@ namespace ProjectRpg.Tests
         public void Dispose()
         {
             EngineLoop.Reset();
+            EngineLoop.FixedStep = 0f;
         }
 
         internal static T Await<T>(Func<T> reply) where T : class { return GameServerTests.Await(reply); }
