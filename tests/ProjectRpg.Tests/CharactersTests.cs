@@ -64,6 +64,21 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press " + command);
         }
 
+        /// <summary>Presses the handler on the active T that matches (as the start's press names it, by class and index).</summary>
+        static void PressOn<T>(Func<T, bool> match, string method) where T : Component
+        {
+            var all = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c.GetType() == typeof(T)).Cast<T>().ToList();
+            int n = all.FindIndex(c => match(c));
+            Assert.True(n >= 0, "no " + typeof(T).Name);
+            Press(typeof(T).Name + "#" + n + " " + method);
+        }
+
+        /// <summary>Taps the village's building (the object of that name): its screen opens.</summary>
+        static void Tap(BuildingID building)
+        {
+            Press(building + " Select");
+        }
+
         /// <summary>The village's box button, then the tab's toggle.</summary>
         static void OpenBox(string tabToggle)
         {
@@ -416,8 +431,8 @@ namespace ProjectRpg.Tests
         {
             Start();
             int count = Characters.InventoryCharacterCount, gold = Player.Gold;
-            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
-            summon.OnClickSummon();
+            Tap(BuildingID.VillageHeroSummonSquare);
+            Press("SummonHeroUI OnClickSummon");
             Until(() => Characters.InventoryCharacterCount > count);
 
             Assert.Equal(count + 1, Characters.InventoryCharacterCount);
@@ -426,20 +441,34 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void SummonScreenSummonsTenHeroesForMoonstones()
+        public void TheHonorShopsMoonstonesSummonTenHeroes()
         {
-
-            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.MoonStone, ItemId = (int)MoonStoneID.GloryMoonStone, Amount = 12 }));
+            // The honor of two arena wins.
+            Seed(p => p.Info.HonorPoint = 20);
             Start();
             var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
             int count = Characters.InventoryCharacterCount, price = Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
-            Assert.Equal(12, stones.GetAmount(MoonStoneID.GloryMoonStone));
-            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
-            summon.OnClick10TimesSummon();
+
+            // The shop's honor tab sells ten glory moonstones.
+            Press("VillageUI OnClickShopButton");
+            Until(() => PlayerSession.Found("ChargeShopUI.listItemPrefab(Clone)"));
+            Press("ShopUI OnClickHonorShopToggle");
+            const string honorRow = "HonorShopUI.listItemPrefab(Clone)";
+            List<ShopItemListBoxUI> rows = null;
+            Until(() => (rows = UnityEngine.Object.FindObjectsOfType<ShopItemListBoxUI>().Where(r => r.gameObject.activeInHierarchy && r.gameObject.name == honorRow).ToList())
+                .Any(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone));
+            Press(honorRow + "#" + rows.FindIndex(r => r.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone) + " OnClickBtnBuy");
+            Press("ShopBuyItemInfoUI OnClickBtnBuy");
+            Until(() => stones.GetAmount(MoonStoneID.GloryMoonStone) == 10);
+            Assert.Equal(0, Player.HonorPoint);
+
+            Press("ShopUI OnClickBtnBack");
+            Tap(BuildingID.VillageHeroSummonSquare);
+            Press("SummonHeroUI OnClick10TimesSummon");
             Until(() => Characters.InventoryCharacterCount > count);
 
             Assert.Equal(count + 10, Characters.InventoryCharacterCount);
-            Assert.Equal(12 - price, stones.GetAmount(MoonStoneID.GloryMoonStone));
+            Assert.Equal(10 - price, stones.GetAmount(MoonStoneID.GloryMoonStone));
         }
 
         [Fact]
