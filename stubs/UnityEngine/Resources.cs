@@ -331,6 +331,12 @@ namespace UnityEngine
                 AddCall(ev, e.Value.Trim(), owner);
                 return ev;
             }
+            // a GameObject field with an "ancestor" attribute points at the holder's ancestor of that name (a screen a button reports to)
+            if (type == typeof(GameObject) && (string)e.Attribute("ancestor") is string up)
+            {
+                for (var t = owner.m_Transform; t != null; t = t.m_Parent) if (t.gameObject.name == up) return t.gameObject;
+                throw new InvalidDataException("no ancestor " + up + " above " + owner.name);
+            }
             if (type == typeof(GameObject)) return MakeObject(owner, e, depth);
             if (typeof(Component).IsAssignableFrom(type))
             {

@@ -111,69 +111,58 @@ namespace ProjectRpg.Tests
             Assert.Equal((int)ScenarioID.Scenario01_1001, PlayerInfoNow().ScenarioId);
         }
 
-        [Fact]
-        public void TutorialScenarioPlaysItsPhasesAndTheServerGivesTheNext()
+        /// <summary>The dialog open now holds the text of the given string.</summary>
+        static void DialogSays(StringID message)
         {
-            StartPlayer("Scenario");
+            var dialog = PlayerSession.Await(() => UnityEngine.Object.FindObjectsOfType<SystemDialog>().FirstOrDefault(d => d.gameObject.activeInHierarchy));
+            Assert.Contains(dialog.GetComponentsInChildren<Text>(), t => t.text == GameData.Instance.GetString(message));
+        }
+
+        [Fact]
+        public void NewAccountsTutorialPlaysItsFirstBattleFromTheVillageAndTheServerGivesTheNext()
+        {
+            PlayerSession.StartGame("scenario", "Scenario");
             var scenarios = Singleton<ScenarioManager>.Instance;
-            Assert.Equal(ScenarioID.TutorialScenario01, scenarios.CurrentScenarioID);
+            Until(() => PlayerSession.Found("ScenarioCutSceneDialogue"));
+            while (PlayerSession.Found("ScenarioCutSceneDialogue"))
+                PlayerSession.Run("press ScenarioCutSceneDialogue OnClickNext");
+            BattleSceneTests.EnterFromTheVillage("World01", 0);
 
-            // The battle's option menu, with its option and auto buttons.
-            var menu = ResourceLoader.InstantiatePrefab(typeof(BattleOptionMenuUI).Name).GetComponent<BattleOptionMenuUI>();
-            AddControl(menu, ScenarioControlUiID.BattleOptionMenuButton, menu.OnClickOptionButton);
-            AddControl(menu, ScenarioControlUiID.BattleOptionAutoButton, () => { });
-            EngineLoop.RunFrame();
-
-            // The village starts the scenario of its begin condition.
-            Assert.False(scenarios.TryStartCurrentScenario(ScenarioBeginConditionID.BeginConditionEnterDungeon, DungeonID.DungeonW01L01D01));
-            Assert.True(scenarios.TryStartCurrentScenario(ScenarioBeginConditionID.BeginConditionEnterVillage));
-            Assert.True(ScenarioManager.IsScenarioActivated);
-            Assert.True(ScenarioManager.IsDelayBattleResultUI);
-
-            // Phase 1: cut scene, title and subtitle.
-            TapThroughCutScene();
-            Until(() => Find<ScenarioTitleUI>() != null && Find<ScenarioTitleUI>().IsActive());
-            Until(() => Find<ScenarioSubTitleUI>() != null);
-            var subTitle = Find<ScenarioSubTitleUI>();
-            Until(() => !subTitle.IsActive());
-
-            // Phase 2 waits for the first stage; its touch guide points at the option button, which the scenario locks.
-            for (int frame = 0; frame < 10; ++frame) EngineLoop.RunFrame();
-            Assert.False(Find<ScenarioMessageBoxUI>() != null && Find<ScenarioMessageBoxUI>().IsActive());
-            scenarios.OnNotifyBattleState(ScenarioConditionBattleState.BattleState.StartStage, 0);
+            // The first stage: the touch guide points at the option button, which the scenario locks; the tap says so.
             var touchGuide = Find<ScenarioTouchGuideUI>();
             Until(() => touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Highlight);
+            PlayerSession.Run("press ScenarioTouchGuideUI OnClickButton");
+            DialogSays(StringID.UiAlertPopupSetButtonLock);
+            Until(() => PlayerSession.Found("ScenarioMessageBoxUI"));
+            PlayerSession.Run("press ScenarioTouchGuideUI OnClickButton");
+            Until(() => !PlayerSession.Found("ScenarioMessageBoxUI"));
+            PlayerSession.Run("press SystemDialog OnClickOkButton");
 
-            // The tap goes through to the locked button: the game says it is locked.
-            touchGuide.OnClickButton();
-            Until(() => UIManager.Instance.IsActiveManagedUI(UILayer.RuntimeLayer, typeof(SystemDialog)));
-            Until(() => Find<ScenarioMessageBoxUI>() != null && touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Translucent);
-            var messageBox = Find<ScenarioMessageBoxUI>();
-            touchGuide.OnClickButton();
-            Until(() => !messageBox.IsActive());
+            // The player's turn: the elements' guide, tapped away.
+            Until(() => PlayerSession.Found("TutorialElementalGuideUI") && touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Translucent);
+            PlayerSession.Run("press ScenarioTouchGuideUI OnClickButton");
             Until(() => touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Deactivate);
 
-            // The next phase waits for the dialog to close and the player's turn.
-            Find<SystemDialog>().OnClickOkButton();
-            scenarios.OnNotifyBattleState(ScenarioConditionBattleState.BattleState.PlayerTurnReady, 0);
-            Until(() => TutorialElementalGuideUI.Instance != null && touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Translucent);
-            touchGuide.OnClickButton();
-            Until(() => touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Deactivate);
-            Assert.True(ScenarioManager.IsScenarioActivated);
-
-            // The stage is cleared: the act is done and the end goes to the server, which answers with the next scenario.
-            scenarios.OnNotifyBattleState(ScenarioConditionBattleState.BattleState.BattleClear, 0);
+            // Played by hand to the clear: the end goes to the server, which answers with the next scenario.
+            for (int turn = 0; turn < 40 && scenarios.CurrentScenarioID == ScenarioID.TutorialScenario01; turn++)
+            {
+                PlayerSession.Await(() => (Component)BattleSceneTests.Active<BattleSkillSlotUI>(s => s.SlotIndex >= 0 && s.IsSelectable) ?? (scenarios.CurrentScenarioID != ScenarioID.TutorialScenario01 ? touchGuide : null));
+                var slot = BattleSceneTests.Active<BattleSkillSlotUI>(s => s.SlotIndex == 0);
+                var enemy = BattleSceneTests.Active<TouchScript.Gestures.TapGesture>(g => g.GetComponent<BattleObjectComponent>().IsEnemy && !g.GetComponent<BattleObjectComponent>().IsDead);
+                if (slot == null || enemy == null) continue;
+                PlayerSession.Run("pointer " + BattleSceneTests.Named(slot));
+                PlayerSession.Run("tap " + BattleSceneTests.Named(enemy));
+            }
             Until(() => scenarios.CurrentScenarioID == ScenarioID.TutorialScenario02);
             Assert.Null(TutorialElementalGuideUI.Instance);
-            menu.OnClickOptionButton();
-            Assert.False(UIManager.Instance.IsActiveManagedUI(UILayer.RuntimeLayer, typeof(SystemDialog)));
+            Assert.Equal((int)ScenarioID.TutorialScenario02, PlayerInfoNow().ScenarioId);
 
-            // The next one goes on from it at once (same begin condition, marked continuous): the table's cut scene in the default act.
-            Assert.True(scenarios.IsReserveContinuousScenario);
-            Assert.True(scenarios.TryStartContinuousScenario());
-            TapThroughCutScene();
+            // Back in the village the next one plays its cut scene, and the server gives the one after.
+            PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+            Until(() => PlayerSession.Found("ScenarioCutSceneDialogue"));
+            while (PlayerSession.Found("ScenarioCutSceneDialogue"))
+                PlayerSession.Run("press ScenarioCutSceneDialogue OnClickNext");
             Until(() => scenarios.CurrentScenarioID == ScenarioID.TutorialScenario03);
-            Assert.False(ScenarioManager.IsScenarioActivated);
             Assert.Equal((int)ScenarioID.TutorialScenario03, PlayerInfoNow().ScenarioId);
         }
 
