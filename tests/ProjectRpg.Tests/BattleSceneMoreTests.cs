@@ -9,7 +9,7 @@ using static ProjectRpg.Tests.BattleSceneTests;
 
 namespace ProjectRpg.Tests
 {
-    /// <summary>An arena battle and its replay played in BattleScene, and a lost dungeon battle's fail guide from the start.</summary>
+    /// <summary>An arena battle and its replay played in BattleScene; from the start, a lost dungeon battle's fail guide and the dimension gate's dungeon.</summary>
     [Collection("GameServer")]
     public sealed class BattleSceneMoreTests : IDisposable
     {
@@ -111,27 +111,63 @@ namespace ProjectRpg.Tests
             Assert.Equal(result, battleInfo.Result);
         }
 
-        [Fact]
-        public void ALostDungeonBattleAfterTheTutorialShowsTheFailGuide()
+        /// <summary>A player past the basic tutorial who has cleared the first world (and had its reward), as the server
+        /// keeps it; the game started again takes it in.</summary>
+        static Player StartPastTheFirstWorld(string account)
         {
-            // A player past the basic tutorial who has cleared the first world (and had its reward), as the server keeps it; the game started again
-            // takes it in. The second world's first dungeon is too hard for the starting heroes.
-            PlayerSession.StartGame("fallen", "Fallen");
+            PlayerSession.StartGame(account, account);
+            Player player;
             lock (GameServerHost.State)
             {
-                Player player = GameServerHost.State.FindById("fallen").Player;
+                player = GameServerHost.State.FindById(account).Player;
                 player.ScenarioId = (int)ScenarioID.Scenario01_1001;
                 player.LastClearDungeon = (int)DungeonID.DungeonW01L01D02;
                 player.World.ClearRewardIds.Add((int)WorldClearRewardID.WorldClearRewardSet1);
             }
             EngineLoop.Reset();
-            PlayerSession.StartGame("fallen", "Fallen");
+            PlayerSession.StartGame(account, account);
             Assert.False(Singleton<ScenarioManager>.Instance.IsCurrentBasicTutorial);
+            return player;
+        }
+
+        [Fact]
+        public void TheDimensionGateOpensAfterTheFirstWorldAndItsAlldayDungeonIsPlayed()
+        {
+            Player player = StartPastTheFirstWorld("gatekeeper");
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
-            EnterFromTheVillage("World02", 0);
+            PlayerSession.Run("press VillageUI OnClickBattleStartButton");
+            PlayerSession.Run("press TotalWorldMapUI OnClickDimentionGateButton");
+            // Today's worlds come from the server: the all-day world and the day's own; the all-day world's tab is chosen.
+            PlayerSession.Until(() => Singleton<WorldInfoManager>.Instance.DimensionWorld.ActivatedDayOfWeekWorldIDs.Length == 2);
+            Assert.Equal(WorldID.AlldayWorld, Singleton<WorldInfoManager>.Instance.DimensionWorld.ActivatedDayOfWeekWorldIDs[0]);
+            PlayerSession.Run("press AlldayToggle OnToggleValueChanged true");
+            PlayerSession.Run("press DimensionDungeonListItemUI OnClickBattleButton");
+            // The day-of-week deck starts empty: two heroes are put in from the list.
+            PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
+            PlayerSession.Run("press SelectBattleCharacterListItemUI#1 OnClickItem");
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            BattleScene scene = RunUntil(() => UnityEngine.Object.FindObjectOfType<BattleScene>());
+            RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? scene : null);
+            Assert.Equal(DungeonID.DungeonAllday01, Singleton<BattleInfo>.Instance.DungeonID);
+            AutoOn(scene);
+            RunUntil(() => left);
+            Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
+            Assert.Equal(Singleton<GameData>.Instance.GetDungeonData(DungeonID.DungeonAllday01).DropMoney, left.RewardGold);
+            lock (GameServerHost.State) Assert.Equal((int)DungeonID.DungeonAllday01, player.World.LastClears[(int)WorldID.AlldayWorld]);
+            Assert.True(Mark(RunUntil(() => Active<BattleResultUI>()), "victoryMark"));
+        }
+
+        [Fact]
+        public void ALostDungeonBattleAfterTheTutorialShowsTheFailGuide()
+        {
+            // The second world's first dungeon is too hard for the starting heroes.
+            StartPastTheFirstWorld("fallen");
+            PkResLeaveDungeon left = null;
+            Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
+            BattleScene scene = EnterFromTheVillage("World02", 0);
             Assert.Equal(DungeonID.DungeonW02L01D01, Singleton<BattleInfo>.Instance.DungeonID);
-            PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            AutoOn(scene);
             // The fallen party is offered a revive first; the player declines it.
             RunUntil(() => Active<BattleResultResurrectionUI>());
             PlayerSession.Run("press BattleResultUI OnClickResurrectionButton false");

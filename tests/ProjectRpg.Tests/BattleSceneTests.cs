@@ -42,6 +42,14 @@ namespace ProjectRpg.Tests
             return RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? scene : null);
         }
 
+        /// <summary>The option menu's auto button, pressed until the battle plays itself (the game keeps the choice).</summary>
+        internal static void AutoOn(BattleScene scene)
+        {
+            for (int press = 0; press < 2 && !scene.IsAIAuto; press++)
+                PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            Assert.True(scene.IsAIAuto);
+        }
+
         /// <summary>The start's name for an active object: NAME#N, the Nth of that name as the start counts them.</summary>
         internal static string Named(Component c)
         {
