@@ -64,6 +64,21 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press " + command);
         }
 
+        /// <summary>Presses the handler on the active T that matches (as the start's press names it, by class and index).</summary>
+        static void PressOn<T>(Func<T, bool> match, string method) where T : Component
+        {
+            var all = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c.GetType() == typeof(T)).Cast<T>().ToList();
+            int n = all.FindIndex(c => match(c));
+            Assert.True(n >= 0, "no " + typeof(T).Name);
+            Press(typeof(T).Name + "#" + n + " " + method);
+        }
+
+        /// <summary>Taps the village's building (the object of that name): its screen opens.</summary>
+        static void Tap(BuildingID building)
+        {
+            Press(building + " Select");
+        }
+
         /// <summary>The village's box button, then the tab's toggle.</summary>
         static void OpenBox(string tabToggle)
         {
@@ -73,20 +88,37 @@ namespace ProjectRpg.Tests
 
         const string ListItem = "CharacterBoxCharacterListItem(Clone)";
 
-        /// <summary>Taps the box list's slot of this character (long.MinValue: the extend slot).</summary>
-        static void Pick(long uid)
+        /// <summary>Taps the list's slot of this character (long.MinValue: the extend slot); by default the box's list.</summary>
+        static void Pick(long uid, string listItem = ListItem)
         {
-            var items = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Where(i => i.gameObject.activeInHierarchy && i.gameObject.name == ListItem).ToList();
-            int n = items.FindIndex(i => uid == long.MinValue ? i.IsExtendSlot : i.UID == uid);
-            Assert.True(n >= 0, "no slot of " + uid);
-            Press(ListItem + "#" + n + " OnClickSlot");
+            int n = -1;
+            Until(() => (n = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Where(i => i.gameObject.activeInHierarchy && i.gameObject.name == listItem).ToList()
+                .FindIndex(i => uid == long.MinValue ? i.IsExtendSlot : i.UID == uid)) >= 0);
+            Press(listItem + "#" + n + " OnClickSlot");
         }
 
-        /// <summary>Confirms the system dialogs the request asks through.</summary>
+        /// <summary>Confirms the system dialogs the request asks through (a yes/no dialog or a notice).</summary>
         static void Confirm()
         {
-            PlayerSession.Run("click ButtonOk");
-            while (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
+            PlayerSession.Until(() => PlayerSession.Found("ButtonYes") || PlayerSession.Found("ButtonOk"));
+            while (PlayerSession.Found("ButtonYes") || PlayerSession.Found("ButtonOk"))
+                PlayerSession.Run(PlayerSession.Found("ButtonYes") ? "click ButtonYes" : "click ButtonOk");
+        }
+
+        /// <summary>Taps the equipment list's item of this uid (the last list opened lists it last).</summary>
+        static void PickItem(long uid)
+        {
+            var items = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterEquipmentListItemUI>().Where(i => i.gameObject.activeInHierarchy).ToList();
+            int n = items.FindLastIndex(i => i.UID == uid);
+            Assert.True(n >= 0, "no item " + uid);
+            Press("CharacterEquipmentListItemUI#" + n + " OnClickItemUI");
+        }
+
+        /// <summary>The box's equipment tab, its weapons listed.</summary>
+        static void OpenWeapons()
+        {
+            OpenBox("OnToggleChangedEquipmentUI");
+            Press("CharacterEquipmentCategoryPanelUI OnClickEquipTypeWeaponButton");
         }
 
         public void Dispose()
@@ -248,6 +280,9 @@ namespace ProjectRpg.Tests
         public void SlotExtendPopupBuysTheNextBoxAndStorageSize()
         {
             Seed(p => p.CharacterSlotNum = 30);
+            // Five heroes: the list still holds a row for each and one for the extend slot.
+            Spare(ChrID.HeroMage);
+            Spare(ChrID.HeroMage);
             Start();
             int? box = null, storage = null;
             Characters.OnActionResultUnlockCharacterSlot += (code, slots) => { Assert.Equal(PacketResultCode.Success, code); box = slots; };
@@ -278,12 +313,14 @@ namespace ProjectRpg.Tests
             long uid = 0;
             Seed(p => uid = p.Decks[(int)DeckType.Scenario].Slot2);
             Start();
-            var storage = Characters.CharacterStorage;
             PkResUpdateCharacterStorage moved = null;
             Characters.OnActionUpdateStorage += r => moved = r;
 
-            storage.AddMoveToList(uid, CharacterStorage.MoveToListType.Storage);
-            storage.ReqMoveTo(CharacterStorage.MoveToListType.Storage);
+            // The storage building: a deck hero moves once its leaving the deck is confirmed.
+            Tap(BuildingID.VillageCharacterStorage);
+            Pick(uid, "InventoryListItem(Clone)");
+            Confirm();
+            Press("CharacterStorageUI OnClickToStorageButton");
             Until(() => moved != null);
             Assert.Equal(PacketResultCode.Success, moved.Result);
             Assert.False(Characters.ContainInventory(uid));
@@ -291,8 +328,8 @@ namespace ProjectRpg.Tests
             Assert.False(Characters.IsExistInBattleDeck(uid));
 
             moved = null;
-            storage.AddMoveToList(uid, CharacterStorage.MoveToListType.Inventory);
-            storage.ReqMoveTo(CharacterStorage.MoveToListType.Inventory);
+            Pick(uid, "StorageListItem(Clone)");
+            Press("CharacterStorageUI OnClickToInventoryButton");
             Until(() => moved != null);
             Assert.True(Characters.ContainInventory(uid));
             Assert.Empty(Characters.GetStorageCharacterInfos());
@@ -322,13 +359,20 @@ namespace ProjectRpg.Tests
             Equipment.OnActionResultEquipItem += (code, c, i, old) => equipped = code;
             Equipment.OnActionResultUnequipItem += (code, c, i) => unequipped = code;
 
-            Assert.True(Equipment.ReqEquipItem(character, equipment));
+            OpenWeapons();
+            Pick(uid);
+            PickItem(item);
+            Press("CharacterEquipmentInfoPopupUI OnClickEquipButton");
+            Confirm();
             Until(() => equipped != null);
             Assert.Equal(PacketResultCode.Success, equipped);
             Assert.Same(equipment, character.GetEquipmentInfo(EquipType.Weapon));
             Assert.True(character.IsEquipped(equipment));
 
-            Equipment.ReqUnequipItem(character, equipment);
+            // The worn item's slot opens its popup; taking it off asks first.
+            Press("WeaponSlot OnClickSlot");
+            Press("CharacterEquipmentInfoPopupUI OnClickEquipButton");
+            Confirm();
             Until(() => unequipped != null);
             Assert.Equal(PacketResultCode.Success, unequipped);
             Assert.Null(character.GetEquipmentInfo(EquipType.Weapon));
@@ -345,7 +389,10 @@ namespace ProjectRpg.Tests
             Equipment.OnActionResultEquipmentStrengthen += (res, success) => enchanted = success;
             int gold = Player.Gold, cost = Singleton<GameData>.Instance.GetEnchantCost(equipment.StrengthenLevel + 1, equipment.Rank);
 
-            Assert.True(Equipment.ReqEquipmentStrengthen(item));
+            OpenWeapons();
+            PickItem(item);
+            Press("CharacterEquipmentInfoPopupUI OnClickStrengthenButton");
+            Press("EquipmentStrengthenUI OnClickStrengthenButton");
             Until(() => enchanted != null);
 
             Assert.True(enchanted);
@@ -354,23 +401,31 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void SellingAnItemPaysItsPrice()
+        public void SellingTwoItemsPaysTheirPrice()
         {
-            long item = FirstEquipmentUid();
+            long item = FirstEquipmentUid(), second = 0;
+            Seed(p => { var e = new PkEquipItemInfo { Uid = GameServerHost.State.NextUid(), EquipItemId = 1, Rank = 1, Rarity = 1 }; p.Equipments.Add(e.Uid, e); second = e.Uid; });
             Start();
-            var equipment = Equipment.GetEquipmentInfo(item);
+            var items = new List<EquipmentInfo> { Equipment.GetEquipmentInfo(item), Equipment.GetEquipmentInfo(second) };
             List<long> sold = null;
             Equipment.OnActionResultEquipmentSell += (code, uids) => { Assert.Equal(PacketResultCode.Success, code); sold = uids; };
-            int gold = Player.Gold, price = Equipment.CalcEquipmentListPrice(new List<EquipmentInfo> { equipment });
+            int gold = Player.Gold, price = Equipment.CalcEquipmentListPrice(items);
 
-            // The sale the game makes without its price dialog (as a quest step does).
-            Equipment.ImmediatelyReqEquipmentSell(equipment);
+            // The tab's sell popup: the weapons' tab, both picked, sold once confirmed.
+            OpenBox("OnToggleChangedEquipmentUI");
+            Press("CharacterEquipmentUI OnClickEquipmentSellButton");
+            PlayerSession.Run("click WeaponTab");
+            PickItem(item);
+            PickItem(second);
+            Press("CharacterEquipmentSellUI OnClickSellButton");
+            Confirm();
             Until(() => sold != null);
 
-            Assert.Equal(new List<long> { item }, sold);
+            Assert.Equal(new[] { item, second }, sold.OrderBy(uid => uid));
             Assert.True(price > 0);
             Assert.Equal(gold + price, Player.Gold);
             Assert.Null(Equipment.GetEquipmentInfo(item));
+            Assert.Null(Equipment.GetEquipmentInfo(second));
         }
 
         [Fact]
@@ -378,8 +433,8 @@ namespace ProjectRpg.Tests
         {
             Start();
             int count = Characters.InventoryCharacterCount, gold = Player.Gold;
-            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
-            summon.OnClickSummon();
+            Tap(BuildingID.VillageHeroSummonSquare);
+            Press("SummonHeroUI OnClickSummon");
             Until(() => Characters.InventoryCharacterCount > count);
 
             Assert.Equal(count + 1, Characters.InventoryCharacterCount);
@@ -388,20 +443,25 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void SummonScreenSummonsTenHeroesForMoonstones()
+        public void TheHonorShopsMoonstonesSummonTenHeroes()
         {
-
-            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.MoonStone, ItemId = (int)MoonStoneID.GloryMoonStone, Amount = 12 }));
+            // The honor of two arena wins.
+            Seed(p => p.Info.HonorPoint = 20);
             Start();
             var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
             int count = Characters.InventoryCharacterCount, price = Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
-            Assert.Equal(12, stones.GetAmount(MoonStoneID.GloryMoonStone));
-            var summon = UIManager.Instance.LoadUI<SummonHeroUI>();
-            summon.OnClick10TimesSummon();
+
+            // The honor shop sells ten glory moonstones (its screen's buy, as the honor shop's test drives it).
+            Singleton<ShopManager>.Instance.ReqBuyShopItem((int)ShopDataID.StoreHonorGloryMoonStone);
+            Until(() => stones.GetAmount(MoonStoneID.GloryMoonStone) == 10);
+            Assert.Equal(0, Player.HonorPoint);
+
+            Tap(BuildingID.VillageHeroSummonSquare);
+            Press("SummonHeroUI OnClick10TimesSummon");
             Until(() => Characters.InventoryCharacterCount > count);
 
             Assert.Equal(count + 10, Characters.InventoryCharacterCount);
-            Assert.Equal(12 - price, stones.GetAmount(MoonStoneID.GloryMoonStone));
+            Assert.Equal(10 - price, stones.GetAmount(MoonStoneID.GloryMoonStone));
         }
 
         [Fact]
@@ -416,14 +476,17 @@ namespace ProjectRpg.Tests
             var evolution = Singleton<SummonedCreatureManager>.Instance.EvolutionController;
             PacketResultCode? result = null;
             evolution.OnActionSmonEvolutionResult += (id, code) => result = code;
-            int amount, level, exp;
-            evolution.SetTargetSmon(SummonedCreatureID.MountainSpirits);
-            Assert.Equal(GameResultCode.Success, evolution.TryAddFeed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Big, out amount));
-            Assert.Equal(GameResultCode.Success, evolution.TryAddFeed(SummonedCreatureFeedDataType.SummonedCreatureFeed_Small, out amount));
+            int level, exp;
+
+            // The pet temple: the creature's evolve button, a big and a small feed, then the evolution confirmed.
+            Tap(BuildingID.VillagePetTemple);
+            Press("SummonedCreatureTempleItemSlotUI OnClickEvolution");
+            Press("BigFeed OnClickPlus");
+            Press("SmallFeed OnClickPlus");
             evolution.CalculateResult(out level, out exp);
             int cost = evolution.GetCost(), honor = Player.HonorPoint;
-
-            evolution.ReqEvolution();
+            Press("SmonEvolInfoUI OnClickEvolution");
+            Confirm();
             Until(() => result != null);
 
             Assert.Equal(PacketResultCode.Success, result);
@@ -445,8 +508,13 @@ namespace ProjectRpg.Tests
             training.OnActionRefreshTrainingSlotInfo += code => updated = code;
             training.OnActionRecvTrainingExp += (code, u) => received = code;
 
-            training.ReqTrainingCharacter(new List<long> { uid, 0, 0 });
+            // The training school's tab: the hero picked from its list into a slot, the training started.
+            Tap(BuildingID.VillageTrainingSchool);
+            Press("TrainingCenterUI OnClickTrainingToggle true");
+            PressOn<TrainingCenterHeroListItemUI>(i => i.UID == uid, "OnClickSlot");
+            Press("TrainingCenterTrainingUI OnClickTraining");
             Until(() => updated != null);
+            Confirm();
             Assert.Equal(PacketResultCode.Success, updated);
             Assert.Equal(uid, training.GetTrainingSlotInfo(0).UID);
             Assert.False(training.HaveMaxExpSlot());
@@ -533,22 +601,27 @@ namespace ProjectRpg.Tests
             var passDown = Characters.PassDownController;
             PacketResultCode? result = null;
             passDown.OnActionResultPassDown += (code, uid, victims, skills, great) => result = code;
-            int slot;
-            passDown.TrySetTargetSlot(target);
+            OpenBox("OnToggleChangedGrowthUI");
+            Press("CharacterGrowthUI OnToggleChangedPassDownUI true");
+            Pick(target);
 
-            // The game refuses a locked material itself.
-            Assert.Equal(GameResultCode.LockCharacter, passDown.TrySetVictimSlot(locked, out slot));
-            Assert.Equal(GameResultCode.Success, passDown.TrySetVictimSlot(victim, out slot));
+            // The game refuses a locked material itself, with its dialog.
+            Pick(locked);
+            Assert.Equal(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupStrengthenLock), UIManager.Instance.GetOpenedUI<SystemDialog>().GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Single(t => t.Length > 0));
+            PlayerSession.Run("click ButtonOk");
+            Pick(victim);
+            Assert.Equal(new List<long> { victim }, passDown.GetVictimUids().Where(uid => uid != 0));
             Assert.True(passDown.GetCost() > Player.Gold);
 
             // The server refuses what the gold can't pay; the selection stays for a retry.
-            Assert.True(passDown.ReqPassDown());
+            Press("CharacterPassDownUI OnClickPassDownButton");
+            Confirm();
             Until(() => result != null);
             Assert.Equal(PacketResultCode.NotEnoughGold, result);
             Assert.Equal(100, Player.Gold);
             Assert.Equal(1, Characters.GetCharacterInfo(target).Level);
             Assert.NotNull(Characters.GetCharacterInfo(victim));
-            Assert.Equal(new List<long> { victim }, passDown.GetVictimUids());
+            Assert.Equal(new List<long> { victim }, passDown.GetVictimUids().Where(uid => uid != 0));
             Assert.False(passDown.IsWaitResponse);
         }
 
@@ -567,10 +640,12 @@ namespace ProjectRpg.Tests
             awaken.OnActionResultAwakening += (code, info) => result = code;
             Assert.Equal(ChrID.HeroKnight, Characters.GetCharacterInfo(uid).CharacterID);
 
-            Assert.True(awaken.SetTargetSlot(uid));
+            OpenBox("OnToggleChangedAwakeningUI");
+            Pick(uid);
             Assert.Equal(CharacterAwaken.AwakeningState.StandBy, awaken.State);
             Assert.True(awaken.IsEnoughAwakenMaterial);
-            Assert.Equal(GameResultCode.Success, awaken.ReqAwakening());
+            Press("CharacterAwakeningUI OnClickAwakeningButton");
+            Confirm();
             Until(() => result != null);
 
             Assert.Equal(PacketResultCode.Success, result);
@@ -580,7 +655,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(2, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
             Assert.Equal(0, stones.GetAmount(AwakenMaterialID.FireMagicStone02));
             // Once awakened, there is nothing left to awaken.
-            Assert.True(awaken.SetTargetSlot(uid));
             Assert.Equal(CharacterAwaken.AwakeningState.Completed, awaken.State);
         }
     }

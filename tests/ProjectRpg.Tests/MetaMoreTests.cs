@@ -22,6 +22,7 @@ namespace ProjectRpg.Tests
 
         public void Dispose()
         {
+            EngineLoop.FixedStep = 0f;
             lock (GameServerHost.State) GameServerHost.State.Events.RemoveAll(m_scheduled.Contains);
             EngineLoop.Reset();
         }
@@ -57,6 +58,52 @@ namespace ProjectRpg.Tests
             Await(() => refreshed);
             events.OnActionRefreshEventItem -= onRefresh;
             return events;
+        }
+
+        /// <summary>Presses the village's icon of that event, as the player taps it.</summary>
+        static void PressEventIcon(ShopEventDataID id)
+        {
+            var field = typeof(EventIconUI).GetField("m_eventId", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var icons = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is EventIconUI).ToList();
+            PlayerSession.Run("press EventIconUI#" + icons.FindIndex(c => (int)field.GetValue(c) == (int)id) + " OnClickEventIcon");
+        }
+
+        [Fact]
+        public void TheServersEventsOpenFromTheirIconsAndTheRouletteGivesItsTablesPrize()
+        {
+            PlayerSession.StartGame("metaspinner", "Spinner");
+            var player = Singleton<PlayerInfo>.Instance;
+            RefreshEvents();
+            PressEventIcon(ShopEventDataID.PanelEvent);
+            Assert.True(PlayerSession.Found("PanelEventPopupUI"));
+            PressEventIcon(ShopEventDataID.HalloweenEventGoodsShop);
+            Assert.True(PlayerSession.Found("SeasonEventPopupUI"));
+            PressEventIcon(ShopEventDataID.EquipmentPackage);
+            Assert.True(PlayerSession.Found("EventPopupUI05"));
+
+            PkResRouletteEventInfo info = null;
+            PkResUseRoulette spin = null;
+            Singleton<GameRequest>.Instance.OnResRouletteEventInfo += r => info = r;
+            Singleton<GameRequest>.Instance.OnResUseRoulette += r => spin = r;
+            PressEventIcon(ShopEventDataID.RouletteEvent);
+            // The roulette runs as the server keeps it, with today's free spin.
+            Assert.True(Await(() => info).IsFree);
+            lock (GameServerHost.State) Assert.Equal(GameServerHost.State.Events.Single(e => e.EventType == ServerEventType.RouletteEvent).End, info.EndTime);
+            int wealth = player.Gold + player.Cash;
+            PlayerSession.Run("press RouletteEventPopupUI OnClickRouletteStart");
+            Assert.Equal(PacketResultCode.Success, Await(() => spin).Result);
+            // The wheel's slot gives its prize from the roulette's table.
+            var slot = ServerEvents.Read().Roulette.Single(s => s.Slot == spin.RouletteEventDataId);
+            Assert.Equal(((int)slot.ItemType, slot.Amount), (spin.RewardInfo.ItemType, spin.RewardInfo.Amount));
+            Assert.Equal(wealth + slot.Amount, player.Gold + player.Cash);
+
+            // Once the wheel stops, no free turn and no ticket are left: the spin is refused.
+            PlayerSession.Until(() => PlayerSession.Found("CommonItemInfoUI"));
+            PlayerSession.Run("press CommonItemInfoUI DestroyUI");
+            spin = null;
+            PlayerSession.Run("press RouletteEventPopupUI OnClickRouletteStart");
+            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => spin).Result);
+            Assert.Equal(wealth + slot.Amount, player.Gold + player.Cash);
         }
 
         [Fact]
@@ -116,34 +163,35 @@ namespace ProjectRpg.Tests
         [Fact]
         public void PanelEventMissionsRunWithTheEventAndPayFromThePopup()
         {
-            SignIn("Paneller");
+            EngineLoop.FixedStep = 0.1f;
+            PlayerSession.StartGame("metapaneller", "Paneller");
             var quests = Singleton<QuestController>.Instance;
             var player = Singleton<PlayerInfo>.Instance;
             var first = quests.GetDefaultPanelEventMission();
             Assert.Equal((int)EventMissionID.PanelEventMission01, first.QuestID);
             Assert.Equal(ClientQuestState.Accept, first.State);
-            // The event list gets its panel entry from the missions, with their times.
+            // The event list gets its panel entry from the missions, with the server's event times.
             var notice = RefreshEvents().GetEventNoticeInfo((int)ShopEventDataID.PanelEvent);
-            Assert.True(notice.EndTime > DateTime.UtcNow.AddDays(6));
+            lock (GameServerHost.State) Assert.Equal(GameServerHost.State.Events.Single(e => e.ShopEventId == ShopEventDataID.PanelEvent).End, notice.EndTime);
 
-            // The popup's prefab holds one row a mission.
-            var popup = UIManager.Instance.LoadUI<PanelEventPopupUI>();
-            popup.SetupUI(null);
-            var row = popup.GetComponentInChildren<PanelEventMissionUI>();
-
-            ClearDungeon();
+            // A dungeon won from the world map completes the first mission only.
+            MetaTests.WinFirstDungeon();
             Assert.Equal(ClientQuestState.Complete, first.State);
             Assert.Equal(ClientQuestState.Accept, quests.GetMissionInfo(QuestType.Event, (int)EventMissionID.PanelEventMission02).State);
 
-            // The row's button claims it.
+            // The popup, opened from its icon, holds one row a mission; the first row's button claims it.
+            RefreshEvents();
+            PressEventIcon(ShopEventDataID.PanelEvent);
             int cash = player.Cash;
             PacketResultCode? completed = null;
             quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
-            row.OnClickMissionStateBtn();
+            PlayerSession.Run("press PanelEventMission01 OnClickMissionStateBtn");
             Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
             Assert.Equal(ClientQuestState.Close, first.State);
             Assert.Equal(cash + 10, player.Cash);
+            var row = UnityEngine.Object.FindObjectsOfType<PanelEventMissionUI>().Single(r => r.gameObject.activeInHierarchy && r.name == "PanelEventMission01");
             Assert.True(((GameObject)Serialized(row, "m_completeMark")).activeSelf);
+            PlayerSession.Run("press PanelEventPopupUI DestroyUI");
         }
 
         [Fact]

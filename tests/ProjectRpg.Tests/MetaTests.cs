@@ -21,6 +21,7 @@ namespace ProjectRpg.Tests
 
         public void Dispose()
         {
+            EngineLoop.FixedStep = 0f;
             EngineLoop.Reset();
         }
 
@@ -167,41 +168,80 @@ namespace ProjectRpg.Tests
             Assert.False(AwaitValue(() => refreshed));
         }
 
-        [Fact]
-        public void MissionCountsUpToItsTargetAndPaysOnceComplete()
+        static bool Under(Transform t, Transform root)
         {
-            SignIn("Missioner");
+            return t != null && (t == root || Under(t.parent, root));
+        }
+
+        /// <summary>Presses the state button of the shown list item of that mission (in the achievement tab's list or another).</summary>
+        static void PressMissionItem(IMissionInfo mission, bool isAchievement)
+        {
+            var achievements = (Component)typeof(ChallengeMissionUI).GetField("m_customAchievementListBoxUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(UnityEngine.Object.FindObjectOfType<ChallengeMissionUI>());
+            Func<Component, bool> isItem = c => c.gameObject.activeInHierarchy && c is MissionListItemUI && ((MissionListItemUI)c).MissionID == mission.QuestID
+                && Under(c.transform, achievements.transform) == isAchievement;
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<Component>().Any(isItem));
+            var items = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is MissionListItemUI).ToList();
+            PlayerSession.Run("press MissionListItemUI#" + items.FindIndex(c => isItem(c)) + " OnClickMissionStateButton");
+        }
+
+        /// <summary>The world map's first dungeon played on auto to its win, and back to the village from its result.</summary>
+        internal static void WinFirstDungeon()
+        {
+            // Auto battle, once set, stays set for the next battle.
+            if (!BattleSceneTests.EnterFromTheVillage("World01", 0).IsAIAuto) PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
+            PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+            BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
+            PlayerSession.Settle();
+        }
+
+        [Fact]
+        public void AQuestADailyMissionAndAnAchievementAreCompletedByPlayAndPaid()
+        {
+            EngineLoop.FixedStep = 0.1f;
+            PlayerSession.StartGame("metaplayer", "Rewarded");
             var quests = Singleton<QuestController>.Instance;
             var player = Singleton<PlayerInfo>.Instance;
-            var mission = quests.GetMissionInfo(QuestType.DailyMission, (int)DailyMissionID.DailyMissionID01);
-            Assert.Equal(ClientQuestState.Accept, mission.State);
-            Assert.Equal(2, mission.Condition.TargetValue);
+            var quest = quests.GetQuestInfo((int)QuestID.Quest1001_01);
+            var daily = quests.GetMissionInfo(QuestType.DailyMission, (int)DailyMissionID.DailyMissionID01);
+            var achievement = quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear01);
+            PlayerSession.Run("press VillageUI OnClickQuestButton");
+            PlayerSession.Run("press QuestListBoxUI OnClickItem");
+            PlayerSession.Run("press QuestUI OnClickAccept");
+            PlayerSession.Until(() => quest.State == ClientQuestState.Accept);
+            PlayerSession.Run("press QuestUI DestroyUI");
 
-            // Not complete yet: the request is not even sent.
-            PacketResultCode? completed = null;
-            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
-            quests.ReqCompleteMission(mission);
-            ClearDungeon();
-            Assert.Null(completed);
-            Assert.Equal(1, mission.Condition.CurrentValue);
-            Assert.Equal(ClientQuestState.Accept, mission.State);
+            // Two dungeons won from the world map count for all three.
+            WinFirstDungeon();
+            WinFirstDungeon();
+            Assert.Equal(new[] { ClientQuestState.Complete, ClientQuestState.Complete, ClientQuestState.Complete }, new[] { quest.State, daily.State, achievement.State });
 
-            ClearDungeon();
-            Assert.Equal(2, mission.Condition.CurrentValue);
-            Assert.Equal(ClientQuestState.Complete, mission.State);
-            Assert.Equal(1, quests.GetCompletedMissionCount(QuestType.DailyMission));
-
-            int cash = player.Cash;
-            quests.ReqCompleteMission(mission);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
-            Assert.Equal(ClientQuestState.Close, mission.State);
+            // Each screen's button pays as its table says: the quest 100 gold, the daily mission 5 rubies, the achievement 10.
+            int gold = player.Gold, cash = player.Cash;
+            PlayerSession.Run("press VillageUI OnClickQuestButton");
+            PlayerSession.Run("press QuestListBoxUI OnClickItem");
+            PlayerSession.Run("press QuestUI OnClickCompleteReward");
+            PlayerSession.Until(() => quest.State == ClientQuestState.Close);
+            Assert.Equal(gold + 100, player.Gold);
+            PlayerSession.Run("press CommonItemInfoUI DestroyUI");
+            PlayerSession.Run("press QuestUI DestroyUI");
+            PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
+            PressMissionItem(daily, false);
+            PlayerSession.Until(() => daily.State == ClientQuestState.Close);
             Assert.Equal(cash + 5, player.Cash);
+            PlayerSession.Run("click AchievementToggle");
+            PressMissionItem(achievement, true);
+            PlayerSession.Until(() => achievement.State == ClientQuestState.Close);
+            Assert.Equal(cash + 15, player.Cash);
 
             // A closed mission is not paid twice, however often it is asked for.
-            completed = null;
-            Singleton<GameRequest>.Instance.CompleteQuest(new PkReqCompleteQuest { QuestType = QuestType.DailyMission, QuestId = mission.QuestID });
+            PacketResultCode? completed = null;
+            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
+            Singleton<GameRequest>.Instance.CompleteQuest(new PkReqCompleteQuest { QuestType = QuestType.DailyMission, QuestId = daily.QuestID });
             Assert.Equal(PacketResultCode.AlreadyAction, AwaitValue(() => completed));
-            Assert.Equal(cash + 5, player.Cash);
+            Assert.Equal(cash + 15, player.Cash);
+            PlayerSession.Run("press ChallengeMissionUI OnClickBackButton");
         }
 
         [Fact]
@@ -279,33 +319,6 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void PaidOrderIsDeliveredOnce()
-        {
-            SignIn("Buyer");
-            Singleton<PlatformManager>.Instance.Init();
-            var request = Singleton<GameRequest>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            int cash = player.Cash;
-            PkResStartPelrilioBilling order = null;
-            PkResRecvBillingItem claimed = null;
-            request.OnResStartPelrilioBilling += r => order = r;
-            request.OnResRecvBillingItem += r => claimed = r;
-
-            // The store is paid for this one order: the server gives its product (rubies) once the game claims it.
-            Egls.EglsPayment.ApproveNextPayment();
-            Singleton<ShopManager>.Instance.ReqBuyShopItem((int)ShopDataID.OHInappCashSet120, true);
-            Assert.Equal(PacketResultCode.Success, Await(() => claimed).Result);
-            int product = Singleton<GameData>.Instance.ShopProductDatas.GetData(ShopProductID.ProductCashSet1).ProductSet01itemNum;
-            Assert.Equal(cash + product, player.Cash);
-
-            // Claimed again, the order is refused: it was given once.
-            claimed = null;
-            Singleton<ShopManager>.Instance.ReqBillingItem(order.OrderId);
-            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
-            Assert.Equal(cash + product, player.Cash);
-        }
-
-        [Fact]
         public void ChargeTimerGivesOnePointPerIntervalUpToTheCap()
         {
             var gameData = TableDataTests.InitializedGameData();
@@ -346,22 +359,47 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void LoginRewardIsGivenOnceADay()
+        public void PaidOrderOfTheChargeShopIsDeliveredOnce()
         {
-            SignIn("Attender");
+            PlayerSession.StartGame("metabuyer", "Buyer");
             var player = Singleton<PlayerInfo>.Instance;
-            var info = Singleton<GameRequest>.Instance;
+            int cash = player.Cash;
+            PkResStartPelrilioBilling order = null;
+            PkResRecvBillingItem claimed = null;
+            Singleton<GameRequest>.Instance.OnResStartPelrilioBilling += r => order = r;
+            Singleton<GameRequest>.Instance.OnResRecvBillingItem += r => claimed = r;
+
+            // The store is paid for this one order: the charge shop's rubies come once the game claims them.
+            Egls.EglsPayment.ApproveNextPayment();
+            PlayerSession.Run("press WealthInfoUI OnClickChargetCash");
+            PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+            Assert.Equal(PacketResultCode.Success, Await(() => claimed).Result);
+            int product = Singleton<GameData>.Instance.ShopProductDatas.GetData(ShopProductID.ProductCashSet1).ProductSet01itemNum;
+            Assert.Equal(cash + product, player.Cash);
+
+            // Claimed again, the order is refused: it was given once.
+            claimed = null;
+            Singleton<ShopManager>.Instance.ReqBillingItem(order.OrderId);
+            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
+            Assert.Equal(cash + product, player.Cash);
+        }
+
+        [Fact]
+        public void LoginRewardIsGivenOnceADayAndMailsTheDaysReward()
+        {
+            PlayerSession.StartGame("metaattender", "Attender");
+            var player = Singleton<PlayerInfo>.Instance;
             Assert.True(player.IsRecvableAttendanceReward);
             int day = player.AttendanceDay;
             PkResAttendanceReward reward = null;
-            info.OnResAttendanceReward += r => reward = r;
+            Singleton<GameRequest>.Instance.OnResAttendanceReward += r => reward = r;
 
-            var village = UIManager.Instance.LoadUI<VillageUI>(UILayer.FixedLayer);
-            village.OnClickLoginReward();
+            PlayerSession.Run("press VillageUI OnClickLoginReward");
             Assert.True(Await(() => reward).IsRecvAttendanceReward);
             Assert.Equal(day + 1, player.AttendanceDay);
             Assert.False(player.IsRecvableAttendanceReward);
-            Assert.NotNull(UnityEngine.Object.FindObjectOfType<LoginRewardUI>());
+            Assert.True(PlayerSession.Found("LoginRewardUI"));
             // The day's reward, as the calendar shows it (its row of the table), comes by mail.
             var row = Singleton<GameData>.Instance.DailyRewardDataList[day];
             lock (GameServer.GameServerHost.State)
@@ -373,45 +411,10 @@ namespace ProjectRpg.Tests
 
             // The same day again: nothing more.
             reward = null;
-            village.OnClickLoginReward();
+            PlayerSession.Run("press LoginRewardUI DestroyUI");
+            PlayerSession.Run("press VillageUI OnClickLoginReward");
             Assert.False(Await(() => reward).IsRecvAttendanceReward);
             Assert.Equal(day + 1, player.AttendanceDay);
-        }
-
-        [Fact]
-        public void RouletteSpinsFreeOnceThenWantsATicket()
-        {
-            SignIn("Spinner");
-            var request = Singleton<GameRequest>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            PkResRouletteEventInfo info = null;
-            PkResUseRoulette spin = null;
-            request.OnResRouletteEventInfo += r => info = r;
-            request.OnResUseRoulette += r => spin = r;
-            int gold = player.Gold;
-
-            var popup = UIManager.Instance.LoadUI<RouletteEventPopupUI>();
-            Assert.True(Await(() => info).IsFree);
-            int cash = player.Cash;
-            // The roulette runs as the server's events have it; the wheel's slot gives its prize from the roulette's table.
-            Assert.Equal(GameServer.GameServerHost.State.Events.Single(e => e.EventType == ServerEventType.RouletteEvent).End, info.EndTime);
-            popup.OnClickRouletteStart();
-            Await(() => spin);
-            Assert.Equal(PacketResultCode.Success, spin.Result);
-            var slot = GameServer.ServerEvents.Read().Roulette.Single(s => s.Slot == spin.RouletteEventDataId);
-            Assert.Equal((int)slot.ItemType, spin.RewardInfo.ItemType);
-            int won = slot.Amount;
-            Assert.Equal(gold + cash + won, player.Gold + player.Cash);
-
-            // Opened again the same day: no free turn and no ticket left.
-            info = null;
-            spin = null;
-            var again = UIManager.Instance.LoadUI<RouletteEventPopupUI>();
-            Assert.False(Await(() => info).IsFree);
-            Assert.Equal(0, info.TotalTicket);
-            again.OnClickRouletteStart();
-            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => spin).Result);
-            Assert.Equal(gold + cash + won, player.Gold + player.Cash);
         }
 
         [Fact]
@@ -449,42 +452,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.Success, Await(() => box).Result);
             Assert.Equal(0, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
             Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
-        }
-
-        [Fact]
-        public void SoundAndLanguageOptionsAreKeptAcrossARestart()
-        {
-            PlayerSession.OpenUiRoot();
-            var options = Singleton<GameOptionInfo>.Instance;
-            options.Initialize();
-            var language = LanguageInfo.LanguageType;
-            try
-            {
-                // What the sound tab's off toggles call.
-                options.SetBgmMute(true);
-                options.SetSfxSoundMute(true);
-                Assert.True(options.IsBgmMute);
-                // What the language screen does on OK when it applies at once.
-                LanguageInfo.ChangeLanguage(GameLanguageType.Japanese, true);
-                options.SetLanguageType((int)GameLanguageType.Japanese);
-                // What the village does when the option screen closes.
-                options.SaveOptionInfos();
-
-                EngineLoop.Reset();
-                var reloaded = Singleton<GameOptionInfo>.Instance;
-                reloaded.Initialize();
-                Assert.True(reloaded.IsBgmMute);
-                Assert.Equal(1, reloaded.SfxSoundMute);
-                Assert.Equal((int)GameLanguageType.Japanese, reloaded.GetLanguageType());
-            }
-            finally
-            {
-                LanguageInfo.LanguageType = language;
-                var restore = Singleton<GameOptionInfo>.Instance;
-                restore.SetBgmMute(false);
-                restore.SetSfxSoundMute(false);
-                restore.SaveOptionInfos();
-            }
         }
 
         [Fact]

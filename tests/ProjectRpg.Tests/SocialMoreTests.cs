@@ -43,23 +43,51 @@ namespace ProjectRpg.Tests
             }
             EngineLoop.Reset();
             PlayerSession.StartGame(account, account);
-            PlayerSession.Run("press VillageSceneUI OpenArenaUI Peak");
+            PlayerSession.Run("press VillageArena Select");
             PlayerSession.Settle();
         }
 
-        [Fact]
-        public void ArenaFromTheVillage()
+        /// <summary>Waits for the system dialog showing that string, and closes it.</summary>
+        static void Dialog(StringID id)
         {
-            EngineLoop.Reset();
+            string text = Singleton<GameData>.Instance.GetString(id);
+            Assert.False(string.IsNullOrEmpty(text));
+            Func<bool> shown = () => UnityEngine.Object.FindObjectsOfType<SystemDialog>().Any(d => d.gameObject.activeInHierarchy && d.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == text));
+            PlayerSession.Until(shown);
+            while (shown()) PlayerSession.Run("click ButtonOk");
+        }
+
+        [Fact]
+        public void ArenaOpensFromItsBuildingOnTheDefenceDeckThenListsTheOtherPlayer()
+        {
             EngineLoop.FixedStep = 1f / 30f;
-            string enemy = SocialTests.Unique("ae"), me = SocialTests.Unique("am");
+            string me = SocialTests.Unique("am");
+            string enemy = SocialTests.Unique("ae");
             StartAtArena(enemy);
+            EngineLoop.Reset();
             StartAtArena(me);
+            // With no defence deck yet the arena opens its defence screen; an empty deck is refused.
+            PlayerSession.Until(() => PlayerSession.Found("ArenaDefCharSlotUI"));
             PlayerSession.Run("press ArenaDefenceUI OnClickReady");
+            Dialog(StringID.UiAlertPopupArenaDefenceDecNo);
+            PlayerSession.Run("press ArenaDefCharSlotUI OnSelectSlot");
+            PlayerSession.Run("press ArenaDefenceUI OnClickReady");
+            Dialog(StringID.UiAlertPopupArenaDefenceConfirm);
+            lock (GameServer.GameServerHost.State)
+            {
+                var player = GameServer.GameServerHost.State.FindById(me).Player;
+                Assert.Contains(player.Decks[(int)DeckType.ArenaDefence].Slot1, player.Characters.Keys);
+            }
+            Assert.False(Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.ArenaDefence).IsEmpty());
+            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
             PlayerSession.Settle();
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
-            global::Program.Run("show");
+            // The other account is an opponent; choosing it shows its deck on the battle's deck screen.
+            Assert.Contains(Singleton<ArenaInfoManager>.Instance.GetArenaEnemyInfoList(), e => e.Nickname == enemy);
+            PlayerSession.Run("press ArenaEnemyListBoxtUI OnClickArenaBattle");
+            PlayerSession.Until(() => PlayerSession.Found("SelectBattleCharacterUI") && Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count > 0);
+            Assert.Equal(3, Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
         }
 
         /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>

@@ -63,11 +63,22 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void TheCharacterBoxOpensFromTheVillageWithItsDeepestWidgetsFilled()
+        public void TheCharacterBoxOpensFromTheVillageWithoutAnExceptionItsDeepestWidgetsFilled()
         {
             PlayerSession.StartGame("boxopener", "BoxOpener");
-            PlayerSession.Run("press VillageUI OnClickCharacterBoxButton");
-            var box = GameServerTests.Await(() => Active<CharacterBoxUI.CharacterBoxUI>());
+            var exceptions = new System.Collections.Generic.List<string>();
+            Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(text); });
+            CharacterBoxUI.CharacterBoxUI box;
+            try
+            {
+                PlayerSession.Run("press VillageUI OnClickCharacterBoxButton");
+                box = GameServerTests.Await(() => Active<CharacterBoxUI.CharacterBoxUI>());
+            }
+            finally
+            {
+                Application.RegisterLogCallback(null);
+            }
+            Assert.Empty(exceptions);
             // the rank icons sit five and more holders down the box's prefab
             var image = typeof(RankIconUI).GetField("m_rankImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             var icons = box.GetComponentsInChildren<RankIconUI>(true);
@@ -87,6 +98,32 @@ namespace ProjectRpg.Tests
             Assert.Equal(ClientQuestState.Accept, Singleton<QuestController>.Instance.GetQuestInfo(quest).State);
             // the list's item prefab is its own, not another list's item of the same field name from the pool
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<QuestListBoxUI>(), item => item.QuestInfo.ID == quest && item.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void TheVillageStandsWithItsBuildingsSignboardsAndProjectorAndABuildingOpensItsScreen()
+        {
+            PlayerSession.StartGame("villagewalker", "VillageWalker");
+            var buildings = Singleton<GameData>.Instance.BuildingDataList.Select(b => b.ID).ToArray();
+            Assert.All(buildings, id => Assert.True(PlayerSession.Found(id.ToString())));
+            Assert.Equal(buildings.Length, UnityEngine.Object.FindObjectsOfType<VillageSignboardUI>().Length);
+            // the light projector's camera renders into the texture the scene gives it
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<ProjectorCamera>().GetComponent<Camera>().targetTexture);
+            PlayerSession.Run("press VillageHeroSummonSquare Select");
+            GameServerTests.Await(() => Active<SummonHeroUI>());
+        }
+
+        [Fact]
+        public void AClickPressesTheImmediateModeButtonOfThatLabelOnce()
+        {
+            SceneManager.LoadSceneNow("TestRotation");
+            EngineLoop.RunFrame();
+            Assert.Contains("X : 3", GUI.Labels);
+            Assert.True(global::Program.Run("click X"));
+            EngineLoop.RunFrame();
+            EngineLoop.RunFrame();
+            Assert.Contains("X : -1", GUI.Labels);
+            Assert.Contains("Y : 5", GUI.Labels);
         }
 
         [Fact]
