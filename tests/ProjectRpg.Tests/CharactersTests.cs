@@ -280,9 +280,8 @@ namespace ProjectRpg.Tests
         public void SlotExtendPopupBuysTheNextBoxAndStorageSize()
         {
             Seed(p => p.CharacterSlotNum = 30);
-            // Five heroes: the list still holds a row for each and one for the extend slot.
-            Spare(ChrID.HeroMage);
-            Spare(ChrID.HeroMage);
+            // Twelve heroes: the list still holds a row for each and one for the extend slot.
+            for (int i = 0; i < 9; i++) Spare(ChrID.HeroMage);
             Start();
             int? box = null, storage = null;
             Characters.OnActionResultUnlockCharacterSlot += (code, slots) => { Assert.Equal(PacketResultCode.Success, code); box = slots; };
