@@ -90,6 +90,48 @@ namespace ProjectRpg.Tests
             Assert.Equal(3, Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
         }
 
+        [Fact]
+        public void GuildIsFoundedOnItsScreenForTheTablesGoldAndLearnsTheSlotsSkill()
+        {
+            string master = SocialTests.Unique("gf"), guildName = SocialTests.Unique("Found");
+            EngineLoop.Reset();
+            PlayerSession.LogIn(master, Egls.EglsActivity.AccountUid(master), uid => master, out _);
+            PlayerSession.LoadTables();
+            int cost = (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild);
+            lock (GameServer.GameServerHost.State)
+            {
+                var player = GameServer.GameServerHost.State.FindById(master).Player;
+                player.Info.Lv = (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild);
+                player.Info.Gold += cost;
+            }
+            EngineLoop.Reset();
+            PlayerSession.StartGame(master, master);
+            // A player of that level has left the basic tutorial behind: skipped, as the game offers.
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Settle();
+            int gold = Singleton<PlayerInfo>.Instance.Gold;
+            PlayerSession.Run("press VillageUI OnClickGuildButton");
+            PlayerSession.Run("press GuildUI OnClickGuildCreateTab true");
+            PlayerSession.Settle();
+            PlayerSession.Run("press guildNameInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys " + guildName);
+            Dialog(StringID.UiAlertPopupGuildMakingNameOK);
+            PlayerSession.Run("press GuildCreateTabUI OnClickCreateGuild");
+            var guilds = Singleton<GuildManager>.Instance;
+            PlayerSession.Until(() => guilds.IsJoinedGuild);
+            Assert.Equal(gold - cost, Singleton<PlayerInfo>.Instance.Gold);
+
+            // The day's attendance earns the guild its skill points; the master learns the skill of the slot.
+            PlayerSession.Settle();
+            PlayerSession.Run("press GuildAttendanceInfoUI OnClickGuildAttendance");
+            PlayerSession.Until(() => guilds.MyGuildInfo.IsAttendance);
+            PlayerSession.Run("press GuildUI OnClickGuildSkillTab true");
+            PlayerSession.Run("press GuildSkillSlotMemberMaxUp OnClickLearnGuildSkill");
+            PlayerSession.Run("press GuildSkillPopupUI OnClickReqLearnSkill");
+            PlayerSession.Until(() => guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp) == 1);
+        }
+
         /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>
         static PkResPlayerInfo SaveDeck(string name, DeckType type)
         {
