@@ -452,6 +452,47 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void GuildMissionsEarnTheGuildExpUpToTheirJoinsAndItsLevelFollowsTheTable()
+        {
+            string master = SocialTests.Unique("gx"), enemy = SocialTests.Unique("ge");
+            long enemyUid = SocialTests.SignIn(enemy).PlayerUid;
+            var guilds = CreateGuild(master, SocialTests.Unique("Exp"));
+            var info = SocialTests.SignIn(master);
+            var request = Singleton<GameRequest>.Instance;
+            var deck = info.DeckList[0];
+
+            // Three guild dungeon entries count two joins of the mission; five arena battles count all five of theirs.
+            PkResStartGuildDungeon entered = null;
+            request.OnResStartGuildDungeon += res => entered = res;
+            for (int i = 0; i < 3; i++)
+            {
+                entered = null;
+                request.StartGuildDungeon(new PkReqStartGuildDungeon { DungeonId = (int)DungeonID.GuildDungeonL01W01D01, DeckInfo = deck });
+                Assert.Equal(PacketResultCode.Success, Await(() => entered).Result);
+            }
+            PkResStartArenaMatch started = null;
+            PkResEndArenaMatch ended = null;
+            request.OnResStartArenaMatch += res => started = res;
+            request.OnResEndArenaMatch += res => ended = res;
+            for (int i = 0; i < 5; i++)
+            {
+                started = null;
+                ended = null;
+                request.StartArenaMatch(new PkReqStartArenaMatch { ArenaMatchType = ArenaMatchType.Normal, EnemyUid = enemyUid, DeckInfo = deck });
+                request.EndArenaMatch(new PkReqEndArenaMatch { MatchKey = Await(() => started).MatchKey, BattleResult = (int)BattleInfo.BattleResultType.Defeat });
+                Await(() => ended);
+            }
+
+            // 2 x 30 + 5 x 10 = 110: level 2 (the first level needs 100), 10 over, and its member count.
+            guilds = SocialTests.SignInToGuild(master);
+            var data = Singleton<GameData>.Instance;
+            Assert.Equal(2, guilds.MyGuildInfo.GuildLv);
+            Assert.Equal(110 - data.GetNeedExpOfGuildLevel(1), guilds.MyGuildInfo.Exp);
+            Assert.Equal(data.GuildLevelDataList.Single(l => l.ID == GuildLevelID.GuildLevel_02).MaxGulidMemberCount, guilds.MyGuildInfo.MaxGuildMember);
+            Assert.Equal(110, guilds.GetGuildMemberInfo(info.PlayerUid).GainGuildExp);
+        }
+
+        [Fact]
         public void TopGuildsAreRankedByLevelThenMembers()
         {
             string master = SocialTests.Unique("tg"), member = SocialTests.Unique("tm"), guildName = SocialTests.Unique("Top");
@@ -553,6 +594,15 @@ namespace ProjectRpg.Tests
             Assert.True(visit.IsFriend);
             Assert.Equal(aInfo.CharacterList.Count, visit.InventoryCharacterCount);
             Assert.Equal(aInfo.DeckList[0].Slot1, visit.GetDeckInfo(DeckType.ArenaDefence).GetSlot(0));
+
+            // Found by name, the player shows the arena record and defence deck of its visit.
+            FindFriendInfo found = null;
+            Singleton<FriendManager>.Instance.OnFindFriend += f => found = f;
+            Assert.True(Singleton<FriendManager>.Instance.ReqFindFriend(a));
+            Await(() => found);
+            Assert.Equal(new[] { visit.ArenaRank, visit.ArenaPoint, visit.ArenaWin, visit.ArenaLose }, new[] { found.ArenaRank, found.ArenaPoint, found.ArenaWin, found.ArenaLose });
+            Assert.NotEqual(0, found.ArenaRank);
+            Assert.Equal(aInfo.CharacterList.Single(c => c.Uid == aInfo.DeckList[0].Slot1).CharacterId, (int)found.DefenceDeckChrIdList.First());
         }
 
         /// <summary>Asks the heroes used in a dungeon as the ranking screen asks for its world's dungeons.</summary>
