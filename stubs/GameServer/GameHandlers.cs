@@ -725,6 +725,7 @@ namespace GameServer
                 }
             }
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
+            if (req.IsClear) GiveClearReward(c, DungeonOf(req.DungeonId), res);
             c.Notify = new PkNotifyInfo { MoneyInfo = new PkMoneyInfo { Gold = p.Info.Gold, Cash = p.Info.Cash } };
             if (req.IsClear) c.Notify.UpdateQuestList.AddRange(Progress(p, MissionConditionID.DungeonClear, 1));
             c.Notify.OpenBuildingIdList.AddRange(OpenBuildings(p));

@@ -402,9 +402,18 @@ namespace ProjectRpg.Tests
         [Fact]
         public void SellingTwoItemsPaysTheirPrice()
         {
-            long item = FirstEquipmentUid(), second = 0;
-            Seed(p => { var e = new PkEquipItemInfo { Uid = GameServerHost.State.NextUid(), EquipItemId = 1, Rank = 1, Rarity = 1 }; p.Equipments.Add(e.Uid, e); second = e.Uid; });
+            long item = FirstEquipmentUid();
+            Seed(p => p.LastClearDungeon = (int)DungeonID.DungeonW01L01D01);
             Start();
+            // The second dungeon's reward row gives a wooden sword for its win.
+            EngineLoop.FixedStep = 0.1f;
+            BattleSceneTests.AutoOn(BattleSceneTests.EnterFromTheVillage("World01", 1));
+            BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
+            Press("BattleResultUI OnClickGoToVillageButton");
+            BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
+            PlayerSession.Settle();
+            long second = Equipment.EquipmentInfoEnumerable.Select(e => e.UID).Single(uid => uid != item);
+            Assert.Equal(EquipmentID.WoodenSword, Equipment.GetEquipmentInfo(second).Data.ID);
             var items = new List<EquipmentInfo> { Equipment.GetEquipmentInfo(item), Equipment.GetEquipmentInfo(second) };
             List<long> sold = null;
             Equipment.OnActionResultEquipmentSell += (code, uids) => { Assert.Equal(PacketResultCode.Success, code); sold = uids; };

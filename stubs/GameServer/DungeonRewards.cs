@@ -1,0 +1,31 @@
+// Stand-in for the game's server: a dungeon's clear reward, drawn from the reward rows the dungeon's table row names
+// (DungeonDatas RewardDataID1..5, DungeonRewardDatas); an equipment reward becomes a new item of the player's, as the
+// equipment table makes it.
+using System;
+using System.Linq;
+using Protocol;
+
+namespace GameServer
+{
+    public static partial class GameHandlers
+    {
+        static readonly Random s_rewardRandom = new Random();
+
+        /// <summary>One equipment item of the dungeon's reward rows, at random, goes to the player; the result shows it as the clear reward.</summary>
+        static void GiveClearReward(Call c, DungeonData dungeon, PkResLeaveDungeon res)
+        {
+            var rewards = ServerTables.Get<DungeonRewardDatas>();
+            var items = new[] { dungeon.RewardDataId1, dungeon.RewardDataId2, dungeon.RewardDataId3, dungeon.RewardDataId4, dungeon.RewardDataId5 }
+                .Select(rewards.GetData).Where(r => r != null).SelectMany(r => r.DungeonRewardItemList)
+                .Where(i => i.ItemType == ItemType.Equipment).ToList();
+            if (items.Count == 0) return;
+            var item = items[s_rewardRandom.Next(items.Count)];
+            var data = ServerTables.Get<EquipmentDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == item.ID);
+            if (data == null) return;
+            var equipment = new PkEquipItemInfo { Uid = c.State.NextUid(), EquipItemId = item.ID, Rank = data.Rank, Rarity = (int)data.Rarity };
+            c.Player.Equipments.Add(equipment.Uid, equipment);
+            res.RewardResultInfo.NewEquipItemInfoList.Add(equipment);
+            res.ClearRewardInfo = new PkItemInfo { ItemType = (int)item.ItemType, ItemId = item.ID, Amount = item.Amount };
+        }
+    }
+}
