@@ -383,6 +383,8 @@ namespace ProjectRpg.Tests
             Singleton<ShopManager>.Instance.ReqBillingItem(order.OrderId);
             Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
             Assert.Equal(cash + product, player.Cash);
+            // The engine's reset leaves the shop's static open flag set; a later test's shop button would find no shop to open.
+            typeof(ShopUI).GetProperty("IsOpen").SetValue(null, false);
         }
 
         [Fact]
