@@ -156,31 +156,6 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void TownHallSkillIsLearnedFromItsListOnceTheHallIsUpgraded()
-        {
-            Start("Alderman");
-            var village = Singleton<VillageInfoManager>.Instance;
-            var townHall = UIManager.Instance.LoadUI<TownHallUI>();
-            var slot = Assert.Single(townHall.GetComponentsInChildren<TechItemSlotUI>(true));
-            int level = -1;
-            village.OnActionRefreshTechnique += (id, lv) => { if (id == TechniqueID.TownHallGoldAdd) level = lv; };
-
-            // The skill opens at the hall's level 2.
-            int upgraded = 0;
-            village.OnActionRefreshBuilding += (id, lv) => { if (id == BuildingID.VillageTownHall) upgraded = lv; };
-            village.ReqUpgradeBuilding(BuildingID.VillageTownHall);
-            Until(() => upgraded == 2);
-            Settle();
-
-            slot.OnClickUpgrade();
-            UnityEngine.Object.FindObjectOfType<SystemDialog>().OnClickOkButton();
-            Until(() => level == 1);
-            Settle();
-            Assert.Equal(1, village.GetTechniqueLv(TechniqueID.TownHallGoldAdd));
-            Assert.Contains(slot.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.text == "Lv. 1");
-        }
-
-        [Fact]
         public void TownHallTaxShowsTheStoredGoldAndItsCollection()
         {
             Player player = Start("Taxman");
@@ -201,38 +176,23 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void NoticeMenuOpensAndClosesItsPanelAndShowsTheServerTime()
+        public void TheVillageSignsItsBuildingsAndItsNoticeMenuShowsTheServerTime()
         {
-            Start("Herald");
-            var menu = UIManager.Instance.LoadUI<VillageNoticeMenuUI>();
+            PlayerSession.StartGame("villageherald", "Herald");
+            // The village scene puts a signboard naming it on the HUD for each building.
+            var gameData = Singleton<GameData>.Instance;
+            var names = UnityEngine.Object.FindObjectsOfType<VillageObjectComponent>().Select(building => gameData.GetString(gameData.GetBuildingData(building.BuildingID).Name));
+            var signs = UnityEngine.Object.FindObjectsOfType<VillageSignboardUI>().Select(sign => sign.GetComponentsInChildren<UnityEngine.UI.Text>(true).Single().text);
+            Assert.Equal(names.OrderBy(name => name), signs.OrderBy(name => name));
+
+            var menu = UnityEngine.Object.FindObjectOfType<VillageNoticeMenuUI>();
             Assert.False(menu.IsOpenMenuPanel);
             Assert.Contains(menu.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.text == string.Format("{0:tt hh:mm}", DateTime.UtcNow.Add(Me.BaseUtcOffset)));
-            menu.OnClickUI();
+            PlayerSession.Run("press VillageNoticeMenuUI OnClickUI");
             Assert.True(menu.IsOpenMenuPanel);
             // A tap outside the panel closes it.
-            menu.OnClickPopupPanelUI();
+            PlayerSession.Run("press VillageNoticeMenuUI OnClickPopupPanelUI");
             Assert.False(menu.IsOpenMenuPanel);
-        }
-
-        [Fact]
-        public void SignboardsNameTheBuildingsButTheSmithyAndTheDock()
-        {
-            Start("Signwright");
-            var buildings = new[] { BuildingID.VillageTownHall, BuildingID.VillageSmithy }.Select(id =>
-            {
-                var building = new GameObject(id.ToString()).AddComponent<VillageObjectComponent>();
-                typeof(VillageObjectComponent).GetField("m_buildingID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(building, id);
-                return building;
-            }).ToList();
-            // The village scene puts a signboard on the HUD for each building.
-            var signs = buildings.Select(building =>
-            {
-                var sign = UIManager.Instance.LoadUIOnHudLayer<VillageSignboardUI>();
-                sign.SetupUI(building);
-                return sign.GetComponentsInChildren<UnityEngine.UI.Text>(true).Single().text;
-            }).ToList();
-            var townHallName = Singleton<GameData>.Instance.GetString(Singleton<GameData>.Instance.GetBuildingData(BuildingID.VillageTownHall).Name);
-            Assert.Equal(new[] { townHallName, "" }, signs);
         }
 
         [Fact]

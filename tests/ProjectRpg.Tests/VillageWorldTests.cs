@@ -27,25 +27,6 @@ namespace ProjectRpg.Tests
         static VillageInfoManager Village { get { return Singleton<VillageInfoManager>.Instance; } }
 
         [Fact]
-        public void UpgradeBuilding()
-        {
-            Start("Mayor");
-            Assert.Equal(1, Village.GetBuildingLv(BuildingID.VillageTownHall));
-            Assert.True(Village.IsBuildingOpen(BuildingID.VillageTownHall));
-            int gold = Me.Gold;
-
-            int upgraded = 0;
-            Village.OnActionRefreshBuilding += (id, lv) => { if (id == BuildingID.VillageTownHall) upgraded = lv; };
-            Village.ReqUpgradeBuilding(BuildingID.VillageTownHall);
-            Until(() => upgraded != 0);
-            Settle();
-            Assert.Equal(2, upgraded);
-            Assert.Equal(2, Village.GetBuildingLv(BuildingID.VillageTownHall));
-            Assert.Equal(2, Village.TownHallInfo.Level);
-            Assert.Equal(gold - 1000, Me.Gold);
-        }
-
-        [Fact]
         public void TheRubySpringAndTheTownHallTaxAreCollectedByTappingThemOnceTheirTimeIsUp()
         {
             PlayerSession.StartGame("villagecollector", "Collector");
@@ -86,44 +67,63 @@ namespace ProjectRpg.Tests
             Assert.Equal((tax, gold + tax), (recvGold, Me.Gold));
         }
 
-        [Fact]
-        public void AcademyLearnsUpgradesAndResetsTechniques()
+        /// <summary>Presses the upgrade button of the shown slot of that technique, and says yes to its question.</summary>
+        static void PressTechSlot(TechniqueID id)
         {
-            Player player = Start("Scholar");
-            lock (GameServerHost.State) { player.Info.Lv = 3; player.Info.HonorPoint = 100; }
-            int academyLv = 0, techLv = -1;
-            bool isReset = false;
-            Village.OnActionRefreshBuilding += (id, lv) => { if (id == BuildingID.VillageAcademy) academyLv = lv; };
-            Village.OnActionRefreshTechnique += (id, lv) => { if (id == TechniqueID.AttackPowerRateUp) techLv = lv; };
-            Village.OnActionSuccessResInitializeSp += () => isReset = true;
+            var field = typeof(TechItemSlotUI).GetField("m_weakTechniqueData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Until(() => PlayerSession.Found("TechItemSlotUI"));
+            var slots = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is TechItemSlotUI).ToList();
+            PlayerSession.Run("press TechItemSlotUI#" + slots.FindIndex(c => ((global::WeakReference<TechniqueData>)field.GetValue(c)).Target.ID == id) + " OnClickUpgrade");
+            PlayerSession.Run("click ButtonYes");
+        }
+
+        [Fact]
+        public void TownHallAndAcademyUpgradeAndTeachTheirTechniques()
+        {
+            PlayerSession.StartGame("villagescholar", "Scholar");
+            lock (GameServerHost.State) { var player = GameServerHost.State.FindById("villagescholar").Player; player.Info.Lv = 3; player.Info.HonorPoint = 100; }
+            int gold = Me.Gold, cash = Me.Cash;
+
+            // The hall's upgrade costs 1000 gold and opens its skill, learned from the hall's list.
+            PlayerSession.Run("press VillageTownHall Select");
+            PlayerSession.Run("press TownHallInfoUI OnClickUpgrade");
+            PlayerSession.Run("click ButtonYes");
+            Until(() => Village.GetBuildingLv(BuildingID.VillageTownHall) == 2);
+            Assert.Equal((2, gold - 1000), (Village.TownHallInfo.Level, Me.Gold));
+            PlayerSession.Settle();
+            PlayerSession.Run("press TownHallUI OnToggleTechSection true");
+            PressTechSlot(TechniqueID.TownHallGoldAdd);
+            Until(() => Village.GetTechniqueLv(TechniqueID.TownHallGoldAdd) == 1);
+            PlayerSession.Settle();
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), text => text.gameObject.activeInHierarchy && text.text == "Lv. 1");
+            PlayerSession.Run("press TownHallUI DestroyUI");
 
             // The academy is paid for in honor points; each level lets a technique rise one level higher.
-            Village.ReqUpgradeBuilding(BuildingID.VillageAcademy);
-            Until(() => academyLv == 2);
+            PlayerSession.Run("press VillageAcademy Select");
+            PlayerSession.Run("press AcademyInfoUI OnClickUpgrade");
+            PlayerSession.Run("click ButtonOk");
+            Until(() => Village.GetBuildingLv(BuildingID.VillageAcademy) == 2);
             Assert.Equal(0, Me.HonorPoint);
-            Settle();
-
-            Village.ReqLearnOrUpgradeBuildingTechnique(TechniqueID.AttackPowerRateUp);
-            Until(() => techLv == 1);
-            Assert.Equal(2, Me.AcademySp);
-            Settle();
-            Village.ReqLearnOrUpgradeBuildingTechnique(TechniqueID.AttackPowerRateUp);
-            Until(() => techLv == 2);
-            Assert.Equal(1, Me.AcademySp);
-            Settle();
-
-            // Level 3 would need the academy at level 3: refused, nothing changes.
-            techLv = -1;
-            Village.ReqLearnOrUpgradeBuildingTechnique(TechniqueID.AttackPowerRateUp);
-            Settle();
-            Assert.Equal(-1, techLv);
+            PlayerSession.Settle();
+            PlayerSession.Run("press AcademyUI OnToggleTechSection true");
+            foreach (int sp in new[] { 2, 1 })
+            {
+                PressTechSlot(TechniqueID.AttackPowerRateUp);
+                Until(() => Me.AcademySp == sp);
+                PlayerSession.Settle();
+            }
             Assert.Equal(2, Village.GetTechniqueLv(TechniqueID.AttackPowerRateUp));
 
-            Village.ReqInitializeSp();
-            Until(() => isReset);
-            Assert.Equal(0, Village.GetTechniqueLv(TechniqueID.AttackPowerRateUp));
-            Assert.Equal(3, Me.AcademySp);
-            Assert.Equal(GameState.StartCash - GameHandlers.SpResetCash, Me.Cash);
+            // Level 3 would need the academy at level 3: refused, nothing changes.
+            PressTechSlot(TechniqueID.AttackPowerRateUp);
+            PlayerSession.Settle();
+            Assert.Equal((2, 1), (Village.GetTechniqueLv(TechniqueID.AttackPowerRateUp), Me.AcademySp));
+            while (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
+
+            PlayerSession.Run("press AcademyTechListUI OnClickRefreshSp");
+            PlayerSession.Run("click ButtonOk");
+            Until(() => Village.GetTechniqueLv(TechniqueID.AttackPowerRateUp) == 0);
+            Assert.Equal((3, cash - GameHandlers.SpResetCash), (Me.AcademySp, Me.Cash));
         }
 
         [Fact]
