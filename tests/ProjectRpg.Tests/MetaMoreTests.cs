@@ -48,7 +48,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>The event list as the village asks for it.</summary>
-        static GameEventManager RefreshEvents()
+        internal static GameEventManager RefreshEvents()
         {
             var events = Singleton<GameEventManager>.Instance;
             string refreshed = null;
@@ -61,7 +61,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>Presses the village's icon of that event, as the player taps it.</summary>
-        static void PressEventIcon(ShopEventDataID id)
+        internal static void PressEventIcon(ShopEventDataID id)
         {
             var field = typeof(EventIconUI).GetField("m_eventId", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             var icons = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is EventIconUI).ToList();

@@ -124,50 +124,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.WithdrawalAccount, login.Result);
         }
 
-        [Fact]
-        public void QuestIsAcceptedCompletedAndGivenUp()
-        {
-            SignIn("Quester");
-            var quests = Singleton<QuestController>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            var first = quests.GetQuestInfo((int)QuestID.Quest1001_01);
-            Assert.Equal(ClientQuestState.Open, first.State);
-
-            PacketResultCode? accepted = null;
-            quests.OnActionResultAcceptQuest += (code, id) => accepted = code;
-            quests.ReqAcceptQuest(first);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => accepted));
-            Assert.Equal(ClientQuestState.Accept, first.State);
-
-            ClearDungeon();
-            Assert.Equal(ClientQuestState.Complete, first.State);
-
-            PacketResultCode? completed = null;
-            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
-            quests.ReqCompleteQuest(first);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
-            Assert.Equal(ClientQuestState.Close, first.State);
-            // The player's money as the server holds it: the dungeon's 100 gold and the quest's 100.
-            Assert.Equal(GameServer.GameState.StartGold + 200, player.Gold);
-
-            // The next quest of the chain opens; taken and given up, it is open again.
-            var second = quests.GetQuestInfo((int)QuestID.Quest1001_02);
-            Assert.Equal(ClientQuestState.Open, second.State);
-            accepted = null;
-            quests.ReqAcceptQuest(second);
-            AwaitValue(() => accepted);
-            int? givenUp = null;
-            quests.OnActionGiveupQuest += id => givenUp = id;
-            quests.ReqGiveUpQuest(second);
-            Assert.Equal((int)QuestID.Quest1001_02, AwaitValue(() => givenUp));
-            Assert.Equal(ClientQuestState.Open, second.State);
-
-            bool? refreshed = null;
-            quests.OnActionRefreshedQuest += (day, week) => refreshed = day;
-            quests.ReqRefreshQuest();
-            Assert.False(AwaitValue(() => refreshed));
-        }
-
         static bool Under(Transform t, Transform root)
         {
             return t != null && (t == root || Under(t.parent, root));
@@ -211,6 +167,15 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press QuestUI OnClickAccept");
             PlayerSession.Until(() => quest.State == ClientQuestState.Accept);
             PlayerSession.Run("press QuestUI DestroyUI");
+            // The season event's random box wants its goods, which none has yet.
+            PkResSeasonEventRandomBox box = null;
+            Singleton<GameRequest>.Instance.OnResSeasonEventRandomBox += r => box = r;
+            MetaMoreTests.RefreshEvents();
+            MetaMoreTests.PressEventIcon(ShopEventDataID.HalloweenEventGoodsShop);
+            PlayerSession.Run("press SeasonEventPopupUI OnClickGetEventRandomBox");
+            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => box).Result);
+            // The refusal's dialog closes the popup.
+            PlayerSession.Run("click ButtonOk");
 
             // Two dungeons won from the world map count for all three.
             WinFirstDungeon();
@@ -226,6 +191,27 @@ namespace ProjectRpg.Tests
             Assert.Equal(gold + 100, player.Gold);
             PlayerSession.Run("press CommonItemInfoUI DestroyUI");
             PlayerSession.Run("press QuestUI DestroyUI");
+            // The next quest of the chain opens; taken and given up, it is open again.
+            var second = quests.GetQuestInfo((int)QuestID.Quest1001_02);
+            Assert.Equal(ClientQuestState.Open, second.State);
+            PlayerSession.Run("press VillageUI OnClickQuestButton");
+            PlayerSession.Run("press QuestListBoxUI OnClickItem");
+            PlayerSession.Run("press QuestUI OnClickAccept");
+            PlayerSession.Until(() => second.State == ClientQuestState.Accept);
+            PlayerSession.Settle();
+            PlayerSession.Run("press QuestUI OnClickGiveup");
+            PlayerSession.Until(() => second.State == ClientQuestState.Open);
+            PlayerSession.Run("press QuestUI DestroyUI");
+            // The quest paid ten season goods: the box takes them for its prize.
+            Assert.Equal(10, Singleton<ItemInventory>.Instance.SeasonEventInventory.GetAmount(SeasonEventGoodsID.HalloweenGoods));
+            gold = player.Gold;
+            box = null;
+            MetaMoreTests.PressEventIcon(ShopEventDataID.HalloweenEventGoodsShop);
+            PlayerSession.Run("press SeasonEventPopupUI OnClickGetEventRandomBox");
+            Assert.Equal(PacketResultCode.Success, Await(() => box).Result);
+            Assert.Equal(0, Singleton<ItemInventory>.Instance.SeasonEventInventory.GetAmount(SeasonEventGoodsID.HalloweenGoods));
+            Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
+            PlayerSession.Run("press SeasonEventPopupUI DestroyUI");
             PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
             PressMissionItem(daily, false);
             PlayerSession.Until(() => daily.State == ClientQuestState.Close);
@@ -417,43 +403,6 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press VillageUI OnClickLoginReward");
             Assert.False(Await(() => reward).IsRecvAttendanceReward);
             Assert.Equal(day + 1, player.AttendanceDay);
-        }
-
-        [Fact]
-        public void SeasonRandomBoxTakesItsGoods()
-        {
-            SignIn("Boxer");
-            var request = Singleton<GameRequest>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            var goods = Singleton<ItemInventory>.Instance.SeasonEventInventory;
-            PkResSeasonEventRandomBox box = null;
-            request.OnResSeasonEventRandomBox += r => box = r;
-            var popup = UIManager.Instance.LoadUI<SeasonEventPopupUI>();
-
-            // No goods yet.
-            popup.OnClickGetEventRandomBox();
-            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => box).Result);
-
-            // The first quest pays ten of them.
-            var quests = Singleton<QuestController>.Instance;
-            var first = quests.GetQuestInfo((int)QuestID.Quest1001_01);
-            PacketResultCode? result = null;
-            quests.OnActionResultAcceptQuest += (code, id) => result = code;
-            quests.OnActionResultCompleteQuest += (code, type, id) => result = code;
-            quests.ReqAcceptQuest(first);
-            AwaitValue(() => result);
-            ClearDungeon();
-            result = null;
-            quests.ReqCompleteQuest(first);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => result));
-            Assert.Equal(10, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
-
-            int gold = player.Gold;
-            box = null;
-            popup.OnClickGetEventRandomBox();
-            Assert.Equal(PacketResultCode.Success, Await(() => box).Result);
-            Assert.Equal(0, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
-            Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
         }
 
         [Fact]
