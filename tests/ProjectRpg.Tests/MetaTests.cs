@@ -231,80 +231,6 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ShopSellsForCashWithinTheBuyLimit()
-        {
-            SignIn("Shopper");
-            var shop = Singleton<ShopManager>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            int bought = 0;
-            shop.OnResBuyCashShop += () => bought++;
-            int cash = player.Cash, gold = player.Gold, ap = player.ActionPoint;
-
-            shop.ReqBuyShopItem((int)ShopDataID.StoreGoldSet1);
-            Await(() => bought == 1 ? "bought" : null);
-            Assert.Equal(gold + 1000, player.Gold);
-            Assert.Equal(cash - 20, player.Cash);
-
-            // Action points: two a day, then the entry is sold out and nothing more is sent.
-            var apItem = shop.GetShopItem((int)ShopDataID.StoreActionPoint);
-            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
-            Await(() => bought == 2 ? "bought" : null);
-            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
-            Await(() => bought == 3 ? "bought" : null);
-            Assert.Equal(ap + 120, player.ActionPoint);
-            Assert.Equal(cash - 40, player.Cash);
-            Assert.True(apItem.IsSoldOut);
-            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
-            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
-            Assert.Equal(3, bought);
-            Assert.Equal(cash - 40, player.Cash);
-
-            // The counts come back from the server with the shop's purchase numbers.
-            string counted = null;
-            shop.OnInitShopData += () => counted = "yes";
-            Singleton<GameRequest>.Instance.GetPurchaseNumber();
-            Await(() => counted);
-            Assert.Equal(2, shop.GetShopItem((int)ShopDataID.StoreActionPoint).PurchaseCount);
-            Assert.Equal(0, shop.GetShopItem((int)ShopDataID.StoreActionPoint).RemainCount);
-        }
-
-        [Fact]
-        public void UnpaidPurchaseGivesNothing()
-        {
-            SignIn("Payer");
-            Singleton<PlatformManager>.Instance.Init();
-            var request = Singleton<GameRequest>.Instance;
-            var shop = Singleton<ShopManager>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            int cash = player.Cash;
-            PkResStartPelrilioBilling order = null;
-            PkResRecvBillingItem claimed = null;
-            string syncFailed = null;
-            int bought = 0;
-            request.OnResStartPelrilioBilling += r => order = r;
-            request.OnResRecvBillingItem += r => claimed = r;
-            shop.OnActionBillingSyncFail += () => syncFailed = "yes";
-            shop.OnResBuyCashShop += () => bought++;
-
-            // The store answers unpaid: the order is dropped and the shop takes other purchases again.
-            shop.ReqBuyShopItem((int)ShopDataID.OHInappCashSet120, true);
-            Assert.Equal(PacketResultCode.Success, Await(() => order).Result);
-            Await(() =>
-            {
-                if (bought == 0) shop.ReqBuyShopItem((int)ShopDataID.StoreGoldSet1);
-                return bought == 1 ? "bought" : null;
-            });
-            Assert.Null(claimed);
-            Assert.Equal(cash - 20, player.Cash);
-
-            // Claimed anyway, the unpaid order is refused by the server and nothing is given.
-            shop.ReqBillingItem(order.OrderId);
-            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
-            Assert.Equal("yes", syncFailed);
-            Assert.Equal(cash - 20, player.Cash);
-        }
-
-        [Fact]
         public void ChargeTimerGivesOnePointPerIntervalUpToTheCap()
         {
             var gameData = TableDataTests.InitializedGameData();
@@ -344,33 +270,82 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, updater.GetMaxChargeRemainSeconds());
         }
 
-        [Fact]
-        public void PaidOrderOfTheChargeShopIsDeliveredOnce()
+        /// <summary>Presses the buy button of the shown shop item of that entry, then the buy popup's own.</summary>
+        static void BuyShopItem(ShopDataID id)
         {
-            PlayerSession.StartGame("metabuyer", "Buyer");
+            PlayerSession.Until(() => PlayerSession.Found("ShopItemListBoxUI"));
+            var items = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is ShopItemListBoxUI).ToList();
+            PlayerSession.Run("press ShopItemListBoxUI#" + items.FindIndex(c => ((ShopItemListBoxUI)c).ShopID == (int)id) + " OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+        }
+
+        [Fact]
+        public void ShopSellsForRubiesWithinTheBuyLimitAndForMoneyOnlyWhenPaid()
+        {
+            PlayerSession.StartGame("metashopper", "Shopper");
+            var shop = Singleton<ShopManager>.Instance;
             var player = Singleton<PlayerInfo>.Instance;
-            int cash = player.Cash;
+            int bought = 0;
+            shop.OnResBuyCashShop += () => bought++;
+            int cash = player.Cash, gold = player.Gold, ap = player.ActionPoint;
+
+            PlayerSession.Run("press WealthInfoUI OnClickChargetGold");
+            BuyShopItem(ShopDataID.StoreGoldSet1);
+            Await(() => bought == 1 ? "bought" : null);
+            Assert.Equal((gold + 1000, cash - 20), (player.Gold, player.Cash));
+
+            // Action points: two a day, then the entry is sold out and nothing more is sent.
+            foreach (int count in new[] { 2, 3 })
+            {
+                BuyShopItem(ShopDataID.StoreActionPoint);
+                Await(() => bought == count ? "bought" : null);
+            }
+            Assert.Equal((ap + 120, cash - 40), (player.ActionPoint, player.Cash));
+            Assert.True(shop.GetShopItem((int)ShopDataID.StoreActionPoint).IsSoldOut);
+            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
+            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
+            Assert.Equal((3, cash - 40), (bought, player.Cash));
+            // The counts come back from the server with the shop's purchase numbers.
+            string counted = null;
+            shop.OnInitShopData += () => counted = "yes";
+            Singleton<GameRequest>.Instance.GetPurchaseNumber();
+            Await(() => counted);
+            Assert.Equal((2, 0), (shop.GetShopItem((int)ShopDataID.StoreActionPoint).PurchaseCount, shop.GetShopItem((int)ShopDataID.StoreActionPoint).RemainCount));
+
+            // The charge shop's rubies: the store answers unpaid, the order is dropped and nothing is given.
+            cash = player.Cash;
             PkResStartPelrilioBilling order = null;
             PkResRecvBillingItem claimed = null;
+            string syncFailed = null;
             Singleton<GameRequest>.Instance.OnResStartPelrilioBilling += r => order = r;
             Singleton<GameRequest>.Instance.OnResRecvBillingItem += r => claimed = r;
+            shop.OnActionBillingSyncFail += () => syncFailed = "yes";
+            PlayerSession.Run("press ShopUI OnClickChargeShopToggle");
+            PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+            Assert.Equal(PacketResultCode.Success, Await(() => order).Result);
+            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
+            Assert.Null(claimed);
+            // Claimed anyway, the unpaid order is refused by the server.
+            shop.ReqBillingItem(order.OrderId);
+            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
+            Assert.Equal(("yes", cash), (syncFailed, player.Cash));
+            while (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
 
-            // The store is paid for this one order: the charge shop's rubies come once the game claims them.
+            // Paid for this one order: the rubies come once the game claims them, and only once.
+            claimed = null;
             Egls.EglsPayment.ApproveNextPayment();
-            PlayerSession.Run("press WealthInfoUI OnClickChargetCash");
             PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
             PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
             Assert.Equal(PacketResultCode.Success, Await(() => claimed).Result);
             int product = Singleton<GameData>.Instance.ShopProductDatas.GetData(ShopProductID.ProductCashSet1).ProductSet01itemNum;
             Assert.Equal(cash + product, player.Cash);
-
-            // Claimed again, the order is refused: it was given once.
             claimed = null;
-            Singleton<ShopManager>.Instance.ReqBillingItem(order.OrderId);
+            shop.ReqBillingItem(order.OrderId);
             Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
             Assert.Equal(cash + product, player.Cash);
-            // The engine's reset leaves the shop's static open flag set; a later test's shop button would find no shop to open.
-            typeof(ShopUI).GetProperty("IsOpen").SetValue(null, false);
+            while (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
+            PlayerSession.Run("press ShopUI OnClickBtnBack");
         }
 
         [Fact]
