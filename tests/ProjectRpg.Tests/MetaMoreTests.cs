@@ -239,50 +239,6 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void WeeklyMissionsAndAchievementStepsCountTheirProgress()
-        {
-            SignIn("Achiever");
-            var quests = Singleton<QuestController>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            // The every-week mission and this week's one of the month's set; the other weeks' are not held.
-            int week = (DateTime.UtcNow.Day - 1) / 7 + 1;
-            Assert.Equal(new[] { 1, week + 1 }, quests.GetMissionEnumerable(QuestType.Weekly).Select(m => m.QuestID).OrderBy(id => id));
-            var weekly = quests.GetMissionInfo(QuestType.Weekly, (int)WeeklyMissionID.WeekelyMissionID01);
-            var first = quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear01);
-            var second = quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear02);
-            Assert.Equal(ClientQuestState.Accept, first.State);
-            // The group's next step waits for the first.
-            Assert.Equal(ClientQuestState.NotOpen, second.State);
-
-            ClearDungeon();
-            Assert.Equal(ClientQuestState.Complete, first.State);
-            Assert.Equal(ClientQuestState.NotOpen, second.State);
-            Assert.Equal(1, weekly.Condition.CurrentValue);
-            Assert.Equal(ClientQuestState.Accept, weekly.State);
-
-            // Claimed, the first step pays and opens the next, which kept counting meanwhile.
-            int cash = player.Cash;
-            PacketResultCode? completed = null;
-            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
-            quests.ReqCompleteMission(first);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
-            Assert.Equal(ClientQuestState.Close, first.State);
-            Assert.Equal(cash + 10, player.Cash);
-            Assert.Equal(ClientQuestState.Accept, second.State);
-            Assert.Equal(1, second.Condition.CurrentValue);
-
-            ClearDungeon();
-            ClearDungeon();
-            Assert.Equal(ClientQuestState.Complete, second.State);
-            Assert.Equal(ClientQuestState.Complete, weekly.State);
-            int gold = player.Gold;
-            completed = null;
-            quests.ReqCompleteMission(weekly);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
-            Assert.Equal(gold + 300, player.Gold);
-        }
-
-        [Fact]
         public void QuestListOpensTheDialogOfAnOpenQuestAndNoticesItsProgress()
         {
             SignIn("Listener");

@@ -129,13 +129,13 @@ namespace ProjectRpg.Tests
             return t != null && (t == root || Under(t.parent, root));
         }
 
-        /// <summary>Presses the state button of the shown list item of that mission (in the achievement tab's list or another).</summary>
-        static void PressMissionItem(IMissionInfo mission, bool isAchievement)
+        /// <summary>Presses the state button of the shown list item of that mission in the tab's list of that field.</summary>
+        static void PressMissionItem(IMissionInfo mission, string list)
         {
-            var achievements = (Component)typeof(ChallengeMissionUI).GetField("m_customAchievementListBoxUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            var tab = (Component)typeof(ChallengeMissionUI).GetField(list, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .GetValue(UnityEngine.Object.FindObjectOfType<ChallengeMissionUI>());
             Func<Component, bool> isItem = c => c.gameObject.activeInHierarchy && c is MissionListItemUI && ((MissionListItemUI)c).MissionID == mission.QuestID
-                && Under(c.transform, achievements.transform) == isAchievement;
+                && Under(c.transform, tab.transform);
             PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<Component>().Any(isItem));
             var items = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is MissionListItemUI).ToList();
             PlayerSession.Run("press MissionListItemUI#" + items.FindIndex(c => isItem(c)) + " OnClickMissionStateButton");
@@ -213,11 +213,11 @@ namespace ProjectRpg.Tests
             Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
             PlayerSession.Run("press SeasonEventPopupUI DestroyUI");
             PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
-            PressMissionItem(daily, false);
+            PressMissionItem(daily, "m_dailyMissionListBoxUI");
             PlayerSession.Until(() => daily.State == ClientQuestState.Close);
             Assert.Equal(cash + 5, player.Cash);
             PlayerSession.Run("click AchievementToggle");
-            PressMissionItem(achievement, true);
+            PressMissionItem(achievement, "m_customAchievementListBoxUI");
             PlayerSession.Until(() => achievement.State == ClientQuestState.Close);
             Assert.Equal(cash + 15, player.Cash);
 
@@ -227,6 +227,23 @@ namespace ProjectRpg.Tests
             Singleton<GameRequest>.Instance.CompleteQuest(new PkReqCompleteQuest { QuestType = QuestType.DailyMission, QuestId = daily.QuestID });
             Assert.Equal(PacketResultCode.AlreadyAction, AwaitValue(() => completed));
             Assert.Equal(cash + 15, player.Cash);
+            PlayerSession.Run("press ChallengeMissionUI OnClickBackButton");
+
+            // The achievement's next step opened with the claim, having kept counting: the two wins complete it. A third
+            // completes the every-week mission, which pays 300 gold from its tab.
+            var nextStep = quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear02);
+            var weekly = quests.GetMissionInfo(QuestType.Weekly, (int)WeeklyMissionID.WeekelyMissionID01);
+            Assert.Equal((ClientQuestState.Complete, 2, ClientQuestState.Accept, 2), (nextStep.State, nextStep.Condition.CurrentValue, weekly.State, weekly.Condition.CurrentValue));
+            // The every-week mission and this week's one of the month's set; the other weeks' are not held.
+            Assert.Equal(new[] { 1, (DateTime.UtcNow.Day - 1) / 7 + 2 }, quests.GetMissionEnumerable(QuestType.Weekly).Select(m => m.QuestID).OrderBy(id => id));
+            WinFirstDungeon();
+            Assert.Equal(ClientQuestState.Complete, weekly.State);
+            gold = player.Gold;
+            PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
+            PlayerSession.Run("click WeeklyMissionToggle");
+            PressMissionItem(weekly, "m_weeklyMissionListBoxUI");
+            PlayerSession.Until(() => weekly.State == ClientQuestState.Close);
+            Assert.Equal(gold + 300, player.Gold);
             PlayerSession.Run("press ChallengeMissionUI OnClickBackButton");
         }
 
