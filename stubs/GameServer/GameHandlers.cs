@@ -375,11 +375,11 @@ namespace GameServer
             return res;
         }
 
-        /// <summary>The player goes on to the next scenario of ScenarioID; a skip of the basic tutorial goes past all of it.</summary>
+        /// <summary>The player goes on to the next scenario of ScenarioID that the scenario table holds; a skip of the basic tutorial goes past all of it.</summary>
         static PkResEndScenario EndScenario(Call c, PkReqEndscenario req)
         {
             int from = req.IsTutorialSkip && c.Player.ScenarioId <= (int)ScenarioID.TutorialScenario09 ? (int)ScenarioID.TutorialScenario09 : c.Player.ScenarioId;
-            int[] later = ((ScenarioID[])Enum.GetValues(typeof(ScenarioID))).Select(id => (int)id).Where(id => id > from).ToArray();
+            int[] later = ServerTables.Get<ScenarioDatas>().ArrayDatas.Select(d => (int)d.ID).Where(id => id > from).ToArray();
             if (later.Length > 0) c.Player.ScenarioId = later.Min();
             return new PkResEndScenario { IsTutorialSkip = req.IsTutorialSkip, NextScenarioId = c.Player.ScenarioId };
         }

@@ -119,7 +119,7 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void NewAccountsTutorialPlaysItsFirstBattleFromTheVillageAndTheServerGivesTheNext()
+        public void NewAccountsTutorialPlaysItsFirstBattleAndSummonFromTheVillageToItsEnd()
         {
             PlayerSession.StartGame("scenario", "Scenario");
             var scenarios = Singleton<ScenarioManager>.Instance;
@@ -163,7 +163,17 @@ namespace ProjectRpg.Tests
             while (PlayerSession.Found("ScenarioCutSceneDialogue"))
                 PlayerSession.Run("press ScenarioCutSceneDialogue OnClickNext");
             Until(() => scenarios.CurrentScenarioID == ScenarioID.TutorialScenario03);
-            Assert.Equal((int)ScenarioID.TutorialScenario03, PlayerInfoNow().ScenarioId);
+
+            // The one after goes on at once: the touch guide leads to the summon square, then to its summon button.
+            touchGuide = Find<ScenarioTouchGuideUI>();
+            Until(() => touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Highlight);
+            PlayerSession.Run("press ScenarioTouchGuideUI OnClickButton");
+            Until(() => PlayerSession.Found("SummonHeroUI") && Find<SummonHeroUI>().IsCompleteOpen && touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Highlight);
+            int heroes = Singleton<GameCharacterManager>.Instance.InventoryCharacterCount;
+            PlayerSession.Run("press ScenarioTouchGuideUI OnClickButton");
+            Until(() => scenarios.CurrentScenarioID == ScenarioID.Scenario01_1001);
+            Assert.Equal(heroes + 1, Singleton<GameCharacterManager>.Instance.InventoryCharacterCount);
+            Assert.Equal((int)ScenarioID.Scenario01_1001, PlayerInfoNow().ScenarioId);
         }
 
         [Fact]
