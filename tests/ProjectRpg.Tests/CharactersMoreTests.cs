@@ -96,10 +96,17 @@ namespace ProjectRpg.Tests
         public void ThirtyHeroPiecesAndTheirGoldSummonTheirHero()
         {
             var piece = HeroPieceID.TwingkleLightPiece;
-            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.Piece, ItemId = (int)piece, Amount = 31 }));
             Start();
             var data = Singleton<GameData>.Instance.HeroPieceDataList.Single(d => d.ID == piece);
             var pieces = Singleton<ItemInventory>.Instance.HeroPieceInventory;
+
+            // A dungeon won completes the daily mission that pays thirty of them, claimed on the mission screen.
+            EngineLoop.FixedStep = 0.1f;
+            MetaTests.WinFirstDungeon();
+            Press("VillageUI OnClickChallengeMissionButton");
+            PressOn<MissionListItemUI>(m => m.MissionID == (int)DailyMissionID.DailyMissionID02 && m.MissionState == ClientQuestState.Complete, "OnClickMissionStateButton");
+            Until(() => pieces.GetHeroPieceInfo(piece) != null && pieces.GetHeroPieceInfo(piece).Amount == data.HeroGetCount);
+            Press("ChallengeMissionUI OnClickBackButton");
             int count = Characters.InventoryCharacterCount, gold = Player.Gold;
 
             // Enough pieces give the summon screen a tab of their own; the summon button then uses them.
@@ -108,7 +115,7 @@ namespace ProjectRpg.Tests
             Press("SummonHeroUI OnClickSummon");
             Until(() => Characters.InventoryCharacterCount > count);
 
-            Assert.Equal(31 - data.HeroGetCount, pieces.GetHeroPieces().Single(h => h.ID == piece).Amount);
+            Assert.Equal(0, pieces.GetHeroPieceInfo(piece) == null ? 0 : pieces.GetHeroPieceInfo(piece).Amount);
             Assert.Equal(gold - data.HeroGetGold, Player.Gold);
             Assert.Contains(Characters.GetInventoryCharacterInfos(data.HeroID), c => Characters.IsNewCharacter(c.UID));
         }
