@@ -1,6 +1,6 @@
 // Stand-in for the game's server: a dungeon's clear reward, drawn from the reward rows the dungeon's table row names
 // (DungeonDatas RewardDataID1..5, DungeonRewardDatas); an equipment reward becomes a new item of the player's, as the
-// equipment table makes it.
+// equipment table makes it; the creature the dungeon's row names (RewardSummonedCreature) joins the player's once.
 using System;
 using System.Linq;
 using Protocol;
@@ -11,9 +11,16 @@ namespace GameServer
     {
         static readonly Random s_rewardRandom = new Random();
 
-        /// <summary>One equipment item of the dungeon's reward rows, at random, goes to the player; the result shows it as the clear reward.</summary>
+        /// <summary>The dungeon's creature, when not held yet, joins the player's; one equipment item of the dungeon's reward rows, at random, goes to
+        /// the player, and the result shows it as the clear reward.</summary>
         static void GiveClearReward(Call c, DungeonData dungeon, PkResLeaveDungeon res)
         {
+            var creature = dungeon.RewardSummonedCreature;
+            if (creature != SummonedCreatureID.None && !c.Player.SummonedCreatures.ContainsKey((int)creature))
+            {
+                c.Player.SummonedCreatures.Add((int)creature, new PkSummonedCreatureInfo { SummonedCreatureId = (int)creature });
+                res.RewardSummonedCreatureId = (int)creature;
+            }
             var rewards = ServerTables.Get<DungeonRewardDatas>();
             var items = new[] { dungeon.RewardDataId1, dungeon.RewardDataId2, dungeon.RewardDataId3, dungeon.RewardDataId4, dungeon.RewardDataId5 }
                 .Select(rewards.GetData).Where(r => r != null).SelectMany(r => r.DungeonRewardItemList)

@@ -121,6 +121,19 @@ namespace ProjectRpg.Tests
             Press("CharacterEquipmentCategoryPanelUI OnClickEquipTypeWeaponButton");
         }
 
+        /// <summary>The game started past the first dungeon, the second (World01's second spot) won on auto from the village, and back.</summary>
+        void WinSecondDungeon()
+        {
+            Seed(p => p.LastClearDungeon = (int)DungeonID.DungeonW01L01D01);
+            Start();
+            EngineLoop.FixedStep = 0.1f;
+            BattleSceneTests.AutoOn(BattleSceneTests.EnterFromTheVillage("World01", 1));
+            BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
+            Press("BattleResultUI OnClickGoToVillageButton");
+            BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
+            PlayerSession.Settle();
+        }
+
         public void Dispose()
         {
             EngineLoop.Reset();
@@ -403,15 +416,8 @@ namespace ProjectRpg.Tests
         public void SellingTwoItemsPaysTheirPrice()
         {
             long item = FirstEquipmentUid();
-            Seed(p => p.LastClearDungeon = (int)DungeonID.DungeonW01L01D01);
-            Start();
             // The second dungeon's reward row gives a wooden sword for its win.
-            EngineLoop.FixedStep = 0.1f;
-            BattleSceneTests.AutoOn(BattleSceneTests.EnterFromTheVillage("World01", 1));
-            BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
-            Press("BattleResultUI OnClickGoToVillageButton");
-            BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
-            PlayerSession.Settle();
+            WinSecondDungeon();
             long second = Equipment.EquipmentInfoEnumerable.Select(e => e.UID).Single(uid => uid != item);
             Assert.Equal(EquipmentID.WoodenSword, Equipment.GetEquipmentInfo(second).Data.ID);
             var items = new List<EquipmentInfo> { Equipment.GetEquipmentInfo(item), Equipment.GetEquipmentInfo(second) };
@@ -475,12 +481,10 @@ namespace ProjectRpg.Tests
         [Fact]
         public void FeedingASummonedCreatureEvolvesIt()
         {
-            Seed(p =>
-            {
-                p.Info.HonorPoint = 1000;
-                p.SummonedCreatures.Add((int)SummonedCreatureID.MountainSpirits, new PkSummonedCreatureInfo { SummonedCreatureId = (int)SummonedCreatureID.MountainSpirits });
-            });
-            Start();
+            Seed(p => p.Info.HonorPoint = 1000);
+            // The second dungeon's row names the creature its first win brings.
+            WinSecondDungeon();
+            Assert.NotNull(Singleton<SummonedCreatureManager>.Instance.GetSummonedCreatureInfo(SummonedCreatureID.MountainSpirits));
             var evolution = Singleton<SummonedCreatureManager>.Instance.EvolutionController;
             PacketResultCode? result = null;
             evolution.OnActionSmonEvolutionResult += (id, code) => result = code;

@@ -127,9 +127,19 @@ namespace ProjectRpg
             EvolutionController.OnHandleResEvolutionSummonedCreature(pkResEvolutionSummonedCreature);
         }
 
+        /// <summary>A creature that a dungeon's clear rewards (the server sends it only when new) joins the held ones.</summary>
+        private void OnHandleResLeaveDungeon(PkResLeaveDungeon pkResLeaveDungeon)
+        {
+            if (pkResLeaveDungeon.Result == PacketResultCode.Success && pkResLeaveDungeon.RewardSummonedCreatureId != 0)
+            {
+                AddSummonedCreature((SummonedCreatureID)pkResLeaveDungeon.RewardSummonedCreatureId);
+            }
+        }
+
         private void OnEnable()
         {
             GameRequest.Instance.OnResEvolutionSummonedCreature += OnHandleResEvolutionSummonedCreature;
+            GameRequest.Instance.OnResLeaveDungeon += OnHandleResLeaveDungeon;
         }
 
         private void OnDisable()
@@ -139,6 +149,7 @@ namespace ProjectRpg
             if(!GameRequest.IsApplicationIsQuitting)
             {
                 GameRequest.Instance.OnResEvolutionSummonedCreature -= OnHandleResEvolutionSummonedCreature;
+                GameRequest.Instance.OnResLeaveDungeon -= OnHandleResLeaveDungeon;
             }
         }
     }
