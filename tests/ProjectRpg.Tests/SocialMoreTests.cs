@@ -58,7 +58,7 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ArenaOpensFromItsBuildingOnTheDefenceDeckThenListsTheOtherPlayer()
+        public void ArenaOpensFromItsBuildingOnTheDefenceDeckThenFightsTheOtherPlayerToTheServersScore()
         {
             EngineLoop.FixedStep = 1f / 30f;
             string me = SocialTests.Unique("am");
@@ -88,6 +88,22 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press ArenaEnemyListBoxtUI OnClickArenaBattle");
             PlayerSession.Until(() => PlayerSession.Found("SelectBattleCharacterUI") && Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count > 0);
             Assert.Equal(3, Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
+            // A hero is put into the empty attack deck and the match is run on auto to its result.
+            PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectOfType<BattleScene>() != null && Singleton<BattleInfo>.Instance.IsActiveBattle);
+            var scene = UnityEngine.Object.FindObjectOfType<BattleScene>();
+            for (int press = 0; press < 2 && !scene.IsAIAuto; press++)
+                PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            PlayerSession.Until(() => PlayerSession.Found("BattleResultUI"));
+            // Taps on the result reach the arena's result panel, which shows the server's new score.
+            for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
+                PlayerSession.Run("press BattleResultUI OnClickUI");
+            string score;
+            lock (GameServer.GameServerHost.State)
+                score = GameServer.GameServerHost.State.Social.ScoreOf(GameServer.GameServerHost.State.FindById(me).Player.PlayerUid).ToString();
+            Assert.NotEqual(GameServer.SocialState.StartArenaScore.ToString(), score);
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<ArenaResultUI>().GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == score);
         }
 
         [Fact]
