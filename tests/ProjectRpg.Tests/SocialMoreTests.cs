@@ -47,6 +47,23 @@ namespace ProjectRpg.Tests
             PlayerSession.Settle();
         }
 
+        /// <summary>Picks the first opponent of the arena's list, puts a hero into the attack deck on the deck screen
+        /// and runs the match on auto to its result screen.</summary>
+        static void AttackOnAuto()
+        {
+            PlayerSession.Run("press ArenaEnemyListBoxtUI OnClickArenaBattle");
+            PlayerSession.Until(() => PlayerSession.Found("SelectBattleCharacterUI") && Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count > 0);
+            Assert.Equal(3, Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
+            // A hero is put into the empty attack deck and the match is run on auto to its result.
+            PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectOfType<BattleScene>() != null && Singleton<BattleInfo>.Instance.IsActiveBattle);
+            var scene = UnityEngine.Object.FindObjectOfType<BattleScene>();
+            for (int press = 0; press < 2 && !scene.IsAIAuto; press++)
+                PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            PlayerSession.Until(() => PlayerSession.Found("BattleResultUI"));
+        }
+
         /// <summary>Waits for the system dialog showing that string, and closes it.</summary>
         static void Dialog(StringID id)
         {
@@ -85,17 +102,7 @@ namespace ProjectRpg.Tests
             PlayerSession.Settle();
             // The other account is an opponent; choosing it shows its deck on the battle's deck screen.
             Assert.Contains(Singleton<ArenaInfoManager>.Instance.GetArenaEnemyInfoList(), e => e.Nickname == enemy);
-            PlayerSession.Run("press ArenaEnemyListBoxtUI OnClickArenaBattle");
-            PlayerSession.Until(() => PlayerSession.Found("SelectBattleCharacterUI") && Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count > 0);
-            Assert.Equal(3, Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
-            // A hero is put into the empty attack deck and the match is run on auto to its result.
-            PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
-            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
-            PlayerSession.Until(() => UnityEngine.Object.FindObjectOfType<BattleScene>() != null && Singleton<BattleInfo>.Instance.IsActiveBattle);
-            var scene = UnityEngine.Object.FindObjectOfType<BattleScene>();
-            for (int press = 0; press < 2 && !scene.IsAIAuto; press++)
-                PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
-            PlayerSession.Until(() => PlayerSession.Found("BattleResultUI"));
+            AttackOnAuto();
             // Taps on the result reach the arena's result panel, which shows the server's new score.
             for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
                 PlayerSession.Run("press BattleResultUI OnClickUI");
@@ -104,6 +111,32 @@ namespace ProjectRpg.Tests
                 score = GameServer.GameServerHost.State.Social.ScoreOf(GameServer.GameServerHost.State.FindById(me).Player.PlayerUid).ToString();
             Assert.NotEqual(GameServer.SocialState.StartArenaScore.ToString(), score);
             Assert.Contains(UnityEngine.Object.FindObjectOfType<ArenaResultUI>().GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == score);
+        }
+
+        [Fact]
+        public void AttackOnTheDefenceIsPlayedBackFromTheDefendersListToTheSameEnd()
+        {
+            EngineLoop.FixedStep = 1f / 30f;
+            string defender = SocialTests.Unique("rd"), attacker = SocialTests.Unique("ra");
+            StartAtArena(defender);
+            EngineLoop.Reset();
+            StartAtArena(attacker);
+            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
+            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
+            PlayerSession.Settle();
+            AttackOnAuto();
+            var end = Singleton<BattleInfo>.Instance.Result;
+
+            // The defender finds the attack in its defence list and plays it back to its end.
+            EngineLoop.Reset();
+            StartAtArena(defender);
+            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
+            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            PlayerSession.Run("press ArenaUI OnClickDefenceToggle");
+            PlayerSession.Run("press ArenaDefenseListBoxtUI OnClickReplayBtn");
+            PlayerSession.Until(() => Singleton<BattleInfo>.Instance.IsReplayMode && PlayerSession.Found("BattleResultArenaReplayUI"));
+            Assert.Equal(end, Singleton<BattleInfo>.Instance.Result);
         }
 
         [Fact]
