@@ -242,7 +242,7 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ArenaAttackIsKeptWithItsReplayForTheDefenderWhoWatchesAndTakesRevenge()
+        public void ArenaAttackIsKeptForTheDefenderWhoTakesRevenge()
         {
             string defender = SocialTests.Unique("dd"), attacker = SocialTests.Unique("da");
             long defenderUid = SaveDeck(defender, DeckType.ArenaAttack).PlayerUid;
@@ -252,12 +252,11 @@ namespace ProjectRpg.Tests
             Assert.NotEmpty(replay);
             bool won = ended.MyChangedScore > 0;
 
-            // The defender's list holds the attack; its row asks for the replay, which the battle plays back.
+            // The defender's list holds the attack (its replay is played back from the start in its own test).
             SocialTests.SignIn(defender);
             var arena = Singleton<ArenaInfoManager>.Instance;
-            bool listed = false, replaying = false;
+            bool listed = false;
             arena.OnActionResArenaDefenceList += () => listed = true;
-            arena.OnActionPlayArenaReplay += () => replaying = true;
             Singleton<GameRequest>.Instance.GetArenaDefenceList();
             SocialTests.AwaitTrue(() => listed);
             var record = arena.GetArenaDefenceInfoList().Single();
@@ -265,19 +264,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(attacker, record.Nickname);
             Assert.Equal(!won, record.IsSuccessDefence);
             Assert.False(record.IsSuccessRevenge || record.IsFailRevenge || record.IsDrawRevenge);
-            var row = ResourceLoader.InstantiatePrefab(typeof(ArenaDefenseListBoxtUI).Name).GetComponent<ArenaDefenseListBoxtUI>();
-            row.SetUpArenaDefenceInfo(record);
-            row.OnClickReplayBtn();
-            SocialTests.AwaitTrue(() => replaying);
-            var battleInfo = Singleton<BattleInfo>.Instance;
-            Assert.True(battleInfo.IsReplayMode);
-            Assert.Equal(replay, battleInfo.ReplayData);
-            var player = new BattleProcessor();
-            var replayed = new BattleTests.Battle(player);
-            player.InitializeReplay(replayed.Log.Receiver);
-            Assert.True(player.StartReplay(battleInfo.ReplayData, true));
-            replayed.Continue();
-            Assert.Equal(won, replayed.Log.Calls.Contains("OnBattleClear"));
 
             // A revenge ends on the record it answers and keeps no record of its own.
             SaveDeck(defender, DeckType.ArenaAttack);
