@@ -47,6 +47,23 @@ namespace ProjectRpg.Tests
             PlayerSession.Settle();
         }
 
+        /// <summary>Picks the first opponent of the arena's list, puts a hero into the attack deck on the deck screen
+        /// and runs the match on auto to its result screen.</summary>
+        static void AttackOnAuto()
+        {
+            PlayerSession.Run("press ArenaEnemyListBoxtUI OnClickArenaBattle");
+            PlayerSession.Until(() => PlayerSession.Found("SelectBattleCharacterUI") && Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count > 0);
+            Assert.Equal(3, Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
+            // A hero is put into the empty attack deck and the match is run on auto to its result.
+            PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectOfType<BattleScene>() != null && Singleton<BattleInfo>.Instance.IsActiveBattle);
+            var scene = UnityEngine.Object.FindObjectOfType<BattleScene>();
+            for (int press = 0; press < 2 && !scene.IsAIAuto; press++)
+                PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            PlayerSession.Until(() => PlayerSession.Found("BattleResultUI"));
+        }
+
         /// <summary>Waits for the system dialog showing that string, and closes it.</summary>
         static void Dialog(StringID id)
         {
@@ -58,7 +75,7 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ArenaOpensFromItsBuildingOnTheDefenceDeckThenListsTheOtherPlayer()
+        public void ArenaOpensFromItsBuildingOnTheDefenceDeckThenFightsTheOtherPlayerToTheServersScore()
         {
             EngineLoop.FixedStep = 1f / 30f;
             string me = SocialTests.Unique("am");
@@ -85,9 +102,41 @@ namespace ProjectRpg.Tests
             PlayerSession.Settle();
             // The other account is an opponent; choosing it shows its deck on the battle's deck screen.
             Assert.Contains(Singleton<ArenaInfoManager>.Instance.GetArenaEnemyInfoList(), e => e.Nickname == enemy);
-            PlayerSession.Run("press ArenaEnemyListBoxtUI OnClickArenaBattle");
-            PlayerSession.Until(() => PlayerSession.Found("SelectBattleCharacterUI") && Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count > 0);
-            Assert.Equal(3, Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
+            AttackOnAuto();
+            // Taps on the result reach the arena's result panel, which shows the server's new score.
+            for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
+                PlayerSession.Run("press BattleResultUI OnClickUI");
+            string score;
+            lock (GameServer.GameServerHost.State)
+                score = GameServer.GameServerHost.State.Social.ScoreOf(GameServer.GameServerHost.State.FindById(me).Player.PlayerUid).ToString();
+            Assert.NotEqual(GameServer.SocialState.StartArenaScore.ToString(), score);
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<ArenaResultUI>().GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == score);
+        }
+
+        [Fact]
+        public void AttackOnTheDefenceIsPlayedBackFromTheDefendersListToTheSameEnd()
+        {
+            EngineLoop.FixedStep = 1f / 30f;
+            string defender = SocialTests.Unique("rd"), attacker = SocialTests.Unique("ra");
+            StartAtArena(defender);
+            EngineLoop.Reset();
+            StartAtArena(attacker);
+            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
+            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
+            PlayerSession.Settle();
+            AttackOnAuto();
+            var end = Singleton<BattleInfo>.Instance.Result;
+
+            // The defender finds the attack in its defence list and plays it back to its end.
+            EngineLoop.Reset();
+            StartAtArena(defender);
+            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
+            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            PlayerSession.Run("press ArenaUI OnClickDefenceToggle");
+            PlayerSession.Run("press ArenaDefenseListBoxtUI OnClickReplayBtn");
+            PlayerSession.Until(() => Singleton<BattleInfo>.Instance.IsReplayMode && PlayerSession.Found("BattleResultArenaReplayUI"));
+            Assert.Equal(end, Singleton<BattleInfo>.Instance.Result);
         }
 
         [Fact]
@@ -193,7 +242,7 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ArenaAttackIsKeptWithItsReplayForTheDefenderWhoWatchesAndTakesRevenge()
+        public void ArenaAttackIsKeptForTheDefenderWhoTakesRevenge()
         {
             string defender = SocialTests.Unique("dd"), attacker = SocialTests.Unique("da");
             long defenderUid = SaveDeck(defender, DeckType.ArenaAttack).PlayerUid;
@@ -203,12 +252,11 @@ namespace ProjectRpg.Tests
             Assert.NotEmpty(replay);
             bool won = ended.MyChangedScore > 0;
 
-            // The defender's list holds the attack; its row asks for the replay, which the battle plays back.
+            // The defender's list holds the attack (its replay is played back from the start in its own test).
             SocialTests.SignIn(defender);
             var arena = Singleton<ArenaInfoManager>.Instance;
-            bool listed = false, replaying = false;
+            bool listed = false;
             arena.OnActionResArenaDefenceList += () => listed = true;
-            arena.OnActionPlayArenaReplay += () => replaying = true;
             Singleton<GameRequest>.Instance.GetArenaDefenceList();
             SocialTests.AwaitTrue(() => listed);
             var record = arena.GetArenaDefenceInfoList().Single();
@@ -216,19 +264,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(attacker, record.Nickname);
             Assert.Equal(!won, record.IsSuccessDefence);
             Assert.False(record.IsSuccessRevenge || record.IsFailRevenge || record.IsDrawRevenge);
-            var row = ResourceLoader.InstantiatePrefab(typeof(ArenaDefenseListBoxtUI).Name).GetComponent<ArenaDefenseListBoxtUI>();
-            row.SetUpArenaDefenceInfo(record);
-            row.OnClickReplayBtn();
-            SocialTests.AwaitTrue(() => replaying);
-            var battleInfo = Singleton<BattleInfo>.Instance;
-            Assert.True(battleInfo.IsReplayMode);
-            Assert.Equal(replay, battleInfo.ReplayData);
-            var player = new BattleProcessor();
-            var replayed = new BattleTests.Battle(player);
-            player.InitializeReplay(replayed.Log.Receiver);
-            Assert.True(player.StartReplay(battleInfo.ReplayData, true));
-            replayed.Continue();
-            Assert.Equal(won, replayed.Log.Calls.Contains("OnBattleClear"));
 
             // A revenge ends on the record it answers and keeps no record of its own.
             SaveDeck(defender, DeckType.ArenaAttack);
