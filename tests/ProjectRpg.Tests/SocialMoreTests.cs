@@ -140,6 +140,22 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void ArenaRankingsListThePlayerAndTheRewardsListTheGrades()
+        {
+            string me = SocialTests.Unique("ar");
+            StartAtArena(me);
+            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
+            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            PlayerSession.Run("press ArenaUI OnClickRankingToggle");
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<ArenaRankingListBoxtUI>().Any(r => r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == me)));
+            PlayerSession.Run("press ArenaUI OnClickRewardToggle");
+            PlayerSession.Settle();
+            var grades = UnityEngine.Object.FindObjectsOfType<ArenaRewardListBoxUI>();
+            Assert.NotEmpty(grades);
+            Assert.All(grades, g => Assert.Contains(g.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text.Length > 0));
+        }
+
+        [Fact]
         public void GuildIsFoundedOnItsScreenForTheTablesGoldAndLearnsTheSlotsSkill()
         {
             string master = SocialTests.Unique("gf"), guildName = SocialTests.Unique("Found");
