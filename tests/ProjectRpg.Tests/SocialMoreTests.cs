@@ -47,6 +47,13 @@ namespace ProjectRpg.Tests
             PlayerSession.Settle();
         }
 
+        /// <summary>Closes the defence screen the arena opens for a player with no defence deck, leaving the deck as it is.</summary>
+        static void CloseDefenceScreen()
+        {
+            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
+            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+        }
+
         /// <summary>Picks the first opponent of the arena's list, puts a hero into the attack deck on the deck screen
         /// and runs the match on auto to its result screen.</summary>
         static void AttackOnAuto()
@@ -121,8 +128,7 @@ namespace ProjectRpg.Tests
             StartAtArena(defender);
             EngineLoop.Reset();
             StartAtArena(attacker);
-            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
-            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            CloseDefenceScreen();
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
             AttackOnAuto();
@@ -131,8 +137,7 @@ namespace ProjectRpg.Tests
             // The defender finds the attack in its defence list and plays it back to its end.
             EngineLoop.Reset();
             StartAtArena(defender);
-            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
-            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            CloseDefenceScreen();
             PlayerSession.Run("press ArenaUI OnClickDefenceToggle");
             PlayerSession.Run("press ArenaDefenseListBoxtUI OnClickReplayBtn");
             PlayerSession.Until(() => Singleton<BattleInfo>.Instance.IsReplayMode && PlayerSession.Found("BattleResultArenaReplayUI"));
@@ -140,14 +145,18 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ArenaRankingsListThePlayerAndTheRewardsListTheGrades()
+        public void ArenaRankingsListTheServersTopPlayersAndTheRewardsListTheGrades()
         {
             string me = SocialTests.Unique("ar");
             StartAtArena(me);
-            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
-            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            CloseDefenceScreen();
             PlayerSession.Run("press ArenaUI OnClickRankingToggle");
-            PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<ArenaRankingListBoxtUI>().Any(r => r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == me)));
+            // The rows the list's view holds show the server's top players, the first at rank 1.
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<ArenaRankingListBoxtUI>().Any(r => r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == "1")));
+            string[] players;
+            lock (GameServer.GameServerHost.State)
+                players = GameServer.GameServerHost.State.Accounts.Where(a => a.Player != null).Select(a => a.Player.Nickname).ToArray();
+            Assert.All(UnityEngine.Object.FindObjectsOfType<ArenaRankingListBoxtUI>(), r => Assert.Contains(r.GetComponentsInChildren<UnityEngine.UI.Text>(), t => players.Contains(t.text)));
             PlayerSession.Run("press ArenaUI OnClickRewardToggle");
             PlayerSession.Settle();
             var grades = UnityEngine.Object.FindObjectsOfType<ArenaRewardListBoxUI>();
