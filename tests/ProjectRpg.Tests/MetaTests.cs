@@ -124,50 +124,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.WithdrawalAccount, login.Result);
         }
 
-        [Fact]
-        public void QuestIsAcceptedCompletedAndGivenUp()
-        {
-            SignIn("Quester");
-            var quests = Singleton<QuestController>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            var first = quests.GetQuestInfo((int)QuestID.Quest1001_01);
-            Assert.Equal(ClientQuestState.Open, first.State);
-
-            PacketResultCode? accepted = null;
-            quests.OnActionResultAcceptQuest += (code, id) => accepted = code;
-            quests.ReqAcceptQuest(first);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => accepted));
-            Assert.Equal(ClientQuestState.Accept, first.State);
-
-            ClearDungeon();
-            Assert.Equal(ClientQuestState.Complete, first.State);
-
-            PacketResultCode? completed = null;
-            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
-            quests.ReqCompleteQuest(first);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => completed));
-            Assert.Equal(ClientQuestState.Close, first.State);
-            // The player's money as the server holds it: the dungeon's 100 gold and the quest's 100.
-            Assert.Equal(GameServer.GameState.StartGold + 200, player.Gold);
-
-            // The next quest of the chain opens; taken and given up, it is open again.
-            var second = quests.GetQuestInfo((int)QuestID.Quest1001_02);
-            Assert.Equal(ClientQuestState.Open, second.State);
-            accepted = null;
-            quests.ReqAcceptQuest(second);
-            AwaitValue(() => accepted);
-            int? givenUp = null;
-            quests.OnActionGiveupQuest += id => givenUp = id;
-            quests.ReqGiveUpQuest(second);
-            Assert.Equal((int)QuestID.Quest1001_02, AwaitValue(() => givenUp));
-            Assert.Equal(ClientQuestState.Open, second.State);
-
-            bool? refreshed = null;
-            quests.OnActionRefreshedQuest += (day, week) => refreshed = day;
-            quests.ReqRefreshQuest();
-            Assert.False(AwaitValue(() => refreshed));
-        }
-
         static bool Under(Transform t, Transform root)
         {
             return t != null && (t == root || Under(t.parent, root));
@@ -211,6 +167,15 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press QuestUI OnClickAccept");
             PlayerSession.Until(() => quest.State == ClientQuestState.Accept);
             PlayerSession.Run("press QuestUI DestroyUI");
+            // The season event's random box wants its goods, which none has yet.
+            PkResSeasonEventRandomBox box = null;
+            Singleton<GameRequest>.Instance.OnResSeasonEventRandomBox += r => box = r;
+            MetaMoreTests.RefreshEvents();
+            MetaMoreTests.PressEventIcon(ShopEventDataID.HalloweenEventGoodsShop);
+            PlayerSession.Run("press SeasonEventPopupUI OnClickGetEventRandomBox");
+            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => box).Result);
+            // The refusal's dialog closes the popup.
+            PlayerSession.Run("click ButtonOk");
 
             // Two dungeons won from the world map count for all three.
             WinFirstDungeon();
@@ -226,6 +191,27 @@ namespace ProjectRpg.Tests
             Assert.Equal(gold + 100, player.Gold);
             PlayerSession.Run("press CommonItemInfoUI DestroyUI");
             PlayerSession.Run("press QuestUI DestroyUI");
+            // The next quest of the chain opens; taken and given up, it is open again.
+            var second = quests.GetQuestInfo((int)QuestID.Quest1001_02);
+            Assert.Equal(ClientQuestState.Open, second.State);
+            PlayerSession.Run("press VillageUI OnClickQuestButton");
+            PlayerSession.Run("press QuestListBoxUI OnClickItem");
+            PlayerSession.Run("press QuestUI OnClickAccept");
+            PlayerSession.Until(() => second.State == ClientQuestState.Accept);
+            PlayerSession.Settle();
+            PlayerSession.Run("press QuestUI OnClickGiveup");
+            PlayerSession.Until(() => second.State == ClientQuestState.Open);
+            PlayerSession.Run("press QuestUI DestroyUI");
+            // The quest paid ten season goods: the box takes them for its prize.
+            Assert.Equal(10, Singleton<ItemInventory>.Instance.SeasonEventInventory.GetAmount(SeasonEventGoodsID.HalloweenGoods));
+            gold = player.Gold;
+            box = null;
+            MetaMoreTests.PressEventIcon(ShopEventDataID.HalloweenEventGoodsShop);
+            PlayerSession.Run("press SeasonEventPopupUI OnClickGetEventRandomBox");
+            Assert.Equal(PacketResultCode.Success, Await(() => box).Result);
+            Assert.Equal(0, Singleton<ItemInventory>.Instance.SeasonEventInventory.GetAmount(SeasonEventGoodsID.HalloweenGoods));
+            Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
+            PlayerSession.Run("press SeasonEventPopupUI DestroyUI");
             PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
             PressMissionItem(daily, false);
             PlayerSession.Until(() => daily.State == ClientQuestState.Close);
@@ -242,80 +228,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.AlreadyAction, AwaitValue(() => completed));
             Assert.Equal(cash + 15, player.Cash);
             PlayerSession.Run("press ChallengeMissionUI OnClickBackButton");
-        }
-
-        [Fact]
-        public void ShopSellsForCashWithinTheBuyLimit()
-        {
-            SignIn("Shopper");
-            var shop = Singleton<ShopManager>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            int bought = 0;
-            shop.OnResBuyCashShop += () => bought++;
-            int cash = player.Cash, gold = player.Gold, ap = player.ActionPoint;
-
-            shop.ReqBuyShopItem((int)ShopDataID.StoreGoldSet1);
-            Await(() => bought == 1 ? "bought" : null);
-            Assert.Equal(gold + 1000, player.Gold);
-            Assert.Equal(cash - 20, player.Cash);
-
-            // Action points: two a day, then the entry is sold out and nothing more is sent.
-            var apItem = shop.GetShopItem((int)ShopDataID.StoreActionPoint);
-            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
-            Await(() => bought == 2 ? "bought" : null);
-            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
-            Await(() => bought == 3 ? "bought" : null);
-            Assert.Equal(ap + 120, player.ActionPoint);
-            Assert.Equal(cash - 40, player.Cash);
-            Assert.True(apItem.IsSoldOut);
-            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
-            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
-            Assert.Equal(3, bought);
-            Assert.Equal(cash - 40, player.Cash);
-
-            // The counts come back from the server with the shop's purchase numbers.
-            string counted = null;
-            shop.OnInitShopData += () => counted = "yes";
-            Singleton<GameRequest>.Instance.GetPurchaseNumber();
-            Await(() => counted);
-            Assert.Equal(2, shop.GetShopItem((int)ShopDataID.StoreActionPoint).PurchaseCount);
-            Assert.Equal(0, shop.GetShopItem((int)ShopDataID.StoreActionPoint).RemainCount);
-        }
-
-        [Fact]
-        public void UnpaidPurchaseGivesNothing()
-        {
-            SignIn("Payer");
-            Singleton<PlatformManager>.Instance.Init();
-            var request = Singleton<GameRequest>.Instance;
-            var shop = Singleton<ShopManager>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            int cash = player.Cash;
-            PkResStartPelrilioBilling order = null;
-            PkResRecvBillingItem claimed = null;
-            string syncFailed = null;
-            int bought = 0;
-            request.OnResStartPelrilioBilling += r => order = r;
-            request.OnResRecvBillingItem += r => claimed = r;
-            shop.OnActionBillingSyncFail += () => syncFailed = "yes";
-            shop.OnResBuyCashShop += () => bought++;
-
-            // The store answers unpaid: the order is dropped and the shop takes other purchases again.
-            shop.ReqBuyShopItem((int)ShopDataID.OHInappCashSet120, true);
-            Assert.Equal(PacketResultCode.Success, Await(() => order).Result);
-            Await(() =>
-            {
-                if (bought == 0) shop.ReqBuyShopItem((int)ShopDataID.StoreGoldSet1);
-                return bought == 1 ? "bought" : null;
-            });
-            Assert.Null(claimed);
-            Assert.Equal(cash - 20, player.Cash);
-
-            // Claimed anyway, the unpaid order is refused by the server and nothing is given.
-            shop.ReqBillingItem(order.OrderId);
-            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
-            Assert.Equal("yes", syncFailed);
-            Assert.Equal(cash - 20, player.Cash);
         }
 
         [Fact]
@@ -358,33 +270,82 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, updater.GetMaxChargeRemainSeconds());
         }
 
-        [Fact]
-        public void PaidOrderOfTheChargeShopIsDeliveredOnce()
+        /// <summary>Presses the buy button of the shown shop item of that entry, then the buy popup's own.</summary>
+        static void BuyShopItem(ShopDataID id)
         {
-            PlayerSession.StartGame("metabuyer", "Buyer");
+            PlayerSession.Until(() => PlayerSession.Found("ShopItemListBoxUI"));
+            var items = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is ShopItemListBoxUI).ToList();
+            PlayerSession.Run("press ShopItemListBoxUI#" + items.FindIndex(c => ((ShopItemListBoxUI)c).ShopID == (int)id) + " OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+        }
+
+        [Fact]
+        public void ShopSellsForRubiesWithinTheBuyLimitAndForMoneyOnlyWhenPaid()
+        {
+            PlayerSession.StartGame("metashopper", "Shopper");
+            var shop = Singleton<ShopManager>.Instance;
             var player = Singleton<PlayerInfo>.Instance;
-            int cash = player.Cash;
+            int bought = 0;
+            shop.OnResBuyCashShop += () => bought++;
+            int cash = player.Cash, gold = player.Gold, ap = player.ActionPoint;
+
+            PlayerSession.Run("press WealthInfoUI OnClickChargetGold");
+            BuyShopItem(ShopDataID.StoreGoldSet1);
+            Await(() => bought == 1 ? "bought" : null);
+            Assert.Equal((gold + 1000, cash - 20), (player.Gold, player.Cash));
+
+            // Action points: two a day, then the entry is sold out and nothing more is sent.
+            foreach (int count in new[] { 2, 3 })
+            {
+                BuyShopItem(ShopDataID.StoreActionPoint);
+                Await(() => bought == count ? "bought" : null);
+            }
+            Assert.Equal((ap + 120, cash - 40), (player.ActionPoint, player.Cash));
+            Assert.True(shop.GetShopItem((int)ShopDataID.StoreActionPoint).IsSoldOut);
+            shop.ReqBuyShopItem((int)ShopDataID.StoreActionPoint);
+            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
+            Assert.Equal((3, cash - 40), (bought, player.Cash));
+            // The counts come back from the server with the shop's purchase numbers.
+            string counted = null;
+            shop.OnInitShopData += () => counted = "yes";
+            Singleton<GameRequest>.Instance.GetPurchaseNumber();
+            Await(() => counted);
+            Assert.Equal((2, 0), (shop.GetShopItem((int)ShopDataID.StoreActionPoint).PurchaseCount, shop.GetShopItem((int)ShopDataID.StoreActionPoint).RemainCount));
+
+            // The charge shop's rubies: the store answers unpaid, the order is dropped and nothing is given.
+            cash = player.Cash;
             PkResStartPelrilioBilling order = null;
             PkResRecvBillingItem claimed = null;
+            string syncFailed = null;
             Singleton<GameRequest>.Instance.OnResStartPelrilioBilling += r => order = r;
             Singleton<GameRequest>.Instance.OnResRecvBillingItem += r => claimed = r;
+            shop.OnActionBillingSyncFail += () => syncFailed = "yes";
+            PlayerSession.Run("press ShopUI OnClickChargeShopToggle");
+            PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+            Assert.Equal(PacketResultCode.Success, Await(() => order).Result);
+            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
+            Assert.Null(claimed);
+            // Claimed anyway, the unpaid order is refused by the server.
+            shop.ReqBillingItem(order.OrderId);
+            Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
+            Assert.Equal(("yes", cash), (syncFailed, player.Cash));
+            while (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
 
-            // The store is paid for this one order: the charge shop's rubies come once the game claims them.
+            // Paid for this one order: the rubies come once the game claims them, and only once.
+            claimed = null;
             Egls.EglsPayment.ApproveNextPayment();
-            PlayerSession.Run("press WealthInfoUI OnClickChargetCash");
             PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
             PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
             Assert.Equal(PacketResultCode.Success, Await(() => claimed).Result);
             int product = Singleton<GameData>.Instance.ShopProductDatas.GetData(ShopProductID.ProductCashSet1).ProductSet01itemNum;
             Assert.Equal(cash + product, player.Cash);
-
-            // Claimed again, the order is refused: it was given once.
             claimed = null;
-            Singleton<ShopManager>.Instance.ReqBillingItem(order.OrderId);
+            shop.ReqBillingItem(order.OrderId);
             Assert.NotEqual(PacketResultCode.Success, Await(() => claimed).Result);
             Assert.Equal(cash + product, player.Cash);
-            // The engine's reset leaves the shop's static open flag set; a later test's shop button would find no shop to open.
-            typeof(ShopUI).GetProperty("IsOpen").SetValue(null, false);
+            while (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
+            PlayerSession.Run("press ShopUI OnClickBtnBack");
         }
 
         [Fact]
@@ -417,43 +378,6 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press VillageUI OnClickLoginReward");
             Assert.False(Await(() => reward).IsRecvAttendanceReward);
             Assert.Equal(day + 1, player.AttendanceDay);
-        }
-
-        [Fact]
-        public void SeasonRandomBoxTakesItsGoods()
-        {
-            SignIn("Boxer");
-            var request = Singleton<GameRequest>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            var goods = Singleton<ItemInventory>.Instance.SeasonEventInventory;
-            PkResSeasonEventRandomBox box = null;
-            request.OnResSeasonEventRandomBox += r => box = r;
-            var popup = UIManager.Instance.LoadUI<SeasonEventPopupUI>();
-
-            // No goods yet.
-            popup.OnClickGetEventRandomBox();
-            Assert.Equal(PacketResultCode.NOT_ENOUGH_ITEM, Await(() => box).Result);
-
-            // The first quest pays ten of them.
-            var quests = Singleton<QuestController>.Instance;
-            var first = quests.GetQuestInfo((int)QuestID.Quest1001_01);
-            PacketResultCode? result = null;
-            quests.OnActionResultAcceptQuest += (code, id) => result = code;
-            quests.OnActionResultCompleteQuest += (code, type, id) => result = code;
-            quests.ReqAcceptQuest(first);
-            AwaitValue(() => result);
-            ClearDungeon();
-            result = null;
-            quests.ReqCompleteQuest(first);
-            Assert.Equal(PacketResultCode.Success, AwaitValue(() => result));
-            Assert.Equal(10, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
-
-            int gold = player.Gold;
-            box = null;
-            popup.OnClickGetEventRandomBox();
-            Assert.Equal(PacketResultCode.Success, Await(() => box).Result);
-            Assert.Equal(0, goods.GetAmount(SeasonEventGoodsID.HalloweenGoods));
-            Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
         }
 
         [Fact]
