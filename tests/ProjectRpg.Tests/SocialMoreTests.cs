@@ -54,13 +54,13 @@ namespace ProjectRpg.Tests
             while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
         }
 
-        /// <summary>Picks the first opponent of the arena's list, puts a hero into the attack deck on the deck screen
-        /// and runs the match on auto to its result screen.</summary>
-        static void AttackOnAuto()
+        /// <summary>Picks the opponent by that command, puts a hero into the attack deck on the deck screen and runs
+        /// the match on auto to its result screen; gives the number of enemies the deck screen showed.</summary>
+        static int AttackOnAuto(string choose = "press ArenaEnemyListBoxtUI OnClickArenaBattle")
         {
-            PlayerSession.Run("press ArenaEnemyListBoxtUI OnClickArenaBattle");
+            PlayerSession.Run(choose);
             PlayerSession.Until(() => PlayerSession.Found("SelectBattleCharacterUI") && Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count > 0);
-            Assert.Equal(3, Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count);
+            int enemies = Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count;
             // A hero is put into the empty attack deck and the match is run on auto to its result.
             PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
             PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
@@ -69,6 +69,7 @@ namespace ProjectRpg.Tests
             for (int press = 0; press < 2 && !scene.IsAIAuto; press++)
                 PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
             PlayerSession.Until(() => PlayerSession.Found("BattleResultUI"));
+            return enemies;
         }
 
         /// <summary>Waits for the system dialog showing that string, and closes it.</summary>
@@ -109,7 +110,7 @@ namespace ProjectRpg.Tests
             PlayerSession.Settle();
             // The other account is an opponent; choosing it shows its deck on the battle's deck screen.
             Assert.Contains(Singleton<ArenaInfoManager>.Instance.GetArenaEnemyInfoList(), e => e.Nickname == enemy);
-            AttackOnAuto();
+            Assert.Equal(3, AttackOnAuto());
             // Taps on the result reach the arena's result panel, which shows the server's new score.
             for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
                 PlayerSession.Run("press BattleResultUI OnClickUI");
@@ -162,6 +163,20 @@ namespace ProjectRpg.Tests
             var grades = UnityEngine.Object.FindObjectsOfType<ArenaRewardListBoxUI>();
             Assert.NotEmpty(grades);
             Assert.All(grades, g => Assert.Contains(g.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text.Length > 0));
+        }
+
+        [Fact]
+        public void TournamentIsJoinedOnItsTabAndItsRivalFoughtFromThere()
+        {
+            EngineLoop.FixedStep = 1f / 30f;
+            string me = SocialTests.Unique("at");
+            StartAtArena(me);
+            CloseDefenceScreen();
+            PlayerSession.Run("press ArenaUI OnClickRivalToggle");
+            PlayerSession.Run("press ArenaTournamentUI OnClickJoinTournament");
+            PlayerSession.Until(() => PlayerSession.Found("ArenaTournamentEnemyInfoUI"));
+            Assert.NotEqual(0, Singleton<ArenaInfoManager>.Instance.GetArenaTournamentInfo().RivalDataId);
+            Assert.True(AttackOnAuto("press ArenaTournamentUI OnClickBattleTournament") > 0);
         }
 
         [Fact]
