@@ -146,7 +146,6 @@ public abstract class ManagedUI : BaseUI
 		{
 			m_openTween.onComplete = new UnityEvent();
 		}
-		m_openTween.onComplete.AddListener(OnCompleteOpenUI);
 		m_openTween.tween.OnComplete(m_openTween.onComplete.Invoke);
 
 		m_openTweenVisualManager = m_openTween.gameObject.GetComponent<DOTweenVisualManager>();
