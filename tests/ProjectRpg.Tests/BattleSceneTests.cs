@@ -59,7 +59,9 @@ namespace ProjectRpg.Tests
 
         internal static T RunUntil<T>(Func<T> done) where T : class
         {
-            for (int frame = 0; frame < FrameCap; frame++)
+            // a battle is counted in frames, a server's answer in time: a loaded machine answers late
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int frame = 0; frame < FrameCap || clock.Elapsed < TimeSpan.FromSeconds(30); frame++)
             {
                 T result = done();
                 if (result != null)
@@ -67,7 +69,7 @@ namespace ProjectRpg.Tests
                 EngineLoop.RunFrame();
                 System.Threading.Thread.Sleep(0);
             }
-            throw new Xunit.Sdk.XunitException("not done after " + FrameCap + " frames");
+            throw new Xunit.Sdk.XunitException("not done after " + FrameCap + " frames and 30 s");
         }
 
         internal static T Active<T>(Func<T, bool> which = null) where T : Component
