@@ -14,16 +14,6 @@ namespace ProjectRpg.Tests
     [Collection("GameServer")]
     public sealed class AccountTests : IDisposable
     {
-        // Every run starts on a data folder of its own (no PlayerPrefs left by an earlier run), as a player who
-        // agreed the terms at an earlier start; the terms' own test clears it.
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void TermsAgreedAtAnEarlierStart()
-        {
-            Environment.SetEnvironmentVariable("PROJECTRPG_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ProjectRpgTests-" + Guid.NewGuid().ToString("N")));
-            PlayerPrefs.SetInt(InitScene.TermsAgreedKey, 1);
-            PlayerPrefs.Save();
-        }
-
         public AccountTests(GameServerFixture server)
         {
             EngineLoop.Reset();

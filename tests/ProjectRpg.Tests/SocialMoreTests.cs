@@ -50,8 +50,7 @@ namespace ProjectRpg.Tests
         /// <summary>Closes the defence screen the arena opens for a player with no defence deck, leaving the deck as it is.</summary>
         static void CloseDefenceScreen()
         {
-            PlayerSession.Until(() => PlayerSession.Found("ArenaDefenceUI"));
-            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            PlayerSession.Run("press ArenaDefenceUI DestroyUI");
         }
 
         /// <summary>Picks the opponent by that command, puts a hero into the attack deck on the deck screen and runs

@@ -169,9 +169,6 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press VillageGoldenCart Select");
             Until(() => cart.GetCartProductInfo(0) != null && cart.GetCartProductInfo(0).ProductState == GoldenCartProductInfo.GoldenCartProductState.Open);
             PlayerSession.Settle();
-            // The open tween of the stand-in's placeholder completes the screen's opening twice: its second list request
-            // is refused while the first is out, with the busy-server dialog.
-            if (PlayerSession.Found("ButtonOk")) PlayerSession.Run("click ButtonOk");
 
             var product = cart.GetCartProductInfo(0);
             int gold = Me.Gold, characters = Singleton<GameCharacterManager>.Instance.InventoryCharacterCount;
