@@ -166,7 +166,7 @@ namespace ProjectRpg.Tests
             request.GetPlayerInfo(new PkReqPlayerInfo());
             Await(() => info);
             Assert.Equal(GameState.StartGold + 100, info.PlayerInfo.Gold);
-            Assert.Equal(left.RewardPlayerExp, info.PlayerInfo.Exp);
+            Assert.Equal((2, 0), (info.PlayerInfo.Lv, info.PlayerInfo.Exp)); // the clear's 10 exp are level 1's 10
             Assert.Equal(dungeon, info.LastClearDungeon);
             Assert.Equal(uid, info.DeckList.Find(d => d.Type == deck.Type).Slot1);
             Assert.Equal(left.RewardCharacterExp, info.CharacterList.Find(c => c.Uid == uid).Exp);
@@ -208,11 +208,11 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.PACKET_RESULT_INVALID_DUNGEON_ENTRANCE, enter(DungeonID.DungeonW01L01D02).Result);
             lock (GameServerHost.State) player.Info.Ap = 2;
             Assert.Equal(PacketResultCode.NotEnoughAbilityPoint, enter(DungeonID.DungeonW01L01D01).Result);
-            lock (GameServerHost.State) { player.Info.Ap = 30; player.Info.Exp = 95; }
+            lock (GameServerHost.State) { player.Info.Ap = 30; player.Info.Exp = 5; }
             var first = enter(DungeonID.DungeonW01L01D01);
             Assert.Equal(27, first.Ap);
 
-            // 10 exp over 95 passes level 1's 100; the second clear, slower, leaves the first's time the best.
+            // 10 exp over 5 passes level 1's 10; the second clear, slower, leaves the first's time the best.
             var left = clear(first, TimeSpan.FromMinutes(1));
             Assert.True(left.IsBestClearTime);
             Assert.Equal(2, left.RewardResultInfo.UpdatePlayerInfo.Lv);
