@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using GameServer;
 using Protocol;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -177,30 +179,58 @@ namespace ProjectRpg.Tests
             Assert.Equal(1, stones.GetAmount(AwakenMaterialID.FireMagicStone02));
         }
 
-        [Fact]
-        public void TheConsolesModifyAndDisassembleCommandsChangeTheItemsKept()
+        /// <summary>Presses the test scene's button (by its handler), then runs frames until the server has answered.</summary>
+        static void Answered(string handler)
         {
-            long item = FirstEquipmentUid(), spare = 0;
-            Seed(p => { var e = new PkEquipItemInfo { Uid = GameServerHost.State.NextUid(), EquipItemId = 1, Rank = 1, Rarity = 1 }; p.Equipments.Add(e.Uid, e); spare = e.Uid; });
-            Start();
-            var field = new GameObject("CommandField").AddComponent<InputField>();
-            // The console's command handler only (kept asleep: its logging handlers need the rest of its scene).
-            var sleeping = new GameObject("TestScene");
-            sleeping.SetActive(false);
-            var console = sleeping.AddComponent<TorvaTo.TestScene>();
-            foreach (var command in new[] { "modifyequip " + item, "disassembleequip " + spare })
-            {
-                field.text = command;
-                console.OnClickCommandExecute();
-                Until(() => !Singleton<GameRequest>.Instance.IsWait);
-            }
+            bool answered = false;
+            Action<bool> onResponse = wait => answered = true;
+            Singleton<GameRequest>.Instance.OnResponse += onResponse;
+            Press("TestScene " + handler);
+            Until(() => answered);
+            Singleton<GameRequest>.Instance.OnResponse -= onResponse;
+        }
 
-            // The answers carry nothing: the next player info shows the item re-polished once and the spare taken apart.
-            Seed(p =>
+        /// <summary>Types the command into the test scene's console and runs it.</summary>
+        static void Console(string command)
+        {
+            PlayerSession.Run("type CommandField " + command);
+            Answered("OnClickCommandExecute");
+        }
+
+        [Fact]
+        public void TheTestScenesConsoleModifiesAndTakesApartItems()
+        {
+            // The test scene, started by name as the start does (it keeps its account.txt in the working folder).
+            string work = Directory.GetCurrentDirectory(), dir = Path.Combine(Path.GetTempPath(), "console-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Directory.SetCurrentDirectory(dir);
+            try
             {
-                Assert.Equal(1, p.Equipments[item].ModificationNum);
-                Assert.False(p.Equipments.ContainsKey(spare));
-            });
+                global::Program.FillSceneTable();
+                SceneManager.LoadSceneNow("TestScene");
+                PlayerSession.Run("frames 1");
+                foreach (var button in new[] { "CreateAccount", "Login", "RegisterPlayer", "PlayerInfo" })
+                    Answered("OnClick" + button);
+                // Its first item, and the wooden sword of the second dungeon's first clear.
+                foreach (var dungeon in new[] { DungeonID.DungeonW01L01D01, DungeonID.DungeonW01L01D02 })
+                {
+                    PlayerSession.Run("type DungeonInputField " + (int)dungeon);
+                    Answered("OnClickEnterDungeon");
+                    Answered("OnClickLeaveDungeon");
+                }
+                Player player;
+                lock (GameServerHost.State) player = GameServerHost.State.FindByUid(Singleton<GameRequest>.Instance.AccountUid).Player;
+                long[] items = player.Equipments.Keys.ToArray();
+                Assert.Equal(2, items.Length);
+
+                foreach (long item in items) Console("modifyequip " + item);
+                // A character's uid among the items: nothing is taken apart.
+                Console("disassembleequip " + items[0] + " " + player.RepresentativeCharacterUid);
+                lock (GameServerHost.State) Assert.All(items, item => Assert.Equal(1, player.Equipments[item].ModificationNum));
+                Console("disassembleequip " + string.Join(" ", items));
+                lock (GameServerHost.State) Assert.Empty(player.Equipments);
+            }
+            finally { Directory.SetCurrentDirectory(work); Directory.Delete(dir, true); }
         }
 
         [Fact]
