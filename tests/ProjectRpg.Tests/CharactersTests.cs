@@ -509,42 +509,52 @@ namespace ProjectRpg.Tests
             Assert.Equal(honor - cost, Player.HonorPoint);
         }
 
+        /// <summary>The training school's training tab, from the village's building.</summary>
+        static void OpenTraining()
+        {
+            Tap(BuildingID.VillageTrainingSchool);
+            Press("TrainingCenterUI OnClickTrainingToggle true");
+        }
+
         [Fact]
         public void TrainingLevelsUpACharacterOnceItsExpIsFull()
         {
-            long uid = Spare(ChrID.HeroMage);
+            long uid = Spare(ChrID.HeroMage), other = Spare(ChrID.HeroMage);
             Start();
             var training = Singleton<TrainingCenterManager>.Instance;
             Assert.Equal(TrainingCenterManager.DefaultTrainingSlotCount, training.CurMaxTrainingSlotCount);
             PacketResultCode? updated = null, received = null;
             training.OnActionRefreshTrainingSlotInfo += code => updated = code;
-            training.OnActionRecvTrainingExp += (code, u) => received = code;
 
-            // The training school's tab: the hero picked from its list into a slot, the training started.
-            Tap(BuildingID.VillageTrainingSchool);
-            Press("TrainingCenterUI OnClickTrainingToggle true");
-            PressOn<TrainingCenterHeroListItemUI>(i => i.UID == uid, "OnClickSlot");
+            // The training school's tab: two heroes picked from its list into slots, the training started.
+            OpenTraining();
+            foreach (long hero in new[] { uid, other }) PressOn<TrainingCenterHeroListItemUI>(i => i.UID == hero, "OnClickSlot");
             Press("TrainingCenterTrainingUI OnClickTraining");
             Until(() => updated != null);
             Confirm();
             Assert.Equal(PacketResultCode.Success, updated);
-            Assert.Equal(uid, training.GetTrainingSlotInfo(0).UID);
+            Assert.Equal(new[] { uid, other }, new[] { training.GetTrainingSlotInfo(0).UID, training.GetTrainingSlotInfo(1).UID });
             Assert.False(training.HaveMaxExpSlot());
 
-            // Not full yet: the server refuses and the level stays.
-            training.ReqRecvTrainingExp(uid);
-            Until(() => received != null);
-            Assert.NotEqual(PacketResultCode.Success, received);
-            Assert.Equal(1, Characters.GetCharacterInfo(uid).Level);
-
-            // Hours go by on the server.
+            // A day goes by on the server for the first; the game started again shows its slot full, not the other's.
             Seed(p => p.TrainingStarts[uid] = new KeyValuePair<DateTime, int>(p.TrainingStarts[uid].Key.AddHours(-24), 0));
-            received = null;
-            training.ReqRecvTrainingExp(uid);
+            EngineLoop.Reset();
+            Start();
+            training = Singleton<TrainingCenterManager>.Instance;
+            training.OnActionRecvTrainingExp += (code, u) => received = code;
+            OpenTraining();
+            Func<long, TrainingCenterHeroSlotUI> slot = hero => UnityEngine.Object.FindObjectsOfType<TrainingCenterHeroSlotUI>().Single(s => s.UID == hero);
+            Until(() => slot(uid).isMaxLv);
+            Assert.False(slot(other).isMaxLv);
+
+            // The full slot's tap collects: a level up, and the hero trains on.
+            PressOn<TrainingCenterHeroSlotUI>(s => s.UID == uid, "OnClickSlot");
             Until(() => received != null);
             Assert.Equal(PacketResultCode.Success, received);
             Assert.Equal(2, Characters.GetCharacterInfo(uid).Level);
+            Assert.Equal(1, Characters.GetCharacterInfo(other).Level);
             Assert.True(training.IsContainTrainingSlot(uid));
+            Assert.False(slot(uid).isMaxLv);
         }
 
         static GameCharacterInfo Hero(long uid, int rank, int level, int strengthen)
