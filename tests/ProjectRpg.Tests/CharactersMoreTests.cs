@@ -83,10 +83,14 @@ namespace ProjectRpg.Tests
             List<PkResEnchantEquipment> steps = null;
             Equipment.OnActionResultEquipmentStrengthenMulti += (code, list, uid, enchanted) => { result = code; steps = list; Assert.Equal(item, uid); Assert.True(enchanted); };
 
-            Assert.True(Equipment.ReqEquipmentStrengthenMulti(item, 3));
+            // The enchant screen's many-at-once button asks for five steps.
+            OpenWeapons();
+            PickItem(item);
+            Press("CharacterEquipmentInfoPopupUI OnClickStrengthenButton");
+            Press("EquipmentStrengthenUI OnClickMultiStrengthenButton");
             Until(() => result != null);
 
-            // Two steps paid; the third is not made.
+            // Two steps paid; the rest are not made.
             Assert.Equal(PacketResultCode.Success, result);
             Assert.Equal(new[] { 1, 2 }, steps.Select(st => st.EnchantNum));
             Assert.Equal(2, equipment.StrengthenLevel);

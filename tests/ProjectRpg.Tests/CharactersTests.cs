@@ -64,12 +64,11 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press " + command);
         }
 
-        /// <summary>Presses the handler on the active T that matches (as the start's press names it, by class and index).</summary>
+        /// <summary>Presses the handler on the active T that matches, once there is one (as the start's press names it, by class and index).</summary>
         static void PressOn<T>(Func<T, bool> match, string method) where T : Component
         {
-            var all = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c.GetType() == typeof(T)).Cast<T>().ToList();
-            int n = all.FindIndex(c => match(c));
-            Assert.True(n >= 0, "no " + typeof(T).Name);
+            int n = -1;
+            Until(() => (n = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c.GetType() == typeof(T)).Cast<T>().ToList().FindIndex(c => match(c))) >= 0);
             Press(typeof(T).Name + "#" + n + " " + method);
         }
 
@@ -311,9 +310,12 @@ namespace ProjectRpg.Tests
             Assert.Equal(40, Characters.UnlockInventorySlotCount);
             Assert.Equal(cash - boxRow.ExtendCashCost, Player.Cash);
 
-            var popup = UIManager.Instance.LoadUI<SlotExtendUI>();
-            popup.SetupUI(SlotExtendUI.SlotExtendType.HeroStorage);
-            popup.OnClickGoldButton();
+            // The storage building's list: its last slot opens the popup for the storage.
+            Confirm();
+            Press("CharacterBoxUI OnClickCloseButton");
+            Tap(BuildingID.VillageCharacterStorage);
+            Pick(long.MinValue, "StorageListItem(Clone)");
+            Press("SlotExtendUI OnClickGoldButton");
             Until(() => storage != null);
             Assert.Equal(20, Characters.CharacterStorage.UnlockSlotCount);
             Assert.Equal(gold - Singleton<GameData>.Instance.GetCharacterStorageSlotDataBySlotNum(10).ExtendGoldCost, Player.Gold);
@@ -465,10 +467,15 @@ namespace ProjectRpg.Tests
             var stones = Singleton<ItemInventory>.Instance.MoonStoneInventory;
             int count = Characters.InventoryCharacterCount, price = Singleton<GameData>.Instance.GetGachaData(GachaDataID.Gacha10).RequierItemValue * 10;
 
-            // The honor shop sells ten glory moonstones (its screen's buy, as the honor shop's test drives it).
-            Singleton<ShopManager>.Instance.ReqBuyShopItem((int)ShopDataID.StoreHonorGloryMoonStone);
+            // The honor shop sells ten glory moonstones.
+            Press("VillageUI OnClickShopButton");
+            Until(() => UIManager.Instance.GetOpenedUI<ShopUI>().IsCompleteOpen);
+            Press("ShopUI OnClickHonorShopToggle");
+            PressOn<ShopItemListBoxUI>(i => i.ShopID == (int)ShopDataID.StoreHonorGloryMoonStone, "OnClickBtnBuy");
+            Press("ShopBuyItemInfoUI OnClickBtnBuy");
             Until(() => stones.GetAmount(MoonStoneID.GloryMoonStone) == 10);
             Assert.Equal(0, Player.HonorPoint);
+            Press("ShopUI OnClickBtnBack");
 
             Tap(BuildingID.VillageHeroSummonSquare);
             Press("SummonHeroUI OnClick10TimesSummon");
