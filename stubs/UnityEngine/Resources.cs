@@ -9,7 +9,7 @@
 // of that class the stand-in makes: an element a field (text, enum name, number; a list of elements; a serializable
 // entry's fields); a GameObject is a child of the name given, at the x, y, z given, holding the components its elements
 // name (with their values) and its Child elements, and no more; a component is such a child holding the class its
-// "class" attribute names; a UnityEvent names a public method of the nearest holder up the hierarchy; Child elements
+// "class" attribute names (or, with an "at" attribute, the one the object at that path below the holder holds); a UnityEvent names a public method of the nearest holder up the hierarchy; Child elements
 // add children. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
 // A new script's serialized fields get Unity's defaults (no null string, array, list or serializable entry), and an
 // array's null serializable entries are filled.
@@ -338,6 +338,9 @@ namespace UnityEngine
                 // a child holding the class its "class" attribute names (else the field's), named by "name" or that class
                 string className = (string)e.Attribute("class") ?? type.Name;
                 Type t = FindComponentType(className, type) ?? throw new InvalidDataException("no component class " + className);
+                // with an "at" attribute, it is the one the object at that path below the holder holds (an earlier element made it)
+                if ((string)e.Attribute("at") is string path)
+                    return (owner.m_Transform.Find(path)?.gameObject ?? throw new InvalidDataException("no " + path + " below " + owner.name)).GetComponent(t);
                 var child = MakeChild(owner, (string)e.Attribute("name") ?? className, IsUiType(t));
                 child.m_Placeholder = false;
                 return AddFilled(child, t, e, depth + 1);

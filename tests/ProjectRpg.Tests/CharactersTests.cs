@@ -96,6 +96,15 @@ namespace ProjectRpg.Tests
             Press(listItem + "#" + n + " OnClickSlot");
         }
 
+        /// <summary>Makes the hero the growth tab's target: the box opens with its first hero as the target; another is
+        /// tapped once that one is tapped off (a tap with a target picked takes a material).</summary>
+        static void PickTarget(long uid, long target)
+        {
+            if (uid == target) return;
+            if (target != 0) Pick(target);
+            Pick(uid);
+        }
+
         /// <summary>Confirms the system dialogs the request asks through (a yes/no dialog or a notice).</summary>
         static void Confirm()
         {
@@ -154,7 +163,8 @@ namespace ProjectRpg.Tests
 
             OpenBox("OnToggleChangedGrowthUI");
             Press("CharacterGrowthUI OnToggleChangedPassDownUI true");
-            foreach (long uid in new[] { target, a, b, deckMate }) Pick(uid);
+            PickTarget(target, passDown.TargetUID);
+            foreach (long uid in new[] { a, b, deckMate }) Pick(uid);
             Assert.Equal(new List<long> { a, b, deckMate }, passDown.GetVictimUids().Where(uid => uid != 0));
             int cost = passDown.GetCost(), level, exp, gold = Player.Gold;
             passDown.CalculateResult(out level, out exp);
@@ -186,7 +196,7 @@ namespace ProjectRpg.Tests
 
             OpenBox("OnToggleChangedGrowthUI");
             Press("CharacterGrowthUI OnToggleChangedStrengthenUI true");
-            Pick(target);
+            PickTarget(target, strengthen.TargetUID);
             Pick(victim);
             Assert.Equal(CharacterGrowthType.Strengthen, strengthen.StrengthenType);
             int cost = strengthen.GetCost(), expected = strengthen.CalculateStrengthenResult(), gold = Player.Gold;
@@ -213,7 +223,7 @@ namespace ProjectRpg.Tests
 
             OpenBox("OnToggleChangedGrowthUI");
             Press("CharacterGrowthUI OnToggleChangedStrengthenUI true");
-            Pick(target);
+            PickTarget(target, strengthen.TargetUID);
             Pick(victim);
             Assert.Equal(CharacterGrowthType.Evolution, strengthen.StrengthenType);
             int cost = strengthen.GetCost(), gold = Player.Gold;
@@ -632,7 +642,7 @@ namespace ProjectRpg.Tests
             passDown.OnActionResultPassDown += (code, uid, victims, skills, great) => result = code;
             OpenBox("OnToggleChangedGrowthUI");
             Press("CharacterGrowthUI OnToggleChangedPassDownUI true");
-            Pick(target);
+            PickTarget(target, passDown.TargetUID);
 
             // The game refuses a locked material itself, with its dialog.
             Pick(locked);
