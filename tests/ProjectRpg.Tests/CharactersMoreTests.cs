@@ -238,6 +238,25 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void TheBoxsSortDropDownOrdersItsHeroesByLevel()
+        {
+            // By rank the rank 2 hero would lead.
+            long high = Spare(ChrID.HeroMage, 1, 7), mid = Spare(ChrID.HeroMage, 1, 4);
+            Spare(ChrID.HeroMage, 2, 1);
+            Start();
+            PlayerSession.Run("press VillageUI OnClickCharacterBoxButton");
+            // Its labels are the string table's, in the game's language.
+            var data = Singleton<GameData>.Instance;
+            Assert.Equal(data.GetString(StringID.UiChaManageArrayRank), GameObject.Find("SortTypeDropDown").GetComponentsInChildren<Text>().First(t => t.name == "selectedItemLabel").text);
+            Press("SortTypeDropDown OnClickDropButton");
+            Press("SortLevel OnClickItem");
+
+            var rows = UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Where(i => i.gameObject.name == ListItem && i.UID != 0).OrderBy(i => i.transform.GetSiblingIndex()).Select(i => i.UID).ToList();
+            Assert.Equal(new[] { high, mid }, rows.Take(2));
+            Assert.Equal(data.GetString(StringID.UiChaManageArrayLevel), GameObject.Find("SortTypeDropDown").GetComponentsInChildren<Text>().First(t => t.name == "selectedItemLabel").text);
+        }
+
+        [Fact]
         public void PopularHeroesAreRankedByHowManyPlayersHoldThem()
         {
             Start();
