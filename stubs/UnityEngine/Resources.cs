@@ -10,7 +10,9 @@
 // entry's fields); a GameObject is a child of the name given, at the x, y, z given, holding the components its elements
 // name (with their values) and its Child elements, and no more; a component is such a child holding the class its
 // "class" attribute names; a UnityEvent names a public method of the nearest holder up the hierarchy; Child elements
-// add children. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
+// add children; an element with none="true" leaves its field empty (Unity's None), a GameObject's path="A/B" points at
+// an object made above it below the holder. A reference to one of the game's own component classes that an ancestor
+// holds points at that ancestor's.
 // A new script's serialized fields get Unity's defaults (no null string, array, list or serializable entry), and an
 // array's null serializable entries are filled.
 using System;
@@ -42,6 +44,8 @@ namespace UnityEngine
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
+        // the fields a prefab's data leaves empty (Unity's None), which get no placeholder
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<FieldInfo>> s_None = new System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<FieldInfo>>();
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type systemTypeInstance)
@@ -178,7 +182,7 @@ namespace UnityEngine
                     if (!Serialized(f)) continue;
                     if (standIn && f.FieldType != typeof(GameObject) && f.FieldType != typeof(RenderTexture) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
                     object current = f.GetValue(target);
-                    if (current is Object o && o) continue;
+                    if (current is Object o && o || s_None.TryGetValue(target, out var none) && none.Contains(f)) continue;
                     // Unity's serializer leaves no element of a serializable class null
                     if (current is Array items && !typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                         for (int i = 0; i < items.Length; i++)
@@ -265,7 +269,8 @@ namespace UnityEngine
                 if (name == "Child") { MakeObject(owner, e, depth); continue; }
                 FieldInfo f = null;
                 for (var t = target.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(name, Flags);
-                if (f != null) f.SetValue(target, Value(f.FieldType, e, owner, depth));
+                if (f != null && (bool?)e.Attribute("none") == true) s_None.GetOrCreateValue(target).Add(f);
+                else if (f != null) f.SetValue(target, Value(f.FieldType, e, owner, depth));
                 else if (target.GetType().GetProperty(name)?.GetValue(target) is UnityEventBase ev) AddCall(ev, e.Value.Trim(), owner);
                 else throw new InvalidDataException(target.GetType().Name + " has no field " + name);
             }
@@ -332,6 +337,9 @@ namespace UnityEngine
                 for (var t = owner.m_Transform; t != null; t = t.m_Parent) if (t.gameObject.name == up) return t.gameObject;
                 throw new InvalidDataException("no ancestor " + up + " above " + owner.name);
             }
+            // a GameObject field with a "path" attribute points at the object of that path below the holder, made before it
+            if (type == typeof(GameObject) && (string)e.Attribute("path") is string path)
+                return owner.m_Transform.Find(path)?.gameObject ?? throw new InvalidDataException("no " + path + " below " + owner.name);
             if (type == typeof(GameObject)) return MakeObject(owner, e, depth);
             if (typeof(Component).IsAssignableFrom(type))
             {
