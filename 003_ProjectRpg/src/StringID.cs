@@ -46,6 +46,7 @@ public enum StringID
     NameTrialWorld,
     ProductDescChangeNickname4,
     ProductDescLuxuryEqiupmentPackage03,
+    ProductNameGuildShopMysteryMoonstone,
     PushNoticeContentText01,
     PushNoticeTitleText01,
     UiAchievementAchievementRate,

@@ -178,19 +178,19 @@ namespace ProjectRpg.Tests
             Assert.True(AttackOnAuto("press ArenaTournamentUI OnClickBattleTournament") > 0);
         }
 
-        [Fact]
-        public void GuildIsFoundedOnItsScreenForTheTablesGoldAndLearnsTheSlotsSkill()
+        /// <summary>Starts the game for the account and founds the guild on its creation screen; gives the gold before it.
+        /// The tables' founding level and gold (NeedLevelForCreateGuild, GoldCostForCreateGuild: level 10, 100,000) are set
+        /// on the server by hand: the first world's clears bring neither within a test's time.</summary>
+        static int FoundOnItsScreen(string master, string guildName)
         {
-            string master = SocialTests.Unique("gf"), guildName = SocialTests.Unique("Found");
             EngineLoop.Reset();
             PlayerSession.LogIn(master, Egls.EglsActivity.AccountUid(master), uid => master, out _);
             PlayerSession.LoadTables();
-            int cost = (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild);
             lock (GameServer.GameServerHost.State)
             {
                 var player = GameServer.GameServerHost.State.FindById(master).Player;
                 player.Info.Lv = (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild);
-                player.Info.Gold += cost;
+                player.Info.Gold += (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild);
             }
             EngineLoop.Reset();
             PlayerSession.StartGame(master, master);
@@ -206,12 +206,20 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("keys " + guildName);
             Dialog(StringID.UiAlertPopupGuildMakingNameOK);
             PlayerSession.Run("press GuildCreateTabUI OnClickCreateGuild");
+            PlayerSession.Until(() => Singleton<GuildManager>.Instance.IsJoinedGuild);
+            PlayerSession.Settle();
+            return gold;
+        }
+
+        [Fact]
+        public void GuildIsFoundedOnItsScreenForTheTablesGoldAndLearnsTheSlotsSkill()
+        {
+            string master = SocialTests.Unique("gf");
+            int gold = FoundOnItsScreen(master, SocialTests.Unique("Found"));
+            Assert.Equal(gold - (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild), Singleton<PlayerInfo>.Instance.Gold);
             var guilds = Singleton<GuildManager>.Instance;
-            PlayerSession.Until(() => guilds.IsJoinedGuild);
-            Assert.Equal(gold - cost, Singleton<PlayerInfo>.Instance.Gold);
 
             // The day's attendance earns the guild its skill points; the master learns the skill of the slot.
-            PlayerSession.Settle();
             PlayerSession.Run("press GuildAttendanceInfoUI OnClickGuildAttendance");
             PlayerSession.Until(() => guilds.MyGuildInfo.IsAttendance);
             PlayerSession.Run("press GuildUI OnClickGuildSkillTab true");
@@ -586,33 +594,49 @@ namespace ProjectRpg.Tests
             Assert.True(mine.Ranking < list.Single(g => g.Uid == loneUid).Ranking);
             Assert.Equal(Enumerable.Range(1, list.Count), list.Select(g => g.Ranking));
         }
-        [Fact]
-        public void GuildShopSellsForTheGuildDungeonsPoints()
-        {
-            string name = SocialTests.Unique("gs");
-            CreateGuild(name, SocialTests.Unique("Shop"));
-            int point = RunGuildDungeon(DungeonID.GuildDungeonL01W01D01).RewardGuildShopPoint;
-            SocialTests.SignIn(name);
-            var shop = Singleton<ShopManager>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            Assert.Equal(point, player.GuildShopPoint);
-            int bought = 0;
-            shop.OnResBuyGuildShop += () => bought++;
-            int stones = ItemInventory.Instance.MoonStoneInventory.GetAmount(MoonStoneID.MysteryMoonStone);
-            for (int i = 0; i < point / 10; i++)
-            {
-                shop.ReqBuyShopItem((int)ShopDataID.StoreGuildMysteryMoonstone);
-                SocialTests.AwaitTrue(() => bought == i + 1);
-            }
-            Assert.Equal(point % 10, player.GuildShopPoint);
-            Assert.Equal(stones + point / 10, ItemInventory.Instance.MoonStoneInventory.GetAmount(MoonStoneID.MysteryMoonStone));
 
-            // Short of points, the server refuses and nothing changes.
-            PkResShopBuy refused = null;
-            Singleton<GameRequest>.Instance.OnResShopBuy += res => refused = res;
-            shop.ReqBuyShopItem((int)ShopDataID.StoreGuildMysteryMoonstone);
-            Assert.Equal(PacketResultCode.NotEnoughGuildShopPoint, Await(() => refused).Result);
-            Assert.Equal(point % 10, player.GuildShopPoint);
+        [Fact]
+        public void GuildDungeonIsFoughtFromItsScreenAndItsPointsBuyFromTheGuildShop()
+        {
+            EngineLoop.FixedStep = 1f / 30f;
+            string master = SocialTests.Unique("gs");
+            FoundOnItsScreen(master, SocialTests.Unique("Shop"));
+            var player = Singleton<PlayerInfo>.Instance;
+            var stones = ItemInventory.Instance.MoonStoneInventory;
+            int owned = stones.GetAmount(MoonStoneID.MysteryMoonStone);
+            // The shop's row shows its product; with no points yet the server refuses it.
+            PlayerSession.Run("press GuildUI OnClickGuildShopTab true");
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<ShopItemListBoxUI>().GetComponentsInChildren<UnityEngine.UI.Text>(),
+                t => t.text == Singleton<GameData>.Instance.GetString(StringID.ProductNameGuildShopMysteryMoonstone));
+            PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+            PlayerSession.Until(() => PlayerSession.Found("SystemDialog"));
+            while (PlayerSession.Found("SystemDialog")) PlayerSession.Run("click ButtonOk");
+            Assert.Equal(owned, stones.GetAmount(MoonStoneID.MysteryMoonStone));
+
+            // The guild dungeon from its screen, on auto to its result, pays the guild shop's points.
+            PlayerSession.Run("press GuildUI OnClickOpenGuildDungeonButton");
+            PlayerSession.Until(() => Singleton<GuildManager>.Instance.GuildDungeonTicket > 0);
+            PlayerSession.Run("press GuildDungeonUI OnClickJoinDungeonButton");
+            PlayerSession.Settle();
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectOfType<BattleScene>() != null && Singleton<BattleInfo>.Instance.IsActiveBattle);
+            BattleSceneTests.AutoOn(UnityEngine.Object.FindObjectOfType<BattleScene>());
+            PlayerSession.Until(() => PlayerSession.Found("GuildDungeonResultUI"));
+            PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+            PlayerSession.Until(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking);
+            PlayerSession.Settle();
+            int point;
+            lock (GameServer.GameServerHost.State)
+                point = GameServer.GameServerHost.State.FindById(master).Player.Info.GuildShopPoint;
+            Assert.True(point >= 10);
+            // The buy's answer brings the points the server holds after the run and the price.
+            PlayerSession.Run("press VillageUI OnClickGuildButton");
+            PlayerSession.Run("press GuildUI OnClickGuildShopTab true");
+            PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+            PlayerSession.Until(() => stones.GetAmount(MoonStoneID.MysteryMoonStone) == owned + 1);
+            Assert.Equal(point - 10, player.GuildShopPoint);
         }
 
         [Fact]
