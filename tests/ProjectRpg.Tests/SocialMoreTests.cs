@@ -71,10 +71,10 @@ namespace ProjectRpg.Tests
             return enemies;
         }
 
-        /// <summary>Waits for the system dialog showing that string, and closes it.</summary>
-        static void Dialog(StringID id)
+        /// <summary>Waits for the system dialog showing that string (with its arguments), and closes it.</summary>
+        static void Dialog(StringID id, params object[] args)
         {
-            string text = Singleton<GameData>.Instance.GetString(id);
+            string text = string.Format(Singleton<GameData>.Instance.GetString(id), args);
             Assert.False(string.IsNullOrEmpty(text));
             Func<bool> shown = () => UnityEngine.Object.FindObjectsOfType<SystemDialog>().Any(d => d.gameObject.activeInHierarchy && d.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == text));
             PlayerSession.Until(shown);
@@ -226,6 +226,42 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press GuildSkillSlotMemberMaxUp OnClickLearnGuildSkill");
             PlayerSession.Run("press GuildSkillPopupUI OnClickReqLearnSkill");
             PlayerSession.Until(() => guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp) == 1);
+        }
+
+        [Fact]
+        public void AnApplicantFoundByNameIsAcceptedAndMadeSubMasterByTheMemberRowsDropDown()
+        {
+            string master = SocialTests.Unique("cm"), member = SocialTests.Unique("cp"), guildName = SocialTests.Unique("Class");
+            FoundOnItsScreen(master, guildName);
+            // The applicant searches with no name first (the guide's dialog), then by the name, and asks to join.
+            EngineLoop.Reset();
+            PlayerSession.StartGame(member, member);
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Run("press VillageUI OnClickGuildButton");
+            PlayerSession.Run("press GuildUI OnClickGuildFindTab true");
+            PlayerSession.Run("press GuildFindTabUI OnClickSearchGuild");
+            Dialog(StringID.UiGuildFindGuildSearchingInputGuide);
+            PlayerSession.Run("press findGuildInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys " + guildName);
+            PlayerSession.Run("press GuildFindTabUI OnClickSearchGuild");
+            PlayerSession.Run("press GuildInfoUI OnClickJoinGuild");
+            PlayerSession.Until(() => Singleton<GuildManager>.Instance.GetReqJoinGuildList().Any(g => g.Name == guildName));
+
+            // The master accepts it on the applicant tab and names it sub-master from its row's class drop-down.
+            EngineLoop.Reset();
+            PlayerSession.StartGame(master, master);
+            var guilds = Singleton<GuildManager>.Instance;
+            PlayerSession.Run("press VillageUI OnClickGuildButton");
+            PlayerSession.Settle();
+            PlayerSession.Run("press GuildUI OnClickGuildApplicantTab true");
+            PlayerSession.Run("press GuildMemberListItemUI OnClickOk");
+            PlayerSession.Until(() => guilds.GuildMemberNum == 2);
+            PlayerSession.Run("press GuildUI OnClickGuildMemberTab true");
+            PlayerSession.Run("press GuildMemberTabUI OnClickManage");
+            PlayerSession.Run("press MemberClassItem1 OnClickItem");
+            Dialog(StringID.UiAlertPopupGuildSubMasterDesignation, member);
+            PlayerSession.Until(() => guilds.GetGuildSubMasterMembers().Any(m => m.Name == member));
         }
 
         /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>
