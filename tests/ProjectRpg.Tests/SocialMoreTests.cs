@@ -72,7 +72,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>Waits for the system dialog showing that string (with its arguments), and closes it.</summary>
-        static void Dialog(StringID id, params object[] args)
+        internal static void Dialog(StringID id, params object[] args)
         {
             string text = string.Format(Singleton<GameData>.Instance.GetString(id), args);
             Assert.False(string.IsNullOrEmpty(text));

@@ -131,6 +131,74 @@ namespace ProjectRpg.Tests
             Singleton<ChatRequest>.Instance.Disconnect();
         }
 
+        /// <summary>Starts the game for a new account and skips its basic tutorial, as the game offers.</summary>
+        static void StartPastTutorial(string account)
+        {
+            EngineLoop.Reset();
+            PlayerSession.StartGame(account, account);
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Settle();
+        }
+
+        [Fact]
+        public void AVisitFoundByNameOpensTheHostsHeroesFromItsMenuAndComesHome()
+        {
+            string host = Unique("vh"), guest = Unique("vg");
+            StartPastTutorial(host);
+            int heroes = Singleton<GameCharacterManager>.Instance.InventoryCharacterCount;
+            StartPastTutorial(guest);
+            // In its own village the visit's menu does nothing.
+            PlayerSession.Run("press VillageUI OnClickFriendVillageMenuHero");
+            Assert.False(PlayerSession.Found("CharacterBoxUI"));
+            PlayerSession.Run("press VillageUI OnClickFriendButton");
+            PlayerSession.Run("press FriendUI OnClickFindFriendTab");
+            PlayerSession.Run("press findFriendInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys " + host);
+            PlayerSession.Run("press FriendFindUI OnClickBtnFindFriend");
+            PlayerSession.Run("press CommonUserInfoUI OnClickVisitButton");
+            var visit = Singleton<VisitPlayerInfo>.Instance;
+            // The village reloads as the host's: its name on the village screen.
+            PlayerSession.Until(() => !Singleton<LoadingManager>.Instance.IsWorking && UnityEngine.Object.FindObjectsOfType<VillageUI>().Any(v => v.gameObject.activeInHierarchy
+                && v.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == host)));
+            Assert.True(visit.IsVisiting);
+
+            // The hero menu opens the host's heroes in the character box, listed as the box lists them.
+            PlayerSession.Run("press VillageUI OnClickFriendVillageMenuHero");
+            PlayerSession.Until(() => PlayerSession.Found("CharacterBoxCharacterListItemUI"));
+            PlayerSession.Settle();
+            Assert.Equal(heroes, UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Count(i => i.gameObject.activeInHierarchy && i.name.EndsWith("(Clone)")));
+            PlayerSession.Run("press CharacterBoxUI DestroyUI");
+            PlayerSession.Run("press VillageUI OnClickFriendVillageMenuHome");
+            PlayerSession.Until(() => !visit.IsVisiting && PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking);
+            Assert.Equal(guest, Singleton<PlayerInfo>.Instance.Nickname);
+        }
+
+        static bool ChatShows(string line)
+        {
+            return UnityEngine.Object.FindObjectsOfType<ChatListItemChatUI>().Any(i => i.gameObject.activeInHierarchy && i.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == line));
+        }
+
+        [Fact]
+        public void TheChatWindowSendsAPlainLineAndRefusesABannedOne()
+        {
+            StartPastTutorial(Unique("cw"));
+            PlayerSession.Run("press MiniChattingUI OnClickUI");
+            // Sending an empty line sends nothing.
+            PlayerSession.Run("press ChattingUI OnClickSendButton");
+            PlayerSession.Run("press chatInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys hello all");
+            PlayerSession.Until(() => ChatShows("hello all"));
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<ChatListItemChatUI>(), i => i.gameObject.activeInHierarchy && i.transform.IsChildOf(ChattingUI.Instance.transform));
+
+            // A line with a word of the ban list (admin*) opens the "not use word" dialog and is not sent.
+            PlayerSession.Run("press chatInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys you admin there");
+            SocialMoreTests.Dialog(StringID.UiAlertPopupNotUseWord);
+            for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+            Assert.False(ChatShows("you admin there"));
+        }
+
         [Fact]
         public void FriendsRequestAcceptGiftFindAndDelete()
         {
