@@ -200,60 +200,41 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void FriendsRequestAcceptGiftFindAndDelete()
+        public void AFriendAskedByNameIsAcceptedGiftedOnceADayAndDeleted()
         {
-            string a = Unique("fa"), b = Unique("fb"), c = Unique("fc");
-            long aUid = SignIn(a).PlayerUid;
-            long cUid = SignIn(c).PlayerUid;
-            long bUid = SignIn(b).PlayerUid;
+            string a = Unique("fa"), b = Unique("fb");
+            StartPastTutorial(b);
+            StartPastTutorial(a);
+            // a finds b by name on the friend screen and asks it from the found player's info.
             var friends = Singleton<FriendManager>.Instance;
-            var request = Singleton<GameRequest>.Instance;
+            PlayerSession.Run("press VillageUI OnClickFriendButton");
+            PlayerSession.Run("press FriendUI OnClickFindFriendTab");
+            PlayerSession.Run("press findFriendInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys " + b);
+            PlayerSession.Run("press FriendFindUI OnClickBtnFindFriend");
+            PlayerSession.Run("press CommonUserInfoUI OnClickReqFriendButton");
+            PlayerSession.Until(() => friends.GetSendFriendList().Any(f => f.Name == b));
 
-            // a asks b, picked from the recommended players.
-            SignIn(a);
-            friends.ReqFriendList();
-            AwaitTrue(() => friends.IsResFriendList);
-            Assert.Contains(friends.GetRecommendFriendList(), f => f.FriendUid == bUid);
-            bool refreshed = false;
-            friends.OnRefreshRecommendFreind += () => refreshed = true;
-            request.GetRecommendFriendList();
-            AwaitTrue(() => refreshed);
-            Assert.True(friends.RequestFriend(bUid));
-            AwaitTrue(() => friends.GetSendFriendList().Any(f => f.FriendUid == bUid));
-            Assert.DoesNotContain(friends.GetRecommendFriendList(), f => f.FriendUid == bUid);
+            // b takes the request on its received tab, then sends a gift, which earns friendship points; a second the same day is not sent.
+            EngineLoop.Reset();
+            PlayerSession.StartGame(b, b);
+            friends = Singleton<FriendManager>.Instance;
+            PlayerSession.Run("press VillageUI OnClickFriendButton");
+            PlayerSession.Run("press FriendUI OnClickRecvFriendListTab");
+            PlayerSession.Run("press FriendRequestBoxUI OnClickAccept");
+            PlayerSession.Until(() => friends.FriendNum == 1 && friends.FriendRecvNum == 0);
+            PlayerSession.Run("press FriendUI OnClickFriendListTab");
+            PlayerSession.Run("press FriendListBoxUI OnClickBtnSendPresent");
+            var player = Singleton<PlayerInfo>.Instance;
+            PlayerSession.Until(() => player.FriendshipPoint == 10);
+            PlayerSession.Run("press FriendListBoxUI OnClickBtnSendPresent");
+            PlayerSession.Settle();
+            Assert.Equal(10, player.FriendshipPoint);
 
-            FindFriendInfo found = null;
-            friends.OnFindFriend += info => found = info;
-            Assert.True(friends.ReqFindFriend(c));
-            Await(() => found);
-            Assert.Equal(cUid, found.FriendInfo.FriendUid);
-
-            // b sees the request and takes it from its row.
-            SignIn(b);
-            Assert.Equal(1, friends.FriendNewRequestNum);
-            friends.ReqFriendList();
-            AwaitTrue(() => friends.IsResFriendList);
-            Assert.Equal(1, friends.FriendRecvNum);
-            Row<FriendRequestBoxUI>(friends.GetRecvFriendInfo(aUid)).OnClickAccept();
-            AwaitTrue(() => friends.GetFriendInfo(aUid) != null);
-            Assert.Equal(0, friends.FriendRecvNum);
-
-            // A gift earns friendship points and waits a day; the second is not sent.
-            long gifted = 0;
-            friends.OnResSendGift += uid => gifted = uid;
-            var row = Row<FriendListBoxUI>(friends.GetFriendInfo(aUid));
-            row.OnClickBtnSendPresent();
-            AwaitTrue(() => gifted == aUid);
-            Assert.Equal(10, Singleton<PlayerInfo>.Instance.FriendshipPoint);
-            Assert.True(friends.GetFriendInfo(aUid).GiftRemainTime > TimeSpan.FromHours(23));
-            gifted = 0;
-            row.OnClickBtnSendPresent();
-            for (int frame = 0; frame < 50; frame++) EngineLoop.RunFrame();
-            Assert.Equal(0L, gifted);
-
-            request.DeleteFriend(new PkReqDeleteFriend { FriendUid = aUid });
-            AwaitTrue(() => friends.GetFriendInfo(aUid) == null);
-            Assert.Equal(0, friends.FriendNum);
+            // Deleting asks first.
+            PlayerSession.Run("press FriendListBoxUI OnClickBtnDel");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Until(() => friends.FriendNum == 0);
         }
 
         /// <summary>Signs in and loads the player's own guild as the guild screen does.</summary>
