@@ -181,7 +181,7 @@ namespace ProjectRpg.Tests
         /// <summary>Starts the game for the account and founds the guild on its creation screen; gives the gold before it.
         /// The tables' founding level and gold (NeedLevelForCreateGuild, GoldCostForCreateGuild: level 10, 100,000) are set
         /// on the server by hand: the first world's clears bring neither within a test's time.</summary>
-        static int FoundOnItsScreen(string master, string guildName)
+        internal static int FoundOnItsScreen(string master, string guildName)
         {
             EngineLoop.Reset();
             PlayerSession.LogIn(master, Egls.EglsActivity.AccountUid(master), uid => master, out _);

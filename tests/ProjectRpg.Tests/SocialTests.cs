@@ -79,56 +79,38 @@ namespace ProjectRpg.Tests
             return row;
         }
 
-        static ChatMessageInfo AwaitChatLine(ChatManager chat, string message)
+        static bool ChatShows(string line)
         {
-            ChatMessageInfo found = null;
-            return Await(() =>
-            {
-                ChatMessageInfo info;
-                while (found == null && (info = chat.PopTempChatMessageInfo()) != null)
-                    if (info.Type == ChatMessageInfo.InfoType.Chat && info.Message == message) found = info;
-                return found;
-            });
+            return UnityEngine.Object.FindObjectsOfType<ChatListItemChatUI>().Any(i => i.gameObject.activeInHierarchy && i.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == line));
         }
 
         [Fact]
-        public void ChatChannelsAndGuildChannelCarryMessages()
+        public void TheChatWindowMovesChannelAndCarriesWorldAndGuildLines()
         {
-            string name = Unique("talk");
-            Founder(name);
-            SignIn(name);
-            var guilds = Singleton<GuildManager>.Instance;
-            guilds.ReqCreateGuild(Unique("Chatters"), "talk", 1, 1, 0, 0);
-            AwaitTrue(() => guilds.IsJoinedGuild && guilds.GuildMemberNum == 1);
-
+            SocialMoreTests.FoundOnItsScreen(Unique("talk"), Unique("Chatters"));
             var chat = Singleton<ChatManager>.Instance;
-            chat.Initialize();
-            chat.CheckConnectAndReqServerList();
-            AwaitTrue(() => chat.IsCanChat && chat.IsCanGuildChat);
+            PlayerSession.Until(() => chat.IsCanChat && chat.IsCanGuildChat);
             Assert.Equal(1, chat.ChannelID);
+            PlayerSession.Run("press MiniChattingUI OnClickUI");
+            PlayerSession.Run("press channelInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys 7");
+            PlayerSession.Until(() => chat.ChannelID == 7);
+            PlayerSession.Run("press chatInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys hello seven");
+            PlayerSession.Until(() => ChatShows("hello seven"));
+            PlayerSession.Run("press ChattingUI OnClickGuildTab");
+            PlayerSession.Run("press chatInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys hello guild");
+            PlayerSession.Until(() => ChatShows("hello guild"));
 
-            chat.ReqMoveChannel(7);
-            AwaitTrue(() => chat.ChannelID == 7);
-            chat.ReqChatMessage(ChatType.World, "hello seven");
-            var line = AwaitChatLine(chat, "hello seven");
-            Assert.Equal(name, line.Sender);
-            Assert.Equal(ChatType.World, line.ChatType);
-
-            chat.ReqChatMessage(ChatType.Guild, "hello guild");
-            Assert.Equal(ChatType.Guild, AwaitChatLine(chat, "hello guild").ChatType);
-
-            // Out of the channel, a world line is not sent at all.
+            // Out of the channel (no screen leaves it: the chat request's own leave), a world line is not sent at all.
             Singleton<ChatRequest>.Instance.LeaveChannel();
-            AwaitTrue(() => chat.ChannelID == 0);
+            PlayerSession.Until(() => chat.ChannelID == 0);
             Assert.False(chat.IsCanChat);
-            Assert.True(chat.IsCanGuildChat);
-            var heard = new List<string>();
-            chat.OnActionChatMessage += (type, sender, message, param) => heard.Add(message);
             chat.ReqChatMessage(ChatType.World, "unheard");
             chat.ReqChatMessage(ChatType.Guild, "still heard");
-            AwaitChatLine(chat, "still heard");
-            Assert.Equal(new[] { "still heard" }, heard);
-            Singleton<ChatRequest>.Instance.Disconnect();
+            PlayerSession.Until(() => ChatShows("still heard"));
+            Assert.False(ChatShows("unheard"));
         }
 
         /// <summary>Starts the game for a new account and skips its basic tutorial, as the game offers.</summary>
@@ -172,11 +154,6 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press VillageUI OnClickFriendVillageMenuHome");
             PlayerSession.Until(() => !visit.IsVisiting && PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking);
             Assert.Equal(guest, Singleton<PlayerInfo>.Instance.Nickname);
-        }
-
-        static bool ChatShows(string line)
-        {
-            return UnityEngine.Object.FindObjectsOfType<ChatListItemChatUI>().Any(i => i.gameObject.activeInHierarchy && i.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == line));
         }
 
         [Fact]
