@@ -28,7 +28,8 @@ namespace ProjectRpg.Tests
         static T Await<T>(Func<T> reply) where T : class { return SocialTests.Await(reply); }
 
         /// <summary>Starts the game for the account at the arena's opening (the level and cleared dungeon of BuildingDatas'
-        /// VillageArena, standing in for the clears that bring it), and opens the arena from its building.</summary>
+        /// VillageArena, standing in for the clears that bring it: PlayToArena plays them, some seconds an account, in the
+        /// tests of the arena's own opening and of an attack played back; the others start here), and opens the arena from its building.</summary>
         static void StartAtArena(string account)
         {
             EngineLoop.Reset();
@@ -43,6 +44,28 @@ namespace ProjectRpg.Tests
             }
             EngineLoop.Reset();
             PlayerSession.StartGame(account, account);
+            PlayerSession.Run("press VillageArena Select");
+            PlayerSession.Settle();
+        }
+
+        /// <summary>Starts the game for a new account, skips its tutorial and plays the world map to the arena's opening (the first
+        /// dungeon once, the second to level 5, on auto), then opens the arena from its building.</summary>
+        static void PlayToArena(string account)
+        {
+            EngineLoop.Reset();
+            PlayerSession.StartGame(account, account);
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Settle();
+            var arena = Singleton<GameData>.Instance.GetBuildingData(BuildingID.VillageArena);
+            for (int spot = 0; Singleton<PlayerInfo>.Instance.Level < arena.OpenUserLevel || spot < 2; spot++)
+            {
+                BattleSceneTests.AutoOn(BattleSceneTests.EnterFromTheVillage("World01", Math.Min(spot, 1)));
+                BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
+                PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+                BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
+                PlayerSession.Settle();
+            }
             PlayerSession.Run("press VillageArena Select");
             PlayerSession.Settle();
         }
@@ -88,8 +111,7 @@ namespace ProjectRpg.Tests
             string me = SocialTests.Unique("am");
             string enemy = SocialTests.Unique("ae");
             StartAtArena(enemy);
-            EngineLoop.Reset();
-            StartAtArena(me);
+            PlayToArena(me);
             // With no defence deck yet the arena opens its defence screen; an empty deck is refused.
             PlayerSession.Until(() => PlayerSession.Found("ArenaDefCharSlotUI"));
             PlayerSession.Run("press ArenaDefenceUI OnClickReady");
@@ -125,9 +147,8 @@ namespace ProjectRpg.Tests
         {
             EngineLoop.FixedStep = 1f / 30f;
             string defender = SocialTests.Unique("rd"), attacker = SocialTests.Unique("ra");
-            StartAtArena(defender);
-            EngineLoop.Reset();
-            StartAtArena(attacker);
+            PlayToArena(defender);
+            PlayToArena(attacker);
             CloseDefenceScreen();
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
