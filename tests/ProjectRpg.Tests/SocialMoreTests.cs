@@ -727,39 +727,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.NotEnoughHonerPoint, Await(() => refused).Result);
             Assert.Equal(ap + 60, player.ActionPoint);
         }
-        [Fact]
-        public void FriendIsVisitedFromTheVillageWithHeroesDeckAndArenaRecord()
-        {
-            string a = SocialTests.Unique("va"), b = SocialTests.Unique("vb");
-            var aInfo = SaveDeck(a, DeckType.ArenaDefence);
-            long bUid = SocialTests.SignIn(b).PlayerUid;
-            SocialTests.BefriendAndGift(a, b, aInfo.PlayerUid, bUid);
-
-            var visit = Singleton<VisitPlayerInfo>.Instance;
-            Assert.False(visit.ReqVisit(aInfo.PlayerUid));
-            // Visits start only in the village.
-            SceneTable.Add(SceneName.VillageScene.ToString(), null);
-            SceneManager.LoadSceneNow(SceneName.VillageScene.ToString());
-            PacketResultCode? result = null;
-            visit.OnActionVisitPlayer += code => result = code;
-            Assert.True(visit.ReqVisit(aInfo.PlayerUid));
-            SocialTests.AwaitTrue(() => result.HasValue);
-            Assert.Equal(PacketResultCode.Success, result.Value);
-            Assert.Equal(a, visit.Nickname);
-            Assert.True(visit.IsFriend);
-            Assert.Equal(aInfo.CharacterList.Count, visit.InventoryCharacterCount);
-            Assert.Equal(aInfo.DeckList[0].Slot1, visit.GetDeckInfo(DeckType.ArenaDefence).GetSlot(0));
-
-            // Found by name, the player shows the arena record and defence deck of its visit.
-            FindFriendInfo found = null;
-            Singleton<FriendManager>.Instance.OnFindFriend += f => found = f;
-            Assert.True(Singleton<FriendManager>.Instance.ReqFindFriend(a));
-            Await(() => found);
-            Assert.Equal(new[] { visit.ArenaRank, visit.ArenaPoint, visit.ArenaWin, visit.ArenaLose }, new[] { found.ArenaRank, found.ArenaPoint, found.ArenaWin, found.ArenaLose });
-            Assert.NotEqual(0, found.ArenaRank);
-            Assert.Equal(aInfo.CharacterList.Single(c => c.Uid == aInfo.DeckList[0].Slot1).CharacterId, (int)found.DefenceDeckChrIdList.First());
-        }
-
         /// <summary>Asks the heroes used in a dungeon as the ranking screen asks for its world's dungeons.</summary>
         static PkTopDungeonUseCharacterInfo HeroesUsed(DungeonID dungeonId)
         {

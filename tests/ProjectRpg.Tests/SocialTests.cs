@@ -137,6 +137,8 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press FriendUI OnClickFindFriendTab");
             PlayerSession.Run("press findFriendInputFieldUI OnClickInputButton");
             PlayerSession.Run("keys " + host);
+            FindFriendInfo found = null;
+            Singleton<FriendManager>.Instance.OnFindFriend += f => found = f;
             PlayerSession.Run("press FriendFindUI OnClickBtnFindFriend");
             PlayerSession.Run("press CommonUserInfoUI OnClickVisitButton");
             var visit = Singleton<VisitPlayerInfo>.Instance;
@@ -144,6 +146,9 @@ namespace ProjectRpg.Tests
             PlayerSession.Until(() => !Singleton<LoadingManager>.Instance.IsWorking && UnityEngine.Object.FindObjectsOfType<VillageUI>().Any(v => v.gameObject.activeInHierarchy
                 && v.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == host)));
             Assert.True(visit.IsVisiting);
+            // The found player showed the arena record of its visit.
+            Assert.Equal(new[] { visit.ArenaRank, visit.ArenaPoint, visit.ArenaWin, visit.ArenaLose }, new[] { found.ArenaRank, found.ArenaPoint, found.ArenaWin, found.ArenaLose });
+            Assert.NotEqual(0, found.ArenaRank);
 
             // The hero menu opens the host's heroes in the character box, listed as the box lists them.
             PlayerSession.Run("press VillageUI OnClickFriendVillageMenuHero");
