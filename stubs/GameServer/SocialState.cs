@@ -46,7 +46,7 @@ namespace GameServer
         public const int GiftPoint = 10;
         public const int MaxFriendshipPoint = 1000;
         public static readonly TimeSpan GiftInterval = TimeSpan.FromHours(24);
-        public static readonly TimeSpan RejoinWait = TimeSpan.FromHours(1);
+        public static TimeSpan RejoinWait { get { return TimeSpan.FromSeconds(ServerTables.Constant(FloatConstantID.GuildReJoinTimeLimit)); } }
         public const int StartArenaScore = 1000;
 
         public readonly Dictionary<long, HashSet<long>> Friends = new Dictionary<long, HashSet<long>>();

@@ -249,40 +249,91 @@ namespace ProjectRpg.Tests
             PlayerSession.Until(() => guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp) == 1);
         }
 
-        [Fact]
-        public void AnApplicantFoundByNameIsAcceptedAndMadeSubMasterByTheMemberRowsDropDown()
+        /// <summary>Starts the game for a new account past its tutorial and asks to join the guild found by its name on the guild
+        /// screen's find tab (first searching with no name, which the guide's dialog refuses, if asked).</summary>
+        static void ApplyOnItsScreen(string account, string guildName, bool emptySearchFirst = false)
         {
-            string master = SocialTests.Unique("cm"), member = SocialTests.Unique("cp"), guildName = SocialTests.Unique("Class");
-            FoundOnItsScreen(master, guildName);
-            // The applicant searches with no name first (the guide's dialog), then by the name, and asks to join.
             EngineLoop.Reset();
-            PlayerSession.StartGame(member, member);
+            PlayerSession.StartGame(account, account);
             PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
             PlayerSession.Run("click ButtonYes");
             PlayerSession.Run("press VillageUI OnClickGuildButton");
             PlayerSession.Run("press GuildUI OnClickGuildFindTab true");
-            PlayerSession.Run("press GuildFindTabUI OnClickSearchGuild");
-            Dialog(StringID.UiGuildFindGuildSearchingInputGuide);
+            if (emptySearchFirst)
+            {
+                PlayerSession.Run("press GuildFindTabUI OnClickSearchGuild");
+                Dialog(StringID.UiGuildFindGuildSearchingInputGuide);
+            }
             PlayerSession.Run("press findGuildInputFieldUI OnClickInputButton");
             PlayerSession.Run("keys " + guildName);
             PlayerSession.Run("press GuildFindTabUI OnClickSearchGuild");
             PlayerSession.Run("press GuildInfoUI OnClickJoinGuild");
             PlayerSession.Until(() => Singleton<GuildManager>.Instance.GetReqJoinGuildList().Any(g => g.Name == guildName));
+        }
 
-            // The master accepts it on the applicant tab and names it sub-master from its row's class drop-down.
+        /// <summary>The start's name (NAME#N) of the active guild member row showing that player's name.</summary>
+        static string RowOf(string player)
+        {
+            return BattleSceneTests.Named(MemberRow(player));
+        }
+
+        static GuildMemberListItemUI MemberRow(string player)
+        {
+            return UnityEngine.Object.FindObjectsOfType<GuildMemberListItemUI>().First(r => r.gameObject.activeInHierarchy && r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == player));
+        }
+
+        [Fact]
+        public void GuildApplicantsAreTakenOrRefusedAndMembersNamedBanishedOrLeaveOnTheGuildScreen()
+        {
+            string master = SocialTests.Unique("bm"), p = SocialTests.Unique("bp"), q = SocialTests.Unique("bq"), r = SocialTests.Unique("br"), guildName = SocialTests.Unique("Ban");
+            FoundOnItsScreen(master, guildName);
+            ApplyOnItsScreen(p, guildName, true);
+            ApplyOnItsScreen(q, guildName);
+            ApplyOnItsScreen(r, guildName);
+
+            // The master takes p and q and refuses r on the applicant tab, names p sub-master from its row's class drop-down
+            // on the member tab, then banishes q after its question.
             EngineLoop.Reset();
             PlayerSession.StartGame(master, master);
             var guilds = Singleton<GuildManager>.Instance;
             PlayerSession.Run("press VillageUI OnClickGuildButton");
             PlayerSession.Settle();
             PlayerSession.Run("press GuildUI OnClickGuildApplicantTab true");
-            PlayerSession.Run("press GuildMemberListItemUI OnClickOk");
+            PlayerSession.Run("press " + RowOf(p) + " OnClickOk");
             PlayerSession.Until(() => guilds.GuildMemberNum == 2);
+            PlayerSession.Run("press " + RowOf(q) + " OnClickOk");
+            PlayerSession.Until(() => guilds.GuildMemberNum == 3);
+            PlayerSession.Run("press " + RowOf(r) + " OnClickCancel");
+            PlayerSession.Until(() => guilds.ApplicantMemberNum == 0);
             PlayerSession.Run("press GuildUI OnClickGuildMemberTab true");
+            PlayerSession.Settle();
             PlayerSession.Run("press GuildMemberTabUI OnClickManage");
-            PlayerSession.Run("press MemberClassItem1 OnClickItem");
-            Dialog(StringID.UiAlertPopupGuildSubMasterDesignation, member);
-            PlayerSession.Until(() => guilds.GetGuildSubMasterMembers().Any(m => m.Name == member));
+            PlayerSession.Run("press " + BattleSceneTests.Named(MemberRow(p).GetComponentsInChildren<SimpleDropDownItemUI>().Single(i => i.Index == 1)) + " OnClickItem");
+            Dialog(StringID.UiAlertPopupGuildSubMasterDesignation, p);
+            PlayerSession.Until(() => guilds.GetGuildSubMasterMembers().Any(m => m.Name == p));
+            PlayerSession.Run("press GuildMemberTabUI OnClickManage");
+            PlayerSession.Run("press GuildMemberTabUI OnClickBanish");
+            PlayerSession.Run("press " + RowOf(q) + " OnClickCancel");
+            Dialog(StringID.UiAlertPopupGuildDeportation, q);
+            PlayerSession.Until(() => guilds.GuildMemberNum == 2);
+
+            // p leaves from the member tab after its question, and the rejoin wait keeps it from asking again.
+            EngineLoop.Reset();
+            PlayerSession.StartGame(p, p);
+            guilds = Singleton<GuildManager>.Instance;
+            PlayerSession.Run("press VillageUI OnClickGuildButton");
+            PlayerSession.Settle();
+            PlayerSession.Run("press GuildUI OnClickGuildMemberTab true");
+            PlayerSession.Run("press GuildMemberTabUI OnClickLeave");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Until(() => !guilds.IsJoinedGuild);
+            PlayerSession.Settle();
+            PlayerSession.Run("press GuildUI OnClickGuildFindTab true");
+            PlayerSession.Run("press findGuildInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys " + guildName);
+            PlayerSession.Run("press GuildFindTabUI OnClickSearchGuild");
+            PlayerSession.Run("press GuildInfoUI OnClickJoinGuild");
+            Dialog(StringID.UiAlertPopupGuildJoinTimeLimit, (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GuildReJoinTimeLimit), 24);
         }
 
         /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>

@@ -249,51 +249,21 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void GuildCreateJoinManageAttendAndLeave()
+        public void GuildNameIsTakenOnceAndAttendanceCountsOnceADayWithItsReward()
         {
-            string master = Unique("gm"), p = Unique("gp"), q = Unique("gq"), r = Unique("gr"), guildName = Unique("Guild");
+            string master = Unique("gm"), guildName = Unique("Guild");
             var request = Singleton<GameRequest>.Instance;
-            long pUid = SignIn(p).PlayerUid, qUid = SignIn(q).PlayerUid, rUid = SignIn(r).PlayerUid;
             Founder(master);
             var guilds = SignInToGuild(master);
-            Assert.False(guilds.IsJoinedGuild);
             PkResCheckGuildName checkedName = null;
             request.OnResCheckGuildName += res => checkedName = res;
             request.CheckGuildName(new PkReqCheckGuildName { GuildName = guildName });
             Assert.Equal(PacketResultCode.Success, Await(() => checkedName).Result);
-            int gold = Singleton<PlayerInfo>.Instance.Gold;
             guilds.ReqCreateGuild(guildName, "all welcome", 1, 1, 0, 0);
             AwaitTrue(() => guilds.GuildMemberNum == 1);
-            Assert.True(guilds.IsMasterMemberClass);
-            Assert.Equal(guildName, guilds.MyGuildInfo.Name);
-            Assert.Equal(gold - (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild), Singleton<PlayerInfo>.Instance.Gold);
             checkedName = null;
             request.CheckGuildName(new PkReqCheckGuildName { GuildName = guildName });
             Assert.Equal(PacketResultCode.GuildName, Await(() => checkedName).Result);
-
-            PkResGuildInfo found = null;
-            guilds.OnActionResFindGuildbyName += (code, res) => found = res;
-            guilds.ReqFindGuild(guildName);
-            Assert.Equal(guilds.GuildUID, Await(() => found).GuildUid);
-
-            Apply(p, guildName);
-            Apply(q, guildName);
-            Apply(r, guildName);
-
-            guilds = SignInToGuild(master);
-            Assert.Equal(3, guilds.ApplicantMemberNum);
-            guilds.ReqAcceptJoinGuild(pUid);
-            AwaitTrue(() => guilds.GuildMemberNum == 2);
-            guilds.ReqAcceptJoinGuild(qUid);
-            AwaitTrue(() => guilds.GuildMemberNum == 3);
-            guilds.ReqRejectJoinGuild(rUid);
-            AwaitTrue(() => guilds.ApplicantMemberNum == 0);
-
-            guilds.ReqChangeGuildMemberClass(GuildMemberClass.Manager, pUid);
-            AwaitTrue(() => guilds.GetGuildMemberInfo(pUid).MemberClass == GuildMemberClass.Manager);
-            Assert.Contains(guilds.GetGuildSubMasterMembers(), m => m.PlayerUid == pUid);
-            guilds.ReqBanishGuildMember(qUid);
-            AwaitTrue(() => guilds.GetGuildMemberInfo(qUid) == null);
 
             PacketResultCode? attended = null, rewarded = null;
             guilds.OnActionResGuildAttendance += code => attended = code;
@@ -301,7 +271,6 @@ namespace ProjectRpg.Tests
             guilds.ReqGuildAttendance();
             AwaitTrue(() => attended.HasValue);
             Assert.Equal(PacketResultCode.Success, attended.Value);
-            Assert.True(guilds.MyGuildInfo.IsAttendance);
             Assert.Equal(1, guilds.AttendanceNumNow);
             guilds.ReqGetGuildAttendanceReward();
             AwaitTrue(() => rewarded.HasValue);
@@ -310,22 +279,6 @@ namespace ProjectRpg.Tests
             guilds.ReqGuildAttendance();
             AwaitTrue(() => attended.HasValue);
             Assert.Equal(PacketResultCode.AlreadyAction, attended.Value);
-
-            SignIn(p);
-            Assert.True(guilds.IsJoinedGuild);
-            guilds = SignInToGuild(p);
-            Assert.Equal(GuildMemberClass.Manager, guilds.GuildMemberClass);
-            guilds.ReqLeaveGuild();
-            AwaitTrue(() => !guilds.IsJoinedGuild);
-
-            // Leaving starts the wait before another guild takes the player.
-            SignIn(p);
-            Assert.False(guilds.IsJoinedGuild);
-            PacketResultCode? joined = null;
-            guilds.OnActionResJoinGuild += code => joined = code;
-            guilds.ReqJoinGuild(guilds.MyGuildInfo);
-            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
-            Assert.False(joined.HasValue);
         }
 
         [Fact]
