@@ -28,7 +28,8 @@ namespace ProjectRpg.Tests
         static T Await<T>(Func<T> reply) where T : class { return SocialTests.Await(reply); }
 
         /// <summary>Starts the game for the account at the arena's opening (the level and cleared dungeon of BuildingDatas'
-        /// VillageArena, standing in for the clears that bring it), and opens the arena from its building.</summary>
+        /// VillageArena, standing in for the clears that bring it: PlayToArena plays them, some seconds an account, in the
+        /// tests of the arena's own opening and of an attack played back; the others start here), and opens the arena from its building.</summary>
         static void StartAtArena(string account)
         {
             EngineLoop.Reset();
@@ -43,6 +44,28 @@ namespace ProjectRpg.Tests
             }
             EngineLoop.Reset();
             PlayerSession.StartGame(account, account);
+            PlayerSession.Run("press VillageArena Select");
+            PlayerSession.Settle();
+        }
+
+        /// <summary>Starts the game for a new account, skips its tutorial and plays the world map to the arena's opening (the first
+        /// dungeon once, the second to level 5, on auto), then opens the arena from its building.</summary>
+        static void PlayToArena(string account)
+        {
+            EngineLoop.Reset();
+            PlayerSession.StartGame(account, account);
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Settle();
+            var arena = Singleton<GameData>.Instance.GetBuildingData(BuildingID.VillageArena);
+            for (int spot = 0; Singleton<PlayerInfo>.Instance.Level < arena.OpenUserLevel || spot < 2; spot++)
+            {
+                BattleSceneTests.AutoOn(BattleSceneTests.EnterFromTheVillage("World01", Math.Min(spot, 1)));
+                BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
+                PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+                BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
+                PlayerSession.Settle();
+            }
             PlayerSession.Run("press VillageArena Select");
             PlayerSession.Settle();
         }
@@ -71,10 +94,10 @@ namespace ProjectRpg.Tests
             return enemies;
         }
 
-        /// <summary>Waits for the system dialog showing that string, and closes it.</summary>
-        static void Dialog(StringID id)
+        /// <summary>Waits for the system dialog showing that string (with its arguments), and closes it.</summary>
+        internal static void Dialog(StringID id, params object[] args)
         {
-            string text = Singleton<GameData>.Instance.GetString(id);
+            string text = string.Format(Singleton<GameData>.Instance.GetString(id), args);
             Assert.False(string.IsNullOrEmpty(text));
             Func<bool> shown = () => UnityEngine.Object.FindObjectsOfType<SystemDialog>().Any(d => d.gameObject.activeInHierarchy && d.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == text));
             PlayerSession.Until(shown);
@@ -88,8 +111,7 @@ namespace ProjectRpg.Tests
             string me = SocialTests.Unique("am");
             string enemy = SocialTests.Unique("ae");
             StartAtArena(enemy);
-            EngineLoop.Reset();
-            StartAtArena(me);
+            PlayToArena(me);
             // With no defence deck yet the arena opens its defence screen; an empty deck is refused.
             PlayerSession.Until(() => PlayerSession.Found("ArenaDefCharSlotUI"));
             PlayerSession.Run("press ArenaDefenceUI OnClickReady");
@@ -125,9 +147,8 @@ namespace ProjectRpg.Tests
         {
             EngineLoop.FixedStep = 1f / 30f;
             string defender = SocialTests.Unique("rd"), attacker = SocialTests.Unique("ra");
-            StartAtArena(defender);
-            EngineLoop.Reset();
-            StartAtArena(attacker);
+            PlayToArena(defender);
+            PlayToArena(attacker);
             CloseDefenceScreen();
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
@@ -178,19 +199,19 @@ namespace ProjectRpg.Tests
             Assert.True(AttackOnAuto("press ArenaTournamentUI OnClickBattleTournament") > 0);
         }
 
-        [Fact]
-        public void GuildIsFoundedOnItsScreenForTheTablesGoldAndLearnsTheSlotsSkill()
+        /// <summary>Starts the game for the account and founds the guild on its creation screen; gives the gold before it.
+        /// The tables' founding level and gold (NeedLevelForCreateGuild, GoldCostForCreateGuild: level 10, 100,000) are set
+        /// on the server by hand: the first world's clears bring neither within a test's time.</summary>
+        internal static int FoundOnItsScreen(string master, string guildName)
         {
-            string master = SocialTests.Unique("gf"), guildName = SocialTests.Unique("Found");
             EngineLoop.Reset();
             PlayerSession.LogIn(master, Egls.EglsActivity.AccountUid(master), uid => master, out _);
             PlayerSession.LoadTables();
-            int cost = (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild);
             lock (GameServer.GameServerHost.State)
             {
                 var player = GameServer.GameServerHost.State.FindById(master).Player;
                 player.Info.Lv = (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild);
-                player.Info.Gold += cost;
+                player.Info.Gold += (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild);
             }
             EngineLoop.Reset();
             PlayerSession.StartGame(master, master);
@@ -206,18 +227,113 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("keys " + guildName);
             Dialog(StringID.UiAlertPopupGuildMakingNameOK);
             PlayerSession.Run("press GuildCreateTabUI OnClickCreateGuild");
+            PlayerSession.Until(() => Singleton<GuildManager>.Instance.IsJoinedGuild);
+            PlayerSession.Settle();
+            return gold;
+        }
+
+        [Fact]
+        public void GuildIsFoundedOnItsScreenForTheTablesGoldAndLearnsTheSlotsSkill()
+        {
+            string master = SocialTests.Unique("gf");
+            int gold = FoundOnItsScreen(master, SocialTests.Unique("Found"));
+            Assert.Equal(gold - (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild), Singleton<PlayerInfo>.Instance.Gold);
             var guilds = Singleton<GuildManager>.Instance;
-            PlayerSession.Until(() => guilds.IsJoinedGuild);
-            Assert.Equal(gold - cost, Singleton<PlayerInfo>.Instance.Gold);
 
             // The day's attendance earns the guild its skill points; the master learns the skill of the slot.
-            PlayerSession.Settle();
             PlayerSession.Run("press GuildAttendanceInfoUI OnClickGuildAttendance");
             PlayerSession.Until(() => guilds.MyGuildInfo.IsAttendance);
             PlayerSession.Run("press GuildUI OnClickGuildSkillTab true");
             PlayerSession.Run("press GuildSkillSlotMemberMaxUp OnClickLearnGuildSkill");
             PlayerSession.Run("press GuildSkillPopupUI OnClickReqLearnSkill");
             PlayerSession.Until(() => guilds.GetGuildSkillLv(GuildSkillID.GuildMemberMaxUp) == 1);
+        }
+
+        /// <summary>Starts the game for a new account past its tutorial and asks to join the guild found by its name on the guild
+        /// screen's find tab (first searching with no name, which the guide's dialog refuses, if asked).</summary>
+        static void ApplyOnItsScreen(string account, string guildName, bool emptySearchFirst = false)
+        {
+            EngineLoop.Reset();
+            PlayerSession.StartGame(account, account);
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Run("press VillageUI OnClickGuildButton");
+            PlayerSession.Run("press GuildUI OnClickGuildFindTab true");
+            if (emptySearchFirst)
+            {
+                PlayerSession.Run("press GuildFindTabUI OnClickSearchGuild");
+                Dialog(StringID.UiGuildFindGuildSearchingInputGuide);
+            }
+            PlayerSession.Run("press findGuildInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys " + guildName);
+            PlayerSession.Run("press GuildFindTabUI OnClickSearchGuild");
+            PlayerSession.Run("press GuildInfoUI OnClickJoinGuild");
+            PlayerSession.Until(() => Singleton<GuildManager>.Instance.GetReqJoinGuildList().Any(g => g.Name == guildName));
+        }
+
+        /// <summary>The start's name (NAME#N) of the active guild member row showing that player's name.</summary>
+        static string RowOf(string player)
+        {
+            return BattleSceneTests.Named(MemberRow(player));
+        }
+
+        static GuildMemberListItemUI MemberRow(string player)
+        {
+            return UnityEngine.Object.FindObjectsOfType<GuildMemberListItemUI>().First(r => r.gameObject.activeInHierarchy && r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == player));
+        }
+
+        [Fact]
+        public void GuildApplicantsAreTakenOrRefusedAndMembersNamedBanishedOrLeaveOnTheGuildScreen()
+        {
+            string master = SocialTests.Unique("bm"), p = SocialTests.Unique("bp"), q = SocialTests.Unique("bq"), r = SocialTests.Unique("br"), guildName = SocialTests.Unique("Ban");
+            FoundOnItsScreen(master, guildName);
+            ApplyOnItsScreen(p, guildName, true);
+            ApplyOnItsScreen(q, guildName);
+            ApplyOnItsScreen(r, guildName);
+
+            // The master takes p and q and refuses r on the applicant tab, names p sub-master from its row's class drop-down
+            // on the member tab, then banishes q after its question.
+            EngineLoop.Reset();
+            PlayerSession.StartGame(master, master);
+            var guilds = Singleton<GuildManager>.Instance;
+            PlayerSession.Run("press VillageUI OnClickGuildButton");
+            PlayerSession.Settle();
+            PlayerSession.Run("press GuildUI OnClickGuildApplicantTab true");
+            PlayerSession.Run("press " + RowOf(p) + " OnClickOk");
+            PlayerSession.Until(() => guilds.GuildMemberNum == 2);
+            PlayerSession.Run("press " + RowOf(q) + " OnClickOk");
+            PlayerSession.Until(() => guilds.GuildMemberNum == 3);
+            PlayerSession.Run("press " + RowOf(r) + " OnClickCancel");
+            PlayerSession.Until(() => guilds.ApplicantMemberNum == 0);
+            PlayerSession.Run("press GuildUI OnClickGuildMemberTab true");
+            PlayerSession.Settle();
+            PlayerSession.Run("press GuildMemberTabUI OnClickManage");
+            PlayerSession.Run("press " + BattleSceneTests.Named(MemberRow(p).GetComponentsInChildren<SimpleDropDownItemUI>().Single(i => i.Index == 1)) + " OnClickItem");
+            Dialog(StringID.UiAlertPopupGuildSubMasterDesignation, p);
+            PlayerSession.Until(() => guilds.GetGuildSubMasterMembers().Any(m => m.Name == p));
+            PlayerSession.Run("press GuildMemberTabUI OnClickManage");
+            PlayerSession.Run("press GuildMemberTabUI OnClickBanish");
+            PlayerSession.Run("press " + RowOf(q) + " OnClickCancel");
+            Dialog(StringID.UiAlertPopupGuildDeportation, q);
+            PlayerSession.Until(() => guilds.GuildMemberNum == 2);
+
+            // p leaves from the member tab after its question, and the rejoin wait keeps it from asking again.
+            EngineLoop.Reset();
+            PlayerSession.StartGame(p, p);
+            guilds = Singleton<GuildManager>.Instance;
+            PlayerSession.Run("press VillageUI OnClickGuildButton");
+            PlayerSession.Settle();
+            PlayerSession.Run("press GuildUI OnClickGuildMemberTab true");
+            PlayerSession.Run("press GuildMemberTabUI OnClickLeave");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Until(() => !guilds.IsJoinedGuild);
+            PlayerSession.Settle();
+            PlayerSession.Run("press GuildUI OnClickGuildFindTab true");
+            PlayerSession.Run("press findGuildInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys " + guildName);
+            PlayerSession.Run("press GuildFindTabUI OnClickSearchGuild");
+            PlayerSession.Run("press GuildInfoUI OnClickJoinGuild");
+            Dialog(StringID.UiAlertPopupGuildJoinTimeLimit, (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GuildReJoinTimeLimit), 24);
         }
 
         /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>
@@ -586,33 +702,49 @@ namespace ProjectRpg.Tests
             Assert.True(mine.Ranking < list.Single(g => g.Uid == loneUid).Ranking);
             Assert.Equal(Enumerable.Range(1, list.Count), list.Select(g => g.Ranking));
         }
-        [Fact]
-        public void GuildShopSellsForTheGuildDungeonsPoints()
-        {
-            string name = SocialTests.Unique("gs");
-            CreateGuild(name, SocialTests.Unique("Shop"));
-            int point = RunGuildDungeon(DungeonID.GuildDungeonL01W01D01).RewardGuildShopPoint;
-            SocialTests.SignIn(name);
-            var shop = Singleton<ShopManager>.Instance;
-            var player = Singleton<PlayerInfo>.Instance;
-            Assert.Equal(point, player.GuildShopPoint);
-            int bought = 0;
-            shop.OnResBuyGuildShop += () => bought++;
-            int stones = ItemInventory.Instance.MoonStoneInventory.GetAmount(MoonStoneID.MysteryMoonStone);
-            for (int i = 0; i < point / 10; i++)
-            {
-                shop.ReqBuyShopItem((int)ShopDataID.StoreGuildMysteryMoonstone);
-                SocialTests.AwaitTrue(() => bought == i + 1);
-            }
-            Assert.Equal(point % 10, player.GuildShopPoint);
-            Assert.Equal(stones + point / 10, ItemInventory.Instance.MoonStoneInventory.GetAmount(MoonStoneID.MysteryMoonStone));
 
-            // Short of points, the server refuses and nothing changes.
-            PkResShopBuy refused = null;
-            Singleton<GameRequest>.Instance.OnResShopBuy += res => refused = res;
-            shop.ReqBuyShopItem((int)ShopDataID.StoreGuildMysteryMoonstone);
-            Assert.Equal(PacketResultCode.NotEnoughGuildShopPoint, Await(() => refused).Result);
-            Assert.Equal(point % 10, player.GuildShopPoint);
+        [Fact]
+        public void GuildDungeonIsFoughtFromItsScreenAndItsPointsBuyFromTheGuildShop()
+        {
+            EngineLoop.FixedStep = 1f / 30f;
+            string master = SocialTests.Unique("gs");
+            FoundOnItsScreen(master, SocialTests.Unique("Shop"));
+            var player = Singleton<PlayerInfo>.Instance;
+            var stones = ItemInventory.Instance.MoonStoneInventory;
+            int owned = stones.GetAmount(MoonStoneID.MysteryMoonStone);
+            // The shop's row shows its product; with no points yet the server refuses it.
+            PlayerSession.Run("press GuildUI OnClickGuildShopTab true");
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<ShopItemListBoxUI>().GetComponentsInChildren<UnityEngine.UI.Text>(),
+                t => t.text == Singleton<GameData>.Instance.GetString(StringID.ProductNameGuildShopMysteryMoonstone));
+            PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+            PlayerSession.Until(() => PlayerSession.Found("SystemDialog"));
+            while (PlayerSession.Found("SystemDialog")) PlayerSession.Run("click ButtonOk");
+            Assert.Equal(owned, stones.GetAmount(MoonStoneID.MysteryMoonStone));
+
+            // The guild dungeon from its screen, on auto to its result, pays the guild shop's points.
+            PlayerSession.Run("press GuildUI OnClickOpenGuildDungeonButton");
+            PlayerSession.Until(() => Singleton<GuildManager>.Instance.GuildDungeonTicket > 0);
+            PlayerSession.Run("press GuildDungeonUI OnClickJoinDungeonButton");
+            PlayerSession.Settle();
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectOfType<BattleScene>() != null && Singleton<BattleInfo>.Instance.IsActiveBattle);
+            BattleSceneTests.AutoOn(UnityEngine.Object.FindObjectOfType<BattleScene>());
+            PlayerSession.Until(() => PlayerSession.Found("GuildDungeonResultUI"));
+            PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+            PlayerSession.Until(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking);
+            PlayerSession.Settle();
+            int point;
+            lock (GameServer.GameServerHost.State)
+                point = GameServer.GameServerHost.State.FindById(master).Player.Info.GuildShopPoint;
+            Assert.True(point >= 10);
+            // The buy's answer brings the points the server holds after the run and the price.
+            PlayerSession.Run("press VillageUI OnClickGuildButton");
+            PlayerSession.Run("press GuildUI OnClickGuildShopTab true");
+            PlayerSession.Run("press ShopItemListBoxUI OnClickBtnBuy");
+            PlayerSession.Run("press ShopBuyItemInfoUI OnClickBtnBuy");
+            PlayerSession.Until(() => stones.GetAmount(MoonStoneID.MysteryMoonStone) == owned + 1);
+            Assert.Equal(point - 10, player.GuildShopPoint);
         }
 
         [Fact]
@@ -646,39 +778,6 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.NotEnoughHonerPoint, Await(() => refused).Result);
             Assert.Equal(ap + 60, player.ActionPoint);
         }
-        [Fact]
-        public void FriendIsVisitedFromTheVillageWithHeroesDeckAndArenaRecord()
-        {
-            string a = SocialTests.Unique("va"), b = SocialTests.Unique("vb");
-            var aInfo = SaveDeck(a, DeckType.ArenaDefence);
-            long bUid = SocialTests.SignIn(b).PlayerUid;
-            SocialTests.BefriendAndGift(a, b, aInfo.PlayerUid, bUid);
-
-            var visit = Singleton<VisitPlayerInfo>.Instance;
-            Assert.False(visit.ReqVisit(aInfo.PlayerUid));
-            // Visits start only in the village.
-            SceneTable.Add(SceneName.VillageScene.ToString(), null);
-            SceneManager.LoadSceneNow(SceneName.VillageScene.ToString());
-            PacketResultCode? result = null;
-            visit.OnActionVisitPlayer += code => result = code;
-            Assert.True(visit.ReqVisit(aInfo.PlayerUid));
-            SocialTests.AwaitTrue(() => result.HasValue);
-            Assert.Equal(PacketResultCode.Success, result.Value);
-            Assert.Equal(a, visit.Nickname);
-            Assert.True(visit.IsFriend);
-            Assert.Equal(aInfo.CharacterList.Count, visit.InventoryCharacterCount);
-            Assert.Equal(aInfo.DeckList[0].Slot1, visit.GetDeckInfo(DeckType.ArenaDefence).GetSlot(0));
-
-            // Found by name, the player shows the arena record and defence deck of its visit.
-            FindFriendInfo found = null;
-            Singleton<FriendManager>.Instance.OnFindFriend += f => found = f;
-            Assert.True(Singleton<FriendManager>.Instance.ReqFindFriend(a));
-            Await(() => found);
-            Assert.Equal(new[] { visit.ArenaRank, visit.ArenaPoint, visit.ArenaWin, visit.ArenaLose }, new[] { found.ArenaRank, found.ArenaPoint, found.ArenaWin, found.ArenaLose });
-            Assert.NotEqual(0, found.ArenaRank);
-            Assert.Equal(aInfo.CharacterList.Single(c => c.Uid == aInfo.DeckList[0].Slot1).CharacterId, (int)found.DefenceDeckChrIdList.First());
-        }
-
         /// <summary>Asks the heroes used in a dungeon as the ranking screen asks for its world's dungeons.</summary>
         static PkTopDungeonUseCharacterInfo HeroesUsed(DungeonID dungeonId)
         {

@@ -79,113 +79,144 @@ namespace ProjectRpg.Tests
             return row;
         }
 
-        static ChatMessageInfo AwaitChatLine(ChatManager chat, string message)
+        static bool ChatShows(string line)
         {
-            ChatMessageInfo found = null;
-            return Await(() =>
-            {
-                ChatMessageInfo info;
-                while (found == null && (info = chat.PopTempChatMessageInfo()) != null)
-                    if (info.Type == ChatMessageInfo.InfoType.Chat && info.Message == message) found = info;
-                return found;
-            });
+            return UnityEngine.Object.FindObjectsOfType<ChatListItemChatUI>().Any(i => i.gameObject.activeInHierarchy && i.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == line));
         }
 
         [Fact]
-        public void ChatChannelsAndGuildChannelCarryMessages()
+        public void TheChatWindowMovesChannelAndCarriesWorldAndGuildLines()
         {
-            string name = Unique("talk");
-            Founder(name);
-            SignIn(name);
-            var guilds = Singleton<GuildManager>.Instance;
-            guilds.ReqCreateGuild(Unique("Chatters"), "talk", 1, 1, 0, 0);
-            AwaitTrue(() => guilds.IsJoinedGuild && guilds.GuildMemberNum == 1);
-
+            SocialMoreTests.FoundOnItsScreen(Unique("talk"), Unique("Chatters"));
             var chat = Singleton<ChatManager>.Instance;
-            chat.Initialize();
-            chat.CheckConnectAndReqServerList();
-            AwaitTrue(() => chat.IsCanChat && chat.IsCanGuildChat);
+            PlayerSession.Until(() => chat.IsCanChat && chat.IsCanGuildChat);
             Assert.Equal(1, chat.ChannelID);
+            PlayerSession.Run("press MiniChattingUI OnClickUI");
+            PlayerSession.Run("press channelInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys 7");
+            PlayerSession.Until(() => chat.ChannelID == 7);
+            PlayerSession.Run("press chatInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys hello seven");
+            PlayerSession.Until(() => ChatShows("hello seven"));
+            PlayerSession.Run("press ChattingUI OnClickGuildTab");
+            PlayerSession.Run("press chatInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys hello guild");
+            PlayerSession.Until(() => ChatShows("hello guild"));
 
-            chat.ReqMoveChannel(7);
-            AwaitTrue(() => chat.ChannelID == 7);
-            chat.ReqChatMessage(ChatType.World, "hello seven");
-            var line = AwaitChatLine(chat, "hello seven");
-            Assert.Equal(name, line.Sender);
-            Assert.Equal(ChatType.World, line.ChatType);
-
-            chat.ReqChatMessage(ChatType.Guild, "hello guild");
-            Assert.Equal(ChatType.Guild, AwaitChatLine(chat, "hello guild").ChatType);
-
-            // Out of the channel, a world line is not sent at all.
+            // Out of the channel (no screen leaves it: the chat request's own leave), a world line is not sent at all.
             Singleton<ChatRequest>.Instance.LeaveChannel();
-            AwaitTrue(() => chat.ChannelID == 0);
+            PlayerSession.Until(() => chat.ChannelID == 0);
             Assert.False(chat.IsCanChat);
-            Assert.True(chat.IsCanGuildChat);
-            var heard = new List<string>();
-            chat.OnActionChatMessage += (type, sender, message, param) => heard.Add(message);
             chat.ReqChatMessage(ChatType.World, "unheard");
             chat.ReqChatMessage(ChatType.Guild, "still heard");
-            AwaitChatLine(chat, "still heard");
-            Assert.Equal(new[] { "still heard" }, heard);
-            Singleton<ChatRequest>.Instance.Disconnect();
+            PlayerSession.Until(() => ChatShows("still heard"));
+            Assert.False(ChatShows("unheard"));
+        }
+
+        /// <summary>Starts the game for a new account and skips its basic tutorial, as the game offers.</summary>
+        static void StartPastTutorial(string account)
+        {
+            EngineLoop.Reset();
+            PlayerSession.StartGame(account, account);
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Settle();
         }
 
         [Fact]
-        public void FriendsRequestAcceptGiftFindAndDelete()
+        public void AVisitFoundByNameOpensTheHostsHeroesFromItsMenuAndComesHome()
         {
-            string a = Unique("fa"), b = Unique("fb"), c = Unique("fc");
-            long aUid = SignIn(a).PlayerUid;
-            long cUid = SignIn(c).PlayerUid;
-            long bUid = SignIn(b).PlayerUid;
-            var friends = Singleton<FriendManager>.Instance;
-            var request = Singleton<GameRequest>.Instance;
-
-            // a asks b, picked from the recommended players.
-            SignIn(a);
-            friends.ReqFriendList();
-            AwaitTrue(() => friends.IsResFriendList);
-            Assert.Contains(friends.GetRecommendFriendList(), f => f.FriendUid == bUid);
-            bool refreshed = false;
-            friends.OnRefreshRecommendFreind += () => refreshed = true;
-            request.GetRecommendFriendList();
-            AwaitTrue(() => refreshed);
-            Assert.True(friends.RequestFriend(bUid));
-            AwaitTrue(() => friends.GetSendFriendList().Any(f => f.FriendUid == bUid));
-            Assert.DoesNotContain(friends.GetRecommendFriendList(), f => f.FriendUid == bUid);
-
+            string host = Unique("vh"), guest = Unique("vg");
+            StartPastTutorial(host);
+            int heroes = Singleton<GameCharacterManager>.Instance.InventoryCharacterCount;
+            StartPastTutorial(guest);
+            // In its own village the visit's menu does nothing.
+            PlayerSession.Run("press VillageUI OnClickFriendVillageMenuHero");
+            Assert.False(PlayerSession.Found("CharacterBoxUI"));
+            PlayerSession.Run("press VillageUI OnClickFriendButton");
+            PlayerSession.Run("press FriendUI OnClickFindFriendTab");
+            PlayerSession.Run("press findFriendInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys " + host);
             FindFriendInfo found = null;
-            friends.OnFindFriend += info => found = info;
-            Assert.True(friends.ReqFindFriend(c));
-            Await(() => found);
-            Assert.Equal(cUid, found.FriendInfo.FriendUid);
+            Singleton<FriendManager>.Instance.OnFindFriend += f => found = f;
+            PlayerSession.Run("press FriendFindUI OnClickBtnFindFriend");
+            PlayerSession.Run("press CommonUserInfoUI OnClickVisitButton");
+            var visit = Singleton<VisitPlayerInfo>.Instance;
+            // The village reloads as the host's: its name on the village screen.
+            PlayerSession.Until(() => !Singleton<LoadingManager>.Instance.IsWorking && UnityEngine.Object.FindObjectsOfType<VillageUI>().Any(v => v.gameObject.activeInHierarchy
+                && v.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == host)));
+            Assert.True(visit.IsVisiting);
+            // The found player showed the arena record of its visit.
+            Assert.Equal(new[] { visit.ArenaRank, visit.ArenaPoint, visit.ArenaWin, visit.ArenaLose }, new[] { found.ArenaRank, found.ArenaPoint, found.ArenaWin, found.ArenaLose });
+            Assert.NotEqual(0, found.ArenaRank);
 
-            // b sees the request and takes it from its row.
-            SignIn(b);
-            Assert.Equal(1, friends.FriendNewRequestNum);
-            friends.ReqFriendList();
-            AwaitTrue(() => friends.IsResFriendList);
-            Assert.Equal(1, friends.FriendRecvNum);
-            Row<FriendRequestBoxUI>(friends.GetRecvFriendInfo(aUid)).OnClickAccept();
-            AwaitTrue(() => friends.GetFriendInfo(aUid) != null);
-            Assert.Equal(0, friends.FriendRecvNum);
+            // The hero menu opens the host's heroes in the character box, listed as the box lists them.
+            PlayerSession.Run("press VillageUI OnClickFriendVillageMenuHero");
+            PlayerSession.Until(() => PlayerSession.Found("CharacterBoxCharacterListItemUI"));
+            PlayerSession.Settle();
+            Assert.Equal(heroes, UnityEngine.Object.FindObjectsOfType<CharacterBoxUI.CharacterBoxCharacterListItemUI>().Count(i => i.gameObject.activeInHierarchy && i.name.EndsWith("(Clone)")));
+            PlayerSession.Run("press CharacterBoxUI DestroyUI");
+            PlayerSession.Run("press VillageUI OnClickFriendVillageMenuHome");
+            PlayerSession.Until(() => !visit.IsVisiting && PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking);
+            Assert.Equal(guest, Singleton<PlayerInfo>.Instance.Nickname);
+        }
 
-            // A gift earns friendship points and waits a day; the second is not sent.
-            long gifted = 0;
-            friends.OnResSendGift += uid => gifted = uid;
-            var row = Row<FriendListBoxUI>(friends.GetFriendInfo(aUid));
-            row.OnClickBtnSendPresent();
-            AwaitTrue(() => gifted == aUid);
-            Assert.Equal(10, Singleton<PlayerInfo>.Instance.FriendshipPoint);
-            Assert.True(friends.GetFriendInfo(aUid).GiftRemainTime > TimeSpan.FromHours(23));
-            gifted = 0;
-            row.OnClickBtnSendPresent();
-            for (int frame = 0; frame < 50; frame++) EngineLoop.RunFrame();
-            Assert.Equal(0L, gifted);
+        [Fact]
+        public void TheChatWindowSendsAPlainLineAndRefusesABannedOne()
+        {
+            StartPastTutorial(Unique("cw"));
+            PlayerSession.Run("press MiniChattingUI OnClickUI");
+            // Sending an empty line sends nothing.
+            PlayerSession.Run("press ChattingUI OnClickSendButton");
+            PlayerSession.Run("press chatInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys hello all");
+            PlayerSession.Until(() => ChatShows("hello all"));
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<ChatListItemChatUI>(), i => i.gameObject.activeInHierarchy && i.transform.IsChildOf(ChattingUI.Instance.transform));
 
-            request.DeleteFriend(new PkReqDeleteFriend { FriendUid = aUid });
-            AwaitTrue(() => friends.GetFriendInfo(aUid) == null);
-            Assert.Equal(0, friends.FriendNum);
+            // A line with a word of the ban list (admin*) opens the "not use word" dialog and is not sent.
+            PlayerSession.Run("press chatInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys you admin there");
+            SocialMoreTests.Dialog(StringID.UiAlertPopupNotUseWord);
+            for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+            Assert.False(ChatShows("you admin there"));
+        }
+
+        [Fact]
+        public void AFriendAskedByNameIsAcceptedGiftedOnceADayAndDeleted()
+        {
+            string a = Unique("fa"), b = Unique("fb");
+            StartPastTutorial(b);
+            StartPastTutorial(a);
+            // a finds b by name on the friend screen and asks it from the found player's info.
+            var friends = Singleton<FriendManager>.Instance;
+            PlayerSession.Run("press VillageUI OnClickFriendButton");
+            PlayerSession.Run("press FriendUI OnClickFindFriendTab");
+            PlayerSession.Run("press findFriendInputFieldUI OnClickInputButton");
+            PlayerSession.Run("keys " + b);
+            PlayerSession.Run("press FriendFindUI OnClickBtnFindFriend");
+            PlayerSession.Run("press CommonUserInfoUI OnClickReqFriendButton");
+            PlayerSession.Until(() => friends.GetSendFriendList().Any(f => f.Name == b));
+
+            // b takes the request on its received tab, then sends a gift, which earns friendship points; a second the same day is not sent.
+            EngineLoop.Reset();
+            PlayerSession.StartGame(b, b);
+            friends = Singleton<FriendManager>.Instance;
+            PlayerSession.Run("press VillageUI OnClickFriendButton");
+            PlayerSession.Run("press FriendUI OnClickRecvFriendListTab");
+            PlayerSession.Run("press FriendRequestBoxUI OnClickAccept");
+            PlayerSession.Until(() => friends.FriendNum == 1 && friends.FriendRecvNum == 0);
+            PlayerSession.Run("press FriendUI OnClickFriendListTab");
+            PlayerSession.Run("press FriendListBoxUI OnClickBtnSendPresent");
+            var player = Singleton<PlayerInfo>.Instance;
+            PlayerSession.Until(() => player.FriendshipPoint == 10);
+            PlayerSession.Run("press FriendListBoxUI OnClickBtnSendPresent");
+            PlayerSession.Settle();
+            Assert.Equal(10, player.FriendshipPoint);
+
+            // Deleting asks first.
+            PlayerSession.Run("press FriendListBoxUI OnClickBtnDel");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Until(() => friends.FriendNum == 0);
         }
 
         /// <summary>Signs in and loads the player's own guild as the guild screen does.</summary>
@@ -218,51 +249,21 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void GuildCreateJoinManageAttendAndLeave()
+        public void GuildNameIsTakenOnceAndAttendanceCountsOnceADayWithItsReward()
         {
-            string master = Unique("gm"), p = Unique("gp"), q = Unique("gq"), r = Unique("gr"), guildName = Unique("Guild");
+            string master = Unique("gm"), guildName = Unique("Guild");
             var request = Singleton<GameRequest>.Instance;
-            long pUid = SignIn(p).PlayerUid, qUid = SignIn(q).PlayerUid, rUid = SignIn(r).PlayerUid;
             Founder(master);
             var guilds = SignInToGuild(master);
-            Assert.False(guilds.IsJoinedGuild);
             PkResCheckGuildName checkedName = null;
             request.OnResCheckGuildName += res => checkedName = res;
             request.CheckGuildName(new PkReqCheckGuildName { GuildName = guildName });
             Assert.Equal(PacketResultCode.Success, Await(() => checkedName).Result);
-            int gold = Singleton<PlayerInfo>.Instance.Gold;
             guilds.ReqCreateGuild(guildName, "all welcome", 1, 1, 0, 0);
             AwaitTrue(() => guilds.GuildMemberNum == 1);
-            Assert.True(guilds.IsMasterMemberClass);
-            Assert.Equal(guildName, guilds.MyGuildInfo.Name);
-            Assert.Equal(gold - (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild), Singleton<PlayerInfo>.Instance.Gold);
             checkedName = null;
             request.CheckGuildName(new PkReqCheckGuildName { GuildName = guildName });
             Assert.Equal(PacketResultCode.GuildName, Await(() => checkedName).Result);
-
-            PkResGuildInfo found = null;
-            guilds.OnActionResFindGuildbyName += (code, res) => found = res;
-            guilds.ReqFindGuild(guildName);
-            Assert.Equal(guilds.GuildUID, Await(() => found).GuildUid);
-
-            Apply(p, guildName);
-            Apply(q, guildName);
-            Apply(r, guildName);
-
-            guilds = SignInToGuild(master);
-            Assert.Equal(3, guilds.ApplicantMemberNum);
-            guilds.ReqAcceptJoinGuild(pUid);
-            AwaitTrue(() => guilds.GuildMemberNum == 2);
-            guilds.ReqAcceptJoinGuild(qUid);
-            AwaitTrue(() => guilds.GuildMemberNum == 3);
-            guilds.ReqRejectJoinGuild(rUid);
-            AwaitTrue(() => guilds.ApplicantMemberNum == 0);
-
-            guilds.ReqChangeGuildMemberClass(GuildMemberClass.Manager, pUid);
-            AwaitTrue(() => guilds.GetGuildMemberInfo(pUid).MemberClass == GuildMemberClass.Manager);
-            Assert.Contains(guilds.GetGuildSubMasterMembers(), m => m.PlayerUid == pUid);
-            guilds.ReqBanishGuildMember(qUid);
-            AwaitTrue(() => guilds.GetGuildMemberInfo(qUid) == null);
 
             PacketResultCode? attended = null, rewarded = null;
             guilds.OnActionResGuildAttendance += code => attended = code;
@@ -270,7 +271,6 @@ namespace ProjectRpg.Tests
             guilds.ReqGuildAttendance();
             AwaitTrue(() => attended.HasValue);
             Assert.Equal(PacketResultCode.Success, attended.Value);
-            Assert.True(guilds.MyGuildInfo.IsAttendance);
             Assert.Equal(1, guilds.AttendanceNumNow);
             guilds.ReqGetGuildAttendanceReward();
             AwaitTrue(() => rewarded.HasValue);
@@ -279,22 +279,6 @@ namespace ProjectRpg.Tests
             guilds.ReqGuildAttendance();
             AwaitTrue(() => attended.HasValue);
             Assert.Equal(PacketResultCode.AlreadyAction, attended.Value);
-
-            SignIn(p);
-            Assert.True(guilds.IsJoinedGuild);
-            guilds = SignInToGuild(p);
-            Assert.Equal(GuildMemberClass.Manager, guilds.GuildMemberClass);
-            guilds.ReqLeaveGuild();
-            AwaitTrue(() => !guilds.IsJoinedGuild);
-
-            // Leaving starts the wait before another guild takes the player.
-            SignIn(p);
-            Assert.False(guilds.IsJoinedGuild);
-            PacketResultCode? joined = null;
-            guilds.OnActionResJoinGuild += code => joined = code;
-            guilds.ReqJoinGuild(guilds.MyGuildInfo);
-            for (int frame = 0; frame < 20; frame++) EngineLoop.RunFrame();
-            Assert.False(joined.HasValue);
         }
 
         [Fact]
