@@ -222,11 +222,11 @@ namespace ProjectRpg.Tests
             Assert.InRange(left.BestClearTime, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1.5));
 
             // The first clear opened the next story dungeon; the table's last level is as high as the level goes.
-            lock (GameServerHost.State) { player.Info.Lv = 5; player.Info.Exp = 0; }
+            lock (GameServerHost.State) { player.Info.Lv = 10; player.Info.Exp = 90; }
             left = clear(enter(DungeonID.DungeonW01L01D02), TimeSpan.FromMinutes(1));
             Assert.Equal(PacketResultCode.Success, left.Result);
-            Assert.Equal(5, left.RewardResultInfo.UpdatePlayerInfo.Lv);
-            Assert.Equal(20, left.RewardResultInfo.UpdatePlayerInfo.Exp);
+            Assert.Equal(10, left.RewardResultInfo.UpdatePlayerInfo.Lv);
+            Assert.Equal(110, left.RewardResultInfo.UpdatePlayerInfo.Exp);
         }
 
         [Fact]
