@@ -157,5 +157,28 @@ namespace ProjectRpg.Tests
             lock (GameServerHost.State) Assert.Equal((int)DungeonID.DungeonAllday01, player.World.LastClears[(int)WorldID.AlldayWorld]);
             Assert.True(Mark(RunUntil(() => Active<BattleResultUI>()), "victoryMark"));
         }
+
+        [Fact]
+        public void ALostDungeonBattleAfterTheTutorialShowsTheFailGuide()
+        {
+            // The second world's first dungeon is too hard for the starting heroes.
+            StartPastTheFirstWorld("fallen");
+            PkResLeaveDungeon left = null;
+            Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
+            BattleScene scene = EnterFromTheVillage("World02", 0);
+            Assert.Equal(DungeonID.DungeonW02L01D01, Singleton<BattleInfo>.Instance.DungeonID);
+            AutoOn(scene);
+            // The fallen party is offered a revive first; the player declines it.
+            RunUntil(() => Active<BattleResultResurrectionUI>());
+            PlayerSession.Run("press BattleResultUI OnClickResurrectionButton false");
+            RunUntil(() => left);
+
+            Assert.Equal(BattleInfo.BattleResultType.Defeat, Singleton<BattleInfo>.Instance.Result);
+            Assert.Equal(0, left.RewardGold);
+            BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
+            Assert.True(Mark(result, "defeatMark"));
+            // Tapped through, the defeat stays on its buttons with the fail guide, no longer sent back to the village.
+            RunUntil(() => { result.OnClickUI(); return Active<BattleFailGuideUI>(); });
+        }
     }
 }
