@@ -8,7 +8,8 @@
 // a prefab is known to hold come from <Resources.DataRoot>/Prefabs/<ClassName>.xml when there is one, for each component
 // of that class the stand-in makes: an element a field (text, enum name, number; a list of elements; a serializable
 // entry's fields); a GameObject is a child of the name given, at the x, y, z given, holding the components its elements
-// name (with their values) and its Child elements, and no more; a component is such a child holding the class its
+// name (with their values) and its Child elements, and no more (or, with a "path" attribute, the object of that path below
+// the holder, made by an earlier element); a component is such a child holding the class its
 // "class" attribute names; a UnityEvent names a public method of the nearest holder up the hierarchy; Child elements
 // add children. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
 // A new script's serialized fields get Unity's defaults (no null string, array, list or serializable entry), and an
@@ -332,6 +333,9 @@ namespace UnityEngine
                 for (var t = owner.m_Transform; t != null; t = t.m_Parent) if (t.gameObject.name == up) return t.gameObject;
                 throw new InvalidDataException("no ancestor " + up + " above " + owner.name);
             }
+            // a GameObject field with a "path" attribute points at the object of that path below the holder, made by an earlier element (a list's root that is its scroll's content)
+            if (type == typeof(GameObject) && (string)e.Attribute("path") is string path)
+                return owner.m_Transform.Find(path)?.gameObject ?? throw new InvalidDataException("no " + path + " below " + owner.name);
             if (type == typeof(GameObject)) return MakeObject(owner, e, depth);
             if (typeof(Component).IsAssignableFrom(type))
             {
