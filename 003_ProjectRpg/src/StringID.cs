@@ -526,6 +526,7 @@ public enum StringID
     DungeonNameW01L01D01,
     DungeonNameW01L01D02,
     WorldNameBattleWorld01,
+    ContentTutorialDimensionGateMessage01,
     NameNPC_001,
     ScenarioCutScene001Speach01,
     ScenarioCutScene001Speach02,
