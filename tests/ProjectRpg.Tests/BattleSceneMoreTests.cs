@@ -9,7 +9,7 @@ using static ProjectRpg.Tests.BattleSceneTests;
 
 namespace ProjectRpg.Tests
 {
-    /// <summary>An arena battle and its replay played in BattleScene; from the start, a lost dungeon battle's fail guide and the dimension gate's dungeon.</summary>
+    /// <summary>An arena battle and its replay played in BattleScene; from the start, a lost dungeon battle's fail guide, the result screen's retry, next and village buttons, and the dimension gate's dungeon.</summary>
     [Collection("GameServer")]
     public sealed class BattleSceneMoreTests : IDisposable
     {
@@ -179,6 +179,45 @@ namespace ProjectRpg.Tests
             Assert.True(Mark(result, "defeatMark"));
             // Tapped through, the defeat stays on its buttons with the fail guide, no longer sent back to the village.
             RunUntil(() => { result.OnClickUI(); return Active<BattleFailGuideUI>(); });
+        }
+        /// <summary>The deck screen's start, pressed from the result screen's retry or next, and the new battle once it runs.</summary>
+        static BattleScene StartFromTheDeckScreen()
+        {
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            return RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? UnityEngine.Object.FindObjectOfType<BattleScene>() : null);
+        }
+
+        /// <summary>A won battle played on auto and its result tapped through to the buttons.</summary>
+        static void WinOnAuto(BattleScene scene)
+        {
+            AutoOn(scene);
+            BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
+            RunUntil(() => { result.OnClickUI(); return Active<DungeonResultUI>(); });
+            Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
+        }
+
+        [Fact]
+        public void AfterTheTutorialTheResultScreenRetriesGoesOnToTheNextDungeonAndBackToTheVillage()
+        {
+            StartPastTheFirstWorld("resulter");
+            int leaves = 0;
+            Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => leaves++;
+            WinOnAuto(EnterFromTheVillage("World01", 0));
+
+            // Retry: the same dungeon again from its deck screen.
+            PlayerSession.Run("press BattleResultUI OnClickRetryButton");
+            WinOnAuto(StartFromTheDeckScreen());
+            Assert.Equal(DungeonID.DungeonW01L01D01, Singleton<BattleInfo>.Instance.DungeonID);
+
+            // Next: the world's next dungeon.
+            PlayerSession.Run("press BattleResultUI OnClickNextStageButton");
+            WinOnAuto(StartFromTheDeckScreen());
+            Assert.Equal(DungeonID.DungeonW01L01D02, Singleton<BattleInfo>.Instance.DungeonID);
+            Assert.Equal(3, leaves);
+
+            PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+            RunUntil(() => SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && PlayerSession.Found("VillageUI") ? "" : null);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<BattleScene>());
         }
     }
 }
