@@ -109,54 +109,59 @@ namespace ProjectRpg.Tests
         [Fact]
         public void EventListBringsTheRunningServerEventsWithTheirBuffs()
         {
-            SignIn("Eventer");
-            var player = Singleton<PlayerInfo>.Instance;
-            Schedule(new ScheduledEvent { EventType = ServerEventType.GoldUp }, TimeSpan.FromHours(1));
-            Schedule(new ScheduledEvent { EventType = ServerEventType.ExpUp }, TimeSpan.FromHours(-0.5));
-
-            var events = RefreshEvents();
-            Assert.True(events.IsOngoingServerEvent(ServerEventType.GoldUp));
-            Assert.False(events.IsOngoingServerEvent(ServerEventType.ExpUp));
-            var goldUp = events.GetServerEventInfo(ServerEventType.GoldUp, 0);
-            Assert.Equal(ServerBuffID.GoldEarningUpEvent, goldUp.ServerBuffID);
-            Assert.InRange(goldUp.RemainTime.TotalMinutes, 58, 60);
+            PlayerSession.StartGame("metaeventer", "Eventer");
+            var events = Singleton<GameEventManager>.Instance;
+            // The village asks for the list on entering: the server's running events come with their buffs, and none it does not run.
+            PlayerSession.Until(() => events.IsOngoingServerEvent(ServerEventType.RouletteEvent));
+            var roulette = events.GetServerEventInfo(ServerEventType.RouletteEvent, 0);
+            Assert.Equal(ServerBuffID.RouletteEvent, roulette.ServerBuffID);
+            DateTime end;
+            lock (GameServerHost.State) end = GameServerHost.State.Events.Single(e => e.EventType == ServerEventType.RouletteEvent).End;
+            Assert.InRange((end - DateTime.UtcNow - roulette.RemainTime).TotalMinutes, -1, 1);
+            Assert.False(events.IsOngoingServerEvent(ServerEventType.GoldUp));
             Assert.NotNull(events.GetEventNoticeInfo((int)ShopEventDataID.EquipmentPackage));
 
-            // While gold-up runs a dungeon pays double.
-            int gold = player.Gold;
-            ClearDungeon();
-            Assert.Equal(gold + 200, player.Gold);
+            // The village shows the buff's icon; tapped, it tells what the buff is.
+            PlayerSession.Run("press ServerEventIconUI OnClickIconUI");
+            string desc = Singleton<GameData>.Instance.GetString(StringID.ServerBuffDescRouletteEvent);
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<ServerEventIconUI>().GetComponentsInChildren<Text>(), text => text.text == desc);
+        }
+
+        /// <summary>Skips a new account's tutorial as the game offers, and closes the login reward that then pops up.</summary>
+        static void SkipTutorialAndLoginReward()
+        {
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Run("press LoginRewardUI DestroyUI");
         }
 
         [Fact]
         public void EventPackPopsUpOnceAndNotAgainWhenTicked()
         {
-            SignIn("Popper");
-            Singleton<GameOptionInfo>.Instance.Initialize();
+            PlayerSession.StartGame("metapopper", "Popper");
             // The kept choice as the popup closed unticked leaves it (the options are kept across runs).
             Singleton<GameOptionInfo>.Instance.NoticePopupInfo.SetAndSaveNoticePopupInfo(ShopEventDataID.EquipmentPackage, 0);
-            var events = RefreshEvents();
+            var events = Singleton<GameEventManager>.Instance;
             Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.SkillPackage));
-            Assert.True(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
 
-            // What the village does on entering: the pack pops up once this session.
-            Assert.True(events.ReqOpenEquipPack());
-            var popup = UnityEngine.Object.FindObjectOfType<EventPopupUI05>();
-            Assert.NotNull(popup);
+            // Once the village's first popups are closed, the pack pops up, once this session.
+            SkipTutorialAndLoginReward();
+            PlayerSession.Until(() => PlayerSession.Found("EventPopupUI05"));
             Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
             // It shows how many of its product are left.
-            Assert.Equal("1", ((UnityEngine.UI.Text)Serialized(popup, "m_remainCount")).text);
+            var popup = UnityEngine.Object.FindObjectOfType<EventPopupUI05>();
+            Assert.Equal("1", ((Text)Serialized(popup, "m_remainCount")).text);
 
-            // "Not again today" ticked and closed: after a restart it still does not pop up today.
-            popup.OnClickCheckMark();
-            popup.DestroyUI();
-            EngineLoop.RunFrame();
+            // "Not again today" ticked and closed: after a restart it does not pop up today, and its icon stays.
+            PlayerSession.Run("press EventPopupUI05 OnClickCheckMark");
+            PlayerSession.Run("press EventPopupUI05 DestroyUI");
             EngineLoop.Reset();
-            SignIn("Popper2");
-            Singleton<GameOptionInfo>.Instance.Initialize();
-            events = RefreshEvents();
-            Assert.NotNull(events.GetEventNoticeInfo((int)ShopEventDataID.EquipmentPackage));
+            PlayerSession.StartGame("metapopper", "Popper");
+            events = Singleton<GameEventManager>.Instance;
+            PlayerSession.Until(() => events.GetEventNoticeInfo((int)ShopEventDataID.EquipmentPackage) != null);
+            PlayerSession.Settle();
             Assert.False(events.NeedNoticeEventShopPopup(ShopEventDataID.EquipmentPackage));
+            Assert.False(PlayerSession.Found("EventPopupUI05"));
             Singleton<GameOptionInfo>.Instance.NoticePopupInfo.SetAndSaveNoticePopupInfo(ShopEventDataID.EquipmentPackage, 0);
         }
 
@@ -191,6 +196,8 @@ namespace ProjectRpg.Tests
             Assert.Equal(cash + 10, player.Cash);
             var row = UnityEngine.Object.FindObjectsOfType<PanelEventMissionUI>().Single(r => r.gameObject.activeInHierarchy && r.name == "PanelEventMission01");
             Assert.True(((GameObject)Serialized(row, "m_completeMark")).activeSelf);
+            // Each row tells its mission and its count.
+            Assert.Equal(Singleton<GameData>.Instance.GetString(StringID.EventMissionContentText01) + "\n(1/1)", ((Text)Serialized(row, "m_missionText")).text);
             PlayerSession.Run("press PanelEventPopupUI DestroyUI");
         }
 

@@ -184,6 +184,7 @@ namespace ProjectRpg.Tests
             var names = UnityEngine.Object.FindObjectsOfType<VillageObjectComponent>().Select(building => gameData.GetString(gameData.GetBuildingData(building.BuildingID).Name));
             var signs = UnityEngine.Object.FindObjectsOfType<VillageSignboardUI>().Select(sign => sign.GetComponentsInChildren<UnityEngine.UI.Text>(true).Single().text);
             Assert.Equal(names.OrderBy(name => name), signs.OrderBy(name => name));
+            Assert.DoesNotContain("", signs);
 
             var menu = UnityEngine.Object.FindObjectOfType<VillageNoticeMenuUI>();
             Assert.False(menu.IsOpenMenuPanel);
