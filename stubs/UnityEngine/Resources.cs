@@ -326,10 +326,12 @@ namespace UnityEngine
                 AddCall(ev, e.Value.Trim(), owner);
                 return ev;
             }
-            // a GameObject field with an "ancestor" attribute points at the holder's ancestor of that name (a screen a button reports to)
-            if (type == typeof(GameObject) && (string)e.Attribute("ancestor") is string up)
+            // a GameObject field with an "ancestor" attribute points at the holder's ancestor of that name (a screen a button reports to),
+            // a component field at the component of its class that ancestor or an object under it holds (a toggle's group)
+            if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && (string)e.Attribute("ancestor") is string up)
             {
-                for (var t = owner.m_Transform; t != null; t = t.m_Parent) if (t.gameObject.name == up) return t.gameObject;
+                for (var t = owner.m_Transform; t != null; t = t.m_Parent)
+                    if (t.gameObject.name == up) return type == typeof(GameObject) ? (object)t.gameObject : t.gameObject.GetComponentInChildren(type, true);
                 throw new InvalidDataException("no ancestor " + up + " above " + owner.name);
             }
             if (type == typeof(GameObject)) return MakeObject(owner, e, depth);

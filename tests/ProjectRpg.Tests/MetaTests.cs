@@ -217,6 +217,10 @@ namespace ProjectRpg.Tests
             PlayerSession.Until(() => daily.State == ClientQuestState.Close);
             Assert.Equal(cash + 5, player.Cash);
             PlayerSession.Run("click AchievementToggle");
+            // The tabs are one group: the daily tab went off with it, and its list is hidden.
+            var screen = UnityEngine.Object.FindObjectOfType<ChallengeMissionUI>();
+            Assert.False(screen.GetComponentsInChildren<UnityEngine.UI.Toggle>().Single(t => t.name == "DailyMissionToggle").isOn);
+            Assert.False(((Component)typeof(ChallengeMissionUI).GetField("m_dailyMissionListBoxUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen)).gameObject.activeSelf);
             PressMissionItem(achievement, "m_customAchievementListBoxUI");
             PlayerSession.Until(() => achievement.State == ClientQuestState.Close);
             Assert.Equal(cash + 15, player.Cash);
