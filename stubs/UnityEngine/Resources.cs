@@ -326,13 +326,18 @@ namespace UnityEngine
                 AddCall(ev, e.Value.Trim(), owner);
                 return ev;
             }
-            // a GameObject field with an "ancestor" attribute points at the holder's ancestor of that name (a screen a button reports to),
-            // a component field at the component of its class that ancestor or an object under it holds (a toggle's group)
-            if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && (string)e.Attribute("ancestor") is string up)
+            // a GameObject field with an "ancestor" attribute points at the holder's ancestor of that name (a screen a button reports to)
+            if (type == typeof(GameObject) && (string)e.Attribute("ancestor") is string up)
             {
-                for (var t = owner.m_Transform; t != null; t = t.m_Parent)
-                    if (t.gameObject.name == up) return type == typeof(GameObject) ? (object)t.gameObject : t.gameObject.GetComponentInChildren(type, true);
+                for (var t = owner.m_Transform; t != null; t = t.m_Parent) if (t.gameObject.name == up) return t.gameObject;
                 throw new InvalidDataException("no ancestor " + up + " above " + owner.name);
+            }
+            // a "path" attribute points at the object that far from the holder (names, ".." for a parent), or at the component of the
+            // field's class it holds, as a reference to another part of the same prefab does (a toggle's group, a list's scroll content)
+            if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && (string)e.Attribute("path") is string path)
+            {
+                var at = owner.m_Transform.Find(path) ?? throw new InvalidDataException("no " + path + " from " + owner.name);
+                return type == typeof(GameObject) ? (object)at.gameObject : at.gameObject.GetComponent(type);
             }
             if (type == typeof(GameObject)) return MakeObject(owner, e, depth);
             if (typeof(Component).IsAssignableFrom(type))

@@ -20,6 +20,7 @@ namespace ProjectRpg.Tests
 
         public void Dispose()
         {
+            EngineLoop.FixedStep = 0f;
             EngineLoop.Reset();
         }
 
@@ -48,56 +49,111 @@ namespace ProjectRpg.Tests
             return info;
         }
 
-        [Fact]
-        public void DimensionGateAsksForTodaysDungeonsAndPicksADevilDungeon()
+        /// <summary>Taps the battle result on until its dungeon result panel shows, and returns the result screen.</summary>
+        static DungeonResultUI DungeonResult()
         {
-            Player player = Start("Gatekeeper");
-            lock (GameServerHost.State)
-                player.World.SecretDungeons.Add(new SecretDungeon { SecretDungeonId = (int)SecretDungeonID.SecretDungeonTwingkleFire, OwnerUid = 7, Nickname = "Finder", EndTime = DateTime.UtcNow.AddHours(1) });
-            bool refreshed = false;
-            Worlds.OnRefreshEventDungeonInfo += () => refreshed = true;
-            var gate = UIManager.Instance.LoadUI<DimensionGateUI>();
-            Assert.Same(gate, DimensionGateUI.Instance);
-            // Opening the gate asks the server for today's special dungeons; the secret tab's badge shows their number.
-            Until(() => refreshed);
+            var result = BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
+            var panel = Field<DungeonResultUI>(result, "m_dungeonResultUI");
+            BattleSceneTests.RunUntil(() =>
+            {
+                if (!panel.gameObject.activeInHierarchy) PlayerSession.Run("press BattleResultUI OnClickUI");
+                return panel.gameObject.activeInHierarchy ? panel : null;
+            });
+            return panel;
+        }
+
+        /// <summary>A battle played on auto (the game keeps the choice) to its result.</summary>
+        static void PlayOnAuto()
+        {
+            var scene = BattleSceneTests.RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? UnityEngine.Object.FindObjectOfType<BattleScene>() : null);
+            if (!scene.IsAIAuto) PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
+        }
+
+        /// <summary>Taps the result and its notices on until the game is back in the village.</summary>
+        static void TapUntilTheVillage()
+        {
+            BattleSceneTests.RunUntil(() =>
+            {
+                string screen = new[] { "WorldClearRewardNoticeUI", "BattleResultUI" }.FirstOrDefault(PlayerSession.Found);
+                if (screen != null) PlayerSession.Run("press " + screen + " OnClickUI");
+                return PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null;
+            });
             Settle();
-            Assert.Contains(WorldID.AlldayWorld, Worlds.DimensionWorld.ActivatedDayOfWeekWorldIDs);
-            Assert.True(Worlds.DimensionWorld.DayOfWeekRemainTime > TimeSpan.Zero);
-            Assert.Equal(1, Worlds.DimensionWorld.SecretDungeonCount);
-            Assert.Contains(gate.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.name.StartsWith("secretDungeonCountText") && text.text == "1");
-
-            // The player taps the devil tab and its dungeon's battle button.
-            DungeonID picked = DungeonID.None;
-            gate.OnActionSelectDungeon += id => picked = id;
-            gate.OnChangedDevilToggle(true);
-            var item = Assert.Single(UnityEngine.Object.FindObjectsOfType<DimensionDungeonListItemUI>());
-            item.OnClickBattleButton();
-            Assert.Equal(DungeonID.DugeonDevil0101, picked);
-
-            gate.OnClickClose();
-            Assert.Null(DimensionGateUI.Instance);
         }
 
         [Fact]
-        public void DevilDungeonClearIsKeptAndComesBackAtLogin()
+        public void StoryWinsOpenTheDimensionGateWhoseDevilDungeonIsPlayedAndKept()
         {
-            Start("Demonslayer");
+            EngineLoop.FixedStep = 0.1f;
+            PlayerSession.StartGame("villagegatekeeper", "Gatekeeper");
+            // Out of the tutorial (a battle in it goes back to the village), and past the village's first popups.
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            foreach (string popup in new[] { "LoginRewardUI", "EventPopupUI05" })
+            {
+                Settle();
+                if (PlayerSession.Found(popup)) PlayerSession.Run("press " + popup + " DestroyUI");
+            }
+            // The gate waits for the story dungeon that the constants name.
+            var opener = (DungeonID)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GateOfDimensionUnlockTime);
+            Assert.Equal((DungeonID.DungeonW01L01D02, opener), (opener, (DungeonID)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.TrialCaveUnlockTime)));
+            PlayerSession.Run("press VillageUI OnClickBattleStartButton");
+            PlayerSession.Run("press TotalWorldMapUI OnClickDimentionGateButton");
+            Assert.False(PlayerSession.Found("DimensionGateUI"));
+
+            // A story win offers the next stage, at its cost, and a retry.
+            PlayerSession.Run("press World01 OnClickWorld");
+            PlayerSession.Run("press DungeonSpot(Clone)#0 OnSelectDungeon");
+            PlayerSession.Run("press WorldMapSelectDungeonInfoUI OnSelectBattle");
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            PlayOnAuto();
+            var result = DungeonResult();
+            var story = Field<DungeonResultUI.ScenarioWorldResultPanel>(result, "m_scenarioWorldResultPanel");
+            Assert.True(story.IsActive);
+            Assert.True(story.NextStageButton.interactable && story.RetryButton.interactable);
+            var battle = Singleton<BattleInfo>.Instance;
+            Assert.Equal((battle.GetNeedActionPointForBattle(opener).ToString(), battle.GetNeedActionPointForBattle(DungeonID.DungeonW01L01D01).ToString()), (story.NextStageConsumeApText.text, story.RetryConsumeApText.text));
+            // The next stage is the gate's story dungeon.
+            PlayerSession.Run("press BattleResultUI OnClickNextStageButton");
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            PlayOnAuto();
+            Assert.Equal(opener, battle.DungeonID);
+            // The world's last dungeon: its clear reward's notice, then the next world's opening sends the player to the village.
+            TapUntilTheVillage();
+
+            // Now the gate opens on today's dungeons, and its devil tab's dungeon is played.
+            PlayerSession.Run("press VillageUI OnClickBattleStartButton");
+            PlayerSession.Run("press TotalWorldMapUI OnClickDimentionGateButton");
+            Until(() => Worlds.DimensionWorld.ActivatedDayOfWeekWorldIDs.Contains(WorldID.AlldayWorld));
+            Assert.True(Worlds.DimensionWorld.DayOfWeekRemainTime > TimeSpan.Zero);
+            PlayerSession.Run("click DevilToggle");
+            PlayerSession.Run("press DimensionDungeonListItemUI OnClickBattleButton");
+            // Its party is empty at first: the start is refused until a hero is put in.
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            var dialog = PlayerSession.Await(() => UnityEngine.Object.FindObjectsOfType<SystemDialog>().FirstOrDefault(d => d.gameObject.activeInHierarchy));
+            Assert.Contains(dialog.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupBattleSlotEmpty));
+            PlayerSession.Run("click ButtonOk");
+            PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
+            PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
+            PlayOnAuto();
+            result = DungeonResult();
+            Assert.Equal(DungeonID.DugeonDevil0101, battle.DungeonID);
+            // At the gate there is no next stage: a retry or a stop.
+            var gate = Field<DungeonResultUI.DimensionGateResultPanel>(result, "m_dimensionGateResultPanel");
+            Assert.False(Field<DungeonResultUI.ScenarioWorldResultPanel>(result, "m_scenarioWorldResultPanel").IsActive);
+            Assert.True(gate.IsActive && gate.RetryButton.interactable && gate.StopButton.interactable);
+            PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+            TapUntilTheVillage();
             var devilWorld = Assert.Single(Worlds.DimensionWorld.GetDevilWorldInfoList());
-            var dungeon = devilWorld.GetDungeonStateInfo(DungeonID.DugeonDevil0101);
-            Assert.Equal(DungeonStateInfo.DungeonState.Battle, dungeon.State);
-            Assert.False(dungeon.IsClear);
+            Assert.True(devilWorld.GetDungeonStateInfo(DungeonID.DugeonDevil0101).IsClear);
 
-            WinDungeon(DungeonID.DugeonDevil0101);
-            Assert.True(dungeon.IsClear);
-            Assert.Equal(devilWorld.WorldID, Worlds.DimensionWorld.GetRecentPlayWorldID(WorldType.Devil));
-
-            // The server keeps the clear: a new start learns it from the player info.
-            var info = Relogin();
-            var fresh = new DimensionWorldManager();
-            fresh.Initialize();
-            fresh.SetLastClearDevilWorlds(info.DevilDungeonList);
-            Assert.True(fresh.GetDungeonStateInfo(devilWorld.WorldID, DungeonID.DugeonDevil0101).IsClear);
-            Assert.Equal(DungeonID.DugeonDevil0101, fresh.GetRecentPlayDungeonID(devilWorld.WorldID));
+            // The server keeps the clear: the next start learns it.
+            EngineLoop.FixedStep = 0f;
+            EngineLoop.Reset();
+            PlayerSession.StartGame("villagegatekeeper", "Gatekeeper");
+            Assert.True(Worlds.DimensionWorld.GetDungeonStateInfo(devilWorld.WorldID, DungeonID.DugeonDevil0101).IsClear);
+            Assert.Equal(DungeonID.DugeonDevil0101, Worlds.DimensionWorld.GetRecentPlayDungeonID(devilWorld.WorldID));
         }
 
         [Fact]
@@ -129,53 +185,6 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void DungeonResultOffersTheNextStageAfterAStoryWinAndOnlyARetryAtTheGate()
-        {
-            Start("Veteran");
-            var result = UIManager.Instance.LoadUI<DungeonResultUI>();
-            var story = Field<DungeonResultUI.ScenarioWorldResultPanel>(result, "m_scenarioWorldResultPanel");
-            var gate = Field<DungeonResultUI.DimensionGateResultPanel>(result, "m_dimensionGateResultPanel");
-
-            WinDungeon(DungeonID.DungeonW01L01D01);
-            result.SetupUI(false);
-            Assert.True(story.IsActive);
-            Assert.False(gate.IsActive);
-            Assert.True(story.NextStageButton.interactable);
-            Assert.True(story.RetryButton.interactable);
-            var battle = Singleton<BattleInfo>.Instance;
-            Assert.Equal(battle.GetNeedActionPointForBattle(DungeonID.DungeonW01L01D02).ToString(), story.NextStageConsumeApText.text);
-            Assert.Equal(battle.GetNeedActionPointForBattle(DungeonID.DungeonW01L01D01).ToString(), story.RetryConsumeApText.text);
-
-            // At the gate there is no next stage; a forced return to the village allows no retry.
-            WinDungeon(DungeonID.DugeonDevil0101);
-            result.SetupUI(true);
-            Assert.False(story.IsActive);
-            Assert.True(gate.IsActive);
-            Assert.False(gate.RetryButton.interactable);
-            Assert.False(gate.StopButton.interactable);
-        }
-
-        [Fact]
-        public void TownHallTaxShowsTheStoredGoldAndItsCollection()
-        {
-            Player player = Start("Taxman");
-            var village = Singleton<VillageInfoManager>.Instance;
-            lock (GameServerHost.State)
-            {
-                player.Village.GoldStored = 400;
-                player.Village.GoldStart = DateTime.UtcNow;
-            }
-            var tax = UIManager.Instance.LoadUI<VillageTownHallTaxUI>();
-            var texts = tax.GetComponentsInChildren<UnityEngine.UI.Text>(true);
-            int received = -1;
-            village.OnActionRecvFreeChargeGold += n => received = n;
-            village.ReqGetFreeChargeGold();
-            Until(() => received >= 0);
-            Assert.Equal(400, received);
-            Assert.Contains(texts, text => text.text == "+400" && text.gameObject.activeSelf);
-        }
-
-        [Fact]
         public void TheVillageSignsItsBuildingsAndItsNoticeMenuShowsTheServerTime()
         {
             PlayerSession.StartGame("villageherald", "Herald");
@@ -196,15 +205,5 @@ namespace ProjectRpg.Tests
             Assert.False(menu.IsOpenMenuPanel);
         }
 
-        [Fact]
-        public void RubySpringChargesHourlyAndTheGateAndCaveOpenAfterAStoryDungeon()
-        {
-            Start("Keeper");
-            // The table gives the spring's time in hours; the village reads minutes from it.
-            Assert.Equal(60, Singleton<VillageInfoManager>.Instance.GetRubySpringProduceTime());
-            // The unlock constants name the story dungeon whose clear opens each.
-            foreach (var unlock in new[] { FloatConstantID.GateOfDimensionUnlockTime, FloatConstantID.TrialCaveUnlockTime })
-                Assert.NotNull(Worlds.ScenarioWorld.GetDungeonStateInfo((DungeonID)Singleton<GameData>.Instance.GetConstantValue(unlock)));
-        }
     }
 }

@@ -39,7 +39,9 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press TownHallUI DestroyUI");
 
             // The spring's charge time (the table's) and two hours of tax pass, on the server's clock and the game's.
+            // The table gives the spring's time in hours; the village reads minutes from it.
             int minutes = Village.GetRubySpringProduceTime();
+            Assert.Equal(60, minutes);
             lock (GameServerHost.State)
             {
                 var village = GameServerHost.State.FindById("villagecollector").Player.Village;
@@ -65,6 +67,8 @@ namespace ProjectRpg.Tests
             Until(() => recvGold >= 0);
             int tax = 2 * Village.TownHallInfo.GoldCollectionPerHour;
             Assert.Equal((tax, gold + tax), (recvGold, Me.Gold));
+            // The hall's mark over the village shows what was collected.
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<VillageTownHallTaxUI>().GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.text == "+" + tax && text.gameObject.activeSelf);
         }
 
         /// <summary>Presses the upgrade button of the shown slot of that technique, and says yes to its question.</summary>
