@@ -197,7 +197,7 @@ namespace ProjectRpg.Tests
             var row = UnityEngine.Object.FindObjectsOfType<PanelEventMissionUI>().Single(r => r.gameObject.activeInHierarchy && r.name == "PanelEventMission01");
             Assert.True(((GameObject)Serialized(row, "m_completeMark")).activeSelf);
             // Each row tells its mission and its count.
-            Assert.Equal(Singleton<GameData>.Instance.GetString(StringID.EventMissionContentText01) + "\n(1/1)", ((Text)Serialized(row, "m_missionText")).text);
+            Assert.Equal(Singleton<GameData>.Instance.GetString(StringID.MissionContentDungeonWin1) + "\n(1/1)", ((Text)Serialized(row, "m_missionText")).text);
             PlayerSession.Run("press PanelEventPopupUI DestroyUI");
         }
 
