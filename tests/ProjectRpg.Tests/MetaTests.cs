@@ -384,8 +384,13 @@ namespace ProjectRpg.Tests
             Assert.Equal(day + 1, player.AttendanceDay);
             Assert.False(player.IsRecvableAttendanceReward);
             Assert.True(PlayerSession.Found("LoginRewardUI"));
+            // Its calendar holds a cell a day of the table, each with its reward's count.
+            var rows = Singleton<GameData>.Instance.DailyRewardDataList;
+            PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<LoginRewardIconUI>().Length == rows.Length);
+            var first = UnityEngine.Object.FindObjectsOfType<LoginRewardIconUI>().First().GetComponentsInChildren<UnityEngine.UI.Text>();
+            Assert.Contains(first, t => t.text == Singleton<GameData>.Instance.GetItemCountString(rows[0].NewDailyRewardType, rows[0].NewDailyRewardID, rows[0].NewDailyRewardNum));
             // The day's reward, as the calendar shows it (its row of the table), comes by mail.
-            var row = Singleton<GameData>.Instance.DailyRewardDataList[day];
+            var row = rows[day];
             lock (GameServer.GameServerHost.State)
             {
                 var mail = GameServer.GameServerHost.State.Social.MailsOf(player.PlayerUid).Last();
