@@ -99,8 +99,11 @@ namespace ProjectRpg.Tests
             var opener = (DungeonID)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GateOfDimensionUnlockTime);
             Assert.Equal((DungeonID.DungeonW01L01D02, opener), (opener, (DungeonID)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.TrialCaveUnlockTime)));
             PlayerSession.Run("press VillageUI OnClickBattleStartButton");
+            // Tapped while locked, it tells what opens it.
             PlayerSession.Run("press TotalWorldMapUI OnClickDimentionGateButton");
             Assert.False(PlayerSession.Found("DimensionGateUI"));
+            string locked = Singleton<GameData>.Instance.GetString(StringID.AchievementContentText02);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == locked && locked != "");
 
             // A story win offers the next stage, at its cost, and a retry.
             PlayerSession.Run("press World01 OnClickWorld");
