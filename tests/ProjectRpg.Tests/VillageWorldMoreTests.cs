@@ -131,6 +131,8 @@ namespace ProjectRpg.Tests
             Until(() => Worlds.DimensionWorld.ActivatedDayOfWeekWorldIDs.Contains(WorldID.AlldayWorld));
             Assert.True(Worlds.DimensionWorld.DayOfWeekRemainTime > TimeSpan.Zero);
             PlayerSession.Run("click DevilToggle");
+            // The tabs are one group: the day-of-week tab went off.
+            Assert.False(UnityEngine.Object.FindObjectOfType<DimensionGateUI>().GetComponentsInChildren<UnityEngine.UI.Toggle>().Single(t => t.name == "DayOfWeekToggle").isOn);
             PlayerSession.Run("press DimensionDungeonListItemUI OnClickBattleButton");
             // Its party is empty at first: the start is refused until a hero is put in.
             PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
