@@ -105,12 +105,13 @@ namespace GameServer
             return res;
         }
 
-        /// <summary>The event dungeons open now, with their time left.</summary>
+        /// <summary>The event dungeons open now, with their time left and the player's last clear of each.</summary>
         static System.Collections.Generic.IEnumerable<PkEventDungeonInfo> EventDungeons(Call c)
         {
             var now = DateTime.UtcNow;
+            int last;
             return c.State.Events.Where(e => e.WorldId != 0 && e.Start <= now && now < e.End)
-                .Select(e => new PkEventDungeonInfo { WorldId = e.WorldId, RemainTime = e.End - now }).ToList();
+                .Select(e => new PkEventDungeonInfo { WorldId = e.WorldId, RemainTime = e.End - now, LastDungeonId = c.Player.World.LastClears.TryGetValue(e.WorldId, out last) ? last : 0 }).ToList();
         }
     }
 }

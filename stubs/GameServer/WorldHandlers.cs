@@ -41,13 +41,13 @@ namespace GameServer
         const int TrialDungeonIdStart = 500000, TrialDungeonIdEnd = 600000;
         const int TrialRankerMax = 10;
 
-        /// <summary>A cleared dungeon counts for its world's clear reward, and in a day-of-week, devil or hell gate world for the furthest cleared.</summary>
+        /// <summary>A cleared dungeon counts for its world's clear reward, and in a day-of-week, devil, hell gate or event world for the furthest cleared.</summary>
         static void OnDungeonCleared(Call c, int dungeonId)
         {
             WorldClearReward(c, dungeonId);
             var p = c.Player;
             var world = WorldOf(dungeonId);
-            if (world != null && (world.WorldType == WorldType.DayOfWeek || world.WorldType == WorldType.Devil || world.WorldType == WorldType.HellGate))
+            if (world != null && (world.WorldType == WorldType.DayOfWeek || world.WorldType == WorldType.Devil || world.WorldType == WorldType.HellGate || world.WorldType == WorldType.Event))
             {
                 int last;
                 if (!p.World.LastClears.TryGetValue((int)world.ID, out last) || last < dungeonId) p.World.LastClears[(int)world.ID] = dungeonId;

@@ -9,7 +9,7 @@ using static ProjectRpg.Tests.BattleSceneTests;
 
 namespace ProjectRpg.Tests
 {
-    /// <summary>An arena battle and its replay played in BattleScene; from the start, a lost dungeon battle's fail guide, the result screen's retry, next and village buttons, and the dimension gate's dungeon.</summary>
+    /// <summary>An arena battle and its replay played in BattleScene; from the start, a lost dungeon battle's fail guide, the result screen's retry, next and village buttons, and the dimension gate's day-of-week and event dungeons.</summary>
     [Collection("GameServer")]
     public sealed class BattleSceneMoreTests : IDisposable
     {
@@ -130,32 +130,46 @@ namespace ProjectRpg.Tests
             return player;
         }
 
-        [Fact]
-        public void TheDimensionGateOpensAfterTheFirstWorldAndItsAlldayDungeonIsPlayed()
+        /// <summary>A dungeon of the dimension gate reached from the village by the commands given (its tab, its list's battle
+        /// button, the heroes put in its deck), started from the deck screen and won on auto, with the dungeon's gold.</summary>
+        static void WinAtTheGate(DungeonID dungeon, params string[] commands)
         {
-            Player player = StartPastTheFirstWorld("gatekeeper");
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
             PlayerSession.Run("press VillageUI OnClickBattleStartButton");
             PlayerSession.Run("press TotalWorldMapUI OnClickDimentionGateButton");
-            // Today's worlds come from the server: the all-day world and the day's own; the all-day world's tab is chosen.
-            PlayerSession.Until(() => Singleton<WorldInfoManager>.Instance.DimensionWorld.ActivatedDayOfWeekWorldIDs.Length == 2);
-            Assert.Equal(WorldID.AlldayWorld, Singleton<WorldInfoManager>.Instance.DimensionWorld.ActivatedDayOfWeekWorldIDs[0]);
-            PlayerSession.Run("press AlldayToggle OnToggleValueChanged true");
-            PlayerSession.Run("press DimensionDungeonListItemUI OnClickBattleButton");
-            // The day-of-week deck starts empty: two heroes are put in from the list.
-            PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
-            PlayerSession.Run("press SelectBattleCharacterListItemUI#1 OnClickItem");
+            foreach (string command in commands) PlayerSession.Run(command);
             PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
-            BattleScene scene = RunUntil(() => UnityEngine.Object.FindObjectOfType<BattleScene>());
-            RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? scene : null);
-            Assert.Equal(DungeonID.DungeonAllday01, Singleton<BattleInfo>.Instance.DungeonID);
+            BattleScene scene = RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? UnityEngine.Object.FindObjectOfType<BattleScene>() : null);
+            Assert.Equal(dungeon, Singleton<BattleInfo>.Instance.DungeonID);
             AutoOn(scene);
             RunUntil(() => left);
             Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
-            Assert.Equal(Singleton<GameData>.Instance.GetDungeonData(DungeonID.DungeonAllday01).DropMoney, left.RewardGold);
-            lock (GameServerHost.State) Assert.Equal((int)DungeonID.DungeonAllday01, player.World.LastClears[(int)WorldID.AlldayWorld]);
+            Assert.Equal(Singleton<GameData>.Instance.GetDungeonData(dungeon).DropMoney, left.RewardGold);
             Assert.True(Mark(RunUntil(() => Active<BattleResultUI>()), "victoryMark"));
+        }
+
+        [Fact]
+        public void TheDimensionGateOpensAfterTheFirstWorldAndItsAlldayDungeonIsPlayed()
+        {
+            Player player = StartPastTheFirstWorld("gatekeeper");
+            // The day-of-week deck starts empty: two heroes are put in from the list.
+            WinAtTheGate(DungeonID.DungeonAllday01, "press AlldayToggle OnToggleValueChanged true", "press DimensionDungeonListItemUI OnClickBattleButton",
+                "press SelectBattleCharacterListItemUI#0 OnClickItem", "press SelectBattleCharacterListItemUI#1 OnClickItem");
+            // Today's worlds came from the server: the all-day world and the day's own.
+            Assert.Equal(2, Singleton<WorldInfoManager>.Instance.DimensionWorld.ActivatedDayOfWeekWorldIDs.Length);
+            Assert.Equal(WorldID.AlldayWorld, Singleton<WorldInfoManager>.Instance.DimensionWorld.ActivatedDayOfWeekWorldIDs[0]);
+            lock (GameServerHost.State) Assert.Equal((int)DungeonID.DungeonAllday01, player.World.LastClears[(int)WorldID.AlldayWorld]);
+        }
+
+        [Fact]
+        public void TheServersEventDungeonIsPlayedFromTheDimensionGatesEventTab()
+        {
+            Player player = StartPastTheFirstWorld("eventgoer");
+            // The event world the server runs lists its dungeon; its deck starts empty.
+            WinAtTheGate(DungeonID.DungeonEvent0101, "click EventToggle", "press DimensionDungeonListItemUI OnClickBattleButton",
+                "press SelectBattleCharacterListItemUI#0 OnClickItem");
+            lock (GameServerHost.State) Assert.Equal((int)DungeonID.DungeonEvent0101, player.World.LastClears[(int)WorldID.EventWorld01]);
         }
 
         [Fact]
