@@ -18,7 +18,7 @@ namespace GameServer
         public readonly Dictionary<int, TimeSpan> TrialBest = new Dictionary<int, TimeSpan>();
         public DateTime TrialResetTime;
         public readonly List<SecretDungeon> SecretDungeons = new List<SecretDungeon>();
-        /// <summary>Day-of-week, devil and hell gate worlds: world id to the furthest dungeon cleared in it.</summary>
+        /// <summary>Day-of-week, devil, hell gate and event worlds: world id to the furthest dungeon cleared in it.</summary>
         public readonly Dictionary<int, int> LastClears = new Dictionary<int, int>();
         /// <summary>Every other dungeon id to the player's best clear time.</summary>
         public readonly Dictionary<int, TimeSpan> BestTimes = new Dictionary<int, TimeSpan>();
