@@ -108,7 +108,7 @@ namespace ProjectRpg.Tests
 
             // A dungeon won completes the daily mission that pays thirty of them, claimed on the mission screen.
             EngineLoop.FixedStep = 0.1f;
-            MetaTests.WinFirstDungeon();
+            MetaTests.WinDungeon();
             Press("VillageUI OnClickChallengeMissionButton");
             PressOn<MissionListItemUI>(m => m.MissionID == (int)DailyMissionID.DailyMissionID02 && m.MissionState == ClientQuestState.Complete, "OnClickMissionStateButton");
             Until(() => pieces.GetHeroPieceInfo(piece) != null && pieces.GetHeroPieceInfo(piece).Amount == data.HeroGetCount);

@@ -180,7 +180,7 @@ namespace ProjectRpg.Tests
             lock (GameServerHost.State) Assert.Equal(GameServerHost.State.Events.Single(e => e.ShopEventId == ShopEventDataID.PanelEvent).End, notice.EndTime);
 
             // A dungeon won from the world map completes the first mission only.
-            MetaTests.WinFirstDungeon();
+            MetaTests.WinDungeon();
             Assert.Equal(ClientQuestState.Complete, first.State);
             Assert.Equal(ClientQuestState.Accept, quests.GetMissionInfo(QuestType.Event, (int)EventMissionID.PanelEventMission02).State);
 

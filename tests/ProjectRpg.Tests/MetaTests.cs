@@ -129,8 +129,9 @@ namespace ProjectRpg.Tests
             return t != null && (t == root || Under(t.parent, root));
         }
 
-        /// <summary>Presses the state button of the shown list item of that mission in the tab's list of that field.</summary>
-        static void PressMissionItem(IMissionInfo mission, string list)
+        /// <summary>Presses the state button of the shown list item of that mission in the tab's list of that field, and waits for
+        /// the mission to close (its reward claimed).</summary>
+        static void ClaimMission(IMissionInfo mission, string list)
         {
             var tab = (Component)typeof(ChallengeMissionUI).GetField(list, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .GetValue(UnityEngine.Object.FindObjectOfType<ChallengeMissionUI>());
@@ -139,13 +140,13 @@ namespace ProjectRpg.Tests
             PlayerSession.Until(() => UnityEngine.Object.FindObjectsOfType<Component>().Any(isItem));
             var items = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is MissionListItemUI).ToList();
             PlayerSession.Run("press MissionListItemUI#" + items.FindIndex(c => isItem(c)) + " OnClickMissionStateButton");
+            PlayerSession.Until(() => mission.State == ClientQuestState.Close);
         }
 
-        /// <summary>The world map's first dungeon played on auto to its win, and back to the village from its result.</summary>
-        internal static void WinFirstDungeon()
+        /// <summary>The first world's dungeon of that spot (the first by default) played on auto to its win, and back to the village from its result.</summary>
+        internal static void WinDungeon(int spot = 0)
         {
-            // Auto battle, once set, stays set for the next battle.
-            if (!BattleSceneTests.EnterFromTheVillage("World01", 0).IsAIAuto) PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            BattleSceneTests.AutoOn(BattleSceneTests.EnterFromTheVillage("World01", spot));
             BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
             PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
             BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
@@ -178,8 +179,8 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("click ButtonOk");
 
             // Two dungeons won from the world map count for all three.
-            WinFirstDungeon();
-            WinFirstDungeon();
+            WinDungeon();
+            WinDungeon();
             Assert.Equal(new[] { ClientQuestState.Complete, ClientQuestState.Complete, ClientQuestState.Complete }, new[] { quest.State, daily.State, achievement.State });
 
             // Each screen's button pays as its table says: the quest 100 gold, the daily mission 5 rubies, the achievement 10.
@@ -213,16 +214,14 @@ namespace ProjectRpg.Tests
             Assert.Equal(gold + box.RewardInfo.Amount, player.Gold);
             PlayerSession.Run("press SeasonEventPopupUI DestroyUI");
             PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
-            PressMissionItem(daily, "m_dailyMissionListBoxUI");
-            PlayerSession.Until(() => daily.State == ClientQuestState.Close);
+            ClaimMission(daily, "m_dailyMissionListBoxUI");
             Assert.Equal(cash + 5, player.Cash);
             PlayerSession.Run("click AchievementToggle");
             // The tabs are one group: the daily tab went off with it, and its list is hidden.
             var screen = UnityEngine.Object.FindObjectOfType<ChallengeMissionUI>();
             Assert.False(screen.GetComponentsInChildren<UnityEngine.UI.Toggle>().Single(t => t.name == "DailyMissionToggle").isOn);
             Assert.False(((Component)typeof(ChallengeMissionUI).GetField("m_dailyMissionListBoxUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen)).gameObject.activeSelf);
-            PressMissionItem(achievement, "m_customAchievementListBoxUI");
-            PlayerSession.Until(() => achievement.State == ClientQuestState.Close);
+            ClaimMission(achievement, "m_customAchievementListBoxUI");
             Assert.Equal(cash + 15, player.Cash);
 
             // A closed mission is not paid twice, however often it is asked for.
@@ -240,13 +239,12 @@ namespace ProjectRpg.Tests
             Assert.Equal((ClientQuestState.Complete, 2, ClientQuestState.Accept, 2), (nextStep.State, nextStep.Condition.CurrentValue, weekly.State, weekly.Condition.CurrentValue));
             // The every-week mission and this week's one of the month's set; the other weeks' are not held.
             Assert.Equal(new[] { 1, (DateTime.UtcNow.Day - 1) / 7 + 2 }, quests.GetMissionEnumerable(QuestType.Weekly).Select(m => m.QuestID).OrderBy(id => id));
-            WinFirstDungeon();
+            WinDungeon();
             Assert.Equal(ClientQuestState.Complete, weekly.State);
             gold = player.Gold;
             PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
             PlayerSession.Run("click WeeklyMissionToggle");
-            PressMissionItem(weekly, "m_weeklyMissionListBoxUI");
-            PlayerSession.Until(() => weekly.State == ClientQuestState.Close);
+            ClaimMission(weekly, "m_weeklyMissionListBoxUI");
             Assert.Equal(gold + 300, player.Gold);
             PlayerSession.Run("press ChallengeMissionUI OnClickBackButton");
         }

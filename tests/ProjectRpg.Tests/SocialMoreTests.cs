@@ -59,13 +59,7 @@ namespace ProjectRpg.Tests
             PlayerSession.Settle();
             var arena = Singleton<GameData>.Instance.GetBuildingData(BuildingID.VillageArena);
             for (int spot = 0; Singleton<PlayerInfo>.Instance.Level < arena.OpenUserLevel || spot < 2; spot++)
-            {
-                BattleSceneTests.AutoOn(BattleSceneTests.EnterFromTheVillage("World01", Math.Min(spot, 1)));
-                BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
-                PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
-                BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
-                PlayerSession.Settle();
-            }
+                MetaTests.WinDungeon(Math.Min(spot, 1));
             PlayerSession.Run("press VillageArena Select");
             PlayerSession.Settle();
         }
