@@ -81,9 +81,7 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
             PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
             PlayerSession.Until(() => UnityEngine.Object.FindObjectOfType<BattleScene>() != null && Singleton<BattleInfo>.Instance.IsActiveBattle);
-            var scene = UnityEngine.Object.FindObjectOfType<BattleScene>();
-            for (int press = 0; press < 2 && !scene.IsAIAuto; press++)
-                PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            BattleSceneTests.AutoOn(UnityEngine.Object.FindObjectOfType<BattleScene>());
             PlayerSession.Until(() => PlayerSession.Found("BattleResultUI"));
             return enemies;
         }

@@ -66,7 +66,7 @@ namespace ProjectRpg.Tests
         static void PlayOnAuto()
         {
             var scene = BattleSceneTests.RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? UnityEngine.Object.FindObjectOfType<BattleScene>() : null);
-            if (!scene.IsAIAuto) PlayerSession.Run("press BattleOptionMenuUI OnClickAutoBattleButton");
+            BattleSceneTests.AutoOn(scene);
             BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
         }
 
