@@ -13,6 +13,7 @@
 // add children; an element with none="true" leaves its field empty (Unity's None), a GameObject's path="A/B" points at
 // an object made above it below the holder ("" the holder, ".." a parent), a component's at the one of its class that
 // object holds. A reference to one of the game's own component classes that an ancestor holds points at that ancestor's.
+// Of the loading images (LoadingImage00, 01, ..., counted until one is missing) the project holds the first alone.
 // A new script's serialized fields get Unity's defaults (no null string, array, list or serializable entry), and an
 // array's null serializable entries are filled.
 using System;
@@ -92,6 +93,7 @@ namespace UnityEngine
                 return CreatePrefab(name, t).GetComponent(type);
             }
             if (type == typeof(TextAsset)) return LoadText(path) ?? new TextAsset { name = name };
+            if (name.StartsWith("LoadingImage", StringComparison.Ordinal) && name != "LoadingImage00") return null;
             var blank = Blank(type, name);
             if (blank is ScriptableObject so) FillFields(so, so.GetType(), null, 1);
             return blank;

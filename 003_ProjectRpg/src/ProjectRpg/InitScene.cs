@@ -213,7 +213,8 @@ namespace ProjectRpg
 
 		/// <summary>
 		/// Order: UI manager, managers, the title with the system strings and the game data behind
-		/// its progress bar, then the scenario data and the title screen. Touch is enabled last.
+		/// its progress bar, then the scenario data, the loading images and the title screen. Touch
+		/// is enabled last.
 		/// </summary>
 		private IEnumerator Start()
 		{
@@ -258,6 +259,7 @@ namespace ProjectRpg
 
 			Singleton<VillageInfoManager>.Instance.Initialize();
 			Singleton<ScenarioManager>.Instance.InitializeAsync();
+			yield return StartCoroutine(loadingUI.InitializeLoadingTextures(this));
 
 			loadingUI.DisableUI();
 
