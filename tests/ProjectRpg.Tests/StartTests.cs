@@ -63,6 +63,19 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void TheLoadingScreenIntoTheVillageShowsALoadingImage()
+        {
+            // the start loads the loading images under the title; without them the screen logs an error and shows none
+            Environment.SetEnvironmentVariable(AccountSetting, "loadingviewer");
+            StartAndTouchTitle();
+            PlayerSession.Run("click InputButton");
+            PlayerSession.Run("keys LoadingViewer");
+            PlayerSession.Run("click EnterButton");
+            var image = typeof(LoadingUI).GetField("m_loadingImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            PlayerSession.Until(() => ((RawImage)image.GetValue(UIManager.Instance.LoadingUI)).texture != null);
+        }
+
+        [Fact]
         public void TheCharacterBoxOpensFromTheVillageWithoutAnExceptionItsDeepestWidgetsFilled()
         {
             PlayerSession.StartGame("boxopener", "BoxOpener");
