@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the dungeons' entry (open story dungeons, action points), clear times and the player's
+// Stand-in for the game's server: the dungeons' entry (open story dungeons and the hell gate after them, action points), clear times and the player's
 // level by the level table; world progress beyond the last cleared story dungeon — the world clear rewards,
 // the trial dungeon (its weekly floors, the player's progress and the rankers of all players) and the special
 // dungeons (today's day-of-week dungeon and the secret dungeons open to the player), answered from the players'
@@ -35,9 +35,6 @@ namespace GameServer
 
     public static partial class GameHandlers
     {
-        /// <summary>Story dungeon ids are below this; the last cleared dungeon of the player counts only those.</summary>
-        const int StoryDungeonIdEnd = 200000;
-
         const int TrialDungeonIdStart = 500000, TrialDungeonIdEnd = 600000;
         const int TrialRankerMax = 10;
 
@@ -72,13 +69,15 @@ namespace GameServer
             return dungeonId == 0 ? null : ServerTables.Get<DungeonDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == dungeonId);
         }
 
-        /// <summary>A story dungeon opens once the one before it (in id order: level, world, stage) is cleared.</summary>
+        /// <summary>A story dungeon opens once the one before it (in id order: level, world, stage) is cleared; the hell gate
+        /// once the last story dungeon is (the client's IsLastDungeonClear).</summary>
         static bool IsLocked(Player p, DungeonData dungeon)
         {
             var world = ServerTables.Get<WorldDatas>().ArrayDatas.FirstOrDefault(w => w.ID == dungeon.WorldID);
-            if (world == null || world.WorldType != WorldType.Scenario) return false;
+            if (world == null || (world.WorldType != WorldType.Scenario && world.WorldType != WorldType.HellGate)) return false;
             var scenario = ServerTables.Get<WorldDatas>().ArrayDatas.Where(w => w.WorldType == WorldType.Scenario).Select(w => w.ID).ToList();
             var story = ServerTables.Get<DungeonDatas>().ArrayDatas.Where(d => scenario.Contains(d.WorldID)).Select(d => (int)d.ID).OrderBy(id => id).ToList();
+            if (world.WorldType == WorldType.HellGate) return p.LastClearDungeon < story.Last();
             return story.IndexOf((int)dungeon.ID) > story.Count(id => id <= p.LastClearDungeon);
         }
 

@@ -164,7 +164,9 @@ namespace ProjectRpg.Tests
         [Fact]
         public void HellgateOpensOnItsFirstClearAndKeepsIt()
         {
-            Start("Hellwalker");
+            Player player = Start("Hellwalker");
+            // The server opens the hell gate once the last story dungeon is cleared.
+            lock (GameServerHost.State) player.LastClearDungeon = (int)DungeonID.DungeonW08L03D01;
             var hellgate = Worlds.HellGateWorld;
             Assert.False(hellgate.IsOpend);
             var dungeon = hellgate.GetFirstDungeonStateInfo();
