@@ -113,7 +113,7 @@ namespace ProjectRpg.Tests
 
         /// <summary>A player past the basic tutorial who has cleared the first world (and had its reward), as the server
         /// keeps it; the game started again takes it in.</summary>
-        static Player StartPastTheFirstWorld(string account)
+        static Player StartPastTheFirstWorld(string account, DungeonID lastClear = DungeonID.DungeonW01L01D02)
         {
             PlayerSession.StartGame(account, account);
             Player player;
@@ -121,7 +121,7 @@ namespace ProjectRpg.Tests
             {
                 player = GameServerHost.State.FindById(account).Player;
                 player.ScenarioId = (int)ScenarioID.Scenario01_1001;
-                player.LastClearDungeon = (int)DungeonID.DungeonW01L01D02;
+                player.LastClearDungeon = (int)lastClear;
                 player.World.ClearRewardIds.Add((int)WorldClearRewardID.WorldClearRewardSet1);
             }
             EngineLoop.Reset();
@@ -170,6 +170,24 @@ namespace ProjectRpg.Tests
             WinAtTheGate(DungeonID.DungeonEvent0101, "click EventToggle", "press DimensionDungeonListItemUI OnClickBattleButton",
                 "press SelectBattleCharacterListItemUI#0 OnClickItem");
             lock (GameServerHost.State) Assert.Equal((int)DungeonID.DungeonEvent0101, player.World.LastClears[(int)WorldID.EventWorld01]);
+        }
+
+        [Fact]
+        public void AfterTheLastStoryDungeonTheHellgateIsPlayedFromItsWorldButton()
+        {
+            // The story is cleared to the last world's hell level: the hell gate is open, on the map's hell level.
+            StartPastTheFirstWorld("hellwalker", DungeonID.DungeonW08L03D01);
+            Assert.True(Singleton<WorldInfoManager>.Instance.HellGateWorld.IsOpend);
+            PlayerSession.Run("press VillageUI OnClickBattleStartButton");
+            PlayerSession.Run("press TotalWorldMapUI OnSelectDungeonLevelHell");
+            PlayerSession.Run("press hellgateWorldUI OnClickWorld");
+            PlayerSession.Run("press DungeonSpot(Clone)#0 OnSelectDungeon");
+            PlayerSession.Run("press WorldMapSelectDungeonInfoUI OnSelectBattle");
+            WinOnAuto(StartFromTheDeckScreen());
+            Assert.Equal(DungeonID.DungeonHellGate01, Singleton<BattleInfo>.Instance.DungeonID);
+            Assert.True(Singleton<WorldInfoManager>.Instance.HellGateWorld.GetDungeonStateInfo(DungeonID.DungeonHellGate01).IsClear);
+            PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+            RunUntil(() => SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && PlayerSession.Found("VillageUI") ? "" : null);
         }
 
         [Fact]
