@@ -713,7 +713,7 @@ namespace GameServer
                 TimeSpan best;
                 res.IsBestClearTime = KeepBestTime(p, req.DungeonId, out best);
                 res.BestClearTime = best;
-                if (WorldOf(req.DungeonId).WorldType == WorldType.Scenario) p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
+                if (WorldOf(req.DungeonId).WorldType == WorldType.Scenario && !IsBonus(req.DungeonId)) p.LastClearDungeon = Math.Max(p.LastClearDungeon, req.DungeonId);
                 OnDungeonCleared(c, req.DungeonId);
                 CountDungeonUse(c, req.DungeonId, p.DungeonDeck);
                 foreach (var uid in p.DungeonDeck)

@@ -69,16 +69,23 @@ namespace GameServer
             return dungeonId == 0 ? null : ServerTables.Get<DungeonDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == dungeonId);
         }
 
-        /// <summary>A story dungeon opens once the one before it (in id order: level, world, stage) is cleared; the hell gate
-        /// once the last story dungeon is (the client's IsLastDungeonClear).</summary>
+        /// <summary>A story dungeon opens once the one before it (in id order: level, world, stage) is cleared, a bonus dungeon
+        /// (beside the story) once the dungeon it belongs to is; the hell gate once the last story dungeon is (the client's IsLastDungeonClear).</summary>
         static bool IsLocked(Player p, DungeonData dungeon)
         {
             var world = ServerTables.Get<WorldDatas>().ArrayDatas.FirstOrDefault(w => w.ID == dungeon.WorldID);
             if (world == null || (world.WorldType != WorldType.Scenario && world.WorldType != WorldType.HellGate)) return false;
             var scenario = ServerTables.Get<WorldDatas>().ArrayDatas.Where(w => w.WorldType == WorldType.Scenario).Select(w => w.ID).ToList();
-            var story = ServerTables.Get<DungeonDatas>().ArrayDatas.Where(d => scenario.Contains(d.WorldID)).Select(d => (int)d.ID).OrderBy(id => id).ToList();
+            var story = ServerTables.Get<DungeonDatas>().ArrayDatas.Where(d => scenario.Contains(d.WorldID) && !IsBonus((int)d.ID)).Select(d => (int)d.ID).OrderBy(id => id).ToList();
+            if (IsBonus((int)dungeon.ID)) return p.LastClearDungeon < (int)dungeon.ID - 10;
             if (world.WorldType == WorldType.HellGate) return p.LastClearDungeon < story.Last();
             return story.IndexOf((int)dungeon.ID) > story.Count(id => id <= p.LastClearDungeon);
+        }
+
+        /// <summary>A bonus dungeon, as the client tells it: the id's last two digits above 10; it belongs to the dungeon 10 below.</summary>
+        static bool IsBonus(int dungeonId)
+        {
+            return ProjectRpg.ScenarioWorldManager.IsBonusDungeonID((DungeonID)dungeonId);
         }
 
         /// <summary>The action points a dungeon takes, as the client counts them: none for the arena's and guild's worlds,

@@ -193,12 +193,16 @@ namespace ProjectRpg.Tests
         [Fact]
         public void ALostDungeonBattleAfterTheTutorialShowsTheFailGuide()
         {
-            // The second world's first dungeon is too hard for the starting heroes.
-            StartPastTheFirstWorld("fallen");
+            // The first world's hard-level bonus dungeon, open once the dungeon it belongs to is cleared, is too hard for the starting heroes.
+            StartPastTheFirstWorld("fallen", DungeonID.DungeonW01L02D03);
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
-            BattleScene scene = EnterFromTheVillage("World02", 0);
-            Assert.Equal(DungeonID.DungeonW02L01D01, Singleton<BattleInfo>.Instance.DungeonID);
+            PlayerSession.Run("press VillageUI OnClickBattleStartButton");
+            PlayerSession.Run("press World01 OnClickWorld");
+            PlayerSession.Run("press BonusDungeonSpot(Clone) OnSelectDungeon");
+            PlayerSession.Run("press WorldMapSelectDungeonInfoUI OnSelectBattle");
+            BattleScene scene = StartFromTheDeckScreen();
+            Assert.Equal(DungeonID.DungeonW01L02D13, Singleton<BattleInfo>.Instance.DungeonID);
             AutoOn(scene);
             // The fallen party is offered a revive first; the player declines it.
             RunUntil(() => Active<BattleResultResurrectionUI>());
