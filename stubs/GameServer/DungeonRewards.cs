@@ -1,6 +1,7 @@
 // Stand-in for the game's server: a dungeon's clear reward, drawn from the reward rows the dungeon's table row names
 // (DungeonDatas RewardDataID1..5, DungeonRewardDatas); an equipment reward becomes a new item of the player's, as the
-// equipment table makes it; the creature the dungeon's row names (RewardSummonedCreature) joins the player's once.
+// equipment table makes it, and an awakening material reward adds to the player's stack of it; the creature the
+// dungeon's row names (RewardSummonedCreature) joins the player's once.
 using System;
 using System.Linq;
 using Protocol;
@@ -11,8 +12,8 @@ namespace GameServer
     {
         static readonly Random s_rewardRandom = new Random();
 
-        /// <summary>The dungeon's creature, when not held yet, joins the player's; one equipment item of the dungeon's reward rows, at random, goes to
-        /// the player, and the result shows it as the clear reward.</summary>
+        /// <summary>The dungeon's creature, when not held yet, joins the player's; one equipment or awakening material item of the dungeon's reward
+        /// rows, at random, goes to the player, and the result shows it as the clear reward.</summary>
         static void GiveClearReward(Call c, DungeonData dungeon, PkResLeaveDungeon res)
         {
             var creature = dungeon.RewardSummonedCreature;
@@ -24,9 +25,15 @@ namespace GameServer
             var rewards = ServerTables.Get<DungeonRewardDatas>();
             var items = new[] { dungeon.RewardDataId1, dungeon.RewardDataId2, dungeon.RewardDataId3, dungeon.RewardDataId4, dungeon.RewardDataId5 }
                 .Select(rewards.GetData).Where(r => r != null).SelectMany(r => r.DungeonRewardItemList)
-                .Where(i => i.ItemType == ItemType.Equipment).ToList();
+                .Where(i => i.ItemType == ItemType.Equipment || i.ItemType == ItemType.AwakenMaterial).ToList();
             if (items.Count == 0) return;
             var item = items[s_rewardRandom.Next(items.Count)];
+            if (item.ItemType == ItemType.AwakenMaterial)
+            {
+                res.RewardResultInfo.UpdateItemInfoList.Add(AddItem(c.Player, item.ItemType, item.ID, item.Amount));
+                res.ClearRewardInfo = new PkItemInfo { ItemType = (int)item.ItemType, ItemId = item.ID, Amount = item.Amount };
+                return;
+            }
             var data = ServerTables.Get<EquipmentDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == item.ID);
             if (data == null) return;
             var equipment = new PkEquipItemInfo { Uid = c.State.NextUid(), EquipItemId = item.ID, Rank = data.Rank, Rarity = (int)data.Rarity };
