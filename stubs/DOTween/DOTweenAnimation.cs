@@ -166,19 +166,15 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Rewinds this tween and plays the next DOTweenAnimation on the same object.</summary>
+        /// <summary>Rewinds the tweens of the object's animations and, its count of those played starting over, plays the first of them.</summary>
         public void DORewindAndPlayNext()
         {
-            DORewind();
             DOTweenAnimation[] anims = GetComponents<DOTweenAnimation>();
-            for (int i = 0; i < anims.Length - 1; i++)
+            foreach (DOTweenAnimation anim in anims)
             {
-                if (anims[i] == this)
-                {
-                    anims[i + 1].DOPlay();
-                    return;
-                }
+                anim.DORewind();
             }
+            anims[0].DOPlay();
         }
     }
 }
