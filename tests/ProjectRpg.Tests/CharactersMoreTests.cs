@@ -159,28 +159,75 @@ namespace ProjectRpg.Tests
             Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(1/1)")));
         }
 
-        [Fact]
-        public void TheRefineryMakesANextGradeStoneFromTenForItsGold()
+        /// <summary>The dimension gate's all-day dungeon won on auto from the deck screen (its deck filled from the list the first time).</summary>
+        static void WinAllday()
         {
-            Seed(p => p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = (int)AwakenMaterialID.FireMagicStone01, Amount = 12 }));
-            Start();
-            var stones = Singleton<ItemInventory>.Instance.AwakenMaterialInventory;
-            int gold = Player.Gold, cost = Singleton<VillageInfoManager>.Instance.GetRefineryCost(1, 1);
-            PkResRefineAwakenMaterial result = null;
-            Singleton<GameRequest>.Instance.OnResRefineAwakenMaterial += r => result = r;
+            PkResLeaveDungeon left = null;
+            Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
+            Press("SelectBattleCharacterUI OnClickStartButton");
+            BattleSceneTests.AutoOn(BattleSceneTests.RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? UnityEngine.Object.FindObjectOfType<BattleScene>() : null));
+            BattleSceneTests.RunUntil(() => left);
+            BattleSceneTests.RunUntil(() => BattleSceneTests.Active<BattleResultUI>());
+            Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
+        }
 
-            // The refinery: the stone picked, then the refine confirmed.
+        [Fact]
+        public void TheAlldayDungeonsStonesAreRefinedAndAwakenTheKnight()
+        {
+            Seed(p =>
+            {
+                p.ScenarioId = (int)ScenarioID.Scenario01_1001;
+                p.LastClearDungeon = (int)DungeonID.DungeonW01L01D02;
+                p.World.ClearRewardIds.Add((int)WorldClearRewardID.WorldClearRewardSet1);
+            });
+            long knight = Start();
+            EngineLoop.FixedStep = 0.1f;
+            var stones = Singleton<ItemInventory>.Instance.AwakenMaterialInventory;
+
+            // The all-day dungeon's reward row gives ten fire stones a win: won, then won again by the result's retry.
+            Press("VillageUI OnClickBattleStartButton");
+            Press("TotalWorldMapUI OnClickDimentionGateButton");
+            Press("AlldayToggle OnToggleValueChanged true");
+            Press("DimensionDungeonListItemUI OnClickBattleButton");
+            Press("SelectBattleCharacterListItemUI#0 OnClickItem");
+            Press("SelectBattleCharacterListItemUI#1 OnClickItem");
+            WinAllday();
+            Assert.Equal(10, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
+            Press("BattleResultUI OnClickRetryButton");
+            WinAllday();
+            Assert.Equal(20, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
+            Press("BattleResultUI OnClickGoToVillageButton");
+            BattleSceneTests.RunUntil(() => PlayerSession.Found("VillageUI") && !Singleton<LoadingManager>.Instance.IsWorking ? "" : null);
+            PlayerSession.Settle();
+
+            // The refinery: ten stones and the constants table's gold make one of the next grade, and its effect ends in the notice.
+            int gold = Player.Gold;
             Tap(BuildingID.VillageRefinery);
             Press("FireMagicStone01 OnClickItem");
             Press("RefineryUI OnClickRefine");
             Confirm();
-            GameServerTests.Await(() => result);
-
-            Assert.Equal(PacketResultCode.Success, result.Result);
-            Assert.Equal(1000, cost);
-            Assert.Equal(gold - cost, Player.Gold);
-            Assert.Equal(2, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
+            SocialMoreTests.Dialog(StringID.UiPopupRefineryResultNotice);
+            Assert.Equal(gold - 1000, Player.Gold);
+            Assert.Equal(10, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
             Assert.Equal(1, stones.GetAmount(AwakenMaterialID.FireMagicStone02));
+            Press("RefineryUI OnClickCloseUI");
+
+            // The box's awakening tab: the knight takes its awakened form for three stones and the refined one.
+            var awaken = Characters.AwakenController;
+            PacketResultCode? result = null;
+            awaken.OnActionResultAwakening += (code, info) => result = code;
+            OpenBox("OnToggleChangedAwakeningUI");
+            Pick(knight);
+            Assert.True(awaken.IsEnoughAwakenMaterial);
+            Press("CharacterAwakeningUI OnClickAwakeningButton");
+            Confirm();
+            Until(() => result != null);
+            Assert.Equal(PacketResultCode.Success, result);
+            Assert.Equal(ChrID.HeroKnightAwk, Characters.GetCharacterInfo(knight).CharacterID);
+            Assert.Equal(7, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
+            Assert.Equal(0, stones.GetAmount(AwakenMaterialID.FireMagicStone02));
+            // Once awakened, there is nothing left to awaken.
+            Assert.Equal(CharacterAwaken.AwakeningState.Completed, awaken.State);
         }
 
         /// <summary>Presses the test scene's button (by its handler), then runs frames until the server has answered.</summary>

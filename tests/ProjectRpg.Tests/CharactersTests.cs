@@ -663,38 +663,5 @@ namespace ProjectRpg.Tests
             Assert.Equal(new List<long> { victim }, passDown.GetVictimUids().Where(uid => uid != 0));
             Assert.False(passDown.IsWaitResponse);
         }
-
-        [Fact]
-        public void AwakeningTurnsTheKnightIntoItsAwakenedFormForItsMaterials()
-        {
-            Seed(p =>
-            {
-                p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = (int)AwakenMaterialID.FireMagicStone01, Amount = 5 });
-                p.Items.Add(new PkItemInfo { ItemType = (int)ItemType.AwakenMaterial, ItemId = (int)AwakenMaterialID.FireMagicStone02, Amount = 1 });
-            });
-            long uid = Start();
-            var awaken = Characters.AwakenController;
-            var stones = Singleton<ItemInventory>.Instance.AwakenMaterialInventory;
-            PacketResultCode? result = null;
-            awaken.OnActionResultAwakening += (code, info) => result = code;
-            Assert.Equal(ChrID.HeroKnight, Characters.GetCharacterInfo(uid).CharacterID);
-
-            OpenBox("OnToggleChangedAwakeningUI");
-            Pick(uid);
-            Assert.Equal(CharacterAwaken.AwakeningState.StandBy, awaken.State);
-            Assert.True(awaken.IsEnoughAwakenMaterial);
-            Press("CharacterAwakeningUI OnClickAwakeningButton");
-            Confirm();
-            Until(() => result != null);
-
-            Assert.Equal(PacketResultCode.Success, result);
-            var character = Characters.GetCharacterInfo(uid);
-            Assert.Equal(ChrID.HeroKnightAwk, character.CharacterID);
-            Assert.True(character.IsAwaken);
-            Assert.Equal(2, stones.GetAmount(AwakenMaterialID.FireMagicStone01));
-            Assert.Equal(0, stones.GetAmount(AwakenMaterialID.FireMagicStone02));
-            // Once awakened, there is nothing left to awaken.
-            Assert.Equal(CharacterAwaken.AwakeningState.Completed, awaken.State);
-        }
     }
 }
