@@ -745,14 +745,7 @@ namespace GameServer
             if (code != PacketResultCode.Success) return new PkResCharacterLevelUp { Result = code, Gold = p.Info.Gold };
             int exp = Victims(p, req.VictimUidList).Sum(v => GameTables.LearnExp(v.Lv, v.Rank));
             Consume(p, req.VictimUidList, gold);
-            int maxLevel = GameTables.MaxLevel(character.Rank);
-            character.Exp += exp;
-            while (character.Lv < maxLevel && character.Exp >= GameTables.NeedExp(character.Lv, character.Rank))
-            {
-                character.Exp -= GameTables.NeedExp(character.Lv, character.Rank);
-                character.Lv++;
-            }
-            if (character.Lv >= maxLevel) character.Exp = 0;
+            AddExp(character, exp);
             var res = new PkResCharacterLevelUp { CharacterUpdateInfo = UpdateInfo(character), Gold = p.Info.Gold };
             res.VictimUidList.AddRange(req.VictimUidList);
             return res;
@@ -1302,10 +1295,17 @@ namespace GameServer
             p.Info.Gold -= gold;
         }
 
+        /// <summary>Levels by the level table at the character's rank, up to the rank's max level, where exp stops.</summary>
         static void AddExp(PkCharacterInfo character, int exp)
         {
+            int maxLevel = GameTables.MaxLevel(character.Rank);
             character.Exp += exp;
-            while (character.Exp >= 100) { character.Exp -= 100; character.Lv++; }
+            while (character.Lv < maxLevel && character.Exp >= GameTables.NeedExp(character.Lv, character.Rank))
+            {
+                character.Exp -= GameTables.NeedExp(character.Lv, character.Rank);
+                character.Lv++;
+            }
+            if (character.Lv >= maxLevel) character.Exp = 0;
         }
 
         static PkCharacterUpdateInfo UpdateInfo(PkCharacterInfo character)

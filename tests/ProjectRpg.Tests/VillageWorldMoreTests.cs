@@ -139,7 +139,8 @@ namespace ProjectRpg.Tests
             var dialog = PlayerSession.Await(() => UnityEngine.Object.FindObjectsOfType<SystemDialog>().FirstOrDefault(d => d.gameObject.activeInHierarchy));
             Assert.Contains(dialog.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupBattleSlotEmpty));
             PlayerSession.Run("click ButtonOk");
-            PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
+            // The list puts the highest level first: the story's mage, then its knight, who wins alone.
+            PlayerSession.Run("press SelectBattleCharacterListItemUI#1 OnClickItem");
             PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
             PlayOnAuto();
             result = DungeonResult();
