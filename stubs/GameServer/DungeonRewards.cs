@@ -1,6 +1,7 @@
 // Stand-in for the game's server: a dungeon's clear reward, drawn from the reward rows the dungeon's table row names
 // (DungeonDatas RewardDataID1..5, DungeonRewardDatas); an equipment reward becomes a new item of the player's, as the
-// equipment table makes it; the creature the dungeon's row names (RewardSummonedCreature) joins the player's once.
+// equipment table makes it; the creature the dungeon's row names (RewardSummonedCreature) joins the player's once; a
+// secret dungeon's hero pieces.
 using System;
 using System.Linq;
 using Protocol;
@@ -15,6 +16,7 @@ namespace GameServer
         /// the player, and the result shows it as the clear reward.</summary>
         static void GiveClearReward(Call c, DungeonData dungeon, PkResLeaveDungeon res)
         {
+            GiveSecretDungeonPieces(c, res);
             var creature = dungeon.RewardSummonedCreature;
             if (creature != SummonedCreatureID.None && !c.Player.SummonedCreatures.ContainsKey((int)creature))
             {

@@ -372,6 +372,7 @@ namespace GameServer
         {
             var res = new PkResPlayerRefreshInfo { ServerTime = DateTime.UtcNow, NoticeSeq = c.State.NoticeSeq };
             res.EventDungeonList.AddRange(EventDungeons(c));
+            res.SecretDungeonNum = c.Player.World.SecretDungeons.Count(s => s.EndTime > res.ServerTime);
             return res;
         }
 
@@ -468,6 +469,8 @@ namespace GameServer
             var rule = ServerTables.Find(req.QuestType, req.QuestId);
             if (quest == null || rule == null) { res.Result = PacketResultCode.NoData; return res; }
             if (quest.State != ClientQuestState.Complete) { res.Result = PacketResultCode.AlreadyAction; return res; }
+            int ticket = Array.IndexOf(rule.RewardTypes, ItemType.SecretDungeonOpenTicket);
+            if (ticket >= 0 && (res.Result = CanOpenSecretDungeon(p, rule.RewardIds[ticket])) != PacketResultCode.Success) return res;
             quest.State = ClientQuestState.Close;
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             for (int i = 0; i < rule.RewardTypes.Length; i++)
@@ -475,6 +478,7 @@ namespace GameServer
                 if (rule.RewardTypes[i] == ItemType.Gold) p.Info.Gold += rule.RewardNums[i];
                 else if (rule.RewardTypes[i] == ItemType.Cash) p.Info.Cash += rule.RewardNums[i];
                 else if (rule.RewardTypes[i] == ItemType.ActionPoint) p.Info.Ap += rule.RewardNums[i];
+                else if (rule.RewardTypes[i] == ItemType.SecretDungeonOpenTicket) res.RewardResultInfo.SecretDungeonId = OpenSecretDungeon(p, rule.RewardIds[i]);
                 else if (rule.RewardTypes[i] != ItemType.None && rule.RewardNums[i] > 0)
                     res.RewardResultInfo.UpdateItemInfoList.Add(AddItem(p, rule.RewardTypes[i], rule.RewardIds[i], rule.RewardNums[i]));
             }
@@ -676,7 +680,8 @@ namespace GameServer
             var uids = deck == null ? new List<long>() : DeckSlots(deck).Where(uid => uid != 0).ToList();
             var dungeon = DungeonOf(req.DungeonId);
             if (dungeon == null) return new PkResEnterDungeon { Result = PacketResultCode.PACKET_RESULT_INVALID_DUNGEON };
-            if (uids.Count == 0 || uids.Any(uid => !p.Characters.ContainsKey(uid)) || IsLocked(p, dungeon))
+            if (uids.Count == 0 || uids.Any(uid => !p.Characters.ContainsKey(uid)) || IsLocked(p, dungeon)
+                || !EnterSecretDungeon(p, dungeon, req))
                 return new PkResEnterDungeon { Result = PacketResultCode.PACKET_RESULT_INVALID_DUNGEON_ENTRANCE };
             var apRemain = ChargeAp(p);
             int ap = NeedAp(c, dungeon);

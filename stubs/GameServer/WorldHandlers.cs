@@ -1,8 +1,9 @@
 // Stand-in for the game's server: the dungeons' entry (open story dungeons, action points), clear times and the player's
 // level by the level table; world progress beyond the last cleared story dungeon — the world clear rewards,
 // the trial dungeon (its weekly floors, the player's progress and the rankers of all players) and the special
-// dungeons (today's day-of-week dungeon and the secret dungeons open to the player), answered from the players'
-// WorldState and the shipped world clear reward, trial arrangement and dungeon tables.
+// dungeons (today's day-of-week dungeon and the secret dungeons open to the player: opened by a ticket, entered, their
+// hero's pieces given on a clear), answered from the players' WorldState and the shipped world clear reward, trial
+// arrangement, dungeon and secret dungeon tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +19,8 @@ namespace GameServer
         public readonly Dictionary<int, TimeSpan> TrialBest = new Dictionary<int, TimeSpan>();
         public DateTime TrialResetTime;
         public readonly List<SecretDungeon> SecretDungeons = new List<SecretDungeon>();
+        /// <summary>The secret dungeon of the current entry, or null.</summary>
+        public SecretDungeon SecretEntered;
         /// <summary>Day-of-week, devil, hell gate and event worlds: world id to the furthest dungeon cleared in it.</summary>
         public readonly Dictionary<int, int> LastClears = new Dictionary<int, int>();
         /// <summary>Every other dungeon id to the player's best clear time.</summary>
@@ -284,6 +287,50 @@ namespace GameServer
             res.SecretDungeonList.AddRange(p.World.SecretDungeons.Select(s => new PkSecretDungeonInfo { SecretDungeonId = s.SecretDungeonId, OwnerUid = s.OwnerUid, Nickname = s.Nickname, RemainTime = s.EndTime - now }));
             res.EventDungeonList.AddRange(EventDungeons(c));
             return res;
+        }
+
+        /// <summary>How long a secret dungeon stays open once its ticket is used (no table gives it: the stand-in's own rule).</summary>
+        static readonly TimeSpan SecretDungeonOpenTime = TimeSpan.FromDays(1);
+
+        static SecretDungeonInfoData SecretDungeonInfo(int secretDungeonId)
+        {
+            return ServerTables.Get<SecretDungeonInfoDatas>().ArrayDatas.FirstOrDefault(d => d != null && (int)d.ID == secretDungeonId);
+        }
+
+        /// <summary>A ticket opens the secret dungeon of its id (a row of the secret dungeon table) unless the player's own one is still open.</summary>
+        static PacketResultCode CanOpenSecretDungeon(Player p, int secretDungeonId)
+        {
+            var now = DateTime.UtcNow;
+            p.World.SecretDungeons.RemoveAll(s => s.EndTime <= now);
+            if (p.World.SecretDungeons.Any(s => s.OwnerUid == p.PlayerUid)) return PacketResultCode.SecretDungeonOpenFaildAlready;
+            return SecretDungeonInfo(secretDungeonId) == null ? PacketResultCode.SecretDungeonOpenConditionNotEnough : PacketResultCode.Success;
+        }
+
+        /// <summary>The player's own secret dungeon of that id opens for the open time; its id, for the reward's result.</summary>
+        static int OpenSecretDungeon(Player p, int secretDungeonId)
+        {
+            p.World.SecretDungeons.Add(new SecretDungeon { SecretDungeonId = secretDungeonId, OwnerUid = p.PlayerUid, Nickname = p.Nickname, EndTime = DateTime.UtcNow + SecretDungeonOpenTime });
+            return secretDungeonId;
+        }
+
+        /// <summary>A secret world's dungeon is entered only as a secret dungeon open to the player (by its owner and id); it is kept for the leave.</summary>
+        static bool EnterSecretDungeon(Player p, DungeonData dungeon, PkReqEnterDungeon req)
+        {
+            var world = WorldOf((int)dungeon.ID);
+            p.World.SecretEntered = world == null || world.WorldType != WorldType.Secret ? null
+                : p.World.SecretDungeons.FirstOrDefault(s => s.OwnerUid == req.DungeonOwnerUid && s.SecretDungeonId == req.SecretDungeonId && s.EndTime > DateTime.UtcNow);
+            return world == null || world.WorldType != WorldType.Secret || p.World.SecretEntered != null;
+        }
+
+        /// <summary>A secret dungeon's clear gives from one to the table's most of its hero's pieces, shown as the clear reward.</summary>
+        static void GiveSecretDungeonPieces(Call c, PkResLeaveDungeon res)
+        {
+            var entered = c.Player.World.SecretEntered;
+            var info = entered == null ? null : SecretDungeonInfo(entered.SecretDungeonId);
+            if (info == null || info.HeroPieceMaxNumber <= 0) return;
+            int amount = s_rewardRandom.Next(1, info.HeroPieceMaxNumber + 1);
+            res.RewardResultInfo.UpdateItemInfoList.Add(AddItem(c.Player, ItemType.Piece, (int)info.HeroPieceID, amount));
+            res.ClearRewardInfo = new PkItemInfo { ItemType = (int)ItemType.Piece, ItemId = (int)info.HeroPieceID, Amount = amount };
         }
         #endregion
     }

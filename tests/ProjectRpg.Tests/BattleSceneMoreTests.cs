@@ -9,7 +9,7 @@ using static ProjectRpg.Tests.BattleSceneTests;
 
 namespace ProjectRpg.Tests
 {
-    /// <summary>An arena battle and its replay played in BattleScene; from the start, a lost dungeon battle's fail guide, the result screen's retry, next and village buttons, and the dimension gate's day-of-week and event dungeons.</summary>
+    /// <summary>An arena battle and its replay played in BattleScene; from the start, a lost dungeon battle's fail guide, the result screen's retry, next and village buttons, and the dimension gate's day-of-week, event and secret dungeons.</summary>
     [Collection("GameServer")]
     public sealed class BattleSceneMoreTests : IDisposable
     {
@@ -194,6 +194,53 @@ namespace ProjectRpg.Tests
             // Tapped through, the defeat stays on its buttons with the fail guide, no longer sent back to the village.
             RunUntil(() => { result.OnClickUI(); return Active<BattleFailGuideUI>(); });
         }
+
+        /// <summary>The shown achievement's state button pressed once it is complete, and its close (the reward claimed) awaited.</summary>
+        static void ClaimAchievement(IMissionInfo mission)
+        {
+            PlayerSession.Run("press " + Named(RunUntil(() => Active<MissionListItemUI>(m => m.MissionID == mission.QuestID && m.MissionState == ClientQuestState.Complete))) + " OnClickMissionStateButton");
+            PlayerSession.Until(() => mission.State == ClientQuestState.Close);
+        }
+
+        [Fact]
+        public void AnAchievementsTicketOpensTheSecretDungeonWhichIsPlayedForItsHerosPieces()
+        {
+            Player player = StartPastTheFirstWorld("seeker");
+            // Two wins complete the first win achievement and, once it is claimed, its next step, whose rewards hold the
+            // ticket: that claim opens the player's secret dungeon.
+            MetaTests.WinDungeon();
+            MetaTests.WinDungeon();
+            var quests = Singleton<QuestController>.Instance;
+            var ticket = quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear02);
+            PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
+            PlayerSession.Run("click AchievementToggle");
+            ClaimAchievement(quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear01));
+            ClaimAchievement(ticket);
+            PlayerSession.Run("press CommonSecretOpenUI DestroyUI");
+            PlayerSession.Run("press ChallengeMissionUI OnClickBackButton");
+
+            // Its tab at the dimension gate lists it; its deck starts empty. The clear gives some of its hero's pieces.
+            var pieces = Singleton<ItemInventory>.Instance.HeroPieceInventory;
+            WinAtTheGate(DungeonID.DungeonDaySecret, "click SecretToggle", "press SecretDungeonListItemUI OnClickBattle",
+                "press SelectBattleCharacterListItemUI#0 OnClickItem", "press SelectBattleCharacterListItemUI#1 OnClickItem");
+            var info = Singleton<GameData>.Instance.GetSecretDungeonInfoData(SecretDungeonID.SecretDungeonTwingkleLight);
+            Assert.InRange(RunUntil(() => pieces.GetHeroPieceInfo(info.HeroPieceID)).Amount, 1, info.HeroPieceMaxNumber);
+            PlayerSession.Run("press BattleResultUI OnClickUI");
+            PlayerSession.Run("press BattleResultUI OnClickUI");
+            PlayerSession.Run("press BattleResultUI OnClickGoToVillageButton");
+            RunUntil(() => SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && PlayerSession.Found("VillageUI") ? "" : null);
+
+            // Another ticket while it is open is refused with its dialog (no other mission gives one: the server's
+            // achievement is seeded complete again).
+            lock (GameServerHost.State) player.Quests.Single(q => q.QuestType == QuestType.Achievement && q.QuestId == ticket.QuestID).State = ClientQuestState.Complete;
+            PacketResultCode? completed = null;
+            quests.OnActionResultCompleteQuest += (code, type, id) => completed = code;
+            Singleton<GameRequest>.Instance.CompleteQuest(new PkReqCompleteQuest { QuestType = QuestType.Achievement, QuestId = ticket.QuestID });
+            Assert.Equal(PacketResultCode.SecretDungeonOpenFaildAlready, MetaTests.AwaitValue(() => completed));
+            string refusal = Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupSecretDungeonAlreadyOpen);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == refusal);
+        }
+
         /// <summary>The deck screen's start, pressed from the result screen's retry or next, and the new battle once it runs.</summary>
         static BattleScene StartFromTheDeckScreen()
         {
