@@ -1,7 +1,7 @@
 // Stand-in for the game's server: a dungeon's clear reward, drawn from the reward rows the dungeon's table row names
 // (DungeonDatas RewardDataID1..5, DungeonRewardDatas); an equipment reward becomes a new item of the player's, as the
 // equipment table makes it, and an awakening material reward adds to the player's stack of it; the creature the
-// dungeon's row names (RewardSummonedCreature) joins the player's once.
+// dungeon's row names (RewardSummonedCreature) joins the player's once; a secret dungeon's hero pieces.
 using System;
 using System.Linq;
 using Protocol;
@@ -16,6 +16,7 @@ namespace GameServer
         /// rows, at random, goes to the player, and the result shows it as the clear reward.</summary>
         static void GiveClearReward(Call c, DungeonData dungeon, PkResLeaveDungeon res)
         {
+            GiveSecretDungeonPieces(c, res);
             var creature = dungeon.RewardSummonedCreature;
             if (creature != SummonedCreatureID.None && !c.Player.SummonedCreatures.ContainsKey((int)creature))
             {
