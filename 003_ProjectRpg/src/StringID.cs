@@ -366,6 +366,8 @@ public enum StringID
     ItemNameFireMagicStone01,
     ItemNameFireMagicStone02,
     ItemNameFireMagicStone03,
+    ItemNameWoodenSword,
+    ItemNameLeatherArmor,
     UiGachaFantasy1Week,
     UiGachaFantasy2Week,
     UiGachaFantasy3Week,

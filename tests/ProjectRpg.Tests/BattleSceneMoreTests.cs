@@ -288,9 +288,21 @@ namespace ProjectRpg.Tests
             WinOnAuto(StartFromTheDeckScreen());
             Assert.Equal(DungeonID.DungeonW01L01D01, Singleton<BattleInfo>.Instance.DungeonID);
 
-            // Next: the world's next dungeon.
+            // Next: the world's next dungeon. Its clear reward comes in a chest, which a touch opens to the item won.
+            PkResLeaveDungeon left = null;
+            Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
             PlayerSession.Run("press BattleResultUI OnClickNextStageButton");
-            WinOnAuto(StartFromTheDeckScreen());
+            AutoOn(StartFromTheDeckScreen());
+            BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
+            RunUntil(() => { result.OnClickUI(); return Active<BattleResultRewardItemUI>(); });
+            PlayerSession.Run("press BattleResultRewardItemUI OnTouchUI");
+            var item = RunUntil(() => Active<CommonEquipInfoUI>());
+            var data = Singleton<GameData>.Instance;
+            string name = data.GetString(data.GetEquipmentData((EquipmentID)left.ClearRewardInfo.ItemId).Name);
+            Assert.NotEqual("", name);
+            Assert.Equal(name + " (" + data.GetString(StringID.UiCommonItemNormal) + ")", item.GetComponentsInChildren<UnityEngine.UI.Text>().First(t => t.name == "itemName").text);
+            PlayerSession.Run("press CommonEquipInfoUI OnClickCloseButton");
+            RunUntil(() => Active<DungeonResultUI>());
             Assert.Equal(DungeonID.DungeonW01L01D02, Singleton<BattleInfo>.Instance.DungeonID);
             Assert.Equal(3, leaves);
 

@@ -1076,7 +1076,7 @@ namespace ProjectRpg
         {
             if (m_hasReward)
             {
-                if (m_rewardItemUI.State == BattleResultRewardItemUI.UiState.Close)
+                if (m_rewardItemUI.State == BattleResultRewardItemUI.UiState.Ready)
                 {
                     m_rewardItemUI.OpenUi();
 
