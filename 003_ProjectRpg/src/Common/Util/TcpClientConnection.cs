@@ -19,6 +19,7 @@ namespace Common.Util
 		private Socket m_socket;
 		private System.Threading.Tasks.Task m_connectTask;
 		private bool m_isConnected;
+		private bool m_isDisconnectReportDue;
 
 		public TcpClientConnection(ITcpClientConnectionReceiver receiver)
 		{
@@ -53,12 +54,10 @@ namespace Common.Util
 			{
 				return;
 			}
-			bool wasConnected = m_isConnected;
+			// Reported on the next FixedUpdate, as every report is: a receiver being destroyed (its OnDestroy closing the
+			// connection) hears nothing more.
+			m_isDisconnectReportDue |= m_isConnected;
 			Close();
-			if (wasConnected)
-			{
-				m_receiver.OnDisconnect();
-			}
 		}
 
 		/// <summary>
@@ -88,6 +87,11 @@ namespace Common.Util
 
 		public void FixedUpdate()
 		{
+			if (m_isDisconnectReportDue)
+			{
+				m_isDisconnectReportDue = false;
+				m_receiver.OnDisconnect();
+			}
 			if (m_socket == null)
 			{
 				return;
