@@ -217,13 +217,6 @@ namespace ProjectRpg.Tests
             RunUntil(() => { result.OnClickUI(); return Active<BattleFailGuideUI>(); });
         }
 
-        /// <summary>The shown achievement's state button pressed once it is complete, and its close (the reward claimed) awaited.</summary>
-        static void ClaimAchievement(IMissionInfo mission)
-        {
-            PlayerSession.Run("press " + Named(RunUntil(() => Active<MissionListItemUI>(m => m.MissionID == mission.QuestID && m.MissionState == ClientQuestState.Complete))) + " OnClickMissionStateButton");
-            PlayerSession.Until(() => mission.State == ClientQuestState.Close);
-        }
-
         [Fact]
         public void AnAchievementsTicketOpensTheSecretDungeonWhichIsPlayedForItsHerosPieces()
         {
@@ -236,8 +229,8 @@ namespace ProjectRpg.Tests
             var ticket = quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear02);
             PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
             PlayerSession.Run("click AchievementToggle");
-            ClaimAchievement(quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear01));
-            ClaimAchievement(ticket);
+            MetaTests.ClaimMission(quests.GetMissionInfo(QuestType.Achievement, (int)AchievementID.DungeonClear01), "m_customAchievementListBoxUI");
+            MetaTests.ClaimMission(ticket, "m_customAchievementListBoxUI");
             PlayerSession.Run("press CommonSecretOpenUI DestroyUI");
             PlayerSession.Run("press ChallengeMissionUI OnClickBackButton");
 

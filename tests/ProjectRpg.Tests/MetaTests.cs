@@ -131,7 +131,7 @@ namespace ProjectRpg.Tests
 
         /// <summary>Presses the state button of the shown list item of that mission in the tab's list of that field, and waits for
         /// the mission to close (its reward claimed).</summary>
-        static void ClaimMission(IMissionInfo mission, string list)
+        internal static void ClaimMission(IMissionInfo mission, string list)
         {
             var tab = (Component)typeof(ChallengeMissionUI).GetField(list, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .GetValue(UnityEngine.Object.FindObjectOfType<ChallengeMissionUI>());
