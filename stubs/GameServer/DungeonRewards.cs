@@ -30,16 +30,15 @@ namespace GameServer
             if (items.Count == 0) return;
             var item = items[s_rewardRandom.Next(items.Count)];
             if (item.ItemType == ItemType.AwakenMaterial)
-            {
                 res.RewardResultInfo.UpdateItemInfoList.Add(AddItem(c.Player, item.ItemType, item.ID, item.Amount));
-                res.ClearRewardInfo = new PkItemInfo { ItemType = (int)item.ItemType, ItemId = item.ID, Amount = item.Amount };
-                return;
+            else
+            {
+                var data = ServerTables.Get<EquipmentDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == item.ID);
+                if (data == null) return;
+                var equipment = new PkEquipItemInfo { Uid = c.State.NextUid(), EquipItemId = item.ID, Rank = data.Rank, Rarity = (int)data.Rarity };
+                c.Player.Equipments.Add(equipment.Uid, equipment);
+                res.RewardResultInfo.NewEquipItemInfoList.Add(equipment);
             }
-            var data = ServerTables.Get<EquipmentDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == item.ID);
-            if (data == null) return;
-            var equipment = new PkEquipItemInfo { Uid = c.State.NextUid(), EquipItemId = item.ID, Rank = data.Rank, Rarity = (int)data.Rarity };
-            c.Player.Equipments.Add(equipment.Uid, equipment);
-            res.RewardResultInfo.NewEquipItemInfoList.Add(equipment);
             res.ClearRewardInfo = new PkItemInfo { ItemType = (int)item.ItemType, ItemId = item.ID, Amount = item.Amount };
         }
     }

@@ -78,9 +78,9 @@ namespace GameServer
         {
             var world = ServerTables.Get<WorldDatas>().ArrayDatas.FirstOrDefault(w => w.ID == dungeon.WorldID);
             if (world == null || (world.WorldType != WorldType.Scenario && world.WorldType != WorldType.HellGate)) return false;
+            if (IsBonus((int)dungeon.ID)) return p.LastClearDungeon < (int)dungeon.ID - 10;
             var scenario = ServerTables.Get<WorldDatas>().ArrayDatas.Where(w => w.WorldType == WorldType.Scenario).Select(w => w.ID).ToList();
             var story = ServerTables.Get<DungeonDatas>().ArrayDatas.Where(d => scenario.Contains(d.WorldID) && !IsBonus((int)d.ID)).Select(d => (int)d.ID).OrderBy(id => id).ToList();
-            if (IsBonus((int)dungeon.ID)) return p.LastClearDungeon < (int)dungeon.ID - 10;
             if (world.WorldType == WorldType.HellGate) return p.LastClearDungeon < story.Last();
             return story.IndexOf((int)dungeon.ID) > story.Count(id => id <= p.LastClearDungeon);
         }
@@ -323,9 +323,10 @@ namespace GameServer
         static bool EnterSecretDungeon(Player p, DungeonData dungeon, PkReqEnterDungeon req)
         {
             var world = WorldOf((int)dungeon.ID);
-            p.World.SecretEntered = world == null || world.WorldType != WorldType.Secret ? null
+            bool secret = world != null && world.WorldType == WorldType.Secret;
+            p.World.SecretEntered = !secret ? null
                 : p.World.SecretDungeons.FirstOrDefault(s => s.OwnerUid == req.DungeonOwnerUid && s.SecretDungeonId == req.SecretDungeonId && s.EndTime > DateTime.UtcNow);
-            return world == null || world.WorldType != WorldType.Secret || p.World.SecretEntered != null;
+            return !secret || p.World.SecretEntered != null;
         }
 
         /// <summary>A secret dungeon's clear gives from one to the table's most of its hero's pieces, shown as the clear reward.</summary>
