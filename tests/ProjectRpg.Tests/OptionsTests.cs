@@ -50,6 +50,11 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("click ButtonOk");
             PlayerSession.Run("click BgmOffToggle");
             Assert.True(Singleton<GameOptionInfo>.Instance.IsBgmMute);
+            // each pair is a group: turning one on turns the other off, so BGM comes back with one click
+            PlayerSession.Run("click BgmOnToggle");
+            Assert.Equal(0, Singleton<GameOptionInfo>.Instance.BgmMute);
+            Assert.False(Toggle("BgmOffToggle").isOn);
+            PlayerSession.Run("click BgmOffToggle");
 
             // refusing friend invites is not there yet: a notice, and accepting is selected again
             PlayerSession.Run("click RejectInviteFriendToggle");
@@ -59,6 +64,10 @@ namespace ProjectRpg.Tests
 
             PlayerSession.Run("click SubTabToggle");
             PlayerSession.Run("click AutoCloseOnToggle");
+            // the tabs too: the game tab is clicked back to
+            PlayerSession.Run("click GameTabToggle");
+            Assert.False(Toggle("SubTabToggle").isOn);
+            Assert.True(Toggle("GraphicLowToggle").gameObject.activeInHierarchy);
             // the village saves the options when their screen closes
             PlayerSession.Run("press GameOptionUI DestroyUI");
 
