@@ -65,9 +65,8 @@ namespace ProjectRpg
         {
             m_bWaitResult = false;
 
-            if (NetEventErrorHandler.CheckPacketResult(pkResShopBuy.Result, typeof(PkResShopBuy).ToString()) == false)
+            if (CheckResult(pkResShopBuy.Result, typeof(PkResShopBuy).ToString()) == false)
             {
-                UIManager.Instance.OpenSystemDialog(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupServerConnectionError));
                 return;
             }
 
@@ -105,10 +104,9 @@ namespace ProjectRpg
         {
             m_bWaitResult = false;
 
-            if (NetEventErrorHandler.CheckPacketResult(pkResStartPelrilioBilling.Result, typeof(PkResStartPelrilioBilling).ToString()) == false)
+            if (CheckResult(pkResStartPelrilioBilling.Result, typeof(PkResStartPelrilioBilling).ToString()) == false)
             {
                 SetWaitBillingState(false);
-                UIManager.Instance.OpenSystemDialog(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupServerConnectionError));
                 return;
             }
 
@@ -123,9 +121,8 @@ namespace ProjectRpg
             m_bWaitResult = false;
             ChoiceSetItemId = 0;
 
-            if (NetEventErrorHandler.CheckPacketResult(pkResRecvBillingItem.Result, typeof(PkResRecvBillingItem).ToString()) == false)
+            if (CheckResult(pkResRecvBillingItem.Result, typeof(PkResRecvBillingItem).ToString()) == false)
             {
-                UIManager.Instance.OpenSystemDialog(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupServerConnectionError));
                 if (OnActionBillingSyncFail != null)
                 {
                     OnActionBillingSyncFail();
@@ -136,6 +133,25 @@ namespace ProjectRpg
             Singleton<PlayerInfo>.Instance.SetRewardResult(pkResRecvBillingItem.RewardResultInfo);
             SetPurchaseNumber((ShopDataID)pkResRecvBillingItem.ShopDataId, pkResRecvBillingItem.PurchaseNumber);
             RaiseResBuy((ShopDataID)pkResRecvBillingItem.ShopDataId);
+        }
+
+        /// <summary>
+        /// A refused result shows the dialog CheckPacketResult opens for its code; the connection-error
+        /// dialog opens only for a code that opened none.
+        /// </summary>
+        static bool CheckResult(PacketResultCode resultCode, string packetName)
+        {
+            int openDialogs = UnityEngine.Object.FindObjectsOfType<SystemDialog>().Length;
+            if (NetEventErrorHandler.CheckPacketResult(resultCode, packetName))
+            {
+                return true;
+            }
+
+            if (UnityEngine.Object.FindObjectsOfType<SystemDialog>().Length == openDialogs)
+            {
+                UIManager.Instance.OpenSystemDialog(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupServerConnectionError));
+            }
+            return false;
         }
 
         void OnSuccessGetMarketItemList(List<MarketItemInfo> marketItemInfos)
@@ -349,7 +365,8 @@ namespace ProjectRpg
         }
 
         /// <summary>
-        /// Real-money items and packages start a billing order; the rest are bought at once.
+        /// Real-money items and packages start a billing order; the nickname change opens its screen; the
+        /// rest are bought at once.
         /// </summary>
         public void ReqBuyShopItem(int shopDataID, bool isRealMoneyItem = false, bool isPackage = false)
         {
@@ -361,6 +378,18 @@ namespace ProjectRpg
             var shopItemInfo = GetShopItem(shopDataID);
             if (shopItemInfo == null || shopItemInfo.IsSoldOut)
             {
+                return;
+            }
+
+            // The nickname change is bought with the new name: its screen sends the name and the
+            // server charges the item's price for it.
+            if (shopItemInfo.IsChangeNickName)
+            {
+                var villageSceneUI = UIManager.Instance.GetSceneUI(SceneName.VillageScene) as VillageSceneUI;
+                if (villageSceneUI != null)
+                {
+                    villageSceneUI.OpenNickNameChangeUI();
+                }
                 return;
             }
 
