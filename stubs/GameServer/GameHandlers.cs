@@ -315,6 +315,9 @@ namespace GameServer
             // A name another player holds is refused as the client's duplicate-name answer.
             if (c.State.IsNicknameTaken(req.Nickname))
                 return new PkResChangeNickname { Result = PacketResultCode.RESULT_FAIL_CHARACTER_INFO_SQL_UPDATE, Nickname = c.Player.Nickname, Cash = c.Player.Info.Cash };
+            // The change is the shop's nickname change item, paid at its price.
+            if (!Pay(c.Player.Info, 0, ServerTables.FindShop((int)ShopDataID.StoreChangeNickname).PaymentTypeCash))
+                return new PkResChangeNickname { Result = PacketResultCode.NotEnoughCash, Nickname = c.Player.Nickname, Cash = c.Player.Info.Cash };
             c.Player.Nickname = req.Nickname;
             return new PkResChangeNickname { Nickname = req.Nickname, Cash = c.Player.Info.Cash };
         }
