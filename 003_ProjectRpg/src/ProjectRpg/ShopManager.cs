@@ -137,17 +137,18 @@ namespace ProjectRpg
 
         /// <summary>
         /// A refused result shows the dialog CheckPacketResult opens for its code; the connection-error
-        /// dialog opens only for a code that opened none.
+        /// dialog opens only for a code that opened none (dialogs are counted hidden or not, since a
+        /// new one hides the screens below it).
         /// </summary>
         static bool CheckResult(PacketResultCode resultCode, string packetName)
         {
-            int openDialogs = UnityEngine.Object.FindObjectsOfType<SystemDialog>().Length;
+            int openDialogs = UIManager.Instance.GetComponentsInChildren<SystemDialog>(true).Length;
             if (NetEventErrorHandler.CheckPacketResult(resultCode, packetName))
             {
                 return true;
             }
 
-            if (UnityEngine.Object.FindObjectsOfType<SystemDialog>().Length == openDialogs)
+            if (UIManager.Instance.GetComponentsInChildren<SystemDialog>(true).Length == openDialogs)
             {
                 UIManager.Instance.OpenSystemDialog(Singleton<GameData>.Instance.GetString(StringID.UiAlertPopupServerConnectionError));
             }
