@@ -38,6 +38,16 @@ namespace ProjectRpg.Tests
             return ui.GetComponentsInChildren<T>(true).Single(c => c.gameObject.name == name);
         }
 
+        /// <summary>Waits for a refusal's dialog: the one dialog open (shown or hidden by another), showing that string's message.</summary>
+        internal static void AssertOnlyDialog(StringID message)
+        {
+            PlayerSession.Until(() => PlayerSession.Found("SystemDialog"));
+            var dialog = UIManager.Instance.GetComponentsInChildren<SystemDialog>(true).Single(d => !d.IsClosedUI);
+            string text = GameData.Instance.GetString(message);
+            Assert.NotEmpty(text);
+            Assert.Contains(dialog.GetComponentsInChildren<Text>(), t => t.text == text);
+        }
+
         /// <summary>Types the text into the screen's input field and touches its enter button.</summary>
         static void Enter(Component ui, string text)
         {
@@ -215,6 +225,35 @@ namespace ProjectRpg.Tests
                 request.OnResLogin -= accounts.OnResLogin;
                 request.OnResPlayerInfo -= accounts.OnResPlayerInfo;
             }
+        }
+
+        [Fact]
+        public void NicknameChangeIsBoughtInTheRubyShopAndRefusedWithoutItsRubies()
+        {
+            EngineLoop.Reset();
+            PlayerSession.StartGame("renamer" + Guid.NewGuid().ToString("N").Substring(0, 8), "Renamer");
+            var player = Singleton<PlayerInfo>.Instance;
+            int cash = player.Cash, price = GameData.Instance.GetShopData(ShopDataID.StoreChangeNickname).PaymentTypeCash;
+            string name = "Renamed" + Guid.NewGuid().ToString("N").Substring(0, 5);
+            PlayerSession.Run("press WealthInfoUI OnClickChargetGold");
+            foreach (string nickname in new[] { name, "Unpaid" })
+            {
+                // the shop's item opens the change screen; the server charges the price with the new name
+                MetaTests.BuyShopItem(ShopDataID.StoreChangeNickname);
+                PlayerSession.Run("click InputButton");
+                PlayerSession.Run("keys " + nickname);
+                PlayerSession.Run("click EnterButton");
+                if (nickname == name)
+                {
+                    PlayerSession.Until(() => player.Nickname == name);
+                    Assert.Equal(cash - price, player.Cash);
+                    Assert.True(player.Cash < price);
+                    PlayerSession.Run("click ButtonOk");
+                }
+            }
+            AssertOnlyDialog(StringID.UiAlertPopupCashLack);
+            Assert.Equal((name, cash - price), (player.Nickname, player.Cash));
+            Assert.False(PlayerSession.Found("CreatePlayerUI"));
         }
 
         [Fact]

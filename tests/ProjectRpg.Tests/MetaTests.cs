@@ -290,7 +290,7 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>Presses the buy button of the shown shop item of that entry, then the buy popup's own.</summary>
-        static void BuyShopItem(ShopDataID id)
+        internal static void BuyShopItem(ShopDataID id)
         {
             PlayerSession.Until(() => PlayerSession.Found("ShopItemListBoxUI"));
             var items = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is ShopItemListBoxUI).ToList();

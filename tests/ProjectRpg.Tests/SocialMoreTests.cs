@@ -768,6 +768,7 @@ namespace ProjectRpg.Tests
             Singleton<GameRequest>.Instance.OnResShopBuy += res => refused = res;
             shop.ReqBuyShopItem((int)ShopDataID.StoreHonorActionPoint);
             Assert.Equal(PacketResultCode.NotEnoughHonerPoint, Await(() => refused).Result);
+            AccountTests.AssertOnlyDialog(StringID.UiAlertPopupHonerPointLack);
             Assert.Equal(ap + 60, player.ActionPoint);
         }
         /// <summary>Asks the heroes used in a dungeon as the ranking screen asks for its world's dungeons.</summary>
