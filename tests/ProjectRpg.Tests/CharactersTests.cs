@@ -662,6 +662,8 @@ namespace ProjectRpg.Tests
             Assert.NotNull(Characters.GetCharacterInfo(victim));
             Assert.Equal(new List<long> { victim }, passDown.GetVictimUids().Where(uid => uid != 0));
             Assert.False(passDown.IsWaitResponse);
+            // the refusal's dialog led to the shop: closed, so that the next test's shop opens
+            Press("ShopUI OnClickBtnBack");
         }
     }
 }
