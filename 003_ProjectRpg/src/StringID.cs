@@ -556,6 +556,7 @@ public enum StringID
     SkillNameSlimeTackle,
     DungeonNameW01L01D01,
     DungeonNameW01L01D02,
+    DungeonNameW01L02D03,
     WorldNameBattleWorld01,
     WorldNameBattleWorld02,
     WorldNameAlldayWorld,
