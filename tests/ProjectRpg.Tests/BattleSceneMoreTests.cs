@@ -190,20 +190,84 @@ namespace ProjectRpg.Tests
             RunUntil(() => SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && PlayerSession.Found("VillageUI") ? "" : null);
         }
 
-        [Fact]
-        public void ALostDungeonBattleAfterTheTutorialShowsTheFailGuide()
+        /// <summary>The scenario playing now (a cut scene) tapped through, as the player does, until it has ended.</summary>
+        static void TapThroughTheScenario()
         {
-            // The first world's hard-level bonus dungeon, open once the dungeon it belongs to is cleared, is too hard for the starting heroes.
-            StartPastTheFirstWorld("fallen", DungeonID.DungeonW01L02D03);
+            Assert.True(ScenarioManager.IsScenarioActivated);
+            PlayerSession.Until(() =>
+            {
+                if (PlayerSession.Found("ScenarioCutSceneDialogue")) PlayerSession.Run("press ScenarioCutSceneDialogue OnClickNext");
+                return !ScenarioManager.IsScenarioActivated;
+            });
+        }
+
+        /// <summary>A world's last story dungeon won on auto, its result tapped through to the village and the village's popups
+        /// closed in turn; returns the texts of the system dialogs it showed.</summary>
+        static string[] WinToTheVillage(BattleScene scene)
+        {
+            AutoOn(scene);
+            BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
+            RunUntil(() =>
+            {
+                if (Active<WorldClearRewardNoticeUI>() != null) PlayerSession.Run("press WorldClearRewardNoticeUI OnClickUI");
+                else if (Active<BattleResultUI>() != null) result.OnClickUI();
+                return SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && !Singleton<LoadingManager>.Instance.IsWorking && PlayerSession.Found("VillageUI") ? "" : null;
+            });
+            var said = new System.Collections.Generic.List<string>();
+            int idle = 0;
+            PlayerSession.Until(() =>
+            {
+                if (Active<SystemDialog>() != null)
+                {
+                    said.AddRange(Active<SystemDialog>().GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
+                    PlayerSession.Run(PlayerSession.Found("ButtonNo") ? "click ButtonNo" : "click ButtonOk");
+                }
+                else if (Active<VillageBuildingUnlockNoticeUI>() != null) PlayerSession.Run("press VillageBuildingUnlockNoticeUI OnClickConfirmButton");
+                else if (Active<LoginRewardUI>() != null || Active<EventPopupUI05>() != null) PlayerSession.Run("press " + ((Component)Active<LoginRewardUI>() ?? Active<EventPopupUI05>()).GetType().Name + " DestroyUI");
+                else if (ScenarioManager.IsScenarioActivated && PlayerSession.Found("ScenarioTouchGuideUI")) PlayerSession.Run("press ScenarioTouchGuideUI OnClickButton");
+                else return (idle = Singleton<GameRequest>.Instance.IsWait ? 0 : idle + 1) > 30;
+                idle = 0;
+                return false;
+            });
+            return said.ToArray();
+        }
+
+        [Fact]
+        public void AfterTheSkippedTutorialTheStoryShowsItsResultButtonsTheNewWorldsNoticeAndTheLostTreasureDungeonsFailGuide()
+        {
+            PlayerSession.StartGame("storyteller", "Storyteller");
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            RunUntil(() => Singleton<ScenarioManager>.Instance.CurrentScenarioID == ScenarioID.Scenario01_1001 ? "" : null);
+            // The world map's first opening plays the world clear reward tutorial's cut scene; the worlds are chosen once it has ended.
+            PlayerSession.Run("press VillageUI OnClickBattleStartButton");
+            TapThroughTheScenario();
+            WinOnAuto(EnterFromTheVillage("World01", 0));
+            PlayerSession.Run("press BattleResultUI OnClickNextStageButton");
+            BattleScene scene = StartFromTheDeckScreen();
+            TapThroughTheScenario();
+            // The first world's end leads to the village, which tells of the second world's opening.
+            var data = Singleton<GameData>.Instance;
+            string notice = string.Format(data.GetString(StringID.UiWorldmapLevelOpenDesc01), data.GetString(data.GetWorldData(WorldID.BattleWorld02).Name), data.GetDungeonLevelString(0));
+            Assert.Contains(notice, WinToTheVillage(scene));
+            // The second world's result stays on its buttons.
+            WinOnAuto(EnterFromTheVillage("World02", 0));
+            Assert.Equal(DungeonID.DungeonW02L01D01, Singleton<BattleInfo>.Instance.DungeonID);
+
+            // The first world's hard-level treasure (bonus) dungeon, open once the dungeon it belongs to is cleared (the rest of the
+            // story is seeded), is too hard for the starting heroes.
+            lock (GameServerHost.State) GameServerHost.State.FindById("storyteller").Player.LastClearDungeon = (int)DungeonID.DungeonW01L02D03;
+            EngineLoop.Reset();
+            PlayerSession.StartGame("storyteller", "Storyteller");
             PkResLeaveDungeon left = null;
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
             PlayerSession.Run("press VillageUI OnClickBattleStartButton");
+            PlayerSession.Run("press TotalWorldMapUI OnSelectDungeonLevelHard");
             PlayerSession.Run("press World01 OnClickWorld");
             PlayerSession.Run("press BonusDungeonSpot(Clone) OnSelectDungeon");
             PlayerSession.Run("press WorldMapSelectDungeonInfoUI OnSelectBattle");
-            BattleScene scene = StartFromTheDeckScreen();
+            AutoOn(StartFromTheDeckScreen());
             Assert.Equal(DungeonID.DungeonW01L02D13, Singleton<BattleInfo>.Instance.DungeonID);
-            AutoOn(scene);
             // The fallen party is offered a revive first; the player declines it.
             RunUntil(() => Active<BattleResultResurrectionUI>());
             PlayerSession.Run("press BattleResultUI OnClickResurrectionButton false");
@@ -213,8 +277,26 @@ namespace ProjectRpg.Tests
             Assert.Equal(0, left.RewardGold);
             BattleResultUI result = RunUntil(() => Active<BattleResultUI>());
             Assert.True(Mark(result, "defeatMark"));
-            // Tapped through, the defeat stays on its buttons with the fail guide, no longer sent back to the village.
+            // Tapped through, the defeat stays on its buttons with the fail guide.
             RunUntil(() => { result.OnClickUI(); return Active<BattleFailGuideUI>(); });
+        }
+
+        [Fact]
+        public void TheFirstStoryScenarioPlaysItsCutSceneOnTheFirstEntryOfTheSecondDungeonAndTheServerGivesTheEpisodesEnd()
+        {
+            Player player = StartPastTheFirstWorld("listener");
+            var scenarios = Singleton<ScenarioManager>.Instance;
+            BattleScene scene = EnterFromTheVillage("World01", 1);
+            Assert.Equal(ScenarioID.Scenario01_1001, scenarios.CurrentScenarioID);
+            TapThroughTheScenario();
+            // Its end goes to the server, which has no scenario after it: the table's end of the episode.
+            RunUntil(() => scenarios.CurrentScenarioID == ScenarioID.ScenarioEndEpisode1 ? "" : null);
+            lock (GameServerHost.State) Assert.Equal((int)ScenarioID.ScenarioEndEpisode1, player.ScenarioId);
+            // The next entry plays none.
+            WinOnAuto(scene);
+            PlayerSession.Run("press BattleResultUI OnClickRetryButton");
+            StartFromTheDeckScreen();
+            Assert.False(ScenarioManager.IsScenarioActivated);
         }
 
         [Fact]

@@ -1314,6 +1314,9 @@ namespace ProjectRpg
 
             Singleton<LoadingManager>.Instance.CompleteLoading();
 
+            // A scenario that begins on entering this dungeon starts with the battle, as the village starts its own on entering it.
+            Singleton<ScenarioManager>.Instance.TryStartCurrentScenario(ScenarioBeginConditionID.BeginConditionEnterDungeon, battleInfo.DungeonID);
+
             FirebaseAnalytics.SetCurrentScreen(SceneManager.GetActiveScene().name, GetType().ToString());
         }
 
