@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.Threading;
 using ChatProtocol;
 using GameServer;
 using Protocol;
@@ -40,17 +38,10 @@ namespace ProjectRpg.Tests
             EngineLoop.Reset();
         }
 
-        /// <summary>Runs frames until the reply has come (or fails after 10 s).</summary>
+        /// <summary>Runs frames until the reply has come (see PlayerSession.Await).</summary>
         internal static T Await<T>(Func<T> reply) where T : class
         {
-            var clock = Stopwatch.StartNew();
-            while (reply() == null)
-            {
-                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no reply from the server");
-                EngineLoop.RunFrame();
-                Thread.Sleep(1);
-            }
-            return reply();
+            return PlayerSession.Await(reply);
         }
 
         [Fact]

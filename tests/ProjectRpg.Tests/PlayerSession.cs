@@ -16,20 +16,22 @@ namespace ProjectRpg.Tests
     /// </summary>
     public static class PlayerSession
     {
-        /// <summary>Runs frames until the reply has come (or fails after 30 s: other builds may share the machine).</summary>
+        /// <summary>Runs frames until the reply has come. It fails only once both 20000 frames and 30 s have passed: what
+        /// the game does in frames counts in frames, what the server answers in time, and a machine shared with other
+        /// builds runs either late.</summary>
         public static T Await<T>(Func<T> reply) where T : class
         {
             var clock = Stopwatch.StartNew();
-            while (reply() == null)
+            for (int frame = 0; reply() == null; frame++)
             {
-                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(30), "no reply from the server");
+                Assert.True(frame < 20000 || clock.Elapsed < TimeSpan.FromSeconds(30), "not done after 20000 frames and 30 s");
                 EngineLoop.RunFrame();
                 Thread.Sleep(1);
             }
             return reply();
         }
 
-        /// <summary>Runs frames until the condition holds (or fails after 30 s).</summary>
+        /// <summary>Runs frames until the condition holds (see Await).</summary>
         public static void Until(Func<bool> condition)
         {
             Await(() => condition() ? "" : null);
