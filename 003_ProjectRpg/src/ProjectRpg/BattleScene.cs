@@ -867,10 +867,11 @@ namespace ProjectRpg
                 return;
             }
 
+            // The result is queued: sent at once, it would be lost while another request (a scenario's end) awaits its answer.
             switch (battleInfo.BattleMode)
             {
                 case BattleMode.Normal:
-                    Singleton<GameRequest>.Instance.LeaveDungeon(new PkReqLeaveDungeon()
+                    Singleton<GameRequest>.Instance.EnqueueRequest(Singleton<GameRequest>.Instance.LeaveDungeon, new PkReqLeaveDungeon()
                     {
                         DungeonId = (int)battleInfo.DungeonID,
                         DungeonKey = battleInfo.DungeonKey,
@@ -880,14 +881,14 @@ namespace ProjectRpg
                     break;
                 case BattleMode.GuildDungeon:
                     battleInfo.GuildDungeonBattleInfo.SetDamage(m_battleProcessor.GetTotalBossEnemyDamage());
-                    Singleton<GameRequest>.Instance.EndGuildDungeon(new PkReqEndGuildDungeon()
+                    Singleton<GameRequest>.Instance.EnqueueRequest(Singleton<GameRequest>.Instance.EndGuildDungeon, new PkReqEndGuildDungeon()
                     {
                         DungeonKey = battleInfo.DungeonKey,
                         Damage = battleInfo.GuildDungeonBattleInfo.Damage,
                     });
                     break;
                 case BattleMode.Arena:
-                    Singleton<GameRequest>.Instance.EndArenaMatch(new PkReqEndArenaMatch()
+                    Singleton<GameRequest>.Instance.EnqueueRequest(Singleton<GameRequest>.Instance.EndArenaMatch, new PkReqEndArenaMatch()
                     {
                         MatchKey = battleInfo.DungeonKey,
                         BattleResult = (int)resultType,
