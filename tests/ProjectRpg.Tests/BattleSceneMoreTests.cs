@@ -138,7 +138,12 @@ namespace ProjectRpg.Tests
             Singleton<GameRequest>.Instance.OnResLeaveDungeon += r => left = r;
             PlayerSession.Run("press VillageUI OnClickBattleStartButton");
             PlayerSession.Run("press TotalWorldMapUI OnClickDimentionGateButton");
-            foreach (string command in commands) PlayerSession.Run(command);
+            // Each tab's list fills from the server's answer: the next command waits for it, not only for an item of the name.
+            foreach (string command in commands)
+            {
+                PlayerSession.Settle();
+                PlayerSession.Run(command);
+            }
             PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
             BattleScene scene = RunUntil(() => Singleton<BattleInfo>.Instance.IsActiveBattle ? UnityEngine.Object.FindObjectOfType<BattleScene>() : null);
             Assert.Equal(dungeon, Singleton<BattleInfo>.Instance.DungeonID);
@@ -213,19 +218,22 @@ namespace ProjectRpg.Tests
                 else if (Active<BattleResultUI>() != null) result.OnClickUI();
                 return SceneManager.GetActiveScene().name == SceneName.VillageScene.ToString() && !Singleton<LoadingManager>.Instance.IsWorking && PlayerSession.Found("VillageUI") ? "" : null;
             });
+            // Each popup is closed as soon as it shows (the start's commands, without waiting for anything else).
             var said = new System.Collections.Generic.List<string>();
             int idle = 0;
             PlayerSession.Until(() =>
             {
+                string close = null;
                 if (Active<SystemDialog>() != null)
                 {
                     said.AddRange(Active<SystemDialog>().GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
-                    PlayerSession.Run(PlayerSession.Found("ButtonNo") ? "click ButtonNo" : "click ButtonOk");
+                    close = PlayerSession.Found("ButtonNo") ? "click ButtonNo" : "click ButtonOk";
                 }
-                else if (Active<VillageBuildingUnlockNoticeUI>() != null) PlayerSession.Run("press VillageBuildingUnlockNoticeUI OnClickConfirmButton");
-                else if (Active<LoginRewardUI>() != null || Active<EventPopupUI05>() != null) PlayerSession.Run("press " + ((Component)Active<LoginRewardUI>() ?? Active<EventPopupUI05>()).GetType().Name + " DestroyUI");
-                else if (ScenarioManager.IsScenarioActivated && PlayerSession.Found("ScenarioTouchGuideUI")) PlayerSession.Run("press ScenarioTouchGuideUI OnClickButton");
+                else if (Active<VillageBuildingUnlockNoticeUI>() != null) close = "press VillageBuildingUnlockNoticeUI OnClickConfirmButton";
+                else if (Active<LoginRewardUI>() != null || Active<EventPopupUI05>() != null) close = "press " + ((Component)Active<LoginRewardUI>() ?? Active<EventPopupUI05>()).GetType().Name + " DestroyUI";
+                else if (ScenarioManager.IsScenarioActivated && PlayerSession.Found("ScenarioTouchGuideUI")) close = "press ScenarioTouchGuideUI OnClickButton";
                 else return (idle = Singleton<GameRequest>.Instance.IsWait ? 0 : idle + 1) > 30;
+                Assert.True(global::Program.Run(close));
                 idle = 0;
                 return false;
             });

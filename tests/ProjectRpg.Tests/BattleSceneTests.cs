@@ -59,14 +59,14 @@ namespace ProjectRpg.Tests
 
         internal static T RunUntil<T>(Func<T> done) where T : class
         {
-            // a battle is counted in frames, a server's answer in time: a loaded machine answers late
+            // a battle is counted in frames, a server's answer in time: a loaded machine answers late (see PlayerSession.RunFrame)
             var clock = System.Diagnostics.Stopwatch.StartNew();
             for (int frame = 0; frame < FrameCap || clock.Elapsed < TimeSpan.FromSeconds(30); frame++)
             {
                 T result = done();
                 if (result != null)
                     return result;
-                EngineLoop.RunFrame();
+                PlayerSession.RunFrame();
                 System.Threading.Thread.Sleep(0);
             }
             throw new Xunit.Sdk.XunitException("not done after " + FrameCap + " frames and 30 s");

@@ -25,10 +25,34 @@ namespace ProjectRpg.Tests
             for (int frame = 0; reply() == null; frame++)
             {
                 Assert.True(frame < 20000 || clock.Elapsed < TimeSpan.FromSeconds(30), "not done after 20000 frames and 30 s");
-                EngineLoop.RunFrame();
+                RunFrame();
                 Thread.Sleep(1);
             }
             return reply();
+        }
+
+        static readonly Stopwatch s_requestClock = new Stopwatch();
+        static double s_requestGameTime;
+
+        /// <summary>Runs one frame. The game gives up on a server answer after BuildFlag.GameServerTimeOut seconds of its own
+        /// time, which fast frames (a fixed step, a battle's speed) run far ahead of the clock: while a request is out, the
+        /// game's time is kept from running more than half of that ahead of the real time the answer has taken, so a late
+        /// answer on a busy machine is waited for and not timed out.</summary>
+        internal static void RunFrame()
+        {
+            GameRequest request = Singleton<GameRequest>.Instance;
+            if (request != null && request.IsWait)
+            {
+                s_requestClock.Start();
+                while (s_requestGameTime - s_requestClock.Elapsed.TotalSeconds > BuildFlag.GameServerTimeOut / 2) Thread.Sleep(1);
+            }
+            else
+            {
+                s_requestClock.Reset();
+                s_requestGameTime = 0;
+            }
+            EngineLoop.RunFrame();
+            s_requestGameTime += Time.deltaTime;
         }
 
         /// <summary>Runs frames until the condition holds (see Await).</summary>
@@ -63,13 +87,15 @@ namespace ProjectRpg.Tests
             Settle();
         }
 
-        /// <summary>Runs one of the start's commands (click, press, pointer, tap, keys, ...) once its object is active.</summary>
+        /// <summary>Runs one of the start's commands (click, press, pointer, tap, keys, ...) once its object is active and no
+        /// request awaits its answer (the game's waiting indicator holds the player's touches meanwhile, and a request
+        /// sent then is dropped).</summary>
         public static void Run(string command)
         {
             string[] words = command.Split(' ');
-            if (words[0] != "keys" && words[0] != "frames") Until(() => Found(words[1].Split('#')[0]));
+            Until(() => !Singleton<GameRequest>.Instance.IsWait && (words[0] == "keys" || words[0] == "frames" || Found(words[1].Split('#')[0])));
             Assert.True(global::Program.Run(command));
-            EngineLoop.RunFrame();
+            RunFrame();
         }
 
         /// <summary>An active GameObject of that name, or an active component of that class.</summary>

@@ -155,6 +155,9 @@ namespace ProjectRpg.Tests
             }
             Until(() => scenarios.CurrentScenarioID == ScenarioID.TutorialScenario02);
             Assert.Null(TutorialElementalGuideUI.Instance);
+            // The battle's end reaches the server first (its result screen opens on the answer): a request of the test's own
+            // sent meanwhile would keep the game from sending it.
+            Until(() => BattleSceneTests.Active<BattleResultUI>() != null);
             Assert.Equal((int)ScenarioID.TutorialScenario02, PlayerInfoNow().ScenarioId);
 
             // Back in the village the next one plays its cut scene, and the server gives the one after.
