@@ -33,9 +33,8 @@ namespace GameServer
                 res.RewardResultInfo.UpdateItemInfoList.Add(AddItem(c.Player, item.ItemType, item.ID, item.Amount));
             else
             {
-                var data = ServerTables.Get<EquipmentDatas>().ArrayDatas.FirstOrDefault(d => (int)d.ID == item.ID);
-                if (data == null) return;
-                var equipment = new PkEquipItemInfo { Uid = c.State.NextUid(), EquipItemId = item.ID, Rank = data.Rank, Rarity = (int)data.Rarity };
+                var equipment = GameTables.NewEquipment(c.State.NextUid(), item.ID);
+                if (equipment == null) return;
                 c.Player.Equipments.Add(equipment.Uid, equipment);
                 res.RewardResultInfo.NewEquipItemInfoList.Add(equipment);
             }

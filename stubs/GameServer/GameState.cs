@@ -143,7 +143,7 @@ namespace GameServer
             deck.Slot3 = uids[2];
             player.Decks[deck.Type] = deck;
             player.RepresentativeCharacterUid = uids[0];
-            var equipment = new PkEquipItemInfo { Uid = NextUid(), EquipItemId = 1, Rank = 1, Rarity = 1 };
+            var equipment = GameTables.NewEquipment(NextUid(), (int)EquipmentID.WoodenSword);
             player.Equipments.Add(equipment.Uid, equipment);
             return player;
         }

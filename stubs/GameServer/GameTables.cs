@@ -134,8 +134,7 @@ namespace GameServer
         /// <summary>What an item sells for: its table price, 1200 a rank above 1 and its rank's strip cost by rarity (of 20).</summary>
         public static int EquipmentPrice(int equipmentId, int rank, int rarity)
         {
-            var equipments = s_equipments.Value;
-            var data = equipments == null || equipments.ArrayDatas == null ? null : equipments.ArrayDatas.FirstOrDefault(e => (int)e.ID == equipmentId);
+            var data = Equipment(equipmentId);
             if (data == null || rank < 1 || rank > 6 || rarity < 1 || rarity > 5) return 0;
             if (data.IsUnique) return data.Price;
             var strips = s_stripCosts.Value;
@@ -143,12 +142,27 @@ namespace GameServer
             return strip == null ? 0 : data.Price + (rank - 1) * 1200 + (int)(strip.Cost * (rarity / 20f));
         }
 
+        static EquipmentData Equipment(int equipmentId)
+        {
+            var equipments = s_equipments.Value;
+            return equipments == null || equipments.ArrayDatas == null ? null : equipments.ArrayDatas.FirstOrDefault(e => (int)e.ID == equipmentId);
+        }
+
         /// <summary>The slot an item of this table id goes in (0 when unknown).</summary>
         public static int EquipSlot(int equipmentId)
         {
-            var equipments = s_equipments.Value;
-            var data = equipments == null || equipments.ArrayDatas == null ? null : equipments.ArrayDatas.FirstOrDefault(e => (int)e.ID == equipmentId);
+            var data = Equipment(equipmentId);
             return data == null ? 0 : (int)data.EquipType;
+        }
+
+        /// <summary>A new item of this table id as its equipment row makes it: its rank, rarity and basic attribute (null when unknown).</summary>
+        public static Protocol.PkEquipItemInfo NewEquipment(long uid, int equipmentId)
+        {
+            var data = Equipment(equipmentId);
+            return data == null ? null : new Protocol.PkEquipItemInfo
+            {
+                Uid = uid, EquipItemId = equipmentId, Rank = data.Rank, Rarity = (int)data.Rarity, BasicAttribute = (int)data.BasicAttributeType,
+            };
         }
 
         public static GachaData Gacha(int gachaId)
