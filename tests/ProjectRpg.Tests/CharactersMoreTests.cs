@@ -14,38 +14,44 @@ namespace ProjectRpg.Tests
     // The characters part's second round: altar, equipment, hero pieces, refinery, book, board and popular characters.
     public sealed partial class CharactersTests
     {
-        /// <summary>A sacrifice the altar takes: of the fused hero's birth rank (3), at its max level and strengthened to it.</summary>
-        long Sacrifice(ChrID id)
+        /// <summary>The altar's mage entry, from the village's building.</summary>
+        static void OpenTheMagesAltar()
         {
-            long uid = Spare(id, 3, 30);
-            Seed(p => p.Characters[uid].StrengthenLv = 3);
-            return uid;
+            Tap(BuildingID.VillageHeroAltar);
+            PressOn<HeroAltarSlotItemUI>(s => s.CharacterData.ID == ChrID.HeroMage, "OnClickItem");
         }
 
         [Fact]
         public void AltarFusesItsHeroFromTheChosenSacrifices()
         {
-            long knight = Sacrifice(ChrID.HeroKnight), awakened = Sacrifice(ChrID.HeroKnightAwk);
             Start();
             var altarData = Singleton<GameData>.Instance.GetAltarData(ChrID.HeroMage);
-            int gold = Player.Gold, count = Characters.InventoryCharacterCount;
-
-            Tap(BuildingID.VillageHeroAltar);
-            PressOn<HeroAltarSlotItemUI>(s => s.CharacterData.ID == ChrID.HeroMage, "OnClickItem");
-            foreach (var pick in new[] { knight, awakened })
-            {
-                // Each slot's picker lists the copies that qualify; choosing one closes it.
-                PressOn<HeroAltarInfoSlotItemUI>(s => s.CharacterData != null && s.CharacterData.ID == Characters.GetCharacterInfo(pick).CharacterID, "OnClickItem");
-                Press("SelectSacrificeSlotItemUI OnClickItem");
-            }
+            // A new account's knights are not yet at the mage's birth rank's max level and strengthened to it: refused.
+            OpenTheMagesAltar();
             Press("HeroAltarUI OnClickSummonHero");
-            Until(() => Characters.InventoryCharacterCount != count);
+            SocialMoreTests.Dialog(StringID.UiPopupHeroAltarHeroLackNotice);
+            Press("HeroAltarUI OnClickClose");
+
+            // Played to the max level, strengthened by the mage; then the altar takes it.
+            long knight = PlayToMaxLevel(), mage = Characters.GetInventoryCharacterInfos(ChrID.HeroMage).Single().UID;
+            OpenBox("OnToggleChangedGrowthUI");
+            Press("CharacterGrowthUI OnToggleChangedStrengthenUI true");
+            PickTarget(knight, Characters.StrengthenController.TargetUID);
+            Pick(mage);
+            StrengthenAndCloseTheEffect();
+            Press("CharacterBoxUI OnClickCloseButton");
+            int gold = Player.Gold;
+            OpenTheMagesAltar();
+            // The slot's picker lists the copies that qualify; choosing one closes it.
+            PressOn<HeroAltarInfoSlotItemUI>(s => s.CharacterData != null && s.CharacterData.ID == ChrID.HeroKnight, "OnClickItem");
+            Press("SelectSacrificeSlotItemUI OnClickItem");
+            Press("HeroAltarUI OnClickSummonHero");
+            Until(() => Characters.GetInventoryCharacterInfos(ChrID.HeroMage).Any());
 
             Assert.Equal(gold - altarData.GoldCost, Player.Gold);
             Assert.Null(Characters.GetCharacterInfo(knight));
-            Assert.Null(Characters.GetCharacterInfo(awakened));
-            Assert.Equal(count - 1, Characters.InventoryCharacterCount);
-            var fused = Characters.GetInventoryCharacterInfos(ChrID.HeroMage).Single(c => c.Rank == 3);
+            var fused = Characters.GetInventoryCharacterInfos(ChrID.HeroMage).Single();
+            Assert.Equal(Singleton<GameData>.Instance.GetCharacterData(ChrID.HeroMage).BirthRank, fused.Rank);
             Assert.Equal(1, fused.Level);
         }
 
@@ -152,10 +158,10 @@ namespace ProjectRpg.Tests
             OpenBox("OnToggleChangedInfoUI");
             Press("CharacterBoxUI OnClickCollectionButton");
             var counts = UIManager.Instance.GetOpenedUI<CharacterBookUI>().GetComponentsInChildren<Text>();
-            // The element toggles' handlers. Fire: the knight and its awakened form; the mage is water, the slime no hero of the book.
-            Press("CharacterBookUI OnToggleFireChanged true");
+            // The book opens on fire: the knight and its awakened form; the water toggle switches to the mage (the slime is
+            // no hero of the book).
             Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(2/2)")));
-            Press("CharacterBookUI OnToggleWaterChanged true");
+            PlayerSession.Run("click WaterToggle");
             Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(1/1)")));
         }
 

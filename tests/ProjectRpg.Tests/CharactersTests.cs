@@ -211,25 +211,51 @@ namespace ProjectRpg.Tests
             Assert.Null(Characters.GetCharacterInfo(victim));
         }
 
+        /// <summary>The first world's dungeons won on auto, the second again until a knight reaches rank 1's max level (the
+        /// other knight sits out: a deck takes one copy of a hero); gives that knight.</summary>
+        static long PlayToMaxLevel()
+        {
+            EngineLoop.FixedStep = 0.1f;
+            int max = Singleton<GameData>.Instance.GetCharacterRankData(CharacterRankID.CharacterRank_01).MaxLevel;
+            for (int spot = 0; !Characters.GetInventoryCharacterInfos(ChrID.HeroKnight).Any(c => c.Level == max); spot++)
+                MetaTests.WinDungeon(Math.Min(spot, 1));
+            return Characters.GetInventoryCharacterInfos(ChrID.HeroKnight).Single(c => c.Level == max).UID;
+        }
+
+        /// <summary>The growth tab's strengthen button pressed and confirmed; once its effect shows the result popup, the
+        /// popup is closed and the effect ends.</summary>
+        static void StrengthenAndCloseTheEffect()
+        {
+            Press("CharacterStrengthenUI OnClickStrengthenButton");
+            Confirm();
+            Press("CharacterGrowthDirectionEffectUI OnClickSkipPanel");
+            Press("CharacterGrowthPopupUI OnClickCloseButton");
+            Until(() => !PlayerSession.Found("CharacterGrowthDirectionEffectUI"));
+        }
+
         [Fact]
         public void EvolutionOfAMaxedCharacterRaisesItsRankFromLevelOne()
         {
-            long victim = Spare(ChrID.HeroMage);
-            Seed(p => { var c = p.Characters[p.RepresentativeCharacterUid]; c.Lv = 10; c.StrengthenLv = 1; });
-            long target = Start();
+            long first = Start(), target = PlayToMaxLevel(), mage = Characters.GetInventoryCharacterInfos(ChrID.HeroMage).Single().UID;
             var strengthen = Characters.StrengthenController;
             PacketResultCode? result = null;
             strengthen.OnActionResultEvolution += (code, uid, rank, victimUid, skills) => result = code;
 
-            OpenBox("OnToggleChangedGrowthUI");
+            // The knight becomes the representative, so the first one (the representative till then) is a material.
+            OpenBox("OnToggleChangedInfoUI");
+            Pick(target);
+            Press("CharacterInfoUI OnClickRepresentationButton");
+            Until(() => Characters.IsRepresentativeCharacter(target));
+            Press("CharacterBoxUI OnToggleChangedGrowthUI true");
             Press("CharacterGrowthUI OnToggleChangedStrengthenUI true");
             PickTarget(target, strengthen.TargetUID);
-            Pick(victim);
+            // Strengthened to its rank by the first knight, then evolved with the mage, each through its effect to its end.
+            Pick(first);
+            StrengthenAndCloseTheEffect();
+            Pick(mage);
             Assert.Equal(CharacterGrowthType.Evolution, strengthen.StrengthenType);
             int cost = strengthen.GetCost(), gold = Player.Gold;
-            Press("CharacterStrengthenUI OnClickStrengthenButton");
-            Confirm();
-            Until(() => result != null);
+            StrengthenAndCloseTheEffect();
 
             Assert.Equal(PacketResultCode.Success, result);
             Assert.Equal(gold - cost, Player.Gold);
@@ -237,7 +263,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(2, character.Rank);
             Assert.Equal(1, character.Level);
             Assert.Equal(0, character.StrengthenLevel);
-            Assert.Null(Characters.GetCharacterInfo(victim));
+            Assert.Null(Characters.GetCharacterInfo(mage));
         }
 
         [Fact]
@@ -374,8 +400,11 @@ namespace ProjectRpg.Tests
         [Fact]
         public void EquipThenUnequipAnItem()
         {
-            long item = FirstEquipmentUid();
-            long uid = Start();
+            long first = FirstEquipmentUid();
+            // The second dungeon's sword.
+            WinSecondDungeon();
+            long item = Equipment.EquipmentInfoEnumerable.Select(e => e.UID).Single(u => u != first);
+            long uid = Characters.RepresentativeCharacterUID;
             var character = Characters.GetCharacterInfo(uid);
             var equipment = Equipment.GetEquipmentInfo(item);
             Assert.Equal(EquipType.Weapon, equipment.Data.EquipType);
@@ -392,6 +421,10 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.Success, equipped);
             Assert.Same(equipment, character.GetEquipmentInfo(EquipType.Weapon));
             Assert.True(character.IsEquipped(equipment));
+            // The stat panel adds the sword's attack, its rank's main option row.
+            var attack = Singleton<GameData>.Instance.GetMainOptionData(AttributeType.AttackPower).Rank1Value;
+            Until(() => UnityEngine.Object.FindObjectOfType<CharacterBoxUI.CharacterEquipmentCharacterStatUI>().GetComponentsInChildren<UnityEngine.UI.Text>()
+                .Any(t => t.name == "atkAddText" && t.text == "(+" + attack + ")"));
 
             // The worn item's slot opens its popup; taking it off asks first.
             Press("WeaponSlot OnClickSlot");
@@ -514,6 +547,7 @@ namespace ProjectRpg.Tests
             Press("SmallFeed OnClickPlus");
             evolution.CalculateResult(out level, out exp);
             int cost = evolution.GetCost(), honor = Player.HonorPoint;
+            var info = UnityEngine.Object.FindObjectOfType<SmonEvolInfoUI>();
             Press("SmonEvolInfoUI OnClickEvolution");
             Confirm();
             Until(() => result != null);
@@ -524,6 +558,8 @@ namespace ProjectRpg.Tests
             Assert.Equal(level, creature.EvolutionLevel);
             Assert.Equal(exp, creature.Exp);
             Assert.Equal(honor - cost, Player.HonorPoint);
+            // The evolution's effect plays to its end.
+            Until(() => info.IsEvolutionEffectEnd());
         }
 
         /// <summary>The training school's training tab, from the village's building.</summary>
