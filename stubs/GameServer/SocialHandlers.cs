@@ -11,7 +11,7 @@ namespace GameServer
     {
         const int MaxFriends = 50, MaxRecvRequests = 30, MaxSendRequests = 10, MaxRecommend = 5;
         const int MaxJoinRequests = 3, MaxGuildApplicants = 20, MaxSubMasters = 2;
-        const int ArenaRefreshCash = 10, ArenaWinScore = 20, ArenaLoseScore = 10, ArenaWinGold = 100;
+        const int ArenaRefreshCash = 10, ArenaWinGold = 100;
 
         #region players
         static IEnumerable<Player> Players(Call c)
@@ -510,12 +510,12 @@ namespace GameServer
             return new PkArenaEnemyInfo { PlayerUid = p.PlayerUid, Nickname = p.Nickname, Lv = p.Info.Lv, Score = c.State.Social.ScoreOf(p.PlayerUid), RepresentativeCharacterInfo = Representative(p), GuildName = guild == null ? null : guild.Name };
         }
 
-        /// <summary>The three other players nearest the caller's score (the newest first), skipping the first ones on a refresh.</summary>
+        /// <summary>The three other players with a defence deck nearest the caller's score (the newest first), skipping the first ones on a refresh.</summary>
         static List<PkArenaEnemyInfo> Enemies(Call c, int skip)
         {
             var s = c.State.Social;
             int mine = s.ScoreOf(c.Player.PlayerUid);
-            var others = Players(c).Where(p => p != c.Player && p.Characters.Count > 0).OrderBy(p => Math.Abs(s.ScoreOf(p.PlayerUid) - mine)).ThenByDescending(p => p.PlayerUid).ToList();
+            var others = Players(c).Where(p => p != c.Player && DeckCharacters(p).Count > 0).OrderBy(p => Math.Abs(s.ScoreOf(p.PlayerUid) - mine)).ThenByDescending(p => p.PlayerUid).ToList();
             if (others.Count > 3) others = others.Skip(skip % others.Count).Concat(others).Take(3).ToList();
             return others.Select(p => EnemyInfo(c, p)).ToList();
         }
@@ -536,10 +536,11 @@ namespace GameServer
             return res;
         }
 
+        /// <summary>The heroes of the player's arena defence deck: the deck an arena attack fights.</summary>
         static List<PkCharacterInfo> DeckCharacters(Player p)
         {
-            var deck = p.Decks.Values.FirstOrDefault();
-            return deck == null ? new List<PkCharacterInfo>() : DeckSlots(deck).Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid]).ToList();
+            PkDeckInfo deck;
+            return !p.Decks.TryGetValue((int)DeckType.ArenaDefence, out deck) ? new List<PkCharacterInfo>() : DeckSlots(deck).Where(p.Characters.ContainsKey).Select(uid => p.Characters[uid]).ToList();
         }
 
         static PkResArenaEnemyDeckInfo GetArenaEnemyDeckInfo(Call c, PkReqArenaEnemyDeckInfo req)
@@ -598,21 +599,29 @@ namespace GameServer
             if (result == BattleInfo.BattleResultType.Win && req.KillOrderList.Distinct().Count() < EnemyDeckSize(c, matchType, enemyUid)) result = BattleInfo.BattleResultType.Defeat;
             bool win = result == BattleInfo.BattleResultType.Win, draw = result == BattleInfo.BattleResultType.Draw;
             res.EnemyUid = enemyUid;
-            if (matchType != ArenaMatchType.Friend && !draw)
+            int honor = ArenaWinHonor(c);
+            if (matchType != ArenaMatchType.Friend && matchType != ArenaMatchType.Rival && !draw)
             {
-                res.MyChangedScore = win ? ArenaWinScore : -ArenaLoseScore;
-                res.EnemyChangedScore = win ? -ArenaLoseScore : ArenaWinScore;
+                int gain = ArenaScoreToWin(s.ScoreOf(p.PlayerUid), s.ScoreOf(enemyUid));
+                res.MyChangedScore = win ? gain : -gain;
+                res.EnemyChangedScore = -res.MyChangedScore;
             }
-            res.MyNewScore = s.ArenaScore[p.PlayerUid] = Math.Max(0, s.ScoreOf(p.PlayerUid) + res.MyChangedScore);
-            res.EnemyNewScore = s.ArenaScore[enemyUid] = Math.Max(0, s.ScoreOf(enemyUid) + res.EnemyChangedScore);
-            EndArenaRecord(c, matchType, enemyUid, result, req.ReplayData);
+            if (matchType == ArenaMatchType.Rival)
+                res.MyNewScore = s.ScoreOf(p.PlayerUid);
+            else
+            {
+                res.MyNewScore = s.ArenaScore[p.PlayerUid] = Math.Max(0, s.ScoreOf(p.PlayerUid) + res.MyChangedScore);
+                res.EnemyNewScore = s.ArenaScore[enemyUid] = Math.Max(0, s.ScoreOf(enemyUid) + res.EnemyChangedScore);
+            }
+            res.RivalDataId = EndArenaRecord(c, matchType, enemyUid, result, req.ReplayData);
             CountGuildMission(c, MissionConditionID.ArenaBattle);
             if (win)
             {
                 CountGuildMission(c, MissionConditionID.ArenaWin);
                 res.RewardGold = ArenaWinGold;
                 p.Info.Gold += ArenaWinGold;
-                p.Info.HonorPoint += ArenaWinHonor;
+                if (matchType == ArenaMatchType.Rival) PayRivalReward(p.Info, res.RivalDataId);
+                else p.Info.HonorPoint += honor;
             }
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             return res;

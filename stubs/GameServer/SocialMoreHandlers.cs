@@ -10,18 +10,27 @@ namespace GameServer
 {
     public static partial class GameHandlers
     {
-        const int TournamentJoinCash = 50, ArenaWinHonor = 10, ArenaWinsPerReward = 3, ArenaWinRewardCash = 20;
+        const int TournamentJoinCash = 50, ArenaWinsPerReward = 3, ArenaWinRewardCash = 20;
         const int GuildSpPerAttendance = 10, GuildDungeonTickets = 3, GuildDungeonPointPerDamage = 100, GuildDungeonMaxPoint = 100;
         static readonly TimeSpan TournamentTime = TimeSpan.FromDays(1);
 
         #region arena
         /// <summary>Counts the win or loss, keeps the defence record (with the replay) on the enemy's side,
-        /// marks the revenge on the record it answers, and moves a won tournament on to its next rival.</summary>
-        static void EndArenaRecord(Call c, ArenaMatchType matchType, long enemyUid, BattleInfo.BattleResultType result, byte[] replay)
+        /// marks the revenge on the record it answers, and moves a won tournament on to its next rival, counting nothing of the
+        /// arena's; gives the rival fought (0 for a match of players).</summary>
+        static int EndArenaRecord(Call c, ArenaMatchType matchType, long enemyUid, BattleInfo.BattleResultType result, byte[] replay)
         {
             var s = c.State.Social;
             long me = c.Player.PlayerUid;
             bool win = result == BattleInfo.BattleResultType.Win, draw = result == BattleInfo.BattleResultType.Draw;
+            if (matchType == ArenaMatchType.Rival)
+            {
+                SocialState.Tournament tournament;
+                if (!s.Tournaments.TryGetValue(me, out tournament)) return 0;
+                int fought = tournament.RivalDataId;
+                if (win) tournament.RivalDataId = NextRival(fought);
+                return fought;
+            }
             if (!draw) Count(win ? s.ArenaWin : s.ArenaLose, me);
             long answered;
             s.ArenaDefenceOfMatch.TryGetValue(me, out answered);
@@ -30,18 +39,40 @@ namespace GameServer
                 var record = s.ArenaDefences.FirstOrDefault(d => d.DefenceUid == answered && d.DefenderUid == me);
                 if (record != null) record.Revenge = result;
             }
-            if (matchType == ArenaMatchType.Rival)
-            {
-                SocialState.Tournament tournament;
-                if (win && s.Tournaments.TryGetValue(me, out tournament)) tournament.RivalDataId = NextRival(tournament.RivalDataId);
-                return;
-            }
-            if (matchType == ArenaMatchType.Friend) return;
+            if (matchType == ArenaMatchType.Friend) return 0;
             s.ArenaDefences.Add(new SocialState.ArenaDefence
             {
                 DefenceUid = c.State.NextUid(), DefenderUid = enemyUid, AttackerUid = me, Time = DateTime.UtcNow,
                 IsSuccessDefence = result == BattleInfo.BattleResultType.Defeat, IsDrawDefence = draw, Replay = replay,
             });
+            return 0;
+        }
+
+        /// <summary>What a win against that score earns, as the enemy's row shows it (ArenaEnemyListBoxtUI.SetGetArenaScoreToWin):
+        /// 11 against a higher score, 10 against an equal one, 9 against a lower one.</summary>
+        static int ArenaScoreToWin(int mine, int enemy) { return 10 + Math.Sign(enemy - mine); }
+
+        /// <summary>The honour of a win, as the enemy's row shows it (ArenaBaseListBoxUI.GetGainHonorPoint): the VictoryHonor of the
+        /// caller's grade in ArenaGradeDatas (the client's table of ArenaDataIndex 0, which this server answers), the first grade
+        /// whose score the caller has and whose rank (0: any) it is within, as ArenaInfoManager.GetArenaGrade finds it; 0 below them all.</summary>
+        static int ArenaWinHonor(Call c)
+        {
+            int score = c.State.Social.ScoreOf(c.Player.PlayerUid), rank = Ranked(c).IndexOf(c.Player) + 1;
+            var grade = ServerTables.Get<ArenaGradeDatas>().ArrayDatas.Where(g => g != null && g.ID != ArenaGradeID.None).OrderBy(g => g.ID)
+                .FirstOrDefault(g => score >= g.RequireScore && (g.RequireRank <= 0 || rank <= g.RequireRank));
+            return grade == null ? 0 : grade.VictoryHonor;
+        }
+
+        /// <summary>A beaten rival's row pays its rewards: honour and cash.</summary>
+        static void PayRivalReward(PkPlayerInfo info, int rivalDataId)
+        {
+            var rival = ServerTables.Get<ArenaRivalDatas>().ArrayDatas.FirstOrDefault(r => r != null && (int)r.ID == rivalDataId);
+            if (rival == null) return;
+            foreach (var reward in new[] { (rival.RewardItemType01, rival.RewardItemNum01), (rival.RewardItemType02, rival.RewardItemNum02) })
+            {
+                if (reward.Item1 == ItemType.HonorPoint) info.HonorPoint += reward.Item2;
+                else if (reward.Item1 == ItemType.Cash) info.Cash += reward.Item2;
+            }
         }
 
         static int EnemyDeckSize(Call c, ArenaMatchType matchType, long enemyUid)

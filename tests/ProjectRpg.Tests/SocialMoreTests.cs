@@ -70,15 +70,15 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press ArenaDefenceUI DestroyUI");
         }
 
-        /// <summary>Picks the opponent by that command, puts a hero into the attack deck on the deck screen and runs
+        /// <summary>Picks the opponent by that command, puts the first heroes of the list into the attack deck on the deck screen and runs
         /// the match on auto to its result screen; gives the number of enemies the deck screen showed.</summary>
-        static int AttackOnAuto(string choose = "press ArenaEnemyListBoxtUI OnClickArenaBattle")
+        static int AttackOnAuto(string choose = "press ArenaEnemyListBoxtUI OnClickArenaBattle", int heroes = 1)
         {
             PlayerSession.Run(choose);
             PlayerSession.Until(() => PlayerSession.Found("SelectBattleCharacterUI") && Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count > 0);
             int enemies = Singleton<BattleInfo>.Instance.GetArenaBattleInfo().GetEnemyGameCharacterInfoList().Count;
-            // A hero is put into the empty attack deck and the match is run on auto to its result.
-            PlayerSession.Run("press SelectBattleCharacterListItemUI#0 OnClickItem");
+            // Heroes are put into the empty attack deck and the match is run on auto to its result.
+            for (int hero = 0; hero < heroes; hero++) PlayerSession.Run("press SelectBattleCharacterListItemUI#" + hero + " OnClickItem");
             PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
             PlayerSession.Until(() => UnityEngine.Object.FindObjectOfType<BattleScene>() != null && Singleton<BattleInfo>.Instance.IsActiveBattle);
             BattleSceneTests.AutoOn(UnityEngine.Object.FindObjectOfType<BattleScene>());
@@ -96,42 +96,49 @@ namespace ProjectRpg.Tests
             while (shown()) PlayerSession.Run("click ButtonOk");
         }
 
+        /// <summary>On the defence screen the arena opens for a player with no defence deck, saves the first hero alone as the defence.</summary>
+        static void SaveOneHeroDefence()
+        {
+            PlayerSession.Until(() => PlayerSession.Found("ArenaDefCharSlotUI"));
+            PlayerSession.Run("press ArenaDefCharSlotUI OnSelectSlot");
+            PlayerSession.Run("press ArenaDefenceUI OnClickReady");
+            Dialog(StringID.UiAlertPopupArenaDefenceConfirm);
+            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
+            PlayerSession.Settle();
+        }
+
+        static string RowText(Component row, string name) { return row.GetComponentsInChildren<UnityEngine.UI.Text>().Single(t => t.name == name).text; }
+
         [Fact]
-        public void ArenaOpensFromItsBuildingOnTheDefenceDeckThenFightsTheOtherPlayerToTheServersScore()
+        public void ArenaOpensFromItsBuildingOnTheDefenceDeckThenFightsTheOtherPlayersDefenceToTheRowsScore()
         {
             EngineLoop.FixedStep = 1f / 30f;
             string me = SocialTests.Unique("am");
             string enemy = SocialTests.Unique("ae");
+            // With no defence deck yet the arena opens its defence screen; an empty deck is refused, one hero is saved.
             StartAtArena(enemy);
-            PlayToArena(me);
-            // With no defence deck yet the arena opens its defence screen; an empty deck is refused.
             PlayerSession.Until(() => PlayerSession.Found("ArenaDefCharSlotUI"));
             PlayerSession.Run("press ArenaDefenceUI OnClickReady");
             Dialog(StringID.UiAlertPopupArenaDefenceDecNo);
-            PlayerSession.Run("press ArenaDefCharSlotUI OnSelectSlot");
-            PlayerSession.Run("press ArenaDefenceUI OnClickReady");
-            Dialog(StringID.UiAlertPopupArenaDefenceConfirm);
-            lock (GameServer.GameServerHost.State)
-            {
-                var player = GameServer.GameServerHost.State.FindById(me).Player;
-                Assert.Contains(player.Decks[(int)DeckType.ArenaDefence].Slot1, player.Characters.Keys);
-            }
+            SaveOneHeroDefence();
             Assert.False(Singleton<GameCharacterManager>.Instance.GetDeckInfo(DeckType.ArenaDefence).IsEmpty());
-            while (PlayerSession.Found("ArenaDefenceUI")) PlayerSession.Run("press ArenaDefenceUI DestroyUI");
-            PlayerSession.Settle();
+            PlayToArena(me);
+            CloseDefenceScreen();
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
-            // The other account is an opponent; choosing it shows its deck on the battle's deck screen.
-            Assert.Contains(Singleton<ArenaInfoManager>.Instance.GetArenaEnemyInfoList(), e => e.Nickname == enemy);
-            Assert.Equal(3, AttackOnAuto());
-            // Taps on the result reach the arena's result panel, which shows the server's new score.
+            // The other account is an opponent; its row promises the score and honour of a win, and its one defending hero is fought.
+            var row = UnityEngine.Object.FindObjectsOfType<ArenaEnemyListBoxtUI>().Single(r => r.gameObject.activeInHierarchy && r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == enemy));
+            int gain = int.Parse(RowText(row, "gainArenaScore")), honor = int.Parse(RowText(row, "gainHonorPoint"));
+            Assert.Equal(1, AttackOnAuto("press " + BattleSceneTests.Named(row) + " OnClickArenaBattle", 2));
+            Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
+            // Taps on the result reach the arena's result panel, which shows the server's new score: the row's figure either way.
             for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
                 PlayerSession.Run("press BattleResultUI OnClickUI");
-            string score;
-            lock (GameServer.GameServerHost.State)
-                score = GameServer.GameServerHost.State.Social.ScoreOf(GameServer.GameServerHost.State.FindById(me).Player.PlayerUid).ToString();
-            Assert.NotEqual(GameServer.SocialState.StartArenaScore.ToString(), score);
+            string score = (GameServer.SocialState.StartArenaScore + gain).ToString();
             Assert.Contains(UnityEngine.Object.FindObjectOfType<ArenaResultUI>().GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == score);
+            lock (GameServer.GameServerHost.State)
+                Assert.Equal(GameServer.SocialState.StartArenaScore - gain, GameServer.GameServerHost.State.Social.ScoreOf(GameServer.GameServerHost.State.FindById(enemy).Player.PlayerUid));
+            Assert.Equal(honor, Singleton<PlayerInfo>.Instance.HonorPoint);
         }
 
         [Fact]
@@ -140,6 +147,7 @@ namespace ProjectRpg.Tests
             EngineLoop.FixedStep = 1f / 30f;
             string defender = SocialTests.Unique("rd"), attacker = SocialTests.Unique("ra");
             PlayToArena(defender);
+            SaveOneHeroDefence();
             PlayToArena(attacker);
             CloseDefenceScreen();
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
@@ -150,7 +158,6 @@ namespace ProjectRpg.Tests
             // The defender finds the attack in its defence list and plays it back to its end.
             EngineLoop.Reset();
             StartAtArena(defender);
-            CloseDefenceScreen();
             PlayerSession.Run("press ArenaUI OnClickDefenceToggle");
             PlayerSession.Run("press ArenaDefenseListBoxtUI OnClickReplayBtn");
             PlayerSession.Until(() => Singleton<BattleInfo>.Instance.IsReplayMode && PlayerSession.Found("BattleResultArenaReplayUI"));
@@ -328,15 +335,15 @@ namespace ProjectRpg.Tests
             Dialog(StringID.UiAlertPopupGuildJoinTimeLimit, (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GuildReJoinTimeLimit), 24);
         }
 
-        /// <summary>Saves the player's first deck as the deck of that type, as the deck screen does, and signs in again.</summary>
-        static PkResPlayerInfo SaveDeck(string name, DeckType type)
+        /// <summary>Saves the player's first deck (its first heroes, if fewer) as the deck of that type, as the deck screen does, and signs in again.</summary>
+        internal static PkResPlayerInfo SaveDeck(string name, DeckType type, int heroes = 3)
         {
             var info = SocialTests.SignIn(name);
             PkResUpdateDeck saved = null;
             Action<PkResUpdateDeck> onSaved = res => saved = res;
             Singleton<GameRequest>.Instance.OnResUpdateDeck += onSaved;
             var deck = info.DeckList[0];
-            Singleton<GameRequest>.Instance.UpdateDeck(new PkReqUpdateDeck { DeckInfo = new PkDeckInfo { Type = (int)type, Slot1 = deck.Slot1, Slot2 = deck.Slot2, Slot3 = deck.Slot3 } });
+            Singleton<GameRequest>.Instance.UpdateDeck(new PkReqUpdateDeck { DeckInfo = new PkDeckInfo { Type = (int)type, Slot1 = deck.Slot1, Slot2 = heroes > 1 ? deck.Slot2 : 0, Slot3 = heroes > 2 ? deck.Slot3 : 0 } });
             Assert.Equal(PacketResultCode.Success, Await(() => saved).Result);
             Singleton<GameRequest>.Instance.OnResUpdateDeck -= onSaved;
             return SocialTests.SignIn(name);
@@ -392,7 +399,8 @@ namespace ProjectRpg.Tests
         public void ArenaAttackIsKeptForTheDefenderWhoTakesRevenge()
         {
             string defender = SocialTests.Unique("dd"), attacker = SocialTests.Unique("da");
-            long defenderUid = SaveDeck(defender, DeckType.ArenaAttack).PlayerUid;
+            long defenderUid = SaveDeck(defender, DeckType.ArenaDefence).PlayerUid;
+            SaveDeck(attacker, DeckType.ArenaDefence);
             long attackerUid = SaveDeck(attacker, DeckType.ArenaAttack).PlayerUid;
             PkResEndArenaMatch ended;
             byte[] replay = FightArena(ArenaMatchType.Normal, defenderUid, 0, out ended);
@@ -556,9 +564,16 @@ namespace ProjectRpg.Tests
             SocialTests.SignIn(name);
             Assert.Equal(cash - 50, Singleton<PlayerInfo>.Instance.Cash);
 
+            // The won rival match pays its row's rewards and leaves the arena's score and record alone.
             PkResEndArenaMatch ended;
             FightArena(ArenaMatchType.Rival, 0, 0, out ended);
             Assert.Equal(ArenaMatchType.Rival, ended.ArenaMatchType);
+            Assert.Equal((int)ArenaRivalID.RivalCha11, ended.RivalDataId);
+            var rival = Singleton<GameData>.Instance.GetArenaRivalData(ArenaRivalID.RivalCha11);
+            Assert.Equal(rival.RewardItemNum01, ended.RewardResultInfo.UpdatePlayerInfo.HonorPoint);
+            Assert.Equal(cash - 50 + rival.RewardItemNum02, ended.RewardResultInfo.UpdatePlayerInfo.Cash);
+            Assert.Equal(0, ended.MyChangedScore);
+            Assert.Equal(GameServer.SocialState.StartArenaScore, ended.MyNewScore);
             Assert.Equal((int)ArenaRivalID.RivalCha12, Tournament().RivalDataId);
 
             // A second join while in is refused; someone without the cash to join stays out.
@@ -584,21 +599,20 @@ namespace ProjectRpg.Tests
         public void ArenaWinRewardComesForEachThreeWins()
         {
             string name = SocialTests.Unique("wr");
+            long enemyUid = SaveDeck(SocialTests.Unique("we"), DeckType.ArenaDefence, 1).PlayerUid;
             SaveDeck(name, DeckType.ArenaAttack);
-            Join();
-            SocialTests.SignIn(name);
             var arena = Singleton<ArenaInfoManager>.Instance;
             bool rewarded = false;
             arena.OnActionResArenaWinReward += () => rewarded = true;
             PkResArenaWinReward reply = null;
             Singleton<GameRequest>.Instance.OnResArenaWinReward += res => reply = res;
             PkResEndArenaMatch ended;
-            for (int i = 0; i < 2; i++) FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+            for (int i = 0; i < 2; i++) FightArena(ArenaMatchType.Normal, enemyUid, 0, out ended);
             Singleton<GameRequest>.Instance.RecvArenaWinReward();
             Assert.Equal(PacketResultCode.AlreadyAction, Await(() => reply).Result);
             Assert.False(rewarded);
 
-            FightArena(ArenaMatchType.Rival, 0, 0, out ended);
+            FightArena(ArenaMatchType.Normal, enemyUid, 0, out ended);
             int cash = ended.RewardResultInfo.UpdatePlayerInfo.Cash;
             reply = null;
             Singleton<GameRequest>.Instance.RecvArenaWinReward();
@@ -611,7 +625,7 @@ namespace ProjectRpg.Tests
         public void FriendsArenaListsFriendsAndAFriendlyMatchMovesNoScore()
         {
             string a = SocialTests.Unique("fa"), b = SocialTests.Unique("fb");
-            long aUid = SaveDeck(a, DeckType.ArenaAttack).PlayerUid;
+            long aUid = SaveDeck(a, DeckType.ArenaDefence).PlayerUid;
             long bUid = SaveDeck(b, DeckType.ArenaAttack).PlayerUid;
             SocialTests.BefriendAndGift(a, b, aUid, bUid);
 

@@ -404,7 +404,7 @@ namespace ProjectRpg.Tests
         public void ArenaEnemiesMatchAndRankings()
         {
             string enemy = Unique("ae"), me = Unique("am");
-            long enemyUid = SignIn(enemy).PlayerUid;
+            long enemyUid = SocialMoreTests.SaveDeck(enemy, DeckType.ArenaDefence).PlayerUid;
             var info = SignIn(me);
             var request = Singleton<GameRequest>.Instance;
             var arena = Singleton<ArenaInfoManager>.Instance;
