@@ -57,11 +57,16 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
             PlayerSession.Run("click ButtonYes");
             PlayerSession.Settle();
-            var arena = Singleton<GameData>.Instance.GetBuildingData(BuildingID.VillageArena);
-            for (int spot = 0; Singleton<PlayerInfo>.Instance.Level < arena.OpenUserLevel || spot < 2; spot++)
-                MetaTests.WinDungeon(Math.Min(spot, 1));
+            PlayToLevel(Singleton<GameData>.Instance.GetBuildingData(BuildingID.VillageArena).OpenUserLevel);
             PlayerSession.Run("press VillageArena Select");
             PlayerSession.Settle();
+        }
+
+        /// <summary>From the village, wins the first world's first dungeon once, then the second, on auto, until the player has that level.</summary>
+        static void PlayToLevel(int level)
+        {
+            for (int spot = 0; Singleton<PlayerInfo>.Instance.Level < level || spot < 2; spot++)
+                MetaTests.WinDungeon(Math.Min(spot, 1));
         }
 
         /// <summary>Closes the defence screen the arena opens for a player with no defence deck, leaving the deck as it is.</summary>
@@ -198,33 +203,35 @@ namespace ProjectRpg.Tests
             Assert.True(AttackOnAuto("press ArenaTournamentUI OnClickBattleTournament") > 0);
         }
 
-        /// <summary>Starts the game for the account and founds the guild on its creation screen; gives the gold before it.
-        /// The tables' founding level and gold (NeedLevelForCreateGuild, GoldCostForCreateGuild: level 10, 100,000) are set
-        /// on the server by hand: the first world's clears bring neither within a test's time.</summary>
-        internal static int FoundOnItsScreen(string master, string guildName)
+        /// <summary>Opens the guild's creation tab from the village and names the guild there.</summary>
+        static void NameOnCreationTab(string guildName)
         {
-            EngineLoop.Reset();
-            PlayerSession.LogIn(master, Egls.EglsActivity.AccountUid(master), uid => master, out _);
-            PlayerSession.LoadTables();
-            lock (GameServer.GameServerHost.State)
-            {
-                var player = GameServer.GameServerHost.State.FindById(master).Player;
-                player.Info.Lv = (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild);
-                player.Info.Gold += (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild);
-            }
-            EngineLoop.Reset();
-            PlayerSession.StartGame(master, master);
-            // A player of that level has left the basic tutorial behind: skipped, as the game offers.
-            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
-            PlayerSession.Run("click ButtonYes");
-            PlayerSession.Settle();
-            int gold = Singleton<PlayerInfo>.Instance.Gold;
             PlayerSession.Run("press VillageUI OnClickGuildButton");
             PlayerSession.Run("press GuildUI OnClickGuildCreateTab true");
             PlayerSession.Settle();
             PlayerSession.Run("press guildNameInputFieldUI OnClickInputButton");
             PlayerSession.Run("keys " + guildName);
             Dialog(StringID.UiAlertPopupGuildMakingNameOK);
+        }
+
+        /// <summary>Starts the game for a new account past its tutorial; founding the guild on its creation screen is refused below the
+        /// tables' level (NeedLevelForCreateGuild), so it plays the first world to that level and founds it there; gives the gold before it.</summary>
+        internal static int FoundOnItsScreen(string master, string guildName)
+        {
+            EngineLoop.Reset();
+            PlayerSession.StartGame(master, master);
+            PlayerSession.Run("press BasicTutorialSkipUI OnClickSkipButton");
+            PlayerSession.Run("click ButtonYes");
+            PlayerSession.Settle();
+            float level = Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild);
+            NameOnCreationTab(guildName);
+            PlayerSession.Run("press GuildCreateTabUI OnClickCreateGuild");
+            Dialog(StringID.UiGuildFoundationGuide, level);
+            PlayerSession.Run("press GuildUI DestroyUI");
+            PlayerSession.Settle();
+            PlayToLevel((int)level);
+            int gold = Singleton<PlayerInfo>.Instance.Gold;
+            NameOnCreationTab(guildName);
             PlayerSession.Run("press GuildCreateTabUI OnClickCreateGuild");
             PlayerSession.Until(() => Singleton<GuildManager>.Instance.IsJoinedGuild);
             PlayerSession.Settle();

@@ -55,17 +55,29 @@ namespace ProjectRpg.Tests
             return info;
         }
 
-        /// <summary>Brings the account's player on the server to the guild founding level with the gold it costs, as play
-        /// would (the tables' NeedLevelForCreateGuild and GoldCostForCreateGuild), and signs in again.</summary>
+        /// <summary>Signs in and clears the first world's first dungeon once, then the second, as the battle sends them, until the player
+        /// has the guild's founding level (NeedLevelForCreateGuild); its gold pays the founding (GoldCostForCreateGuild).</summary>
         internal static void Founder(string name)
         {
-            long uid = SignIn(name).PlayerUid;
-            lock (GameServer.GameServerHost.State)
+            var info = SignIn(name);
+            var request = Singleton<GameRequest>.Instance;
+            PkResEnterDungeon entered = null;
+            PkResLeaveDungeon left = null;
+            Action<PkResEnterDungeon> onEnter = r => entered = r;
+            Action<PkResLeaveDungeon> onLeave = r => left = r;
+            request.OnResEnterDungeon += onEnter;
+            request.OnResLeaveDungeon += onLeave;
+            for (int lv = info.PlayerInfo.Lv, spot = 0; lv < Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild); spot++)
             {
-                var info = GameServer.GameServerHost.State.Accounts.First(a => a.Player != null && a.Player.PlayerUid == uid).Player.Info;
-                info.Lv = Math.Max(info.Lv, (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild));
-                info.Gold += (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild);
+                int dungeon = (int)(spot == 0 ? DungeonID.DungeonW01L01D01 : DungeonID.DungeonW01L01D02);
+                entered = null;
+                left = null;
+                request.EnterDungeon(new PkReqEnterDungeon { DungeonId = dungeon, DeckInfo = info.DeckList[0] });
+                request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = dungeon, DungeonKey = Await(() => entered).DungeonKey, IsClear = true });
+                lv = Await(() => left).RewardResultInfo.UpdatePlayerInfo.Lv;
             }
+            request.OnResEnterDungeon -= onEnter;
+            request.OnResLeaveDungeon -= onLeave;
         }
 
         internal static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }
