@@ -52,8 +52,8 @@ namespace ProjectRpg.Tests
             return info;
         }
 
-        /// <summary>Enters the first dungeon with the first deck and clears it.</summary>
-        internal static void ClearDungeon()
+        /// <summary>Enters the dungeon (the first by default) with the first deck and clears it; gives the clear's answer.</summary>
+        internal static PkResLeaveDungeon ClearDungeon(DungeonID dungeon = DungeonID.DungeonW01L01D01)
         {
             var request = Singleton<GameRequest>.Instance;
             PkResEnterDungeon entered = null;
@@ -62,12 +62,13 @@ namespace ProjectRpg.Tests
             Action<PkResLeaveDungeon> onLeave = r => left = r;
             request.OnResEnterDungeon += onEnter;
             request.OnResLeaveDungeon += onLeave;
-            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)DungeonID.DungeonW01L01D01 });
+            request.EnterDungeon(new PkReqEnterDungeon { DungeonId = (int)dungeon });
             Assert.Equal(PacketResultCode.Success, Await(() => entered).Result);
-            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = (int)DungeonID.DungeonW01L01D01, DungeonKey = entered.DungeonKey, IsClear = true });
+            request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = (int)dungeon, DungeonKey = entered.DungeonKey, IsClear = true });
             Assert.Equal(PacketResultCode.Success, Await(() => left).Result);
             request.OnResEnterDungeon -= onEnter;
             request.OnResLeaveDungeon -= onLeave;
+            return left;
         }
 
         [Fact]

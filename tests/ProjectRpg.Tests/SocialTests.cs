@@ -55,29 +55,13 @@ namespace ProjectRpg.Tests
             return info;
         }
 
-        /// <summary>Signs in and clears the first world's first dungeon once, then the second, as the battle sends them, until the player
+        /// <summary>Signs in and clears the first world's first dungeon once, then the second, as the battle sends them (with the first deck), until the player
         /// has the guild's founding level (NeedLevelForCreateGuild); its gold pays the founding (GoldCostForCreateGuild).</summary>
         internal static void Founder(string name)
         {
-            var info = SignIn(name);
-            var request = Singleton<GameRequest>.Instance;
-            PkResEnterDungeon entered = null;
-            PkResLeaveDungeon left = null;
-            Action<PkResEnterDungeon> onEnter = r => entered = r;
-            Action<PkResLeaveDungeon> onLeave = r => left = r;
-            request.OnResEnterDungeon += onEnter;
-            request.OnResLeaveDungeon += onLeave;
-            for (int lv = info.PlayerInfo.Lv, spot = 0; lv < Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild); spot++)
-            {
-                int dungeon = (int)(spot == 0 ? DungeonID.DungeonW01L01D01 : DungeonID.DungeonW01L01D02);
-                entered = null;
-                left = null;
-                request.EnterDungeon(new PkReqEnterDungeon { DungeonId = dungeon, DeckInfo = info.DeckList[0] });
-                request.LeaveDungeon(new PkReqLeaveDungeon { DungeonId = dungeon, DungeonKey = Await(() => entered).DungeonKey, IsClear = true });
-                lv = Await(() => left).RewardResultInfo.UpdatePlayerInfo.Lv;
-            }
-            request.OnResEnterDungeon -= onEnter;
-            request.OnResLeaveDungeon -= onLeave;
+            int lv = SignIn(name).PlayerInfo.Lv;
+            for (int spot = 0; lv < Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild); spot++)
+                lv = MetaTests.ClearDungeon(spot == 0 ? DungeonID.DungeonW01L01D01 : DungeonID.DungeonW01L01D02).RewardResultInfo.UpdatePlayerInfo.Lv;
         }
 
         internal static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }
