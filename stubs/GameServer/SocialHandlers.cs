@@ -620,8 +620,8 @@ namespace GameServer
                 CountGuildMission(c, MissionConditionID.ArenaWin);
                 res.RewardGold = ArenaWinGold;
                 p.Info.Gold += ArenaWinGold;
-                if (matchType == ArenaMatchType.Rival) PayRivalReward(p.Info, res.RivalDataId);
-                else p.Info.HonorPoint += honor;
+                if (matchType == ArenaMatchType.Rival) PayRivalReward(p.Info, res);
+                else PayWinReward(p.Info, res, ItemType.HonorPoint, honor);
             }
             res.RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = p.Info };
             return res;

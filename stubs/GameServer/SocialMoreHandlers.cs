@@ -64,15 +64,21 @@ namespace GameServer
         }
 
         /// <summary>A beaten rival's row pays its rewards: honour and cash.</summary>
-        static void PayRivalReward(PkPlayerInfo info, int rivalDataId)
+        static void PayRivalReward(PkPlayerInfo info, PkResEndArenaMatch res)
         {
-            var rival = ServerTables.Get<ArenaRivalDatas>().ArrayDatas.FirstOrDefault(r => r != null && (int)r.ID == rivalDataId);
+            var rival = ServerTables.Get<ArenaRivalDatas>().ArrayDatas.FirstOrDefault(r => r != null && (int)r.ID == res.RivalDataId);
             if (rival == null) return;
-            foreach (var reward in new[] { (rival.RewardItemType01, rival.RewardItemNum01), (rival.RewardItemType02, rival.RewardItemNum02) })
-            {
-                if (reward.Item1 == ItemType.HonorPoint) info.HonorPoint += reward.Item2;
-                else if (reward.Item1 == ItemType.Cash) info.Cash += reward.Item2;
-            }
+            PayWinReward(info, res, rival.RewardItemType01, rival.RewardItemNum01);
+            PayWinReward(info, res, rival.RewardItemType02, rival.RewardItemNum02);
+        }
+
+        /// <summary>Pays a win's honour or cash and lists it in the answer's win rewards, where the arena's result panel reads the honour.</summary>
+        static void PayWinReward(PkPlayerInfo info, PkResEndArenaMatch res, ItemType type, int amount)
+        {
+            if (type == ItemType.HonorPoint) info.HonorPoint += amount;
+            else if (type == ItemType.Cash) info.Cash += amount;
+            else return;
+            res.WinRewardInfoList.Add(new PkItemInfo { ItemType = (int)type, Amount = amount });
         }
 
         static int EnemyDeckSize(Call c, ArenaMatchType matchType, long enemyUid)

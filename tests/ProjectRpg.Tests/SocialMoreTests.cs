@@ -136,11 +136,12 @@ namespace ProjectRpg.Tests
             int gain = int.Parse(RowText(row, "gainArenaScore")), honor = int.Parse(RowText(row, "gainHonorPoint"));
             Assert.Equal(1, AttackOnAuto("press " + BattleSceneTests.Named(row) + " OnClickArenaBattle", 2));
             Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
-            // Taps on the result reach the arena's result panel, which shows the server's new score: the row's figure either way.
+            // Taps on the result reach the arena's result panel, which shows the server's new score and the honour won: the row's figures.
             for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
                 PlayerSession.Run("press BattleResultUI OnClickUI");
-            string score = (GameServer.SocialState.StartArenaScore + gain).ToString();
-            Assert.Contains(UnityEngine.Object.FindObjectOfType<ArenaResultUI>().GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == score);
+            var shown = UnityEngine.Object.FindObjectOfType<ArenaResultUI>().GetComponentsInChildren<UnityEngine.UI.Text>();
+            Assert.Contains(shown, t => t.text == (GameServer.SocialState.StartArenaScore + gain).ToString());
+            Assert.Contains(shown, t => t.name == "GainHonorPoint" && t.text == "+" + honor);
             lock (GameServer.GameServerHost.State)
                 Assert.Equal(GameServer.SocialState.StartArenaScore - gain, GameServer.GameServerHost.State.Social.ScoreOf(GameServer.GameServerHost.State.FindById(enemy).Player.PlayerUid));
             Assert.Equal(honor, Singleton<PlayerInfo>.Instance.HonorPoint);
