@@ -580,7 +580,7 @@ namespace GameServer
 
         static int Power(IEnumerable<PkCharacterInfo> deck) { return deck.Sum(ch => ch.Lv * ch.Rank); }
 
-        /// <summary>The open match of that key ends as the client's battle ended: scores move both ways (a friend's match moves none),
+        /// <summary>The open match of that key ends as the client's battle ended: scores move both ways (a friend's or a rival's match moves none),
         /// and the enemy's defence list keeps the record with its replay.</summary>
         static PkResEndArenaMatch EndArenaMatch(Call c, PkReqEndArenaMatch req)
         {

@@ -42,7 +42,7 @@ namespace ProjectRpg.Tests
             string defender = SocialTests.Unique("sd");
             new SocialTests(null);
             global::Program.FillSceneTable();
-            long defenderUid = SocialTests.SignIn(defender).PlayerUid;
+            long defenderUid = SocialMoreTests.SaveDeck(defender, DeckType.ArenaDefence).PlayerUid;
             ResourceLoader.InstantiatePrefab(typeof(UIManager).Name);
             PlayerSession.Start("Duelist");
             var request = Singleton<GameRequest>.Instance;
