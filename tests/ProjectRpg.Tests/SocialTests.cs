@@ -55,17 +55,13 @@ namespace ProjectRpg.Tests
             return info;
         }
 
-        /// <summary>Brings the account's player on the server to the guild founding level with the gold it costs, as play
-        /// would (the tables' NeedLevelForCreateGuild and GoldCostForCreateGuild), and signs in again.</summary>
+        /// <summary>Signs in and clears the first world's first dungeon once, then the second, as the battle sends them (with the first deck), until the player
+        /// has the guild's founding level (NeedLevelForCreateGuild); its gold pays the founding (GoldCostForCreateGuild).</summary>
         internal static void Founder(string name)
         {
-            long uid = SignIn(name).PlayerUid;
-            lock (GameServer.GameServerHost.State)
-            {
-                var info = GameServer.GameServerHost.State.Accounts.First(a => a.Player != null && a.Player.PlayerUid == uid).Player.Info;
-                info.Lv = Math.Max(info.Lv, (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild));
-                info.Gold += (int)Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.GoldCostForCreateGuild);
-            }
+            int lv = SignIn(name).PlayerInfo.Lv;
+            for (int spot = 0; lv < Singleton<GameData>.Instance.GetConstantValue(FloatConstantID.NeedLevelForCreateGuild); spot++)
+                lv = MetaTests.ClearDungeon(spot == 0 ? DungeonID.DungeonW01L01D01 : DungeonID.DungeonW01L01D02).RewardResultInfo.UpdatePlayerInfo.Lv;
         }
 
         internal static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }
@@ -404,7 +400,7 @@ namespace ProjectRpg.Tests
         public void ArenaEnemiesMatchAndRankings()
         {
             string enemy = Unique("ae"), me = Unique("am");
-            long enemyUid = SignIn(enemy).PlayerUid;
+            long enemyUid = SocialMoreTests.SaveDeck(enemy, DeckType.ArenaDefence).PlayerUid;
             var info = SignIn(me);
             var request = Singleton<GameRequest>.Instance;
             var arena = Singleton<ArenaInfoManager>.Instance;
