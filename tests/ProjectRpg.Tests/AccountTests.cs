@@ -254,6 +254,9 @@ namespace ProjectRpg.Tests
             AssertOnlyDialog(StringID.UiAlertPopupCashLack);
             Assert.Equal((name, cash - price), (player.Nickname, player.Cash));
             Assert.False(PlayerSession.Found("CreatePlayerUI"));
+            // the dialog declined and the shop closed, so that a later test's shop opens (the shop's open flag outlives the engine's reset)
+            PlayerSession.Run("click ButtonNo");
+            PlayerSession.Run("press ShopUI OnClickBtnBack");
         }
 
         [Fact]

@@ -698,8 +698,8 @@ namespace ProjectRpg.Tests
             Assert.NotNull(Characters.GetCharacterInfo(victim));
             Assert.Equal(new List<long> { victim }, passDown.GetVictimUids().Where(uid => uid != 0));
             Assert.False(passDown.IsWaitResponse);
-            // the refusal's dialog led to the shop: closed, so that the next test's shop opens
-            Press("ShopUI OnClickBtnBack");
+            // where the refusal's dialog led to the shop, it is closed, so that the next test's shop opens
+            if (PlayerSession.Found("ShopUI")) Press("ShopUI OnClickBtnBack");
         }
     }
 }
