@@ -18,13 +18,16 @@ namespace ProjectRpg.Tests
     {
         /// <summary>Runs frames until the reply has come. It fails only once both 20000 frames and 30 s have passed: what
         /// the game does in frames counts in frames, what the server answers in time, and a machine shared with other
-        /// builds runs either late.</summary>
+        /// builds runs either late. The failure names the screens open then and their texts.</summary>
         public static T Await<T>(Func<T> reply) where T : class
         {
             var clock = Stopwatch.StartNew();
             for (int frame = 0; reply() == null; frame++)
             {
-                Assert.True(frame < 20000 || clock.Elapsed < TimeSpan.FromSeconds(30), "not done after 20000 frames and 30 s");
+                if (frame >= 20000 && clock.Elapsed >= TimeSpan.FromSeconds(30))
+                    Assert.Fail("not done after 20000 frames and 30 s; request awaiting its answer: " + Singleton<GameRequest>.Instance.IsWait + "; open: " + string.Join(", ",
+                        UnityEngine.Object.FindObjectsOfType<BaseUI>().Where(ui => ui.gameObject.activeInHierarchy).Select(ui => ui.GetType().Name + " " + string.Join(" / ",
+                            ui.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t))))));
                 RunFrame();
                 Thread.Sleep(1);
             }
