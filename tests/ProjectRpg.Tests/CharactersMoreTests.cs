@@ -333,7 +333,8 @@ namespace ProjectRpg.Tests
             Pick(knight);
             Press("CharacterInfoUI OnClickCharacterDebateButton");
             var board = UIManager.Instance.GetOpenedUI<CharacterBoardUI>();
-            Until(() => !Singleton<GameRequest>.Instance.IsWait);
+            // The board asks for its list once its opening has ended; a post sent before then would hold that request back.
+            Until(() => board.IsCompleteOpen && !Singleton<GameRequest>.Instance.IsWait);
 
             // The board's input: the keyboard opens, the text is typed and sent; the board then lists its posts again.
             Press("CustomInputFieldUI OnClickInputButton");
