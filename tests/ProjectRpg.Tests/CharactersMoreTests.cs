@@ -333,7 +333,7 @@ namespace ProjectRpg.Tests
             Pick(knight);
             Press("CharacterInfoUI OnClickCharacterDebateButton");
             var board = UIManager.Instance.GetOpenedUI<CharacterBoardUI>();
-            // The board asks for its list once its opening has ended; a post sent before then would hold that request back.
+            // The board asks for its list once its opening has ended; asked while a post is still out, that request is dropped.
             Until(() => board.IsCompleteOpen && !Singleton<GameRequest>.Instance.IsWait);
 
             // The board's input: the keyboard opens, the text is typed and sent; the board then lists its posts again.
