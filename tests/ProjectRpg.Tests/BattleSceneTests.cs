@@ -69,7 +69,7 @@ namespace ProjectRpg.Tests
                 PlayerSession.RunFrame();
                 System.Threading.Thread.Sleep(0);
             }
-            throw new Xunit.Sdk.XunitException("not done after " + FrameCap + " frames and 30 s");
+            throw new Xunit.Sdk.XunitException("not done after " + FrameCap + " frames and 30 s" + PlayerSession.OnScreen());
         }
 
         internal static T Active<T>(Func<T, bool> which = null) where T : Component

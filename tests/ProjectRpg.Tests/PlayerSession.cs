@@ -25,13 +25,19 @@ namespace ProjectRpg.Tests
             for (int frame = 0; reply() == null; frame++)
             {
                 if (frame >= 20000 && clock.Elapsed >= TimeSpan.FromSeconds(30))
-                    Assert.Fail("not done after 20000 frames and 30 s; request awaiting its answer: " + Singleton<GameRequest>.Instance.IsWait + "; open: " + string.Join(", ",
-                        UnityEngine.Object.FindObjectsOfType<BaseUI>().Where(ui => ui.gameObject.activeInHierarchy).Select(ui => ui.GetType().Name + " " + string.Join(" / ",
-                            ui.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t))))));
+                    Assert.Fail("not done after 20000 frames and 30 s" + OnScreen());
                 RunFrame();
                 Thread.Sleep(1);
             }
             return reply();
+        }
+
+        /// <summary>What a wait that ran out saw: whether a request still awaited its answer, and the screens open with their texts.</summary>
+        internal static string OnScreen()
+        {
+            return "; request awaiting its answer: " + Singleton<GameRequest>.Instance.IsWait + "; open: " + string.Join(", ",
+                UnityEngine.Object.FindObjectsOfType<BaseUI>().Where(ui => ui.gameObject.activeInHierarchy).Select(ui => ui.GetType().Name + " " + string.Join(" / ",
+                    ui.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)))));
         }
 
         static readonly Stopwatch s_requestClock = new Stopwatch();
