@@ -5,7 +5,7 @@
 //
 //   dotnet run --project examples/StartGame -- [SCENE] [--frames N] [--seconds S]
 //
-//   click NAME       invokes the active Button (or flips the Toggle) on the GameObject named NAME; with none, presses
+//   click NAME       invokes the active Button (none if it is not interactable) or flips the Toggle on the GameObject named NAME; with none, presses
 //                    the immediate-mode GUI button (OnGUI's GUI.Button) last drawn whose label is, or begins with, NAME
 //   type NAME TEXT   sets the InputField on the GameObject named NAME
 //   keys TEXT        types TEXT on the open on-screen keyboard and presses done
@@ -119,7 +119,8 @@ public static class Program
                 string label = command.Substring(command.IndexOf(' ') + 1).Trim();
                 var button = Active<Button>(words[1]);
                 var toggle = Active<Toggle>(words[1]);
-                if (button != null) button.onClick.Invoke();
+                if (button != null && !button.interactable) Console.WriteLine(words[1] + " is not interactable");
+                else if (button != null) button.onClick.Invoke();
                 else if (toggle != null) toggle.isOn = !toggle.isOn;
                 else if (GUI.Labels.Any(l => l.StartsWith(label, StringComparison.Ordinal))) GUI.Click(label); // an immediate-mode button drawn
                 else Console.WriteLine("no active button or toggle named " + label);
