@@ -107,22 +107,29 @@ namespace ProjectRpg.Tests
         [Fact]
         public void DeletedAccountCannotLogInAgain()
         {
-            // The deletion restarts the game; here the restart scene is a blank one, so the session stays.
-            UnityEngine.SceneManagement.SceneTable.Add(SceneName.RestartScene.ToString(), null);
-            SignIn("Leaver");
+            PlayerSession.StartGame("leaver" + Guid.NewGuid().ToString("N"), "Leaver");
             var request = Singleton<GameRequest>.Instance;
-            string id = request.AccountId, key = request.AccountKey;
-            // The option screen's reset popup; the login goes out once the deletion is answered.
-            UIManager.Instance.LoadUI<GameOptionResetPopupUI>().OnClickReset();
-            PkResLogin login = null;
-            request.OnResLogin += r => login = r;
-            bool sent = false;
-            Await(() =>
+            bool deleted = false;
+            request.OnResDeleteAccount += r => deleted = true;
+            // The option screen's info tab, its reset data button, then the key the popup shows typed and its reset button.
+            PlayerSession.Run("press VillageUI OnClickGameOption");
+            PlayerSession.Run("click InfoTabToggle");
+            PlayerSession.Run("press InfoTabUI OnClickResetGameData");
+            foreach (string typed in new[] { "999999", "112048" })
             {
-                if (!sent) sent = request.Login(new PkReqLogin { Id = id, AccountKey = key });
-                return login;
-            });
-            Assert.Equal(PacketResultCode.WithdrawalAccount, login.Result);
+                PlayerSession.Run("click InputButton");
+                PlayerSession.Run("keys " + typed);
+                PlayerSession.Run("click ResetButton");
+                PlayerSession.Settle();
+                // A wrong key leaves the button disabled: nothing is deleted.
+                Assert.Equal(typed == "112048", deleted);
+            }
+            // The deletion restarts the game, with a request manager of its own; its next start is refused as withdrawn.
+            PlayerSession.Until(() => PlayerSession.Found("TouchArea"));
+            PkResLogin login = null;
+            Singleton<GameRequest>.Instance.OnResLogin += r => login = r;
+            PlayerSession.Run("click TouchArea");
+            Assert.Equal(PacketResultCode.WithdrawalAccount, Await(() => login).Result);
         }
 
         static bool Under(Transform t, Transform root)
