@@ -248,7 +248,7 @@ namespace ProjectRpg.Tests
             var guilds = Singleton<GuildManager>.Instance;
 
             // The day's attendance earns the guild its skill points; the master learns the skill of the slot.
-            PlayerSession.Run("press GuildAttendanceInfoUI OnClickGuildAttendance");
+            PlayerSession.Run("click AttendanceButton");
             PlayerSession.Until(() => guilds.MyGuildInfo.IsAttendance);
             PlayerSession.Run("press GuildUI OnClickGuildSkillTab true");
             PlayerSession.Run("press GuildSkillSlotMemberMaxUp OnClickLearnGuildSkill");
