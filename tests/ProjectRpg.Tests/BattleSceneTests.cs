@@ -108,6 +108,10 @@ namespace ProjectRpg.Tests
             // The first hero's second skill by hand; it is cooling down when that hero's turn comes again.
             SkillID chosen = PlayTurnByHand(1);
             Assert.Contains(chosen, new[] { SkillID.KnightCrossCut, SkillID.MageMeteor });
+            // The hit shows its damage number on the HUD layer.
+            BattleLabelUI damage = RunUntil(() => Active<BattleLabelUI>(l => l.GetType() == typeof(BattleLabelUI)));
+            Assert.Equal("HudLayer", damage.transform.parent.name);
+            Assert.True(int.Parse(damage.GetComponentsInChildren<UnityEngine.UI.Text>().Single(t => t.name == "Text").text) > 0);
             BattleSkillSlotUI cooling = null;
             for (int turn = 0; turn < 10 && cooling == null; turn++)
             {
