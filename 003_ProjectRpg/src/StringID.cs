@@ -606,6 +606,8 @@ public enum StringID
     ScenarioTutorial01Message01,
     ContentTutorialArenaOpenMessage01,
     ContentTutorialHeroEvolveMessage01,
+    ContentTutorialEquipmentSetDropStageMessage01,
+    ContentTutorialSummonBahamutMessage01,
     HelpTitle01,
     HelpDesc01,
     HelpTitle02,
