@@ -35,6 +35,13 @@ namespace ProjectRpg.Tests
         {
             PlayerSession.Run("press VillageUI OnClickBattleStartButton");
             PlayerSession.Run("press " + world + " OnClickWorld");
+            // Once the first world's first level is cleared, the world map plays the set drop tutorial: its message tapped away.
+            if (Singleton<ScenarioManager>.Instance.ActiveContentTutorialID == ContentTutorialID.EquipmentSetDropStage)
+            {
+                PlayerSession.Until(() => PlayerSession.Found("ScenarioMessageBoxUI"));
+                PlayerSession.Run("press ScenarioTouchGuideUI OnClickButton");
+                PlayerSession.Until(() => Singleton<ScenarioManager>.Instance.ActiveContentTutorialID == ContentTutorialID.None);
+            }
             PlayerSession.Run("press DungeonSpot(Clone)#" + spot + " OnSelectDungeon");
             PlayerSession.Run("press WorldMapSelectDungeonInfoUI OnSelectBattle");
             PlayerSession.Run("press SelectBattleCharacterUI OnClickStartButton");
