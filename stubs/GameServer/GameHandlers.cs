@@ -897,8 +897,12 @@ namespace GameServer
         {
             var p = c.Player;
             PkCharacterInfo character;
-            if (!p.Characters.TryGetValue(req.CharacterUid, out character) || character.EquipItemList.RemoveAll(e => e.Uid == req.ItemUid) == 0)
+            if (!p.Characters.TryGetValue(req.CharacterUid, out character) || !character.EquipItemList.Any(e => e.Uid == req.ItemUid))
                 return new PkResUnequipItem { Result = PacketResultCode.NoData, Gold = p.Info.Gold };
+            // The gold of the item's rank's strip cost, as the dialog asks (none while the discount event runs).
+            if (!Pay(p.Info, IsRunning(c, ServerEventType.DiscountUnequipCost) ? 0 : GameTables.StripCost(p.Equipments[req.ItemUid].Rank), 0))
+                return new PkResUnequipItem { Result = PacketResultCode.NotEnoughGold, Gold = p.Info.Gold };
+            character.EquipItemList.RemoveAll(e => e.Uid == req.ItemUid);
             p.Equipments[req.ItemUid].IsEquipped = false;
             return new PkResUnequipItem { Gold = p.Info.Gold, CharacterUid = character.Uid, ItemUid = req.ItemUid };
         }

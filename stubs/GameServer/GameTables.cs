@@ -142,6 +142,14 @@ namespace GameServer
             return strip == null ? 0 : data.Price + (rank - 1) * 1200 + (int)(strip.Cost * (rarity / 20f));
         }
 
+        /// <summary>The gold taking off an item of this rank costs, its strip cost row; 0 past the table.</summary>
+        public static int StripCost(int rank)
+        {
+            var strips = s_stripCosts.Value;
+            var strip = strips == null || strips.ArrayDatas == null ? null : strips.ArrayDatas.FirstOrDefault(d => (int)d.ID == rank);
+            return strip == null ? 0 : strip.Cost;
+        }
+
         static EquipmentData Equipment(int equipmentId)
         {
             var equipments = s_equipments.Value;
