@@ -956,7 +956,11 @@ namespace GameServer
         #endregion
 
         #region item
-        /// <summary>One enchant step for the enchant table's price of the item's rank; none past the table.</summary>
+        /// <summary>GameConstant.EquipmentStrengthenLevelsForEnchantOption (GameConstant's fields need a camera to load).</summary>
+        static readonly int[] s_enchantOptionLevels = { 3, 6, 9, 12 };
+
+        /// <summary>One enchant step for the enchant table's price of the item's rank; none past the table. At the option levels
+        /// the item keeps one enchant option more: an attribute of the enchant option table's and a percentage of its rank's range.</summary>
         static PkResEnchantEquipment EnchantEquipment(Call c, PkReqEnchantEquipment req)
         {
             var p = c.Player;
@@ -965,7 +969,16 @@ namespace GameServer
             int cost = GameTables.EnchantCost(item.EnchantNum + 1, item.Rank);
             var code = cost < 0 ? PacketResultCode.MaxEquipItemEnchant : !Pay(p.Info, cost, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
             if (code == PacketResultCode.Success) item.EnchantNum++;
-            return new PkResEnchantEquipment { Result = code, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
+            var res = new PkResEnchantEquipment { Result = code, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
+            var options = ServerTables.Get<EnchantOptionDatas>().ArrayDatas;
+            if (code == PacketResultCode.Success && s_enchantOptionLevels.Contains(item.EnchantNum) && options.Length > 0)
+            {
+                res.AddedOptionAttributeType = (int)options[s_random.Next(options.Length)].ID;
+                res.AddedOptionPercentage = s_random.Next(101);
+                item.EnchantOptionList.Add(res.AddedOptionAttributeType);
+                item.EnchantOptionPercentageList.Add(res.AddedOptionPercentage);
+            }
+            return res;
         }
 
         /// <summary>Up to Number enchant steps, one answer each, stopping after the first that fails; the first one's code is the result.</summary>
