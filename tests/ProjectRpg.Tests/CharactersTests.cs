@@ -426,7 +426,8 @@ namespace ProjectRpg.Tests
             Until(() => UnityEngine.Object.FindObjectOfType<CharacterBoxUI.CharacterEquipmentCharacterStatUI>().GetComponentsInChildren<UnityEngine.UI.Text>()
                 .Any(t => t.name == "atkAddText" && t.text == "(+" + attack + ")"));
 
-            // The worn item's slot opens its popup; taking it off asks first.
+            // The worn item's slot opens its popup; taking it off asks first, for its rank's strip cost in gold.
+            int gold = Player.Gold;
             Press("WeaponSlot OnClickSlot");
             Press("CharacterEquipmentInfoPopupUI OnClickEquipButton");
             Confirm();
@@ -434,27 +435,52 @@ namespace ProjectRpg.Tests
             Assert.Equal(PacketResultCode.Success, unequipped);
             Assert.Null(character.GetEquipmentInfo(EquipType.Weapon));
             Assert.NotNull(Equipment.GetEquipmentInfo(item));
+            Assert.Equal(gold - Singleton<GameData>.Instance.GetEquipmentStripCost(equipment.Rank), Player.Gold);
+            Seed(p => Assert.Equal(Player.Gold, p.Info.Gold));
         }
 
         [Fact]
         public void EnchantPaysTheEnchantTableAndRaisesTheItem()
         {
-            long item = FirstEquipmentUid();
+            long item = FirstEquipmentUid(), uid = m_account.Player.RepresentativeCharacterUid;
+            // The sword worn by the representative, and the gold of its first three enchant steps only.
+            int gold = Enumerable.Range(1, 3).Sum(n => GameTables.EnchantCost(n, 1));
+            Seed(p => { p.Info.Gold = gold; p.Equipments[item].IsEquipped = true; p.Characters[uid].EquipItemList.Add(p.Equipments[item]); });
             Start();
             var equipment = Equipment.GetEquipmentInfo(item);
             bool? enchanted = null;
-            Equipment.OnActionResultEquipmentStrengthen += (res, success) => enchanted = success;
-            int gold = Player.Gold, cost = Singleton<GameData>.Instance.GetEnchantCost(equipment.StrengthenLevel + 1, equipment.Rank);
+            PacketResultCode? unequipped = null;
+            Equipment.OnActionResultEquipmentStrengthenMulti += (code, list, i, success) => enchanted = success;
+            Equipment.OnActionResultUnequipItem += (code, c, i) => unequipped = code;
 
+            // The enchant screen's many steps: the three paid for are made.
             OpenWeapons();
-            PickItem(item);
+            Pick(uid);
+            Press("WeaponSlot OnClickSlot");
             Press("CharacterEquipmentInfoPopupUI OnClickStrengthenButton");
-            Press("EquipmentStrengthenUI OnClickStrengthenButton");
+            Press("EquipmentStrengthenUI OnClickMultiStrengthenButton");
             Until(() => enchanted != null);
-
             Assert.True(enchanted);
-            Assert.Equal(1, equipment.StrengthenLevel);
-            Assert.Equal(gold - cost, Player.Gold);
+            Assert.Equal(3, equipment.StrengthenLevel);
+            Assert.Equal(0, Player.Gold);
+
+            // +3 adds an enchant option the server keeps, and the stat panel adds it once the screen's effects end and it closes.
+            var option = equipment.GetCharacterEquipmentData().StrengthenOptionDatas.Single();
+            Seed(p => Assert.Equal((int)option.AttributeType, p.Equipments[item].EnchantOptionList.Single()));
+            bool attack = option.AttributeType == AttributeType.AttackPower;
+            int value = GameLogic.CharacterAttributeCalculator.CalcRandomOptionalAttributeInfo(option.AttributeType, 1, option.Weight).Value
+                + (attack ? Singleton<GameData>.Instance.GetMainOptionData(AttributeType.AttackPower).Rank1Value : 0);
+            Until(() => !PlayerSession.Found("EquipmentStrengthenUI") || global::Program.Run("press EquipmentStrengthenUI OnClickCloseButton") && false);
+            Until(() => UnityEngine.Object.FindObjectOfType<CharacterBoxUI.CharacterEquipmentCharacterStatUI>().GetComponentsInChildren<UnityEngine.UI.Text>()
+                .Any(t => t.name == (attack ? "atkAddText" : "hpAddText") && t.text == "(+" + value + ")"));
+
+            // Taking it off with no gold for its strip cost is refused: it stays worn.
+            Press("CharacterEquipmentInfoPopupUI OnClickEquipButton");
+            PlayerSession.Run("click ButtonOk");
+            Until(() => unequipped != null);
+            Assert.Equal(PacketResultCode.NotEnoughGold, unequipped);
+            Assert.Same(equipment, Characters.GetCharacterInfo(uid).GetEquipmentInfo(EquipType.Weapon));
+            PlayerSession.Run("click ButtonNo");
         }
 
         [Fact]
