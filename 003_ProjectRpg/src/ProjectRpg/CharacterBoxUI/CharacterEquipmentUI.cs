@@ -290,7 +290,7 @@ namespace ProjectRpg.CharacterBoxUI
                         return;
                     }
 
-                    // The gem cost depends on the item's rank and becomes 0 during the discount
+                    // The gold cost depends on the item's rank and becomes 0 during the discount
                     // server event or when the free strip build flag is set; the dialog shows that
                     // final amount.
                     int gemAmount = Singleton<GameData>.Instance.GetEquipmentStripCost(equipmentInfo.Rank);
