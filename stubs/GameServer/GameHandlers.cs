@@ -897,8 +897,12 @@ namespace GameServer
         {
             var p = c.Player;
             PkCharacterInfo character;
-            if (!p.Characters.TryGetValue(req.CharacterUid, out character) || character.EquipItemList.RemoveAll(e => e.Uid == req.ItemUid) == 0)
+            if (!p.Characters.TryGetValue(req.CharacterUid, out character) || !character.EquipItemList.Any(e => e.Uid == req.ItemUid))
                 return new PkResUnequipItem { Result = PacketResultCode.NoData, Gold = p.Info.Gold };
+            // The gold of the item's rank's strip cost, as the dialog asks (none while the discount event runs).
+            if (!Pay(p.Info, IsRunning(c, ServerEventType.DiscountUnequipCost) ? 0 : GameTables.StripCost(p.Equipments[req.ItemUid].Rank), 0))
+                return new PkResUnequipItem { Result = PacketResultCode.NotEnoughGold, Gold = p.Info.Gold };
+            character.EquipItemList.RemoveAll(e => e.Uid == req.ItemUid);
             p.Equipments[req.ItemUid].IsEquipped = false;
             return new PkResUnequipItem { Gold = p.Info.Gold, CharacterUid = character.Uid, ItemUid = req.ItemUid };
         }
@@ -952,7 +956,11 @@ namespace GameServer
         #endregion
 
         #region item
-        /// <summary>One enchant step for the enchant table's price of the item's rank; none past the table.</summary>
+        /// <summary>GameConstant.EquipmentStrengthenLevelsForEnchantOption (GameConstant's fields need a camera to load).</summary>
+        static readonly int[] s_enchantOptionLevels = { 3, 6, 9, 12 };
+
+        /// <summary>One enchant step for the enchant table's price of the item's rank; none past the table. At the option levels
+        /// the item keeps one enchant option more: an attribute of the enchant option table's and a percentage of its rank's range.</summary>
         static PkResEnchantEquipment EnchantEquipment(Call c, PkReqEnchantEquipment req)
         {
             var p = c.Player;
@@ -961,7 +969,16 @@ namespace GameServer
             int cost = GameTables.EnchantCost(item.EnchantNum + 1, item.Rank);
             var code = cost < 0 ? PacketResultCode.MaxEquipItemEnchant : !Pay(p.Info, cost, 0) ? PacketResultCode.NotEnoughGold : PacketResultCode.Success;
             if (code == PacketResultCode.Success) item.EnchantNum++;
-            return new PkResEnchantEquipment { Result = code, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
+            var res = new PkResEnchantEquipment { Result = code, ItemUid = item.Uid, EnchantNum = item.EnchantNum, Gold = p.Info.Gold };
+            var options = ServerTables.Get<EnchantOptionDatas>().ArrayDatas;
+            if (code == PacketResultCode.Success && s_enchantOptionLevels.Contains(item.EnchantNum) && options.Length > 0)
+            {
+                res.AddedOptionAttributeType = (int)options[s_random.Next(options.Length)].ID;
+                res.AddedOptionPercentage = s_random.Next(101);
+                item.EnchantOptionList.Add(res.AddedOptionAttributeType);
+                item.EnchantOptionPercentageList.Add(res.AddedOptionPercentage);
+            }
+            return res;
         }
 
         /// <summary>Up to Number enchant steps, one answer each, stopping after the first that fails; the first one's code is the result.</summary>
