@@ -1,4 +1,5 @@
 public enum ArenaRivalChrID
 {
     None = 0,
+    RivalCha1 = 1,
 }

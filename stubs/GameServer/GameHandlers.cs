@@ -182,13 +182,20 @@ namespace GameServer
         static void Open<TReq, TRes>(string name, Func<Call, TReq, TRes> handle) { Put(name, typeof(TReq), false, (c, r) => handle(c, (TReq)r)); }
         static void Add<TRes>(string name, Func<Call, TRes> handle) { Put(name, null, true, (c, r) => handle(c)); }
         static void Add<TReq, TRes>(string name, Func<Call, TReq, TRes> handle) { Put(name, typeof(TReq), true, (c, r) => handle(c, (TReq)r)); }
-        static void Played<TRes>(string name, Func<Call, TRes> handle) where TRes : new() { Put(name, null, true, (c, r) => c.Player == null ? Fail<TRes>(PacketResultCode.NoData) : handle(c)); }
-        static void Played<TReq, TRes>(string name, Func<Call, TReq, TRes> handle) where TRes : new() { Put(name, typeof(TReq), true, (c, r) => c.Player == null ? Fail<TRes>(PacketResultCode.NoData) : handle(c, (TReq)r)); }
+        static void Played<TRes>(string name, Func<Call, TRes> handle) where TRes : new() { Put(name, null, true, (c, r) => c.Player == null ? Fail<TRes>(PacketResultCode.NoData) : handle(Charged(c))); }
+        static void Played<TReq, TRes>(string name, Func<Call, TReq, TRes> handle) where TRes : new() { Put(name, typeof(TReq), true, (c, r) => c.Player == null ? Fail<TRes>(PacketResultCode.NoData) : handle(Charged(c), (TReq)r)); }
         static void Plain<TRes>(string name) where TRes : new() { Put(name, null, true, (c, r) => new TRes()); }
 
         static void Put(string name, Type requestType, bool isHeader, Func<Call, object, object> handle)
         {
             s_routes.Add(name, new Route { Name = name, RequestType = requestType, IsHeader = isHeader, Handle = handle });
+        }
+
+        /// <summary>The call, its player's arena tickets charged to now, so that the player info an answer carries holds them as they are.</summary>
+        static Call Charged(Call c)
+        {
+            ChargeArenaTicket(c.Player);
+            return c;
         }
 
         /// <summary>The response packet with only its Result set.</summary>
@@ -260,6 +267,7 @@ namespace GameServer
             var p = c.Player;
             if (p == null) return new PkResPlayerInfo { Result = PacketResultCode.NoData };
             ChargeAp(p);
+            ChargeArenaTicket(p);
             var res = new PkResPlayerInfo
             {
                 PlayerInfo = p.Info,
@@ -348,27 +356,36 @@ namespace GameServer
         static PkResSyncCharge SyncCharge(Call c)
         {
             var remain = ChargeAp(c.Player);
-            return new PkResSyncCharge { ServerTime = DateTime.UtcNow, Ap = c.Player.Info.Ap, ApRemainTime = remain, ArenaTicket = c.Player.Info.ArenaTicket };
+            return new PkResSyncCharge { ServerTime = DateTime.UtcNow, Ap = c.Player.Info.Ap, ApRemainTime = remain, ArenaTicket = c.Player.Info.ArenaTicket, ArenaTicketRemainTime = c.Player.Info.ArenaTicketFreeChargeRemainTime };
+        }
+
+        static TimeSpan ChargeAp(Player p)
+        {
+            return p.Info.ApFreeChargeRemainTime = Charge(ref p.Info.Ap, ServerTables.MaxFreeAp(p.Info.Lv), ref p.ApChargeAt, FloatConstantID.ActionPointChargeTime);
+        }
+
+        /// <summary>Arena tickets charge as action points do, up to the client's cap.</summary>
+        static TimeSpan ChargeArenaTicket(Player p)
+        {
+            return p.Info.ArenaTicketFreeChargeRemainTime = Charge(ref p.Info.ArenaTicket, GameConstant.MaxFreeArenaTicket, ref p.ArenaTicketChargeAt, FloatConstantID.ArenaTicketChargeTime);
         }
 
         /// <summary>
-        /// Below the level's free cap one action point comes each charge interval (the constant is in minutes); points
-        /// bought over the cap stay. The time to the next point, zero when full.
+        /// Below the free cap one point comes each charge interval (the constant is in minutes); points bought over the
+        /// cap stay. The time to the next point, zero when full.
         /// </summary>
-        static TimeSpan ChargeAp(Player p)
+        static TimeSpan Charge(ref int point, int cap, ref DateTime chargeAt, FloatConstantID chargeTime)
         {
             var now = DateTime.UtcNow;
-            int cap = ServerTables.MaxFreeAp(p.Info.Lv);
-            var interval = TimeSpan.FromSeconds(Math.Max(1f, ServerTables.Constant(FloatConstantID.ActionPointChargeTime) * 60f));
-            if (p.Info.Ap < cap && p.ApChargeAt == DateTime.MinValue) p.ApChargeAt = now + interval;
-            while (p.Info.Ap < cap && p.ApChargeAt <= now)
+            var interval = TimeSpan.FromSeconds(Math.Max(1f, ServerTables.Constant(chargeTime) * 60f));
+            if (point < cap && chargeAt == DateTime.MinValue) chargeAt = now + interval;
+            while (point < cap && chargeAt <= now)
             {
-                p.Info.Ap++;
-                p.ApChargeAt += interval;
+                point++;
+                chargeAt += interval;
             }
-            if (p.Info.Ap >= cap) p.ApChargeAt = DateTime.MinValue;
-            p.Info.ApFreeChargeRemainTime = p.ApChargeAt == DateTime.MinValue ? TimeSpan.Zero : p.ApChargeAt - now;
-            return p.Info.ApFreeChargeRemainTime;
+            if (point >= cap) chargeAt = DateTime.MinValue;
+            return chargeAt == DateTime.MinValue ? TimeSpan.Zero : chargeAt - now;
         }
 
         static PkResPlayerRefreshInfo GetPlayerRefreshInfo(Call c)

@@ -46,6 +46,8 @@ namespace GameServer
         public readonly List<PkQuestInfo> Quests = new List<PkQuestInfo>();
         /// <summary>When the next free action point comes; MinValue while the points are full.</summary>
         public DateTime ApChargeAt;
+        /// <summary>When the next free arena ticket comes; MinValue while the tickets are full.</summary>
+        public DateTime ArenaTicketChargeAt;
         public int AttendanceDay;
         public DateTime AttendanceDate;
         public DateTime RouletteFreeDate;

@@ -53,7 +53,8 @@ namespace GameServer
         #region friend
         static PkFriendInfo FriendInfo(Call c, Player p)
         {
-            var info = new PkFriendInfo { FriendUid = p.PlayerUid, Name = p.Nickname, Lv = p.Info.Lv, LastLoginTime = DateTime.UtcNow, ArenaPoint = c.State.Social.ScoreOf(p.PlayerUid), RepresentativeCharacterInfo = Representative(p) };
+            var grade = ArenaGradeOf(c, p);
+            var info = new PkFriendInfo { FriendUid = p.PlayerUid, Name = p.Nickname, Lv = p.Info.Lv, LastLoginTime = DateTime.UtcNow, ArenaPoint = c.State.Social.ScoreOf(p.PlayerUid), ArenaGrade = grade == null ? 0 : (int)grade.ID, RepresentativeCharacterInfo = Representative(p) };
             DateTime sent;
             if (c.Player != null && c.State.Social.Gifts.TryGetValue(Tuple.Create(c.Player.PlayerUid, p.PlayerUid), out sent))
                 info.GiftRemainTime = Max(TimeSpan.Zero, sent + SocialState.GiftInterval - DateTime.UtcNow);
@@ -566,7 +567,7 @@ namespace GameServer
             {
                 p.Info.ArenaTicket--;
                 res.ArenaTicket = p.Info.ArenaTicket;
-                res.ArenaTicketRemainTime = TimeSpan.FromHours(1);
+                res.ArenaTicketRemainTime = ChargeArenaTicket(p);
                 res.MatchKey = Guid.NewGuid().ToString("N");
                 s.ArenaMatchKey[p.PlayerUid] = res.MatchKey;
                 s.ArenaEnemy[p.PlayerUid] = req.EnemyUid;

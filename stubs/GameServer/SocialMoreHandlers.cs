@@ -53,14 +53,20 @@ namespace GameServer
         static int ArenaScoreToWin(int mine, int enemy) { return 10 + Math.Sign(enemy - mine); }
 
         /// <summary>The honour of a win, as the enemy's row shows it (ArenaBaseListBoxUI.GetGainHonorPoint): the VictoryHonor of the
-        /// caller's grade in ArenaGradeDatas (the client's table of ArenaDataIndex 0, which this server answers), the first grade
-        /// whose score the caller has and whose rank (0: any) it is within, as ArenaInfoManager.GetArenaGrade finds it; 0 below them all.</summary>
+        /// caller's grade; 0 below them all.</summary>
         static int ArenaWinHonor(Call c)
         {
-            int score = c.State.Social.ScoreOf(c.Player.PlayerUid), rank = Ranked(c).IndexOf(c.Player) + 1;
-            var grade = ServerTables.Get<ArenaGradeDatas>().ArrayDatas.Where(g => g != null && g.ID != ArenaGradeID.None).OrderBy(g => g.ID)
-                .FirstOrDefault(g => score >= g.RequireScore && (g.RequireRank <= 0 || rank <= g.RequireRank));
+            var grade = ArenaGradeOf(c, c.Player);
             return grade == null ? 0 : grade.VictoryHonor;
+        }
+
+        /// <summary>The player's grade in ArenaGradeDatas (the client's table of ArenaDataIndex 0, which this server answers), the first
+        /// grade whose score the player has and whose rank (0: any) it is within, as ArenaInfoManager.GetArenaGrade finds it; null below them all.</summary>
+        static ArenaGradeData ArenaGradeOf(Call c, Player p)
+        {
+            int score = c.State.Social.ScoreOf(p.PlayerUid), rank = Ranked(c).IndexOf(p) + 1;
+            return ServerTables.Get<ArenaGradeDatas>().ArrayDatas.Where(g => g != null && g.ID != ArenaGradeID.None).OrderBy(g => g.ID)
+                .FirstOrDefault(g => score >= g.RequireScore && (g.RequireRank <= 0 || rank <= g.RequireRank));
         }
 
         /// <summary>A beaten rival's row pays its rewards: honour and cash.</summary>
