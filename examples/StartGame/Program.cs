@@ -139,6 +139,8 @@ public static class Program
                     Console.WriteLine("[" + ui.GetType().Name + "] " + ui.gameObject.name);
                     foreach (var text in ui.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
                         Console.WriteLine("  " + text.gameObject.name + ": " + text.text);
+                    foreach (var bar in ui.GetComponentsInChildren<Image>().Where(i => i.type == Image.Type.Filled))
+                        Console.WriteLine("  " + bar.gameObject.name + ": " + Mathf.RoundToInt(bar.fillAmount * 100) + "%");
                 }
                 if (GUI.Labels.Length > 0) Console.WriteLine("[GUI] " + string.Join(" | ", GUI.Labels));
                 break;
