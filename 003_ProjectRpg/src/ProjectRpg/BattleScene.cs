@@ -1189,6 +1189,11 @@ namespace ProjectRpg
                 LoadBattleScene();
             }
         }
+
+        private void OnPlayArenaReplay()
+        {
+            LoadBattleScene();
+        }
         #endregion
 
         #region MonoBehaviour
@@ -1217,6 +1222,8 @@ namespace ProjectRpg
             request.OnResEnterDungeon += OnResEnterDungeon;
             request.OnResStartGuildDungeon += OnResStartGuildDungeon;
             request.OnResStartArenaMatch += OnResStartArenaMatch;
+
+            Singleton<ArenaInfoManager>.Instance.OnActionPlayArenaReplay += OnPlayArenaReplay;
         }
 
         private void OnDisable()
@@ -1232,6 +1239,11 @@ namespace ProjectRpg
                 request.OnResEnterDungeon -= OnResEnterDungeon;
                 request.OnResStartGuildDungeon -= OnResStartGuildDungeon;
                 request.OnResStartArenaMatch -= OnResStartArenaMatch;
+            }
+
+            if (Singleton<ArenaInfoManager>.IsApplicationIsQuitting == false)
+            {
+                Singleton<ArenaInfoManager>.Instance.OnActionPlayArenaReplay -= OnPlayArenaReplay;
             }
         }
 
