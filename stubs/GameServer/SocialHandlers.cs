@@ -649,9 +649,10 @@ namespace GameServer
         static PkResArenaRanking GetArenaRanking(Call c)
         {
             var s = c.State.Social;
-            int wins;
+            int wins, taken;
             s.ArenaWin.TryGetValue(c.Player.PlayerUid, out wins);
-            return new PkResArenaRanking { Ranking = Ranked(c).IndexOf(c.Player) + 1, Score = s.ScoreOf(c.Player.PlayerUid), WinNum = wins, RemainTime = TimeSpan.FromDays(1) };
+            s.ArenaWinRewarded.TryGetValue(c.Player.PlayerUid, out taken);
+            return new PkResArenaRanking { Ranking = Ranked(c).IndexOf(c.Player) + 1, Score = s.ScoreOf(c.Player.PlayerUid), WinNum = wins, RewardNum = taken, RemainTime = TimeSpan.FromDays(1) };
         }
         #endregion
     }

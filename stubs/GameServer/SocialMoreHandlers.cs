@@ -10,7 +10,7 @@ namespace GameServer
 {
     public static partial class GameHandlers
     {
-        const int TournamentJoinCash = 50, ArenaWinsPerReward = 3, ArenaWinRewardCash = 20;
+        const int TournamentJoinCash = 50;
         const int GuildSpPerAttendance = 10, GuildDungeonTickets = 3, GuildDungeonPointPerDamage = 100, GuildDungeonMaxPoint = 100;
         static readonly TimeSpan TournamentTime = TimeSpan.FromDays(1);
 
@@ -175,7 +175,7 @@ namespace GameServer
             return new PkResJoinArenaTournament { RemainTime = TournamentTime, ArenaRivalDataId = t.RivalDataId };
         }
 
-        /// <summary>Each few wins earn one reward of cash; all the rewards earned and not taken come at once.</summary>
+        /// <summary>The bonuses of ArenaBonusDatas are taken in order, each once, when the wins reach its RequireVictory, and pay its reward.</summary>
         static PkResArenaWinReward RecvArenaWinReward(Call c)
         {
             var s = c.State.Social;
@@ -183,11 +183,10 @@ namespace GameServer
             int wins, taken;
             s.ArenaWin.TryGetValue(me, out wins);
             s.ArenaWinRewarded.TryGetValue(me, out taken);
-            int due = wins / ArenaWinsPerReward - taken;
-            if (due <= 0) return new PkResArenaWinReward { Result = PacketResultCode.AlreadyAction, RewardNum = taken };
-            s.ArenaWinRewarded[me] = taken + due;
-            c.Player.Info.Cash += due * ArenaWinRewardCash;
-            return new PkResArenaWinReward { RewardNum = taken + due, RewardResultInfo = new PkRewardResultInfo { UpdatePlayerInfo = c.Player.Info } };
+            var bonus = ServerTables.Get<ArenaBonusDatas>().ArrayDatas.FirstOrDefault(b => b != null && (int)b.ID == taken + 1);
+            if (bonus == null || wins < bonus.RequireVictory) return new PkResArenaWinReward { Result = PacketResultCode.AlreadyAction, RewardNum = taken };
+            s.ArenaWinRewarded[me] = taken + 1;
+            return new PkResArenaWinReward { RewardNum = taken + 1, RewardResultInfo = Give(c, bonus.RewardItemType, bonus.RewardItemID, bonus.RewardItemValue) };
         }
         #endregion
 

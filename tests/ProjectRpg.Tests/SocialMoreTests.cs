@@ -91,6 +91,16 @@ namespace ProjectRpg.Tests
             return enemies;
         }
 
+        /// <summary>Taps through the match's result to the arena's result panel, and from it back to the arena screen the battle scene reopens.</summary>
+        static void BackToArena()
+        {
+            for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
+                PlayerSession.Run("press BattleResultUI OnClickUI");
+            PlayerSession.Run("press ArenaResultUI OnClickArenaResult");
+            PlayerSession.Until(() => PlayerSession.Found("ArenaUI"));
+            PlayerSession.Settle();
+        }
+
         /// <summary>Waits for the system dialog showing that string (with its arguments), and closes it.</summary>
         internal static void Dialog(StringID id, params object[] args)
         {
@@ -132,7 +142,8 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
             // The other account is an opponent; its row promises the score and honour of a win, and its one defending hero is fought.
-            var row = UnityEngine.Object.FindObjectsOfType<ArenaEnemyListBoxtUI>().Single(r => r.gameObject.activeInHierarchy && r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == enemy));
+            Func<ArenaEnemyListBoxtUI> enemyRow = () => UnityEngine.Object.FindObjectsOfType<ArenaEnemyListBoxtUI>().Single(r => r.gameObject.activeInHierarchy && r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == enemy));
+            var row = enemyRow();
             int gain = int.Parse(RowText(row, "gainArenaScore")), honor = int.Parse(RowText(row, "gainHonorPoint"));
             Assert.Equal(1, AttackOnAuto("press " + BattleSceneTests.Named(row) + " OnClickArenaBattle", 2));
             Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
@@ -145,6 +156,29 @@ namespace ProjectRpg.Tests
             lock (GameServer.GameServerHost.State)
                 Assert.Equal(GameServer.SocialState.StartArenaScore - gain, GameServer.GameServerHost.State.Social.ScoreOf(GameServer.GameServerHost.State.FindById(enemy).Player.PlayerUid));
             Assert.Equal(honor, Singleton<PlayerInfo>.Instance.HonorPoint);
+
+            // Back on the arena (its defence screen closed again), the kept attack deck wins up to the first win-count bonus, which
+            // its button pays by its row, once; the next button shows its wins.
+            var bonus = Singleton<GameData>.Instance.GetArenaBonusData(ArenaBonusID.ArenaBonus01);
+            for (int win = 1; win <= bonus.RequireVictory; win++)
+            {
+                BackToArena();
+                CloseDefenceScreen();
+                if (win == bonus.RequireVictory) break;
+                PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
+                PlayerSession.Settle();
+                AttackOnAuto("press " + BattleSceneTests.Named(enemyRow()) + " OnClickArenaBattle", 0);
+            }
+            string wins = Singleton<GameData>.Instance.GetArenaBonusData(ArenaBonusID.ArenaBonus02).RequireVictory.ToString();
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<ArenaRewardUI>().transform.Find("Reward2").GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == wins);
+            int cash = Singleton<PlayerInfo>.Instance.Cash;
+            PlayerSession.Run("press ArenaRewardUI OnClickReward1");
+            PlayerSession.Until(() => Singleton<ArenaInfoManager>.Instance.RewardNum == 1);
+            Assert.Equal(cash + bonus.RewardItemValue, Singleton<PlayerInfo>.Instance.Cash);
+            PkResArenaWinReward again = null;
+            Singleton<GameRequest>.Instance.OnResArenaWinReward += res => again = res;
+            Singleton<GameRequest>.Instance.RecvArenaWinReward();
+            Assert.Equal(PacketResultCode.AlreadyAction, Await(() => again).Result);
         }
 
         [Fact]
@@ -155,15 +189,20 @@ namespace ProjectRpg.Tests
             PlayToArena(defender);
             SaveOneHeroDefence();
             PlayToArena(attacker);
-            CloseDefenceScreen();
+            SaveOneHeroDefence();
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
             AttackOnAuto();
             var end = Singleton<BattleInfo>.Instance.Result;
 
-            // The defender finds the attack in its defence list and plays it back to its end.
+            // The defender fights a match of its own, then finds the attack in its defence list on the arena screen the match
+            // reopens and plays it back to its end.
             EngineLoop.Reset();
             StartAtArena(defender);
+            PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
+            PlayerSession.Settle();
+            AttackOnAuto();
+            BackToArena();
             PlayerSession.Run("press ArenaUI OnClickDefenceToggle");
             PlayerSession.Run("press ArenaDefenseListBoxtUI OnClickReplayBtn");
             PlayerSession.Until(() => Singleton<BattleInfo>.Instance.IsReplayMode && PlayerSession.Found("BattleResultArenaReplayUI"));
