@@ -142,8 +142,7 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
             // The other account is an opponent; its row promises the score and honour of a win, and its one defending hero is fought.
-            Func<ArenaEnemyListBoxtUI> enemyRow = () => UnityEngine.Object.FindObjectsOfType<ArenaEnemyListBoxtUI>().Single(r => r.gameObject.activeInHierarchy && r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == enemy));
-            var row = enemyRow();
+            var row = UnityEngine.Object.FindObjectsOfType<ArenaEnemyListBoxtUI>().Single(r => r.gameObject.activeInHierarchy && r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == enemy));
             int gain = int.Parse(RowText(row, "gainArenaScore")), honor = int.Parse(RowText(row, "gainHonorPoint"));
             Assert.Equal(1, AttackOnAuto("press " + BattleSceneTests.Named(row) + " OnClickArenaBattle", 2));
             Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
@@ -157,18 +156,12 @@ namespace ProjectRpg.Tests
                 Assert.Equal(GameServer.SocialState.StartArenaScore - gain, GameServer.GameServerHost.State.Social.ScoreOf(GameServer.GameServerHost.State.FindById(enemy).Player.PlayerUid));
             Assert.Equal(honor, Singleton<PlayerInfo>.Instance.HonorPoint);
 
-            // Back on the arena (its defence screen closed again), the kept attack deck wins up to the first win-count bonus, which
-            // its button pays by its row, once; the next button shows its wins.
+            // Back on the arena (its defence screen closed again), the first win-count bonus, reached, is paid by its row once; the next
+            // button shows its wins.
+            BackToArena();
+            CloseDefenceScreen();
             var bonus = Singleton<GameData>.Instance.GetArenaBonusData(ArenaBonusID.ArenaBonus01);
-            for (int win = 1; win <= bonus.RequireVictory; win++)
-            {
-                BackToArena();
-                CloseDefenceScreen();
-                if (win == bonus.RequireVictory) break;
-                PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
-                PlayerSession.Settle();
-                AttackOnAuto("press " + BattleSceneTests.Named(enemyRow()) + " OnClickArenaBattle", 0);
-            }
+            Assert.Equal(bonus.RequireVictory, Singleton<ArenaInfoManager>.Instance.WinNum);
             string wins = Singleton<GameData>.Instance.GetArenaBonusData(ArenaBonusID.ArenaBonus02).RequireVictory.ToString();
             Assert.Contains(UnityEngine.Object.FindObjectOfType<ArenaRewardUI>().transform.Find("Reward2").GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == wins);
             int cash = Singleton<PlayerInfo>.Instance.Cash;
@@ -643,29 +636,34 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ArenaWinRewardComesForEachThreeWins()
+        public void ArenaWinRewardsComeInTheirRowsOrderEachOnceItsWinsAreReached()
         {
             string name = SocialTests.Unique("wr");
             long enemyUid = SaveDeck(SocialTests.Unique("we"), DeckType.ArenaDefence, 1).PlayerUid;
             SaveDeck(name, DeckType.ArenaAttack);
             var arena = Singleton<ArenaInfoManager>.Instance;
-            bool rewarded = false;
-            arena.OnActionResArenaWinReward += () => rewarded = true;
+            int rewarded = 0;
+            arena.OnActionResArenaWinReward += () => rewarded++;
             PkResArenaWinReward reply = null;
             Singleton<GameRequest>.Instance.OnResArenaWinReward += res => reply = res;
             PkResEndArenaMatch ended;
+            // Two wins: the first bonus (one win) pays its 20 rubies; the second (three wins) is refused.
             for (int i = 0; i < 2; i++) FightArena(ArenaMatchType.Normal, enemyUid, 0, out ended);
+            int cash = Singleton<PlayerInfo>.Instance.Cash;
             Singleton<GameRequest>.Instance.RecvArenaWinReward();
-            Assert.Equal(PacketResultCode.AlreadyAction, Await(() => reply).Result);
-            Assert.False(rewarded);
-
-            FightArena(ArenaMatchType.Normal, enemyUid, 0, out ended);
-            int cash = ended.RewardResultInfo.UpdatePlayerInfo.Cash;
+            SocialTests.AwaitTrue(() => rewarded == 1);
+            Assert.Equal(cash + 20, Singleton<PlayerInfo>.Instance.Cash);
             reply = null;
             Singleton<GameRequest>.Instance.RecvArenaWinReward();
-            SocialTests.AwaitTrue(() => rewarded);
-            Assert.Equal(1, arena.RewardNum);
-            Assert.Equal(cash + 20, Singleton<PlayerInfo>.Instance.Cash);
+            Assert.Equal(PacketResultCode.AlreadyAction, Await(() => reply).Result);
+
+            // The third win brings the second bonus: 5,000 gold.
+            FightArena(ArenaMatchType.Normal, enemyUid, 0, out ended);
+            int gold = ended.RewardResultInfo.UpdatePlayerInfo.Gold;
+            Singleton<GameRequest>.Instance.RecvArenaWinReward();
+            SocialTests.AwaitTrue(() => rewarded == 2);
+            Assert.Equal(2, arena.RewardNum);
+            Assert.Equal(gold + 5000, Singleton<PlayerInfo>.Instance.Gold);
         }
 
         [Fact]
