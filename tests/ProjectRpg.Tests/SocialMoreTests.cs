@@ -91,6 +91,16 @@ namespace ProjectRpg.Tests
             return enemies;
         }
 
+        /// <summary>Taps through the match's result to the arena's result panel, and from it back to the arena screen the battle scene reopens.</summary>
+        static void BackToArena()
+        {
+            for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
+                PlayerSession.Run("press BattleResultUI OnClickUI");
+            PlayerSession.Run("press ArenaResultUI OnClickArenaResult");
+            PlayerSession.Until(() => PlayerSession.Found("ArenaUI"));
+            PlayerSession.Settle();
+        }
+
         /// <summary>Waits for the system dialog showing that string (with its arguments), and closes it.</summary>
         internal static void Dialog(StringID id, params object[] args)
         {
@@ -145,6 +155,23 @@ namespace ProjectRpg.Tests
             lock (GameServer.GameServerHost.State)
                 Assert.Equal(GameServer.SocialState.StartArenaScore - gain, GameServer.GameServerHost.State.Social.ScoreOf(GameServer.GameServerHost.State.FindById(enemy).Player.PlayerUid));
             Assert.Equal(honor, Singleton<PlayerInfo>.Instance.HonorPoint);
+
+            // Back on the arena (its defence screen closed again), the first win-count bonus, reached, is paid by its row once; the next
+            // button shows its wins.
+            BackToArena();
+            CloseDefenceScreen();
+            var bonus = Singleton<GameData>.Instance.GetArenaBonusData(ArenaBonusID.ArenaBonus01);
+            Assert.Equal(bonus.RequireVictory, Singleton<ArenaInfoManager>.Instance.WinNum);
+            string wins = Singleton<GameData>.Instance.GetArenaBonusData(ArenaBonusID.ArenaBonus02).RequireVictory.ToString();
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<ArenaRewardUI>().transform.Find("Reward2").GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == wins);
+            int cash = Singleton<PlayerInfo>.Instance.Cash;
+            PlayerSession.Run("press ArenaRewardUI OnClickReward1");
+            PlayerSession.Until(() => Singleton<ArenaInfoManager>.Instance.RewardNum == 1);
+            Assert.Equal(cash + bonus.RewardItemValue, Singleton<PlayerInfo>.Instance.Cash);
+            PkResArenaWinReward again = null;
+            Singleton<GameRequest>.Instance.OnResArenaWinReward += res => again = res;
+            Singleton<GameRequest>.Instance.RecvArenaWinReward();
+            Assert.Equal(PacketResultCode.AlreadyAction, Await(() => again).Result);
         }
 
         [Fact]
@@ -155,15 +182,20 @@ namespace ProjectRpg.Tests
             PlayToArena(defender);
             SaveOneHeroDefence();
             PlayToArena(attacker);
-            CloseDefenceScreen();
+            SaveOneHeroDefence();
             PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
             PlayerSession.Settle();
             AttackOnAuto();
             var end = Singleton<BattleInfo>.Instance.Result;
 
-            // The defender finds the attack in its defence list and plays it back to its end.
+            // The defender fights a match of its own, then finds the attack in its defence list on the arena screen the match
+            // reopens and plays it back to its end.
             EngineLoop.Reset();
             StartAtArena(defender);
+            PlayerSession.Run("press ArenaUI OnClickEnemyToggle");
+            PlayerSession.Settle();
+            AttackOnAuto();
+            BackToArena();
             PlayerSession.Run("press ArenaUI OnClickDefenceToggle");
             PlayerSession.Run("press ArenaDefenseListBoxtUI OnClickReplayBtn");
             PlayerSession.Until(() => Singleton<BattleInfo>.Instance.IsReplayMode && PlayerSession.Found("BattleResultArenaReplayUI"));
@@ -604,29 +636,34 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
-        public void ArenaWinRewardComesForEachThreeWins()
+        public void ArenaWinRewardsComeInTheirRowsOrderEachOnceItsWinsAreReached()
         {
             string name = SocialTests.Unique("wr");
             long enemyUid = SaveDeck(SocialTests.Unique("we"), DeckType.ArenaDefence, 1).PlayerUid;
             SaveDeck(name, DeckType.ArenaAttack);
             var arena = Singleton<ArenaInfoManager>.Instance;
-            bool rewarded = false;
-            arena.OnActionResArenaWinReward += () => rewarded = true;
+            int rewarded = 0;
+            arena.OnActionResArenaWinReward += () => rewarded++;
             PkResArenaWinReward reply = null;
             Singleton<GameRequest>.Instance.OnResArenaWinReward += res => reply = res;
             PkResEndArenaMatch ended;
+            // Two wins: the first bonus (one win) pays its 20 rubies; the second (three wins) is refused.
             for (int i = 0; i < 2; i++) FightArena(ArenaMatchType.Normal, enemyUid, 0, out ended);
+            int cash = Singleton<PlayerInfo>.Instance.Cash;
             Singleton<GameRequest>.Instance.RecvArenaWinReward();
-            Assert.Equal(PacketResultCode.AlreadyAction, Await(() => reply).Result);
-            Assert.False(rewarded);
-
-            FightArena(ArenaMatchType.Normal, enemyUid, 0, out ended);
-            int cash = ended.RewardResultInfo.UpdatePlayerInfo.Cash;
+            SocialTests.AwaitTrue(() => rewarded == 1);
+            Assert.Equal(cash + 20, Singleton<PlayerInfo>.Instance.Cash);
             reply = null;
             Singleton<GameRequest>.Instance.RecvArenaWinReward();
-            SocialTests.AwaitTrue(() => rewarded);
-            Assert.Equal(1, arena.RewardNum);
-            Assert.Equal(cash + 20, Singleton<PlayerInfo>.Instance.Cash);
+            Assert.Equal(PacketResultCode.AlreadyAction, Await(() => reply).Result);
+
+            // The third win brings the second bonus: 5,000 gold.
+            FightArena(ArenaMatchType.Normal, enemyUid, 0, out ended);
+            int gold = ended.RewardResultInfo.UpdatePlayerInfo.Gold;
+            Singleton<GameRequest>.Instance.RecvArenaWinReward();
+            SocialTests.AwaitTrue(() => rewarded == 2);
+            Assert.Equal(2, arena.RewardNum);
+            Assert.Equal(gold + 5000, Singleton<PlayerInfo>.Instance.Gold);
         }
 
         [Fact]
