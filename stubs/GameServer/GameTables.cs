@@ -137,17 +137,21 @@ namespace GameServer
             var data = Equipment(equipmentId);
             if (data == null || rank < 1 || rank > 6 || rarity < 1 || rarity > 5) return 0;
             if (data.IsUnique) return data.Price;
-            var strips = s_stripCosts.Value;
-            var strip = strips == null || strips.ArrayDatas == null ? null : strips.ArrayDatas.FirstOrDefault(d => (int)d.ID == rank);
+            var strip = Strip(rank);
             return strip == null ? 0 : data.Price + (rank - 1) * 1200 + (int)(strip.Cost * (rarity / 20f));
         }
 
         /// <summary>The gold taking off an item of this rank costs, its strip cost row; 0 past the table.</summary>
         public static int StripCost(int rank)
         {
-            var strips = s_stripCosts.Value;
-            var strip = strips == null || strips.ArrayDatas == null ? null : strips.ArrayDatas.FirstOrDefault(d => (int)d.ID == rank);
+            var strip = Strip(rank);
             return strip == null ? 0 : strip.Cost;
+        }
+
+        static StripCostData Strip(int rank)
+        {
+            var strips = s_stripCosts.Value;
+            return strips == null || strips.ArrayDatas == null ? null : strips.ArrayDatas.FirstOrDefault(d => (int)d.ID == rank);
         }
 
         static EquipmentData Equipment(int equipmentId)

@@ -91,11 +91,17 @@ namespace ProjectRpg.Tests
             return enemies;
         }
 
-        /// <summary>Taps through the match's result to the arena's result panel, and from it back to the arena screen the battle scene reopens.</summary>
-        static void BackToArena()
+        /// <summary>Taps through the match's result to the arena's result panel.</summary>
+        static void ToArenaResult()
         {
             for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
                 PlayerSession.Run("press BattleResultUI OnClickUI");
+        }
+
+        /// <summary>Taps through the match's result to the arena's result panel, and from it back to the arena screen the battle scene reopens.</summary>
+        static void BackToArena()
+        {
+            ToArenaResult();
             PlayerSession.Run("press ArenaResultUI OnClickArenaResult");
             PlayerSession.Until(() => PlayerSession.Found("ArenaUI"));
             PlayerSession.Settle();
@@ -147,8 +153,7 @@ namespace ProjectRpg.Tests
             Assert.Equal(1, AttackOnAuto("press " + BattleSceneTests.Named(row) + " OnClickArenaBattle", 2));
             Assert.Equal(BattleInfo.BattleResultType.Win, Singleton<BattleInfo>.Instance.Result);
             // Taps on the result reach the arena's result panel, which shows the server's new score and the honour won: the row's figures.
-            for (int tap = 0; tap < 5 && !PlayerSession.Found("ArenaResultUI"); tap++)
-                PlayerSession.Run("press BattleResultUI OnClickUI");
+            ToArenaResult();
             var shown = UnityEngine.Object.FindObjectOfType<ArenaResultUI>().GetComponentsInChildren<UnityEngine.UI.Text>();
             Assert.Contains(shown, t => t.text == (GameServer.SocialState.StartArenaScore + gain).ToString());
             Assert.Contains(shown, t => t.name == "GainHonorPoint" && t.text == "+" + honor);
