@@ -142,6 +142,7 @@ namespace ProjectRpg.Tests
             Until(() => PlayerSession.Found("TutorialElementalGuideUI") && touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Translucent);
             PlayerSession.Run("press ScenarioTouchGuideUI OnClickButton");
             Until(() => touchGuide.CurrentMode == ScenarioTouchGuideUI.Mode.Deactivate);
+            Assert.Null(TutorialElementalGuideUI.Instance);
 
             // Played by hand to the clear: the end goes to the server, which answers with the next scenario.
             for (int turn = 0; turn < 40 && scenarios.CurrentScenarioID == ScenarioID.TutorialScenario01; turn++)

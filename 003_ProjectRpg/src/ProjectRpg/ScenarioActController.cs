@@ -621,6 +621,10 @@ namespace ProjectRpg
                 case "WishSpringUI":
                     ui = UIManager.Instance.GetOpenedUI<WishSpringUI>(UILayer.RuntimeLayer);
                     break;
+
+                case "TutorialElementalGuideUI":
+                    ui = UIManager.Instance.GetOpenedUI<TutorialElementalGuideUI>(UILayer.ScenarioLayer);
+                    break;
             }
 
             if (ui != null)
