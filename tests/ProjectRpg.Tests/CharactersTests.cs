@@ -443,36 +443,37 @@ namespace ProjectRpg.Tests
         public void EnchantPaysTheEnchantTableAndRaisesTheItem()
         {
             long item = FirstEquipmentUid(), uid = m_account.Player.RepresentativeCharacterUid;
-            // The sword worn by the representative, and the gold of its first three enchant steps only.
-            int gold = Enumerable.Range(1, 3).Sum(n => GameTables.EnchantCost(n, 1));
+            // The sword worn by the representative, and the gold of its first six enchant steps only.
+            int gold = Enumerable.Range(1, 6).Sum(n => GameTables.EnchantCost(n, 1));
             Seed(p => { p.Info.Gold = gold; p.Equipments[item].IsEquipped = true; p.Characters[uid].EquipItemList.Add(p.Equipments[item]); });
             Start();
             var equipment = Equipment.GetEquipmentInfo(item);
-            bool? enchanted = null;
+            int enchanted = 0;
             PacketResultCode? unequipped = null;
-            Equipment.OnActionResultEquipmentStrengthenMulti += (code, list, i, success) => enchanted = success;
+            Equipment.OnActionResultEquipmentStrengthenMulti += (code, list, i, success) => { Assert.True(success); enchanted++; };
             Equipment.OnActionResultUnequipItem += (code, c, i) => unequipped = code;
 
-            // The enchant screen's many steps: the three paid for are made.
+            // The enchant screen's many steps, pressed again once its effects end: the six paid for are made, past +5.
             OpenWeapons();
             Pick(uid);
             Press("WeaponSlot OnClickSlot");
             Press("CharacterEquipmentInfoPopupUI OnClickStrengthenButton");
             Press("EquipmentStrengthenUI OnClickMultiStrengthenButton");
-            Until(() => enchanted != null);
-            Assert.True(enchanted);
-            Assert.Equal(3, equipment.StrengthenLevel);
+            Until(() => enchanted == 1);
+            Until(() => enchanted == 2 || global::Program.Run("press EquipmentStrengthenUI OnClickMultiStrengthenButton") && false);
+            Assert.Equal(6, equipment.StrengthenLevel);
             Assert.Equal(0, Player.Gold);
 
-            // +3 adds an enchant option the server keeps, and the stat panel adds it once the screen's effects end and it closes.
-            var option = equipment.GetCharacterEquipmentData().StrengthenOptionDatas.Single();
-            Seed(p => Assert.Equal((int)option.AttributeType, p.Equipments[item].EnchantOptionList.Single()));
-            bool attack = option.AttributeType == AttributeType.AttackPower;
-            int value = GameLogic.CharacterAttributeCalculator.CalcRandomOptionalAttributeInfo(option.AttributeType, 1, option.Weight).Value
-                + (attack ? Singleton<GameData>.Instance.GetMainOptionData(AttributeType.AttackPower).Rank1Value : 0);
+            // +3 and +6 each add an enchant option the server keeps, and the stat panel adds them once the screen's effects end and it closes.
+            var options = equipment.GetCharacterEquipmentData().StrengthenOptionDatas;
+            Seed(p => Assert.Equal(options.Select(o => (int)o.AttributeType), p.Equipments[item].EnchantOptionList));
+            Assert.Equal(2, options.Length);
+            int value = options.Where(o => o.AttributeType == AttributeType.AttackPower)
+                .Sum(o => GameLogic.CharacterAttributeCalculator.CalcRandomOptionalAttributeInfo(o.AttributeType, 1, o.Weight).Value)
+                + Singleton<GameData>.Instance.GetMainOptionData(AttributeType.AttackPower).Rank1Value;
             Until(() => !PlayerSession.Found("EquipmentStrengthenUI") || global::Program.Run("press EquipmentStrengthenUI OnClickCloseButton") && false);
             Until(() => UnityEngine.Object.FindObjectOfType<CharacterBoxUI.CharacterEquipmentCharacterStatUI>().GetComponentsInChildren<UnityEngine.UI.Text>()
-                .Any(t => t.name == (attack ? "atkAddText" : "hpAddText") && t.text == "(+" + value + ")"));
+                .Any(t => t.name == "atkAddText" && t.text == "(+" + value + ")"));
 
             // Taking it off with no gold for its strip cost is refused: it stays worn.
             Press("CharacterEquipmentInfoPopupUI OnClickEquipButton");
