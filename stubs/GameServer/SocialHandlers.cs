@@ -53,7 +53,7 @@ namespace GameServer
         #region friend
         static PkFriendInfo FriendInfo(Call c, Player p)
         {
-            var grade = ArenaGradeOf(c, p);
+            var grade = c.State.Social.ArenaScore.ContainsKey(p.PlayerUid) ? ArenaGradeOf(c, p) : null;
             var info = new PkFriendInfo { FriendUid = p.PlayerUid, Name = p.Nickname, Lv = p.Info.Lv, LastLoginTime = DateTime.UtcNow, ArenaPoint = c.State.Social.ScoreOf(p.PlayerUid), ArenaGrade = grade == null ? 0 : (int)grade.ID, RepresentativeCharacterInfo = Representative(p) };
             DateTime sent;
             if (c.Player != null && c.State.Social.Gifts.TryGetValue(Tuple.Create(c.Player.PlayerUid, p.PlayerUid), out sent))

@@ -190,6 +190,9 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press findFriendInputFieldUI OnClickInputButton");
             PlayerSession.Run("keys " + b);
             PlayerSession.Run("press FriendFindUI OnClickBtnFindFriend");
+            // b has fought no arena match: its card shows no grade but the no-record text.
+            PlayerSession.Until(() => PlayerSession.Found("CommonUserInfoUI"));
+            Assert.Contains(Singleton<GameData>.Instance.GetString(StringID.UiPopupUserInfoArenaNoInfo), UIManager.Instance.GetOpenedUI<CommonUserInfoUI>().GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
             PlayerSession.Run("press CommonUserInfoUI OnClickReqFriendButton");
             PlayerSession.Until(() => friends.GetSendFriendList().Any(f => f.Name == b));
 
