@@ -87,6 +87,8 @@ namespace GameServer
         void Serve(HttpListenerContext context)
         {
             var response = context.Response;
+            // One request a connection: HttpListener drops a kept connection idle for 15 s, losing a request sent on it just then.
+            response.KeepAlive = false;
             try
             {
                 string form;
