@@ -15,6 +15,7 @@ namespace UnityEngine
         static readonly HttpClient s_Client = new HttpClient();
         readonly string m_Url;
         volatile bool m_Done;
+        readonly int m_Frame = Time.frameCount;
         byte[] m_Bytes = new byte[0];
         string m_Error;
         Dictionary<string, string> m_Headers = new Dictionary<string, string>();
@@ -63,8 +64,9 @@ namespace UnityEngine
             finally { request.Dispose(); m_Done = true; }
         }
 
-        public override bool keepWaiting => !m_Done;
-        public bool isDone => m_Done;
+        // As in Unity, the answer is seen from the next frame on, never within the frame that made the request.
+        public override bool keepWaiting => !isDone;
+        public bool isDone => m_Done && Time.frameCount != m_Frame;
         public string error => m_Done ? m_Error : null;
         public byte[] bytes => m_Done ? m_Bytes : new byte[0];
         public string text => m_Done ? Encoding.UTF8.GetString(m_Bytes) : "";
