@@ -119,6 +119,8 @@ namespace GameServer
                 p.Info.Exp -= level.NeedExp;
                 p.Info.Lv++;
             }
+            // a level gained may raise the AP cap: the charge is figured again for it before the answer carries the player's info
+            ChargeAp(p);
         }
 
         /// <summary>The first clear of a world's reward dungeon gives the reward's sets and marks it received.</summary>

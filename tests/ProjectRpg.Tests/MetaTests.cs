@@ -149,6 +149,10 @@ namespace ProjectRpg.Tests
             var items = UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c.gameObject.activeInHierarchy && c is MissionListItemUI).ToList();
             PlayerSession.Run("press MissionListItemUI#" + items.FindIndex(c => isItem(c)) + " OnClickMissionStateButton");
             PlayerSession.Until(() => mission.State == ClientQuestState.Close);
+            // The claimed row hides its claim button, and the button's text with it.
+            PlayerSession.Settle();
+            string claim = Singleton<GameData>.Instance.GetString(StringID.UiAchievementButtonReward);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Component>().Where(isItem).SelectMany(c => c.GetComponentsInChildren<UnityEngine.UI.Text>()), t => t.text == claim);
         }
 
         /// <summary>The first world's dungeon of that spot (the first by default) played on auto to its win, and back to the village from its result.</summary>
