@@ -84,18 +84,25 @@ public class CameraShaderParameterBattle : MonoBehaviour {
     }
   }
 
+  private int bgCloudAniVersion = 0;
+
   public void StopBGCloudAniChange(BGCloudAniData resetData) {
     // Stopping by name affects only coroutines started with the string name.
     StopCoroutine("BGCloudAniChange");
+    bgCloudAniVersion++;
 
     resetData.Apply(this);
   }
 
   public IEnumerator BGCloudAniChange(BGCloudAniData startData, BGCloudAniData endData, float duration, float delay = 0f) {
+    int version = bgCloudAniVersion;
     startData.Apply(this);
 
     if (0f < delay) {
       yield return new WaitForSeconds(delay);
+      if (version != bgCloudAniVersion) {
+        yield break;
+      }
     }
 
     // Starts one frame in, so the first lerp step is already past the start values.
@@ -105,6 +112,9 @@ public class CameraShaderParameterBattle : MonoBehaviour {
 
       t += Time.deltaTime / duration;
       yield return new WaitForEndOfFrame();
+      if (version != bgCloudAniVersion) {
+        yield break;
+      }
     }
 
     // Snaps to the end values, since the loop exits before t reaches exactly 1.
