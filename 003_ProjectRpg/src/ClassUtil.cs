@@ -6,11 +6,10 @@ public static class ClassUtil
 	{
 		Type type = null;
 
-		// Each loop pass makes the same Type.GetType call, so the result does not depend on the
-		// assembly being looked at.
+		// Each loop pass asks the assembly being looked at for the type by name.
 		foreach (System.Reflection.Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
 		{
-			type = Type.GetType(className);
+			type = asm.GetType(className);
 			if (type != null)
 			{
 				break;
