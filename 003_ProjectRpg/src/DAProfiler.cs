@@ -120,6 +120,7 @@ public class DAProfiler
                 var indexOfChar = text.LastIndexOf('\n', 1024);
                 var writeLen = indexOfChar < 0 ? Math.Min(1024, text.Length) : indexOfChar;
                 var writeText = text.Substring(0, writeLen);
+                UnityEngine.Debug.Log(writeText);
 
                 if (indexOfChar != -1)
                 {
@@ -131,6 +132,11 @@ public class DAProfiler
                 {
                     text = text.Substring(writeLen);
                 }
+            }
+
+            if (0 < text.Length)
+            {
+                UnityEngine.Debug.Log(text);
             }
         }
     }
