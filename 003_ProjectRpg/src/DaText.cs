@@ -122,7 +122,7 @@ public class DaText : Text
     protected override void UpdateGeometry()
     {
         if (font != null)
-            base.UpdateGeometry();
+            DoMeshGeneration();
     }
 
     protected override void OnPopulateMesh(VertexHelper toFill)
