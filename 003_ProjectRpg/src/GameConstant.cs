@@ -332,12 +332,25 @@ public static class GameConstant
     }
 
     /// <summary>
-    /// Read once, when GameConstant's static fields are first initialised, so a main camera must
-    /// already exist. Reading a const does not trigger this, but the first non-const member access
-    /// does. With orthographicSize 5, aspect 16/9 and pixelWidth 1280 it is 5 * 1.778 * 2 / 1280 ≈
+    /// Read once, on the first access to this property, so a main camera must already exist by
+    /// then. Other members do not trigger this read.
+    /// With orthographicSize 5, aspect 16/9 and pixelWidth 1280 it is 5 * 1.778 * 2 / 1280 ≈
     /// 0.0139 world units per pixel. Later camera or resolution changes are not picked up.
     /// </summary>
-    public static readonly float PixelToWorldRatio = Camera.main.orthographicSize * Camera.main.aspect * 2f / (float)Camera.main.pixelWidth;
+    public static float PixelToWorldRatio
+    {
+        get
+        {
+            if (!s_pixelToWorldRatioRead)
+            {
+                s_pixelToWorldRatio = Camera.main.orthographicSize * Camera.main.aspect * 2f / (float)Camera.main.pixelWidth;
+                s_pixelToWorldRatioRead = true;
+            }
+            return s_pixelToWorldRatio;
+        }
+    }
+    private static float s_pixelToWorldRatio;
+    private static bool s_pixelToWorldRatioRead;
 
     public static class GuildDungeonRankIcon
     {
