@@ -29,7 +29,7 @@ namespace GameLogic
                 attribute.damage = 0;
             }
 
-            target.GetComponent<GocBehaviour>().ReceiveDamage(actor, attribute.damage, false, false, false, false, true);
+            target.GetComponent<GocBehaviour>().ReceiveDamage(actor, attribute.damage, false, false, false, false, attribute.IsUndamaged);
         }
     }
 }
