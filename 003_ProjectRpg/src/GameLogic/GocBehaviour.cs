@@ -143,7 +143,7 @@ namespace GameLogic
             // In a guild dungeon an NPC boss's HP is put back to its prior value, but the damage
             // is still tallied and reported below.
             gocAttribute.Hp = Mathf.Max((int)gocAttribute.Hp - damage, 0);
-            if ((BattleProcessor.GetDungeonAccessor().GetWorldType() == WorldType.GuildDungeon) && (gocTeamAttribute.IsNpcBoss() == true))
+            if ((BattleProcessor.GetDungeonAccessor().GetWorldType() == WorldType.GuildDungeon) && (gocTeamAttribute != null) && (gocTeamAttribute.IsNpcBoss() == true))
             {
                 gocAttribute.Hp = prevHp;
             }
