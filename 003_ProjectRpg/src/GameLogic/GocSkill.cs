@@ -279,7 +279,7 @@ namespace GameLogic
         {
             m_skillList.ForEach(skill =>
             {
-                skill.ReduceCoolTime(1, isSkill);
+                skill.ReduceCoolTime(reduceTurn, isSkill);
             });
         }
 
