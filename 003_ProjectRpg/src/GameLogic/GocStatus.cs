@@ -436,7 +436,7 @@ namespace GameLogic
 			{
 				// Sent only when MaxHp changed. Hp and MaxHp are compared separately, so one
 				// recalculation can send both.
-				BattleProcessor.GetReceiver().OnModifiedIntStat(handle, CharacterStatType.MaxHp, currentAttribute.Hp);
+				BattleProcessor.GetReceiver().OnModifiedIntStat(handle, CharacterStatType.MaxHp, currentAttribute.MaxHp);
 			}
 			if (currentAttribute.Hp != backupAttribute.Hp)
 			{
