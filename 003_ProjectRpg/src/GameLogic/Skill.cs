@@ -208,7 +208,10 @@ namespace GameLogic
             // The cool time starts before the effect runs, so an effect that resets cool times can
             // still clear it afterwards.
             BeginCoolTime();
-            m_effectOperator.Execute(m_owner.Target, m_owner.Target, target, attr, m_additionalSkillEffectData, true, true);
+            if (m_effectOperator != null)
+            {
+                m_effectOperator.Execute(m_owner.Target, m_owner.Target, target, attr, m_additionalSkillEffectData, true, true);
+            }
 
             return true;
         }
