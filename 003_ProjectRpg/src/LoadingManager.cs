@@ -336,8 +336,8 @@ public class LoadingManager : Singleton<LoadingManager>
 
     IEnumerator UpdateTotalPrograss()
     {
-        // The loop also ends once extra progress reaches 1, even if scene loading is still behind.
-        while (m_totalPrograssRate < 1.0f && m_loadExtraPrograssRate < 1.0f)
+        // The loop runs until both scene loading and extra progress bring the total to 1.
+        while (m_totalPrograssRate < 1.0f)
         {
             UpdateTotalPrograssRate();
             yield return null;
