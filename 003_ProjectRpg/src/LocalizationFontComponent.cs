@@ -20,6 +20,7 @@ public class LocalizationFontComponent : MonoBehaviour, ILocalFontText
 
     private bool m_isUseOSFont = false;
     private int m_defaultFontSize = 20;
+    private bool m_isDefaultFontSizeSet = false;
 
     private static Font s_osFont = null;
 
@@ -62,6 +63,13 @@ public class LocalizationFontComponent : MonoBehaviour, ILocalFontText
             }
         }
 
+        // Captured once, before any size offset is applied, so it stays the authored size.
+        if (m_isDefaultFontSizeSet == false)
+        {
+            m_defaultFontSize = m_text.fontSize;
+            m_isDefaultFontSizeSet = true;
+        }
+
         Font fontByLanguage = Singleton<LocalizationFontManager>.Instance.GetFontByLanguage();
         if (fontByLanguage != null)
         {
@@ -77,10 +85,6 @@ public class LocalizationFontComponent : MonoBehaviour, ILocalFontText
         {
             RefreshStringIDText();
         }
-
-        // Captured after the font change and before the size offset below is applied on later
-        // refreshes.
-        m_defaultFontSize = m_text.fontSize;
     }
 
     public void SetTempOSFont()
