@@ -33,7 +33,7 @@ public class LocalizationFontManager : Singleton<LocalizationFontManager>
         // being enumerated.
         foreach (var localFontText in m_localFontTextHashSet)
         {
-            if (localFontText.Target == null)
+            if (localFontText.Target == null || (localFontText.Target is UnityEngine.Object unityObject && unityObject == null))
             {
                 m_tempTextList.Add(localFontText);
                 continue;
