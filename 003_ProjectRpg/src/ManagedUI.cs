@@ -123,6 +123,7 @@ public abstract class ManagedUI : BaseUI
 			}
 			else if (m_openTween.onComplete.GetPersistentEventCount() == 0)
 			{
+				m_openTween.onComplete.RemoveListener(OnCompleteOpenUI);
 				m_openTween.onComplete.AddListener(OnCompleteOpenUI);
 				m_openTween.tween.OnComplete(m_openTween.onComplete.Invoke);
 			}
