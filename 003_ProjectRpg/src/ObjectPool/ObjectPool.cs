@@ -142,7 +142,8 @@ namespace ObjectPool
             //Scale up if we are below the limit;
             while ( ObjectsInPoolCount < MinimumPoolSize)
             {
-                PooledObjects.Enqueue(CreatePooledObject());
+                T createdObject = CreatePooledObject();
+                lock (PooledObjects) PooledObjects.Enqueue(createdObject);
             }
 
             //Scale down if we overflow;
@@ -153,7 +154,8 @@ namespace ObjectPool
                 {
                     // The oldest idle object goes first, so the most recently returned ones
                     // survive the trim.
-                    T oldObject = PooledObjects.Dequeue();
+                    T oldObject;
+                    lock (PooledObjects) oldObject = PooledObjects.Dequeue();
                     Diagnostics.IncrementPoolOverflowCount();
                     DestroyPooledObject(oldObject);
                 }
@@ -205,7 +207,7 @@ namespace ObjectPool
             // pool does not hold until it is returned.
             if (PooledObjects.Count > 0)
             {
-                pooledObject = PooledObjects.Dequeue();
+                lock (PooledObjects) pooledObject = PooledObjects.Dequeue();
                 Diagnostics.IncrementPoolObjectHitCount();
                 return pooledObject;
             }
@@ -248,7 +250,7 @@ namespace ObjectPool
                     GC.ReRegisterForFinalize(poolableObject);
                 }
                 Diagnostics.IncrementReturnedToPoolCount();
-                PooledObjects.Enqueue(poolableObject);
+                lock (PooledObjects) PooledObjects.Enqueue(poolableObject);
             }
             else
             {
