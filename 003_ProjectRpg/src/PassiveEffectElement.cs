@@ -55,8 +55,8 @@ public class PassiveEffectElement
         // The shallow clone would share Param; it is replaced with its own copy so edits to the
         // copy leave the source alone.
         PassiveEffectElement target = this.MemberwiseClone() as PassiveEffectElement;
-        // A missing Param element leaves this null, and DeepCopy then throws.
-        target.Param = this.Param.DeepCopy();
+        // A missing Param element leaves this null, and the copy then keeps it null.
+        target.Param = this.Param != null ? this.Param.DeepCopy() : null;
 
         return target;
     }
