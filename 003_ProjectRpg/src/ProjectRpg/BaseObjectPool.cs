@@ -243,7 +243,7 @@ namespace ProjectRpg {
             poolObject.SetActive(false);
 
             if (string.IsNullOrEmpty(id)) {
-                id = poolObject.name;
+                id = poolObject.name.ToLower();
             }
 
             if (m_poolDictionary.ContainsKey(id)) {
