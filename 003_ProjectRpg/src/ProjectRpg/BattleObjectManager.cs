@@ -150,8 +150,12 @@ namespace ProjectRpg
                 BattleObjectComponent target = GetBattleObjectComponent(item.Handle);
                 if (target == null)
                 {
-                    // A failed load returns null, and the next call then throws.
+                    // A failed load returns null, and that character is skipped.
                     target = LoadBattleObject(stageIndex, item);
+                    if (target == null)
+                    {
+                        continue;
+                    }
                 }
                 
                 target.SetStagePosition();
