@@ -316,6 +316,11 @@ namespace ProjectRpg
         private void OnChangedManualBossBattle()
         {
             TrySaveBossBattleAi();
+
+            if (OnActionRefreshManualBossBattle != null)
+            {
+                OnActionRefreshManualBossBattle(m_bossBattleAiInfo.IsManualBattle);
+            }
         }
 
         /// <summary>
