@@ -43,6 +43,7 @@ namespace ProjectRpg
 		public void Clear()
 		{
 			State = BattleTurnJobState.ReceiveCommands;
+			m_receiveStateSkillStep = null;
 			m_helper.Clear ();
 			ClearMainSkillCommand ();
 			foreach ( var skillStep in m_skillStepQueue )
