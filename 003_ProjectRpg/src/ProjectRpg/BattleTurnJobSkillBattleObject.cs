@@ -82,8 +82,8 @@ namespace ProjectRpg
 			}
 			else
 			{
-				// The owner may not be found, leaving m_battleObject null; Execute then subscribes
-				// on a null object.
+				// The owner may not be found, leaving m_battleObject null; Execute then skips
+				// subscribing.
 				SetBattleObject (m_battleObjectManager.GetBattleObjectComponent (skillCommand.OwnerHandle));
 			}
 
@@ -234,6 +234,12 @@ namespace ProjectRpg
 			if ( m_isChainActionToBattleObject )
 			{
 				DalnoTix.LogError ("already chain action to battle object.", true);
+				return;
+			}
+
+			if ( m_battleObject == null )
+			{
+				DalnoTix.LogError ("failed chain action : battle object is null.", true);
 				return;
 			}
 
