@@ -194,7 +194,10 @@ namespace ProjectRpg
 
 		void AppearSummonedObject()
 		{
-			m_smon.SetShowObject(true);
+			if (m_smon != null)
+			{
+				m_smon.SetShowObject(true);
+			}
 
 			// The action starts only after the fade delay, so effect events arrive after the
 			// object is visible.
@@ -222,7 +225,7 @@ namespace ProjectRpg
 			// through the catch-all or events find nothing.
 			if (m_maxEffectEventCount != m_battleTurnJob.CommandGroupCount)
 			{
-				DalnoTix.LogError("[" + m_smon.name + "] : Animaion_Effect_Count(" + m_maxEffectEventCount + ") != Skill_Effect_Count(" +
+				DalnoTix.LogError("[" + (m_smon != null ? m_smon.name : "null") + "] : Animaion_Effect_Count(" + m_maxEffectEventCount + ") != Skill_Effect_Count(" +
 					m_battleTurnJob.CommandGroupCount + ")");
 			}
 
