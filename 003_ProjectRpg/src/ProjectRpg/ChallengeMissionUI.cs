@@ -371,7 +371,7 @@ namespace ProjectRpg
             switch (m_curMissionType)
             {
                 case QuestType.Day:
-                    m_resetTimeText.text = Singleton<GameData>.Instance.GetString(StringID.UiAchievementDesc);
+                    m_resetTimeText.text = Singleton<GameData>.Instance.GetString(StringID.UiPopupQuestResetGuide);
                     break;
                 case QuestType.Week:
                     m_resetTimeText.text = Singleton<GameData>.Instance.GetString(StringID.UiPopupQuestResetGuide);
