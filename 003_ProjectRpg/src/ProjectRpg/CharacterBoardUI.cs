@@ -79,6 +79,11 @@ namespace ProjectRpg
         /// Blocks overlapping list requests; cleared when the list response arrives.
         /// </summary>
         private bool m_bWaitRes = false;
+        /// <summary>
+        /// Set when the element or sort changes while a list request is out; its response is then
+        /// dropped and the list asked for again.
+        /// </summary>
+        private bool m_isStaleRes = false;
         private bool m_isSetup = false;
  
         /// Methods ======================================================================
@@ -265,7 +270,7 @@ namespace ProjectRpg
         {
             m_characterData = characterData;
             m_ownChrUID = charUid;
-            m_boardChrID = GameData.IsAwaken(characterData) ? characterData.OriginChr : characterData.ID;
+            m_boardChrID = characterData == null ? ChrID.None : (GameData.IsAwaken(characterData) ? characterData.OriginChr : characterData.ID);
         }
 
         private void SetCharDictionary()
@@ -332,7 +337,16 @@ namespace ProjectRpg
             m_selectElementalType = type;
 
             Refresh(m_characterData);
+            DropPendingBoardList();
             ReqBoardList();
+        }
+
+        private void DropPendingBoardList()
+        {
+            if (m_bWaitRes)
+            {
+                m_isStaleRes = true;
+            }
         }
 
         private void ElementalToggleOn(ElementalType type)
@@ -349,6 +363,13 @@ namespace ProjectRpg
         private void OnResCharacterBoardList(PkResCharacterBoardList pkResCharacterBoardList)
         {
             m_bWaitRes = false;
+
+            if (m_isStaleRes)
+            {
+                m_isStaleRes = false;
+                ReqBoardList();
+                return;
+            }
 
             if (NetEventErrorHandler.CheckPacketResult(pkResCharacterBoardList.Result, typeof(PkResCharacterBoardList).ToString()))
             {
@@ -541,6 +562,7 @@ namespace ProjectRpg
 
             // A new sort order always restarts at the first page.
             m_lastContentUid = 0;
+            DropPendingBoardList();
             ReqBoardList();
         }
 
