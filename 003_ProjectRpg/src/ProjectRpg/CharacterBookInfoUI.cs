@@ -289,7 +289,7 @@ namespace ProjectRpg
         }
 
         /// <summary>
-        /// On a failed lookup m_characterData is already replaced by null, and the previous toggle
+        /// On a failed lookup m_characterData is kept as it was, and the previous toggle
         /// is switched back on.
         /// </summary>
         private void SelectElementalType(ElementalType type)
@@ -297,9 +297,9 @@ namespace ProjectRpg
             if (type == m_selectElementalType)
                 return;
 
-            m_characterData = GetChrData(type);
+            var chrData = GetChrData(type);
 
-            if (m_characterData == null)
+            if (chrData == null)
             {
                 // Re-selects the last valid element so the toggle group does not stay on an
                 // element that showed nothing.
@@ -307,6 +307,7 @@ namespace ProjectRpg
                 return;
             }
 
+            m_characterData = chrData;
             m_selectElementalType = type;
             RefreshChrInfo();
         }
