@@ -43,6 +43,10 @@ namespace ProjectRpg
         /// no new request.
         /// </summary>
         private readonly Dictionary<ElementalType, List<int>> m_collectedDictionary = new Dictionary<ElementalType, List<int>>();
+        /// <summary>
+        /// Elements whose collection request is still awaiting a reply, in the order they were sent.
+        /// </summary>
+        private readonly Queue<ElementalType> m_pendingElementalTypes = new Queue<ElementalType>();
 
         public override void Initialize()
         {
@@ -79,6 +83,7 @@ namespace ProjectRpg
             base.OnWillBeClosed();
             m_bookCustomListUI.CloseUI();
             m_collectedDictionary.Clear();
+            m_pendingElementalTypes.Clear();
         }
 
         protected override void OnChainActions()
@@ -103,19 +108,21 @@ namespace ProjectRpg
         }
 
         /// <summary>
-        /// Responses are filed under the element selected now, so switching elements before a reply
-        /// arrives would store it under the wrong key.
+        /// Responses are filed under the element that was requested, taken in the order the
+        /// requests were sent.
         /// </summary>
         private void OnResCharacterCollection(PkResCharacterCollection pkResCharacterCollection)
         {
+            var elementalType = m_pendingElementalTypes.Count > 0 ? m_pendingElementalTypes.Dequeue() : m_selectElementalType;
+
             if (NetEventErrorHandler.CheckPacketResult(pkResCharacterCollection.Result, typeof(PkResCharacterCollection).ToString()))
             {
                 var charIdList = pkResCharacterCollection.CharacterIdList;
 
                 // 이미 요청한 리스트가 존재할 경우 신규 리스트만 이어붙인다.
-                if (m_collectedDictionary.ContainsKey(m_selectElementalType))
+                if (m_collectedDictionary.ContainsKey(elementalType))
                 {
-                    var savedList = m_collectedDictionary[m_selectElementalType];
+                    var savedList = m_collectedDictionary[elementalType];
                     // Only IDs past the saved count are appended; e.g. 3 saved and 5 received adds
                     // indices 3 and 4, assuming the server keeps the earlier order.
                     if (charIdList != null && charIdList.Count > savedList.Count)
@@ -130,7 +137,7 @@ namespace ProjectRpg
                 {
                     // First reply for this element keeps only IDs with collectible data, so the
                     // append branch above compares its counts against a filtered list.
-                    m_collectedDictionary.Add(m_selectElementalType, new List<int>());
+                    m_collectedDictionary.Add(elementalType, new List<int>());
                     if (charIdList != null)
                     {
                         foreach (var charID in charIdList)
@@ -138,7 +145,7 @@ namespace ProjectRpg
                             var chrData = Singleton<GameData>.Instance.GetCharacterData((ChrID)charID);
                             if (chrData == null || !chrData.IsCollectible)
                                 continue;
-                            m_collectedDictionary[m_selectElementalType].Add(charID);
+                            m_collectedDictionary[elementalType].Add(charID);
                         }
                     }
                 }
@@ -147,6 +154,13 @@ namespace ProjectRpg
             // The total line is refreshed even when the packet result check fails.
             m_totalCount.text = string.Format(Singleton<GameData>.Instance.GetString(StringID.UiPopupHeroBookHeroCount), pkResCharacterCollection.TotalCount, Singleton<GameData>.Instance.TotalPlayableCharCount);
             SetCharacterCollectionList();
+
+            // An element selected while this reply was awaited could not be asked for then, as
+            // only one request is sent at a time; it is asked for now.
+            if (elementalType != m_selectElementalType && !m_collectedDictionary.ContainsKey(m_selectElementalType) && !m_pendingElementalTypes.Contains(m_selectElementalType))
+            {
+                ReqCharacterCollection(m_selectElementalType);
+            }
         }
 
         /// <summary>
@@ -166,14 +180,26 @@ namespace ProjectRpg
             {
                 SetCharacterCollectionList();
             }
-            else
+            else if (!m_pendingElementalTypes.Contains(m_selectElementalType))
             {
-                var reqData = new PkReqCharacterCollection
-                {
-                    ElementalType = (int)elementalType
-                };
+                ReqCharacterCollection(elementalType);
+            }
+        }
 
-                Singleton<GameRequest>.Instance.GetCharacterCollection(reqData);
+        /// <summary>
+        /// The element is queued only when the request was sent; one refused while the previous
+        /// element's request is out is asked for when that reply comes.
+        /// </summary>
+        private void ReqCharacterCollection(ElementalType elementalType)
+        {
+            var reqData = new PkReqCharacterCollection
+            {
+                ElementalType = (int)elementalType
+            };
+
+            if (Singleton<GameRequest>.Instance.GetCharacterCollection(reqData))
+            {
+                m_pendingElementalTypes.Enqueue(elementalType);
             }
         }
 
