@@ -192,9 +192,8 @@ namespace ProjectRpg.CharacterBoxUI
                 }
             }
 
-            // Compares by slot position, so the awakened list must be at least as long as the
-            // normal one or the index throws.
-            for (var i = 0; i < normalSkillIDs.Count; i++)
+            // Compares by slot position, up to the length of the shorter list.
+            for (var i = 0; i < normalSkillIDs.Count && i < awakenSkillIDs.Count; i++)
             {
                 if (normalSkillIDs[i] != awakenSkillIDs[i] && BuildStrengthenSkillAbilityInfo(normalSkillIDs[i], awakenSkillIDs[i]))
                 {
