@@ -102,10 +102,10 @@ namespace ProjectRpg.CharacterBoxUI
 
 			// after Info setting
 			CharacterData awakenCharacterData	= Singleton<GameData>.Instance.GetCharacterData(targetInfo.CharacterData.AwakenChr);
-			// Only logged; execution continues, so the following lines dereference a null
-			// awakenCharacterData if the lookup fails.
+			// Logged and the rest of the setup is skipped if the lookup fails.
 			if(awakenCharacterData == null) {
 				DalnoTix.LogError("not found awaken character data : " + targetInfo.CharacterData.AwakenChr);
+				return;
 			}
 			m_afterElementalTypeImage.gameObject.SetActive(true);
 			m_afterElementalTypeImage.sprite	= GameData.GetElementalIcon (GameData.GetElementType (awakenCharacterData));
