@@ -432,11 +432,23 @@ namespace ProjectRpg
             // At most one direction is handled per event, and the forward direction goes first.
             if(NeedItemAtEnd(viewMax))
             {
-                TranslateItemAtEnd();
+                int prevDataIdx;
+                do
+                {
+                    prevDataIdx = m_dataIdx;
+                    TranslateItemAtEnd();
+                }
+                while(m_dataIdx != prevDataIdx && NeedItemAtEnd(viewMax));
             }
             else if(NeedItemAtStart(viewMin))
             {
-                TranslateItemAtStart();
+                int prevDataIdx;
+                do
+                {
+                    prevDataIdx = m_dataIdx;
+                    TranslateItemAtStart();
+                }
+                while(m_dataIdx != prevDataIdx && NeedItemAtStart(viewMin));
             }
         }
 
@@ -866,14 +878,7 @@ namespace ProjectRpg
                         pos.x += rt.width * idx;
 
                         // 왼쪽 패딩값
-                        if(idx == 0)
-                        {
-                            pos.x += m_padding.left;
-                        }
-                        else
-                        {
-                            pos.x += m_spacingX;
-                        }
+                        pos.x += m_padding.left;
                     }
                     break;
             }
