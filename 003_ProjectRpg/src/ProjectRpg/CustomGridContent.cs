@@ -404,11 +404,12 @@ namespace ProjectRpg
 
             // Vertical 일때는 가로
             // Horizontal 일때는 세로
-            int x = idx % ConstraintCount;
-            int y = Mathf.FloorToInt((float)idx / ConstraintCount);
+            bool horizontal = m_axis == RectTransform.Axis.Horizontal;
+            int x = horizontal ? Mathf.FloorToInt((float)idx / ConstraintCount) : idx % ConstraintCount;
+            int y = horizontal ? idx % ConstraintCount : Mathf.FloorToInt((float)idx / ConstraintCount);
 
             pos.x += rt.width * x;
-            pos.y += rt.height * y * m_directionSign;
+            pos.y -= rt.height * y;
 
             // 왼쪽 패딩값
             pos.x += m_padding.left;
