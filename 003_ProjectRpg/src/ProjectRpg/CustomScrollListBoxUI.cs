@@ -282,7 +282,10 @@ namespace ProjectRpg
 				for (int k = 0; k < iter && i < itemListCount; ++k)
 				{
 					if (m_dataList[i] == null)
+					{
+						i = itemListCount;
 						break;
+					}
 
 					AddListItem(m_dataList[i]);
 
