@@ -163,8 +163,8 @@ namespace ProjectRpg
 			}
 
 			WorldID recentWorldID = dayOfWeekWorldInfo.GetRecentPlayWorldID(WorldType.DayOfWeek);
-			// Without a recently played world, the first open world is chosen.
-			if (recentWorldID == WorldID.None)
+			// Without a recently played world that is open today, the first open world is chosen.
+			if (recentWorldID == WorldID.None || Array.IndexOf(openWorldIDs, recentWorldID) < 0)
 				recentWorldID = openWorldIDs[0];
 			InitDungeonSelectSlotStateOn(recentWorldID);
 		}
