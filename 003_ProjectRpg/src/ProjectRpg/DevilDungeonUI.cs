@@ -57,7 +57,7 @@ namespace ProjectRpg
 			{
 				// With no recent world and no list entries, recentWorldID remains None and the
 				// selection below logs an error.
-				if(worldInfos.Count > 0)
+				if(worldInfos != null && worldInfos.Count > 0)
 				{
 					recentWorldID = worldInfos[0].WorldID;
 				}
