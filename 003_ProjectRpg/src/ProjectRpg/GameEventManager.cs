@@ -89,9 +89,9 @@ namespace ProjectRpg
             // Start of the current month: on the 15th, adding 1 - 15 = -14 days gives the 1st with
             // the time of day kept.
             StartTime = current.AddDays(1 - current.Day);
-            // Last day of the current month: from 15 March, adding a month gives 15 April, and
-            // subtracting 15 days gives 31 March.
-            EndTime = current.AddMonths(1).AddDays(-current.Day);
+            // Last day of the current month: from 1 March, adding a month gives 1 April, and
+            // subtracting one day gives 31 March.
+            EndTime = StartTime.AddMonths(1).AddDays(-1);
         }
     }
 
