@@ -161,8 +161,8 @@ namespace ProjectRpg
                 GuildAttendanceRewardId = (GuildAttendanceID)pkResGuildInfo.GuildAttendanceRewardId;
             }
 
-            // Skills are appended without clearing the list first, so calling this twice on the
-            // same object can give duplicate entries.
+            // The skill list is cleared and then filled from the packet.
+            m_guildSkillInfoList.Clear();
             SetGuildSkillInfo(pkResGuildInfo.GuildSkillList);
             // Master name, master level and member count come from the member list, not from the
             // packet's own fields.
