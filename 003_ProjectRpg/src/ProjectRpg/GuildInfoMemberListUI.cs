@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Protocol;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ProjectRpg
 {
@@ -15,9 +16,9 @@ namespace ProjectRpg
             if (guildInfo.MemberList == null)
                 return;
 
-            List<PkGuildMemberInfo> memberList = guildInfo.MemberList;
-            // Sorts the packet's own list in place, so the caller's data is reordered too.
-            memberList.Sort(OnCompareSortMemberClass);
+            // The sort is stable: members of equal class keep the packet's order, earliest joiner
+            // first.
+            List<PkGuildMemberInfo> memberList = guildInfo.MemberList.OrderBy(member => member, Comparer<PkGuildMemberInfo>.Create(OnCompareSortMemberClass)).ToList();
             foreach(PkGuildMemberInfo member in memberList)
             {
                 GuildMemberListItemUI memberListItemUI = AddListItem(member.PlayerUid, m_listRoot);
@@ -25,17 +26,14 @@ namespace ProjectRpg
             }
         }
         /// <summary>
-        /// Never returns 0, so members of equal class have no fixed order, and null entries are
-        /// sorted first.
+        /// Members of equal class compare as equal, and null entries are sorted first.
         /// </summary>
         Int32 OnCompareSortMemberClass(PkGuildMemberInfo item1, PkGuildMemberInfo item2)
         {
             if (item1 == null || item2 == null)
-                return item2 == null ? 1 : -1;
+                return item1 == item2 ? 0 : (item2 == null ? 1 : -1);
 
-            Int32 result = item1.MemberClass > item2.MemberClass ? -1 : 1;
-            if (result == 0)
-                result = 1;
+            Int32 result = item1.MemberClass > item2.MemberClass ? -1 : (item1.MemberClass < item2.MemberClass ? 1 : 0);
             return result;
         }
     }
