@@ -46,6 +46,7 @@ namespace ProjectRpg
 			// The description string takes the attendance condition value as its only format
 			// argument.
 			m_desc.text = string.Format(Singleton<GameData>.Instance.GetString(StringID.UiPopupGuildAttendanceRewardDesc), data.AttedanceConditionValue);
+			m_selectMark.SetActive(isSelect);
 		}
 
 		private void ClearUI()
