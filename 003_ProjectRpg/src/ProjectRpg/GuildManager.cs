@@ -931,11 +931,9 @@ namespace ProjectRpg
                 // 선택한 대표 캐릭터 UID와 받은 UID를 비교해서, 그 캐릭터를 소지하고 있지 않다면 초기화
                 Singleton<GameCharacterManager>.Instance.CheckGuildRepresentativeCharacterUID();
 
-                // The packet's own list is sorted in place.
-                List<PkGuildMemberInfo> memberInfo = pkResGuildInfo.MemberList;
-
-                // Sorted before SetGuildMembers so the sub-master list is built in rank order.
-                memberInfo.Sort(OnCompareSortMemberClass);
+                // Sorted before SetGuildMembers so the sub-master list is built in rank order. The
+                // sort is stable: members of one rank keep the packet's order, earliest joiner first.
+                List<PkGuildMemberInfo> memberInfo = pkResGuildInfo.MemberList.OrderBy(info => info, Comparer<PkGuildMemberInfo>.Create(OnCompareSortMemberClass)).ToList();
 
                 SetGuildMembers(memberInfo);
                 SetApplicantMemberList(pkResGuildInfo.ApplicantList);
@@ -970,11 +968,7 @@ namespace ProjectRpg
 				return null == item2 ? 1 : -1;
 			}
 
-			int ret = item1.MemberClass > item2.MemberClass ? -1 : 1;
-
-
-            if (ret == 0) // 무조건 참가일 빠른사람 상단에 배치
-                ret = 1;
+			int ret = item1.MemberClass == item2.MemberClass ? 0 : (item1.MemberClass > item2.MemberClass ? -1 : 1);
 
             return ret;
         }
@@ -1126,6 +1120,10 @@ namespace ProjectRpg
 
         private void RemoveGuildMember(long playerUid)
         {
+            GuildMemberInfo removedMemberInfo;
+            if (m_memberDictionary.TryGetValue(playerUid, out removedMemberInfo))
+                m_guildSubMasterList.Remove(removedMemberInfo);
+
             m_memberDictionary.Remove(playerUid);
 
             if (OnActionRemoveGuildMember != null)
