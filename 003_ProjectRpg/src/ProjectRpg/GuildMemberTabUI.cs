@@ -233,7 +233,7 @@ namespace ProjectRpg
             {
                 // Marks the data as stale so the list reloads; the tab is only rebuilt at once
                 // when it is visible.
-                m_isFirstLoad = true;
+                m_isLoadComplete = false;
 
                 if (IsActive() == true)
                 {
@@ -268,7 +268,6 @@ namespace ProjectRpg
 			m_isLoadComplete = false;
 			// Scrolling stays off while items are added over several frames.
 			m_scrollRect.enabled = false;
-            GuildMemberListItemUI.GuildMemberUIType memberType = GetGuildMemberUIType();
 
 			// 리스트를 밀어버리고 아이템을 추가하면 날라가버리므로 클리어와 추가를 따로해준다.
 			ClearListItems();
@@ -277,6 +276,7 @@ namespace ProjectRpg
             int count = 0;
             foreach (GuildMemberInfo memberInfo in Singleton<GuildManager>.Instance.GetGuildMemberInfos())
             {
+				GuildMemberListItemUI.GuildMemberUIType memberType = GetGuildMemberUIType();
 				GuildMemberListItemUI ui = AddListItem(memberInfo.PlayerUid, m_listRoot);
 				ui.SetMemberInfo(memberInfo, memberType);
 
