@@ -204,9 +204,9 @@ namespace ProjectRpg
 
         void OnSelectSacrificeCharacter(ChrID chrID, long uid)
         {
-            // The slot is found by the character ID shown in it. A -1 means the ID is in no slot
-            // and the choice is ignored.
-            var idx = GetSacrificeSlotIdx(chrID);
+            // The slot is found by the character ID shown in it, preferring the slot that holds
+            // this copy, then an empty one. A -1 means the ID is in no slot and the choice is ignored.
+            var idx = GetSacrificeSlotIdx(chrID, uid);
             if(idx < 0) { return; }
             
             var targetSlot = m_altarSacrificeSlots[idx];
@@ -249,6 +249,31 @@ namespace ProjectRpg
             return -1;
         }
         
+        int GetSacrificeSlotIdx(ChrID chrID, long uid)
+        {
+            var found = -1;
+            for (var idx = 0; idx < m_altarSacrificeSlots.Length; ++idx)
+            {
+                var slotUI = m_altarSacrificeSlots[idx];
+                if (slotUI.CharacterData == null || slotUI.CharacterData.ID != chrID)
+                {
+                    continue;
+                }
+
+                if (m_characterUidDictionary.TryGetValue(idx, out var held) && held == uid)
+                {
+                    return idx;
+                }
+
+                if (found < 0 || (m_characterUidDictionary.ContainsKey(found) && !m_characterUidDictionary.ContainsKey(idx)))
+                {
+                    found = idx;
+                }
+            }
+
+            return found;
+        }
+
         long GetSelectedSacrificeSlotUID(ChrID chrID)
         {
             var idx = GetSacrificeSlotIdx(chrID);
