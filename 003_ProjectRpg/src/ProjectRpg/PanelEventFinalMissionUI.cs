@@ -81,9 +81,15 @@ namespace ProjectRpg
                     missionText = string.Format(missionText, info.Condition.TargetValue);
                 }
             }
-            // Adds the progress line under the text, e.g. "(12/50)"; Condition is read here
-            // whether or not the check above found it set.
-            m_missionText.text = string.Format("{0}\n({1}/{2})", missionText, info.Condition.CurrentValue, info.Condition.TargetValue);
+            // Adds the progress line under the text, e.g. "(12/50)", when Condition is set.
+            if (info.Condition != null)
+            {
+                m_missionText.text = string.Format("{0}\n({1}/{2})", missionText, info.Condition.CurrentValue, info.Condition.TargetValue);
+            }
+            else
+            {
+                m_missionText.text = missionText;
+            }
         }
         //============================================================
         #region << Set RawImage >>
