@@ -84,9 +84,8 @@ namespace ProjectRpg
                     missionText = string.Format(missionText, info.Condition.TargetValue);
                 }
             }
-            // Adds the progress line, e.g. "(3/10)"; Condition is read here whether or not the
-            // check above found it set.
-            m_missionText.text = string.Format("{0}\n({1}/{2})", missionText, info.Condition.CurrentValue, info.Condition.TargetValue);
+            // Adds the progress line, e.g. "(3/10)", only when Condition is set.
+            m_missionText.text = info.Condition != null ? string.Format("{0}\n({1}/{2})", missionText, info.Condition.CurrentValue, info.Condition.TargetValue) : missionText;
         }
         //============================================================
         #region << Set RawImage >>
