@@ -457,15 +457,15 @@ namespace ProjectRpg
 
         /// <summary>
         /// Compares only the day of month, so the same date in another month counts as unchanged.
-        /// m_day is not moved to the new day when a change is found, so it stays true until updated
-        /// elsewhere.
+        /// m_day is moved to the new day when a change is found, so only the first call after the
+        /// change returns true.
         /// </summary>
         public bool IsChangedDay()
         {
             int today = DateTime.Today.Day;
             bool result = m_day != today;
 
-            if (!result)
+            if (result)
                 m_day = today;
 
             return result;
