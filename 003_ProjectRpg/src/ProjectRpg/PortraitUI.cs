@@ -20,6 +20,7 @@ namespace ProjectRpg
         private float m_elapseTime;
         private float m_fadeTime;
         private Vector3 m_pos;
+        private bool m_isShaking;
         /// <summary>
         /// When true, RefreshUI keeps this portrait visible but dimmed after a newer event;
         /// otherwise it is cleared.
@@ -51,6 +52,11 @@ namespace ProjectRpg
             // Stops any fade or shake left over from the previous event so two coroutines never
             // drive the same color or position.
             StopAllCoroutines();
+            if (m_isShaking)
+            {
+                transform.position = m_pos;
+                m_isShaking = false;
+            }
             switch (npcEffect)
             {
                 case NpcEffect.FadeIn:
@@ -84,6 +90,11 @@ namespace ProjectRpg
             if (m_isAlphaOnEnd)
             {
                 StopAllCoroutines();
+                if (m_isShaking)
+                {
+                    transform.position = m_pos;
+                    m_isShaking = false;
+                }
                 SetActive(true);
                 // Replaces the whole color, alpha included, so the dimmed portrait is fully
                 // opaque.
@@ -163,6 +174,7 @@ namespace ProjectRpg
             m_elapseTime = 0.0f;
             m_beginTime = Time.time;
             m_pos = transform.position;
+            m_isShaking = true;
 
             if (m_shakeTime > 0.0f)
             {
@@ -179,9 +191,10 @@ namespace ProjectRpg
                 }
             }
 
-            // Returns to the stored position; if the coroutine is stopped early, this line never
-            // runs and the portrait stays offset.
+            // Returns to the stored position; if the coroutine is stopped early, SetPortrait or
+            // RefreshUI puts the portrait back there.
             transform.position = m_pos;
+            m_isShaking = false;
         }
     }
 
