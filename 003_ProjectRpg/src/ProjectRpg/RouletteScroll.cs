@@ -78,11 +78,16 @@ namespace ProjectRpg
         }
 
         /// <summary>
-        /// Stops any running slowdown or settle first so that repeated taps never run two speed
-        /// ramps at once.
+        /// Ignored unless spinning, and stops any running slowdown first so that repeated taps
+        /// never run two speed ramps at once.
         /// </summary>
         public void OnClickRouletteStop()
         {
+            if (m_rouletteStart == false)
+            {
+                return;
+            }
+
             StopAllCoroutines();
             StartCoroutine(ReduceSpeed());
         }
