@@ -232,9 +232,12 @@ namespace ProjectRpg
             }
             else
             {
-                // This path subscribes without setting m_chainedAction. OnDisable then skips the
-                // unsubscribe, so each re-enable adds another subscription.
-                OwnerManagedUI.OnActionCompleteOpen += OnEventCompleteOpenUI;
+                // This path sets m_chainedAction as well, so OnDisable removes the subscription.
+                if (m_chainedAction == false)
+                {
+                    m_chainedAction = true;
+                    OwnerManagedUI.OnActionCompleteOpen += OnEventCompleteOpenUI;
+                }
             }
 
             TryRegisterControlUI();
