@@ -63,14 +63,15 @@ namespace ProjectRpg
         }
 
         /// <summary>
-        /// Cleared after firing so one finish callback runs at most once per PlayScenarioCutScene.
+        /// Cleared before firing so one finish callback runs at most once per PlayScenarioCutScene.
         /// </summary>
         private void OnEndScenarioCutScene()
         {
             if (OnActionEndScenarioCutScene != null)
             {
-                OnActionEndScenarioCutScene();
+                Action onFinished = OnActionEndScenarioCutScene;
                 OnActionEndScenarioCutScene = null;
+                onFinished();
             }
         }
     }
