@@ -131,6 +131,8 @@ namespace ProjectRpg
 
         private void ClearData()
         {
+            if (m_targetControlUI != null)
+                m_targetControlUI.OnActionTargetCompleteOpen -= OnEventTargetUiCompleteOpen;
             m_targetControlUI = null;
             m_targetVillageObject = null;
             m_targetBattleObject = null;
@@ -210,6 +212,8 @@ namespace ProjectRpg
         private void OnEventTargetUiCompleteOpen()
         {
             m_targetControlUI.OnActionTargetCompleteOpen -= OnEventTargetUiCompleteOpen;
+            if (this == null)
+                return;
             RefreshHighlightTargetUI();
         }
 
