@@ -151,8 +151,8 @@ namespace ProjectRpg
 		/// <summary>
 		/// Order matters here. A tutorial waiting on the battle end is completed first, and that
 		/// can leave no scenario active, so the check is repeated before any defeat handling. A
-		/// loss only fails the act when the controller reports IsFailureWhenDefeated. The main
-		/// scenario takes precedence over a tutorial.
+		/// loss only fails the act when the controller reports IsFailureWhenDefeated. An active
+		/// tutorial takes precedence over the current main scenario.
 		/// </summary>
 		public void EndBattleProcess(bool isBattleWin)
 		{
@@ -169,10 +169,10 @@ namespace ProjectRpg
 
             if (isBattleWin == false && m_actController.IsFailureWhenDefeated)
             {
-                if (CurrentScenarioData != null)
-                    EndCurrentScenario(false);
-                else if (ActiveContentTutorialData != null)
+                if (ActiveContentTutorialData != null)
                     EndCurrentContentTutorial(false);
+                else if (CurrentScenarioData != null)
+                    EndCurrentScenario(false);
             }
         }
 
@@ -969,7 +969,8 @@ namespace ProjectRpg
 
             if (IsScenarioActivated == false || m_actController.IsComplete)
             {
-                EndCurrentScenario(true);
+                if (CurrentScenarioData != null)
+                    EndCurrentScenario(true);
                 SetCurrentScenarioID(scenarioData.ID);
             }
             else
