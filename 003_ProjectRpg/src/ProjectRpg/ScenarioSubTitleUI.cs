@@ -77,12 +77,12 @@ namespace ProjectRpg
         {
             SetActive(false);
             m_coroutine = null;
-            // Cleared after the call, so a callback that calls Play again keeps its new callback
-            // only if set afterwards; here it is cleared anyway.
+            // Cleared before the call, so a callback that calls Play again keeps its new callback.
             if (OnActionFinished != null)
             {
-                OnActionFinished();
+                Action onFinished = OnActionFinished;
                 OnActionFinished = null;
+                onFinished();
             }
         }
     }
