@@ -133,11 +133,14 @@ namespace ProjectRpg
         //!< Complete
         public override void Complete()
         {
-            base.Complete();
+            // Runs before base.Complete so a following step's UI is not cleared; a box that
+            // does not wait for a click stays shown.
+            if (this.IsWaitClick)
+            {
+                this.m_messageBoxUI.ResetUI();
+            }
 
-            // Runs after base.Complete so the box is cleared on every completion path, click or
-            // immediate.
-            this.m_messageBoxUI.ResetUI();
+            base.Complete();
         }
 
 
