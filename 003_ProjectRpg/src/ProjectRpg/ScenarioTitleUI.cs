@@ -78,8 +78,9 @@ namespace ProjectRpg
             m_coroutine = null;
             if (OnActionFinished != null)
             {
-                OnActionFinished();
+                Action callback = OnActionFinished;
                 OnActionFinished = null;
+                callback();
             }
         }
     }
