@@ -268,6 +268,8 @@ namespace ProjectRpg
         /// </summary>
         private void ClearData()
         {
+            if (m_targetControlUI != null)
+                m_targetControlUI.OnActionTargetCompleteOpen -= OnEventTargetUiCompleteOpen;
             m_targetControlUI = null;
             m_targetVillageObject = null;
             m_targetBattleObject = null;
