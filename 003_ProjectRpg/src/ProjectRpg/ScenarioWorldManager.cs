@@ -69,13 +69,13 @@ namespace ProjectRpg
         // 게임 최초 실행할 때 불리는 초기화 함수와는 별도로 지역 입장, 지역 퇴장 할 때 WorldManager에 의해 호출됨
         public void Clear()
         {
-            // The world lookup dictionary and drop info are not emptied here. Initialize after
-            // Clear hits duplicate-key adds for worlds already in the dictionary, and those are
-            // logged and skipped by CreateAndAddWorldInfoToDictionary.
+            // Drop info is not emptied here. Initialize after Clear keeps the existing drop info
+            // for worlds already in that map.
             foreach (KeyValuePair<WorldID, ScenarioWorldInfo> info in m_sortedWorldInfoList)
                 info.Value.Clear();
 
             m_sortedWorldInfoList.Clear();
+            m_worldInfoDictionary.Clear();
             m_dungeonInfoDictionary.Clear();
             RecentPlayScenarioDungeonID = MaxClearDungeonID = DungeonID.None;
         }
