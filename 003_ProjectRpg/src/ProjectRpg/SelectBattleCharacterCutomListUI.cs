@@ -66,7 +66,7 @@ namespace ProjectRpg
         {
             // One deck-full check is shared by every item. Items that are already selected stay
             // free of the overlay whatever this value is.
-            bool isDeckFull = m_deckInfo.Target.IsFullUserSlot();
+            bool isDeckFull = m_deckInfo.Target == null ? false : m_deckInfo.Target.IsFullUserSlot();
             // 이미 선택 되어있지 않으면 Disable OverRay
             foreach (var slotUI in m_itemList)
             {
