@@ -337,7 +337,7 @@ namespace ProjectRpg
             switch (enemyNum)
             {
                 case 1:
-                    // A count of 1 gives no own-slot layout, and a count of 6 gives no enemy
+                    // A count of 1 gives no own-slot layout, and a count of 6 uses the 5-enemy
                     // layout. Any other count logs an error and uses the 5-enemy or 5-slot layout.
                     return isEnemy ? m_enemySlotTrGroups[0] : null;
                 case 2:
@@ -349,7 +349,7 @@ namespace ProjectRpg
                 case 5:
                     return isEnemy ? m_enemySlotTrGroups[4] : m_slotTrGroups[3];
                 case 6:
-                    return isEnemy ? null : m_slotTrGroups[4];
+                    return isEnemy ? m_enemySlotTrGroups[4] : m_slotTrGroups[4];
                 default:
                     DalnoTix.LogErrorFormat(true, "BattleCharacterDeckUI::GetSlotGroupbyDeckType - deck count over!!");
                     return isEnemy ? m_enemySlotTrGroups[4] : m_slotTrGroups[3];
