@@ -52,6 +52,7 @@ namespace ProjectRpg
             if (IsChangedServer() == true && m_activeBackBtn == true)
             {
                 UIManager.Instance.OpenSystemDialog(GameData.Instance.GetString(StringID.UiAlertPopupOptionChange), ServerChangeAndRestartGame);
+                return;
             }
 
             GameOptionInfo.Instance.SetServerName(m_serverListBoxUI.SelectedServerName);
