@@ -93,6 +93,10 @@ namespace ProjectRpg
             {
                 StartDestroy();
             }
+            else
+            {
+                FixedUpdate();
+            }
         }
 
         void FixedUpdate()
