@@ -31,6 +31,7 @@ namespace ProjectRpg
 
         public void Restart()
         {
+            m_duration = -1;
             SetValue(1);
         }
 
@@ -48,6 +49,7 @@ namespace ProjectRpg
 
             if (duration <= 0)
             {
+                m_duration = -1;
                 SetValue(rate);
             }
             else
