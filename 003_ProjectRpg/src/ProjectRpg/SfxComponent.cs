@@ -131,7 +131,11 @@ namespace ProjectRpg
                     continue;
                 }
                 
-                var ps_scale = ps.gameObject.GetComponent<ParticleScaling>() ?? ps.gameObject.AddComponent<ParticleScaling>();
+                var ps_scale = ps.gameObject.GetComponent<ParticleScaling>();
+                if (ps_scale == null)
+                {
+                    ps_scale = ps.gameObject.AddComponent<ParticleScaling>();
+                }
                 ps_scale.SetTransform(this);
             }
         }
