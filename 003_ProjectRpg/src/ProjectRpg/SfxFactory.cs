@@ -103,7 +103,8 @@ namespace ProjectRpg
             }
 
             // A straight projectile is added only when no projectile component already exists.
-            var projectile = projectileObject.GetComponent<SfxProjectile>() ?? projectileObject.AddComponent<SfxStrightProjectile>();
+            var projectile = projectileObject.GetComponent<SfxProjectile>();
+            if (projectile == null) projectile = projectileObject.AddComponent<SfxStrightProjectile>();
             projectile.TargetPosition = targetPosition;
             projectile.Duration = duration;
 
@@ -164,7 +165,8 @@ namespace ProjectRpg
 
         static SfxComponent ActiveSfxComponent(string sfxID, GameObject sfx)
         {
-            var sfxComp = sfx.GetComponent<SfxComponent>() ?? sfx.AddComponent<SfxComponent>();
+            var sfxComp = sfx.GetComponent<SfxComponent>();
+            if (sfxComp == null) sfxComp = sfx.AddComponent<SfxComponent>();
             // An ID already set on a pooled object is kept, so it returns to its original pool.
             if (string.IsNullOrEmpty(sfxComp.SfxID))
             {
