@@ -46,6 +46,11 @@ namespace ProjectRpg
             // Moving the end time into the past makes IsDone true at once.
             m_endTime = Time.time - 1;
             m_jitters.Clear();
+            if (m_client != null)
+            {
+                m_client.transform.localPosition -= m_deltaPosition;
+                m_client.transform.localRotation = Quaternion.Euler(m_client.transform.localRotation.eulerAngles - m_deltaRotation);
+            }
             SetDeltaZero();
         }
 
