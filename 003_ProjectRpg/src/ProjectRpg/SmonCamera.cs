@@ -137,6 +137,11 @@ namespace ProjectRpg
 
             m_isSkillSkip = true;
 
+            if (m_smonComponent == null || m_playingClipInfo == null || m_myAnimation == null)
+            {
+                return;
+            }
+
             AnimationState aniState = m_myAnimation[m_playingClipInfo.AnimationClip.name];
             int cameraFrame = (int)(aniState.time * m_playingClipInfo.AnimationClip.frameRate);
 
