@@ -189,8 +189,8 @@ namespace ProjectRpg
         private void RefreshExpBar(SummonedCreatureInfo smonInfo)
         {
             // Progress is Exp over the requirement for the next level, for example 150 / 600 gives
-            // 0.25 and "25%". At level 10 this still asks for level 11.
-            float expGuage = smonInfo.EvolutionLevel <= 10 ? (smonInfo.Exp / (float)Singleton<GameData>.Instance.GetNeedExpOfSmonEvolutionLevel(smonInfo.EvolutionLevel + 1)): 1.0f;
+            // 0.25 and "25%". At level 10 the bar is full.
+            float expGuage = smonInfo.EvolutionLevel < 10 ? (smonInfo.Exp / (float)Singleton<GameData>.Instance.GetNeedExpOfSmonEvolutionLevel(smonInfo.EvolutionLevel + 1)): 1.0f;
             // 게이지 표시
             m_expGauge.fillAmount = Mathf.Clamp01(expGuage);
             // 퍼센트 표시
