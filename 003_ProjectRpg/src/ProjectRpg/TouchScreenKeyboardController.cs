@@ -147,6 +147,9 @@ namespace ProjectRpg
 			
 			OnActionDone(wasCanceled, m_touchInputType, text);
 			
+			if(m_touchScreenKeyboard != null && m_touchScreenKeyboard.active)
+				m_touchScreenKeyboard.active = false;
+			
 			m_touchInputType    = TouchInputType.None;
 			m_touchScreenKeyboard = null;
 			OnActionDone        = null;
