@@ -169,15 +169,12 @@ namespace ProjectRpg
         {
             List<long> trainingList = new List<long>();
 
-            foreach (TrainingSlotInfo slotInfo in m_trainingSlotInfos.Values)
+            for (int i = 0; i < m_trainingSlotInfos.Count; i++)
             {
-                if (slotInfo.UID != 0)
-                {
-                    trainingList.Add(slotInfo.UID);
-                }
+                trainingList.Add(m_trainingSlotInfos[i].UID);
             }
 
-            if (trainingList.Count > 0)
+            if (trainingList.Any(uid => uid != 0))
             {
                 GameRequest.Instance.EnqueueRequest(() => GameRequest.Instance.UpdateTrainingCharacter(new PkReqUpdateTrainingCharacter()
                 {
