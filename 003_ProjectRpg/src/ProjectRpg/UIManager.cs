@@ -569,10 +569,14 @@ namespace ProjectRpg
             if (CharacterBoardUI.IsOpen)
             {
                 // A board that is open on a different layer than the one requested is destroyed
-                // and reloaded on the requested layer. IsOpen is assumed to mean the lookup here
-                // succeeds; a null ui would throw.
+                // and reloaded on the requested layer. Every layer is searched for the open board.
                 ui = GetOpenedUI<CharacterBoardUI>(UILayer.RuntimeLayer);
-                if (ui.GetRootUILayer() != uiLayer)
+                foreach (UILayerInfo info in UILayerInfos)
+                {
+                    if (ui == null)
+                        ui = GetOpenedUI<CharacterBoardUI>(info.Layer);
+                }
+                if (ui != null && ui.GetRootUILayer() != uiLayer)
                 {
                     ui.DestroyUI();
                     ui = null;
