@@ -185,6 +185,8 @@ namespace UnityEngine.AI
         public Vector3 destination { get => m_Destination; set => SetDestination(value); }
         public Vector3 velocity { get; set; }
         public float remainingDistance { get { Advance(); return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
+        // The path is found at once when the destination is set, so it is never pending.
+        public bool pathPending => false;
         public bool SetDestination(Vector3 target) { Advance(); m_Destination = target; m_HasPath = true; isStopped = false; return true; }
         public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_HasPath = false; m_LastMove = Time.time; return true; }
 

@@ -137,7 +137,7 @@ namespace ProjectRpg
 
 			// The 0.3 threshold ends the move; the next wait starts only once per arrival because
 			// m_isMoving is cleared.
-			if( m_isMoving && m_agent.remainingDistance < 0.3f ) {
+			if( m_isMoving && !m_agent.pathPending && m_agent.remainingDistance < 0.3f ) {
 				m_isMoving = false;
 				ResetAnimator();
 
