@@ -181,10 +181,15 @@ namespace ProjectRpg
         }
 
         /// <summary>
-        /// A failed load passes null here, so GetComponent would throw on it.
+        /// A failed load passes null here, and that result is skipped.
         /// </summary>
         void OnCompleteLoadBattleObject(BattleObjectComponent battleObject)
         {
+            if(battleObject == null)
+            {
+                return;
+            }
+
             var villageHeroComponent = battleObject.GetComponent<VillageHeroComponent>();
             if(villageHeroComponent == null)
             {
