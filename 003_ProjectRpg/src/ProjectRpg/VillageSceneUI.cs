@@ -118,6 +118,7 @@ namespace ProjectRpg
                     if(rubyUi != null)
                     {
                         rubyUi.SetupUI(villageObject);
+                        m_rubyFountainUI = rubyUi;
                         OnActionChangeVillageMode += rubyUi.OnEventChangeVillageMode;
                     }
                 }
@@ -128,6 +129,7 @@ namespace ProjectRpg
                     if (townHallUi != null)
                     {
                         townHallUi.SetupUI(villageObject);
+                        m_townHallTaxUI = townHallUi;
                         OnActionChangeVillageMode += townHallUi.OnEventChangeVillageMode;
                     }
                 }
@@ -561,12 +563,14 @@ namespace ProjectRpg
 
             if (m_rubyFountainUI != null)
             {
+                OnActionChangeVillageMode -= m_rubyFountainUI.OnEventChangeVillageMode;
                 m_rubyFountainUI.DestroyUI();
                 m_rubyFountainUI = null;
             }
 
             if (m_townHallTaxUI != null)
             {
+                OnActionChangeVillageMode -= m_townHallTaxUI.OnEventChangeVillageMode;
                 m_townHallTaxUI.DestroyUI();
                 m_townHallTaxUI = null;
             }
