@@ -150,7 +150,7 @@ namespace ProjectRpg
                     {
                         // 선행 월드를 사용하지 않을시 잠긴 던전은 열리지 않는다. 시스템 팝업 오픈후 종료.
 
-                        WorldData worldData = Singleton<GameData>.Instance.GetWorldData(selectWorld);
+                        WorldData worldData = Singleton<GameData>.Instance.GetWorldData(selectWorld == WorldID.None ? WorldID.BattleWorld01 : selectWorld);
                         string worldName = Singleton<GameData>.Instance.GetString(worldData.Name);
                         string dungeonName = Singleton<GameData>.Instance.GetString(dungeonStateInfo.DungeonData.Name);
                         string level = Singleton<GameData>.Instance.GetDungeonLevelString(dungeonStateInfo.DungeonData.Level);
