@@ -82,8 +82,8 @@ public static class ResourceLoader
             }
             else
 			{
-				// Loaded without a type, so the as-cast below turns a type mismatch into null.
-				ResourceRequest resReq = Resources.LoadAsync(prefabName);
+				// Loaded with the requested type, so a matching sub-asset is returned.
+				ResourceRequest resReq = Resources.LoadAsync<T>(prefabName);
 
 				while(resReq.isDone == false)
 				{
