@@ -26,9 +26,9 @@ namespace ScenarioTool
         {
             foreach (var item in this.m_itemList)
             {
-                // This destroys only the component, not its GameObject, so the rows stay under the
-                // content transform.
-                DestroyImmediate(item);
+                // This destroys the row's GameObject, so it no longer stays under the content
+                // transform.
+                DestroyImmediate(item.gameObject);
             }
 
             this.m_itemList.Clear();
