@@ -215,9 +215,9 @@ namespace ScenarioTool
 
         private void SetDropValue(Dropdown dropdown, string value)
         {
-            // -1 is clamped to 0 by Dropdown, so a value with no match shows the first option. If
-            // that was already selected, no change event fires.
-            dropdown.value = -1;
+            // -1 is clamped to 0 by Dropdown, so a value with no match shows the first option
+            // without firing a change event.
+            dropdown.SetValueWithoutNotify(-1);
             if (dropdown.options.Count == 0)
             {
                 return;
@@ -228,7 +228,8 @@ namespace ScenarioTool
                 Dropdown.OptionData op = dropdown.options[i];
                 if (op.text == value)
                 {
-                    dropdown.value = i;
+                    dropdown.SetValueWithoutNotify(i);
+                    dropdown.onValueChanged.Invoke(i);
                     break;
                 }
             }

@@ -295,5 +295,13 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(m_Value);
             }
         }
+
+        // As a write to value, clamped and ignored with no options, but without the change event.
+        public void SetValueWithoutNotify(int input)
+        {
+            if (options.Count == 0)
+                return;
+            m_Value = Mathf.Clamp(input, 0, options.Count - 1);
+        }
     }
 }
