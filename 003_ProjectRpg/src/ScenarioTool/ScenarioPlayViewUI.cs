@@ -254,6 +254,7 @@ namespace ScenarioTool
 			}
 
 
+			StopAllCoroutines();
 			StartCoroutine( StartDialog(m_dialogText[m_textIndex]) );
 
 			m_textIndex++;
