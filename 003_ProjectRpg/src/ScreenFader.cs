@@ -149,6 +149,8 @@ public class ScreenFader : Singleton<ScreenFader>
 
 		m_color             = m_fadeImage.color;
 
+		float startAlpha    = m_color.a;
+
 		m_elapseTime        = 0.0f;
 
 		m_beginTime         = Time.time;
@@ -159,11 +161,11 @@ public class ScreenFader : Singleton<ScreenFader>
 			{
 				m_elapseTime  = Mathf.Clamp(Time.time - m_beginTime, 0.0f, m_fadeTime);
 
-				// For example, with fade time 0.2 s, 0.05 s in, alpha is 0.25 on FadeOut and 0.75
-				// on FadeIn.
-				float elapse  = this.Type == FadeType.FadeOut ? m_elapseTime : m_fadeTime - m_elapseTime;
+				// For example, with fade time 0.2 s from a fully clear or opaque start, 0.05 s in,
+				// alpha is 0.25 on FadeOut and 0.75 on FadeIn.
+				float target  = this.Type == FadeType.FadeOut ? 1.0f : 0.0f;
 
-				m_color.a     = Mathf.Clamp01(elapse / m_fadeTime);
+				m_color.a     = Mathf.Lerp(startAlpha, target, m_elapseTime / m_fadeTime);
 
 				m_fadeImage.color = m_color;
 
