@@ -146,15 +146,14 @@ public class SecureBool : IEquatable<SecureBool>
 
 	public static bool operator ==(SecureBool lh, SecureBool rh)
 	{
-		// Both operators return false when either side is null, so with a null operand neither ==
-		// nor != holds.
-		if( lh is null || rh is null ) return false;
+		// When either side is null, the operators compare the references instead of the values.
+		if( lh is null || rh is null ) return lh is null && rh is null;
 		return lh.Equals(rh);
 	}
 
 	public static bool operator !=(SecureBool lh, SecureBool rh)
 	{
-		if( lh is null || rh is null ) return false;
+		if( lh is null || rh is null ) return !( lh is null && rh is null );
 		return !( lh.Equals( rh ) );
 	}
 
