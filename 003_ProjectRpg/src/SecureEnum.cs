@@ -147,15 +147,14 @@ public class SecureEnum<T> : IEquatable<SecureEnum<T>> , IFormattable
 
 	public static bool operator ==(SecureEnum<T> lh, SecureEnum<T> rh)
 	{
-		// Both return false if either side is null.
-		if( lh is null || rh is null ) return false;
+		// Two nulls are equal; a null and a non-null are not.
+		if( lh is null || rh is null ) return lh is null && rh is null;
 		return lh.Equals(rh);
 	}
 
 	public static bool operator !=(SecureEnum<T> lh, SecureEnum<T> rh)
 	{
-		if( lh is null || rh is null ) return false;
-		return !( lh.Equals( rh ) );
+		return !( lh == rh );
 	}
 
 	public override bool Equals(object obj)
