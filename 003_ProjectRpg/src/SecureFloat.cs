@@ -187,13 +187,13 @@ public class SecureFloat : IEquatable<SecureFloat> , IFormattable
 
 	public static bool operator ==(SecureFloat lh, SecureFloat rh)
 	{
-		if( lh is null || rh is null ) return false;
+		if( lh is null || rh is null ) return ReferenceEquals( lh, rh );
 		return lh.Equals(rh);
 	}
 
 	public static bool operator !=(SecureFloat lh, SecureFloat rh)
 	{
-		if( lh is null || rh is null ) return false;
+		if( lh is null || rh is null ) return !ReferenceEquals( lh, rh );
 		return !( lh.Equals( rh ) );
 	}
 
