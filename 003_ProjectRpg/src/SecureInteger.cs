@@ -157,14 +157,14 @@ public class SecureInteger : IEquatable<SecureInteger> , IFormattable
 
 	public static bool operator ==(SecureInteger lh, SecureInteger rh)
 	{
-		// Both return false if either side is null, so neither == nor != holds then.
-		if( lh is null || rh is null ) return false;
+		// Two nulls are equal; a null and a non-null are not.
+		if( lh is null || rh is null ) return lh is null && rh is null;
 		return lh.Equals(rh);
 	}
 
 	public static bool operator !=(SecureInteger lh, SecureInteger rh)
 	{
-		if( lh is null || rh is null ) return false;
+		if( lh is null || rh is null ) return !(lh is null && rh is null);
 		return !( lh.Equals( rh ) );
 	}
 
