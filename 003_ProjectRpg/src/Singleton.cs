@@ -57,7 +57,7 @@ public class Singleton<T> : MonoBehaviour where T: MonoBehaviour
 
                 // These three types are built from a prefab loaded under the type's full name. All
                 // others get a new empty GameObject.
-                if (IsPrefabSingleton)
+                if (IsPrefabSingleton && s_instance == null)
                 {
                     GameObject prefab = ResourceLoader.InstantiatePrefab(typeof(T).ToString());
                     MakeInstance(prefab);
