@@ -203,7 +203,9 @@ public class SystemStringDataBox : Singleton<SystemStringDataBox>
     Dictionary<SystemStringID, SystemStringData> DictionaryData = new Dictionary<SystemStringID, SystemStringData>();
 
     [System.NonSerializedAttribute]
-    public bool IsInit = false;
+    public volatile bool IsInit = false;
+
+    private volatile bool m_isLoading = false;
 
     [SerializeField]
     List<SystemStringData> ListData = new List<SystemStringData>();
@@ -239,9 +241,17 @@ public class SystemStringDataBox : Singleton<SystemStringDataBox>
 
         Thread threadLoad = new Thread(delegate()
         {
-            LoadData( xmlText );
+            try
+            {
+                LoadData( xmlText );
+            }
+            finally
+            {
+                m_isLoading = false;
+            }
         });
 
+        m_isLoading = true;
         threadLoad.Start();
 
         // Yields one frame at a time until the worker ends. If parsing throws, the thread still
@@ -412,8 +422,9 @@ public class SystemStringDataBox : Singleton<SystemStringDataBox>
     }
 
     /// <summary>
-    /// Spins without yielding until IsInit is true, logging only the first time. When called on the
-    /// main thread during an async load, this busy-waits until the worker has finished.
+    /// Spins without yielding while an async load is running, logging only the first time, and returns
+    /// null if no load is running and IsInit is false. When called on the main thread during an async
+    /// load, this busy-waits until the worker has finished.
     /// </summary>
     private SystemStringData GetData( SystemStringID id )
     {
@@ -428,6 +439,9 @@ public class SystemStringDataBox : Singleton<SystemStringDataBox>
                 DalnoTix.LogErrorFormat( true, "LoadSystemStringData is not finished. ID : {0}", id.ToString() );
                 bPrintError = false;
             }
+
+            if( m_isLoading == false && IsInit == false )
+                return null;
         }
 
         SystemStringData data = null;
