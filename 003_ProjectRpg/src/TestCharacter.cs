@@ -42,8 +42,8 @@ public class TestCharacter : MonoBehaviour
 
 	public void AddBuff(GameObject buffIcon, BuffID buffID, int duration, int buffHandle)
 	{
-		// No BuffInfo is recorded here, so RemoveBuff and UpdateBuffInfo only find entries added
-		// some other way.
+		// The icon is recorded so RemoveBuff and UpdateBuffInfo can find it by its handle.
+		m_buffInfoList.Add(new BuffInfo { Obj = buffIcon, BuffHandle = buffHandle, Id = buffID, Duration = duration });
 		SortingBuffIcon();
 	}
 
