@@ -335,6 +335,12 @@ namespace ProjectRpg
 			m_commandUseSkill = skillCommand;
 			m_commandUseSkill.SetBattleTurnJobSkillTask(this);
 			SetBattleObject(m_battleObjectManager.GetBattleObjectComponent(skillCommand.OwnerHandle));
+			if (m_battleObject == null)
+			{
+				DalnoTix.LogError("failed SetSkillCommand : not found battle object : OwnerHandle(" + skillCommand.OwnerHandle + ")");
+				m_commandUseSkill = null;
+				return;
+			}
 
 			// An unknown skill slot drops the command and the object, leaving SkillTargetType
 			// unchanged and Execute on its null path.
