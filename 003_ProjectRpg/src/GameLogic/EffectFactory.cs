@@ -270,6 +270,11 @@ namespace GameLogic {
 				return null;
 			}
 
+			// A passive effect read without a Param element has no params; it gets all zeros.
+			if (paramData == null) {
+				paramData = new PassiveEffectElement.ParamData ();
+			}
+
 			var passiveEffectParam = new PassiveEffectParam () {
 				Param1 = paramData.Param1,
 				Param2 = paramData.Param2,
