@@ -100,6 +100,17 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void ASystemStringAskedForBeforeAnyLoadAnswersEmptyInsteadOfWaitingForever()
+        {
+            // nothing has loaded the strings: the lookup gives up on the asking thread instead of spinning on it
+            SystemStringDataBox box = Singleton<SystemStringDataBox>.Instance;
+            Assert.False(box.IsInit);
+            var lookup = System.Threading.Tasks.Task.Run(() => box.GetString(SystemStringID.UiCommonOk));
+            Assert.True(lookup.Wait(5000));
+            Assert.Equal(string.Empty, lookup.Result);
+        }
+
+        [Fact]
         public void EveryShippedTableRoundTripsThroughXmlSerializer()
         {
             string[] files = Directory.GetFiles(Resources.DataRoot, "*.xml");
