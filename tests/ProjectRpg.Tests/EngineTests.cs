@@ -54,6 +54,14 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void AGuildEmblemsColourIsLookedUpWhileNoMainCameraIsUp()
+        {
+            // no scene is loaded, so no camera: the game's constants other than the pixel ratio do not need one
+            Assert.Null(Camera.main);
+            Assert.Equal((Color)new Color32(0, 107, 255, 255), GameConstant.GetEmblemColor(4));
+        }
+
+        [Fact]
         public void EncryptedPlayerPrefsKeepAValueAcrossAReload()
         {
             EncryptedPlayerPrefs.SetString("nickname", "Tester");
