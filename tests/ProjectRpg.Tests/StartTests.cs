@@ -100,6 +100,18 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void AHerosBoardOpenOnTheChatsLayerIsFoundThereWhenOpenedAgain()
+        {
+            // a hero's info shown from the chat opens its board on the chat's layer; opened again, that board stays
+            PlayerSession.StartGame("boardreader", "BoardReader");
+            CharacterData knight = Singleton<GameData>.Instance.GetCharacterData(ChrID.HeroKnight);
+            UIManager.Instance.OpenCharacterBoardUI(knight, 0, UILayer.ChattingLayer);
+            var board = GameServerTests.Await(() => Active<CharacterBoardUI>());
+            UIManager.Instance.OpenCharacterBoardUI(knight, 0, UILayer.ChattingLayer);
+            Assert.Same(board, UIManager.Instance.GetOpenedUI<CharacterBoardUI>(UILayer.ChattingLayer));
+        }
+
+        [Fact]
         public void AnAcceptedQuestIsListedWithItsOwnListsItem()
         {
             PlayerSession.StartGame("questtaker", "QuestTaker");
