@@ -211,6 +211,48 @@ namespace ProjectRpg.Tests
             Assert.False(scenarios.CheckAndTryStartContentTutorialForTotalWorldMap());
         }
 
+        [Fact]
+        public void AScenarioNoticeRightAfterTheStartMakesItTheCurrentScenario()
+        {
+            PlayerSession.OpenUiRoot();
+            PlayerSession.LoadTables();
+            var scenarios = Singleton<ScenarioManager>.Instance;
+            scenarios.InitializeAsync();
+            Until(() => ScenarioManager.IsInitialized);
+            Assert.Null(scenarios.CurrentScenarioData);
+
+            // The server's notice of the next scenario, before the player info has set one.
+            scenarios.OnHandleResNotifyScenarioInfo((int)ScenarioID.Scenario01_1001);
+            Assert.Equal(ScenarioID.Scenario01_1001, scenarios.CurrentScenarioID);
+        }
+
+        [Fact]
+        public void ATouchGuideThatMovesOnBeforeItsTargetHasOpenedLeavesTheOpeningAlone()
+        {
+            TableDataTests.InitializedGameData();
+            PlayerSession.OpenUiRoot();
+            var touchGuide = UIManager.Instance.LoadUI<ScenarioTouchGuideUI>(UILayer.ScenarioLayer);
+            var help = UIManager.Instance.LoadUI<HelpUI>();
+            var target = AddControl(help, ScenarioControlUiID.SummonHeroSummonButton, () => { }).GetComponent<ScenarioControlUI>();
+            Assert.False(target.IsCompleteOpen);
+
+            // The guide points at the button of a screen still opening, then turns to a message before the screen has opened.
+            touchGuide.SetHighlightUI(ScenarioTouchGuideUI.HighlightType.Rect, true, false, target);
+            touchGuide.SetTranslucentMode();
+            var exceptions = new System.Collections.Generic.List<string>();
+            Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(text); });
+            try
+            {
+                Until(() => target.IsCompleteOpen);
+            }
+            finally
+            {
+                Application.RegisterLogCallback(null);
+            }
+            Assert.Empty(exceptions);
+            Assert.Equal(ScenarioTouchGuideUI.Mode.Translucent, touchGuide.CurrentMode);
+        }
+
         /// <summary>The tool's project folder (its working folder) with the art it lists, and the game's data folder two
         /// levels up where it saves; the working folder is put back after.</summary>
         static void InToolProject(Action<string> run)
@@ -443,6 +485,28 @@ namespace ProjectRpg.Tests
                     (line.Id, line.NpcName, line.NamePosType, line.NpcImage, line.NpcPosType, line.NpcEffect, line.Speach));
                 Assert.True(line.IsDesc && line.IsAlphaEventOnEnd && line.IsBoss);
                 Assert.Equal((12, "Tutorial greeting", 3, "BgVillageNight", 6), (loaded.Id, loaded.Desc, loaded.ListDatas[0].Id, loaded.ListDatas[0].BgImage, loaded.ListDatas[0].ListDatas[1].Id));
+            });
+        }
+
+        [Fact]
+        public void ScenarioToolShowsASceneOnABackgroundItDoesNotListWithoutChangingIt()
+        {
+            InToolProject(file =>
+            {
+                var tool = ScenarioTool.DataManager.Instance;
+                tool.Initialize();
+                tool.SetPath();
+                var toolUI = ResourceLoader.InstantiatePrefab(typeof(ScenarioTool.ScenarioToolUI).Name).GetComponent<ScenarioTool.ScenarioToolUI>();
+                toolUI.Initialize();
+                var events = (ScenarioTool.EventListUI)typeof(ScenarioTool.ScenarioToolUI).GetField("m_eventListUI", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolUI);
+
+                // A scene on a background of the list, then one on a background whose picture the project lacks.
+                var night = new ScenarioTool.ScenarioSceneDataInTool { Id = 1, BgImage = "BgVillageNight" };
+                var castle = new ScenarioTool.ScenarioSceneDataInTool { Id = 2, BgImage = "BgCastle" };
+                events.SetData(night);
+                events.SetData(castle);
+                Assert.Equal("BgVillageNight", night.BgImage);
+                Assert.Equal("BgCastle", castle.BgImage);
             });
         }
 }
