@@ -165,6 +165,26 @@ namespace ProjectRpg.Tests
             Until(() => !Singleton<GameRequest>.Instance.IsWait && counts.Any(t => t.text.Contains("(1/1)")));
         }
 
+        [Fact]
+        public void TheBookSwitchedBeforeItsCountCameCountsTheElementSwitchedTo()
+        {
+            Spare(ChrID.HeroKnightAwk);
+            Start();
+            OpenBox("OnToggleChangedInfoUI");
+            Press("CharacterBoxUI OnClickCollectionButton");
+            var book = UIManager.Instance.GetOpenedUI<CharacterBookUI>();
+            var data = Singleton<GameData>.Instance;
+            // Water is chosen while fire's count is still on its way (a touch before the waiting indicator shows).
+            Until(() => book.IsCompleteOpen && Singleton<GameRequest>.Instance.IsWait);
+            Assert.True(global::Program.Run("click WaterToggle"));
+            PlayerSession.Settle();
+            Assert.Contains(book.GetComponentsInChildren<Text>(), t => t.text == data.GetElementalTypeString(ElementalType.Water) + " (1/1)");
+            // Fire kept its own count.
+            PlayerSession.Run("click FireToggle");
+            PlayerSession.Settle();
+            Assert.Contains(book.GetComponentsInChildren<Text>(), t => t.text == data.GetElementalTypeString(ElementalType.Fire) + " (2/2)");
+        }
+
         /// <summary>The dimension gate's all-day dungeon won on auto from the deck screen (its deck filled from the list the first time).</summary>
         static void WinAllday()
         {
