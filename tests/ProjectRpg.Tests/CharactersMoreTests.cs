@@ -344,6 +344,58 @@ namespace ProjectRpg.Tests
             Assert.Equal(new[] { ChrID.HeroKnight, ChrID.HeroMage }.Select(id => data.GetString(data.GetCharacterData(id).Name)), rows.Take(2));
         }
 
+        /// <summary>Posts the text on the hero's board for the player signed in, as the board's input sends it.</summary>
+        static void PostOnBoard(ChrID hero, string text)
+        {
+            PkResCharacterBoardWrite written = null;
+            Action<PkResCharacterBoardWrite> onWritten = r => written = r;
+            Singleton<GameRequest>.Instance.OnResCharacterBoardWrite += onWritten;
+            Singleton<GameRequest>.Instance.WriteCharacterBoard(new PkReqCharacterBoardWrite { CharacterId = (int)hero, Content = text });
+            Assert.Equal(PacketResultCode.Success, PlayerSession.Await(() => written).Result);
+            Singleton<GameRequest>.Instance.OnResCharacterBoardWrite -= onWritten;
+        }
+
+        [Fact]
+        public void ABoardSortedAgainBeforeItsListCameListsItInTheNewOrder()
+        {
+            // Another player's post on the mage's board, then this player's, who recommends the other's: the first leads by
+            // recommendations, the second by date.
+            string other = "writer" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            PlayerSession.LogIn(other, other + "-key", uid => other, out _);
+            PostOnBoard(ChrID.HeroMage, "Older");
+            EngineLoop.Reset();
+            Start();
+            PostOnBoard(ChrID.HeroMage, "Newer");
+            PkResCharacterBoardList listed = null;
+            PkResCharacterBoardRecommend recommended = null;
+            Action<PkResCharacterBoardList> onListed = r => listed = r;
+            Action<PkResCharacterBoardRecommend> onRecommended = r => recommended = r;
+            Singleton<GameRequest>.Instance.OnResCharacterBoardList += onListed;
+            Singleton<GameRequest>.Instance.OnResCharacterBoardRecommend += onRecommended;
+            Singleton<GameRequest>.Instance.GetCharacterBoardList(new PkReqCharacterBoardList { CharacterId = (int)ChrID.HeroMage, ListType = CharacterBoardListType.Latest });
+            var posts = PlayerSession.Await(() => listed).ContentList;
+            long older = posts.Single(c => c.Content == "Older").ContentUid, newer = posts.Single(c => c.Content == "Newer").ContentUid;
+            Singleton<GameRequest>.Instance.RecommandCharacterBoard(new PkReqCharacterBoardRecommend { ContentUid = older });
+            Assert.Equal(PacketResultCode.Success, PlayerSession.Await(() => recommended).Result);
+            Singleton<GameRequest>.Instance.OnResCharacterBoardList -= onListed;
+            Singleton<GameRequest>.Instance.OnResCharacterBoardRecommend -= onRecommended;
+
+            // The mage's board, from the info tab; its sort is switched to the latest while its first list is on its way
+            // (a touch before the waiting indicator shows).
+            OpenBox("OnToggleChangedInfoUI");
+            Pick(Characters.GetInventoryCharacterInfos(ChrID.HeroMage).Single().UID);
+            Press("CharacterInfoUI OnClickCharacterDebateButton");
+            var board = UIManager.Instance.GetOpenedUI<CharacterBoardUI>();
+            Until(() => board.IsCompleteOpen && Singleton<GameRequest>.Instance.IsWait);
+            Assert.True(global::Program.Run("press CharacterBoardUI OnClickAlignBtn"));
+            PlayerSession.Settle();
+
+            // The recommended post heads the list as the best one, then the posts follow by date.
+            var rows = board.GetComponentInChildren<CharacterBoardList>().GetComponentsInChildren<CharacterBoardListBoxUI>()
+                .Where(r => r.ContentUid != 0).OrderBy(r => r.transform.GetSiblingIndex()).Select(r => r.ContentUid);
+            Assert.Equal(new[] { older, newer, older }, rows);
+        }
+
         [Fact]
         public void APostOnAHerosBoardIsListedThere()
         {
