@@ -262,6 +262,18 @@ namespace ProjectRpg.Tests
         }
 
         [Fact]
+        public void TheDailyMissionTabTellsWhenItsMissionsReset()
+        {
+            PlayerSession.StartGame("metaresetter" + Guid.NewGuid().ToString("N"), "Resetter");
+            // The mission screen opens on the daily tab; its line tells of the daily reset.
+            PlayerSession.Run("press VillageUI OnClickChallengeMissionButton");
+            var screen = UnityEngine.Object.FindObjectOfType<ChallengeMissionUI>();
+            var resetTime = (UnityEngine.UI.Text)typeof(ChallengeMissionUI).GetField("m_resetTimeText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen);
+            Assert.Equal(Singleton<GameData>.Instance.GetString(StringID.UiPopupQuestResetGuide), resetTime.text);
+            PlayerSession.Run("press ChallengeMissionUI OnClickBackButton");
+        }
+
+        [Fact]
         public void ChargeTimerGivesOnePointPerIntervalUpToTheCap()
         {
             var gameData = TableDataTests.InitializedGameData();
