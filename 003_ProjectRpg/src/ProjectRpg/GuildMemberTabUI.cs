@@ -208,21 +208,17 @@ namespace ProjectRpg
         }
 
         /// <summary>
-        /// Higher member class sorts first. This comparer never returns 0; ties and lower classes
-        /// both give 1, and a null item sorts after any non-null one.
+        /// Higher member class sorts first and equal classes give 0; a null item sorts before any
+        /// non-null one.
         /// </summary>
         int OnCompareSortMemberClass(GuildMemberListItemUI item1, GuildMemberListItemUI item2)
         {
             if (item1 == null || item2 == null)
             {
-                return (item2 == null) ? 1 : -1;
+                return (item1 == item2) ? 0 : ((item2 == null) ? 1 : -1);
             }
 
-            int result = item1.GuildMemberClass > item2.GuildMemberClass ? -1 : 1;
-            if (result == 0)
-            {
-                result = 1;
-            }
+            int result = item1.GuildMemberClass > item2.GuildMemberClass ? -1 : (item1.GuildMemberClass < item2.GuildMemberClass ? 1 : 0);
 
             return result;
         }
