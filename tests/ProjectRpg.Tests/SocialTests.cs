@@ -342,6 +342,17 @@ namespace ProjectRpg.Tests
             guilds.ReqLeaveGuild();
             Assert.Equal(PacketResultCode.Rejected, Await(() => left).Result);
             Assert.True(guilds.IsJoinedGuild);
+
+            // With both manager places taken, sending a manager away frees one for the next to be named.
+            changed = null;
+            guilds.ReqChangeGuildMemberClass(GuildMemberClass.Manager, applicantUid);
+            Assert.Equal(PacketResultCode.Success, Await(() => changed).Result);
+            AwaitTrue(() => guilds.IsSubMasterFull);
+            banished = null;
+            guilds.ReqBanishGuildMember(managerUid);
+            Assert.Equal(PacketResultCode.Success, Await(() => banished).Result);
+            AwaitTrue(() => guilds.GetGuildMemberInfo(managerUid) == null);
+            Assert.False(guilds.IsSubMasterFull);
         }
 
         /// <summary>a and b become friends through the friend manager; b's gift leaves a social point mail for a.</summary>
