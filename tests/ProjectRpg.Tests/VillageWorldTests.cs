@@ -148,6 +148,10 @@ namespace ProjectRpg.Tests
             Await(() => got);
             Assert.Equal(PacketResultCode.Success, result);
             Assert.Equal(2, wishes.GeneralFreeWishRemainAmount);
+            // A stop tapped again while the roulette eases onto the item won leaves it easing.
+            var panel = (RectTransform)UnityEngine.Object.FindObjectsOfType<WishRouletteScroll>().First(r => r.gameObject.activeInHierarchy).transform.Find("Panel");
+            Until(() => panel.anchoredPosition.x != 0f);
+            PlayerSession.Run("press WishRouletteScroll#0 OnClickRouletteStop");
             // The roulette stops on the item won and shows it.
             Until(() => PlayerSession.Found("CommonItemInfoUI"));
             switch ((ItemType)got.ItemType)
