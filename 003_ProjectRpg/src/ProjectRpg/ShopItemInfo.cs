@@ -204,7 +204,7 @@ namespace ProjectRpg
                         // The last day of the current month. Example: on the 10th of a 30-day
                         // month this gives 30 - 10 = 20. On the last day it gives 0, so no text is
                         // set.
-                        DateTime dtResetThisMonthId = dtNow.AddMonths(1).AddDays(-dtNow.Day);
+                        DateTime dtResetThisMonthId = dtNow.AddDays(1 - dtNow.Day).AddMonths(1).AddDays(-1);
                         remainDays = dtResetThisMonthId.Day - dtNow.Day;
                     }
                     break;
