@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using GameLogic;
 using ProtoBuf;
-using ProtoBuf.Meta;
 using Xunit;
 
 namespace ProjectRpg.Tests
@@ -26,7 +25,7 @@ namespace ProjectRpg.Tests
             serializer.SerializeWithLengthPrefix(stream, new ReplayHeader { Type = ReplayDataType.TurnEnd }, typeof(ReplayHeader), PrefixStyle.Base128, 0);
 
             stream.Position = 0;
-            var read = (ReplayHeader)((TypeModel)serializer).DeserializeWithLengthPrefix(stream, null, typeof(ReplayHeader), PrefixStyle.Base128, 0);
+            var read = (ReplayHeader)serializer.DeserializeWithLengthPrefix(stream, null, typeof(ReplayHeader), PrefixStyle.Base128, 0);
             Assert.Equal(ReplayDataType.Damage, read.Type);
             var back = (ReplayDamage)serializer.Deserialize(new MemoryStream(read.Data), null, typeof(ReplayDamage));
             Assert.Equal(3, back.AttackerHandle);
@@ -35,7 +34,7 @@ namespace ProjectRpg.Tests
             Assert.True(back.IsCritical);
             Assert.True(back.IsIgnoreAnimation);
 
-            var second = (ReplayHeader)((TypeModel)serializer).DeserializeWithLengthPrefix(stream, null, typeof(ReplayHeader), PrefixStyle.Base128, 0);
+            var second = (ReplayHeader)serializer.DeserializeWithLengthPrefix(stream, null, typeof(ReplayHeader), PrefixStyle.Base128, 0);
             Assert.Equal(ReplayDataType.TurnEnd, second.Type);
             Assert.Equal(stream.Length, stream.Position);
         }
