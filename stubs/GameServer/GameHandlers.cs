@@ -803,7 +803,7 @@ namespace GameServer
             p.Characters.TryGetValue(req.CharacterUid, out character);
             int gold = character == null ? 0 : Victims(p, victims).Sum(v => GameTables.EvolutionCost(character.Rank, v.Rank));
             var code = CheckVictims(p, req.CharacterUid, victims, gold);
-            if (code == PacketResultCode.Success && (character.Rank >= 6 || character.Lv < GameTables.MaxLevel(character.Rank)
+            if (code == PacketResultCode.Success && (character.Rank >= GameConstant.MaxCharacterRank || character.Lv < GameTables.MaxLevel(character.Rank)
                 || character.StrengthenLv < character.Rank || p.Characters[req.VictimUid].Rank != character.Rank))
                 code = PacketResultCode.AlreadyAction;
             if (code != PacketResultCode.Success) return new PkResCharacterEvolution { Result = code, Gold = p.Info.Gold };
@@ -1097,7 +1097,7 @@ namespace GameServer
             }
             p.Info.HonorPoint -= cost;
             creature.Exp += req.FeedCount1 * small.FeedExp + req.FeedCount2 * big.FeedExp;
-            while (creature.EvolutionLv < 10 && creature.Exp >= GameTables.SmonNeedExp(creature.EvolutionLv + 1))
+            while (creature.EvolutionLv < GameConstant.MaxSummonEvolutionLevel && creature.Exp >= GameTables.SmonNeedExp(creature.EvolutionLv + 1))
             {
                 creature.Exp -= GameTables.SmonNeedExp(creature.EvolutionLv + 1);
                 creature.EvolutionLv++;

@@ -200,7 +200,7 @@ namespace GameServer
         public static int SmonNeedExp(int level)
         {
             var evolves = s_evolves.Value;
-            var d = evolves == null || evolves.ArrayDatas == null ? null : evolves.ArrayDatas.FirstOrDefault(e => (int)e.ID == Math.Min(level, 10));
+            var d = evolves == null || evolves.ArrayDatas == null ? null : evolves.ArrayDatas.FirstOrDefault(e => (int)e.ID == Math.Min(level, GameConstant.MaxSummonEvolutionLevel));
             return d == null ? int.MaxValue : d.NeedExpPhase;
         }
 

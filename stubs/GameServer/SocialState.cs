@@ -15,7 +15,7 @@ namespace GameServer
         public string Notice;
         public int EmblemId1, EmblemId2, Color1, Color2;
         public int Lv = 1, Exp;
-        public int MaxMember = 20;
+        public int MaxMember = GameConstant.DefaultMaxGuildMemberCount;
         /// <summary>Guild mission id and member uid to the times the member took part in it.</summary>
         public readonly Dictionary<Tuple<int, long>, int> MissionJoins = new Dictionary<Tuple<int, long>, int>();
         /// <summary>Member player uid to class, in joining order.</summary>

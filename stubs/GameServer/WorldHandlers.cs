@@ -78,7 +78,7 @@ namespace GameServer
         {
             var world = ServerTables.Get<WorldDatas>().ArrayDatas.FirstOrDefault(w => w.ID == dungeon.WorldID);
             if (world == null || (world.WorldType != WorldType.Scenario && world.WorldType != WorldType.HellGate)) return false;
-            if (IsBonus((int)dungeon.ID)) return p.LastClearDungeon < (int)dungeon.ID - 10;
+            if (IsBonus((int)dungeon.ID)) return p.LastClearDungeon < (int)dungeon.ID - ProjectRpg.ScenarioWorldManager.BonusDungeonPositionalNumber;
             var scenario = ServerTables.Get<WorldDatas>().ArrayDatas.Where(w => w.WorldType == WorldType.Scenario).Select(w => w.ID).ToList();
             var story = ServerTables.Get<DungeonDatas>().ArrayDatas.Where(d => scenario.Contains(d.WorldID) && !IsBonus((int)d.ID)).Select(d => (int)d.ID).OrderBy(id => id).ToList();
             if (world.WorldType == WorldType.HellGate) return p.LastClearDungeon < story.Last();
