@@ -164,8 +164,7 @@ namespace GameServer
         static DateTime NextTrialReset(DateTime now)
         {
             int days = ((int)DayOfWeek.Monday - (int)now.DayOfWeek + 7) % 7;
-            var monday = now.Date.AddDays(days == 0 ? 7 : days);
-            return monday;
+            return now.Date.AddDays(days == 0 ? 7 : days);
         }
 
         static void TrialReset(Player p, DateTime now)
