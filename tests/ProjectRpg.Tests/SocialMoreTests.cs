@@ -686,15 +686,15 @@ namespace ProjectRpg.Tests
             SocialTests.AwaitTrue(() => listed);
             var friend = arena.GetArenaFriendInfoList().Single();
             Assert.Equal(aUid, friend.FriendUid);
-            Assert.Equal(1000, friend.Score);
+            Assert.Equal(GameServer.SocialState.StartArenaScore, friend.Score);
             Assert.Equal(a, arena.GetArenaUserInfo(aUid, ArenaMatchType.Friend).name);
 
             PkResEndArenaMatch ended;
             FightArena(ArenaMatchType.Friend, aUid, 0, out ended);
             Assert.Equal(ArenaMatchType.Friend, ended.ArenaMatchType);
             Assert.Equal(0, ended.MyChangedScore);
-            Assert.Equal(1000, ended.MyNewScore);
-            Assert.Equal(1000, ended.EnemyNewScore);
+            Assert.Equal(GameServer.SocialState.StartArenaScore, ended.MyNewScore);
+            Assert.Equal(GameServer.SocialState.StartArenaScore, ended.EnemyNewScore);
         }
 
         [Fact]
