@@ -243,7 +243,7 @@ namespace GameServer
         static TimeSpan? BestTime(Player p, int dungeonId)
         {
             TimeSpan best;
-            return p.World.TrialBest.TryGetValue(dungeonId, out best) ? best : (TimeSpan?)null;
+            return p.World.TrialBest.TryGetValue(dungeonId, out best) ? best : null;
         }
 
         /// <summary>For each dungeon of the floor that someone cleared, its fastest player.</summary>
@@ -276,7 +276,7 @@ namespace GameServer
             {
                 var dungeons = TrialLevelDungeons(level);
                 var rankers = TrialRankers(c, p => dungeons.Count > 0 && dungeons.All(p.World.TrialBest.ContainsKey)
-                    ? dungeons.Aggregate(TimeSpan.Zero, (sum, id) => sum + p.World.TrialBest[id]) : (TimeSpan?)null);
+                    ? dungeons.Aggregate(TimeSpan.Zero, (sum, id) => sum + p.World.TrialBest[id]) : null);
                 (level == 0 ? res.NormalRankerList : res.HardRankerList).AddRange(rankers);
             }
             return res;

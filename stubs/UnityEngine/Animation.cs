@@ -170,7 +170,7 @@ namespace UnityEngine
             foreach (var ev in playing.clip.events)
                 if (ev.time > from && ev.time <= t)
                     foreach (var mb in gameObject.GetComponents<MonoBehaviour>())
-                        Messages.Send(mb, ev.functionName, ev.intParameter != 0 ? (object)ev.intParameter : ev.stringParameter);
+                        Messages.Send(mb, ev.functionName, ev.intParameter != 0 ? ev.intParameter : ev.stringParameter);
         }
         public void Rewind() { m_PlayStart = Time.time; }
         public void Sample() { }

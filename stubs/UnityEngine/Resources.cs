@@ -230,7 +230,7 @@ namespace UnityEngine
                     if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
                     {
                         var go = MakeChild(owner, childName, rect);
-                        return type == typeof(GameObject) ? (object)go : go.m_Transform;
+                        return type == typeof(GameObject) ? go : go.m_Transform;
                     }
                     // a referenced component sits in a holder of its own, as a widget in its frame does
                     if (!s_Filling.Add(type)) return null;
