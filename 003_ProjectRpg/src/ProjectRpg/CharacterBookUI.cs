@@ -154,13 +154,6 @@ namespace ProjectRpg
             // The total line is refreshed even when the packet result check fails.
             m_totalCount.text = string.Format(Singleton<GameData>.Instance.GetString(StringID.UiPopupHeroBookHeroCount), pkResCharacterCollection.TotalCount, Singleton<GameData>.Instance.TotalPlayableCharCount);
             SetCharacterCollectionList();
-
-            // An element selected while this reply was awaited could not be asked for then, as
-            // only one request is sent at a time; it is asked for now.
-            if (elementalType != m_selectElementalType && !m_collectedDictionary.ContainsKey(m_selectElementalType) && !m_pendingElementalTypes.Contains(m_selectElementalType))
-            {
-                ReqCharacterCollection(m_selectElementalType);
-            }
         }
 
         /// <summary>
@@ -182,24 +175,14 @@ namespace ProjectRpg
             }
             else if (!m_pendingElementalTypes.Contains(m_selectElementalType))
             {
-                ReqCharacterCollection(elementalType);
-            }
-        }
+                var reqData = new PkReqCharacterCollection
+                {
+                    ElementalType = (int)elementalType
+                };
 
-        /// <summary>
-        /// The element is queued only when the request was sent; one refused while the previous
-        /// element's request is out is asked for when that reply comes.
-        /// </summary>
-        private void ReqCharacterCollection(ElementalType elementalType)
-        {
-            var reqData = new PkReqCharacterCollection
-            {
-                ElementalType = (int)elementalType
-            };
-
-            if (Singleton<GameRequest>.Instance.GetCharacterCollection(reqData))
-            {
+                // Queued, so a request made while another is out is sent after it, in order.
                 m_pendingElementalTypes.Enqueue(elementalType);
+                Singleton<GameRequest>.Instance.EnqueueRequest(Singleton<GameRequest>.Instance.GetCharacterCollection, reqData);
             }
         }
 
