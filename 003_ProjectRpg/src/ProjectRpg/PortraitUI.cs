@@ -52,11 +52,7 @@ namespace ProjectRpg
             // Stops any fade or shake left over from the previous event so two coroutines never
             // drive the same color or position.
             StopAllCoroutines();
-            if (m_isShaking)
-            {
-                transform.position = m_pos;
-                m_isShaking = false;
-            }
+            RestoreShakePosition();
             switch (npcEffect)
             {
                 case NpcEffect.FadeIn:
@@ -70,6 +66,18 @@ namespace ProjectRpg
                 case NpcEffect.Vibration_Long:
                     StartCoroutine(ShakeProcess());
                     break;
+            }
+        }
+
+        /// <summary>
+        /// Puts back the position a shake stopped early left offset.
+        /// </summary>
+        private void RestoreShakePosition()
+        {
+            if (m_isShaking)
+            {
+                transform.position = m_pos;
+                m_isShaking = false;
             }
         }
 
@@ -90,11 +98,7 @@ namespace ProjectRpg
             if (m_isAlphaOnEnd)
             {
                 StopAllCoroutines();
-                if (m_isShaking)
-                {
-                    transform.position = m_pos;
-                    m_isShaking = false;
-                }
+                RestoreShakePosition();
                 SetActive(true);
                 // Replaces the whole color, alpha included, so the dimmed portrait is fully
                 // opaque.
