@@ -286,17 +286,14 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set
             {
-                if (value == m_Value || options.Count == 0)
-                    return;
-                int newValue = Mathf.Clamp(value, 0, options.Count - 1);
-                if (newValue == m_Value)
-                    return;
-                m_Value = newValue;
-                m_OnValueChanged.Invoke(m_Value);
+                int oldValue = m_Value;
+                SetValueWithoutNotify(value);
+                if (m_Value != oldValue)
+                    m_OnValueChanged.Invoke(m_Value);
             }
         }
 
-        // As a write to value, clamped and ignored with no options, but without the change event.
+        // A write to value without the change event.
         public void SetValueWithoutNotify(int input)
         {
             if (options.Count == 0)
