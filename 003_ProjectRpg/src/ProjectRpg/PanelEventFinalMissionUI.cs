@@ -81,15 +81,8 @@ namespace ProjectRpg
                     missionText = string.Format(missionText, info.Condition.TargetValue);
                 }
             }
-            // Adds the progress line under the text, e.g. "(12/50)", when Condition is set.
-            if (info.Condition != null)
-            {
-                m_missionText.text = string.Format("{0}\n({1}/{2})", missionText, info.Condition.CurrentValue, info.Condition.TargetValue);
-            }
-            else
-            {
-                m_missionText.text = missionText;
-            }
+            // Adds the progress line under the text, e.g. "(12/50)", only when Condition is set.
+            m_missionText.text = info.Condition != null ? string.Format("{0}\n({1}/{2})", missionText, info.Condition.CurrentValue, info.Condition.TargetValue) : missionText;
         }
         //============================================================
         #region << Set RawImage >>
