@@ -253,6 +253,17 @@ namespace ProjectRpg.Tests
             Assert.Equal(ScenarioTouchGuideUI.Mode.Translucent, touchGuide.CurrentMode);
         }
 
+        /// <summary>As the tool starts: name lists from the art and the string ids, then its screen.</summary>
+        static ScenarioTool.ScenarioToolUI StartTool()
+        {
+            var tool = ScenarioTool.DataManager.Instance;
+            tool.Initialize();
+            tool.SetPath();
+            var toolUI = ResourceLoader.InstantiatePrefab(typeof(ScenarioTool.ScenarioToolUI).Name).GetComponent<ScenarioTool.ScenarioToolUI>();
+            toolUI.Initialize();
+            return toolUI;
+        }
+
         /// <summary>The tool's project folder (its working folder) with the art it lists, and the game's data folder two
         /// levels up where it saves; the working folder is put back after.</summary>
         static void InToolProject(Action<string> run)
@@ -282,12 +293,8 @@ namespace ProjectRpg.Tests
         {
             InToolProject(file =>
             {
-                // As the tool starts: name lists from the art and the string ids, then its screen.
+                var toolUI = StartTool();
                 var tool = ScenarioTool.DataManager.Instance;
-                tool.Initialize();
-                tool.SetPath();
-                var toolUI = ResourceLoader.InstantiatePrefab(typeof(ScenarioTool.ScenarioToolUI).Name).GetComponent<ScenarioTool.ScenarioToolUI>();
-                toolUI.Initialize();
                 Assert.Equal(new[] { "None", "BgVillage", "BgVillageNight" }, tool.GetBgNames());
                 Assert.Contains("NameNPC_001", tool.GetNpcNames());
                 var portraits = new System.Collections.Generic.List<string>();
@@ -493,11 +500,7 @@ namespace ProjectRpg.Tests
         {
             InToolProject(file =>
             {
-                var tool = ScenarioTool.DataManager.Instance;
-                tool.Initialize();
-                tool.SetPath();
-                var toolUI = ResourceLoader.InstantiatePrefab(typeof(ScenarioTool.ScenarioToolUI).Name).GetComponent<ScenarioTool.ScenarioToolUI>();
-                toolUI.Initialize();
+                var toolUI = StartTool();
                 var events = (ScenarioTool.EventListUI)typeof(ScenarioTool.ScenarioToolUI).GetField("m_eventListUI", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolUI);
 
                 // A scene on a background of the list, then one on a background whose picture the project lacks.
