@@ -34,12 +34,11 @@ namespace ProjectRpg.Tests
         }
 
         /// <summary>A character out of every deck, for materials.</summary>
-        long Spare(ChrID id, int rank = 1, int level = 1)
+        long Spare(ChrID id, int rank = 1, int level = 1, long uid = 0)
         {
-            long uid = 0;
             Seed(p =>
             {
-                var character = new PkCharacterInfo { Uid = GameServerHost.State.NextUid(), CharacterId = (int)id, Rank = rank, Lv = level };
+                var character = new PkCharacterInfo { Uid = uid != 0 ? uid : GameServerHost.State.NextUid(), CharacterId = (int)id, Rank = rank, Lv = level };
                 character.SkillLvList.AddRange(new[] { 1, 1 });
                 p.Characters.Add(character.Uid, character);
                 uid = character.Uid;
@@ -307,7 +306,8 @@ namespace ProjectRpg.Tests
         [Fact]
         public void TheInfoTabMakesAHeroTheRepresentative()
         {
-            long uid = Spare(ChrID.HeroMage);
+            // A UID past the int range, which the server's long UIDs may be.
+            long uid = Spare(ChrID.HeroMage, uid: int.MaxValue + 7L);
             long first = Start();
             long[] changed = null;
             Characters.OnActionChangeRepresentativeCharacter += (prev, now) => changed = new[] { prev, now };

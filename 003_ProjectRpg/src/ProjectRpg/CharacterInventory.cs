@@ -19,8 +19,8 @@ namespace ProjectRpg
         /// fields.
         /// </summary>
         private readonly SecureInteger m_secureUnlockCharacterSlotCount = new SecureInteger(SecureID.CharacterManagerUnlockCharacterSlotCount);
-        private readonly SecureInteger m_secureRepresentativeCharacterUID = new SecureInteger(SecureID.CharacterManagerRepresentativeCharacterUID);
-        private readonly SecureInteger m_secureGuildRepresentativeCharacterUID = new SecureInteger(SecureID.CharacterManagerGuildRepresentativeCharacterUID);
+        private readonly SecureLong m_secureRepresentativeCharacterUID = new SecureLong(SecureID.CharacterManagerRepresentativeCharacterUID);
+        private readonly SecureLong m_secureGuildRepresentativeCharacterUID = new SecureLong(SecureID.CharacterManagerGuildRepresentativeCharacterUID);
 
         // 유닛 매니저에 등록된 유닛 정보
         private readonly Dictionary<long, GameCharacterInfo> m_characterInfoDictionary = new Dictionary<long, GameCharacterInfo>();
@@ -50,17 +50,14 @@ namespace ProjectRpg
             get { return m_secureRepresentativeCharacterUID.GetValue(); }
             private set
             {
-                // The UID is narrowed to int before it is stored, so any UID above int.MaxValue
-                // comes back changed when it is read.
-                m_secureRepresentativeCharacterUID.SetValue((int)value);
+                m_secureRepresentativeCharacterUID.SetValue(value);
             }
         }
 
         public long GuildRepresentativeCharacterUID
         {
             get { return m_secureGuildRepresentativeCharacterUID.GetValue(); }
-            // This narrows to int in the same way as the featured hero setter.
-            private set { m_secureGuildRepresentativeCharacterUID.SetValue((int)value); }
+            private set { m_secureGuildRepresentativeCharacterUID.SetValue(value); }
         }
 
         public int CharacterCount { get { return m_characterInfoList.Count; } }
