@@ -130,7 +130,10 @@ namespace ProjectRpg.Tests
             PlayerSession.Run("press SceneListItemUI#1 OnSelect true");
             PlayerSession.Run("press EventListUI OnClickAddEvent");
             PlayerSession.Run("press ScenarioEventUI#1 OnEndEditInputField ScenarioCutScene001Speach02");
+            PlayerSession.Run("press ScenarioEventUI#0 OnIsDesc true");
             PlayerSession.Run("press ScenarioToolUI OnClickPlay");
+            // the scene plays from its first event, a description, on the description background
+            Assert.True(Field<GameObject>(Field<ScenarioPlayViewUI>(toolUI, "m_playViewUI"), "m_descBg").activeSelf);
             PlayerSession.Run("press ScenarioToolUI OnClickSave");
             var saved = System.Xml.Linq.XDocument.Load(Path.Combine(m_temp, "Data", "ScenarioCutSceneDatas.xml"));
             var events = saved.Root.Element("ScenarioCutSceneData").Element("SceneData").Elements("EventData").ToArray();

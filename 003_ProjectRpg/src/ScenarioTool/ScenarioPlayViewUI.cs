@@ -84,17 +84,16 @@ namespace ScenarioTool
 		}
 
 		/// <summary>
-		/// The boss flag is set after the desc flag and overrides it, both for the background
-		/// object and for the text height (desc 100, boss 300, otherwise 0). Boss events show no
-		/// portrait.
+		/// Desc and boss events show the background object. The boss flag is set after the desc
+		/// flag and overrides its text height (desc 100, boss 300, otherwise 0). Boss events show
+		/// no portrait.
 		/// </summary>
 		private void	Play( ScenarioEventDatainTool data )
 		{
             SetNpcName( data );
             SetNpcSpeach( data );
 
-			m_descBg.SetActive(data.IsDesc);
-            m_descBg.SetActive( data.IsBoss );
+			m_descBg.SetActive(data.IsDesc || data.IsBoss);
 
             int speachPosY = 0;
             if (data.IsDesc)
