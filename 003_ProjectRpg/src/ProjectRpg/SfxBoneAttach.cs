@@ -14,10 +14,10 @@ namespace ProjectRpg
         SfxComponent m_sfxComponent;
         
         /// <summary>
-        /// Scale requested before the effect finished loading. It is applied in LoadSfx only when
-        /// the parent is on the UI layer.
+        /// The last scale requested for the UI layer, 1 until one is. It is applied in LoadSfx
+        /// only when the parent is on the UI layer.
         /// </summary>
-        float m_uiScaleForAsync;
+        float m_uiScaleForAsync = 1f;
 
         public SfxBoneAttach(Transform transform, string sfxName)
         {
@@ -59,11 +59,11 @@ namespace ProjectRpg
 
         public void SetRenderLayerUI(float uiSfxScale)
         {
+            m_uiScaleForAsync = uiSfxScale;
             if (m_sfxComponent == null)
             {
                 // Not loaded yet, so only the scale is stored. The render layer later comes from
                 // the parent in LoadSfx.
-                m_uiScaleForAsync = uiSfxScale;
                 return;
             }
 
