@@ -235,7 +235,9 @@ namespace ProjectRpg.CharacterBoxUI
 
         public void OnClickCharacterDebateButton()
         {
-            // There is no null check here, unlike the other click handlers.
+            if(CharacterInfo == null)
+                return;
+
             UIManager.Instance.OpenCharacterBoardUI(CharacterInfo.CharacterData, CharacterInfo.UID, UILayer.RuntimeLayer);
         }
 
