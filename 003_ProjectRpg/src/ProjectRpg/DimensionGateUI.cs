@@ -68,15 +68,14 @@ namespace ProjectRpg
             switch (worldType)
             {
                 case WorldType.DayOfWeek:
-                    // Setting a toggle that is already on raises no change event, so the handler
-                    // is called directly. Otherwise, turning the toggle on calls the handler
-                    // through the toggle event.
+                    // The passed world is saved as the recent day-of-week world, which the tab
+                    // shows. Setting a toggle that is already on raises no change event, so the
+                    // handler is called directly. Otherwise, turning the toggle on calls the
+                    // handler through the toggle event.
+                    if (worldID != WorldID.None)
+                        Singleton<WorldInfoManager>.Instance.DimensionWorld.SetRecentPlayWorldID(worldType, worldID);
                     if (m_dayOfWeekDungeonToggle.isOn)
                     {
-                        // The world is saved as the recent day-of-week world only when the toggle
-                        // is already on. Through the other branch the passed world is not saved.
-                        if (worldID != WorldID.None)
-                            Singleton<WorldInfoManager>.Instance.DimensionWorld.SetRecentPlayWorldID(worldType, worldID);
                         OnChangedDayOfWeekToggle(true);
                     }
                     else
